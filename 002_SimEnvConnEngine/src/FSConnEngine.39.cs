@@ -1,0 +1,465 @@
+using Microsoft.FlightSimulator.SimConnect;
+using SharpKml.Dom;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace SimEnvConnEngine
+{
+  public partial class FSConnEngine : SimEnvConnEngine
+  {
+        /// <summary>
+        /// Called once per second; it records or plays only when the sample rate is set to the
+        /// SIXHERTZ value and procTests is false.
+        /// </summary>
+        public override void OnOneHertz(SimEnvEventArgs v)
+    {
+      base.OnOneHertz(v);
+
+      // Nothing happens without a registryTests object, or while procTests is set.
+      if (registryTests == null || procTests)
+        return;
+      if (!registryTests.SampleRate.Equals(Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.SIXHERTZ)))
+            {
+                return;
+            }
+
+      if (registryTests.IsInRecording || registryTests.IsPlaying)
+      {
+
+        // While recording or playing, an existing AI aircraft gets SLEW_SET with 0 each tick;
+        // outside those modes the else branch below sends 1 instead.
+        if (this.bAIIsCreated)
+        {
+          this.simConnect.TransmitClientEvent(AIObjectID, EVENTS.SLEW_SET, (uint) 0, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+        }
+
+
+        if (!registryTests.IsInRecording)
+        {
+          if (!registryTests.IsPlaying)
+            return;
+
+          // AI aircraft are created once per playback: bAIIsCreated stays true afterwards, so
+          // later ticks only update their position.
+          if (this.PlayAI && !this.bAIIsCreated && this.codeTests != null)
+          {
+            // num follows the position in codeTests and picks the matching CreateSnapTag request,
+            // so each creation reply can be matched to its track.
+            int num = 0;
+            SIMCONNECT_DATA_INITPOSITION data;
+            data = default(SIMCONNECT_DATA_INITPOSITION);
+            foreach (RecordFlightInfo test in this.codeTests)
+            {
+              int frame = 0;
+              List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame;
+              // The first item of each track sets the spawn position; the result is cast straight
+              // to RecordFlightInfoStruct, so the track must hold that type.
+              RecordFlightInfo.RecordFlightInfoStruct result = (RecordFlightInfo.RecordFlightInfoStruct)test.GetItemToPlay(out frame, 0, out optional_frame, 60.0).Value;
+
+
+              data.Altitude = result.altitude;
+              data.Latitude = result.latitude;
+              data.Longitude = result.longitude;
+              data.Pitch = result.pitch;
+              data.Bank = result.bank;
+              data.Heading = result.heading;
+              // Aircraft are always created airborne with zero airspeed; later frames set their
+              // real state.
+              data.OnGround = (uint)0;
+              data.Airspeed = (uint)0;
+
+              // A frame without a title falls back to ActualPlaneRecordFlightInfoStructInit.title;
+              // an empty title then skips creation for that track while num still advances.
+              if (result.title == null)
+                result.title = ActualPlaneRecordFlightInfoStructInit.title;
+
+              // The ACES simulator type takes the plain create call; the other types use the _EX1
+              // form, which also takes a livery.
+              if (this.SimVer != SIMCONNECT_SIMULATOR_TYPE.ACES)
+              {
+                // Only indices 0 to 10 create an aircraft, so at most eleven AI aircraft exist and
+                // any further tracks are ignored.
+                if (num == 0 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag));
+                if (num == 1 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1));
+                if (num == 2 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2));
+                if (num == 3 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3));
+                if (num == 4 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4));
+                if (num == 5 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5));
+                if (num == 6 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6));
+                if (num == 7 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7));
+                if (num == 8 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8));
+                if (num == 9 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9));
+                if (num == 10 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10));
+              }
+              else
+              {
+                // A non-empty AITitle on the track overrides the recorded title, and a non-empty
+                // AILivery is passed as the livery.
+                if (num == 0 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag));
+                if (num == 1 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1));
+                if (num == 2 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2));
+                if (num == 3 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3));
+                if (num == 4 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4));
+                if (num == 5 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5));
+                if (num == 6 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6));
+                if (num == 7 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7));
+                if (num == 8 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8));
+                if (num == 9 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9));
+                if (num == 10 && result.title.Length != 0)
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10));
+              }
+
+              num++;
+            }
+            this.bAIIsCreated = true;
+          }
+
+          // Playback advances one step per call; the argument passed as the frame value is not
+          // read by QueryMapper, which keeps its own position in singletonTests.
+          this.QueryMapper(0, registryTests.FrameValue);
+        }
+        else
+        {
+          // While recording, each tick asks the simulator for one RecordFlightInfoStruct sample of
+          // the user's aircraft.
+          this.StartRetreiveDataFromSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, false);
+        }
+      }
+      else if (this.bAIIsCreated)
+      {
+        this.simConnect.TransmitClientEvent(AIObjectID, EVENTS.SLEW_SET, (uint) 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+      }
+    }
+
+        /// <summary>
+        /// Applies the next frame either to the user's aircraft or, with PlayAI, to each AI
+        /// aircraft, and tells listeners which frame was played.
+        /// </summary>
+        private void StartMapper(int start_var1)
+        {
+            // -1 is the starting position passed to TestMapper for the lookup.
+            int frame = -1;
+            if (!PlayAI)
+            {
+                DictionaryEntry kvp = default;
+                TestMapper(ref frame, registryTests, ref kvp, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                if (kvp.Key == null)
+                {
+                    if (readerTests != null && writerTests == 1)
+                    {
+                        AwakeMapper(true);
+                      
+                        if (!IsLoopPlayEnabled)
+                        {
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
+                        }
+                        else
+                        {
+                            registryTests.Play(0);
+                        }
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        RateMapper(frame);
+                    }
+                    catch { }
+
+                    // The frame is sent before the attached text is shown and before listeners
+                    // hear of it.
+                    SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, kvp.Value, false);
+                    if (optional_frame == null)
+                    {
+                        definitionTests = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
+                    }
+                    else
+                    {
+                        foreach (var r in optional_frame)
+                        {
+                            if (r.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+                            {
+
+                                // Enum.Parse throws when m_PublisherTests is not a valid text type
+                                // name.
+                                SIMCONNECT_TEXT_TYPE txt = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.m_PublisherTests);
+                                if (r.Value.Value.Length > 0)
+                                    this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.m_PublisherTests), (!txt.ToString().Contains("SCROLL") ? this.m_CallbackTests : 0), null, r.Value.Value);
+                            }
+                        }
+                        // The events of the played frame are stored so later ticks can compare
+                        // against them.
+                        definitionTests = optional_frame;
+                    }
+                    if (readerTests != null)
+                    {
+                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(frame, (DateTime)kvp.Key));
+                    }
+                }
+            }
+            else
+            {
+                int i = 0;
+                DictionaryEntry kvp = default;
+                foreach (RecordFlightInfo t in codeTests)
+                {
+                    // Every track starts its lookup from -1 rather than from the previous track's
+                    // result.
+                    frame = -1;
+                    TestMapper(ref frame, t, ref kvp, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                    if (kvp.Key == null)
+                    {
+                        if (readerTests != null && writerTests == 1)
+                        {
+                            AwakeMapper(true);
+                            m_WrapperSchema = -1;
+                            m_CodeSchema = 0;
+                            if (!IsLoopPlayEnabled)
+                            {
+
+                                readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
+                            }
+                            else
+                            {
+                                registryTests.Play(0);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        // Position i maps to AIObjectID through AIObjectID10; tracks after the
+                        // eleventh get no data.
+                        if (i == 0)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 1)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID1, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 2)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID2, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 3)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID3, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 4)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID4, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 5)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID5, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 6)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID6, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 7)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID7, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 8)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID8, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 9)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID9, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+                        if (i == 10)
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID10, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
+
+                        if (readerTests != null)
+                        {
+                            readerTests.Invoke(this, new SimEnvInfoPlayFrameEventArgs((int)frame, (DateTime)kvp.Key));
+                        }
+                        if (readerTests != null)
+                        {
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs((int)frame, (DateTime)kvp.Key));
+                        }
+                    }
+                    // i counts every track, including ones that returned no frame, so the index
+                    // stays tied to the track's position in codeTests.
+                    i++;
+                }
+            }
+        }
+
+        private void QueryMapper(int value_min, double reg)
+        {
+
+            // The lock on ob serializes access to singletonTests, templateTests and
+            // definitionTests, which this method reads and writes across several steps.
+            lock (ob)
+            {
+                if (!PlayAI)
+                {
+                    // singletonTests and templateTests are passed by reference so the frame
+                    // position and current entry persist between calls; a null key on return marks
+                    // the end of the recording.
+                    TestMapper(ref singletonTests, registryTests, ref templateTests, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                    if (templateTests.Key == null)
+                    {
+                        // End-of-playback work only runs when a listener exists and writerTests is
+                        // 1; otherwise playback stops silently on the last frame.
+                        if (readerTests != null && writerTests == 1)
+                        {
+                            if (readerTests != null && writerTests == 1)
+                            {
+                                // Resetting these two fields before AwakeMapper restores the
+                                // starting state, so a looped replay begins from frame zero.
+                                m_WrapperSchema = -1;
+                                m_CodeSchema = 0;
+                                AwakeMapper(true);
+                                // Without looping, listeners get frame 0 with DateTime.MinValue as
+                                // the end signal; with looping, playback restarts at frame zero
+                                // instead.
+                                if (!IsLoopPlayEnabled)
+                                {
+                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
+                                }
+                                else
+                                {
+                                    registryTests.Play(0);
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        // Any exception from RateMapper is discarded so the frame is still applied
+                        // to the simulator.
+                        try
+                        {
+                            RateMapper(singletonTests);
+                        }
+                        catch { }
+                        RecordFlightInfo.RecordFlightInfoStruct value1 = (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value;
+                        // The hiddenFPS value of the current frame is kept in _PrototypeTests
+                        // before the data is sent.
+                        _PrototypeTests = value1.hiddenFPS;
+                        if (strategySchema != null)
+                        {
+                            // All three checks are needed before indexing element zero; an empty
+                            // list on either side falls through and every DYNAMICTEXT entry is
+                            // shown.
+                            if (definitionTests != null && definitionTests.Count > 0 && optional_frame.Count > 0)
+                            {
+                                // Matching first keys mean this frame's attached events were
+                                // already handled on an earlier tick, so the text messages are not
+                                // sent again and only the stored list is replaced.
+                                if (definitionTests[0].Key == optional_frame[0].Key)
+                                {
+                                    definitionTests = optional_frame;
+                                    // The jump skips the message loop but still stores
+                                    // optional_frame, so definitionTests always ends up holding
+                                    // the latest frame's events whenever strategySchema is set.
+                                    goto sk;
+                                }
+                            }
+
+                            foreach (var r in optional_frame)
+                            {
+                                if (r.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+                                {
+                                    // Enum.Parse throws if m_PublisherTests does not name a
+                                    // SIMCONNECT_TEXT_TYPE member, which would stop the frame
+                                    // before its data is sent to the simulator.
+                                    SIMCONNECT_TEXT_TYPE txt = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.m_PublisherTests);
+                                    // Scrolling text types get a duration of zero and the others
+                                    // use m_CallbackTests, so changing m_PublisherTests also
+                                    // changes which duration is applied.
+                                    if (r.Value.Value.Length > 0)
+                                        this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.m_PublisherTests), (txt.ToString().Contains("SCROLL") ? 0 : this.m_CallbackTests), null, r.Value.Value);
+                                }
+                            }
+                            sk:
+                            definitionTests = optional_frame;
+                        }
+                        else
+                        {
+                            // With no strategySchema the attached events are dropped and an empty
+                            // list is stored instead of null.
+                            definitionTests = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
+                        }
+
+                        // The frame is sent after the messages, so on-screen text appears in the
+                        // same tick as the matching position.
+                        SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, templateTests.Value, false);
+                        if (readerTests != null)
+                        {
+                            // Listeners receive the frame index and the recorded timestamp of the
+                            // frame just applied.
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs((int)singletonTests, (DateTime)templateTests.Key));
+                        }
+                    }
+                }
+                else
+                {
+                    // Index i selects the AI object: track 0 drives AIObjectID and track 10 drives
+                    // AIObjectID10; tracks beyond the eleventh are read but not sent anywhere.
+                    for (int i = 0; i < codeTests.Count; i++)
+                    {
+                        // The position is reset to -1 before each track, so every AI aircraft is
+                        // looked up from the same starting value rather than from the previous
+                        // track's frame.
+                        singletonTests = -1;
+                        TestMapper(ref singletonTests, codeTests[i], ref templateTests, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                        if (templateTests.Key != null)
+                        {
+                            // _PrototypeTests is overwritten per track, so after the loop it holds
+                            // the value of the last track that returned a frame.
+                            _PrototypeTests = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).hiddenFPS;
+                            if (i == 0) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID, false);
+                            if (i == 1) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID1, false);
+                            if (i == 2) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID2, false);
+                            if (i == 3) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID3, false);
+                            if (i == 4) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID4, false);
+                            if (i == 5) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID5, false);
+                            if (i == 6) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID6, false);
+                            if (i == 7) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID7, false);
+                            if (i == 8) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID8, false);
+                            if (i == 9) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID9, false);
+                            if (i == 10) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID10, false);
+
+                        }
+                    }
+                    // In AI mode only the last track's result decides the end of playback, because
+                    // templateTests is overwritten on every pass of the loop above.
+                    if (templateTests.Key == null)
+                    {
+                        if (readerTests != null && writerTests == 1)
+                        {
+                            AwakeMapper(true);
+                          
+                            if (!IsLoopPlayEnabled)
+                            {
+                                readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
+                            }
+                            else
+                            {
+                                registryTests.Play(0);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        if (readerTests != null)
+                        {
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs((int)singletonTests, (DateTime)templateTests.Key));
+                        }
+                    }
+
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,448 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading;
+using System.Collections;
+using Microsoft.FlightSimulator.SimConnect;
+namespace SimEnvConnEngine
+{
+    public class FSConnEngine: SimEnvConnEngine
+    {
+        /// <summary>
+        /// Play recorded data to the simulator
+        /// </summary>
+        private void CallMapper(int rowlast, double cont)
+        {
+            // Holds the shared lock for the whole frame so that pushing data and raising the play
+            // event cannot interleave with other code that locks on the same object.
+            lock (SimEnvConnEngine.ob)
+            {
+                if (PlayAI)
+                {
+                    int count = 0;
+                    foreach (RecordFlightInfo item in codeTests)
+                    {
+                        // Reset to -1 before each recording so TestMapper fills in a fresh frame
+                        // index for this aircraft rather than reusing the previous aircraft's
+                        // value.
+                        singletonTests = -1;
+                        TestMapper(ref singletonTests, item, ref templateTests, out _);
+                        // A null key means TestMapper found no frame for this recording at the
+                        // current play position, which is treated as the end of that recording.
+                        if (templateTests.Key != null)
+                        {
+                            // Keeps the recorded hiddenFPS of the frame just played, so the value
+                            // always belongs to the last aircraft that still had a frame.
+                            _PrototypeTests = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).hiddenFPS;
+                            RecordFlightInfo.RecordFlightInfoStructPos uiPosData = new RecordFlightInfo.RecordFlightInfoStructPos()
+                            {
+                                bank = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).bank,
+                                heading = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).heading,
+                                altitude = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).altitude,
+                                latitude = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).latitude,
+                                longitude = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).longitude,
+                                pitch = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).pitch,
+                                landGear = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).landGear,
+                                IsSimOnGround = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).IsSimOnGround,
+                                velocityWorldX = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).velocityWorldX,
+                                velocityWorldY = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).velocityWorldY,
+                                velocityWorldZ = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).velocityWorldZ,
+                                accelerationWorldX = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).accelerationWorldX,
+                                accelerationWorldY = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).accelerationWorldY,
+                                accelerationWorldZ = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).accelerationWorldZ,
+                                YOKEXPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).YOKEXPOSITION,
+                                YOKEYPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).YOKEYPOSITION * 2,
+                                RUDDERPEDALPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).RUDDERPEDALPOSITION,
+                                RUDDERPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).RUDDERPOSITION,
+                                AILERONPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).AILERONPOSITION,
+                                ELEVATORPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).ELEVATORPOSITION * 2,
+                                ELEVTRIMPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).ELEVTRIMPOSITION
+                            };
+                            // The position in codeTests chooses the AI object: 0 goes to
+                            // AIObjectID and 10 goes to AIObjectID10. A recording at index 11 or
+                            // later still raises the play event, but no data is sent for it.
+                            if (count == 0)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID, true);
+                            if (count == 1)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID1, true);
+                            if (count == 2)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID2, true);
+                            if (count == 3)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID3, true);
+                            if (count == 4)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID4, true);
+                            if (count == 5)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID5, true);
+                            if (count == 6)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID6, true);
+                            if (count == 7)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID7, true);
+                            if (count == 8)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID8, true);
+                            if (count == 9)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID9, true);
+                            if (count == 10)
+                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID10, true);
+
+                            // Listeners receive the frame index and its recorded timestamp once
+                            // for every aircraft that played a frame, so one tick can raise up to
+                            // eleven events.
+                            if (readerTests != null)
+                            {
+                                readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                            }
+                        }
+                        else
+                        {
+                            // End-of-recording handling runs only when a listener is attached and
+                            // writerTests is 1. Otherwise a finished recording is silently skipped
+                            // on every tick.
+                            if (readerTests != null && writerTests == 1)
+                            {
+                                AwakeMapper(true);
+                                // Without looping, the end is signalled by a frame of 0 with
+                                // DateTime.MinValue. With looping, the recording in registryTests
+                                // is restarted at position 0.
+                                if (!IsLoopPlayEnabled)
+                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs((float)0, System.DateTime.MinValue));
+                                else
+                                    registryTests.Play(0);
+                            }
+                        }
+                        // Incremented for finished recordings as well, so each recording keeps the
+                        // same AI object on every tick.
+                        ++count;
+                    }
+                }
+                else
+                {
+                    // Single-aircraft replay reads from instantReplayRecordFlightInfoClass and
+                    // also gets the events attached to the frame.
+                    ExcludeMapper(ref singletonTests, instantReplayRecordFlightInfoClass, ref templateTests, out var attachedEvents);
+                    if (templateTests.Key != null)
+                    {
+                        RecordFlightInfo.RecordFlightInfoStruct item = (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value;
+                        _PrototypeTests = item.hiddenFPS;
+                        // With no attached events the remembered list is emptied, so the next
+                        // frame that carries events is always shown and never mistaken for a
+                        // repeat.
+                        if (attachedEvents == null)
+                        {
+                            this.definitionTests = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
+                        }
+                        else
+                        {
+                            // If the first attached event has the same timestamp as the set shown
+                            // last, this frame shares that set. The text is not sent again, so it
+                            // is not redrawn on every frame.
+                            if (this.definitionTests != null && this.definitionTests.Count > 0 && attachedEvents.Count > 0 && this.definitionTests[0].Key == attachedEvents[0].Key)
+                            {
+                            }
+                            else
+                            {
+                                foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> eventItem in attachedEvents)
+                                {
+                                    // Only DYNAMICTEXT events are shown. Other attached event
+                                    // kinds are passed over here.
+                                    if (eventItem.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+                                    {
+                                        // m_PublisherTests must be the exact name of a
+                                        // SIMCONNECT_TEXT_TYPE member, or Enum.Parse throws inside
+                                        // the lock.
+                                        SIMCONNECT_TEXT_TYPE simConnectTextType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
+                                        // Empty text is not sent, so a blank event does not clear
+                                        // or replace the text already on screen.
+                                        if (eventItem.Value.Value.Length > 0)
+                                        {
+                                            // Scrolling text types are sent with a duration of 0,
+                                            // and all other types use m_CallbackTests.
+                                            this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
+                                                 simConnectTextType.ToString().Contains("SCROLL") ? 0 : m_CallbackTests, null, eventItem.Value.Value);
+                                        }
+                                    }
+                                }
+                                this.definitionTests = attachedEvents;
+                            }
+                           
+                            this.definitionTests = attachedEvents;
+                        }
+                        // The user's aircraft gets the full recorded struct, not the position
+                        // struct built for the AI path.
+                        SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, item, true);
+                        if (readerTests != null)
+                        {
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                        }
+                    }
+                    else
+                    {
+                        if (readerTests != null && writerTests == 1)
+                        {
+                            if (readerTests != null && writerTests == 1)
+                            {
+                                // These two values are reset before playback starts over, so a
+                                // restart begins from a clean position.
+                                m_WrapperSchema = -1;
+                                m_CodeSchema = 0;
+                                AwakeMapper(true);
+                                if (!IsLoopPlayEnabled)
+                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs((float)0, System.DateTime.MinValue));
+                                else
+                                    registryTests.Play(0);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// The index of the frame played most recently. It is shared by both play paths and passed
+        /// by ref to the mappers.
+        /// </summary>
+        private int singletonTests=0;
+        /// <summary>
+        /// Places every aircraft on the frame at the current position, without the per-tick timing
+        /// of CallMapper. Only the first six AI objects get altitude, attitude and
+        /// latitude/longitude freeze events before their data. This keeps the simulator from moving
+        /// them while their position is set externally. Objects 6 to 10 receive data only.
+        /// </summary>
+        private void LoginMapper()
+        {
+            int destination = -1;
+            if (PlayAI)
+            {
+                int count = 0;
+                // This local hides the field of the same name, so positioning here leaves the
+                // frame remembered by CallMapper unchanged.
+                DictionaryEntry templateTests = new DictionaryEntry();
+                foreach (RecordFlightInfo item in codeTests)
+                {
+                    destination = -1;
+                    TestMapper(ref destination, item, ref templateTests, out _);
+                    if (templateTests.Key != null)
+                    {
+                        if (count == 0)
+                        {
+                            // Each AI object uses its own CreateSnapTag request id, so replies can
+                            // be told apart per object.
+                            simConnect.TransmitClientEvent(AIObjectID, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID, 0, templateTests.Value);
+                        }
+                        if (count == 1)
+                        {
+                            simConnect.TransmitClientEvent(AIObjectID1, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID1, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID1, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID1, 0, templateTests.Value);
+                        }
+                        if (count == 2)
+                        {
+                            simConnect.TransmitClientEvent(AIObjectID2, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID2, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID2, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID2, 0, templateTests.Value);
+                        }
+                        if (count == 3)
+                        {
+                            simConnect.TransmitClientEvent(AIObjectID3, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID3, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID3, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID3, 0, templateTests.Value);
+                        }
+                        if (count == 4)
+                        {
+                            simConnect.TransmitClientEvent(AIObjectID4, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID4, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID4, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID4, 0, templateTests.Value);
+                        }
+                        if (count == 5)
+                        {
+                            simConnect.TransmitClientEvent(AIObjectID5, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID5, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(AIObjectID5, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID5, 0, templateTests.Value);
+                        }
+
+
+                        if (count == 6)
+                        {
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID6, 0, templateTests.Value);
+                        }
+                        if (count == 7)
+                        {
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID7, 0, templateTests.Value);
+                        }
+                        if (count == 8)
+                        {
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID8, 0, templateTests.Value);
+                        }
+                        if (count == 9)
+                        {
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID9, 0, templateTests.Value);
+                        }
+                        if (count == 10)
+                        {
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID10, 0, templateTests.Value);
+                        }
+                        if (readerTests != null)
+                        {
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)templateTests.Key));
+                        }
+                    }
+                    else
+                    {
+                        // Unlike CallMapper, this path signals the end with no writerTests check
+                        // and never loops.
+                        if (readerTests != null)
+                        {
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs((float)0, System.DateTime.MinValue));
+                        }
+                    }
+                    ++count;
+                }
+            }
+            else
+            {
+                DictionaryEntry templateTests = new DictionaryEntry();
+                // Positions the user's aircraft from registryTests, not from
+                // instantReplayRecordFlightInfoClass.
+                TestMapper(ref destination, registryTests, ref templateTests, out var attachedEvents);
+                if (templateTests.Key != null)
+                {
+                    // In frame-by-frame mode the simulator is unpaused for about 60 ms so it can
+                    // advance one step, then paused again. PlayAI was false on entry to this
+                    // branch, so the pause is reinstated unless the flag changed during the sleep.
+                    if (IsVideoRenderingFrameByFrameEnabled)
+                    {
+                        this.SetOperation("PAUSE_OFF", "1", "double");
+                        Thread.Sleep(60);
+                        if (!PlayAI)
+                            this.SetOperation("PAUSE_ON", "1", "double");
+                    }
+                    // The data is sent before the attached text, so the text appears with the new
+                    // position already applied.
+                    SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, templateTests.Value, false);
+                    if (attachedEvents != null)
+                    {
+                        if (this.definitionTests != null && this.definitionTests.Count > 0 && attachedEvents.Count > 0 && this.definitionTests[0].Key == attachedEvents[0].Key)
+                        {
+                        }
+                        else
+                        {
+                            // Same rule as in CallMapper: only DYNAMICTEXT entries with non-empty
+                            // text are sent, and repeated sets are skipped by comparing the first
+                            // timestamp.
+                            foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> eventItem in attachedEvents)
+                            {
+                                if (eventItem.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+                                {
+                                    SIMCONNECT_TEXT_TYPE simConnectTextType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
+                                    if (eventItem.Value.Value.Length > 0)
+                                    {
+                                        this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests), simConnectTextType.ToString().Contains("SCROLL") ? 0 : m_CallbackTests,
+                                             null, eventItem.Value.Value);
+                                    }
+
+                                }
+                            }
+                            this.definitionTests = attachedEvents;
+                        }
+                        this.definitionTests = attachedEvents;
+                    }
+                    else
+                    {
+                        this.definitionTests = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
+                    }
+                    if (readerTests != null)
+                    {
+                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)templateTests.Key));
+                    }
+                }
+                else
+                {
+                    if (readerTests != null)
+                    {
+                        readerTests(this, new SimEnvInfoPlayFrameEventArgs((float)0, System.DateTime.MinValue));
+                    }
+                }
+            }
+            
+        }
+        /// <summary>
+        /// The recording that is restarted at position 0 when looping is on.
+        /// </summary>
+        private RecordFlightInfo registryTests;
+        public RecordFlightInfo instantReplayRecordFlightInfoClass;
+        private List<RecordFlightInfo> codeTests;
+        /// <summary>
+        /// The frame found most recently. Its Key is the DateTime of the frame, or null when none
+        /// was found. Its Value is a RecordFlightInfoStruct.
+        /// </summary>
+        private DictionaryEntry templateTests;
+        /// <summary>
+        /// The play-frame event. A frame of 0 with DateTime.MinValue means playback reached the
+        /// end.
+        /// </summary>
+        private EventHandler<SimEnvInfoPlayFrameEventArgs> readerTests;
+      
+        /// <summary>
+        /// The attached events shown most recently. Its first timestamp is what decides whether a
+        /// frame's text is a repeat.
+        /// </summary>
+        private List<KeyValuePair<DateTime, KeyValuePair<string, string>>> definitionTests;
+        public bool PlayAI { get; set; }
+        /// <summary>
+        /// Must name a SIMCONNECT_TEXT_TYPE member, because it is parsed with Enum.Parse each time
+        /// text is shown.
+        /// </summary>
+        private string m_PublisherTests;
+        /// <summary>
+        /// The display duration for text types that do not scroll.
+        /// </summary>
+        private float m_CallbackTests;
+        private double m_CodeSchema;
+        public bool IsVideoRenderingFrameByFrameEnabled { get; set; }
+        private double m_WrapperSchema;
+        #region new FlightSimulator since v2.5.2
+
+        /// <summary>
+        /// End-of-recording handling in CallMapper runs only while this is 1.
+        /// </summary>
+        private int writerTests = 0;
+        /// <summary>
+        /// Simulator object ids for up to eleven AI aircraft, chosen by a recording's index in
+        /// codeTests. A value of 0 until assigned.
+        /// </summary>
+        public uint AIObjectID = 0;
+        public uint AIObjectID1 = 0;
+        public uint AIObjectID2 = 0;
+        public uint AIObjectID3 = 0;
+        public uint AIObjectID4 = 0;
+        public uint AIObjectID5 = 0;
+        public uint AIObjectID6 = 0;
+        public uint AIObjectID7 = 0;
+        public uint AIObjectID8 = 0;
+        public uint AIObjectID9 = 0;
+        public uint AIObjectID10 = 0;
+        /// <summary>
+        /// Starts at 1 and is replaced by the hiddenFPS of every frame that is played.
+        /// </summary>
+        private double _PrototypeTests = 1f;
+        public bool IsLoopPlayEnabled;
+        #endregion
+    }
+}

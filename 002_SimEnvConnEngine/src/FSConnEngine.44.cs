@@ -1,0 +1,514 @@
+using Microsoft.FlightSimulator.SimConnect;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using static SimEnvConnEngine.RecordFlightInfo;
+
+namespace SimEnvConnEngine
+{
+    public partial class FSConnEngine : SimEnvConnEngine
+    {
+        public void OnCustomFrame(SimEnvEventArgs e)
+        {
+            e = _PoolSchema;
+
+            try
+            {
+                if (FBCMode)
+                {
+                    if (!procTests)
+                    {
+                        if (registryTests == null || !registryTests.IsPlaying)
+                        {
+                            if (IDAIObjectsForFlyBy == 0)
+                            {
+                                simConnect.RequestDataOnSimObject(DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoFBCRealP, DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCRealP, 0, SIMCONNECT_PERIOD.ONCE, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
+                            }
+                            else
+                            {
+                                simConnect.RequestDataOnSimObject(DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoFBCRealP, DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCRealP, IDAIObjectsForFlyBy, SIMCONNECT_PERIOD.ONCE, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
+                            }
+                        }
+                    }
+                    // A latitude of -1 means no fly-by position has arrived yet. The reset branch
+                    // writes -1 back so the shot does not run on stale data.
+                    if (ActualPlaneRecordFlightInfoStructFBCRealP.latitude != -1)
+                    {
+                        // m_TokenSchema holds the last FOV sent to the camera, so CameraSet is
+                        // only called when FlyByFOV changes and not on every frame.
+                        if (m_TokenSchema != FlyByFOV)
+                        {
+                            if (!processSchema)
+                            {
+                                SIMCONNECT_DATA_CAMERA data = default;
+                                m_TokenSchema = data.Fov = FlyByFOV;
+                                simConnect.CameraSet(data, 8u);
+                            }
+                        }
+                        if (FBCMode)
+                        {
+                            // The start time of this shot, in milliseconds since DateTime ticks
+                            // began. It is set before the preparation call, which reads it via
+                            // bridgeSchema.
+                            bridgeSchema = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
+
+                            FBCPreparation(ActualPlaneRecordFlightInfoStructFBCRealP.title, m_EventSchema, ActualPlaneRecordFlightInfoStructFBCRealP.altitude,
+                            serviceSchema, ActualPlaneRecordFlightInfoStructFBCRealP.latitude, ActualPlaneRecordFlightInfoStructFBCRealP.longitude,
+                            ActualPlaneRecordFlightInfoStructFBCRealP.heading, m_HelperSchema);
+                        }
+                        if (!FBCMode)
+                        {
+                            bridgeSchema = 0f;
+                        }
+                    }
+
+                }
+                else
+                {
+                    // Fly-by is off and no fixed shot is pending. Put every fly-by field back to
+                    // its idle state so the next shot starts fresh: cached positions are zeroed,
+                    // flags are raised, indices go to -1 and the latitude sentinel goes back to
+                    // -1.
+                    if (!FBCFixedMode)
+                    {
+                        processSchema = true;
+                        m_ValSchema.Altitude = 0;
+                        m_ValSchema.Latitude = 0;
+                        m_ValSchema.Longitude = 0;
+                        m_ValSchema.Pitch = 0;
+                        m_ValSchema.Bank = 0;
+                        m_ValSchema.Heading = 0;
+                        m_ValSchema.OnGround = 0;
+                        m_ValSchema.Airspeed = 0;
+                        adapterTests = true;
+                        adapterSchema = true;
+                        parserSchema = true;
+                        writerSchema = true;
+                        m_FieldSchema = -1;
+                        _AuthenticationSchema = -1;
+                        decoratorSchema = -1;
+                        ActualPlaneRecordFlightInfoStructFBCRealP.latitude = -1;
+                    }
+                    else
+                    {
+                        // The fixed shot reads the AI object when one is set for the fly-by,
+                        // otherwise the user aircraft (object 0). The camera is acquired either
+                        // way.
+                        if (IDAIObjectsForFlyBy != 0)
+                        {
+                            simConnect.RequestDataOnSimObject(DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoFBCRealP, DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCRealP, IDAIObjectsForFlyBy, SIMCONNECT_PERIOD.ONCE, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
+                            simConnect.CameraAcquire("FBCFixed");
+                        }
+                        else
+                        {
+                            simConnect.RequestDataOnSimObject(DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoFBCRealP, DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCRealP, 0, SIMCONNECT_PERIOD.ONCE, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
+                            simConnect.CameraAcquire("FBCFixed");
+                        }
+
+                        // The data requested just above comes back asynchronously. This test uses
+                        // whatever position arrived earlier and skips the shot until a first reply
+                        // has replaced the -1 sentinel.
+                        if (ActualPlaneRecordFlightInfoStructFBCRealP.latitude != -1)
+                        {
+                            if (m_TokenSchema != FlyByFOV)
+                            {
+                                if (!processSchema)
+                                {
+                                    SIMCONNECT_DATA_CAMERA data = default;
+                                    m_TokenSchema = data.Fov = FlyByFOV;
+                                    simConnect.CameraSet(data, 8u);
+                                }
+                            }
+                            if (FBCFixedMode)
+                            {
+                                bridgeSchema = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
+                                FBCPreparationFixed(ActualPlaneRecordFlightInfoStructFBCRealP.title, m_EventSchema, ActualPlaneRecordFlightInfoStructFBCRealP.altitude,
+                                serviceSchema, ActualPlaneRecordFlightInfoStructFBCRealP.latitude, ActualPlaneRecordFlightInfoStructFBCRealP.longitude,
+                                ActualPlaneRecordFlightInfoStructFBCRealP.heading, m_HelperSchema);
+                                // A fixed shot is prepared once. Clearing the flag sends the next
+                                // frame into the reset branch.
+                                FBCFixedMode = false;
+                            }
+                            if (!FBCMode)
+                            {
+                                bridgeSchema = 0f;
+                            }
+                        }
+                    }
+                }
+                // dt is the real time in seconds since the last frame while the mixer runs. For
+                // example, 16 ms between frames gives dt = 0.016.
+                if (_autoMix.IsRunning)
+                {
+                    DateTime now = DateTime.UtcNow;
+                    float dt = (float)(now - interceptorSchema).TotalSeconds;
+                    interceptorSchema = now;
+
+                    _autoMix.Update(dt);
+                }
+                else
+                {
+                    // The timestamp is kept current while the mixer is stopped, so its first
+                    // Update after a restart does not receive the whole idle gap as one step.
+                    interceptorSchema = DateTime.UtcNow;
+                }
+                // The user-aircraft recording and playback path runs only when no ghost is active.
+                // With a ghost, only ghost data is requested (see the else branch).
+                if (!IsGhostModeActivated || IDGHOST == 0)
+                {
+                    if (e.FrameForSecond < systemTests - 30)
+                    {
+
+                        systemTests = e.FrameForSecond;
+                    }
+                    else
+                    {
+                        systemTests = e.FrameForSecond;
+                    }
+                    if (instantReplayRecordFlightInfoClass != null)
+                    {
+                        // Instant replay is armed but not yet playing, so it keeps streaming data
+                        // from the simulator and this frame does nothing else.
+                        if ((instantReplayRecordFlightInfoClass.IsInstantReplayModeActive) && (!instantReplayRecordFlightInfoClass.IsInstantReplayModeInUse))
+                        {
+                            StartRetreiveDataFromSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, true);
+                            return;
+                        }
+                        else
+                        {
+                            stopInstantReplayRecordingFlightInfoFromSimulator();
+                        }
+                    }
+                    // Per-frame recording and playback only runs when the session samples on FRAME
+                    // and the simulator is not paused. procTests is set by OnPaused.
+                    if (!(registryTests is null || procTests) && ((System.Convert.ToInt32(registryTests.SampleRate)) == (System.Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.FRAME))))
+                    {
+                        if (PlayAI || registryTests.IsInRecording || registryTests.IsPlaying
+                        || instantReplayRecordFlightInfoClass != null)
+                        {
+                            // When an instant replay exists but is not playing, nothing is
+                            // recorded or replayed this frame.
+                            if (instantReplayRecordFlightInfoClass != null && !instantReplayRecordFlightInfoClass.IsPlaying)
+                            {
+                                return;
+                            }
+                            if ((!IsFrameAutoMode) && (_RuleTests != 0))
+                            {
+                                // Frame pacing: the next frame is due 1000 / FrameValue ms after
+                                // _RuleTests. For example, FrameValue 25 gives one frame every 40
+                                // ms, and earlier calls leave this block.
+                                if (!(new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds > _RuleTests + 1000d / (!IsFrameAutoMode ? registryTests.FrameValue : _PrototypeTests)))
+                                {
+                                    if (IsVideoRenderingFrameByFrameEnabled || !IsFrameAutoMode)
+                                    {
+                                        return;
+                                    }
+                                    int iCount = -1;
+                                    if (templateTests.Value == null)
+                                    {
+                                        return;
+                                    }
+                                    bool bFrameWasFound = false;
+                                    RecordFlightInfoStruct data = (RecordFlightInfoStruct)(templateTests.Value);
+                                    RecordFlightInfoStruct dataToPush = (RecordFlightInfoStruct)(templateTests.Value);
+                                    DictionaryEntry newRecord = default;
+                                    List<KeyValuePair<DateTime, KeyValuePair<string, string>>> dataInMessage;
+                                    while ((bFrameWasFound == false))
+                                    {
+                                        NewMapper(ref iCount, registryTests, ref newRecord, out dataInMessage);
+                                        if ((((RecordFlightInfoStruct)(newRecord.Value)).latitude != data.latitude) || (((RecordFlightInfoStruct)(newRecord.Value)).longitude != data.longitude) || (((RecordFlightInfoStruct)(newRecord.Value)).altitude != data.altitude) || (((RecordFlightInfoStruct)(newRecord.Value)).pitch != data.pitch) || (((RecordFlightInfoStruct)(newRecord.Value)).bank != data.bank) || (((RecordFlightInfoStruct)(newRecord.Value)).heading != data.heading))
+                                        {
+                                            bFrameWasFound = true;
+                                        }
+                                    }
+                                    dataToPush.latitude = (data.latitude + ((RecordFlightInfoStruct)(newRecord.Value)).latitude) / 2;
+                                    dataToPush.longitude = (data.longitude + ((RecordFlightInfoStruct)(newRecord.Value)).longitude) / 2;
+                                    dataToPush.altitude = (data.altitude + ((RecordFlightInfoStruct)(newRecord.Value)).altitude) / 2;
+                                    dataToPush.pitch = (data.pitch + ((RecordFlightInfoStruct)(newRecord.Value)).pitch) / 2;
+                                    dataToPush.bank = (data.bank + ((RecordFlightInfoStruct)(newRecord.Value)).bank) / 2;
+                                    dataToPush.heading = (data.heading + ((RecordFlightInfoStruct)(newRecord.Value)).heading) / 2;
+                                    _PrototypeTests = dataToPush.hiddenFPS;
+                                    SetDataToSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct,
+                                    DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                    dataToPush, false);
+                                    templateTests.Value = dataToPush;
+                                    if (readerTests != null)
+                                    {
+                                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)(templateTests.Key)));
+                                    }
+                                    return;
+                                }
+                            }
+                            // This pass becomes the reference time for the pacing check above.
+                            _RuleTests = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
+                            if (!registryTests.IsInRecording || registryTests.IsPlaying)
+                            {
+                                // AI traffic is spawned once per session. Only the first eleven
+                                // records get a request tag, from CreateSnapTag to
+                                // CreateSnapTag10; any later records are not spawned.
+                                if (PlayAI && !bAIIsCreated && codeTests != null)
+                                {
+                                    int j = 0;
+                                    SIMCONNECT_DATA_INITPOSITION setInitPosition = new SIMCONNECT_DATA_INITPOSITION();
+                                    foreach (RecordFlightInfo record in codeTests)
+                                    {
+                                        int iFrameValue = 0;
+                                        // Each aircraft is placed at the pose of its record's
+                                        // first item, with zero airspeed.
+                                        RecordFlightInfoStruct retrieveRecord = (RecordFlightInfoStruct)record.GetItemToPlay(out iFrameValue, 0, out var dataInMessage, 60).Value;
+                                        setInitPosition.Altitude = retrieveRecord.altitude;
+                                        setInitPosition.Latitude = retrieveRecord.latitude;
+                                        setInitPosition.Longitude = retrieveRecord.longitude;
+                                        setInitPosition.Pitch = retrieveRecord.pitch;
+                                        setInitPosition.Bank = retrieveRecord.bank;
+                                        setInitPosition.Heading = retrieveRecord.heading;
+                                        setInitPosition.OnGround = (uint)(retrieveRecord.IsSimOnGround == true ? 1 : 0);
+                                        setInitPosition.Airspeed = 0;
+                                        // A record without a title spawns with the title of the
+                                        // user's aircraft at the start.
+                                        if (retrieveRecord.title == null)
+                                        {
+                                            retrieveRecord.title = ActualPlaneRecordFlightInfoStructInit.title;
+                                        }
+                                        // A record with an empty title is not spawned but still
+                                        // uses up its index, so later records keep their tag
+                                        // numbers.
+                                        if ((j == 0) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
+                                        }
+                                        if ((j == 1) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
+                                        }
+                                        if ((j == 2) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
+                                        }
+                                        if ((j == 3) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
+                                        }
+                                        if ((j == 4) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
+                                        }
+                                        if ((j == 5) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
+                                        }
+                                        if ((j == 6) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
+                                        }
+                                        if ((j == 7) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
+                                        }
+                                        if ((j == 8) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
+                                        }
+                                        if ((j == 9) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
+                                        }
+                                        if ((j == 10) && (retrieveRecord.title.Length != 0))
+                                        {
+                                            simConnect.AICreateNonATCAircraft_EX1(retrieveRecord.title, "", record.TailNumber, setInitPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
+                                        }
+                                        j++;
+                                    }
+                                    bAIIsCreated = true;
+                                }
+                                else if (IsMainAI && !bMainAIIsCreated)
+                                {
+                                    // Without multi-AI playback, the main recording may still be
+                                    // flown by a single AI aircraft, created once.
+                                    CreateAIAirplane(registryTests);
+                                    bMainAIIsCreated = true;
+                                }
+                                if (IsVideoRenderingFrameByFrameEnabled)
+                                {
+                                    // Frame-by-frame video rendering slows each frame by 100 ms.
+                                    // This blocks the thread that delivers frame events.
+                                    Thread.Sleep(100);
+                                }
+                                // The plain recording is replayed when there is neither AI traffic
+                                // nor an instant replay; an instant replay uses its own mapper.
+                                if (!PlayAI && instantReplayRecordFlightInfoClass is null)
+                                {
+                                    QueryMapper(0, registryTests.FrameValue);
+                                }
+                                else if (instantReplayRecordFlightInfoClass != null)
+                                {
+                                    CallMapper(0, registryTests.FrameValue);
+                                }
+                                else
+                                {
+                                    if (codeTests != null)
+                                    {
+                                        // While any AI record is still playing, playback keeps
+                                        // advancing. Once all have finished, the two AI objects
+                                        // are frozen in altitude, attitude and position so they
+                                        // stay where the replay left them.
+                                        bool weNeedToDeleteFirstAIpart = false;
+                                        foreach (RecordFlightInfo kvp in codeTests)
+                                        {
+                                            if (kvp.IsPlaying == true)
+                                            {
+                                                weNeedToDeleteFirstAIpart = true;
+                                            }
+                                        }
+                                        if (weNeedToDeleteFirstAIpart)
+                                        {
+                                            QueryMapper(0, registryTests.FrameValue);
+                                        }
+                                        else
+                                        {
+                                            SetOperation("FREEZE_ALTITUDE_SET", "1", "double", AIObjectID);
+                                            SetOperation("FREEZE_ATTITUDE_SET", "1", "double", AIObjectID);
+                                            SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", AIObjectID);
+                                            SetOperation("FREEZE_ALTITUDE_SET", "1", "double", AIObjectID1);
+                                            SetOperation("FREEZE_ATTITUDE_SET", "1", "double", AIObjectID1);
+                                            SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", AIObjectID1);
+                                        }
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                // This is the recording path; per-frame data retrieval starts
+                                // here.
+                                adapterTests = false;
+                                StartRetreiveDataFromSimulatorOnFrame(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, false);
+                            }
+                            return;
+                        }
+                    }
+                }
+                else
+                {
+                    // Ghost mode asks for ghost data on every visual frame, and only when the
+                    // values have changed.
+                    simConnect.RequestDataOnSimObject(DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoGhost, DEFINITIONS_CUSTOM.RecordFlightInfoStructGhost, 0, SIMCONNECT_PERIOD.VISUAL_FRAME, SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public override void OnPaused(SimEnvEventArgs e)
+        {
+            // This flag stops the fly-by data requests and the per-frame record and play path
+            // until OnUnpaused clears it.
+            procTests = true;
+            if (IsGhostModeActivated)
+            {
+                // The ghost is frozen in all three axes so that it holds its pose while the
+                // simulator is paused.
+                SetOperation("FREEZE_ALTITUDE_SET", "1", "double", IDGHOST);
+                SetOperation("FREEZE_ATTITUDE_SET", "1", "double", IDGHOST);
+                SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", IDGHOST);
+            }
+        }
+        public override void OnUnpaused(SimEnvEventArgs e)
+        {
+            procTests = false;
+        }
+
+
+        /// <summary>
+        /// This takes an object so it can be used as a callback with a state argument. It works
+        /// only while a session is recording or playing.
+        /// </summary>
+        private static void DefineMapper(object key)
+        {
+            FSConnEngine _this = key as FSConnEngine;
+            if (key == null)
+                return;
+            if (_this.registryTests != null)
+            {
+                if ((_this.registryTests.IsInRecording) || (_this.registryTests.IsPlaying))
+                {
+                    _this.LoginMapper();
+                }
+            }
+
+        }
+
+        private static void CustomizeMapper(FSConnEngine instance)
+        {
+            instance.Timer60();
+        }
+
+        public override void OnDefaultRate(SimEnvEventArgs e)
+        {
+            base.OnDefaultRate(e);
+            if (registryTests != null)
+            {
+                // GetHashCode on an enum returns its underlying value, so this compares the sample
+                // rate with the numeric value of DEFAULT.
+                if (registryTests.SampleRate.Equals(SimEnvConnEngine.SYSTEMEVENTS.DEFAULT.GetHashCode()))
+                {
+                    if (registryTests.IsInRecording)
+                    {
+                        // With DEFAULT sampling, recording pulls data from the simulator and
+                        // playback starts the mapper at index 0.
+                        StartRetreiveDataFromSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, false);
+                    }
+                    else if (registryTests.IsPlaying)
+                    {
+                        StartMapper(0);
+                    }
+                }
+            }
+        }
+
+        private void ComputeMapper(SYSTEMEVENTS init)
+        {
+            // The flight is saved under an empty name when no path is set or the recovery system
+            // is on.
+            string fltFile = String.Empty;
+            if ((registryTests.FilePath.Length != 0) && (IsRecoverySystemActivated == false))
+            {
+                // For example, path "Flights" and name "Run1" give "Flights\Run1.FLT".
+                fltFile = registryTests.FilePath + "\\" + registryTests.FileName + ".FLT";
+            }
+            // The flight is saved before any data is streamed, so the file holds the starting
+            // state of the recording.
+            simConnect.FlightSave(fltFile, null, "quadaTro Replay Created File.", 0);
+
+            // Only FRAME sampling starts streaming here. DEFAULT sampling starts it in
+            // OnDefaultRate.
+            if (System.Convert.ToInt32(init) == (System.Convert.ToInt32(SYSTEMEVENTS.FRAME)))
+            {
+                StartRetreiveDataFromSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, true);
+            }
+        }
+        private void PopMapper()
+        {
+            // Stopping is skipped when there is no simulator connection.
+            if (isConnectedToSimEngine)
+            {
+                StopRetreiveDataFromSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo);
+            }
+        }
+        public void stopInstantReplayRecordingFlightInfoFromSimulator()
+        {
+            if (isConnectedToSimEngine)
+            {
+                StopRetreiveDataFromSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo);
+            }
+        }
+
+        public void PlayRecordFlightInfoIntoSimulator()
+        {
+
+        }
+    }
+}

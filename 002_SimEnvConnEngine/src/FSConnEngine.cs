@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.FlightSimulator.SimConnect;
+using SharpKml.Base;
+using VersionUtil;
+
+namespace SimEnvConnEngine
+{
+	public partial class FSConnEngine : SimEnvConnEngine
+	{
+		public bool SaveReplayWithDynamicTextAttached(DateTime dynamicStartTime, string dynamicText, string cameraNo, double dynamicAltitude, string activateOADactivateGears)
+		{
+			if (registryTests != null)
+			{
+				if (registryTests.flightinfoHash.tableFlightInfo.Count == 0)
+					return false;
+				DateTime tempDateTime = new DateTime(dynamicStartTime.Year, dynamicStartTime.Month, dynamicStartTime.Day, dynamicStartTime.Hour, dynamicStartTime.Minute, dynamicStartTime.Second, 0);
+				int k = 0;
+				bool found = false;
+				List<int> indexesToDelete = new List<int>();
+				List<int> indexesToDeleteCC = new List<int>();
+				List<int> indexesToDeleteOA = new List<int>();
+				List<int> indexesToDeleteLG = new List<int>();
+
+				foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> kv in registryTests.OptionalFrameAttachedEvents)
+				{
+					if (kv.Key == tempDateTime)
+					{
+						//Finding and adding to list the indexesToDelete for them to be deleted from the list
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+							indexesToDelete.Add(k);
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString())
+							indexesToDeleteCC.Add(k);
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString() && dynamicAltitude != 0)
+							indexesToDeleteOA.Add(k);
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
+							indexesToDeleteLG.Add(k);
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
+							found = false;
+						else
+							found = true;
+					}
+					k++;
+				}
+				if (!found)
+				{
+					registryTests.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString(), dynamicText)));
+					registryTests.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString(), cameraNo)));
+					DateTime maxDateTime = System.DateTime.MaxValue;
+					registryTests.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(maxDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString(), dynamicAltitude.ToString())));
+					registryTests.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString(), activateOADactivateGears.ToString())));
+				}
+				else
+				{
+					foreach (int kvp in indexesToDelete)
+					{
+						registryTests.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString(), dynamicText));
+					}
+					foreach (int kvp in indexesToDeleteCC)
+					{
+						registryTests.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString(), cameraNo));
+					}
+					foreach (int kvp in indexesToDeleteOA)
+					{
+						registryTests.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(DateTime.MaxValue, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString(), dynamicAltitude.ToString()));
+					}
+					foreach (int kvp in indexesToDeleteLG)
+					{
+						registryTests.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString(), activateOADactivateGears.ToString()));
+					}
+				}
+				if (registryTests.FrameValue != -1)
+				{
+					registryTests.SaveReplayWithOptionalFrameAttachedEvents(0, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+				}
+				else
+				{
+					registryTests.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+				}
+				return true;
+			}
+			else
+				return false;
+		}
+
+		public bool DeleteReplayWithDynamicTextAttached(DateTime dynamicStartTime)
+		{
+			if (registryTests == null)
+				return false;
+			if (registryTests.flightinfoHash.tableFlightInfo.Count != 0)
+			{
+				DateTime tempDateTime = new DateTime(dynamicStartTime.Year, dynamicStartTime.Month, dynamicStartTime.Day, dynamicStartTime.Hour, dynamicStartTime.Minute, dynamicStartTime.Second, 0);
+				int k = 0;
+				bool removed = false;
+				List<int> indexesToDelete = new List<int>();
+				List<int> indexesToDeleteCC = new List<int>();
+				List<int> indexesToDeleteOA = new List<int>();
+				List<int> indexesToDeleteLG = new List<int>();
+
+				foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> kv in registryTests.OptionalFrameAttachedEvents)
+				{
+					if (kv.Key == tempDateTime)
+					{
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+							indexesToDelete.Add(k);
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString())
+							indexesToDeleteCC.Add(k);
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
+						{
+							this.m_CodeSchema = 0;
+							indexesToDeleteOA.Add(k);
+						}
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
+						{
+							this.m_WrapperSchema = -1;
+							indexesToDeleteLG.Add(k);
+						}
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
+							removed = false;
+						else
+							removed = true;
+					}
+					if (kv.Key == DateTime.MaxValue)
+					{
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
+						{
+							this.m_CodeSchema = 0;
+							indexesToDeleteOA.Add(k);
+						}
+						removed = true;
+					}
+					k++;
+				}
+				if (removed)
+				{
+					int i = 0;
+					List<KeyValuePair<DateTime, KeyValuePair<string, string>>> tempKvList = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
+					foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> kv in registryTests.OptionalFrameAttachedEvents)
+					{
+						if (!indexesToDelete.Contains(i))
+						{
+							if (registryTests.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+								tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
+						}
+						if (!indexesToDeleteCC.Contains(i))
+						{
+							if (registryTests.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString())
+								tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
+						}
+						if (!indexesToDeleteOA.Contains(i))
+						{
+							if (registryTests.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
+								tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
+						}
+						if (!indexesToDeleteLG.Contains(i))
+						{
+							if (registryTests.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
+								tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
+						}
+						i++;
+					}
+					registryTests.OptionalFrameAttachedEvents = tempKvList;
+					definitionTests = tempKvList;
+				}
+				if (registryTests.FrameValue != -1)
+				{
+					registryTests.SaveReplayWithOptionalFrameAttachedEvents(0, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+				}
+				else
+				{
+					registryTests.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+				}
+				return true;
+			}
+			else
+				return false;
+		}
+		public void RegisterDataDefineVarPosEx<T>(Enum defineId, Enum requestId, Type type)
+		{
+			if (this.isConnectedToSimEngine || this.simConnect != null)
+			{
+				simConnect.AddToDataDefinition(defineId, "Plane Pitch Degrees", "degrees", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "Plane Bank Degrees", "degrees", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "Plane Heading Degrees True", "degrees", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				// Gear
+				simConnect.AddToDataDefinition(defineId, "GEAR HANDLE POSITION", "Bool", SIMCONNECT_DATATYPE.INT32, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "SIM ON GROUND", "Bool", SIMCONNECT_DATATYPE.INT32, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "VELOCITY BODY Z", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "VELOCITY BODY X", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "VELOCITY BODY Y", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "VELOCITY WORLD Z", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "VELOCITY WORLD X", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "VELOCITY WORLD Y", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ACCELERATION WORLD Z", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ACCELERATION WORLD X", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ACCELERATION WORLD Y", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ACCELERATION BODY Z", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ACCELERATION BODY X", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ACCELERATION BODY Y", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				//Rotation
+				simConnect.AddToDataDefinition(defineId, "ROTATION VELOCITY BODY Z", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ROTATION VELOCITY BODY X", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ROTATION VELOCITY BODY Y", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				//Additional aircraft control surfaces
+				simConnect.AddToDataDefinition(defineId, "YOKE Y POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "YOKE X POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "RUDDER PEDAL POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "RUDDER POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ELEVATOR POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "AILERON POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ELEVATOR TRIM POSITION", "Radians", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+			}
+		}
+
+		public void RegisterDataDefineVarPos<T>(Enum defineId, Enum requestId, Type type)
+		{
+			if (this.isConnectedToSimEngine || this.simConnect != null)
+			{
+				simConnect.AddToDataDefinition(defineId, "Plane Latitude", "degrees", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "Plane Longitude", "degrees", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "PLANE ALTITUDE", "Feet", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "Plane Pitch Degrees", "degrees", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "Plane Bank Degrees", "degrees", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "Plane Heading Degrees True", "degrees", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				// Gear
+				simConnect.AddToDataDefinition(defineId, "GEAR HANDLE POSITION", "Bool", SIMCONNECT_DATATYPE.INT32, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "SIM ON GROUND", "Bool", SIMCONNECT_DATATYPE.INT32, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "VELOCITY WORLD Z", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "VELOCITY WORLD X", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "VELOCITY WORLD Y", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				//Acceleration
+				simConnect.AddToDataDefinition(defineId, "ACCELERATION WORLD Z", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ACCELERATION WORLD X", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ACCELERATION WORLD Y", "Feet per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				//Additional aircraft control surfaces
+				simConnect.AddToDataDefinition(defineId, "YOKE Y POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "YOKE X POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "RUDDER PEDAL POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "RUDDER POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ELEVATOR POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "AILERON POSITION", "Position", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "ELEVATOR TRIM POSITION", "Radians", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "GEAR LEFT POSITION", "Percent", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "GEAR RIGHT POSITION", "Percent", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.AddToDataDefinition(defineId, "GEAR CENTER POSITION", "Percent", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+			}
+		}
+		public void RegisterDataDefineVarIsRep<T>(Enum defineId, Enum requestId, Type type)
+		{
+			if (this.isConnectedToSimEngine || this.simConnect != null)
+			{
+				simConnect.ClearDataDefinition(defineId);
+				simConnect.AddToDataDefinition(defineId, "L:IS_REPLAY_MODE_ACTIVE", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
+				simConnect.RegisterDataDefineStruct<RecordFlightInfo.RecordFlightInfoStructIsReplayEnabled>(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructIsReplayEnabled);
+			}
+		}
+	}
+}

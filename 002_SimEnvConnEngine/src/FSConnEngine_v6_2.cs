@@ -1,0 +1,995 @@
+using Microsoft.FlightSimulator.SimConnect;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Threading;
+using System.Diagnostics;
+using System.Timers;
+using Timer = System.Timers.Timer;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using System.Linq;
+using SharpKml.Engine;
+
+using System.Collections.Concurrent;
+using System.Security.Cryptography;
+
+namespace SimEnvConnEngine
+{
+    public partial class FSConnEngine : SimEnvConnEngine
+    {
+        #region Vars
+        private List<Hashtable> m_WrapperTests = new List<Hashtable>();        
+
+        private string _ContextTests="0";
+
+        private bool adapterTests = true;
+
+        private int _HelperTests = -1;
+        private int producerTests = -1;
+
+        private int writerTests = 1;
+
+        private double specificationTests= 4;
+
+        // Timers
+        private int singletonTests=-1;
+        private System.Timers.Timer m_BridgeTests = new System.Timers.Timer(3000);
+
+        private System.Timers.Timer tokenTests = new System.Timers.Timer(1000);
+        private System.Timers.Timer m_ParamTests = new System.Timers.Timer(33);
+        private System.Timers.Timer algoTests = new System.Timers.Timer(3000);
+        private System.Timers.Timer filterTests = new System.Timers.Timer(5);
+        private System.Timers.Timer _StubTests = new System.Timers.Timer(20000);
+
+        private int _SetterTests = -1;
+        public int PLAYAIFRAMEOFFSET = 4;
+
+        private int m_DispatcherTests = -1;
+        
+        private int _StatusTests=-1;
+
+        private bool m_TokenizerTests = true;
+
+        private double customerTests = 6372.8; // In kilometers
+
+        private double serializerTests = Math.PI;
+
+        private readonly Dictionary<uint, ReplayPredictionState> m_ListenerTests = new Dictionary<uint, ReplayPredictionState>();
+
+        private readonly object exporterTests = new object();
+
+        private HelperCameraList rulesTests = new HelperCameraList();
+        
+        private double configurationSchema = 200;
+        private double m_ModelSchema = 500000;
+        private int baseSchema = 10;
+        
+        private double identifierSchema = 200;
+        private int reponseSchema = 5000;
+
+        public uint MainAIObjectID = 9911;
+        public uint AIObjectID = 991;
+        public uint AIObjectID1 = 991;
+        public uint AIObjectID2 = 991;
+        public uint AIObjectID3 = 991;
+        public uint AIObjectID4 = 991;
+        public uint AIObjectID5 = 991;
+        public uint AIObjectID6 = 991;
+        public uint AIObjectID7 = 991;
+        public uint AIObjectID8 = 991;
+        public uint AIObjectID9 = 991;
+        public uint AIObjectID10 = 991;
+
+        private int m_ComposerTests = -1;
+
+        private double _PrototypeTests =-1;
+
+        private readonly List<(double trackDistanceMeters, RecordFlightInfo.RecordFlightInfoStruct snapshot)> m_ErrorSchema = new List<(double, RecordFlightInfo.RecordFlightInfoStruct)>();
+        private readonly List<double> m_ParameterSchema = new List<double>();
+        private readonly List<DateTime> accountSchema = new List<DateTime>();
+
+        private readonly Dictionary<int, uint> m_RegSchema = new Dictionary<int, uint>();
+
+        private readonly Dictionary<int, int> m_PrinterSchema = new Dictionary<int, int>();
+        private readonly Queue<(int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot)> broadcasterSchema =
+            new Queue<(int, int, RecordFlightInfo.RecordFlightInfoStruct)>();
+        private readonly Queue<(int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot)> structSchema =
+            new Queue<(int, int, RecordFlightInfo.RecordFlightInfoStruct)>();
+
+        private readonly Dictionary<int, int> _PropertySchema = new Dictionary<int, int>();
+        private readonly HashSet<uint> m_RequestSchema = new HashSet<uint>();
+
+        private readonly object visitorSchema = new object();
+        private AutoResetEvent exceptionSchema = new AutoResetEvent(false);
+        private int comparatorSchema = -1;
+        private int merchantSchema = -1;
+
+        public List<SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY> TitleAndLiveries = new List<SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY>();
+        public List<string> TitleAndLiveriesString = new List<string>();
+
+        private DateTime _IteratorSchema = DateTime.MinValue;
+        public bool IsLoopPlayEnabled = true;
+        private double m_WrapperSchema = -1;
+        private uint _RecordSchema = 99999;
+        public uint AIObjectsRange = 1000;
+        private bool proxySchema = true;
+        private bool parserSchema = true;
+        private bool adapterSchema = true;
+        private double _ProductSchema = -1;
+        private double m_ThreadSchema = -1;
+        private DateTime m_ProducerSchema = DateTime.Now;
+        private DateTime candidateSchema = DateTime.Now;
+        private double readerSchema = 0.9;
+
+        public List<KeyValuePair<string, string>> CLVList = new List<KeyValuePair<string, string>>();
+
+        private bool processSchema = true;
+        private DateTime interceptorSchema = DateTime.UtcNow;
+        private Stopwatch _ParamSchema = new Stopwatch();
+        private readonly Dictionary<string, ulong> algoSchema = new Dictionary<string, ulong>(StringComparer.OrdinalIgnoreCase);
+
+        public double PathMarkerWindowBehindMeters { get; set; } = 500000;
+        public double PathMarkerSegmentsMeters {get; set; } = 1000;
+        public string PathMarkerSimObjectTitle { get; set; } = "";
+       
+        #endregion
+
+        /// <summary>
+        /// Connects immediately; a failed connection is swallowed, so the engine can exist
+        /// unconnected.
+        /// </summary>
+        public FSConnEngine(string connectionName, List<string> names, bool isCustomV1, uint ruleId)
+            : base(connectionName, names, ruleId)
+        {
+            ruleSchema = ruleId;
+
+            CustomV1 = isCustomV1;
+
+            ValidateBase();
+
+
+            codeTests = new List<RecordFlightInfo>();
+
+            try
+            {
+                this.ConnectToSim(true, false);
+            }
+            catch (Exception)
+            { 
+            }
+        }
+
+        /// <summary>
+        /// Same setup as the connecting constructor, but it never calls ConnectToSim.
+        /// </summary>
+        public FSConnEngine(string connectionName, List<string> names, bool isCustomV1, uint ruleId, bool skipConnect)
+        : base(connectionName, names, ruleId)
+        {
+            ruleSchema = ruleId;
+
+            CustomV1 = isCustomV1;
+            
+            ValidateBase();
+
+
+            codeTests = new List<RecordFlightInfo>();
+        }
+
+        public FSConnEngine(string connectionName, List<string> names, bool isCustomV1, bool isMainAI, Enum request)
+            : base(connectionName, names, 0)
+        {
+            requestId = (CreateSnapTag)request;
+            
+            IsMainAI = isMainAI;
+
+            CustomV1 = isCustomV1;
+            
+            ValidateBase();
+
+
+            codeTests = new List<RecordFlightInfo>();
+
+            try
+            {
+                this.ConnectToSim(true, false);
+            }
+            catch (Exception)
+            { 
+            }
+        }
+
+        public FSConnEngine(string connectionName, List<string> names, bool isCustomV1, bool isMainAI, Enum request, bool skipConnect)
+        : base(connectionName, names, 0)
+        {
+            requestId = (CreateSnapTag)request;
+            
+            IsMainAI = isMainAI;
+
+            CustomV1 = isCustomV1;
+            
+            ValidateBase();
+
+
+            codeTests = new List<RecordFlightInfo>();
+        }
+
+        public FSConnEngine(bool isCustomV1) : base()
+        {
+            CustomV1 = isCustomV1;
+
+        }
+
+        public void CreateAIAirplane(RecordFlightInfo recordFlightInfo)
+        {
+            RecordFlightInfo.RecordFlightInfoStruct flightInfo;
+            SIMCONNECT_DATA_INITPOSITION initPosition;
+            List<KeyValuePair<DateTime, KeyValuePair<string, string>>> attachedEvents;
+
+            int itemIndex;
+            itemIndex = 0;
+
+            // Takes the item at index 0 to obtain the starting position for the spawned aircraft.
+            var itemToPlay = recordFlightInfo.GetItemToPlay(out itemIndex, 0, out attachedEvents, 60);
+
+            flightInfo = (RecordFlightInfo.RecordFlightInfoStruct)itemToPlay.Value;
+
+            initPosition = new SIMCONNECT_DATA_INITPOSITION();
+            initPosition.Altitude = flightInfo.altitude;
+            initPosition.Latitude = flightInfo.latitude;
+            initPosition.Longitude = flightInfo.longitude;
+            initPosition.Pitch = flightInfo.pitch;
+            initPosition.Bank = flightInfo.bank;
+            initPosition.Heading = flightInfo.heading;
+            initPosition.OnGround = (uint)(flightInfo.IsSimOnGround ? 1 : 0);
+            // The aircraft is spawned with zero airspeed; replay frames drive its motion
+            // afterwards.
+            initPosition.Airspeed = 0;
+
+
+
+            this.simConnect.AICreateNonATCAircraft(flightInfo.title, recordFlightInfo.TailNumber, initPosition, requestId);
+
+        }
+
+        public bool StartThreadForLimitInstantReplayRecords()
+        {
+            // Pruning only applies in instant-replay mode; otherwise nothing is started and false
+            // is returned.
+            if (this.IsInstantReplayModeActive == false)
+                return false;
+
+            //We'll use a worker and timer
+            this._PoolTests = new BackgroundWorker();
+            this._PoolTests.DoWork += new DoWorkEventHandler(IK_Poll_WorkerDoWork);
+
+            this.m_BridgeTests.Elapsed += new ElapsedEventHandler(tmr_Evt);
+            this.m_BridgeTests.Start();
+
+            return true;
+        }
+
+        /// <summary>
+        /// Fires every 3 seconds and skips the tick while the previous prune is still running, so
+        /// only one prune works on the table at a time.
+        /// </summary>
+        void tmr_Evt(Object sender, ElapsedEventArgs e)
+        {
+            if (this.instantReplayRecordFlightInfoClass != null)
+                if (this._PoolTests.IsBusy == false)
+                    this._PoolTests.RunWorkerAsync(this.instantReplayRecordFlightInfoClass.flightinfoHash);
+
+        }
+
+        /// <summary>
+        /// Runs on the background worker; the argument is the instant-replay hash passed in by
+        /// tmr_Evt. Any exception ends this pass quietly, and the next timer tick tries again.
+        /// </summary>
+        void IK_Poll_WorkerDoWork(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                RecordFlightInfoHash flightInfoHash = (RecordFlightInfoHash)e.Argument;
+
+                // Records whose key time is more than two minutes before the current UTC time are
+                // dropped.
+                TimeSpan maxAge = new TimeSpan(0, 2, 0);
+
+                // Iterate over a clone so that removing entries from the live table does not break
+                // the enumeration.
+                foreach (DictionaryEntry entry in (Hashtable)flightInfoHash.tableFlightInfo._hashTable.Clone())
+                {
+                    DateTime now = DateTime.UtcNow;
+
+                    DateTime recordTime = (DateTime)entry.Key;
+
+                    // Keys are compared with UtcNow, so record times must be stored as UTC or the
+                    // age check is off by the local offset.
+                    if ((now - recordTime) > maxAge)
+                    {
+                        flightInfoHash.tableFlightInfo._hashTable.Remove(recordTime);
+                    }
+                }
+
+
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public bool SaveReplayWithOptionalFrameAttachedEvents()
+        {
+            // With nothing recorded there is nothing to save, so false is returned.
+            if (this.registryTests.flightinfoHash.tableFlightInfo.Count == 0)
+                return false;
+
+
+            // FrameValue -1 selects a fixed frame taken from systemTests; any other value passes 0
+            // for a varying frame.
+            if (registryTests.FrameValue == -1)
+            { //set a fixed frame
+                registryTests.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false, this.CLVList, this.IsCLVEnabled);
+            }
+            else
+            { //sets a varying frame
+                registryTests.SaveReplayWithOptionalFrameAttachedEvents(0, false, this.CLVList, this.IsCLVEnabled);
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Bumps and returns a per-index counter, starting at 1. ListMapper also bumps it, so a
+        /// marker reloaded after an unload gets a new number.
+        /// </summary>
+        private int CalcMapper(int trailIndex)
+        {
+            int count = 1;
+            if (this._PropertySchema.TryGetValue(trailIndex, out int existing))
+            {
+                count = existing + 1;
+            }
+
+            this._PropertySchema[trailIndex] = count;
+            return count;
+        }
+
+
+        /// <summary>
+        /// Number of creation requests still outstanding for this index; 0 when none.
+        /// </summary>
+        private int StopMapper(int trailIndex)
+        {
+            if (this.m_PrinterSchema.TryGetValue(trailIndex, out int count))
+                return count;
+
+            return 0;
+        }
+
+        /// <summary>
+        /// Records one more outstanding creation for the index. Every call must be balanced by
+        /// ReflectMapper once the request fails or is dropped.
+        /// </summary>
+        private void RegisterMapper(int trailIndex)
+        {
+            int count;
+
+            if (!this.m_PrinterSchema.TryGetValue(trailIndex, out count))
+            {
+                this.m_PrinterSchema[trailIndex] = 1;
+                return;
+            }
+
+            this.m_PrinterSchema[trailIndex] = count + 1;
+        }
+
+        /// <summary>
+        /// Releases one outstanding creation and removes the entry when the count reaches zero, so
+        /// StopMapper returns 0 again.
+        /// </summary>
+        private void ReflectMapper(int trailIndex)
+        {
+            if (!this.m_PrinterSchema.TryGetValue(trailIndex, out int count))
+                return;
+
+            count--;
+            if (count <= 0)
+            {
+                this.m_PrinterSchema.Remove(trailIndex);
+                return;
+            }
+
+            this.m_PrinterSchema[trailIndex] = count;
+        }
+
+        /// <summary>
+        /// Lower-bound binary search on marker track distance: returns the first marker index whose
+        /// distance is &gt;= distanceMeters, or -1 when the list is empty or every marker lies
+        /// before it. This relies on m_ErrorSchema being sorted by distance, which VerifyMapper
+        /// builds in ascending order.
+        /// </summary>
+        private int DestroyMapper(double distanceMeters)
+        {
+            if (this.m_ErrorSchema.Count == 0)
+                return -1;
+
+            int low = 0;
+            int high = this.m_ErrorSchema.Count - 1;
+            int index = this.m_ErrorSchema.Count;
+
+            while (low <= high)
+            {
+                int mid = low + ((high - low) / 2);
+                if (this.m_ErrorSchema[mid].trackDistanceMeters >= distanceMeters)
+                {
+                    index = mid;
+                    high = mid - 1;
+                }
+                else
+                {
+                    low = mid + 1;
+                }
+            }
+
+            if (index < this.m_ErrorSchema.Count)
+                return index;
+
+            return -1;
+        }
+
+        /// <summary>
+        /// Upper-bound binary search: returns the last marker index whose distance is &lt;=
+        /// distanceMeters, or -1 when every marker lies beyond it or the list is empty.
+        /// </summary>
+        private int MapMapper(double distanceMeters)
+        {
+            if (this.m_ErrorSchema.Count == 0)
+                return -1;
+
+            int low = 0;
+            int high = this.m_ErrorSchema.Count - 1;
+            int index = -1;
+
+            while (low <= high)
+            {
+                int mid = low + ((high - low) / 2);
+                if (this.m_ErrorSchema[mid].trackDistanceMeters <= distanceMeters)
+                {
+                    index = mid;
+                    low = mid + 1;
+                }
+                else
+                {
+                    high = mid - 1;
+                }
+            }
+
+            return index;
+        }
+
+        /// <summary>
+        /// Forgets all marker state and resets the cached window so the next pass recomputes it.
+        /// Ids are collected under the lock, but removal calls to the sim are made after releasing
+        /// it. Ids of 0 are never sent.
+        /// </summary>
+        private void AwakeMapper(bool removeObjects = true)
+        {
+            var objectIds = new List<uint>();
+
+            lock (this.visitorSchema)
+            {
+                this.comparatorSchema = -1;
+                this.merchantSchema = -1;
+
+                if (removeObjects)
+                {
+                    var uniqueIds = new HashSet<uint>();
+                    foreach (KeyValuePair<int, uint> marker in this.m_RegSchema)
+                    {
+                        if (marker.Value != 0)
+                            uniqueIds.Add(marker.Value);
+                    }
+
+                    foreach (uint pendingId in this.m_RequestSchema)
+                    {
+                        if (pendingId != 0)
+                            uniqueIds.Add(pendingId);
+                    }
+
+                    objectIds.AddRange(uniqueIds);
+                }
+
+                this.m_RegSchema.Clear();
+                this._PropertySchema.Clear();
+                this.m_PrinterSchema.Clear();
+                this.m_RequestSchema.Clear();
+                while (this.broadcasterSchema.Count > 0) this.broadcasterSchema.Dequeue();
+                while (this.structSchema.Count > 0) this.structSchema.Dequeue();
+            }
+
+            if (!removeObjects)
+                return;
+
+            try
+            {
+                foreach (uint objectId in objectIds)
+                {
+                    try
+                    {
+                        this.simConnect.AIRemoveObject(objectId, CreateSnapTag.REQUEST_RemovePathMarker);
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// Clears the track tables so that RateMapper rebuilds them on the next frame.
+        /// </summary>
+        private void CompareMapper()
+        {
+            lock (this.visitorSchema)
+            {
+                this.m_ErrorSchema.Clear();
+                this.m_ParameterSchema.Clear();
+                this.accountSchema.Clear();
+                this.comparatorSchema = -1;
+                this.merchantSchema = -1;
+            }
+        }
+
+/// <summary>
+/// Rebuilds three parallel track tables from the cloned records: one time per record
+/// (accountSchema), the cumulative distance per record (m_ParameterSchema), and interpolated marker
+/// snapshots at every spacing step (m_ErrorSchema). The first record always seeds all three at
+/// distance 0.
+/// </summary>
+private void VerifyMapper()
+{
+    this.CompareMapper();
+
+    if (!this.IsPathMarkerEnabled || this.registryTests == null)
+        return;
+
+    ArrayList records = this.registryTests.tableFlightInfoClonePerf;
+    if (records == null || records.Count < 1)
+        return;
+
+    // Interpolated snapshots; spacing comes from PathMarkerSpacingFt.
+    double spacingMeters = Math.Max(1.0, this.PathMarkerSpacingFt * 0.3048);
+    double totalDistance = 0.0;
+    double nextMarkerDistance = 0.0;
+
+    DictionaryEntry prev = (DictionaryEntry)records[0];
+    DateTime startSnap = (DateTime)prev.Key;
+    RecordFlightInfo.RecordFlightInfoStruct prevSnap =
+        (RecordFlightInfo.RecordFlightInfoStruct)prev.Value;
+
+    lock (this.visitorSchema)
+    {
+        this.accountSchema.Add(startSnap);
+        this.m_ParameterSchema.Add(0.0);
+        this.m_ErrorSchema.Add((0.0, prevSnap));
+    }
+
+    nextMarkerDistance = spacingMeters;
+
+    for (int i = 1; i < records.Count; i++)
+    {
+        DictionaryEntry cur = (DictionaryEntry)records[i];
+        DateTime curSnap = (DateTime)cur.Key;
+        RecordFlightInfo.RecordFlightInfoStruct curInfo =
+            (RecordFlightInfo.RecordFlightInfoStruct)cur.Value;
+
+        // The distance helper's result is multiplied by 1000, so it is taken to be kilometres.
+        double segmentMeters = RecordFlightInfo.CalculateDistance(
+            prevSnap.latitude, prevSnap.longitude,
+            curInfo.latitude, curInfo.longitude) * 1000.0;
+
+        double previousDistance = totalDistance;
+        totalDistance += segmentMeters;
+
+        lock (this.visitorSchema)
+        {
+            this.accountSchema.Add(curSnap);
+            this.m_ParameterSchema.Add(totalDistance);
+        }
+
+        // Zero-length segments are skipped, which avoids dividing by zero in the fraction. A long
+        // segment can emit several markers in one pass.
+        while (segmentMeters > 0.0001 && totalDistance >= nextMarkerDistance)
+        {
+            // Fraction of the current segment at which the next marker falls. For example, with
+            // previousDistance 1000, segmentMeters 400 and nextMarkerDistance 1152.4, c is 0.381.
+            // It is clamped to 0..1 for rounding safety.
+            double c = (nextMarkerDistance - previousDistance) / segmentMeters;
+            if (c < 0.0) c = 0.0;
+            if (c > 1.0) c = 1.0;
+
+            RecordFlightInfo.RecordFlightInfoStruct snap =
+                InterpolateSnap(prevSnap, curInfo, c);
+
+            lock (this.visitorSchema)
+            {
+                this.m_ErrorSchema.Add((nextMarkerDistance, snap));
+            }
+
+            nextMarkerDistance += spacingMeters;
+
+            // Hard stop once marker distance passes 1e9 m, so the loop cannot run away.
+            if (nextMarkerDistance > 1e9) break;
+        }
+
+        prevSnap = curInfo;
+    }
+
+    lock (this.visitorSchema)
+    {
+        if (this.m_ErrorSchema.Count == 0)
+            this.m_ErrorSchema.Add((0.0, prevSnap));
+    }
+}
+
+/// <summary>
+/// Linear blend of position and attitude between two snapshots by t in 0..1. All other fields are
+/// copied from a.
+/// </summary>
+private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
+    RecordFlightInfo.RecordFlightInfoStruct a,
+    RecordFlightInfo.RecordFlightInfoStruct b,
+    double t)
+{
+    var r = a;
+    r.latitude = a.latitude + (b.latitude - a.latitude) * t;
+    r.longitude = a.longitude + (b.longitude - a.longitude) * t;
+    r.altitude = a.altitude + (b.altitude - a.altitude) * t;
+    r.pitch = (float)(a.pitch + (b.pitch - a.pitch) * t);
+    r.bank = (float)(a.bank + (b.bank - a.bank) * t);
+    r.heading = (float)(a.heading + (b.heading - a.heading) * t);
+    // On-ground state is not interpolated; it is taken from whichever endpoint is nearer.
+    r.IsSimOnGround = t < 0.5 ? a.IsSimOnGround : b.IsSimOnGround;
+    return r;
+}
+
+        /// <summary>
+        /// Works out which marker indices fall in the distance window around this frame, then loads
+        /// and unloads them on a background worker. It does nothing while a previous load pass is
+        /// still running, or when there is no sim connection or no marker title.
+        /// </summary>
+        private void RateMapper(int frameIndex)
+        {
+            if (!this.IsPathMarkerEnabled || this.dispatcherSchema && this._InterceptorTests.IsBusy || this.simConnect == null || string.IsNullOrWhiteSpace(this.PathMarkerSimObjectTitle))
+                return;
+
+            if (this._WorkerSchema)
+                this._WorkerSchema = false;
+
+            bool needsRebuild;
+            lock (this.visitorSchema)
+                needsRebuild = this.m_ParameterSchema.Count == 0 || this.m_ErrorSchema.Count == 0;
+
+            if (needsRebuild)
+                this.VerifyMapper();
+
+        int firstIndex;
+        int lastIndex;
+
+        lock (this.visitorSchema)
+        {
+            // frameIndex indexes the per-record distance list, not the marker list; the two lists
+            // have different lengths.
+            if (this.m_ParameterSchema.Count == 0 || this.m_ErrorSchema.Count == 0 || frameIndex < 0 || frameIndex >= this.m_ParameterSchema.Count)
+                return;
+
+            double currentTrackDistance = this.m_ParameterSchema[frameIndex];
+            // The window is clamped at 0 and never inverted. For example, at 3000 m with 500 m
+            // behind and 2000 m ahead, the window covers 2500..5000 m.
+            double startDistance = Math.Max(0.0, currentTrackDistance - Math.Max(0.0, this.PathMarkerWindowBehindMeters));
+            double endDistance = Math.Max(startDistance, currentTrackDistance + Math.Max(0.0, this.PathMarkerWindowAheadMeters));
+
+            firstIndex = this.DestroyMapper(startDistance);
+            lastIndex = this.MapMapper(endDistance);
+
+            // No marker lies inside the window; -1/-1 means every loaded marker is unloaded.
+            if (firstIndex < 0 || lastIndex < 0 || lastIndex < firstIndex)
+            {
+                firstIndex = -1;
+                lastIndex = -1;
+            }
+        }
+
+        lock (this.visitorSchema)
+        {
+            // When the window matches the last pass and every marker in it is loaded or pending,
+            // no new work is started.
+            if (this.comparatorSchema == firstIndex && this.merchantSchema == lastIndex)
+            {
+                bool allPresent = true;
+                if (firstIndex >= 0)
+                {
+                    for (int index = firstIndex; index <= lastIndex; index++)
+                    {
+                        // Markers still being created (m_PrinterSchema) count as present.
+                        if (!this.m_RegSchema.ContainsKey(index) && this.StopMapper(index) == 0) { allPresent = false; break; }
+                    }
+                }
+
+                if (allPresent)
+                    return;
+            }
+
+            this.comparatorSchema = firstIndex;
+            this.merchantSchema = lastIndex;
+
+            if (firstIndex >= 0 && lastIndex >= 0)
+            {
+                // Loaded markers outside the window are unloaded. Indices that are neither loaded
+                // nor pending are loaded.
+                this.markersToUnload = this.m_RegSchema.Keys.Where(markerIndex => markerIndex < firstIndex || markerIndex > lastIndex).ToList();
+                this.markersToLoad = new List<int>();
+                for (int index = firstIndex; index <= lastIndex; index++)
+                {
+                    // Markers still being created (m_PrinterSchema) count as present.
+                    if (!this.m_RegSchema.ContainsKey(index) && this.StopMapper(index) == 0)
+                        this.markersToLoad.Add(index);
+                }
+            }
+            else
+            {
+                this.markersToUnload = this.m_RegSchema.Keys.ToList();
+                this.markersToLoad = new List<int>();
+            }
+        }
+
+            if (this._InterceptorTests != null) this._InterceptorTests.DoWork -= this.PostMapper;
+            this._InterceptorTests = new BackgroundWorker();
+            this._InterceptorTests.DoWork += new DoWorkEventHandler(this.PostMapper);
+
+            if (!this._InterceptorTests.IsBusy)
+                this._InterceptorTests.RunWorkerAsync(this);
+        }
+
+        private void PostMapper(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                this.dispatcherSchema = true;
+                FSConnEngine engine = (FSConnEngine)e.Argument;
+
+                foreach (int index in engine.markersToUnload) this.ListMapper(index);
+                foreach (int index in engine.markersToLoad) this.PublishMapper(index);
+            }
+            catch (Exception)
+            {
+                this.dispatcherSchema = false;
+            }
+
+            this.dispatcherSchema = false;
+        }
+
+        /// <summary>
+        /// Maps a replay time to a record index. The time is truncated to whole seconds, clamped to
+        /// the first and last record, and otherwise rounded down to the last record at or before
+        /// it.
+        /// </summary>
+        private int SortMapper(DateTime time)
+        {
+            List<DateTime> times;
+            lock (this.visitorSchema)
+            {
+                if (this.accountSchema == null || this.accountSchema.Count == 0)
+                    return -1;
+
+                // The times are copied under the lock so the search runs without holding it.
+                times = new List<DateTime>(this.accountSchema);
+            }
+
+            DateTime target = new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second, 0);
+            int low = 0;
+            int high = times.Count - 1;
+
+            if (target <= times[0]) return 0;
+            if (target >= times[high]) return high;
+
+            while (low <= high)
+            {
+                int mid = low + ((high - low) / 2);
+                DateTime midTime = times[mid];
+
+                if (midTime == target) return mid;
+                if (midTime < target)
+                    low = mid + 1;
+                else
+                    high = mid - 1;
+            }
+
+            // After the loop, high is the last index with a time below the target.
+            return Math.Max(0, Math.Min(times.Count - 1, high));
+        }
+
+        private void ConcatMapper(DateTime time)
+        {
+            int frameIndex = this.SortMapper(time);
+            if (frameIndex >= 0)
+                this.RateMapper(frameIndex);
+        }
+
+        private void PublishMapper(int trailIndex)
+        {
+            (int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot) msg = default;
+            string title = null;
+            bool flag = false;
+
+            lock (this.visitorSchema)
+            {
+                if (trailIndex < 0 || trailIndex >= this.m_ErrorSchema.Count || !this.IsPathMarkerEnabled || this._WorkerSchema || this.simConnect == null || this.m_RegSchema.ContainsKey(trailIndex) || this.StopMapper(trailIndex) > 0)
+                    return;
+
+                // The cap counts loaded markers plus creations awaiting an object id, so bursts of
+                // requests cannot exceed MaxPathMarkers. A cap of 0 or less is treated as 1.
+                if (this.m_RegSchema.Count + this.structSchema.Count >= Math.Max(1, this.MaxPathMarkers))
+                    return;
+
+                int markerNumber = this.CalcMapper(trailIndex);
+                var snap = this.m_ErrorSchema[trailIndex].snapshot;
+
+                msg = (trailIndex, markerNumber, snap);
+                // Marked pending before the request is sent, so a concurrent pass will not request
+                // the same index twice.
+                this.RegisterMapper(trailIndex);
+                title = !string.IsNullOrWhiteSpace(this.PathMarkerSimObjectTitle)
+                    ? this.PathMarkerSimObjectTitle
+                    : "Truck Fire Long 02";
+                flag = true;
+            }
+
+            if (!flag) return;
+
+            bool created = false;
+            try
+            {
+                SIMCONNECT_DATA_INITPOSITION obj = new SIMCONNECT_DATA_INITPOSITION
+                {
+                    Latitude = msg.snapshot.latitude,
+                    Longitude = msg.snapshot.longitude,
+                    Altitude = msg.snapshot.altitude,
+                    Pitch = msg.snapshot.pitch,
+                    Bank = msg.snapshot.bank,
+                    Heading = msg.snapshot.heading,
+                    OnGround = (uint)(msg.snapshot.IsSimOnGround ? 1 : 0),
+                    Airspeed = 0
+                };
+
+                this.simConnect.AICreateSimulatedObject_EX1(title, "", obj, CreateSnapTag.REQUEST_CreatePathMarker);
+                created = true;
+            }
+            catch { }
+
+            // A sent request is queued until its object id comes back. A failed send releases its
+            // pending count so the index can be retried.
+            lock (this.visitorSchema)
+            {
+                if (created)
+                    this.structSchema.Enqueue(msg);
+                else
+                    this.ReflectMapper(msg.eventIndex);
+            }
+
+            // Optional pause after each creation paces requests to the sim. It runs on the worker
+            // thread, not the UI.
+            if (created && this.PathMarkerCreateDelayMs > 0)
+            {
+                try { Thread.Sleep(this.PathMarkerCreateDelayMs); } catch { }
+            }
+        }
+
+        private void ListMapper(int trailIndex)
+        {
+            uint objectID = 0;
+
+            lock (this.visitorSchema)
+            {
+                if (this.m_RegSchema.TryGetValue(trailIndex, out var id))
+                {
+                    objectID = id;
+                    this.m_RegSchema.Remove(trailIndex);
+                }
+
+                this.CalcMapper(trailIndex);
+
+                if (this.broadcasterSchema.Count > 0)
+                {
+                    // Pending creations for this index are dropped from the queue, and one pending
+                    // count is released for each one removed.
+                    var remaining = this.broadcasterSchema.Where(pending => pending.eventIndex != trailIndex).ToList();
+                    int removedCount = this.broadcasterSchema.Count - remaining.Count;
+
+                    this.broadcasterSchema.Clear();
+                    foreach (var entry in remaining)
+                        this.broadcasterSchema.Enqueue(entry);
+
+                    for (int i = 0; i < removedCount; i++)
+                        this.ReflectMapper(trailIndex);
+                }
+            }
+
+            // The removal call is made outside the lock; afterwards the id is also cleared from
+            // the set of ids awaiting removal.
+            if (objectID != 0)
+            {
+                try
+                {
+                    this.simConnect.AIRemoveObject(objectID, CreateSnapTag.REQUEST_RemovePathMarker);
+                }
+                catch
+                {
+                }
+
+                lock (this.visitorSchema)
+                    this.m_RequestSchema.Remove(objectID);
+            }
+        }
+
+        /// <summary>
+        /// The flags are set first so that no new marker is requested while the existing objects
+        /// are being removed.
+        /// </summary>
+        public void DisablePathMarkersAndDeleteObjects()
+        {
+            this.IsPathMarkerEnabled = false;
+            this._WorkerSchema = true;
+            this.GetMapper();
+            this.AwakeMapper();
+            this.CompareMapper();
+        }
+
+        /// <summary>
+        /// Old objects and tables are cleared before rebuilding, so stale indices from the previous
+        /// track never survive.
+        /// </summary>
+        public void EnablePathMarkersAndRebuild()
+        {
+            this._WorkerSchema = false;
+            this.IsPathMarkerEnabled = true;
+            this.AwakeMapper();
+            this.CompareMapper();
+            this.VerifyMapper();
+            this.PrepareMapper();
+        }
+
+        /// <summary>
+        /// Maps the UI speed to a play step: up to 0.51 gives -2, up to 1.01 gives 1, up to 2.01
+        /// gives 2, and anything above gives 4. The small margins let 0.5, 1 and 2 land in their
+        /// intended bucket despite rounding.
+        /// </summary>
+        public void SetSpeedPlayFromUi(double speed)
+        {
+            if (speed <= 0.51)
+            {
+                this.writerTests = -2; 
+                return;
+            }
+            if (speed <= 1.01)
+            {
+                this.writerTests = 1;
+                return;
+            }
+            if (speed <= 2.01)
+            {
+                this.writerTests = 2;
+                return;
+            }
+
+            this.writerTests = 4;
+        }
+
+    }//end class
+}//end namespace

@@ -1,0 +1,823 @@
+using System;
+using Microsoft.FlightSimulator.SimConnect;
+using System.Threading;
+
+namespace SimEnvConnEngine
+{
+    public abstract partial class SimEnvConnEngine
+    {
+        /// <summary>
+        /// Raises _ConfigInfo with an EVENTS value. With no subscriber the call does nothing, so
+        /// callers need no null check of their own.
+        /// </summary>
+        private void SearchBase(string item, EVENTS map)
+        {
+            if (_ConfigInfo != null)
+            {
+                _ConfigInfo(this, new SimEnvEventArgs(item, map));
+            }
+        }
+
+        /// <summary>
+        /// Raises _ConfigInfo with a SYSTEMEVENTS token. Every key and menu case in RevertBase goes
+        /// through here first, before its own dedicated event.
+        /// </summary>
+        private void InsertBase(string item, SYSTEMEVENTS token)
+        {
+            if (_ConfigInfo != null)
+            {
+                _ConfigInfo(this, new SimEnvEventArgs(item, token));
+            }
+        }
+
+        /// <summary>
+        /// Raises _ConfigInfo with only a text message. CountBase uses it to report SimConnect
+        /// exceptions.
+        /// </summary>
+        private void RestartBase(string info)
+        {
+            if (_ConfigInfo != null)
+            {
+                _ConfigInfo(this, new SimEnvEventArgs(info));
+            }
+        }
+
+        /// <summary>
+        /// Message pump for the SimConnect connection. Each pass blocks on m_GlobalSchema and then
+        /// drains one round of messages, so nothing is dispatched until that handle is signalled.
+        /// The loop has no exit condition and never returns, so it must run on its own thread.
+        /// </summary>
+        private void ConnectBase()
+        {
+            while (true)
+            {
+                try
+                {
+                    m_GlobalSchema.WaitOne();
+                    // simConnect can be null between the handle being signalled and a connection
+                    // existing. The check lets the loop keep waiting instead of throwing on every
+                    // pass.
+                    if (simConnect != null)
+                    {
+                        // Handlers such as RevertBase and CountBase run on this thread from inside
+                        // ReceiveMessage. Any exception they throw is swallowed below, so one
+                        // failing handler cannot stop the pump.
+                        simConnect.ReceiveMessage();
+                    }
+                }
+                catch (System.Exception)
+                {
+                }
+
+            }
+        }
+
+
+        /// <summary>
+        /// Handles SIMCONNECT_RECV_EXCEPTION. It logs the numeric dwException code as text first,
+        /// then raises _FacadeMapper with the fixed label "Exception".
+        /// </summary>
+        private void CountBase(SimConnect task, SIMCONNECT_RECV_EXCEPTION col)
+        {
+            RestartBase("Exception received: " + col.dwException);
+            if (_FacadeMapper != null)
+            {
+                _FacadeMapper(this, new SimEnvEventArgs("Exception"));
+            }
+        }
+
+        /// <summary>
+        /// Stores whether the internal camera settings should be kept applied, and pushes them at
+        /// once when turned on. Turning the flag off sends nothing, and later calls to the
+        /// parameterless overload stop reapplying the settings.
+        /// </summary>
+        public void SetInternalCMSFSSettings(bool istask)
+        {
+            m_ContainerMapper = istask;
+            if (istask)
+            {
+                try
+                {
+                    // A failed SetDataOnSimObject is ignored, and the flag stays set. The
+                    // parameterless overload will try again on the next call.
+                    simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFS, ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordflightinfoStructureInternalCameraMSFS);
+                }
+                catch (System.Exception)
+                {
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reapplies the stored internal camera structure only if the flag was last set true. The
+        /// CHANGECAMERA case calls this after every camera change so the settings survive a view
+        /// switch.
+        /// </summary>
+        public void SetInternalCMSFSSettings()
+        {
+            if (m_ContainerMapper)
+            {
+                try
+                {
+                    simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFS, ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordflightinfoStructureInternalCameraMSFS);
+
+                }
+                catch (Exception)
+                {
+                }
+
+            }
+        }
+
+        /// <summary>
+        /// Dispatches simulator events to application events. Key-down cases act only when dwData
+        /// is nonzero. Key-up, menu and timer cases ignore dwData.
+        /// </summary>
+        private void RevertBase(SimConnect reference, SIMCONNECT_RECV_EVENT col)
+        {
+            // Several key cases run this method again from a worker thread with the same reference
+            // and col. That is how a held key repeats, so the method must stay safe to enter from
+            // threads other than the pump thread.
+            switch ((EVENTS)col.uEventID)
+            {
+                case EVENTS.LABEL_P3D:
+                    {
+                        Console.WriteLine("");
+                        break;
+                    }
+
+                case EVENTS.LABEL_MSFS:
+                    {
+                        Console.WriteLine("");
+                        break;
+                    }
+                // RECORD_KEY raises the shared _ConfigInfo first and then its own event, both with
+                // RECORD_KEY_DOWN.
+                case EVENTS.RECORD_KEY:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.RECORD_KEY_DOWN);
+                        if (m_DatabaseInfo != null)
+                        {
+                            m_DatabaseInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.RECORD_KEY_DOWN.ToString(), SYSTEMEVENTS.RECORD_KEY_DOWN));
+                        }
+                    }
+                    break;
+                case EVENTS.PLAY_KEY:
+                    if (col.dwData != 0)
+                    {
+                        Console.WriteLine("PLAY_KEY_DOWN Key Pressed Down with recEvent = 0");
+                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PLAY_KEY_DOWN);
+                        if (m_InitializerInfo != null)
+                        {
+                            m_InitializerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PLAY_KEY_DOWN.ToString(), SYSTEMEVENTS.PLAY_KEY_DOWN));
+                        }
+                    }
+                    break;
+                case EVENTS.SHIFT_BKW_KEY:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("Backward Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
+                        if (_PageInfo != null)
+                        {
+                            _PageInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.BKW_KEY_DOWN));
+                        }
+                    }
+                    break;
+                case EVENTS.SHIFT_FWD_KEY:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("Forward Key Pressed Down", SYSTEMEVENTS.FWD_KEY_DOWN);
+                        if (m_ContextInfo != null)
+                        {
+                            m_ContextInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.FWD_KEY_DOWN));
+                        }
+                    }
+                    break;
+                // SHIFT_SLIDER_FWD_KEY clears the flag that CTRL_SLIDER_FWD_KEY uses to repeat.
+                // Pressing it ends any repeat loop started by the CTRL variant after that loop's
+                // next pass.
+                case EVENTS.SHIFT_SLIDER_FWD_KEY:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
+                        if (m_ProducerInfo != null)
+                        {
+                            m_ProducerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
+                        }
+                        m_DescriptorMapper = false;
+                    }
+                    break;
+                // Auto-repeat pattern, also used for the slider, heading, bank, pitch and eye
+                // keys. The first key-down only sets the flag. A key-down that arrives while the
+                // flag is set starts a thread. That thread re-enters RevertBase with the same
+                // event, which raises the event again and, with the flag still set, starts the
+                // next thread. The repeat continues until the flag is cleared.
+                case EVENTS.CTRL_SLIDER_FWD_KEY:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
+                        if (m_ProducerInfo != null)
+                        {
+                            m_ProducerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
+                        }
+                        // Each pass starts a new thread rather than looping on one. Only the
+                        // newest Thread object is kept in valueMapper.
+                        if (m_DescriptorMapper)
+                        {
+                            valueMapper = new Thread(delegate ()
+                            {
+                                // The requested 1 ms is a minimum. The real gap between repeats
+                                // follows the Windows timer resolution, so the repeat rate is not
+                                // 1000 per second.
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+                            });
+                            // As a background thread, the repeat loop does not keep the process
+                            // alive after the main thread exits.
+                            valueMapper.IsBackground = true;
+                            valueMapper.Start();
+                        }
+                        else
+                        {
+                            m_DescriptorMapper = true;
+                        }
+                    }
+                    break;
+                case EVENTS.SHIFT_SLIDER_BKW_KEY:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
+                        if (m_ProxyInfo != null)
+                        {
+                            m_ProxyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
+                        }
+                        // Cleared here for the same reason as the forward slider:
+                        // SHIFT_SLIDER_BKW_KEY stops the CTRL_SLIDER_BKW_KEY repeat.
+                        this._ContextMapper = false;
+                    }
+                    break;
+                case EVENTS.CTRL_SLIDER_BKW_KEY:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
+                        if (m_ProxyInfo != null)
+                        {
+                            m_ProxyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
+                        }
+                        if (_ContextMapper)
+                        {
+                            objectMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+                            });
+                            objectMapper.IsBackground = true;
+                            objectMapper.Start();
+                        }
+                        else
+                        {
+                            _ContextMapper = true;
+                        }
+                    }
+                    break;
+                // Menu events carry no pressed or released state. Each occurrence is forwarded
+                // once, with no dwData check and no repeat.
+                case EVENTS._MENU_LOAD:
+                    InsertBase("EVENT_MENU_LOAD", SYSTEMEVENTS.EVENT_MENU_LOAD);
+                    if (m_RulesInfo != null)
+                    {
+                        m_RulesInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_LOAD.ToString(), SYSTEMEVENTS.EVENT_MENU_LOAD));
+                    }
+                    break;
+                case EVENTS._MENU_RESUME:
+                    InsertBase("EVENT_MENU_RESUME", SYSTEMEVENTS.EVENT_MENU_RESUME);
+                    if (m_InterpreterInfo != null)
+                    {
+                        m_InterpreterInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_RESUME.ToString(), SYSTEMEVENTS.EVENT_MENU_RESUME));
+                    }
+                    break;
+                case EVENTS._MENU_PLAY:
+                    InsertBase("EVENT_MENU_PLAY", SYSTEMEVENTS.EVENT_MENU_PLAY);
+                    if (globalInfo != null)
+                    {
+                        globalInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_PLAY.ToString(), SYSTEMEVENTS.EVENT_MENU_PLAY));
+                    }
+                    break;
+                case EVENTS._MENU_REC:
+                    InsertBase("EVENT_MENU_REC", SYSTEMEVENTS.EVENT_MENU_REC);
+                    if (m_ClientInfo != null)
+                    {
+                        m_ClientInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_REC.ToString(), SYSTEMEVENTS.EVENT_MENU_REC));
+                    }
+                    break;
+                case EVENTS._MENU_STOP:
+                    InsertBase("EVENT_MENU_STOP", SYSTEMEVENTS.EVENT_MENU_STOP);
+                    if (m_PublisherInfo != null)
+                    {
+                        m_PublisherInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOP.ToString(), SYSTEMEVENTS.EVENT_MENU_STOP));
+                    }
+                    break;
+                case EVENTS._MENU_STARTCAPTUREVIDEO:
+                    InsertBase("EVENT_MENU_STARTCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO);
+                    if (procInfo != null)
+                    {
+                        procInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO));
+                    }
+                    break;
+                case EVENTS._MENU_STOPCAPTUREVIDEO:
+                    InsertBase("EVENT_MENU_STOPCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO);
+                    if (m_TestsMapper != null)
+                    {
+                        m_TestsMapper(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO));
+                    }
+                    break;
+                // Pause and unpause call their On… method first and then raise their dedicated
+                // event. Both receive a new SimEnvEventArgs instance of their own.
+                case EVENTS._MENU_PAUSED:
+                    OnPaused(new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
+                    if (parameterMapper != null)
+                    {
+                        parameterMapper(this, new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
+                    }
+                    break;
+                case EVENTS._MENU_UNPAUSED:
+                    OnUnpaused(new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
+                    if (accountMapper != null)
+                    {
+                        accountMapper(this, new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
+                    }
+                    break;
+                // The camera settings are reapplied before the camera structure is replaced. Any
+                // data that arrives afterwards is read into a new, default-initialised
+                // RecordFlightCamera.
+                case EVENTS.CHANGECAMERA:
+                    SetInternalCMSFSSettings();
+                    recordflightinfoStructureCamera = new RecordFlightInfo.RecordFlightCamera();
+                    if (m_RegMapper != null)
+                    {
+                        m_RegMapper(this, new SimEnvEventArgs("CHANGECAMERA", SYSTEMEVENTS.SIXHERTZ));
+                    }
+                    break;
+                case EVENTS.EyeLeft_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        if (dispatcherInfo != null)
+                        {
+                            dispatcherInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeLeft_KEY_DOWN));
+                        }
+                        // The eye-left, eye-right and eye-down repeat threads sleep 4 ms and never
+                        // set IsBackground. While a repeat is running, those threads keep the
+                        // process alive until the loop is ended by the matching key-up.
+                        if (!IsEyeLeftPressed)
+                        {
+                            IsEyeLeftPressed = true;
+                        }
+                        else
+                        {
+                            _TaskMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(4);
+                                RevertBase(reference, col);
+                            });
+                            _TaskMapper.Start();
+                        }
+                    }
+                    break;
+                // Key-up only clears the repeat flag. Any repeat thread already sleeping still
+                // makes one more pass, and that pass raises the event once more before it stops.
+                case EVENTS.EyeLeft_KeyUp:
+                    IsEyeLeftPressed = false;
+                    break;
+                case EVENTS.EyeRight_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        Console.WriteLine("EyeRight_KeyDown");
+                        if (m_FilterInfo != null)
+                        {
+                            m_FilterInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeRight_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeRight_KEY_DOWN));
+                        }
+                        if (!IsEyeRightPressed)
+                        {
+                            IsEyeRightPressed = true;
+                        }
+                        else
+                        {
+                            m_TagMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(4);
+                                RevertBase(reference, col);
+                            });
+                            m_TagMapper.Start();
+                        }
+                    }
+                    break;
+                case EVENTS.EyeRight_KeyUp:
+                    IsEyeRightPressed = false;
+                    break;
+                // Clears m_IteratorMapper, the flag that EyeDown_KeyDown checks. This ends its
+                // repeat loop.
+                case EVENTS.EyeDown_KeyUp:
+                    m_IteratorMapper = false;
+                    break;
+                case EVENTS.EyeDown_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        if (m_PoolInfo != null)
+                        {
+                            m_PoolInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
+                        }
+                        if (m_IteratorMapper)
+                        {
+                            m_IndexerMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(4);
+                                RevertBase(reference, col);
+                            });
+                            m_IndexerMapper.Start();
+                        }
+                        else
+                        {
+                            m_IteratorMapper = true;
+                        }
+                    }
+                    break;
+                case EVENTS.EyeUp_KeyUp:
+                    _DatabaseMapper = false;
+                    break;
+                // Unlike the other repeating keys, the repeat thread here calls RunExpression with
+                // true instead of re-entering RevertBase. Whether the key keeps repeating
+                // therefore depends on RunExpression.
+                case EVENTS.EyeUp_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        if (m_ProcessInfo != null)
+                        {
+                            m_ProcessInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
+                        }
+                        if (_DatabaseMapper)
+                        {
+                            _StateMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(4);
+                                RunExpression(reference, col, true);
+                            });
+                            _StateMapper.Start();
+                        }
+                        else
+                        {
+                            _DatabaseMapper = true;
+                        }
+                    }
+                    break;
+                // Heading, bank and pitch keys follow the same pattern. Each key-down raises
+                // _ConfigInfo and the key's own event. Its repeat flag is cleared only by the
+                // matching _KeyUp case.
+                case EVENTS.HDGLeft_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("HDGLeft_KEY_DOWN", SYSTEMEVENTS.HDGLeft_KEY_DOWN);
+                        if (_AuthenticationInfo != null)
+                        {
+                            _AuthenticationInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
+                        }
+                        if (!advisorMapper)
+                        {
+                            advisorMapper = true;
+                        }
+                        else
+                        {
+                            _MappingMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+
+                            });
+                            _MappingMapper.IsBackground = true;
+                            _MappingMapper.Start();
+                        }
+                    }
+                    break;
+                case EVENTS.HDGLeft_KeyUp:
+                    advisorMapper = false;
+                    break;
+                case EVENTS.HDGRight_KeyUp:
+                    recordMapper = false;
+                    break;
+                case EVENTS.HDGRight_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("HDGRight_KEY_DOWN", SYSTEMEVENTS.HDGRight_KEY_DOWN);
+                        if (m_FieldInfo != null)
+                        {
+                            m_FieldInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGRight_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGRight_KEY_DOWN));
+                        }
+                        if (!recordMapper)
+                        {
+                            recordMapper = true;
+                        }
+                        else
+                        {
+                            getterMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+                            });
+                            getterMapper.IsBackground = true;
+                            getterMapper.Start();
+                        }
+                    }
+                    break;
+                case EVENTS.BankLeft_KeyUp:
+                    _SystemMapper = false;
+                    break;
+                case EVENTS.BankLeft_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("BankLeft_KEY_DOWN", SYSTEMEVENTS.BankLeft_KEY_DOWN);
+                        if (statusInfo != null)
+                        {
+                            statusInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
+                        }
+                        if (!_SystemMapper)
+                        {
+                            _SystemMapper = true;
+                        }
+                        else
+                        {
+                            m_MerchantMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+
+                            });
+                            m_MerchantMapper.IsBackground = true;
+                            m_MerchantMapper.Start();
+                        }
+                    }
+                    break;
+                case EVENTS.BankRight_KeyUp:
+                    _RuleMapper = false;
+                    break;
+                case EVENTS.BankRight_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("BankRight_KEY_DOWN", SYSTEMEVENTS.BankRight_KEY_DOWN);
+                        if (_QueueInfo != null)
+                        {
+                            _QueueInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
+                        }
+                        if (_RuleMapper)
+                        {
+                            _RefMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+
+                            });
+                            _RefMapper.IsBackground = true;
+                            _RefMapper.Start();
+                        }
+                        else
+                        {
+                            _RuleMapper = true;
+                        }
+                    }
+                    break;
+                case EVENTS.PitchDown_KeyUp:
+                    _CodeMapper = false;
+                    break;
+                case EVENTS.PitchDown_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("PitchDown_KEY_DOWN", SYSTEMEVENTS.PitchDown_KEY_DOWN);
+                        if (paramsInfo != null)
+                        {
+                            paramsInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
+                        }
+                        if (_CodeMapper)
+                        {
+                            _ComparatorMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+
+                            });
+                            _ComparatorMapper.IsBackground = true;
+                            _ComparatorMapper.Start();
+                        }
+                        else
+                        {
+                            _CodeMapper = true;
+                        }
+                    }
+                    break;
+                case EVENTS.PitchUp_KeyUp:
+                    m_RegistryMapper = false;
+                    break;
+                case EVENTS.PitchUp_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("PitchUp_KEY_DOWN", SYSTEMEVENTS.PitchUp_KEY_DOWN);
+                        if (issuerInfo != null)
+                        {
+                            issuerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
+                        }
+                        if (!m_RegistryMapper)
+                        {
+                            m_RegistryMapper = true;
+                        }
+                        else
+                        {
+                            _WorkerMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+
+                            });
+                            _WorkerMapper.IsBackground = true;
+                            _WorkerMapper.Start();
+                        }
+                    }
+                    break;
+                // Sends five commands in a fixed order. The simulator is paused before the
+                // aircraft is reloaded and reset. It is then unpaused and reset a second time, so
+                // the last reset happens while running. Each command carries the value "1" with
+                // type "double".
+                case EVENTS.SET_OPERATING_MODE:
+                    SetOperation("PAUSE_ON", "1", "double");
+                    SetOperation("RELOAD_USER_AIRCRAFT", "1", "double");
+                    SetOperation("SIM_RESET", "1", "double");
+                    SetOperation("PAUSE_OFF", "1", "double");
+                    SetOperation("SIM_RESET", "1", "double");
+                    break;
+                case EVENTS.EyeForward_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("EyeForward_KEY_DOWN", SYSTEMEVENTS.EyeForward_KEY_DOWN);
+                        if (_ParamInfo != null)
+                        {
+                            _ParamInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
+                        }
+                        if (!_WrapperMapper)
+                        {
+                            _WrapperMapper = true;
+                        }
+                        else
+                        {
+                            m_ResolverMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+
+                            });
+                            m_ResolverMapper.IsBackground = true;
+                            m_ResolverMapper.Start();
+                        }
+                    }
+                    break;
+                case EVENTS.EyeForward_KeyUp:
+                    _WrapperMapper = false;
+                    break;
+                case EVENTS.EyeBackward_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("EyeBackward_KEY_DOWN", SYSTEMEVENTS.EyeBackward_KEY_DOWN);
+                        if (tokenInfo != null)
+                        {
+                            tokenInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
+                        }
+                        if (_InitializerMapper)
+                        {
+                            m_AnnotationMapper = new Thread(delegate ()
+                            {
+                                Thread.Sleep(1);
+                                RevertBase(reference, col);
+
+                            });
+                            m_AnnotationMapper.IsBackground = true;
+                            m_AnnotationMapper.Start();
+                        }
+                        else
+                        {
+                            _InitializerMapper = true;
+                        }
+                    }
+                    break;
+                case EVENTS.EyeBackward_KeyUp:
+                    _InitializerMapper = false;
+                    break;
+                // GoToEnd and GoToStart fire once per key-down and have no repeat flag.
+                case EVENTS.GoToEnd_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("GoToEnd Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
+                        if (_ConsumerInfo != null)
+                        {
+                            _ConsumerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.GoToEnd_KEY_DOWN.ToString(), SYSTEMEVENTS.GoToEnd_KEY_DOWN));
+                        }
+                    }
+                    break;
+                case EVENTS.GoToStart_KeyDown:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("GoToStart Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
+                        if (m_ValInfo != null)
+                        {
+                            m_ValInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.GoToStart_KEY_DOWN.ToString(), SYSTEMEVENTS.GoToStart_KEY_DOWN));
+                        }
+                    }
+                    break;
+                // LOAD raises _ConfigInfo and _AttributeInfo with LOAD_KEY_DOWN, and only when
+                // dwData is nonzero.
+                case EVENTS.LOAD:
+                    if (col.dwData != 0)
+                    {
+                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.LOAD_KEY_DOWN);
+                        if (_AttributeInfo != null)
+                        {
+                            _AttributeInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.LOAD_KEY_DOWN.ToString(), SYSTEMEVENTS.LOAD_KEY_DOWN));
+                        }
+                    }
+                    break;
+                // PUSH_TO_TALK does not check dwData. Every occurrence of the event is forwarded.
+                case EVENTS.PUSH_TO_TALK:
+                    InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PUSH_TO_TALK_DOWN);
+                    if (_StrategyInfo != null)
+                    {
+                        _StrategyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PUSH_TO_TALK_DOWN.ToString(), SYSTEMEVENTS.PUSH_TO_TALK_DOWN));
+                    }
+                    break;
+                // Timer events call their On… method first and then raise their dedicated event.
+                // They carry no key state.
+                case EVENTS.FOURSECS:
+                    OnFourSeconds(new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
+                    if (_IdentifierMapper != null)
+                    {
+                        _IdentifierMapper(this, new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
+                    }
+                    break;
+                case EVENTS.SIXHERTZ:
+                    OnOneHertz(new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
+                    if (baseMapper != null)
+                    {
+                        baseMapper(this, new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
+                    }
+                    break;
+                case EVENTS.ONESEC:
+                    OnOneSecond(new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
+                    if (_FactoryMapper != null)
+                    {
+                        _FactoryMapper(this, new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
+                    }
+                    break;
+                // DEFAULT and ONESEC both raise _FactoryMapper. A subscriber has to look at the
+                // event token to tell them apart.
+                case EVENTS.DEFAULT:
+                    OnDefaultRate(new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
+                    if (_FactoryMapper != null)
+                    {
+                        _FactoryMapper(this, new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
+                    }
+                    break;
+                case EVENTS.FLIGHTSAVED:
+                    OnFlightSaved(new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
+                    if (errorMapper != null)
+                    {
+                        errorMapper(this, new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
+                    }
+                    break;
+                // Flight, aircraft and simulator state changes are forwarded once per occurrence,
+                // with the same two-step raise as the timer events.
+                case EVENTS.FLIGHTLOADED:
+                    OnFlightLoaded(new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
+                    if (expressionMapper != null)
+                    {
+                        expressionMapper(this, new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
+                    }
+                    break;
+                case EVENTS.AIRLOADED:
+                    OnAircraftLoaded(new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
+                    if (m_ReponseMapper != null)
+                    {
+                        m_ReponseMapper(this, new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
+                    }
+                    break;
+                case EVENTS.SIMSTART:
+                    OnSimStart(new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
+                    if (infoMapper != null)
+                    {
+                        infoMapper(this, new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
+                    }
+                    break;
+                case EVENTS.SIMSTOP:
+                    OnSimStop(new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
+                    if (configurationMapper != null)
+                    {
+                        configurationMapper(this, new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
+                    }
+                    break;
+            }
+        }
+    }
+}

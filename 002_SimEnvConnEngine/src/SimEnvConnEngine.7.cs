@@ -1,0 +1,758 @@
+using System;
+using Microsoft.FlightSimulator.SimConnect;
+using System.Threading;
+
+namespace SimEnvConnEngine
+{
+    public abstract partial class SimEnvConnEngine
+    {
+        /// <summary>
+        /// Dispatches one SimConnect client event by uEventID. Key events act only when dwData is
+        /// non-zero, so a zero-valued event of the same ID is ignored. Each handled case logs
+        /// through InsertBase first and then raises its own handler if one is subscribed. IDs with
+        /// no case fall through and do nothing.
+        /// </summary>
+        private void RunExpression(SimConnect spec, SIMCONNECT_RECV_EVENT pol, bool consumerstop)
+        {
+
+            switch (pol.uEventID)
+            {
+                case (UInt32)EventSim.EVENT_RECORD_KEY_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.RECORD_KEY_DOWN);
+                        if (m_DatabaseInfo != null)
+                        {
+                            m_DatabaseInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.RECORD_KEY_DOWN.ToString(), SYSTEMEVENTS.RECORD_KEY_DOWN));
+                        }
+                    }
+                    break;
+
+                case (UInt32)EventSim.EVENT_PLAY_KEY_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        System.Console.WriteLine("PLAY_KEY_DOWN Key Pressed Down with recEvent = 0");
+                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PLAY_KEY_DOWN);
+                        if (m_InitializerInfo != null)
+                        {
+                            m_InitializerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PLAY_KEY_DOWN.ToString(), SYSTEMEVENTS.PLAY_KEY_DOWN));
+                        }
+                    }
+                    break;
+
+                case (UInt32)EventSim.EVENT_BKW_KEY_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("Backward Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
+                        if (_PageInfo != null)
+                        {
+                            _PageInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.BKW_KEY_DOWN));
+                        }
+                    }
+                    break;
+
+                case (UInt32)EventSim.EVENT_FWD_KEY_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("Forward Key Pressed Down", SYSTEMEVENTS.FWD_KEY_DOWN);
+                        if (m_ContextInfo != null)
+                        {
+                            m_ContextInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.FWD_KEY_DOWN));
+                        }
+                    }
+                    break;
+
+                case (UInt32)EventSim.EVENT_SLIDER_FWD_KEY_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
+                        if (m_ProducerInfo != null)
+                        {
+                            m_ProducerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
+                        }
+                        m_DescriptorMapper = false;
+                    }
+                    break;
+
+                case (UInt32)EventSim.EVENT_SLIDER_FWD_KEY_UP:
+                    if (pol.dwData != 0x0)
+                    {
+                        // The release is logged and raised under the SLIDER_FWD_KEY_DOWN value, so
+                        // subscribers cannot tell it apart from the press.
+                        InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
+                        if (m_ProducerInfo != null)
+                        {
+                            m_ProducerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
+                        }
+
+                        // The first slider-forward release only arms m_DescriptorMapper. A second
+                        // release while it is still armed schedules RevertBase. A slider-forward
+                        // press clears the flag again, so the revert needs two releases with no
+                        // press between them.
+                        if (m_DescriptorMapper == false)
+                        {
+                            m_DescriptorMapper = true;
+                        }
+                        else
+                        {
+                            // RevertBase runs on a background thread after a 1 ms sleep, so this
+                            // handler returns first. The closure holds the same spec and pol that
+                            // reached this call. IsBackground keeps a pending revert from holding
+                            // the process open at exit.
+                            valueMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(1);
+                                RevertBase(spec, pol);
+                            });
+
+                            valueMapper.IsBackground = true;
+                            valueMapper.Start();
+
+                        }
+                    }
+                    break;
+
+                case (UInt32)EventSim.EVENT_SLIDER_BKW_KEY_UP:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
+                        if (m_ProxyInfo != null)
+                        {
+                            m_ProxyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
+                        }
+                        // Clears the arm flag that the slider-backward press case checks. This
+                        // case and the next mirror the forward pair, but here the release clears
+                        // the flag and the press arms it.
+                        _ContextMapper = false;
+
+                    }
+                    break;
+
+                case (UInt32)EventSim.EVENT_SLIDER_BKW_KEY_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
+                        if (m_ProxyInfo != null)
+                        {
+                            m_ProxyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
+                        }
+
+                        // The first slider-backward press only arms _ContextMapper. A second press
+                        // with no release in between schedules RevertBase.
+                        if (!_ContextMapper)
+                        {
+                            _ContextMapper = true;
+                        }
+                        else
+                        {
+                            objectMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(1);
+                                RevertBase(spec, pol);
+                            });
+
+                            objectMapper.IsBackground = true;
+                            objectMapper.Start();
+                        }
+
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_MENU_LOAD:
+                    InsertBase("EVENT_MENU_LOAD", SYSTEMEVENTS.EVENT_MENU_LOAD);
+                    if (m_RulesInfo != null)
+                    {
+                        m_RulesInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_LOAD.ToString(), SYSTEMEVENTS.EVENT_MENU_LOAD));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_MENU_RESUME:
+                    InsertBase("EVENT_MENU_RESUME", SYSTEMEVENTS.EVENT_MENU_RESUME);
+                    if (m_InterpreterInfo != null)
+                    {
+                        m_InterpreterInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_RESUME.ToString(), SYSTEMEVENTS.EVENT_MENU_RESUME));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_MENU_PLAY:
+                    InsertBase("EVENT_MENU_PLAY", SYSTEMEVENTS.EVENT_MENU_PLAY);
+                    if (globalInfo != null)
+                    {
+                        globalInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_PLAY.ToString(), SYSTEMEVENTS.EVENT_MENU_PLAY));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_MENU_REC:
+                    InsertBase("EVENT_MENU_REC", SYSTEMEVENTS.EVENT_MENU_REC);
+                    if (m_ClientInfo != null)
+                    {
+                        m_ClientInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_REC.ToString(), SYSTEMEVENTS.EVENT_MENU_REC));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_MENU_STOP:
+                    InsertBase("EVENT_MENU_STOP", SYSTEMEVENTS.EVENT_MENU_STOP);
+                    if (m_PublisherInfo != null)
+                    {
+                        m_PublisherInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOP.ToString(), SYSTEMEVENTS.EVENT_MENU_STOP));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_MENU_STARTCAPTUREVIDEO:
+                    InsertBase("EVENT_MENU_STARTCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO);
+                    if (procInfo != null)
+                    {
+                        procInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_MENU_STOPCAPTUREVIDEO:
+                    InsertBase("EVENT_MENU_STOPCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO);
+                    if (m_TestsMapper != null)
+                    {
+                        m_TestsMapper(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO));
+                    }
+                    break;
+                case (UInt32)EventSim.EV_PAUSED:
+                    // The virtual OnPaused hook runs before the separate pause subscriber is
+                    // raised.
+                    OnPaused(new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
+                    if (parameterMapper != null)
+                    {
+                        parameterMapper(this, new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
+                    }
+                    break;
+                case (UInt32)EventSim.EV_UNPAUSED:
+                    OnUnpaused(new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
+                    if (accountMapper != null)
+                    {
+                        accountMapper(this, new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_TRACK_WORLD:
+                    // Starts a fresh camera record for each world-track event, replacing any
+                    // earlier one.
+                    recordflightinfoStructureCamera = new RecordFlightInfo.RecordFlightCamera();
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_ON:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("EyeLeft_KEY_DOWN", SYSTEMEVENTS.EyeLeft_KEY_DOWN);
+                        if (dispatcherInfo != null)
+                        {
+                            dispatcherInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeLeft_KEY_DOWN));
+                        }
+                        // The revert runs only while IsEyeLeftPressed is set. EVENT_SET_CAMERA_OFF
+                        // clears it. Each camera case below follows the same pattern: a companion
+                        // event clears a flag, and the key case reverts only while that flag is
+                        // true.
+                        if (IsEyeLeftPressed)
+                        {
+                            _TaskMapper = new System.Threading.Thread(delegate ()
+                            {
+                                // These camera cases wait 2 ms before RevertBase, while the slider
+                                // cases wait 1 ms.
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            _TaskMapper.IsBackground = true;
+                            _TaskMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_OFF:
+                    IsEyeLeftPressed = false;
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("EyeRight_KEY_DOWN", SYSTEMEVENTS.EyeRight_KEY_DOWN);
+                        if (m_FilterInfo != null)
+                        {
+                            m_FilterInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeRight_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeRight_KEY_DOWN));
+                        }
+
+                        // IsEyeRightPressed is cleared by EVENT_SET_CAMERA_UP.
+                        if (IsEyeRightPressed)
+                        {
+                            m_TagMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            m_TagMapper.IsBackground = true;
+                            m_TagMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_UP:
+                    IsEyeRightPressed = false;
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_OPEN:
+                    m_IteratorMapper = false;
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_DOWN_DIAG:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("EyeDown_KEY_DOWN", SYSTEMEVENTS.EyeDown_KEY_DOWN);
+                        if (m_PoolInfo != null)
+                        {
+                            m_PoolInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
+                        }
+
+                        // m_IteratorMapper is cleared by EVENT_SET_CAMERA_OPEN.
+                        if (m_IteratorMapper)
+                        {
+                            m_IndexerMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            m_IndexerMapper.IsBackground = true;
+                            m_IndexerMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_UP_DIAG:
+                    _DatabaseMapper = false;
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_PAN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("EyeUp_KEY_DOWN", SYSTEMEVENTS.EyeUp_KEY_DOWN);
+                        if (m_ProcessInfo != null)
+                        {
+                            m_ProcessInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
+                        }
+
+                        // This case calls RevertBase on the calling thread, not on a new one. The
+                        // 1 ms sleep therefore blocks event dispatch while it runs.
+                        if (_DatabaseMapper)
+                        {
+                            System.Threading.Thread.Sleep(1);
+                            RevertBase(spec, pol);
+                        }
+
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_WIDE:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("HDGLeft_KEY_DOWN", SYSTEMEVENTS.HDGLeft_KEY_DOWN);
+                        if (_AuthenticationInfo != null)
+                        {
+                            _AuthenticationInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
+                        }
+
+                        // advisorMapper is cleared by EVENT_SET_CAMERA_TRACK.
+                        if (advisorMapper)
+                        {
+                            _MappingMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            _MappingMapper.IsBackground = true;
+                            _MappingMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_TRACK:
+                    advisorMapper = false;
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_8x:
+                    recordMapper = false;
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_STOPMODE:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("HDGRight_KEY_DOWN", SYSTEMEVENTS.HDGRight_KEY_DOWN);
+                        if (m_FieldInfo != null)
+                        {
+                            m_FieldInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGRight_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGRight_KEY_DOWN));
+                        }
+
+                        // This case works like the slider toggles, not like the other camera
+                        // cases. The first press arms recordMapper, and a later press schedules
+                        // the revert. EVENT_SET_CAMERA_8x clears the flag.
+                        if (recordMapper == false)
+                        {
+                            recordMapper = true;
+                        }
+                        else
+                        {
+                            getterMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            getterMapper.IsBackground = true;
+                            getterMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_KL:
+                    _SystemMapper = false;
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_POS:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("BankLeft_KEY_DOWN", SYSTEMEVENTS.BankLeft_KEY_DOWN);
+                        if (statusInfo != null)
+                        {
+                            statusInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
+                        }
+
+                        // _SystemMapper is cleared by EVENT_SET_CAMERA_KL.
+                        if (_SystemMapper)
+                        {
+                            m_MerchantMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+
+                            m_MerchantMapper.IsBackground = true;
+                            m_MerchantMapper.Start();
+
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_FORWARD:
+                    _RuleMapper = false;
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_RIGHT:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("BankRight_KEY_DOWN", SYSTEMEVENTS.BankRight_KEY_DOWN);
+                        if (_QueueInfo != null)
+                        {
+                            _QueueInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
+                        }
+
+                        // _RuleMapper is cleared by EVENT_SET_CAMERA_VIEW_FORWARD.
+                        if (_RuleMapper)
+                        {
+                            _RefMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            _RefMapper.IsBackground = true;
+                            _RefMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_LEFT:
+                    _CodeMapper = false;
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("PitchDown_KEY_DOWN", SYSTEMEVENTS.PitchDown_KEY_DOWN);
+                        if (paramsInfo != null)
+                        {
+                            paramsInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
+                        }
+
+                        // _CodeMapper is cleared by EVENT_SET_CAMERA_VIEW_LEFT.
+                        if (_CodeMapper)
+                        {
+                            _ComparatorMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            _ComparatorMapper.IsBackground = true;
+                            _ComparatorMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_REAR:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("PitchUp_KEY_DOWN", SYSTEMEVENTS.PitchUp_KEY_DOWN);
+                        if (issuerInfo != null)
+                        {
+                            issuerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
+                        }
+
+                        // m_RegistryMapper is cleared by EVENT_SET_CAMERA_VIEW_EXTERNAL.
+                        if (m_RegistryMapper)
+                        {
+                            _WorkerMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            _WorkerMapper.IsBackground = true;
+                            _WorkerMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_EXTERNAL:
+                    m_RegistryMapper = false;
+                    break;
+
+                case (UInt32)EventSim.EVENT_QW_3DCAM_RESET:
+                    // The simulator is paused before the aircraft reload and the first reset. It
+                    // is unpaused before a second reset is sent. Changing this order changes the
+                    // state the simulator is left in.
+                    SetOperation("PAUSE_ON", "1", "double");
+                    SetOperation("RELOAD_USER_AIRCRAFT", "1", "double");
+                    SetOperation("SIM_RESET", "1", "double");
+                    SetOperation("PAUSE_OFF", "1", "double");
+                    SetOperation("SIM_RESET", "1", "double");
+                    break;
+                case (UInt32)EventSim.EVENT_QW_CAMERA_ON:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("EyeForward_KEY_DOWN", SYSTEMEVENTS.EyeForward_KEY_DOWN);
+                        if (_ParamInfo != null)
+                        {
+                            _ParamInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
+                        }
+
+                        // _WrapperMapper is cleared by EVENT_QW_CAMERA_OFF.
+                        if ( _WrapperMapper)
+                        {
+                            configMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            configMapper.IsBackground = true;
+                            configMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_QW_CAMERA_OFF:
+                    _WrapperMapper = false;
+                    break;
+                case (UInt32)EventSim.EVENT_QW_CAMERA_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("EyeBackward_KEY_DOWN", SYSTEMEVENTS.EyeBackward_KEY_DOWN);
+                        if (tokenInfo != null)
+                        {
+                            tokenInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
+                        }
+
+                        // _InitializerMapper is cleared by EVENT_QW_CAMERA_UP.
+                        if (_InitializerMapper)
+                        {
+                            // configMapper is also used by the EyeForward case, so the field keeps
+                            // only the most recently started thread of the two.
+                            configMapper = new System.Threading.Thread(delegate ()
+                            {
+                                System.Threading.Thread.Sleep(2);
+                                RevertBase(spec, pol);
+                            });
+                            configMapper.IsBackground = true;
+                            configMapper.Start();
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_QW_CAMERA_UP:
+                    _InitializerMapper = false;
+                    break;
+
+                case (UInt32)EventSim.EVENT_SET_GLANCE_CAMERA_VIEW_DOWN:
+                    if (pol.dwData != 0x0)
+                    {
+                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.LOAD_KEY_DOWN);
+                        if (_AttributeInfo != null)
+                        {
+                            _AttributeInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.LOAD_KEY_DOWN.ToString(), SYSTEMEVENTS.LOAD_KEY_DOWN));
+                        }
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_PUSH_TO_TALK_DOWN:
+                    InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PUSH_TO_TALK_DOWN);
+                    if (_StrategyInfo != null)
+                    {
+                        _StrategyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PUSH_TO_TALK_DOWN.ToString(), SYSTEMEVENTS.PUSH_TO_TALK_DOWN));
+                    }
+                    break;
+
+                case (UInt32)EventSim.EventsEx1.ATC_MENU_1:
+                    System.Console.WriteLine("");
+                    break;
+                case (UInt32)EventSim.EventsEx1.ATC_MENU_2:
+                    System.Console.WriteLine("");
+                    break;
+                case (UInt32)EventSim.EVENT_FOUR_SECS:
+                    // The hook runs first, then the handler, with the same kind value in both.
+                    OnFourSeconds(new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
+                    if (_IdentifierMapper != null)
+                    {
+                        _IdentifierMapper(this, new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_CUSTOM_SIXHZ:
+                    // The six-hertz event goes through OnOneHertz, with SIXHERTZ as the reported
+                    // kind.
+                    OnOneHertz(new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
+                    if (baseMapper != null)
+                    {
+                        baseMapper(this, new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
+                    }
+                    break;
+
+                case (UInt32)EventSim.EVENT_CUSTOM_1SEC:
+                    OnOneSecond(new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
+                    if (_FactoryMapper != null)
+                    {
+                        _FactoryMapper(this, new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
+                    }
+                    break;
+
+                case (UInt32)EventSim.EVENT_SIM_AIRLOADED:
+                    // The hook runs first, then the handler, with the same kind value in both.
+                    OnAircraftLoaded(new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
+                    if (m_ReponseMapper != null)
+                    {
+                        m_ReponseMapper(this, new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SIM_START:
+                    OnSimStart(new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
+                    if (infoMapper != null)
+                    {
+                        infoMapper(this, new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SIM_STOP:
+                    OnSimStop(new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
+                    if (configurationMapper != null)
+                    {
+                        configurationMapper(this, new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_CUSTOM_DEFAULTRATE:
+                    OnDefaultRate(new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
+                    // The default-rate event raises the same _FactoryMapper handler as the
+                    // one-second timer. Subscribers have to read the event kind to tell the two
+                    // apart.
+                    if (_FactoryMapper != null)
+                    {
+                        _FactoryMapper(this, new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_FLIGHT_SAVED:
+                    OnFlightSaved(new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
+                    if (errorMapper != null)
+                    {
+                        errorMapper(this, new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
+                    }
+                    break;
+                case (UInt32)EventSim.EVENT_SIM_LOADED:
+                    OnFlightLoaded(new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
+                    if (expressionMapper != null)
+                    {
+                        expressionMapper(this, new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
+                    }
+                    break;
+            }
+
+        }
+        /// <summary>
+        /// Raised when the SimConnect session opens. Subscribers hear "Connected" before SimVer is
+        /// set, so a handler that reads SimVer sees the earlier value.
+        /// </summary>
+        protected virtual void simconnect_OnRecvOpen(SimConnect reference, SIMCONNECT_RECV_OPEN ord)
+        {
+            if (schemaMapper != null)
+            {
+                schemaMapper(this, new SimEnvEventArgs("Connected"));
+            }
+
+            // Keeps only the major application version reported by the simulator.
+            SimVer = ord.dwApplicationVersionMajor;
+        }
+        /// <summary>
+        /// Handles the simulator quitting. The connected flag is cleared before the disconnect
+        /// handler runs, so subscribers already see the disconnected state.
+        /// </summary>
+        protected virtual void simconnect_OnRecvQuit(SimConnect asset, SIMCONNECT_RECV attr)
+        {
+            RestartBase("FSX has exited");
+            isConnectedToSimEngine = false;
+
+            if (methodMapper != null)
+            {
+                methodMapper(this,new SimEnvEventArgs("Disconnected"));
+            }
+
+            // The worker thread is suspended before Abort is called on it.
+            prototypeSchema.Suspend();
+
+            try
+            {
+                prototypeSchema.Abort();
+                prototypeSchema = null;
+            }
+
+            catch (System.Threading.ThreadStateException atx)
+            {
+                prototypeSchema.Resume();
+                RestartBase(atx.Message);
+                simConnect = null;
+            }
+
+            // These status lines are logged on both the success path and the exception path.
+            RestartBase("Connection closing...");
+
+
+            RestartBase("Disconnected to FSX");
+        }
+        /// <summary>
+        /// Empty virtual hook. Derived classes override it to receive assigned object IDs.
+        /// </summary>
+        protected virtual void simConnect_OnRecvAssignedObjectId(SimConnect task, SIMCONNECT_RECV_ASSIGNED_OBJECT_ID vis)
+        {
+
+        }
+        /// <summary>
+        /// Forwards the frame rate and simulation speed of each frame to the hook and to the frame
+        /// subscriber.
+        /// </summary>
+        protected virtual void simConnect_OnRecvEventFrame(SimConnect last, SIMCONNECT_RECV_EVENT_FRAME cust)
+        {
+            try
+            {
+                OnFrame(new SimEnvEventArgs("FRAME", SYSTEMEVENTS.FRAME, cust.fFrameRate, cust.fSimSpeed));
+                if (m_MapperMapper != null)
+                {
+                    m_MapperMapper(this, new SimEnvEventArgs("FRAME", SYSTEMEVENTS.FRAME, cust.fFrameRate, cust.fSimSpeed));
+                }
+            }
+
+            catch (Exception)
+            {
+            }
+        }
+        /// <summary>
+        /// Only the FAILURE_CONSTRAINT request is decoded. Any other request ID is only logged with
+        /// its number.
+        /// </summary>
+        protected virtual void simConnect_OnRecvSimobjectData(SimConnect res, SIMCONNECT_RECV_SIMOBJECT_DATA pred)
+        {
+            if (pred.dwRequestID != (UInt32)DATA_REQUESTS.FAILURE_CONSTRAINT)
+            {
+                RestartBase("Unknown request ID: " + pred.dwRequestID);
+            }
+
+            else
+            {
+                // The first element of the returned data is cast to FailureTriggerCondStruct. This
+                // assumes the request was registered with that struct's layout.
+                FailureTriggerCondStruct precond = (FailureTriggerCondStruct)pred.dwData[0];
+
+                RestartBase(" Actual Speed: " + precond.speed);
+                RestartBase(" Actual Lat:   " + precond.latitude);
+                RestartBase(" Actual Lon:   " + precond.longitude);
+                RestartBase(" Actual Alt:   " + precond.altitude);
+                // The four values are logged before trigger evaluation, so they are on record even
+                // if evaluation fails.
+                EvaluateTriggerDataFromSim(precond);
+            }
+
+        }
+
+
+    }
+}

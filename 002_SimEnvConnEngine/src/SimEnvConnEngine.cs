@@ -1,0 +1,251 @@
+using Microsoft.FlightSimulator.SimConnect;
+using SimConnectMSFS;
+using System;
+using System.Collections;
+using System.Threading;
+using System.Windows.Forms;
+using Timer = System.Threading.Timer;
+
+namespace SimEnvConnEngine
+{
+    public abstract partial class SimEnvConnEngine
+    {
+        /// <summary>
+        /// Stays null until a SimConnect session is opened; members that use it must check for null
+        /// while disconnected.
+        /// </summary>
+        public SimConnect simConnect = null;
+       
+        private EventWaitHandle m_GlobalSchema = null;
+        private Thread prototypeSchema = null;
+        /// <summary>
+        /// Shared by every engine instance because it is static, so a lock taken on it serialises
+        /// work across all instances in the process, not just one engine.
+        /// </summary>
+        public static object ob = new object();
+        public static object obC = new object();
+        /// <summary>
+        /// Static and created unsignalled with auto-reset, so each Set releases exactly one waiting
+        /// thread and then resets; all instances share the same signal.
+        /// </summary>
+        public static AutoResetEvent autoResetEvent = new AutoResetEvent(false);
+        public Timer customRateTimer;
+        public Timer optionsApplyTimer;
+
+        /// <summary>
+        /// Hashtable is not generic, so values read back must be cast by the caller; it allows many
+        /// readers alongside a single writer, but concurrent writers need outside locking.
+        /// </summary>
+        private Hashtable publisherSchema = new Hashtable();
+        private Hashtable callbackSchema = new Hashtable();
+
+
+        protected bool isConnectedToSimEngine = false;
+        private string _TaskInfo;
+        private string _TagInfo;
+        private string m_RefInfo;
+        private string _GetterInfo;
+        private string m_IndexerInfo;
+
+        /// <summary>
+        /// These structures are allocated up front so they are never null, even before the
+        /// simulator has sent any data to fill them.
+        /// </summary>
+        public RecordFlightInfo.RecordFlightInfoStructInitEx ActualPlaneRecordFlightInfoStructInit = new RecordFlightInfo.RecordFlightInfoStructInitEx();
+        public RecordFlightInfo.RecordFlightInfoStructGhost ActualPlaneRecordFlightInfoStructInitPlayASAI = new RecordFlightInfo.RecordFlightInfoStructGhost();
+        public RecordFlightInfo.RecordFlightInfoStructGhost ActualPlaneRecordFlightInfoStructInitGhost = new RecordFlightInfo.RecordFlightInfoStructGhost();
+
+        public RecordFlightInfo.RecordFlightInfoStructFBC ActualPlaneFlightInfoStructInitFBC = new RecordFlightInfo.RecordFlightInfoStructFBC();
+        public RecordFlightInfo.RecordFlightInfoStructFBCRealP ActualPlaneRecordFlightInfoStructFBCRealP = new RecordFlightInfo.RecordFlightInfoStructFBCRealP();
+        public RecordFlightInfo.RecordFlightInfoStructFBCBridge ActualFBCBridge = new RecordFlightInfo.RecordFlightInfoStructFBCBridge();
+
+        /// <summary>
+        /// Camera state is kept in two shapes, a simulator-specific internal camera and a general
+        /// camera record, and each is filled on its own.
+        /// </summary>
+        public RecordFlightInfo.RecordFlightInternalCameraMSFS recordflightinfoStructureInternalCameraMSFS  = new RecordFlightInfo.RecordFlightInternalCameraMSFS();
+        public RecordFlightInfo.RecordFlightCamera recordflightinfoStructureCamera = new RecordFlightInfo.RecordFlightCamera();
+        
+        /// <summary>
+        /// Public events are raised to listeners; a handler may run on whichever thread raises it,
+        /// so Windows Forms listeners must marshal to the UI thread themselves.
+        /// </summary>
+        public event EventHandler<SimEnvEventArgs> OperationCompletedSuccessfully;
+        public event EventHandler<SimEnvEventArgs> ReceiveEventLog;
+        public event EventHandler<SimEnvEventArgs> PTTPressed;
+        public event EventHandler<SimEnvEventArgs> PTTReleased;
+        public event EventHandler<SimEnvEventArgs> RecordKeyPressed;
+        public event EventHandler<SimEnvEventArgs> RecordKeyReleased;
+        public event EventHandler<SimEnvEventArgs> PlayKeyPressed;
+        public event EventHandler<SimEnvEventArgs> PlayKeyReleased;
+        public event EventHandler<SimEnvEventArgs> ForwardKeyPressed;
+        public event EventHandler<SimEnvEventArgs> ForwardKeyReleased;
+        public event EventHandler<SimEnvEventArgs> BackwardKeyPressed;
+        public event EventHandler<SimEnvEventArgs> BackwardKeyReleased;
+        public event EventHandler<SimEnvEventArgs> GoToEndKeyPressed;
+        public event EventHandler<SimEnvEventArgs> GoToStartKeyPressed;
+        public event EventHandler<SimEnvEventArgs> LoadKeyPressed;
+        /// <summary>
+        /// Private delegate fields like these are not exposed as events; they hold handlers only
+        /// when code in this class assigns them.
+        /// </summary>
+        private EventHandler<SimEnvEventArgs> m_ProxyInfo;
+        private EventHandler<SimEnvEventArgs> m_ThreadInfo;
+        private EventHandler<SimEnvEventArgs> m_ProducerInfo;
+        private EventHandler<SimEnvEventArgs> _SpecificationInfo;
+        private EventHandler<SimEnvEventArgs> m_FieldInfo;
+        private EventHandler<SimEnvEventArgs> _AuthenticationInfo;
+        private EventHandler<SimEnvEventArgs> m_ProcessInfo;
+        private EventHandler<SimEnvEventArgs> m_PoolInfo;
+        private EventHandler<SimEnvEventArgs> tokenInfo;
+        private EventHandler<SimEnvEventArgs> _ParamInfo;
+        private EventHandler<SimEnvEventArgs> m_FilterInfo;
+        private EventHandler<SimEnvEventArgs> dispatcherInfo;
+        private EventHandler<SimEnvEventArgs> statusInfo;
+        private EventHandler<SimEnvEventArgs> _QueueInfo;
+        private EventHandler<SimEnvEventArgs> issuerInfo;
+        private EventHandler<SimEnvEventArgs> paramsInfo;
+        private EventHandler<SimEnvEventArgs> m_RulesInfo;
+        private EventHandler<SimEnvEventArgs> m_ClientInfo;
+        private EventHandler<SimEnvEventArgs> globalInfo;
+        private EventHandler<SimEnvEventArgs> m_PublisherInfo;
+        private EventHandler<SimEnvEventArgs> m_InterpreterInfo;
+        private EventHandler<SimEnvEventArgs> procInfo;
+        private EventHandler<SimEnvEventArgs> m_TestsMapper;
+        private EventHandler<SimEnvEventArgs> schemaMapper;
+        private EventHandler<SimEnvEventArgs> methodMapper;
+        private EventHandler<SimEnvEventArgs> _FacadeMapper;
+        private EventHandler<SimEnvEventArgs> infoMapper;
+        private EventHandler<SimEnvEventArgs> configurationMapper;
+        private EventHandler<SimEnvEventArgs> modelMapper;
+        private EventHandler<SimEnvEventArgs> m_MapperMapper;
+        private EventHandler<SimEnvEventArgs> _FactoryMapper;
+        private EventHandler<SimEnvEventArgs> baseMapper;
+        private EventHandler<SimEnvEventArgs> _IdentifierMapper;
+        private EventHandler<SimEnvEventArgs> m_ReponseMapper;
+        private EventHandler<SimEnvEventArgs> expressionMapper;
+        private EventHandler<SimEnvEventArgs> errorMapper;
+        private EventHandler<SimEnvEventArgs> parameterMapper;
+        private EventHandler<SimEnvEventArgs> accountMapper;
+        private EventHandler<SimEnvEventArgs> m_RegMapper;
+
+        /// <summary>
+        /// Backing store for ID; as a uint it never holds a negative value and wraps on overflow in
+        /// unchecked arithmetic.
+        /// </summary>
+        private uint printerMapper;
+
+        /// <summary>
+        /// The hotkey properties only pass values through to backing fields and do no validation,
+        /// so null or empty strings are stored as given.
+        /// </summary>
+        public string PushToTalkKey { get { return interpreterSchema; } set { interpreterSchema = value; } }
+        public string RecordKey { get { return procSchema; } set { procSchema = value; } }
+        public string PlayKey { get { return m_TestsInfo; } set { m_TestsInfo = value; } }
+        public string ForwardKey { get { return _FactoryInfo; } set { _FactoryInfo = value; } }
+        public string BackwardKey { 
+            get 
+            { 
+                return m_BaseInfo; 
+            } 
+            set 
+            {
+            m_BaseInfo = value;
+            }
+        }
+        public string GoToEndKey { 
+            get { 
+                
+                return _VisitorInfo; 
+            } 
+            set
+            {
+                _VisitorInfo = value;
+            } 
+        }
+        public string GoToStartKey { 
+            get 
+            { 
+                return structInfo; 
+            } set 
+            { 
+                structInfo = value;         
+            } 
+        }
+        public string SliderBack { 
+            get { 
+                
+                return _ExpressionInfo; 
+            } set 
+            { 
+                _ExpressionInfo = value; 
+            } 
+        }
+        public string SliderFwd {
+
+            get
+            {
+                return m_ErrorInfo;
+            }
+            set
+            {
+                m_ErrorInfo = value;
+
+            }
+        }
+
+        /// <summary>
+        /// The setter is public, so outside code can change the flag without any connect or
+        /// disconnect taking place; the flag is only a recorded state.
+        /// </summary>
+        public bool IsConnectedToSimEngine { get { return isConnectedToSimEngine; } set { isConnectedToSimEngine = value; } }
+        public uint ID { get { return printerMapper; } set { printerMapper = value; } }
+        
+        /// <summary>
+        /// Public field with no accessor logic; it starts at 0 until something assigns it.
+        /// </summary>
+        public uint SimVer;
+
+        private Thread m_ExceptionMapper;
+        private Thread _TaskMapper;
+        private Thread m_TagMapper;
+        private Thread _WorkerMapper;
+        private Thread _ComparatorMapper;
+        private Thread m_MerchantMapper;
+        private Thread _RefMapper;
+        private Thread _MappingMapper;
+        private Thread getterMapper;
+        private Thread utilsMapper;
+        private Thread m_IndexerMapper;
+        private Thread m_ResolverMapper;
+        private Thread m_AnnotationMapper;
+        private Thread _StateMapper;
+        private Thread configMapper;
+        private Thread objectMapper;
+        private Thread valueMapper;
+        /// <summary>
+        /// This is System.Threading.Timer because of the alias above, so its callback runs on a
+        /// thread-pool thread and never on the UI thread.
+        /// </summary>
+        private Timer m_StrategyMapper;
+        /// <summary>
+        /// Only this class can set it, and it reads 0 until a value is assigned.
+        /// </summary>
+        public double GeoidAltOffset { get { return propertyMapper; } private set { propertyMapper = value; } }
+
+        /// <summary>
+        /// Starts out as CAMERA_CONFIG.inactive, and only code inside this class can change it.
+        /// </summary>
+        public int IsCameraGameControlled { get; private set; } = CAMERA_CONFIG.inactive;
+        /// <summary>
+        /// Starts as false and can be set only from inside this class.
+        /// </summary>
+        public bool IsCameraAcquired { get { return m_VisitorMapper; } private set { m_VisitorMapper = value; } }
+
+        private double m_BroadcasterMapper;
+        private double structMapper;
+        private double propertyMapper;
+        private bool m_VisitorMapper;
+       private bool m_ContainerMapper;
+    }
+}
