@@ -334,7 +334,7 @@ public sealed partial class MainWindow : SkWindow
             var mybrief = await myBriefLink.ProbeAsync();
             var choice = StartFlightDialogs.ChooseMode(
                 this, ref cabin, mybrief, myBriefLink.PlanSummary,
-                activationSettings.PlanSource == PlanSource.MyBrief);
+                activationSettings.NavSource == NavSource.MyBrief);
             if (choice == StartChoice.Cancel)
             {
                 return;

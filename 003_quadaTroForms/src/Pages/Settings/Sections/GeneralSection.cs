@@ -39,7 +39,7 @@ internal sealed class GeneralSection : SettingsSection
         };
         theme.AddSelect("language",
             AppLanguages.All.Select(l => UiText.Raw(l.NativeName)).ToList(),
-            (int)Settings.Language, i => { Settings.Language = (AppLanguageSetting)i; Tr.Language = SettingsStore.EffectiveLanguage((AppLanguageSetting)i); },
+            (int)Settings.Language, i => { Settings.Language = (AppLanguage)i; Tr.Language = SettingsStore.EffectiveLanguage((AppLanguage)i); },
             out var languageChoice);
         // Re-selects the saved language entry after a language switch, since the list may be
         // rebuilt with new texts.
