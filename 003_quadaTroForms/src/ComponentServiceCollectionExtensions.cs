@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using quadaTro.Core;
-using quadaTro.Core.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Serilog;
 

@@ -1,6 +1,5 @@
 using System;
 using quadaTro.Core;
-using quadaTro.Core.Components;
 using quadaTro.Core.State;
 using Microsoft.Extensions.DependencyInjection;
 

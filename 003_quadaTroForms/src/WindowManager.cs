@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using quadaTro.Controls;
 using quadaTro.Core.I18n;
-using quadaTro.Core.Runtime;
 using Microsoft.Extensions.DependencyInjection;
 using Serilog;
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using quadaTro.Controls;
 using quadaTro.Core.Airport;
 using quadaTro.Core.I18n;
-using quadaTro.Core.Log;
 using quadaTro.Core.Sim;
 using quadaTro.Functions.Airport;
 using ContentAlignment = System.Drawing.ContentAlignment;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using quadaTro.Controls;
 using quadaTro.Core;
+using I18n = quadaTro.Core.I18n;
 using quadaTro.Core.Career;
 using quadaTro.Core.State;
 using quadaTro.Functions.Career;

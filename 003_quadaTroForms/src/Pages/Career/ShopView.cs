@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using quadaTro.Controls;
 using quadaTro.Core;
+using I18n = quadaTro.Core.I18n;
 using quadaTro.Core.Career;
 using quadaTro.Core.State;
 using quadaTro.Functions.Career;

@@ -12,6 +12,7 @@ using quadaTro.Core.Aircraft;
 using quadaTro.Core.Atc;
 using quadaTro.Core.Airport;
 using quadaTro.Core.Auth;
+using License = quadaTro.Core.Auth.License;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Settings;

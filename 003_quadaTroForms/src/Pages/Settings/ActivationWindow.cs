@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using quadaTro.Controls;
 using quadaTro.Core.Auth;
+using License = quadaTro.Core.Auth.License;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Settings;
 using quadaTro.Core.State;

@@ -5,6 +5,7 @@ using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using quadaTro.Controls;
 using quadaTro.Core.Auth;
+using License = quadaTro.Core.Auth.License;
 using quadaTro.Core.Settings;
 using quadaTro.Core.State;
 using Serilog;

@@ -6,8 +6,6 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using quadaTro.Controls;
-using quadaTro.Core.Config;
-using quadaTro.Core.IPC;
 using Serilog;
 
 namespace quadaTro.Forms.Pages.Settings.Apron {

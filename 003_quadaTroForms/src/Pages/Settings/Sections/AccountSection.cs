@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using quadaTro.Controls;
 using quadaTro.Core;
 using quadaTro.Core.Auth;
+using License = quadaTro.Core.Auth.License;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Settings;
 using quadaTro.Core.Threading;

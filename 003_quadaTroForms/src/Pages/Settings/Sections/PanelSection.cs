@@ -7,7 +7,6 @@ using quadaTro.Core.I18n;
 using quadaTro.Core.Panels;
 using quadaTro.Core.Settings;
 using quadaTro.Core.Threading;
-using quadaTro.Core.WindowState;
 using quadaTro.Forms.Panels;
 
 namespace quadaTro.Forms.Pages.Settings.Sections;

@@ -1,6 +1,5 @@
 using System;
 using quadaTro.Controls;
-using quadaTro.Core.Audio;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Threading;
 using quadaTro.Functions.Raas;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using quadaTro.Controls;
 using quadaTro.Core.Auth;
+using License = quadaTro.Core.Auth.License;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Replay;
 using quadaTro.Core.Settings;
