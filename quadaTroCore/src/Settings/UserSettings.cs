@@ -40,6 +40,8 @@ public sealed partial class UserSettings : ObservableObject, AppSettings, ISetti
     [ObservableProperty] private int webAccessPort = 5173;
     [ObservableProperty] private string activationEmail = "";
     [ObservableProperty] private string activationCode = "";
+    /// <summary>Host of the program's own back end (licence, ads).</summary>
+    [ObservableProperty] private string backendHost = "localhost";
     [ObservableProperty] private string simbriefUsername = "";
     [ObservableProperty] private string captainName = "";
     [ObservableProperty] private string chiefPurserName = "";
