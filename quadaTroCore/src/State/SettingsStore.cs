@@ -29,8 +29,8 @@ public sealed class SettingsStore
     /// <summary>Raised after <see cref="Load"/> replaced <see cref="Current"/> with a new instance.</summary>
     public event EventHandler? Reloaded;
 
-    /// <summary>The language choice is limited to the first entry (English).</summary>
-    public static bool LanguageLocked => true;
+    /// <summary>Without a purchase the language choice is limited to the first entry (English).</summary>
+    public static bool LanguageLocked => !SubscriptionStatus.IsPurchased();
 
     /// <summary>The UI language a saved choice comes to, given <see cref="LanguageLocked"/>.</summary>
     public static AppLanguage EffectiveLanguage(AppLanguage setting) => LanguageLocked ? AppLanguages.All[0].Language : setting;
