@@ -93,6 +93,8 @@ public class SimConnect : IDisposable
     internal readonly HashSet<uint> InputGroupsOff = new();
     internal bool CameraStatusSubscribed;
     internal bool Closed;
+    /// <summary>Numbers the calls sent, as the real library numbers its packets.</summary>
+    internal uint LastPacket;
 
     private readonly ConcurrentQueue<SIMCONNECT_RECV> inbox = new();
     private readonly EventWaitHandle? handle;
@@ -355,6 +357,9 @@ public class SimConnect : IDisposable
     {
         Sim.Call(this, () => Sim.Log(this, "MenuDeleteSubItem", SIMCONNECT_OBJECT_ID_USER, "", Id(SubMenuEventID)));
     }
+
+    /// <summary>The number of the last call sent; an exception names the call it answers by this number.</summary>
+    public uint GetLastSentPacketID() => LastPacket;
 
     // --- receive ---------------------------------------------------------------------------------
 

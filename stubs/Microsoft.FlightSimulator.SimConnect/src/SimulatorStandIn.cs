@@ -279,6 +279,7 @@ public sealed class SimulatorStandIn
         lock (gate)
         {
             if (c.Closed) throw new COMException("SimConnect connection is closed", unchecked((int)0x80004005));
+            c.LastPacket++;
             call();
         }
         c.Signal();
@@ -287,7 +288,7 @@ public sealed class SimulatorStandIn
     internal void Post(SimConnect c, SIMCONNECT_RECV message) => c.Enqueue(message);
 
     internal void Exception(SimConnect c, uint code) =>
-        c.Enqueue(new SIMCONNECT_RECV_EXCEPTION { dwID = (uint)SIMCONNECT_RECV_ID.EXCEPTION, dwException = code });
+        c.Enqueue(new SIMCONNECT_RECV_EXCEPTION { dwID = (uint)SIMCONNECT_RECV_ID.EXCEPTION, dwException = code, dwSendID = c.LastPacket });
 
     internal void Answer(SimConnect c, SimConnect.Request r)
     {
