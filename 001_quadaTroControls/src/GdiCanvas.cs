@@ -28,7 +28,8 @@ public sealed class GdiCanvas : SkCanvas
         // Half-pixel offset puts pixel centres at .5 as Direct2D does, so 1px lines drawn on .5
         // coordinates stay sharp.
         g.PixelOffsetMode = PixelOffsetMode.Half;
-        g.TextRenderingHint = offscreen ? TextRenderingHint.AntiAlias : TextRenderingHint.ClearTypeGridFit;
+        // Unhinted like the measurements in SkText, so text drawn in a box it was measured for fits.
+        g.TextRenderingHint = TextRenderingHint.AntiAlias;
     }
 
     private static GraphicsPath RoundRect(RectangleF r, float rad)

@@ -59,6 +59,8 @@ public static class SkText
     public static SizeF Measure(string text, SkFont font, float maxWidth = 0f)
     {
         if (string.IsNullOrEmpty(text)) return SizeF.Empty;
+        // An unbounded width (a panel measuring with infinity) means no wrapping.
+        if (float.IsInfinity(maxWidth) || maxWidth >= 100000f) maxWidth = 0f;
         if (SkGpu.UsesDirect2D) return D2DCanvas.Measure(text, font, maxWidth);
         var key = (text, font, maxWidth);
         lock (measures)

@@ -1,0 +1,115 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using quadaTro.Controls;
+using Xunit;
+
+namespace quadaTro.Tests.Controls;
+
+/// <summary>Children stacked top to bottom at their desired heights (001 has no panel of its own).</summary>
+internal sealed class Column : SkElement
+{
+    public Column(params SkElement[] children)
+    {
+        foreach (var c in children) AddChild(c);
+    }
+
+    protected override SizeF MeasureOverride(SizeF available)
+    {
+        float h = 0;
+        foreach (var c in Children) h += c.Measure(new SizeF(available.Width, float.PositiveInfinity)).Height;
+        return new SizeF(available.Width, h);
+    }
+
+    protected override void ArrangeOverride(SizeF size)
+    {
+        float y = 0;
+        foreach (var c in Children)
+        {
+            c.Arrange(new RectangleF(0, y, size.Width, c.DesiredSize.Height));
+            y += c.DesiredSize.Height;
+        }
+    }
+}
+
+public class SurfaceTests
+{
+    private static SkSurface Host(SkElement content)
+    {
+        var surface = new SkSurface { Size = new Size(240, 120), Content = content };
+        surface.CreateControl();
+        _ = surface.Handle;
+        surface.UpdateLayout();
+        return surface;
+    }
+
+    private static Color Pixel(SkOffscreenFrame f, int x, int y)
+    {
+        int i = (y * f.Width + x) * 4;
+        return Color.FromArgb(f.Pixels[i + 2], f.Pixels[i + 1], f.Pixels[i]);
+    }
+
+    /// <summary>Pixels in the element's box bright enough to be the dark skin's text colour.</summary>
+    private static int TextInk(SkOffscreenFrame f, SkElement e)
+    {
+        var o = e.SurfaceOffset;
+        int n = 0;
+        for (int y = (int)o.Y; y < (int)(o.Y + e.Bounds.Height); y++)
+            for (int x = (int)o.X; x < (int)(o.X + e.Bounds.Width); x++)
+                if (Pixel(f, x, y).GetBrightness() > 0.7f) n++;
+        return n;
+    }
+
+    [Fact]
+    public void Offscreen_frame_shows_the_label_text_and_the_key_fill()
+    {
+        ThemeManager.Apply(dark: true);
+        var label = new SkLabel { Text = UiText.Raw("WWWW"), FontPx = 20, Bold = true };
+        var empty = new SkLabel { FontPx = 20 };
+        var key = new SkKey { Text = UiText.Raw("Go"), Tone = Tone.Success, MinWidth = 120 };
+        using var surface = Host(new Column(label, empty, key));
+
+        var frame = surface.RenderOffscreen(1f);
+
+        Assert.Equal(240, frame.Width);
+        Assert.True(TextInk(frame, label) > 40, "the label's text is drawn");
+        Assert.Equal(0, TextInk(frame, empty));
+        Assert.Equal(SkTheme.Dark.AppBack, Pixel(frame, 235, 115));
+        // Left of the caption the key shows its green tone fill.
+        var fill = Pixel(frame, (int)key.SurfaceOffset.X + 6, (int)(key.SurfaceOffset.Y + key.Bounds.Height / 2));
+        Assert.True(fill.G > fill.R + 60 && fill.G > fill.B + 40, $"green key fill, got {fill}");
+    }
+
+    [Fact]
+    public void Pointer_press_and_release_reach_the_element_under_them()
+    {
+        var key = new SkKey { Text = UiText.Raw("Go"), MinWidth = 80 };
+        var label = new SkLabel { Text = UiText.Raw("elsewhere") };
+        using var surface = Host(new Column(key, label));
+        int clicks = 0, labelDowns = 0;
+        key.Click += (_, _) => clicks++;
+        label.PointerDown += (_, _) => labelDowns++;
+        var onKey = new PointF(key.SurfaceOffset.X + 20, key.SurfaceOffset.Y + 10);
+        var onLabel = new PointF(label.SurfaceOffset.X + 5, label.SurfaceOffset.Y + 5);
+
+        surface.RemotePointer(SkRemotePointer.Down, onKey);
+        surface.RemotePointer(SkRemotePointer.Up, onKey);
+        Assert.Equal(1, clicks);
+
+        // Released off the key: no click, and the press did not reach the label.
+        surface.RemotePointer(SkRemotePointer.Down, onKey);
+        surface.RemotePointer(SkRemotePointer.Up, onLabel);
+        Assert.Equal(1, clicks);
+        Assert.Equal(0, labelDowns);
+
+        surface.RemotePointer(SkRemotePointer.Down, onLabel);
+        surface.RemotePointer(SkRemotePointer.Up, onLabel);
+        Assert.Equal(1, labelDowns);
+        Assert.Equal(1, clicks);
+
+        key.Busy = true;
+        surface.RemotePointer(SkRemotePointer.Down, onKey);
+        surface.RemotePointer(SkRemotePointer.Up, onKey);
+        Assert.Equal(1, clicks);
+    }
+}
