@@ -38,6 +38,8 @@ public sealed partial class UserSettings : ObservableObject, AppSettings, ISetti
     [ObservableProperty] private bool debugLogging = false;
     [ObservableProperty] private bool webAccessEnabled = false;
     [ObservableProperty] private int webAccessPort = 5173;
+    /// <summary>Address the built-in web server listens on: loopback by default, 0.0.0.0 for the whole network.</summary>
+    [ObservableProperty] private string webAccessAddress = "127.0.0.1";
     [ObservableProperty] private string activationEmail = "";
     [ObservableProperty] private string activationCode = "";
     /// <summary>Host of the program's own back end (licence, ads).</summary>

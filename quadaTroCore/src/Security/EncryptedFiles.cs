@@ -1,0 +1,6 @@
+namespace quadaTro.Core.Security;
+
+/// <summary>The program's <see cref="IEncryptedFiles"/>: no encrypted library ships with this build, so it holds none.</summary>
+public sealed class EncryptedFiles : IEncryptedFiles
+{
+}
