@@ -347,7 +347,7 @@ namespace SimEnvConnEngine
 
 
                 // thread
-                m_GetterSchema = new Thread(new ThreadStart(InvokeBase));
+                m_GetterSchema = new Thread(new ThreadStart(IGhostSimConnectIteration));
                 m_GetterSchema.IsBackground = true;
                 m_GetterSchema.Start();
 
@@ -749,7 +749,7 @@ namespace SimEnvConnEngine
 
         #region Common fields
 
-        static object _InvocationTests = null;
+        static IDisposable _InvocationTests = null;
         static object ob2 = new object();
         /// <summary>
         /// Registers data definitions according to the loaded aircraft title, then starts

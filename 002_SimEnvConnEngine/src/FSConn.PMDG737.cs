@@ -1,7 +1,6 @@
 using System;
 using System.Security.Cryptography;
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Dom;
 
 namespace SimEnvConnEngine
 {

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Microsoft.FlightSimulator.SimConnect;
 using System.ComponentModel.Design;
 using System.Timers;
-using SharpKml.Dom;
 
 namespace SimEnvConnEngine
 {

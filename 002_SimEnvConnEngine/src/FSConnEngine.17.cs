@@ -8,7 +8,7 @@ namespace SimEnvConnEngine
     /// Class that registers the aircraft data this tool reads from a running simulator through its
     /// SimConnect session.
     /// </summary>
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {   
         // Define all data fields...
         public void RegisterDataDefineVarDefaultAircraftNoAltitude<T> ( Enum info, Enum caller, Type helper )

@@ -3,7 +3,6 @@ using System;
 using System.Security.Principal;
 using System.Windows;
 using System.Xml.Linq;
-using static SimEnvConnEngine.FSConnEngineStructures;
 
 namespace SimEnvConnEngine
 {

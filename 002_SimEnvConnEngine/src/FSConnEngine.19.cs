@@ -8,7 +8,7 @@ namespace SimEnvConnEngine
     /// Engine that registers a fixed set of aircraft simulation variables under one data
     /// definition, so the simulator can deliver them to the program as a single struct.
     /// </summary>
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {
        
         

@@ -4,9 +4,6 @@ using Microsoft.FlightSimulator.SimConnect;
 using System.Resources;
 using System.Drawing.Imaging;
 using System.Runtime;
-using SharpKml.Base;
-using SharpKml.Dom;
-using SharpKml.Engine;
 
 namespace SimEnvConnEngine
 {

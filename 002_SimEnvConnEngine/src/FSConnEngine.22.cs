@@ -4,7 +4,7 @@ namespace SimEnvConnEngine
 {
     // Separating out engine specific functionality into child classes. This
     // allows the possibility of one engine error not crashing the entire application (unless it's a developer error.)
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {
         /// <summary>
         /// Appends every variable below to the single data definition identified by value, one

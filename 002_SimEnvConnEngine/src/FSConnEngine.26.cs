@@ -1,10 +1,8 @@
 using SimEnvConnEngine;
 using System;
 using System.Xml.Serialization;
-using Utils.Topographic;
 using Microsoft.FlightSimulator.SimConnect;
 using System.Windows.Forms;
-using SharpKml.Base;
 using System.Data.Common;
 
 namespace SimEnvConnEngine

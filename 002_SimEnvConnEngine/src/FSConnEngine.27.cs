@@ -3,7 +3,7 @@ using System;
 
 namespace SimEnvConnEngine
 {
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {
         /// <summary>
         /// Registers every simulation variable below under the definition `reference`, then maps

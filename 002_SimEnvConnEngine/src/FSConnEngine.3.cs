@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SharpKml.Dom;
-using SharpKml.Engine;
 using System.Xml.Linq;
 using System.Timers;
 using System.Security.Cryptography;

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Microsoft.FlightSimulator.SimConnect;
 using SimEnvConnEngine;
-using SharpKml.Base;
-using SharpKml.Dom;
 using System.Windows.Forms;
 
 namespace SimEnvConnEngine

@@ -1,8 +1,6 @@
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Engine;
 using System;
 using System.Windows.Forms;
-using SharpKml.Dom;
 
 using System.Runtime.InteropServices.ComTypes;
 

@@ -5,11 +5,6 @@ using System.Timers;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Base;
-using SharpKml.Dom;
-using Document = SharpKml.Dom.Document;
-using LineString = SharpKml.Dom.LineString;
-using Style = SharpKml.Dom.Style;
 using Timer = System.Timers.Timer;
 
 namespace SimEnvConnEngine

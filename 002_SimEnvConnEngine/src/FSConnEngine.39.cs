@@ -1,5 +1,4 @@
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Dom;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -293,7 +292,7 @@ namespace SimEnvConnEngine
             }
         }
 
-        private void QueryMapper(int value_min, double reg)
+        private void QueryMapper(int value_min, double reg = 0)
         {
 
             // The lock on ob serializes access to singletonTests, templateTests and

@@ -1,6 +1,3 @@
-using FlightRecorderSupportCL;
-using FSPPObjects;
-using KmlMakerMapFiles;
 using Microsoft.FlightSimulator.SimConnect;
 using Microsoft.Win32;
 using System;

@@ -6,7 +6,7 @@ using System.Collections;
 using Microsoft.FlightSimulator.SimConnect;
 namespace SimEnvConnEngine
 {
-    public class FSConnEngine: SimEnvConnEngine
+    public partial class FSConnEngine: SimEnvConnEngine
     {
         /// <summary>
         /// Play recorded data to the simulator
@@ -206,11 +206,6 @@ namespace SimEnvConnEngine
                 }
             }
         }
-        /// <summary>
-        /// The index of the frame played most recently. It is shared by both play paths and passed
-        /// by ref to the mappers.
-        /// </summary>
-        private int singletonTests=0;
         /// <summary>
         /// Places every aircraft on the frame at the current position, without the per-tick timing
         /// of CallMapper. Only the first six AI objects get altitude, attitude and
@@ -416,33 +411,5 @@ namespace SimEnvConnEngine
         private float m_CallbackTests;
         private double m_CodeSchema;
         public bool IsVideoRenderingFrameByFrameEnabled { get; set; }
-        private double m_WrapperSchema;
-        #region new FlightSimulator since v2.5.2
-
-        /// <summary>
-        /// End-of-recording handling in CallMapper runs only while this is 1.
-        /// </summary>
-        private int writerTests = 0;
-        /// <summary>
-        /// Simulator object ids for up to eleven AI aircraft, chosen by a recording's index in
-        /// codeTests. A value of 0 until assigned.
-        /// </summary>
-        public uint AIObjectID = 0;
-        public uint AIObjectID1 = 0;
-        public uint AIObjectID2 = 0;
-        public uint AIObjectID3 = 0;
-        public uint AIObjectID4 = 0;
-        public uint AIObjectID5 = 0;
-        public uint AIObjectID6 = 0;
-        public uint AIObjectID7 = 0;
-        public uint AIObjectID8 = 0;
-        public uint AIObjectID9 = 0;
-        public uint AIObjectID10 = 0;
-        /// <summary>
-        /// Starts at 1 and is replaced by the hiddenFPS of every frame that is played.
-        /// </summary>
-        private double _PrototypeTests = 1f;
-        public bool IsLoopPlayEnabled;
-        #endregion
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.FlightSimulator.SimConnect;
-using some_math;
 using System.Windows.Forms;
 
 using System.Media;

@@ -4,32 +4,20 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Net.Sockets;
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Base;
-using SharpKml.Dom;
-using SharpKml.Engine;
 using System.Windows.Forms;
 
 
 namespace SimEnvConnEngine
 {
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {
-        RecordFlightInfo registryTests;
-        public RecordFlightInfo instantReplayRecordFlightInfoClass;
 
-        System.Collections.Generic.List<RecordFlightInfo> codeTests;
         double _RuleTests;
         public bool bAIIsCreated;
         public bool bMainAIIsCreated = false;
-        DictionaryEntry templateTests;
-        private EventHandler<SimEnvInfoPlayFrameEventArgs> readerTests;
         private Boolean procTests = false;
         public Boolean IsMainAI = false;
-        Boolean adapterTests = false;
-        private int singletonTests;
         public bool IsFrameAutoMode { get; set; }
-        public bool PlayAI { get; set; }
-        private double _PrototypeTests;
 
         public bool IsInstantReplayModeActive
         { get { return instantReplayRecordFlightInfoClass != null; } }

@@ -1,13 +1,10 @@
 using System;
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Base;
-using SharpKml.Dom;
-using SharpKml.Engine;
 using static SimEnvConnEngine.RecordFlightInfo;
 
 namespace SimEnvConnEngine
 {
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {
         /// <summary>
         /// Builds the first-version record from one snapshot. Attitude, speeds, position and

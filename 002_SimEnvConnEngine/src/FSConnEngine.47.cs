@@ -1,5 +1,5 @@
 using Microsoft.FlightSimulator.SimConnect;
-using RecordFlightInfo;
+using static SimEnvConnEngine.RecordFlightInfo;
 
 namespace SimEnvConnEngine
 {

@@ -1,7 +1,4 @@
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Base;
-using SharpKml.Dom;
-using SharpKml.Dom.GX;
 using SimEnvConnEngine;
 using System.Windows.Forms;
 

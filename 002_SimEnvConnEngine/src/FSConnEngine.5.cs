@@ -6,7 +6,7 @@ namespace SimEnvConnEngine
     /// <summary>
     /// SimEnvConnEngine specialization for FlightSimulator
     /// </summary>
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {
         /// <summary>
         /// Given another structure w/ a subset of fields of struct T and another bitmask,

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Microsoft.FlightSimulator.SimConnect;
-using Utils;
 
 namespace SimEnvConnEngine
 {

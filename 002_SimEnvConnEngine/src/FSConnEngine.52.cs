@@ -1,13 +1,11 @@
 namespace SimEnvConnEngine
 {
   using System;
-  using Global.Libraries;
-  using static TrafficSimTracking.FSConnX;
 
   /// <summary>
   ///   Converts recorded flight info into aircraft specific record formats.
   /// </summary>
-  public class FSConnEngine : SimEnvConnEngine
+  public partial class FSConnEngine : SimEnvConnEngine
   {
     /// <summary>
     ///   Convert to PMDG747 rendering record-assets struct format.

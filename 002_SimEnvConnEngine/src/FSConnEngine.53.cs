@@ -1,6 +1,6 @@
 namespace SimEnvConnEngine
 {
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {
         /// <summary>
         /// Builds a new 747 perf-mode record by copying fields one by one from a general snapshot.

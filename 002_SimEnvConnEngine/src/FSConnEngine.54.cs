@@ -1,11 +1,7 @@
 using System;
 using Microsoft.FlightSimulator.SimConnect;
-using Utility;
-using SharpKml.Dom;
-using EarthtoGroundConvertor;
 using System.Windows.Forms;
 
-using FSConnLoader;
 
 namespace SimEnvConnEngine
 {

@@ -4,7 +4,6 @@ using System.IO.Pipes;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using static SimEnvConnEngine.RecordFlightInfo;
-using SharpKml.Core;
 using System.Xml.XPath;
 
 namespace SimEnvConnEngine

@@ -4,18 +4,15 @@ using Microsoft.FlightSimulator.SimConnect;
 
 namespace SimEnvConnEngine
 {
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {
         public uint IDGHOST { get; set; }
-        public bool IsVideoRenderingFrameByFrameEnabled { get; set; }
 
         private double eventTests;
 
         private double m_ServiceTests;
 
         private bool _ProductTests;
-        private int _HelperTests;
-        private int producerTests;
 
         /// <summary>
         /// Replays one recorded sample. Fields such as _ProductTests (spoiler arm), m_ServiceTests

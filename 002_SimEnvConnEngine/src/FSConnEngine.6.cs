@@ -3,7 +3,7 @@ using System;
 
 namespace SimEnvConnEngine
 {
-    public class FSConnEngine : SimEnvConnEngine
+    public partial class FSConnEngine : SimEnvConnEngine
     {
         public UInt32 ID { get; set; }
 

@@ -9,9 +9,6 @@ using System.IO.Ports;
 
 namespace SimEnvConnEngine
 {
-    using SharpKml.Base;
-    using SharpKml.Engine;
-    using SharpKml.Dom;
     using System.Xml.Serialization;
     using System.Drawing.Printing;
     using System.Runtime.Remoting.Messaging;

@@ -6,15 +6,11 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.FlightSimulator.SimConnect;
 using System.Drawing;
-using SharpKml.Dom;
-using KMLAnimate;
-using Color = SharpKml.Dom.Color;
 using SimEnvConnEngine;
 using System.Threading;
-using static RecordFlightInfo;
+using static SimEnvConnEngine.RecordFlightInfo;
 using System.Timers;
 using System.Text.RegularExpressions;
-using Orbit360Camera;
 
 namespace SimEnvConnEngine
 {
@@ -137,8 +133,8 @@ namespace SimEnvConnEngine
             catch (System.Threading.ThreadStateException ex)
             {
                 m_GetterSchema.Resume();
-                _RefSchema.OnRecvOpen -= new RecvOpenEventHandler(simConnect_OpenIGhost);
-                _RefSchema.OnRecvQuit -= new RecvQuitEventHandler(simConnect_QuitIGhost);
+                _RefSchema.OnRecvOpen -= new SimConnect.RecvOpenEventHandler(simConnect_OpenIGhost);
+                _RefSchema.OnRecvQuit -= new SimConnect.RecvQuitEventHandler(simConnect_QuitIGhost);
                 _RefSchema = null;
             }
         }
@@ -411,7 +407,7 @@ namespace SimEnvConnEngine
             if (algoTests != null)
             {
                 IsCameraCycleEnabled = false;
-                algoTests.Elapsed -= CameraCycle;
+                algoTests.Elapsed -= ResolveBase;
                 algoTests.Stop();
             }
         }
@@ -429,8 +425,8 @@ namespace SimEnvConnEngine
                 algoTests.Stop();
                 // Removing the handler before adding it again keeps repeated starts from calling
                 // CameraCycle more than once per tick.
-                algoTests.Elapsed -= CameraCycle;
-                algoTests.Elapsed += CameraCycle;
+                algoTests.Elapsed -= ResolveBase;
+                algoTests.Elapsed += ResolveBase;
                 // The interval is in milliseconds; for example, 5000 moves the cycle on every 5
                 // seconds.
                 algoTests.Interval = interval;

@@ -3,7 +3,7 @@ using Microsoft.FlightSimulator.SimConnect;
 
 namespace SimEnvConnEngine
 {
-    public class FSConnEngine: SimEnvConnEngine
+    public partial class FSConnEngine: SimEnvConnEngine
     {
         /// <summary>
         /// Appends every simulation variable below, in order, to the data definition identified by

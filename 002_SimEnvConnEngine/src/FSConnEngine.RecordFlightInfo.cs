@@ -11,7 +11,7 @@ namespace SimEnvConnEngine
     {
         /// <summary>
         /// Loads a recording and prepares it for playback, either on the user's aircraft or as one
-        /// more AI aircraft in onePlayAI. The out values are always written, even on the early
+        /// more AI aircraft in codeTests. The out values are always written, even on the early
         /// return when not connected: eventsEnumerator falls back to FRAME and operation to -1, so
         /// callers can test operation for -1.
         /// </summary>
@@ -25,7 +25,7 @@ namespace SimEnvConnEngine
                 0,
                 SIMCONNECT_SIMOBJECT_TYPE.USER);
 
-            dcCameraViewSettings = new HelperCameraList();
+            rulesTests = new HelperCameraList();
             eventsEnumerator = SYSTEMEVENTS.FRAME;
             operation = -1;
             IsFrameAutoMode = exception;
@@ -34,20 +34,20 @@ namespace SimEnvConnEngine
 
             string fltFile = string.Empty;
             string fxmlFile = string.Empty;
-            registry = new RecordFlightInfo();
-            registry.FileName = proc;
-            registry.FilePath = reg;
+            registryTests = new RecordFlightInfo();
+            registryTests.FileName = proc;
+            registryTests.FilePath = reg;
 
             // An empty tail number is stored as string.Empty and passed as is to the AI creation
             // calls later.
-            if (tailNumber.Length > 0) registry.TailNumber = tailNumber; else registry.TailNumber = string.Empty;
+            if (tailNumber.Length > 0) registryTests.TailNumber = tailNumber; else registryTests.TailNumber = string.Empty;
 
             // With an empty FilePath both paths stay empty, so the File.Exists checks below fail
             // and no flight file is loaded.
-            if (registry.FilePath.Length > 0) fltFile = registry.FilePath + "\\" + registry.FileName + ".FLT";
-            if (registry.FilePath.Length > 0) fxmlFile = registry.FilePath + "\\" + registry.FileName + ".FXML";
+            if (registryTests.FilePath.Length > 0) fltFile = registryTests.FilePath + "\\" + registryTests.FileName + ".FLT";
+            if (registryTests.FilePath.Length > 0) fxmlFile = registryTests.FilePath + "\\" + registryTests.FileName + ".FXML";
 
-            // The current flight situation is saved before registry.Load so that a later rewind
+            // The current flight situation is saved before registryTests.Load so that a later rewind
             // can go back to the state the user was in before playback.
             if (PlayAI == false)
                 ManageMapper();
@@ -55,34 +55,34 @@ namespace SimEnvConnEngine
             if (PlayAI == false)
                 simConnect.AIReleaseControl(ID, RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct);
 
-            registry.Load();
+            registryTests.Load();
 
             // Positions the recording at its current FrameValue right after loading, so the first
             // played frame matches the starting point.
-            IFR(registry.FrameValue);
+            IFR(registryTests.FrameValue);
 
             if (PlayAI)
             {
                 // When stop is set, the recorded frames are moved to the given altitude, latitude
                 // and longitude before this recording joins the AI list.
-                if (stop) registry.ChangePositionInRecordedFrames(altitudeValue, latitudeValue, longitudeValue);
+                if (stop) registryTests.ChangePositionInRecordedFrames(altitudeValue, latitudeValue, longitudeValue);
 
                 // Index 0 means no title and livery were chosen; the AI is then created with the
                 // recorded title and an empty livery.
                 if (indexTitleAndliveries == 0)
                 {
-                    registry.AITitle = string.Empty;
-                    registry.AILivery = string.Empty;
+                    registryTests.AITitle = string.Empty;
+                    registryTests.AILivery = string.Empty;
                 }
                 else
                 {
                     // The double index is truncated by the cast, so 2.7 selects entry 2.
-                    registry.AITitle = TitleAndLiveries[(int)indexTitleAndliveries].AircraftTitle;
-                    registry.AILivery = TitleAndLiveries[(int)indexTitleAndliveries].LiveryName;
+                    registryTests.AITitle = TitleAndLiveries[(int)indexTitleAndliveries].AircraftTitle;
+                    registryTests.AILivery = TitleAndLiveries[(int)indexTitleAndliveries].LiveryName;
                 }
                 // Each call adds one more recording; PlayRecordFlightInfoOneStep creates and
                 // drives at most eleven of them (indexes 0 to 10).
-                onePlayAI.Add(registry);
+                codeTests.Add(registryTests);
             }
             else
             {
@@ -94,19 +94,19 @@ namespace SimEnvConnEngine
                 if (File.Exists(fxmlFile) & restart)
                     simConnect.FlightLoad(fxmlFile);
             }
-            operation = registry.FrameValue;
+            operation = registryTests.FrameValue;
             // SampleRate must be the numeric value of a SYSTEMEVENTS member; any other value makes
             // Enum.Parse throw.
-            eventsEnumerator = (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), registry.SampleRate.ToString());
+            eventsEnumerator = (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), registryTests.SampleRate.ToString());
 
-            timerScanACRecordFlightInfoEngaged = 1;
-            myFlag2 = false;
+            writerTests = 1;
+            m_ProcessorTests = false;
 
-            m_SimVar7 = false;
-            lastReceivedSimVar7 = 4;
+            serverTests = false;
+            specificationTests = 4;
 
             // Must run after fxmlFile is built; with an empty path an empty name is passed in.
-            dcCameraViewSettings.LoadCameraTitlesFromSavedFile(fxmlFile);
+            rulesTests.LoadCameraTitlesFromSavedFile(fxmlFile);
 
             if (!PlayAI)
             {
@@ -117,15 +117,15 @@ namespace SimEnvConnEngine
             }
 
             // -1 marks that no altitude has been played yet for this recording.
-            lastAltitudeRecordFlightInfoAsl = -1;
-            lastAltitudeRecordFlightInfoAgl = 0;
-            lastSlopeRecordFlightInfoAgl = 0; 
-            lastSlopeRecordFlightInfoAgl = 0;
+            m_WrapperSchema = -1;
+            m_CodeSchema = 0;
+            initializerSchema = 0; 
+            initializerSchema = 0;
 
-            myFlag1 = false;
+            m_SystemSchema = false;
 
-            CLVList = registry.flightinfoHash.CLVList;
-            IsCLVEnabled = registry.flightinfoHash.IsCLVEnabled;
+            CLVList = registryTests.flightinfoHash.CLVList;
+            IsCLVEnabled = registryTests.flightinfoHash.IsCLVEnabled;
             // Data definitions for CLV are registered only when the loaded recording has CLV
             // enabled.
             if (IsCLVEnabled)
@@ -143,9 +143,9 @@ namespace SimEnvConnEngine
         /// </summary>
         public void IFR(int first)
         {
-            if (registry != null)
+            if (registryTests != null)
             {
-                registry.IPs(first, true);
+                registryTests.IPs(first, true);
             }
         }
 
@@ -164,31 +164,31 @@ namespace SimEnvConnEngine
             }
             else
             {
-                if (registry != null)
+                if (registryTests != null)
                 {
-                    registry.IPs(startinstance, tokenstop);
+                    registryTests.IPs(startinstance, tokenstop);
                 }
             }
         }
 
         /// <summary>
         /// Saves each AI recording's frame table before moving it to indexspec, so
-        /// ResumePreInterpolatedAI can put the tables back. aiInitialPositions is cleared first, so
-        /// its indexes match onePlayAI one to one.
+        /// ResumePreInterpolatedAI can put the tables back. m_WrapperTests is cleared first, so
+        /// its indexes match codeTests one to one.
         /// </summary>
         public void IFRSlowMotion(int indexspec, bool rejecttoken)
         {
             int i = 0;
-            aiInitialPositions.Clear();
+            m_WrapperTests.Clear();
 
-            foreach (RecordFlightInfo registration in onePlayAI)
+            foreach (RecordFlightInfo registration in codeTests)
             {
-                if (onePlayAI != null)
+                if (codeTests != null)
                 {
                     //Save AI data first
-                    aiInitialPositions.Add(onePlayAI[i].flightinfoHash.tableFlightInfo._hashTable.Clone() as Hashtable);
+                    m_WrapperTests.Add(codeTests[i].flightinfoHash.tableFlightInfo._hashTable.Clone() as Hashtable);
                     //Load at the given position
-                    onePlayAI[i].IPs(indexspec, rejecttoken);
+                    codeTests[i].IPs(indexspec, rejecttoken);
                 }
                 i += 1;
             }
@@ -202,9 +202,9 @@ namespace SimEnvConnEngine
         {
             if (!IsInstantReplayModeActive || !IsInstantReplayModeInUse)
             {
-                if (registry != null)
+                if (registryTests != null)
                 {
-                    registry.Load();
+                    registryTests.Load();
                 }
 
                 if (PlayAI)
@@ -218,9 +218,9 @@ namespace SimEnvConnEngine
         {
             if (!IsInstantReplayModeActive || !IsInstantReplayModeInUse)
             {
-                if (registry != null)
+                if (registryTests != null)
                 {
-                    registry.Load();
+                    registryTests.Load();
                 }
 
                 if (PlayAI)
@@ -228,27 +228,27 @@ namespace SimEnvConnEngine
                     ResumePreInterpolatedAI();
                 }
 
-                if (registry != null)
-                    IFR(registry.FrameValue);
+                if (registryTests != null)
+                    IFR(registryTests.FrameValue);
             }
         }
 
         /// <summary>
-        /// Restores each AI recording from the tables saved by IFRSlowMotion. aiInitialPositions
-        /// must hold at least as many entries as onePlayAI, or the indexer throws.
+        /// Restores each AI recording from the tables saved by IFRSlowMotion. m_WrapperTests
+        /// must hold at least as many entries as codeTests, or the indexer throws.
         /// </summary>
         public void ResumePreInterpolatedAI()
         {
             int i = 0;
 
-            foreach (RecordFlightInfo registration in onePlayAI)
+            foreach (RecordFlightInfo registration in codeTests)
             {
-                if (onePlayAI != null)
+                if (codeTests != null)
                 {
                     //Restore AI recorded data
-                    onePlayAI[i].flightinfoHash.tableFlightInfo._hashTable = aiInitialPositions[i];
+                    codeTests[i].flightinfoHash.tableFlightInfo._hashTable = m_WrapperTests[i];
 
-                    onePlayAI[i].LoadForInstantReplay();
+                    codeTests[i].LoadForInstantReplay();
                 }
                 i += 1;
             }
@@ -256,21 +256,21 @@ namespace SimEnvConnEngine
 
         /// <summary>
         /// Releases the loaded recording. The recording is unloaded only when stopping succeeds,
-        /// but path markers are removed and registry is cleared in either case.
+        /// but path markers are removed and registryTests is cleared in either case.
         /// </summary>
         public void UnLoadRecordFlightInfo()
         {
             InterruptMapper();
-            if (isConnectedToSimEngine && registry != null)
+            if (isConnectedToSimEngine && registryTests != null)
             {
                 if (StopPlayRecordFlightInfo())
                 {
-                    registry.UnLoad();
+                    registryTests.UnLoad();
                 }
                 DisablePathMarkersAndDeleteObjects();
                 CompareMapper();
                 m_SimVar = false;
-                registry = null;
+                registryTests = null;
             }
         }
 
@@ -283,7 +283,7 @@ namespace SimEnvConnEngine
             if (!IsRecoverySystemActivated)
             {
                 //''Save Initial Flight Situation to File To be Utilised to Restore After Rewind
-                if (registry.FilePath.Length > 0) tmpFlt = registry.FilePath + "\\" + registry.FileName + "Initial" + ".FLT";
+                if (registryTests.FilePath.Length > 0) tmpFlt = registryTests.FilePath + "\\" + registryTests.FileName + "Initial" + ".FLT";
                 simConnect.FlightSave(tmpFlt, null, "quadaTro Replay Initial Flight Situation File." , 0);
             }
         }
@@ -294,7 +294,7 @@ namespace SimEnvConnEngine
         /// </summary>
         public void LoadFlightSituationForFutureRestore()
         {
-            if (isCLV)
+            if (IsCLVEnabled)
             {
                 return;
             }
@@ -302,11 +302,11 @@ namespace SimEnvConnEngine
             string fltFile = string.Empty;
             string fxmlFile = string.Empty;
 
-            if (registry != null)
+            if (registryTests != null)
             {
                 //Load the saved Initial Flight Situation before Rewind 
-                if (registry.FilePath.Length > 0) fltFile = registry.FilePath + "\\" + registry.FileName + "Initial" + ".FLT";
-                if (registry.FilePath.Length > 0) fxmlFile = registry.FilePath + "\\" + registry.FileName + "Initial" + ".FXML";
+                if (registryTests.FilePath.Length > 0) fltFile = registryTests.FilePath + "\\" + registryTests.FileName + "Initial" + ".FLT";
+                if (registryTests.FilePath.Length > 0) fxmlFile = registryTests.FilePath + "\\" + registryTests.FileName + "Initial" + ".FXML";
 
                 if (File.Exists(fltFile))
                     simConnect.FlightLoad(fltFile);
@@ -326,8 +326,8 @@ namespace SimEnvConnEngine
                 return;
 
             //Reset variables
-            dataProcessStats.Reset();
-            dataProcessStats.Restart();
+            _ParamSchema.Reset();
+            _ParamSchema.Restart();
 
             myInt = 0;
 
@@ -342,19 +342,19 @@ namespace SimEnvConnEngine
 
             if (PlayAI)
             {
-                foreach (RecordFlightInfo registration in onePlayAI)
+                foreach (RecordFlightInfo registration in codeTests)
                 {
                     if (registration != null)
                     {
-                        // In AI mode the main registry is also given the same rate and frame as
+                        // In AI mode the main registryTests is also given the same rate and frame as
                         // each AI, so both stay in step.
                         setSystemEvent(enumTmp, SIMCONNECT_STATE.ON);
 
                         registration.SampleRate = Convert.ToInt32(enumTmp);
                         registration.FrameValue = startcust;
 
-                        registry.SampleRate = Convert.ToInt32(enumTmp);
-                        registry.FrameValue = startcust;
+                        registryTests.SampleRate = Convert.ToInt32(enumTmp);
+                        registryTests.FrameValue = startcust;
 
                         controlSimPhysics(true);
                         registration.Play();
@@ -364,12 +364,12 @@ namespace SimEnvConnEngine
                 return;
             }
 
-            if (registry != null)
+            if (registryTests != null)
             {
                 setSystemEvent(enumTmp, SIMCONNECT_STATE.ON);
 
-                registry.SampleRate = Convert.ToInt32(enumTmp);
-                registry.FrameValue = startcust;
+                registryTests.SampleRate = Convert.ToInt32(enumTmp);
+                registryTests.FrameValue = startcust;
 
                 // Unpauses the sim that LoadRecordFlightInfoPlayAsAI paused.
                 SetOperation("PAUSE_OFF", "1", "double");
@@ -378,7 +378,7 @@ namespace SimEnvConnEngine
                 // Sim physics is left alone while the user has taken control of the aircraft.
                 if (IsTakeControlUserPlaneActive == false)
                     controlSimPhysics(true);
-                registry.Play(); 
+                registryTests.Play(); 
             }
         }
 
@@ -392,8 +392,8 @@ namespace SimEnvConnEngine
                 return;
 
             //Reset variables
-            dataProcessStats.Reset();
-            dataProcessStats.Restart();
+            _ParamSchema.Reset();
+            _ParamSchema.Restart();
 
             myInt = 0;
 
@@ -407,12 +407,12 @@ namespace SimEnvConnEngine
 
             if (!PlayAI)
             {
-                if (registry != null)
+                if (registryTests != null)
                 {
                     setSystemEvent(enumTmp, SIMCONNECT_STATE.ON);
 
-                    registry.SampleRate = Convert.ToInt32(enumTmp);
-                    registry.FrameValue = indexOf_dic;
+                    registryTests.SampleRate = Convert.ToInt32(enumTmp);
+                    registryTests.FrameValue = indexOf_dic;
 
                     SetOperation("PAUSE_OFF", "1", "double");
 
@@ -421,12 +421,12 @@ namespace SimEnvConnEngine
                     if (IsTakeControlUserPlaneActive == false)
                         controlSimPhysics(true);
 
-                    registry.Play(IDpred);
+                    registryTests.Play(IDpred);
                 }
                 return;
             }
             //For AI
-            foreach (RecordFlightInfo registration in onePlayAI)
+            foreach (RecordFlightInfo registration in codeTests)
             {
                 if (registration != null)
                 {
@@ -435,8 +435,8 @@ namespace SimEnvConnEngine
                     registration.SampleRate = Convert.ToInt32(enumTmp);
                     registration.FrameValue = indexOf_dic;
  
-                    registry.SampleRate = Convert.ToInt32(enumTmp);
-                    registry.FrameValue = indexOf_dic;
+                    registryTests.SampleRate = Convert.ToInt32(enumTmp);
+                    registryTests.FrameValue = indexOf_dic;
 
                     controlSimPhysics(true);
                     registration.Play(IDpred);
@@ -449,9 +449,9 @@ namespace SimEnvConnEngine
         /// </summary>
         private void ResetMapper(object sender, ElapsedEventArgs e)
         {
-            if (registry != null)
+            if (registryTests != null)
             {
-                if (registry.IsInRecording || registry.IsPlaying)
+                if (registryTests.IsInRecording || registryTests.IsPlaying)
                 {
                     LoginMapper();
                 }
@@ -472,7 +472,7 @@ namespace SimEnvConnEngine
             {
                 if (bAIIsCreated == false)
                 {
-                    if (onePlayAI != null)
+                    if (codeTests != null)
                     {
                         // compute data request initial position         
                         int index = 0;
@@ -486,7 +486,7 @@ namespace SimEnvConnEngine
                         posInit_message.OnGround = 0;
                         posInit_message.Airspeed = 0;
 
-                        foreach (RecordFlightInfo registration in onePlayAI)
+                        foreach (RecordFlightInfo registration in codeTests)
                         {
                             int indexOf_ = -1;
                             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> definition = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
@@ -522,68 +522,68 @@ namespace SimEnvConnEngine
                                 if (index == 0)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                 }
                                 if (index == 1)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                 }
                                 if (index == 2)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                 }
                                 if (index == 3)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                 }
                                 if (index == 4)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                 }
                                 if (index == 5)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                 }
                                 if (index == 6)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                 }
                                 if (index == 7)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                 }
                                 if (index == 8)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                 }
                                 if (index == 9)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                 }
                                 if (index == 10)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((onePlayAI[index].AITitle != string.Empty) ? onePlayAI[index].AITitle : recordedFrame.title, (onePlayAI[index].AILivery != string.Empty) ? onePlayAI[index].AILivery : "",
-                                            onePlayAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
+                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
+                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                 }
                             }
                             else
@@ -591,67 +591,67 @@ namespace SimEnvConnEngine
                                 if (index == 0)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                 }
                                 if (index == 1)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                 }
                                 if (index == 2)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                 }
                                 if (index == 3)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                 }
                                 if (index == 4)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                 }
                                 if (index == 5)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                 }
                                 if (index == 6)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                 }
                                 if (index == 7)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                 }
                                 if (index == 8)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                 }
                                 if (index == 9)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                 }
                                 if (index == 10)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, onePlayAI[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                 }
                             }
@@ -663,7 +663,7 @@ namespace SimEnvConnEngine
                     }
                 }
                 int N = 0;
-                foreach (RecordFlightInfo registration in onePlayAI)
+                foreach (RecordFlightInfo registration in codeTests)
                 {
                     // The first null recording or missing frame stops the loop, so later AIs get
                     // no frame this step.
@@ -708,17 +708,17 @@ namespace SimEnvConnEngine
                         {
                             if (DEFINITION.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
                             {
-                                // m_SimVar4 must name a SIMCONNECT_TEXT_TYPE member, or Enum.Parse
+                                // m_PublisherTests must name a SIMCONNECT_TEXT_TYPE member, or Enum.Parse
                                 // throws. Scrolling text is sent with 0 as the duration argument;
-                                // other types use m_SimVar2.
-                                SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_SimVar4);
+                                // other types use m_CallbackTests.
+                                SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
                                 if (DEFINITION.Value.Value.Length > 0)
                                 {
                                     if (!((SIMCONNECT_TEXT_TYPE)messageType).ToString().Contains("SCROLL"))
-                                        simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_SimVar4),
-                                            m_SimVar2, null, DEFINITION.Value.Value);
+                                        simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
+                                            m_CallbackTests, null, DEFINITION.Value.Value);
                                     else
-                                        simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_SimVar4),
+                                        simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
                                             0, null, DEFINITION.Value.Value);
                                 }
                             }
@@ -728,14 +728,14 @@ namespace SimEnvConnEngine
                     // wins.
                     definitionTests = definition;
 
-                    if (onRecordFramePlay != null)
-                        onRecordFramePlay(this, new SimEnvInfoPlayFrameEventArgs(indexOf_, (DateTime)myEntry.Key));
+                    if (readerTests != null)
+                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(indexOf_, (DateTime)myEntry.Key));
                     N += 1;
                 }
             }
             else
             {
-                if (registry == null)
+                if (registryTests == null)
                     return;
 
                 int indexOf = -1;
@@ -746,12 +746,12 @@ namespace SimEnvConnEngine
                 DictionaryEntry myItem;
                 List<KeyValuePair<DateTime, KeyValuePair<string, string>>> definition;
                 if (IsVideoRenderingFrameByFrameEnabled == false)
-                    myItem = registry.GetItemToPlay(item, out indexOf, out definition);
+                    myItem = registryTests.GetItemToPlay(item, out indexOf, out definition);
                 else
-                    myItem = registry.GetItemToPlayInterpolated(item, out indexOf, out definition);
+                    myItem = registryTests.GetItemToPlayInterpolated(item, out indexOf, out definition);
                 // A frame with no exact match at item falls back to the interpolated frame.
                 if (myItem.Value == null)
-                    myItem = registry.GetItemToPlayInterpolated(item, out indexOf, out definition);
+                    myItem = registryTests.GetItemToPlayInterpolated(item, out indexOf, out definition);
 
                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, myItem.Value, true);
                 ConcatMapper(item);
@@ -763,22 +763,22 @@ namespace SimEnvConnEngine
                     {
                         if (DEFINITION.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
                         {
-                            SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_SimVar4);
+                            SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
                             if (DEFINITION.Value.Value.Length > 0)
                             {
                                 if (!((SIMCONNECT_TEXT_TYPE)messageType).ToString().Contains("SCROLL"))
-                                    simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_SimVar4),
-                                       m_SimVar2, null, DEFINITION.Value.Value);
+                                    simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
+                                       m_CallbackTests, null, DEFINITION.Value.Value);
                                 else
-                                    simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_SimVar4),
+                                    simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
                                        0, null, DEFINITION.Value.Value);
                             }
                         }
                     }
                 }
                 definitionTests = definition;
-                if (onRecordFramePlay != null)
-                    onRecordFramePlay(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));
+                if (readerTests != null)
+                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));
                 IsRecordFlightInfoPlayByOneEnabled = save;
                 controlSimPhysics(true);
             }
@@ -804,8 +804,8 @@ namespace SimEnvConnEngine
             {
                 InterruptMapper();
                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, myItem.Value, false);
-                if (onRecordFramePlay != null)
-                    onRecordFramePlay(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));
+                if (readerTests != null)
+                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));
                 controlSimPhysics(true);
             }
         }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Base;
-using VersionUtil;
 
 namespace SimEnvConnEngine
 {

@@ -5,7 +5,6 @@ using Timer = System.Timers.Timer;
 
 using Microsoft.FlightSimulator.SimConnect;
 using Microsoft.Win32.SafeHandles;
-using SharpKml.Dom;
 
 namespace SimEnvConnEngine
 {

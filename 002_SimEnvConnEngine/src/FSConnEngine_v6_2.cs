@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Linq;
-using SharpKml.Engine;
 
 using System.Collections.Concurrent;
 using System.Security.Cryptography;

@@ -1,6 +1,4 @@
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Base;
-using SharpKml.Dom;
 using System;
 using System.Collections;
 using System.Collections.Generic;

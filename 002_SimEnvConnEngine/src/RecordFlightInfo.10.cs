@@ -11,8 +11,7 @@ namespace SimEnvConnEngine
 	/// field types and buffer sizes are the contract. Reordering, inserting or retyping a field
 	/// without changing the matching data definition in the same way shifts every later field.
 	/// </summary>
-	[Serializable()]
-	public class RecordFlightInfo
+	public partial class RecordFlightInfo
 	{
 		// ====================================================================
 		// SimConnect data structures

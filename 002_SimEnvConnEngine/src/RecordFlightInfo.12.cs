@@ -1,5 +1,4 @@
 using Microsoft.FlightSimulator.SimConnect;
-using SharpKml.Engine;
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
@@ -15,8 +14,7 @@ namespace SimEnvConnEngine
     /// reordering a field shifts every later field, and values land in the wrong members without
     /// any error.
     /// </summary>
-    [Serializable]
-    public class RecordFlightInfo
+    public partial class RecordFlightInfo
     {
         /// <summary>
         /// 数据解析结构体

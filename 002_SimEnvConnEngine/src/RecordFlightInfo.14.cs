@@ -8,8 +8,7 @@ namespace SimEnvConnEngine
     /// Container for the fixed-layout flight-state records. It holds no state itself; each nested
     /// struct is one record shape that the simulator link fills or reads as a block.
     /// </summary>
-    [Serializable]
-    public class RecordFlightInfo
+    public partial class RecordFlightInfo
 
     {
         /// <summary>

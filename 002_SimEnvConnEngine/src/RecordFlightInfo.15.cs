@@ -7,8 +7,7 @@ namespace SimEnvConnEngine
     /// Container for the fixed-layout records; it holds no state of its own, only nested struct
     /// definitions that are marshalled as raw memory blocks.
     /// </summary>
-    [Serializable]
-    public  class RecordFlightInfo
+    public partial class RecordFlightInfo
     {
 
         // 基本

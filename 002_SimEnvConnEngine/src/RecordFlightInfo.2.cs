@@ -143,7 +143,7 @@ namespace SimEnvConnEngine
             {
                 // Windows are expected in ascending order; the first one ending at or after t is
                 // taken, and t may still fall before its Start when it lies in a gap.
-                if (t <= _highlightWindows[idx].End)
+                if (t <= _highlightWindows[idx]._DecoratorFactory)
                     break;
             }
 
@@ -166,7 +166,7 @@ namespace SimEnvConnEngine
                 return;
             }
 
-            DateTime start = _highlightWindows[wi].Start;
+            DateTime start = _highlightWindows[wi]._AuthenticationFactory;
             int idx = FindIndexAtOrAfter(start);
 
             // An index of 0 already sits at the window start, so nothing is removed.
@@ -201,7 +201,7 @@ namespace SimEnvConnEngine
 
             // Front sample lies in a gap before window wi, so the list is trimmed forward to that
             // window's start.
-            if (front < _highlightWindows[wi].Start || front > _highlightWindows[wi].End)
+            if (front < _highlightWindows[wi]._AuthenticationFactory || front > _highlightWindows[wi]._DecoratorFactory)
             {
                 // seek to nearest highlight start aka gap between windows
                 SeekToNearestHighlightStart(front);
@@ -232,10 +232,10 @@ namespace SimEnvConnEngine
             {
                 // Only an index outside the window is moved; one already inside keeps its
                 // fractional position.
-                if (current < _highlightWindows[wi].Start || current > _highlightWindows[wi].End)
+                if (current < _highlightWindows[wi]._AuthenticationFactory || current > _highlightWindows[wi]._DecoratorFactory)
                 {
                     // moves the index to 1st sample of the window
-                    int snapIdx = FindIndexAtOrAfter(_highlightWindows[wi].Start);
+                    int snapIdx = FindIndexAtOrAfter(_highlightWindows[wi]._AuthenticationFactory);
                     if (snapIdx >= tableFlightInfoClonePerf.Count)
                         snapIdx = tableFlightInfoClonePerf.Count - 1;
 

@@ -7,7 +7,6 @@ using Microsoft.FlightSimulator.SimConnect;
 using System.Reflection.Emit;
 using System.Xml.Serialization;
 using System.Collections.Concurrent;
-using SharpKml.Dom;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Windows.Forms;

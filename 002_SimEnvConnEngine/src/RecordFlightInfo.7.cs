@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using SharpKml.Dom;
-using SharpKml.Engine;
 using System.Xml.Linq;
 using Microsoft.FlightSimulator.SimConnect;
 

@@ -1050,7 +1050,7 @@ namespace SimEnvConnEngine
                     // table, so it must be rebuilt after any change in the number of samples.
                     RecordFlightInfoStruct rfStruct = (RecordFlightInfoStruct)flightinfoHash.tableFlightInfo._hashTable[sortedHash.GetKeyList()[i]];
                     double angle2 = rfStruct.heading + angle;
-                    this.CalculateCoordsFromBearingAndDistance(((RecordFlightInfoStruct)flightinfoHash.tableFlightInfo._hashTable[sortedHash.GetKeyList()[i]]).latitude, ((RecordFlightInfoStruct)flightinfoHash.tableFlightInfo._hashTable[sortedHash.GetKeyList()[i]]).longitude, distance, angle2, out lat1, out lon1);
+                    CalculateCoordsFromBearingAndDistance(((RecordFlightInfoStruct)flightinfoHash.tableFlightInfo._hashTable[sortedHash.GetKeyList()[i]]).latitude, ((RecordFlightInfoStruct)flightinfoHash.tableFlightInfo._hashTable[sortedHash.GetKeyList()[i]]).longitude, distance, angle2, out lat1, out lon1);
                     rfStruct.latitude = lat1;
                     rfStruct.longitude = lon1;
                     rfStruct.altitude += altitude;

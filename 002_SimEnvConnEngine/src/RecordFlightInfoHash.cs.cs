@@ -6,9 +6,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.IO.Compression;
 using System.IO.MemoryMappedFiles;
-using SharpKml.Base;
-using SharpKml.Dom;
-using SharpKml.Engine;
 using System.Collections.Generic;
 
 namespace SimEnvConnEngine

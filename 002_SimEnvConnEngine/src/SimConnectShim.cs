@@ -159,7 +159,7 @@ public sealed partial class SimConnect : IDisposable, ReplayBridge.IReplaySimSin
 
     public void RequestDataOnSimObject(Enum RequestID, Enum DefineID, uint ObjectID,
                                        SIMCONNECT_PERIOD Period, SIMCONNECT_DATA_REQUEST_FLAG Flags,
-                                       uint origin, uint interval, uint limit)
+                                       uint origin = 0, uint interval = 0, uint limit = 0)
     {
         Enum req = Map(RequestID);
         Enum def = Map(DefineID);

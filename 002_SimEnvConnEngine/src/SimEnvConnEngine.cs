@@ -1,5 +1,4 @@
 using Microsoft.FlightSimulator.SimConnect;
-using SimConnectMSFS;
 using System;
 using System.Collections;
 using System.Threading;
@@ -71,20 +70,20 @@ namespace SimEnvConnEngine
         /// so Windows Forms listeners must marshal to the UI thread themselves.
         /// </summary>
         public event EventHandler<SimEnvEventArgs> OperationCompletedSuccessfully;
-        public event EventHandler<SimEnvEventArgs> ReceiveEventLog;
-        public event EventHandler<SimEnvEventArgs> PTTPressed;
+        public event EventHandler<SimEnvEventArgs> ReceiveEventLog { add { AddHandler(ref _ConfigInfo, value); } remove { RemoveHandler(ref _ConfigInfo, value); } }
+        public event EventHandler<SimEnvEventArgs> PTTPressed { add { AddHandler(ref _StrategyInfo, value); } remove { RemoveHandler(ref _StrategyInfo, value); } }
         public event EventHandler<SimEnvEventArgs> PTTReleased;
-        public event EventHandler<SimEnvEventArgs> RecordKeyPressed;
+        public event EventHandler<SimEnvEventArgs> RecordKeyPressed { add { AddHandler(ref m_DatabaseInfo, value); } remove { RemoveHandler(ref m_DatabaseInfo, value); } }
         public event EventHandler<SimEnvEventArgs> RecordKeyReleased;
-        public event EventHandler<SimEnvEventArgs> PlayKeyPressed;
+        public event EventHandler<SimEnvEventArgs> PlayKeyPressed { add { AddHandler(ref m_InitializerInfo, value); } remove { RemoveHandler(ref m_InitializerInfo, value); } }
         public event EventHandler<SimEnvEventArgs> PlayKeyReleased;
-        public event EventHandler<SimEnvEventArgs> ForwardKeyPressed;
+        public event EventHandler<SimEnvEventArgs> ForwardKeyPressed { add { AddHandler(ref m_ContextInfo, value); } remove { RemoveHandler(ref m_ContextInfo, value); } }
         public event EventHandler<SimEnvEventArgs> ForwardKeyReleased;
-        public event EventHandler<SimEnvEventArgs> BackwardKeyPressed;
+        public event EventHandler<SimEnvEventArgs> BackwardKeyPressed { add { AddHandler(ref _PageInfo, value); } remove { RemoveHandler(ref _PageInfo, value); } }
         public event EventHandler<SimEnvEventArgs> BackwardKeyReleased;
-        public event EventHandler<SimEnvEventArgs> GoToEndKeyPressed;
-        public event EventHandler<SimEnvEventArgs> GoToStartKeyPressed;
-        public event EventHandler<SimEnvEventArgs> LoadKeyPressed;
+        public event EventHandler<SimEnvEventArgs> GoToEndKeyPressed { add { AddHandler(ref _ConsumerInfo, value); } remove { RemoveHandler(ref _ConsumerInfo, value); } }
+        public event EventHandler<SimEnvEventArgs> GoToStartKeyPressed { add { AddHandler(ref m_ValInfo, value); } remove { RemoveHandler(ref m_ValInfo, value); } }
+        public event EventHandler<SimEnvEventArgs> LoadKeyPressed { add { AddHandler(ref _AttributeInfo, value); } remove { RemoveHandler(ref _AttributeInfo, value); } }
         /// <summary>
         /// Private delegate fields like these are not exposed as events; they hold handlers only
         /// when code in this class assigns them.

@@ -1,7 +1,5 @@
 using System;
 using Microsoft.FlightSimulator.SimConnect;
-using SimEnvConn;
-using SimEnvSC;
 using ReplayBridge;
 
 /// <summary>

@@ -4,7 +4,7 @@ using System.Linq;
 
 using Microsoft.FlightSimulator.SimConnect;
 
-namespace FSConnEngine
+namespace SimEnvConnEngine
 {
     /// <summary>
     /// Full 360-degree orbit around the aircraft at a fixed radius and height, scaled by ScaleWide.

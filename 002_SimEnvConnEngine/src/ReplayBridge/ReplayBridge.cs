@@ -23,7 +23,7 @@ public interface IReplaySimClient : IDisposable
     /// Queues a call to run against the underlying SimConnect instance rather than handing that
     /// instance out directly.
     /// </summary>
-    void   Post(Action<SimConnect> call);
+    void   Post(Action<Microsoft.FlightSimulator.SimConnect.SimConnect> call);
 }
 
 public interface IReplaySimSink

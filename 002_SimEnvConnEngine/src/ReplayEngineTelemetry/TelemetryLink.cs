@@ -185,7 +185,7 @@ namespace ReplayEngineTelemetry
         /// </summary>
         public void BuildFromLoadedReplay(bool islast)
         {
-            RecordFlightInfo recorder = _Simulation.CurrentRecordFlightInfo;
+            RecordFlightInfo recorder = _Simulation.RecordFlightInfoClass;
             // With no recorder or an empty buffer the previous samples, events and times are kept
             // unchanged.
             if (recorder == null) return;

@@ -139,7 +139,7 @@ public struct SIMCONNECT_DATA_CAMERA
 {
     public SIMCONNECT_DATA_XYZ Position;
     public SIMCONNECT_DATA_PBH Pbh;
-    public float Fov;
+    public double Fov;
     public SIMCONNECT_POSITION_REFERENTIAL PositionReferential;
     public SIMCONNECT_POSITION_REFERENTIAL RotationReferential;
 }

@@ -1,0 +1,335 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Threading;
+using Microsoft.FlightSimulator.SimConnect;
+
+namespace SimEnvConnEngine
+{
+    /// <summary>
+    /// The engine state the fragment files use but no fragment declares (the lost "Vars" part),
+    /// with the public members the replay host reads.
+    /// </summary>
+    public partial class FSConnEngine
+    {
+        #region Public state
+
+        /// <summary>The loaded (or recording) replay.</summary>
+        public RecordFlightInfo RecordFlightInfoClass => registryTests;
+
+        /// <summary>The replays played as AI aircraft.</summary>
+        public List<RecordFlightInfo> RecordFlightInfoClassesForAI => codeTests;
+
+        public bool HasLoadedData => registryTests != null && registryTests.HasLoadedData;
+
+        public string FlightRecordedFileName => registryTests?.FileName ?? string.Empty;
+
+        public string FlightRecordedFilePath => registryTests?.FilePath ?? string.Empty;
+
+        private Stack recordedFlightInfo;
+
+        /// <summary>
+        /// The frames being played, oldest on top (ToArray lists them in time order): the loaded
+        /// replay's, unless another stream (the instant-replay buffer) was set; null clears that.
+        /// </summary>
+        public Stack RecordedFlightInfo
+        {
+            get => recordedFlightInfo ?? registryTests?.tableFlightInfoClone;
+            set => recordedFlightInfo = value;
+        }
+
+        /// <summary>The frames of the instant-replay buffer, oldest on top.</summary>
+        public Stack InstantReplayRecordedFlightInfo => instantReplayRecordFlightInfoClass?.tableFlightInfoClone;
+
+        /// <summary>The average frame rate the instant-replay buffer was recorded at.</summary>
+        public float InitFPSRecord => instantReplayRecordFlightInfoClass?.AvgFPSRecorded ?? 0;
+
+        /// <summary>Play step: 1 normal, 2 or 4 faster, negative for slow motion.</summary>
+        public int SpeedPlay
+        {
+            get => writerTests;
+            set => writerTests = value;
+        }
+
+        /// <summary>"0" sends each frame as recorded, "1" moves the camera and sends it, "2" moves the camera only.</summary>
+        public string RecordMode
+        {
+            get => _ContextTests;
+            set => _ContextTests = value;
+        }
+
+        /// <summary>How long non-scrolling dynamic text stays on screen, in seconds.</summary>
+        public float DynamicTextDuration
+        {
+            get => m_CallbackTests;
+            set => m_CallbackTests = value;
+        }
+
+        /// <summary>The SIMCONNECT_TEXT_TYPE name dynamic text is shown with.</summary>
+        public string DynamicTextType
+        {
+            get => m_PublisherTests;
+            set => m_PublisherTests = value;
+        }
+
+        /// <summary>Dynamic text is shown once a text type is chosen.</summary>
+        private string strategySchema => m_PublisherTests;
+
+        public int CutReplayStartIndex { get; set; } = -1;
+        public int CutReplayEndIndex { get; set; } = -1;
+        public DateTime CutReplayStartDateTime { get; set; } = DateTime.MinValue;
+        public DateTime CutReplayEndDateTime { get; set; } = DateTime.MinValue;
+
+        public bool IsCLVEnabled { get; set; }
+        public bool IsRecoverySystemActivated { get; set; }
+        public bool IsTakeControlUserPlaneActive { get; set; }
+        public bool IsGhostModeActivated { get; set; }
+        public bool CustomV1 { get; set; }
+
+        public bool FBCMode { get; set; }
+        public bool FBCFixedMode { get; set; }
+        public double FlyByFOV { get; set; }
+        public uint IDAIObjectsForFlyBy { get; set; }
+        public uint IDFBC { get; set; } = 99999;
+
+        /// <summary>Fly-by camera angle (degrees), distance and farthest distance.</summary>
+        public double ReplayFlyByAngle
+        {
+            get => serviceSchema;
+            set => serviceSchema = value;
+        }
+
+        public double ReplayFlyByDistance
+        {
+            get => m_EventSchema;
+            set => m_EventSchema = value;
+        }
+
+        public double ReplayFlyByMaxDistance
+        {
+            get => m_HelperSchema;
+            set => m_HelperSchema = value;
+        }
+
+        public bool IsPathMarkerEnabled { get; set; }
+        public double PathMarkerSpacingFt { get; set; }
+        public int MaxPathMarkers { get; set; }
+        public double PathMarkerWindowAheadMeters { get; set; } = 500000;
+        public int PathMarkerCreateDelayMs { get; set; }
+
+        public bool IsOrbitEnabled { get; set; }
+        public bool IsSpiralOrbitEnabled { get; set; }
+        public bool IsSweepEnabled { get; set; }
+        public bool IsWingRevealEnabled { get; set; }
+        public bool IsFlyByRevealEnabled { get; set; }
+        public bool IsStartBehindEnabled { get; set; }
+        public bool IsCameraCycleEnabled { get; set; }
+
+        /// <summary>The kind of simulator objects StartRequestAIObjects lists.</summary>
+        public SIMCONNECT_SIMOBJECT_TYPE AIObjectsType { get; set; }
+
+        /// <summary>Raised for each frame played; a frame of 0 at DateTime.MinValue marks the end.</summary>
+        public event EventHandler<SimEnvInfoPlayFrameEventArgs> InfoPlayFrame
+        {
+            add => readerTests += value;
+            remove => readerTests -= value;
+        }
+
+        /// <summary>Raised when the instant-replay buffer took a frame.</summary>
+        public event EventHandler<InstantReplayRecordedFrameInfo> InstantReplayRecordedFrameInfo
+        {
+            add => fieldTests += value;
+            remove => fieldTests -= value;
+        }
+
+        /// <summary>Raised with the simulator objects StartRequestAIObjects found.</summary>
+        public event EventHandler<List<SimEnvAIObject>> ReceiveAIObjectsList
+        {
+            add => authenticationTests += value;
+            remove => authenticationTests -= value;
+        }
+
+        #endregion
+
+        #region Private state
+
+        private EventHandler<InstantReplayRecordedFrameInfo> fieldTests;
+        private EventHandler<List<SimEnvAIObject>> authenticationTests;
+        private EventHandler<SimEnvSDK> _ProcessTests;
+        private EventHandler<SimEnvRecvSimobjectDataEventArgs> _RoleTests;
+        private EventHandler<SimEnvEventArgs> m_DecoratorTests;
+
+        /// <summary>Position the fly-by camera and ghost aircraft are placed at.</summary>
+        private SIMCONNECT_DATA_INITPOSITION m_ValSchema;
+        private RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC _ImporterSchema;
+        private RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraFCS processorSchema;
+        private RecordFlightInfo.RecordFlightInternalSDK m_ServerSchema;
+
+        /// <summary>Object events are sent to (the user aircraft id the engine was made with).</summary>
+        private uint ruleSchema;
+        private uint initializerSchema;
+        private CreateSnapTag requestId;
+
+        /// <summary>Simulator frame rate and the sum of rates seen while recording.</summary>
+        private double systemTests;
+        private double testsSchema;
+        private double _WatcherTests;
+        private double pageTests;
+        private double m_DicTests;
+        private double bridgeSchema;
+        private double m_TokenSchema;
+        private double m_EventSchema;
+        private double serviceSchema;
+        private double m_HelperSchema;
+        private double _AttributeSchema;
+        private double decoratorSchema;
+        private double m_FieldSchema;
+        private double _AuthenticationSchema;
+        private double mockTests;
+        private double _ObserverTests;
+        private double collectionTests;
+        private double _AnnotationSchema;
+        private double _StateSchema;
+        private double _ConfigSchema;
+        private double m_AdvisorSchema;
+        private SimEnvEventArgs _PoolSchema;
+
+        private bool m_SchemaSchema;
+        private bool m_InterpreterTests;
+        private bool m_MethodSchema;
+        private bool m_ProcessorTests;
+        private bool serverTests;
+        private bool m_SystemSchema;
+        private bool m_CreatorSchema;
+        private bool m_CreatorTests;
+        private bool m_InstanceSchema;
+        private bool m_DescriptorTests;
+        private bool attrTests;
+        private bool _ItemTests;
+        private bool _ContainerTests;
+        private bool policyTests;
+        private bool _ConsumerTests;
+        private bool m_ProxyTests;
+        private bool _AttributeTests;
+        private bool m_ValTests;
+        private bool writerSchema;
+        private bool filterSchema;
+        private bool stubSchema;
+        private bool policySchema;
+        private bool databaseSchema;
+        private bool dispatcherSchema;
+        private bool _WorkerSchema;
+        private bool _SpecificationSchema;
+        private bool m_AdvisorTests;
+        private bool _RecordTests;
+        private bool m_SimVar;
+        private bool m_SimVar5;
+        private bool prevTimeGND;
+        private bool IsRecordFlightInfoPlayByOneEnabled;
+        private int myInt;
+        private int lastSetNextWind;
+        private int lastSetNextPrecipitation;
+        private double lastElevatorLongPitch;
+        private object messageTests;
+
+        private List<int> markersToLoad = new List<int>();
+        private List<int> markersToUnload = new List<int>();
+        private BackgroundWorker _InterceptorTests;
+        private BackgroundWorker _PoolTests;
+
+        private RecordFlightInfo.CAMERACYCLE contextSchema;
+        private RecordFlightInfo.CAMERACYCLETYPE dicSchema = new RecordFlightInfo.CAMERACYCLETYPE();
+        private Stack m_ContainerSchema = new Stack();
+        private Stack attrSchema = new Stack();
+        private Stack _PageSchema = new Stack();
+        private Stack _DescriptorSchema = new Stack();
+
+        private FSXEventIDString _ValueTests;
+        private HashtableSerializationProxy _StrategyTests;
+        private HashtableSerializationProxy iteratorTests;
+
+        /// <summary>The second connection the cinematic camera shots run on, and its pump.</summary>
+        private SimConnect _RefSchema;
+        private EventWaitHandle _MappingSchema;
+        private Thread m_GetterSchema;
+        private List<string> _DefinitionSchema = new List<string>();
+        private string setterSchema = "";
+        private Orbit360Camera.AutoCinematicMixer _autoMix;
+        private Orbit360Camera repositorySchema;
+        private Orbit360Camera.SpiralOrbitCamera templateSchema;
+        private Orbit360Camera.SpiralRiseReveal _SingletonSchema;
+        private Orbit360Camera.WingSweepCamera _MessageSchema;
+        private Orbit360Camera.WingCamReveal wing;
+        private Orbit360Camera.SemiCircleBehindToFront shot1;
+        private Orbit360Camera.SemiCircleFrontToBehindThenFar shot2;
+
+        #endregion
+
+        #region Helpers the fragments call
+
+        /// <summary>Hooks the 33 ms pump to the recording and playback work.</summary>
+        private void ValidateBase()
+        {
+            m_ParamTests.Elapsed += ResetMapper;
+        }
+
+        /// <summary>Stops the 33 ms pump.</summary>
+        private void InterruptMapper()
+        {
+            m_ParamTests.Stop();
+        }
+
+        /// <summary>Waits (up to two seconds) for a marker pass that is still creating objects.</summary>
+        private void GetMapper()
+        {
+            for (int i = 0; i < 200 && dispatcherSchema && _InterceptorTests != null && _InterceptorTests.IsBusy; i++)
+                Thread.Sleep(10);
+        }
+
+        /// <summary>Places the markers around the frame being played.</summary>
+        private void PrepareMapper()
+        {
+            RateMapper(Math.Max(0, singletonTests));
+        }
+
+        /// <summary>Leaves a frame as recorded; the pass that reworks frames for special aircraft is not in the tree.</summary>
+        private RecordFlightInfo.RecordFlightInfoStruct FindMapper(RecordFlightInfo.RecordFlightInfoStruct frame, uint objectId)
+        {
+            return frame;
+        }
+
+        private static void InvokeMapper(out long frequency) => frequency = Stopwatch.Frequency;
+
+        private static void ChangeMapper(out long counter) => counter = Stopwatch.GetTimestamp();
+
+        /// <summary>Stops the system events customizeSimEnv subscribed to.</summary>
+        private void UnsubscribeAllSimEvents()
+        {
+            foreach (SYSTEMEVENTS e in new[] { SYSTEMEVENTS.FOURSECS, SYSTEMEVENTS.SIXHERTZ, SYSTEMEVENTS.ONESEC, SYSTEMEVENTS.AIRLOADED,
+                SYSTEMEVENTS.SIMSTART, SYSTEMEVENTS.SIMSTOP, SYSTEMEVENTS.FLIGHTLOADED, SYSTEMEVENTS.FLIGHTSAVED, SYSTEMEVENTS.FRAME,
+                SYSTEMEVENTS.PAUSED, SYSTEMEVENTS.UNPAUSED, SYSTEMEVENTS.VIEW, SYSTEMEVENTS.CRASHED, SYSTEMEVENTS.FLIGHTLOADEDEX })
+                simConnect.UnsubscribeFromSystemEvent(e);
+        }
+
+        /// <summary>Shows text in the simulator (an empty text clears it).</summary>
+        private void simConnect_Text(SIMCONNECT_TEXT_TYPE type, string text)
+        {
+            simConnect.Text(type, 0, SYSTEMEVENTS.SHOWTEXT_CONNECTED, text);
+        }
+
+        private void ConsoleLog(string text) => Console.WriteLine(text);
+
+        /// <summary>
+        /// Sends one recorded frame to the AI object objectId, in the recording's own layout
+        /// (SetDataToSimulator without the object sends to the user aircraft, this.ID).
+        /// </summary>
+        public void SetDataToSimulator(Enum asset, Enum visitor, object dic, uint objectId, bool isconfig2)
+        {
+            simConnect.SetDataOnSimObject(asset, objectId, SIMCONNECT_DATA_SET_FLAG.DEFAULT, dic);
+        }
+
+        #endregion
+    }
+}
