@@ -21,10 +21,10 @@ public static class Dialogs
     static Form? Target(Form? form) =>
         form ?? WindowManager.MainForm ?? Form.ActiveForm;
 
-    public static void Info(string title, string text, Form? form = null) => Notify(Kind.Info, title, text, form);
-    public static void Success(string title, string text, Form? form = null) => Notify(Kind.Success, title, text, form);
-    public static void Warn(string title, string text, Form? form = null) => Notify(Kind.Warn, title, text, form);
-    public static void Error(string title, string text, Form? form = null) => Notify(Kind.Error, title, text, form);
+    public static void Info(string title, string text, Form? owner = null) => Notify(Kind.Info, title, text, owner);
+    public static void Success(string title, string text, Form? owner = null) => Notify(Kind.Success, title, text, owner);
+    public static void Warn(string title, string text, Form? owner = null) => Notify(Kind.Warn, title, text, owner);
+    public static void Error(string title, string text, Form? owner = null) => Notify(Kind.Error, title, text, owner);
 
     static void Notify(Kind kind, string title, string text, Form? form)
     {
@@ -47,17 +47,17 @@ public static class Dialogs
         toast.Show(target);
     }
 
-    public static bool Confirm(string title, string text, string? okText = null, string? cancelText = null, bool danger = false, Form? form = null) =>
-        ShowContent(title, new SkLabel { Text = UiText.Raw(string.IsNullOrWhiteSpace(text) ? (title ?? "") : text), FontPx = 12, Bold = false, Dim = false, Wrap = true }, okText, cancelText, form,
+    public static bool Confirm(string title, string text, string? okText = null, string? cancelText = null, bool danger = false, Form? owner = null) =>
+        ShowContent(title, new SkLabel { Text = UiText.Raw(string.IsNullOrWhiteSpace(text) ? (title ?? "") : text), FontPx = 12, Bold = false, Dim = false, Wrap = true }, okText, cancelText, owner,
             danger, hideTitleRow: string.IsNullOrWhiteSpace(text)) == DialogResult.OK;
 
-    public static DialogResult ShowContent(string title, SkElement content, string? okText = null, string? cancelText = null, Form? form = null)
-        => ShowContent(title, content, okText, cancelText, form, false, false);
+    public static DialogResult ShowContent(string title, SkElement content, string? okText = null, string? cancelText = null, Form? owner = null)
+        => ShowContent(title, content, okText, cancelText, owner, false, false);
 
     // validate gates the OK button; the dialog stays open if it returns false.
     public static DialogResult ShowContent(string title, SkElement content,
-        string? okText, string? cancelText, Form? form, Func<bool>? validate)
-        => ShowContent(title, content, okText, cancelText, form, false, false, validate);
+        string? okText, string? cancelText, Form? owner, Func<bool>? validate)
+        => ShowContent(title, content, okText, cancelText, owner, false, false, validate);
 
     // Re-measures the dialog hosting this content and keeps it on screen.
     public static void Refit(SkElement? content)
@@ -87,7 +87,7 @@ public static class Dialogs
     }
 
     // Returns the chosen option index, or -1 if cancelled. Options are big buttons with a description line; pass a recommended index to highlight it.
-    public static int Choose(string title, IList<(UiText, UiText, string)> options, int recommended = -1, Form? form = null)
+    public static int Choose(string title, IList<(UiText, UiText, string)> options, int recommended = -1, Form? owner = null)
     {
         int choice = -1;
         var col = new Flex { Gap = 4 };
@@ -112,7 +112,7 @@ public static class Dialogs
         }
         // A null OK text means no OK button, so the only ways to OK are the option buttons.
         using var dlg = new ModalDialog(title ?? "", col, null, Core.I18n.Tr.T("Cancel"), false, false);
-        return ShowModal(dlg, form) == DialogResult.OK ? choice : -1;
+        return ShowModal(dlg, owner) == DialogResult.OK ? choice : -1;
     }
 
     // ---------------- Modal dialog (one widget tree) ----------------

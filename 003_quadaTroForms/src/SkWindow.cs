@@ -113,7 +113,7 @@ public class SkWindow : Form
     private bool ClickThroughActive => clickThrough && SupportsClickThrough;
 
     /// <summary>按与 DPI 无关的设计尺寸设置窗体大小；<paramref name="fixedSize"/> 为 true 时锁定大小。</summary>
-    protected void SetDesignSize(float width, float height, bool fixedSize)
+    protected void SetDesignSize(float width, float height, bool fixedSize = false)
     {
         var scale = SkDpi.Of(this);
         designWidth = width;

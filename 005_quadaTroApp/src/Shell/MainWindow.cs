@@ -329,11 +329,10 @@ public sealed partial class MainWindow : SkWindow
             {
                 return; // a start or stop is already under way
             }
-            var cabin = false;
-            // The dialog takes cabin by ref, so the user's cabin choice comes back in it.
+            // The user's cabin choice comes back in cabin.
             var mybrief = await myBriefLink.ProbeAsync();
             var choice = StartFlightDialogs.ChooseMode(
-                this, ref cabin, mybrief, myBriefLink.PlanSummary,
+                this, out var cabin, mybrief, myBriefLink.PlanSummary,
                 activationSettings.NavSource == NavSource.MyBrief);
             if (choice == StartChoice.Cancel)
             {
@@ -395,9 +394,9 @@ public sealed partial class MainWindow : SkWindow
     /// <summary>Without a purchase, the sign-in / buy prompt pops up once.</summary>
     private void OnLicenseDecided(LicenseInfo? info)
     {
-        // A BackendUnreachable state is not final, so the handler stays subscribed and waits for a
-        // later Changed.
-        if (activationOffered || info == null || info.Problem == LicenseProblem.BackendUnreachable)
+        // A Checking or BackendUnreachable state is not final, so the handler stays subscribed and
+        // waits for a later Changed.
+        if (activationOffered || info == null || info.Problem is LicenseProblem.BackendUnreachable or LicenseProblem.Checking)
         {
             return;
         }
@@ -540,7 +539,7 @@ public sealed partial class MainWindow : SkWindow
         {
             // Verification may still be in flight when the window opens —
             // the snapshot gates go by the license that was verified.
-            for (var i = 0; i < 100 && License.Current.Problem == LicenseProblem.BackendUnreachable; i++)
+            for (var i = 0; i < 100 && License.Current.Problem is LicenseProblem.BackendUnreachable or LicenseProblem.Checking; i++)
             {
                 await Task.Delay(100);
             }
