@@ -59,7 +59,7 @@ public static class Ui
 
     public static SkLabel Label(UiText text = default, float px = 11f, bool bold = false) => new SkLabel { Text = text, FontPx = px, Bold = bold, Dim = false };
     public static SkLabel Title(UiText text, float px = 14f) => new SkLabel { Text = text, FontPx = px, Bold = true, Dim = false, Engraved = true };
-    public static SkLabel Muted(UiText text = default, float px = 10f, bool multiLine = false) => new SkLabel { Text = text, FontPx = px, Bold = false, Dim = true, Wrap = multiLine };
+    public static SkLabel Muted(UiText text = default, float fontPx = 10f, bool wrap = false) => new SkLabel { Text = text, FontPx = fontPx, Bold = false, Dim = true, Wrap = wrap };
 
     public static SkKey Button(UiText text, string? icon = null, Kind type = Kind.Default, float width = 0f) =>
         new SkKey { Text = text, Icon = icon, Tone = type == Kind.Default ? null : type.ToTone(), FontPx = 11f, MinWidth = width };
@@ -73,7 +73,7 @@ public static class Ui
     public static SkKey IconButton(string icon, UiText tooltip = default, float size = ButtonHeight) => new() { Icon = icon, IconSize = size >= ButtonHeight ? 12 : 11, PaddingX = 0, Width = size, Height = size + 3, ToolTip = tooltip };
 
     public static SkBadge Tag(UiText text, Kind type = Kind.Default) => new SkBadge { Text = text, Tone = type.ToTone() };
-    public static SkAlert Alert(Kind type, UiText title, UiText text = default) => new SkAlert { Kind = type, Title = title, Text = text };
+    public static SkAlert Alert(Kind type, UiText title = default, UiText text = default) => new SkAlert { Kind = type, Title = title, Text = text };
 
     public static SkDivider Divider(UiText text = default) => new SkDivider { Text = text };
 
@@ -93,6 +93,9 @@ public static class Ui
         ColumnAlign.Center => ContentAlignment.MiddleCenter,
         _ => ContentAlignment.MiddleLeft
     });
+
+    /// <summary>Elements stacked top to bottom; wrap one in <see cref="SkStack.Fill"/> to give it the spare height.</summary>
+    public static SkStack Column(params SkElement[] children) => new(children);
 
     public static SkLabel Empty(UiText text) => new() { Text = text, FontPx = 12f, Dim = true, Bold = false, Align = ContentAlignment.MiddleCenter };
 }
@@ -118,6 +121,10 @@ public readonly struct UiText
     public static implicit operator UiText(string key) => new(key, null);
     public static implicit operator UiText(Func<string> func) => new(null, func);
     public static UiText From(Func<string> func) => new(null, func);
+    /// <summary>A translation key, as the implicit conversion from string.</summary>
+    public static UiText Key(string key) => new(key, null);
+    public static UiText Tran(string key) => new(key, null);
+    public static UiText Of(string key) => new(key, null);
     /// <summary>
     /// Wraps fixed text in a function so it bypasses translation; Raw("5") shows "5" even if "5" is
     /// also a key.

@@ -38,8 +38,3 @@ public enum SeatMapCellKind
 
 /// <summary>A passenger's age band, which sets the figure's size.</summary>
 public enum PaxSize { Adult, Child, Tot, Infant }
-
-/// <summary>How a passenger figure on the seat map looks.</summary>
-public sealed class PaxLook
-{
-}

@@ -101,8 +101,10 @@ namespace quadaTro.Controls
 
         void ApplyCue ()
             {
+            // Without the Win32 edit control (Mono) there is no cue banner to set.
             if ( Box.IsHandleCreated )
-                SendMessage ( Box.Handle, EM_SETCUEBANNER, (IntPtr) 1, placeholder.Resolve () );
+                try { SendMessage ( Box.Handle, EM_SETCUEBANNER, (IntPtr) 1, placeholder.Resolve () ); }
+                catch ( Exception e ) when ( e is EntryPointNotFoundException || e is DllNotFoundException ) { }
             }
 
         void ApplySkin ()

@@ -35,7 +35,7 @@ namespace quadaTro.Controls
         protected override string TrailingIcon => IsLocked(index) ? LockIcon : null;
         internal static System.Drawing.Color LockColor => SkTheme.Of(Tone.Blue).Top;
 
-        public void SetOptions(IEnumerable<UiText> list, int selected)
+        public void SetOptions(IEnumerable<UiText> list, int selected = 0)
         {
             options.Clear();
             options.AddRange(list);

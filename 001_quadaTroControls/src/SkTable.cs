@@ -39,9 +39,9 @@ namespace quadaTro.Controls
 
         public static SkCell Of(string text) => new SkCell(CellKind.Text, text, quadaTro.Controls.Kind.Default, null);
         public static SkCell Of(string text, string sub) => new SkCell(CellKind.Text, text, quadaTro.Controls.Kind.Default, null) { Sub = sub ?? "" };
-        public static SkCell TagOf(string text, Kind kind) => new SkCell(CellKind.Tag, text, kind, null);
+        public static SkCell TagOf(string text, Kind kind = quadaTro.Controls.Kind.Default) => new SkCell(CellKind.Tag, text, kind, null);
         public static SkCell StatusOf(string text, Kind kind) => new SkCell(CellKind.Status, text, kind, null);
-        public static SkCell ButtonOf(string text, Kind kind, object tag = null)
+        public static SkCell ButtonOf(string text, Kind kind = quadaTro.Controls.Kind.Default, object tag = null)
             => new SkCell(CellKind.Button, text, kind, tag);
         public static SkCell ProgressOf(float value, string text, Kind kind = quadaTro.Controls.Kind.Primary)
             => new SkCell(CellKind.Progress, text, kind, null, float.IsNaN(value) ? 0 : Math.Max(0, Math.Min(1, value)));

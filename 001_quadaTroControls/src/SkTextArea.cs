@@ -97,6 +97,8 @@ namespace quadaTro.Controls
                     InvalidateMeasure();
                 }
             }
+            // Without the Win32 edit control (Mono) the bar is not synced to the box.
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException) { }
             finally
             {
                 syncing = false;
@@ -116,6 +118,8 @@ namespace quadaTro.Controls
                 // current first visible line is sent.
                 if (delta != 0) SendMessage(Box.Handle, EM_LINESCROLL, IntPtr.Zero, (IntPtr)delta);
             }
+            // Without the Win32 edit control (Mono) the bar is not synced to the box.
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException) { }
             finally
             {
                 syncing = false;

@@ -23,6 +23,10 @@ namespace quadaTro.Controls
         private readonly SkScrollBar hbar = new SkScrollBar { Horizontal = true, Visible = false };
 
         public bool Mono { get; set; } = true;
+        /// <summary>Draws the lit well behind the text; off for text set into another panel.</summary>
+        public bool Border { get; set; } = true;
+        /// <summary>Lets the user scroll (wheel, bars); off for a view only the program scrolls.</summary>
+        public bool UserControls { get => vbar.HitTestVisible; set => vbar.HitTestVisible = hbar.HitTestVisible = value; }
         public float FontPx { get; set; } = 11;
 
         public SkTextView()
@@ -32,6 +36,9 @@ namespace quadaTro.Controls
             AddChild(vbar);
             AddChild(hbar);
         }
+
+        /// <summary>This view wrapped to take the spare height of a <see cref="SkStack"/>.</summary>
+        public SkElement Stretch() => SkStack.Fill(this);
 
         public void ScrollToEnd()
         {
@@ -191,7 +198,7 @@ namespace quadaTro.Controls
 
         protected override void Draw(SkCanvas c)
         {
-            SkPaint.Screen(c, new RectangleF(PointF.Empty, Bounds.Size), 6);
+            if (Border) SkPaint.Screen(c, new RectangleF(PointF.Empty, Bounds.Size), 6);
             var view = Viewport;
             if (view.Width <= 0 || view.Height <= 0) return;
             var font = Font;
@@ -219,7 +226,7 @@ namespace quadaTro.Controls
             base.OnPointerWheel(e);
             // A handler on the element's own PointerWheel event can mark it handled and stop the
             // scroll.
-            if (e.Handled) return;
+            if (e.Handled || !UserControls) return;
             // Holding Shift sends the wheel to the horizontal bar.
             var bar = (Control.ModifierKeys & Keys.Shift) != 0 ? hbar : vbar;
             if (bar.Visible)

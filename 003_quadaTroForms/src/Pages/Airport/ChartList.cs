@@ -106,7 +106,7 @@ public sealed class ChartList : SkElement {
             var text = message?.Resolve();
             if (!string.IsNullOrEmpty(text))
                 c.DrawText(text, SkFonts.Ui(11, true), Theme.TextDim, RectangleF.Inflate(area, -10, -10),
-                    new SkTextStyle(ContentAlignment.MiddleCenter, Wrap: true, Trim: true));
+                    new SkTextStyle(ContentAlignment.MiddleCenter, wrap: true, ellipsis: true));
             return;
         }
 

@@ -193,7 +193,7 @@ public sealed class ChartViewer : SkElement {
             if (!string.IsNullOrEmpty(text))
                 c.DrawText(text, SkFonts.Ui(11, true), Theme.TextDim,
                     RectangleF.Inflate(full, -12, -12),
-                    new SkTextStyle(ContentAlignment.MiddleCenter, Wrap: true, Trim: true));
+                    new SkTextStyle(ContentAlignment.MiddleCenter, wrap: true, ellipsis: true));
             return;
         }
 

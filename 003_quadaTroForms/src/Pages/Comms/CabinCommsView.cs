@@ -21,7 +21,7 @@ namespace quadaTro.Forms.Pages.Comms
         private readonly CabinCommsModule module;
         private readonly SkTextView transcript = new SkTextView { UserControls = false, Border = false };
 
-        private readonly SkAlert call = new SkAlert { Br = Br.Error, Visible = false };
+        private readonly SkAlert call = new SkAlert { Kind = Kind.Error, Visible = false };
         private readonly SkKey pickup;
         private readonly SkKey agree;
         private readonly SkKey later;

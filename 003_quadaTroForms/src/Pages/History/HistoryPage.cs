@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using quadaTro.Controls;
-using quadaTro.Controls.Icons;
 using quadaTro.Core.Auth;
 using quadaTro.Core.I18n;
 using quadaTro.Core.State;

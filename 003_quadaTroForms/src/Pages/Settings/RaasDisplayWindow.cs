@@ -1064,7 +1064,7 @@ public sealed class RaasDisplayWindow : ToolWindow
             SkPaint.Lamp(c, new(Pad + 3, Lead), 3, tone);
             c.DrawText(text, TextFont, Theme.Text,
                 new RectangleF(Pad + Lead, Pad, SysMath.Max(1, Bounds.Width - Pad * 2 - Lead), Bounds.Height - Pad * 2),
-                new(ContentAlignment.TopLeft, Wrap: true, Ellipsis: true));
+                new(ContentAlignment.TopLeft, wrap: true, ellipsis: true));
         }
     }
 }

@@ -300,7 +300,7 @@ internal sealed class ApronAircraftView : SkElement
             {
                 float w = left2 ? lw : rw;
                 var sr = new RectangleF(left2 ? Pad : Bounds.Width - Pad - rw, lr.Bottom - 2, w, s.SuffixH);
-                c.DrawText(s.Suffix, small, Color.FromArgb(170, Theme.TextDim), sr, new SkTextStyle(left2 ? ContentAlignment.MiddleLeft : ContentAlignment.MiddleRight, true, wrap: true));
+                c.DrawText(s.Suffix, small, Color.FromArgb(170, Theme.TextDim), sr, new SkTextStyle(left2 ? ContentAlignment.MiddleLeft : ContentAlignment.MiddleRight, wrap: true, ellipsis: true));
                 // The hit area is widened to include the reason line so a click on it selects the
                 // service.
                 lr = RectangleF.Union(lr, sr);
