@@ -112,4 +112,40 @@ public class SurfaceTests
         surface.RemotePointer(SkRemotePointer.Up, onKey);
         Assert.Equal(1, clicks);
     }
+
+    [Fact]
+    public void Number_box_keeps_its_range_and_steps_on_the_wheel()
+    {
+        var box = new SkNumberBox { Minimum = 0, Maximum = 1, Increment = 0.25m, Decimals = 1 };
+        var changes = new System.Collections.Generic.List<decimal>();
+        box.ValueChanged += (_, v) => changes.Add(v);
+        using var surface = Host(new Column(box));
+
+        box.Value = 0.66m;
+        Assert.Equal(0.7m, box.Value);
+        box.Value = 5;
+        Assert.Equal(1m, box.Value);
+        Assert.Empty(changes);
+
+        var inside = new PointF(box.SurfaceOffset.X + 20, box.SurfaceOffset.Y + 10);
+        surface.RemoteWheel(inside, -120);
+        surface.RemoteWheel(inside, -120);
+        Assert.Equal(new[] { 0.8m, 0.6m }, changes);
+    }
+
+    [Fact]
+    public void A_column_gives_stretched_children_the_height_left_over()
+    {
+        var top = new SkLabel { Text = UiText.Raw("top") };
+        var view = new SkTextView();
+        var bottom = new SkKey { Text = UiText.Raw("ok") };
+        var column = Ui.Column(top, view.Stretch(), bottom);
+
+        column.Measure(new SizeF(200, 300));
+        column.Arrange(new RectangleF(0, 0, 200, 300));
+
+        Assert.Equal(top.DesiredSize.Height, top.Bounds.Height);
+        Assert.Equal(300 - 2 * column.Gap - top.DesiredSize.Height - bottom.DesiredSize.Height, view.Bounds.Height, 3);
+        Assert.Equal(300 - bottom.DesiredSize.Height, bottom.Bounds.Y, 3);
+    }
 }
