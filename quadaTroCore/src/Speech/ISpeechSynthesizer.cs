@@ -1,0 +1,8 @@
+namespace quadaTro.Core.Speech;
+
+/// <summary>The standard (local) text-to-speech voice.</summary>
+public interface ISpeechSynthesizer
+{
+    /// <summary>Speaks the line to the default audio device; false when no voice or device could speak it.</summary>
+    Task<bool> SpeakAsync(SpeechRequest request);
+}

@@ -1,0 +1,7 @@
+namespace quadaTro.Functions.Settings;
+
+/// <summary>
+/// What <see cref="SettingsFunctions.ApplyAsync"/> came to. <see cref="Reason"/> names the step
+/// that failed: "autostart", "save", or "busy" while another apply is running.
+/// </summary>
+public sealed record SettingsApplyResult(bool Success, string Reason = "");
