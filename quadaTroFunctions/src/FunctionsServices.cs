@@ -1,12 +1,30 @@
+using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
+using quadaTro.Core.State;
+using quadaTro.Functions.Diagnostics;
+using quadaTro.Functions.FirstOfficer;
+using quadaTro.Functions.Raas;
+using quadaTro.Functions.Settings;
+using quadaTro.Functions.Weather.Inject;
+using quadaTro.Functions.Weather.Strata.Frame;
 
 namespace quadaTro.Functions;
 
-/// <summary>The quadaTro.Functions services the program resolves, one line each.</summary>
+/// <summary>
+/// The Functions services for the container. Back-end clients take their
+/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather") that the
+/// composition root registers.
+/// </summary>
 public static class FunctionsServices
 {
     public static IServiceCollection AddQuadaTroFunctions(this IServiceCollection services)
     {
+        services.AddSingleton<SettingsFunctions>();
+        services.AddSingleton<RaasModule>();
+        services.AddSingleton<FirstOfficerModule>();
+        services.AddSingleton<BugReportService>(sp => new BugReportService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("bugreport"))));
+        services.AddSingleton<StrataFeed>(sp => new StrataFeed(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("weather"))));
+        services.AddSingleton<WeatherModule>();
         return services;
     }
 }

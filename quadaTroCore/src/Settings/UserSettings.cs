@@ -99,6 +99,8 @@ public sealed partial class UserSettings : ObservableObject, AppSettings, ISetti
     [ObservableProperty] private int firstOfficerAccelerationFt = 1000;
     [ObservableProperty] private int firstOfficerPassingFt = 10000;
     [ObservableProperty] private int firstOfficerMinimumsFt = 200;
+    /// <summary>Callout groups the first officer keeps quiet about (FirstOfficerCallouts.All).</summary>
+    [ObservableProperty] private List<string> firstOfficerMutedCallouts = new();
     [ObservableProperty] private bool enableCabinComms = true;
     [ObservableProperty] private bool cabinSubtitleEnabled = true;
     [ObservableProperty] private bool cabinAutoAnswer = false;

@@ -179,6 +179,18 @@ public class SimConnect : IDisposable
         });
     }
 
+    // --- weather (logged as "Weather" writes: the mode, then each observation) --------------------
+
+    public void WeatherSetModeCustom()
+    {
+        Sim.Call(this, () => Sim.Log(this, "Weather", 0, "custom", null));
+    }
+
+    public void WeatherSetObservation(uint Seconds, string szMETAR)
+    {
+        Sim.Call(this, () => Sim.Log(this, "Weather", 0, "observation", szMETAR, new Dictionary<string, object> { ["Seconds"] = Seconds }));
+    }
+
     public void RequestSystemState(Enum RequestID, string szState)
     {
         Sim.Call(this, () => Sim.AnswerSystemState(this, Id(RequestID), szState));
