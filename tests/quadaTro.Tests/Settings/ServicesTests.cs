@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using quadaTro.Backend;
+using quadaTro.Core.Auth;
+using quadaTro.Core.Data;
+using quadaTro.Core.Diagnostics;
+using quadaTro.Core.Settings;
+using quadaTro.Core.Speech;
+using quadaTro.Core.State;
+using quadaTro.Functions.Diagnostics;
+using quadaTro.Functions.FirstOfficer;
+using quadaTro.Functions.Weather.Inject;
+using quadaTro.Functions.Weather.Strata.Frame;
+using quadaTro.Functions.Weather.Strata.Live;
+using Serilog;
+using Xunit;
+
+namespace quadaTro.Tests.Settings;
+
+/// <summary>Keeps what a client posted and answers as the stand-in behind it.</summary>
+internal sealed class Recording(HttpMessageHandler inner) : DelegatingHandler(inner)
+{
+    public List<string> Bodies { get; } = new();
+
+    protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+    {
+        Bodies.Add(request.Content is null ? "" : await request.Content.ReadAsStringAsync());
+        return await base.SendAsync(request, cancellationToken);
+    }
+}
+
+/// <summary>The settings sections' services: bug report, resources, speech, first officer, weather.</summary>
+[Collection("License")]
+public sealed class ServicesTests : IDisposable
+{
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "quadaTro-services-" + Guid.NewGuid().ToString("N"));
+    private readonly SettingsStore store;
+
+    public ServicesTests()
+    {
+        store = new SettingsStore(Path.Combine(dir, "settings.json"));
+        License.Set(new LicenseInfo());
+    }
+
+    public void Dispose()
+    {
+        License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+    }
+
+    private static void Subscribe() => License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
+
+    [Fact]
+    public async Task A_bug_report_needs_a_subscription_then_goes_out_with_the_session_log_and_comes_back_unavailable()
+    {
+        var server = new Recording(new BugReportServerStandIn());
+        var reports = new BugReportService(store, new HttpClient(server));
+        var request = new BugReportRequest { Description = "Map freezes", Contact = "pilot@example.org", IncludeLog = true };
+        request.Screenshots.Add(new KeyValuePair<string, byte[]>("clipboard.jpg", new byte[] { 0xFF, 0xD8 }));
+
+        Assert.Equal("subscription_required", (await reports.SubmitAsync(request)).Code);
+        Assert.Empty(server.Bodies);
+
+        Subscribe();
+        using (var logger = new LoggerConfiguration().WriteTo.Sink(new SessionLog()).CreateLogger()) logger.Information("before the report");
+        var result = await reports.SubmitAsync(request);
+        Assert.Equal(new BugReportResult(false, "", "unavailable", ""), result);
+        var body = Assert.Single(server.Bodies);
+        Assert.Contains("Map freezes", body);
+        Assert.Contains("before the report", body);
+        Assert.Contains("clipboard.jpg", body);
+        Assert.Contains("name=logLines\r\n\r\n" + SessionLog.Count, body);
+    }
+
+    [Fact]
+    public async Task The_resource_list_from_the_stand_in_is_empty_and_no_pack_downloads_without_a_purchase()
+    {
+        var resources = new ResourceDownloads(store, new HttpClient(new ResourceServerStandIn()), dir);
+        var changed = 0;
+        resources.Changed += () => changed++;
+        await resources.RefreshAsync();
+        Assert.Empty(resources.Items);
+        Assert.Equal(1, changed);
+        await Assert.ThrowsAsync<InvalidOperationException>(() => resources.DownloadAsync("quadatro-airports"));
+    }
+
+    [Fact]
+    public async Task The_ai_voice_self_test_reports_an_unreachable_server_at_the_set_host_and_port()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        store.Current.AiTtsHost = "localhost";
+        store.Current.AiTtsPort = port;
+        var result = await new AdvancedSpeech(store).SelfTestAsync();
+        Assert.False(result.Success);
+        Assert.StartsWith($"http://localhost:{port}/", result.Message);
+    }
+
+    [Fact]
+    public async Task The_standard_voice_without_a_speech_runtime_answers_false()
+    {
+        // This machine has no Windows speech runtime (or no voice for the language).
+        Assert.False(await new LocalSpeech().SpeakAsync(new SpeechRequest { Language = "xx-XX", Text = "V1" }));
+    }
+
+    private static FoSample Ground(double ias, double n1 = 90, int flaps = 1) => new(true, ias, 0, 500, 0, n1, flaps, 140);
+
+    [Fact]
+    public void The_first_officer_calls_a_takeoff_and_climb_once_each_as_set()
+    {
+        var s = new UserSettings { FirstOfficerVSpeedCalls = FoVSpeedCalls.V1Vr, FirstOfficerStabilizedN1 = 40, FirstOfficerAccelerationFt = 1000, FirstOfficerPassingFt = 10000 };
+        var fo = new FoCallouts();
+        var said = new List<string>();
+        foreach (var sample in new[]
+        {
+            Ground(0, 20), Ground(40), Ground(85), Ground(141), Ground(145),
+            new FoSample(false, 160, 450, 950, 2000, 90, 1, 140),
+            new FoSample(false, 180, 1200, 1700, 2000, 90, 0, 140),
+            new FoSample(false, 250, 9000, 9900, 2000, 90, 0, 140),
+            new FoSample(false, 250, 9200, 10100, 2000, 90, 0, 140),
+            new FoSample(false, 140, 280, 780, -700, 60, 3, 140),
+            new FoSample(false, 140, 190, 690, -700, 60, 3, 140),
+            new FoSample(false, 140, 150, 650, -700, 60, 3, 140),
+        })
+            said.AddRange(fo.Step(sample, s));
+        Assert.Equal(new[] { "Stabilized", "V1", "Rotate", "Four hundred", "Acceleration altitude", "Flaps up",
+            "Passing 10,000 feet", "Approaching minimums", "Flaps 3", "Minimums" }, said);
+    }
+
+    [Fact]
+    public void A_muted_group_and_skipped_v1_stay_quiet()
+    {
+        var s = new UserSettings { FirstOfficerVSpeedCalls = FoVSpeedCalls.All, FirstOfficerSkipV1 = true, FirstOfficerFlapsCall = FoFlapsCall.Both };
+        FirstOfficerCallouts.SetMuted(s, FirstOfficerCallouts.Climb, true);
+        var fo = new FoCallouts();
+        var said = new[] { Ground(0, 0), Ground(90, 0), Ground(150, 0), new FoSample(false, 170, 1500, 2000, 1500, 90, 2, 140) }
+            .SelectMany(x => fo.Step(x, s)).ToList();
+        Assert.Equal(new[] { "Eighty knots", "Rotate", "Flaps 2", "Speed checked" }, said);
+    }
+
+    [Fact]
+    public async Task The_first_officer_does_not_speak_without_a_subscription()
+    {
+        var voice = new SilentVoice();
+        using var fo = new FirstOfficerModule(new OfflineSim(), store, voice);
+        Assert.False(await fo.SayAsync("V1"));
+        Assert.Empty(voice.Asked);
+        Subscribe();
+        store.Current.FirstOfficerLanguage = "ja-JP";
+        await fo.SayAsync("V1");
+        Assert.Equal("ja-JP", Assert.Single(voice.Asked).Language);
+    }
+
+    [Fact]
+    public void A_frame_becomes_a_metar_with_clouds_scaled_by_density_and_capped()
+    {
+        var frame = StrataFeed.Parse("{\"wind\":[275,14],\"visibility\":6000,\"qnh\":1008.6,\"temp\":-3.4,\"dew\":-6,"
+            + "\"clouds\":[[4500,1.0],[1200,0.3],[8000,0.05]],\"precip\":\"-SN\",\"turbulence\":{\"cat\":0.5,\"low\":0.1}}")!;
+        var s = new UserSettings { WeatherCloudDensity = 150, WeatherCloudCoverCap = 75 };
+        Assert.Equal("QWX1 051230Z 27514KT 6000 -SN SCT012 BKN045 FEW080 M03/M06 Q1009",
+            MetarBuilder.Build(frame, s, new DateTime(2026, 3, 5, 12, 30, 0)));
+    }
+
+    /// <summary>Answers one weather frame for any place.</summary>
+    private sealed class OneFrame : HttpMessageHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
+            Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(
+                "{\"wind\":[90,5],\"visibility\":9999,\"qnh\":1020,\"temp\":20,\"dew\":10,\"clouds\":[[3000,0.5]],\"turbulence\":{\"conv\":0.4}}") });
+    }
+
+    [Fact]
+    public async Task Weather_goes_to_the_simulator_only_with_the_weather_dlc_and_the_feed_answering()
+    {
+        var sim = Microsoft.FlightSimulator.SimConnect.SimulatorStandIn.Reset();
+        var hub = new quadaTro.Engine.Sim.SimClientHub();
+        var host = new quadaTro.Core.Sim.SimHost(hub, new FlightRuntimeStore(), new AircraftStore());
+        try
+        {
+            host.Start();
+            sim.SetVar("PLANE LATITUDE", 47.5);
+            sim.SetVar("SIM ON GROUND", 1.0);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            using var weather = new WeatherModule(host, hub, store, new StrataFeed(store, new HttpClient(new WeatherFeedStandIn())));
+            while (!host.Var("S:PLANE LATITUDE|degrees").HasValue && clock.Elapsed < TimeSpan.FromSeconds(5)) { sim.Frame(); Thread.Sleep(20); }
+            store.Current.WeatherInjectEnabled = true;
+
+            await weather.RefreshAsync();
+            Assert.Equal("off", weather.TurbulenceStatus!.Module!.State);
+
+            License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, Dlcs = new[] { "weather" } });
+            await weather.RefreshAsync();
+            Assert.Equal("no-data", weather.TurbulenceStatus!.Module!.State);
+            Assert.DoesNotContain(sim.Writes, w => w.Kind == "Weather");
+
+            using var fed = new WeatherModule(host, hub, store, new StrataFeed(store, new HttpClient(new OneFrame())));
+            await fed.RefreshAsync();
+            Assert.Equal(("running", "moderate", "conv"), (fed.TurbulenceStatus!.Module!.State, fed.TurbulenceStatus.Now!.Ride, fed.TurbulenceStatus.Now.Dominant));
+            while (!sim.Writes.Any(w => w.Name == "observation") && clock.Elapsed < TimeSpan.FromSeconds(10)) { sim.Frame(); Thread.Sleep(20); }
+            var observation = sim.Writes.Last(w => w.Name == "observation");
+            Assert.Equal(fed.LastObservation, observation.Data);
+            Assert.Contains("09005KT 9999 SCT030 20/10 Q1020", (string)observation.Data);
+            Assert.Equal(60u, observation.Values["Seconds"]);
+        }
+        finally
+        {
+            host.Stop();
+            sim.Quit();
+        }
+    }
+
+    [Theory]
+    [InlineData(100, false, true, "moderate", "cat")]
+    [InlineData(200, false, true, "moderate", "cat")]
+    [InlineData(200, true, true, "severe", "cat")]
+    [InlineData(100, false, false, "smooth", "low")]
+    public void Turbulence_rides_by_the_strongest_enabled_channel(int intensity, bool severe, bool cat, string ride, string dominant)
+    {
+        var s = new UserSettings { WeatherTurbulence = intensity, WeatherTurbSevere = severe, WeatherTurbCat = cat };
+        var now = TurbulenceModel.Ride(new Dictionary<string, double> { ["cat"] = 0.5, ["low"] = 0.1 }, s);
+        Assert.Equal((ride, dominant), (now.Ride, now.Dominant));
+    }
+}
