@@ -139,6 +139,11 @@ public class SkWindow : Form
         Size = size;
     }
 
+#if MONO
+    // Mono's Windows Forms has no per-monitor DPI (no DeviceDpi, DpiChangedEventArgs or
+    // OnDpiChanged): the window's DPI is the one SkDpi reads.
+    private new int DeviceDpi => (int)Math.Round(SkDpi.Of(this) / SkDpi.UiScale * 96);
+#else
     /// <summary>切换显示器 DPI 时按新比例重设固定尺寸或最小尺寸。</summary>
     protected override void OnDpiChanged(DpiChangedEventArgs e)
     {
@@ -163,6 +168,7 @@ public class SkWindow : Form
         // window again.
         if (fixedSize.HasValue) Size = fixedSize.Value;
     }
+#endif
 
     /// <summary>
     /// 界面缩放改变时按新比例重设尺寸，并把窗口留在所在屏幕的工作区内。

@@ -91,11 +91,13 @@ public sealed partial class MainWindow : SkWindow
         FitToDpi();
     }
 
+#if !MONO // Mono has no per-monitor DPI
     protected override void OnDpiChanged(DpiChangedEventArgs e)
     {
         base.OnDpiChanged(e);
         FitToDpi();
     }
+#endif
 
     /// <summary>
     /// In compact mode the height follows the visible stack (header plus lights), so it is measured
