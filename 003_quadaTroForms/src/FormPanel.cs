@@ -137,10 +137,10 @@ public class FormPanel : Flex
 
     /// <summary>placeholder accepts localization key or raw string, UiText implicitly converts.</summary>
     public FormRow AddInput(UiText title, string value, Action<string> changed, out SkTextBox control,
-        UiText placeholder = default, bool password = false, float width = 0f)
+        UiText placeholder = default, bool password = false, float width = 0f, bool mono = false)
     {
         // A null value shows as an empty box.
-        var input = new SkTextBox { Text = value ?? "", Password = password, Placeholder = placeholder, FontPx = 12 };
+        var input = new SkTextBox { Text = value ?? "", Password = password, Placeholder = placeholder, FontPx = 12, Mono = mono };
         // The current box text is reported, not the event args, on every edit.
         input.TextChanged += (s, e) => changed?.Invoke(input.Text);
         control = input;
