@@ -183,12 +183,22 @@ public sealed class GdiCanvas : SkCanvas
 
     private void DrawImage(Image image, RectangleF dest, RectangleF src, float opacity)
     {
+        if (opacity >= 1f)
+        {
+            g.DrawImage(image, dest, src, GraphicsUnit.Pixel);
+            return;
+        }
+        // Opacity needs ImageAttributes, whose overloads take a whole-number destination (and
+        // libgdiplus ignores the transform for the point-list one): draw into the source's own
+        // size under a transform that maps it onto dest.
+        using var saved = g.Transform;
+        int w = Math.Max(1, (int)Math.Round(src.Width)), h = Math.Max(1, (int)Math.Round(src.Height));
+        g.TranslateTransform(dest.X, dest.Y);
+        g.ScaleTransform(dest.Width / w, dest.Height / h);
         using var attributes = new ImageAttributes();
-        // Clamped edges, so a scaled image does not bleed in its opposite edge.
-        attributes.SetWrapMode(WrapMode.TileFlipXY);
-        if (opacity < 1f) attributes.SetColorMatrix(new ColorMatrix { Matrix33 = Math.Max(0, opacity) });
-        g.DrawImage(image, new[] { dest.Location, new PointF(dest.Right, dest.Top), new PointF(dest.Left, dest.Bottom) },
-            src, GraphicsUnit.Pixel, attributes);
+        attributes.SetColorMatrix(new ColorMatrix { Matrix33 = Math.Max(0, opacity) });
+        g.DrawImage(image, new Rectangle(0, 0, w, h), src.X, src.Y, src.Width, src.Height, GraphicsUnit.Pixel, attributes);
+        g.Transform = saved;
     }
 
     public override void DrawFrame(SkFrameBuffer frame, RectangleF source, RectangleF dest, bool smooth = true)

@@ -102,4 +102,33 @@ public class LayoutTests
         Assert.InRange(min, from, to);
         Assert.InRange(max, from, to);
     }
+
+    [Fact]
+    public void A_decoded_frame_is_drawn_into_its_box_at_the_canvas_scale()
+    {
+        byte[] png;
+        using (var source = new Bitmap(4, 2))
+        using (var ms = new System.IO.MemoryStream())
+        {
+            for (int x = 0; x < 4; x++)
+                for (int y = 0; y < 2; y++)
+                    source.SetPixel(x, y, x < 2 ? Color.Red : Color.Blue);
+            source.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+            png = ms.ToArray();
+        }
+        var frame = new SkFrameBuffer();
+        Assert.False(frame.Decode(new byte[] { 1, 2, 3 }));
+        Assert.True(frame.Decode(png));
+        Assert.True(frame.TryGetPixel(3, 1, out var r, out _, out var b) && b == 255 && r == 0);
+
+        using var bitmap = new Bitmap(120, 80);
+        using var g = Graphics.FromImage(bitmap);
+        g.Clear(Color.Black);
+        new GdiCanvas(g, 2f, true).DrawFrame(frame, new RectangleF(10, 10, 40, 20), false);
+
+        Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(35, 35).ToArgb());
+        Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(85, 45).ToArgb());
+        Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(15, 15).ToArgb());
+        Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(110, 70).ToArgb());
+    }
 }
