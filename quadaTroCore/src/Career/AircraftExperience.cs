@@ -1,0 +1,7 @@
+namespace quadaTro.Core.Career;
+
+/// <summary>Hours flown on one type rating.</summary>
+public sealed class AircraftExperience
+{
+    public double Hours { get; set; }
+}

@@ -1,0 +1,143 @@
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using quadaTro.Core.Auth;
+using quadaTro.Core.Data;
+using quadaTro.Core.Settings;
+using Serilog;
+
+namespace quadaTro.Core.State;
+
+/// <summary>
+/// The career cloud backup client. Each request is a JSON post to https://{BackendHost}/career/{action}
+/// with the account's email and code; the <see cref="HttpClient"/> given to it decides which server
+/// answers. Backups need an active subscription and a signed-in account.
+/// </summary>
+public sealed class CareerCloud
+{
+    private static readonly ILogger log = Log.ForContext<CareerCloud>();
+    private readonly SettingsStore settings;
+    private readonly HttpClient http;
+    private readonly string optionsPath;
+
+    public CareerCloud(SettingsStore settings, HttpClient http, string? optionsPath = null)
+    {
+        this.settings = settings;
+        this.http = http;
+        this.optionsPath = optionsPath ?? Path.Combine(AppData.Root, "career", "cloud.json");
+    }
+
+    /// <summary>An account is signed in: a purchased licence with its email.</summary>
+    public bool SignedIn => License.Current.IsPurchased && settings.Current.ActivationEmail.Trim().Length > 0;
+
+    public CareerCloudOptions LoadOptions()
+    {
+        try
+        {
+            if (File.Exists(optionsPath)) return JsonSerializer.Deserialize<CareerCloudOptions>(File.ReadAllText(optionsPath)) ?? new();
+        }
+        catch (Exception e) when (e is IOException or UnauthorizedAccessException or JsonException)
+        {
+            log.Warning(e, "Reading {Path} failed", optionsPath);
+        }
+        return new();
+    }
+
+    public void SaveOptions(CareerCloudOptions options)
+    {
+        try
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(optionsPath)!);
+            File.WriteAllText(optionsPath, JsonSerializer.Serialize(options));
+        }
+        catch (Exception e) when (e is IOException or UnauthorizedAccessException)
+        {
+            log.Warning(e, "Writing {Path} failed", optionsPath);
+        }
+    }
+
+    public Task<CareerCloudResult> ListAsync() => AskAsync("list", new JsonObject());
+
+    /// <summary>Uploads a save; <paramref name="force"/> overwrites a cloud copy with more progress.</summary>
+    public Task<CareerCloudResult> BackupAsync(byte[] save, CareerCloudEntry about, bool auto, bool force) => AskAsync("backup", new JsonObject
+    {
+        ["data"] = Convert.ToBase64String(save),
+        ["auto"] = auto,
+        ["force"] = force,
+        ["pilotName"] = about.PilotName,
+        ["rank"] = about.CareerRankName,
+        ["totalLegs"] = about.TotalLegs,
+        ["balance"] = about.Balance,
+        ["location"] = about.CurrentLocation,
+    });
+
+    /// <summary>Fetches a backup: the answer and, when it succeeded, the save's bytes.</summary>
+    public async Task<(CareerCloudResult Result, byte[]? Save)> RestoreAsync(string backupId)
+    {
+        byte[]? data = null;
+        var r = await AskAsync("restore", new JsonObject { ["backupId"] = backupId }, answer =>
+        {
+            try { data = Convert.FromBase64String((string?)answer["data"] ?? ""); }
+            catch (FormatException) { }
+        }).ConfigureAwait(false);
+        if (r.Ok && (data == null || data.Length == 0)) r = CareerCloudResult.Fail("corrupted");
+        return (r, r.Ok ? data : null);
+    }
+
+    public Task<CareerCloudResult> DeleteAsync(string backupId) => AskAsync("delete", new JsonObject { ["backupId"] = backupId });
+
+    public Task<CareerCloudResult> DeleteAllAsync() => AskAsync("deleteAll", new JsonObject());
+
+    private async Task<CareerCloudResult> AskAsync(string action, JsonObject body, Action<JsonObject>? read = null)
+    {
+        if (!SubscriptionStatus.IsActive()) return CareerCloudResult.Fail("not_subscribed");
+        if (!SignedIn) return CareerCloudResult.Fail("not_signed_in");
+        body["email"] = settings.Current.ActivationEmail.Trim();
+        body["code"] = settings.Current.ActivationCode.Trim();
+        JsonObject answer;
+        try
+        {
+            using var content = new StringContent(body.ToJsonString(), Encoding.UTF8, "application/json");
+            using var response = await http.PostAsync($"https://{settings.Current.BackendHost}/career/{action}", content).ConfigureAwait(false);
+            var text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+            if (!response.IsSuccessStatusCode && text.Trim().Length == 0)
+                return CareerCloudResult.Fail("network_error", ((int)response.StatusCode).ToString());
+            answer = JsonNode.Parse(text) as JsonObject ?? throw new JsonException("not an object");
+        }
+        catch (HttpRequestException e)
+        {
+            log.Warning(e, "Career cloud {Action} unreachable", action);
+            return CareerCloudResult.Fail("network_error", e.Message);
+        }
+        catch (JsonException e)
+        {
+            return CareerCloudResult.Fail("bad_response", e.Message);
+        }
+        var r = new CareerCloudResult
+        {
+            Ok = (bool?)answer["ok"] == true,
+            Code = (string?)answer["code"] ?? "",
+            Message = (string?)answer["message"] ?? "",
+            Reason = (string?)answer["reason"] ?? "",
+            KeepManual = (int?)answer["keepManual"] ?? 0,
+            KeepAuto = (int?)answer["keepAuto"] ?? 0,
+            Deleted = (int?)answer["deleted"] ?? 0,
+            Entries = (answer["entries"] as JsonArray ?? []).OfType<JsonObject>().Select(e => new CareerCloudEntry
+            {
+                BackupId = (string?)e["backupId"] ?? "",
+                CreatedAtUnixMs = (long?)e["createdAt"] ?? 0,
+                IsAuto = (bool?)e["auto"] == true,
+                PilotName = (string?)e["pilotName"] ?? "",
+                CareerRankName = (string?)e["rank"] ?? "",
+                TotalLegs = (int?)e["totalLegs"] ?? 0,
+                Balance = (double?)e["balance"] ?? 0,
+                CurrentLocation = (string?)e["location"] ?? "",
+                StateBytes = (int?)e["bytes"] ?? 0,
+            }).ToList(),
+        };
+        if (!r.Ok && r.Code.Length == 0) r.Code = "bad_response";
+        if (r.Ok) read?.Invoke(answer);
+        return r;
+    }
+}
