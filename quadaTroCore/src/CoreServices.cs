@@ -23,6 +23,9 @@ public static class CoreServices
         services.AddSingleton<SimClientHub>();
         services.AddSingleton<FlightRuntimeStore>();
         services.AddSingleton<AircraftStore>();
+        services.AddSingleton<CareerStore>();
+        services.AddSingleton<FlightScoreStore>();
+        services.AddSingleton<LandingStore>();
         services.AddSingleton<ISimHost, SimHost>();
         services.AddSingleton<IWebAccess, WebAccess>();
         services.AddSingleton<IEncryptedFiles, EncryptedFiles>();

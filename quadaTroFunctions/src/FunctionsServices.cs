@@ -1,6 +1,7 @@
 using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Core.State;
+using quadaTro.Functions.Career;
 using quadaTro.Functions.Diagnostics;
 using quadaTro.Functions.FirstOfficer;
 using quadaTro.Functions.Raas;
@@ -12,7 +13,7 @@ namespace quadaTro.Functions;
 
 /// <summary>
 /// The Functions services for the container. Back-end clients take their
-/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather") that the
+/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather", "careercloud") that the
 /// composition root registers.
 /// </summary>
 public static class FunctionsServices
@@ -25,6 +26,9 @@ public static class FunctionsServices
         services.AddSingleton<BugReportService>(sp => new BugReportService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("bugreport"))));
         services.AddSingleton<StrataFeed>(sp => new StrataFeed(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("weather"))));
         services.AddSingleton<WeatherModule>();
+        services.AddSingleton<CareerData>();
+        services.AddSingleton<CareerEngine>();
+        services.AddSingleton<CareerCloud>(sp => new CareerCloud(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("careercloud"))));
         return services;
     }
 }

@@ -1,0 +1,9 @@
+namespace quadaTro.Core.State;
+
+public enum ScoreRowKind
+{
+    Section,
+    PenaltySection,
+    Check,
+    Penalty,
+}
