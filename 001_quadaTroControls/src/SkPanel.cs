@@ -16,6 +16,7 @@ public class SkPanel : SkElement
     private UiText title, titleRight;
     private SkThickness padding = new(8, 6, 8, 8);
     private bool headerFill;
+    private float headHeight;
 
     public SkElement? Content { get => content; set => Swap(ref content, value); }
     public SkElement? Header { get => header; set => Swap(ref header, value); }
@@ -65,7 +66,7 @@ public class SkPanel : SkElement
     protected override void ArrangeOverride(SizeF size)
     {
         var inner = padding.Deflate(new RectangleF(PointF.Empty, size));
-        float head = HeaderHeight(inner.Width);
+        float head = headHeight = HeaderHeight(inner.Width);
         if (header != null)
         {
             float left = inner.X + TitleWidth, right = inner.Right - NoteWidth;
@@ -80,7 +81,7 @@ public class SkPanel : SkElement
     {
         SkPaint.Plate(c, new RectangleF(0, 0, Bounds.Width, Bounds.Height - 2), 8f);
         var inner = padding.Deflate(new RectangleF(PointF.Empty, Bounds.Size));
-        float head = HeaderHeight(inner.Width);
+        float head = headHeight;
         if (!title.IsEmpty)
             SkPaint.Engraved(c, title.Resolve(), TitleFont, Theme.Text, new RectangleF(inner.X, inner.Y, inner.Width, head), ContentAlignment.MiddleLeft);
         if (!titleRight.IsEmpty)
