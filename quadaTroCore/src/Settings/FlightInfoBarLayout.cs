@@ -61,6 +61,15 @@ public sealed class FlightInfoBarLayout
         return layout;
     }
 
+    /// <summary>Moves the key to the end of a side, or out of both for <see cref="FlightInfoBarSide.Hidden"/>.</summary>
+    public void SetSide(string key, FlightInfoBarSide side)
+    {
+        Left.Remove(key);
+        Right.Remove(key);
+        if (side == FlightInfoBarSide.Left) Left.Add(key);
+        else if (side == FlightInfoBarSide.Right) Right.Add(key);
+    }
+
     public FlightInfoBarSide SideOf(string key) =>
         Left.Contains(key) ? FlightInfoBarSide.Left : Right.Contains(key) ? FlightInfoBarSide.Right : FlightInfoBarSide.Hidden;
 

@@ -14,7 +14,6 @@ using quadaTro.Functions.Raas.Config;
 using quadaTro.Functions.Raas.Display;
 using quadaTro.Functions.Raas.Messages;
 using SysMath = System.Math;
-using Timer = System.Windows.Forms.Timer;
 
 namespace quadaTro.Forms.Pages.Settings;
 
@@ -657,7 +656,7 @@ public sealed class RaasDisplayWindow : ToolWindow
     {
         if (selected < 0 || selected >= items.Count) return;
         if (!Dialogs.Confirm(Tr.T("settings.raasDisplay.deleteConfirm"), string.Empty, Tr.T("settings.raasDisplay.delete"),
-            Tr.T("settings.raasDisplay.cancel"), destructive: true, owner: this)) return;
+            Tr.T("settings.raasDisplay.cancel"), danger: true, owner: this)) return;
         items.RemoveAt(selected);
         // Selects the row that moved into the deleted slot, or the new last row, or -1 when the
         // list becomes empty.
@@ -672,7 +671,7 @@ public sealed class RaasDisplayWindow : ToolWindow
         var attached = Aircraft;
         if (string.IsNullOrEmpty(attached)) return;
         if (!Dialogs.Confirm(Tr.T("settings.raasDisplay.resetConfirm"), string.Empty, Tr.T("settings.raasDisplay.reset"),
-            Tr.T("settings.raasDisplay.cancel"), destructive: true, owner: this)) return;
+            Tr.T("settings.raasDisplay.cancel"), danger: true, owner: this)) return;
 
         // Only the user's display list is cleared. Other user settings in the file, and the
         // display flags, are kept. The aircraft is then reloaded so the list is read fresh.
@@ -915,7 +914,7 @@ public sealed class RaasDisplayWindow : ToolWindow
         // window. Closes by the system or the owner proceed silently.
         if (!saved && dirty && e.CloseReason == CloseReason.UserClosing
             && !Dialogs.Confirm(Tr.T("settings.raasDisplay.discard"), string.Empty, Tr.T("settings.raasDisplay.discardOk"),
-            Tr.T("settings.raasDisplay.cancel"), destructive: true, owner: this))
+            Tr.T("settings.raasDisplay.cancel"), danger: true, owner: this))
             e.Cancel = true;
         base.OnFormClosing(e);
     }
