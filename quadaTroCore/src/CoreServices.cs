@@ -1,5 +1,6 @@
 using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
+using quadaTro.Core.Airport;
 using quadaTro.Core.Data;
 using quadaTro.Core.Security;
 using quadaTro.Core.Sim;
@@ -32,6 +33,7 @@ public static class CoreServices
         services.AddSingleton<ISpeechSynthesizer, LocalSpeech>();
         services.AddSingleton<IAdvancedSpeech>(sp => new AdvancedSpeech(sp.GetRequiredService<SettingsStore>()));
         services.AddSingleton<IResourceDownloads>(sp => new ResourceDownloads(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("resources"))));
+        services.AddSingleton<IAircraftShapes, AircraftShapeFiles>();
         return services;
     }
 }

@@ -1,7 +1,10 @@
 using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
+using quadaTro.Core.Sim;
 using quadaTro.Core.State;
 using quadaTro.Functions.Career;
+using quadaTro.Functions.Apron;
+using quadaTro.Functions.Apron.Packs;
 using quadaTro.Functions.Diagnostics;
 using quadaTro.Functions.FirstOfficer;
 using quadaTro.Functions.Raas;
@@ -13,7 +16,7 @@ namespace quadaTro.Functions;
 
 /// <summary>
 /// The Functions services for the container. Back-end clients take their
-/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather", "careercloud") that the
+/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather", "careercloud", "packs") that the
 /// composition root registers.
 /// </summary>
 public static class FunctionsServices
@@ -29,6 +32,10 @@ public static class FunctionsServices
         services.AddSingleton<CareerData>();
         services.AddSingleton<CareerEngine>();
         services.AddSingleton<CareerCloud>(sp => new CareerCloud(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("careercloud"))));
+        services.AddSingleton<ContentPacksService>(sp => new ContentPacksService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("packs"))));
+        services.AddSingleton<ApronModule>();
+        services.AddSingleton<ISimModule>(sp => sp.GetRequiredService<ApronModule>());
+        services.AddSingleton<ISimApronObjects>(sp => sp.GetRequiredService<ApronModule>());
         return services;
     }
 }

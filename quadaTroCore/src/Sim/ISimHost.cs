@@ -12,6 +12,8 @@ public interface ISimHost
     string SimName { get; }
     string AircraftTitle { get; }
     string AtcModel { get; }
+    /// <summary>The modules that run beside the connection.</summary>
+    IEnumerable<object> Modules { get; }
 
     /// <summary>Connects, and keeps reconnecting until <see cref="Stop"/>.</summary>
     void Start();

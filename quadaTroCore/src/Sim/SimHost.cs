@@ -46,8 +46,9 @@ public sealed class SimHost : ISimHost, ISimClientSink
     private DateTime fedAt;
     private int feedQueued;
 
-    public SimHost(SimClientHub hub, FlightRuntimeStore runtime, AircraftStore aircraft)
+    public SimHost(SimClientHub hub, FlightRuntimeStore runtime, AircraftStore aircraft, IEnumerable<ISimModule>? modules = null)
     {
+        Modules = modules?.ToList() ?? [];
         this.hub = hub;
         this.runtime = runtime;
         this.aircraft = aircraft;
@@ -60,6 +61,7 @@ public sealed class SimHost : ISimHost, ISimClientSink
     public string SimName { get; private set; } = "";
     public string AircraftTitle { get; private set; } = "";
     public string AtcModel { get; private set; } = "";
+    public IEnumerable<object> Modules { get; }
     /// <summary>The aircraft's make, as the simulator names it.</summary>
     internal string AtcType { get; private set; } = "";
 

@@ -52,6 +52,9 @@ public enum SIMCONNECT_SIMOBJECT_TYPE : uint
     USER,
     ALL,
     AIRCRAFT,
+    HELICOPTER,
+    BOAT,
+    GROUND,
 }
 
 /// <summary>Text kinds; the program parses these names from its settings, so the list is whole.</summary>

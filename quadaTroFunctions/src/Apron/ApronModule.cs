@@ -1,0 +1,560 @@
+using System.ComponentModel;
+using License = quadaTro.Core.Auth.License;
+using System.Globalization;
+using System.Runtime.InteropServices;
+using Microsoft.FlightSimulator.SimConnect;
+using quadaTro.Core.Apron;
+using quadaTro.Core.Atc;
+using quadaTro.Core.Auth;
+using quadaTro.Core.Settings;
+using quadaTro.Core.Sim;
+using quadaTro.Core.State;
+using quadaTro.Engine.Sim;
+using quadaTro.Functions.Apron.Engine;
+using quadaTro.Functions.Apron.Jetways;
+using quadaTro.Functions.Apron.Packs;
+using quadaTro.Functions.Apron.Profiles;
+using Serilog;
+
+namespace quadaTro.Functions.Apron;
+
+/// <summary>
+/// The apron: while it is on (and subscribed), the simulator connected and the user aircraft on
+/// the ground at an airport ATC has loaded, it keeps that airport's stand map and, once the
+/// aircraft stands still on a stand, brings the jetway and the service vehicles its profiles ask
+/// for; they go again when the aircraft moves off. It also places an aircraft profile's vehicles
+/// for the live preview, detects the simulator's vehicle models and follows the jetway pack.
+/// </summary>
+public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
+{
+    private static readonly ILogger log = Log.ForContext<ApronModule>();
+
+    /// <summary>Offsets from the client's IdBase.</summary>
+    private const uint OwnId = 1, JetwayEventId = 2, DetectId = 3, CreateIds = 1000;
+    /// <summary>How far from an ATC airport's reference point the aircraft counts as there.</summary>
+    private const double AirportRadius = 8000;
+    private const string JetwayPack = "quadatro-jetways";
+    private const double MetersPerFoot = 0.3048;
+
+    /// <summary>Service point group → the global switch of that service.</summary>
+    private static readonly Dictionary<string, string> GroupSetting = new(StringComparer.Ordinal)
+    {
+        ["gpu"] = nameof(UserSettings.ApronSvGpu), ["stairs"] = nameof(UserSettings.ApronSvStairs),
+        ["fuel"] = nameof(UserSettings.ApronSvFuel), ["catering"] = nameof(UserSettings.ApronSvCatering),
+        ["lavatory"] = nameof(UserSettings.ApronSvLavatory), ["water"] = nameof(UserSettings.ApronSvWater),
+        ["baggage"] = nameof(UserSettings.ApronSvBaggage),
+    };
+
+    private readonly SettingsStore store;
+    private readonly ContentPacksService? packs;
+    private readonly SimClient client;
+    private readonly object gate = new();
+    private readonly List<Spawned> spawned = [];
+    private readonly List<string> detected = [];
+    private OwnAircraft? own;
+    private Session? session;
+    private uint nextCreate;
+    private bool detecting;
+    private ApronBridgeStyle? styleAtConnect;
+
+    private string? liveType;
+    private double liveSpan;
+    private List<ApronServicePointInfo> livePoints = [];
+    private ApronLiveState live = ApronLiveState.Off;
+
+    public ApronModule(SimClientHub hub, SettingsStore store, ContentPacksService? packs = null)
+    {
+        this.store = store;
+        this.packs = packs;
+        Profiles = new ApronProfiles(null, this);
+        store.Current.PropertyChanged += OnSettingChanged;
+        store.Reloaded += (_, _) => { store.Current.PropertyChanged += OnSettingChanged; Evaluate(); };
+        License.Changed += _ => Evaluate();
+        AtcAirports.Changed += _ => Evaluate();
+        if (packs != null) packs.Changed += (_, _) => UpdateHelpers();
+        client = hub.Open("Apron", this);
+        if (client.Connected) Connected();
+        UpdateHelpers();
+    }
+
+    /// <summary>The profiles, with this module's live preview behind them.</summary>
+    public ApronProfiles Profiles { get; }
+
+    public IEnumerable<uint> OwnObjectIds()
+    {
+        lock (gate) return spawned.Where(s => s.ObjectId != 0).Select(s => s.ObjectId).ToList();
+    }
+
+    /// <summary>Forgets the detected vehicle models; they are detected again when the apron next starts at an airport.</summary>
+    public void RedetectModels()
+    {
+        DetectedVehicles.Forget();
+        ApronStatus.Touch();
+    }
+
+    /// <summary>Retracts and attaches the jetway of the stand the aircraft stands on.</summary>
+    public void RedoJetways()
+    {
+        lock (gate)
+        {
+            if (session?.Served is not { } stand || !JetwayWanted(stand)) return;
+            if (session.JetwayAttached) ToggleJetway();
+            ToggleJetway();
+            session.JetwayAttached = true;
+        }
+    }
+
+    // ---- the simulator ----------------------------------------------------------------------
+
+    void ISimClientSink.OnConnected(SIMCONNECT_RECV_OPEN open)
+    {
+        // A hub already open calls this from Open, before the client is known; the constructor then does it.
+        if (client != null) Connected();
+    }
+
+    private void Connected()
+    {
+        var ownDef = (Id)(client.IdBase + OwnId);
+        client.Post(s =>
+        {
+            s.AddToDataDefinition(ownDef, "ATC MODEL", null!, SIMCONNECT_DATATYPE.STRING256, 0, SimConnect.SIMCONNECT_UNUSED);
+            foreach (var (datum, unit) in new[] { ("PLANE LATITUDE", "degrees"), ("PLANE LONGITUDE", "degrees"), ("PLANE HEADING DEGREES TRUE", "degrees"),
+                         ("SIM ON GROUND", "Bool"), ("GROUND VELOCITY", "knots"), ("WING SPAN", "feet") })
+                s.AddToDataDefinition(ownDef, datum, unit, SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);
+            s.RegisterDataDefineStruct<OwnData>(ownDef);
+            s.RequestDataOnSimObject(ownDef, ownDef, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.SECOND,
+                SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
+            s.MapClientEventToSimEvent((Id)(client.IdBase + JetwayEventId), "TOGGLE_JETWAY");
+        });
+        lock (gate) styleAtConnect = store.Current.ApronBridgeStyle;
+        UpdateHelpers();
+        Evaluate();
+    }
+
+    void ISimClientSink.OnDisconnected()
+    {
+        lock (gate)
+        {
+            // The simulator takes a client's objects away with the connection.
+            spawned.Clear();
+            own = null;
+            styleAtConnect = null;
+            detecting = false;
+            if (session != null) session.Served = null;
+        }
+        if (liveType != null) SetLive(new ApronLiveState { Stage = ApronLiveStage.Stopped });
+        lock (gate) liveType = null;
+        UpdateHelpers();
+        Evaluate();
+    }
+
+    void ISimClientSink.OnMessage(SIMCONNECT_RECV data)
+    {
+        switch (data)
+        {
+            case SIMCONNECT_RECV_SIMOBJECT_DATA d when d.dwRequestID == client.IdBase + OwnId && d.dwData is [OwnData o, ..]:
+                lock (gate) own = new OwnAircraft(TypeOf(o.AtcModel), o.Latitude, o.Longitude, o.Heading, o.OnGround != 0, o.GroundSpeed, o.WingSpan * MetersPerFoot);
+                Evaluate();
+                break;
+            case SIMCONNECT_RECV_ASSIGNED_OBJECT_ID a:
+                Assigned(a.dwRequestID, a.dwObjectID);
+                break;
+            case SIMCONNECT_RECV_ENUMERATE_SIMOBJECT_AND_LIVERY_LIST l when l.dwRequestID == client.IdBase + DetectId:
+                Detected(l);
+                break;
+        }
+    }
+
+    private void OnSettingChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        if (e.PropertyName?.StartsWith("Apron", StringComparison.Ordinal) != true) return;
+        if (e.PropertyName == nameof(UserSettings.ApronBridgeStyle)) UpdateHelpers();
+        Evaluate();
+    }
+
+    // ---- the apron session --------------------------------------------------------------------
+
+    /// <summary>Works out the state from the settings, the connection, the aircraft and ATC's airports, and acts on it.</summary>
+    private void Evaluate()
+    {
+        lock (gate)
+        {
+            var s = store.Current;
+            ApronSnapshot next;
+            if (!s.ApronEnabled || !SubscriptionStatus.IsActive()) { End(); next = new ApronSnapshot { State = ApronState.Off }; }
+            else if (!client.Connected || own is null || !own.OnGround && !s.ApronKeepRunningAirborne)
+            {
+                End();
+                next = new ApronSnapshot { State = ApronState.Waiting };
+            }
+            else if (AtcAirports.Nearest(own.Latitude, own.Longitude, AirportRadius) is not { } airport)
+            {
+                End();
+                next = new ApronSnapshot { State = ApronState.NeedsAtc };
+            }
+            else if (airport.Parking.Count == 0)
+            {
+                End();
+                next = new ApronSnapshot { State = ApronState.AtcWaiting, AirportIcao = airport.Icao };
+            }
+            else next = Run(airport);
+            ApronStatus.Set(next);
+            if (liveType != null && live.Stage == ApronLiveStage.WaitingSim && own != null) PlaceLive();
+        }
+    }
+
+    private ApronSnapshot Run(AtcAirport airport)
+    {
+        if (session?.Icao != airport.Icao)
+        {
+            End();
+            ApronStatus.Set(new ApronSnapshot { State = ApronState.Loading, AirportIcao = airport.Icao });
+            try { session = Load(airport); }
+            catch (Exception e) when (e is IOException or UnauthorizedAccessException or ArgumentException)
+            {
+                log.Warning(e, "Apron: loading {Icao} failed", airport.Icao);
+                session = null;
+                return new ApronSnapshot { State = ApronState.Failed, AirportIcao = airport.Icao };
+            }
+        }
+        var map = session!.Map;
+        var (x, z) = ApronGeo.Offset(map.Latitude, map.Longitude, own!.Latitude, own.Longitude);
+        var stand = map.Stands.Where(st => Dist(st, x, z) <= Math.Max(st.Radius, 10))
+            .OrderBy(st => Dist(st, x, z)).FirstOrDefault();
+        if (own.OnGround && own.GroundSpeed < 1 && stand != null)
+        {
+            if (session.Served?.Key != stand.Key) { Release(); Serve(stand); }
+        }
+        else if (session.Served != null && (own.GroundSpeed > 3 || stand?.Key != session.Served.Key)) Release();
+
+        var roads = airport.Paths.Where(p => p.Kind == AtcPathKind.Road).ToList();
+        var used = roads.Count > 0 ? roads : airport.Paths.Where(p => p.Kind == AtcPathKind.Taxiway).ToList();
+        return new ApronSnapshot
+        {
+            State = ApronState.Started, AirportIcao = airport.Icao, UsesTaxiways = roads.Count == 0,
+            Stands = map.Stands.Count,
+            RoadNodes = used.SelectMany(p => new[] { (p.Latitude1, p.Longitude1), (p.Latitude2, p.Longitude2) }).Distinct().Count(),
+            Aircraft = AtcMap.Current.Traffic.Count(a => a.OnGround && ApronGeo.Meters(a.Latitude, a.Longitude, airport.Latitude, airport.Longitude) <= 6000),
+        };
+    }
+
+    private static double Dist(ApronMapStand s, double x, double z) => Math.Sqrt((s.X - x) * (s.X - x) + (s.Z - z) * (s.Z - z));
+
+    /// <summary>Makes and saves the stand map of the airport, counts the own type as seen, and detects the vehicle models if they are not known.</summary>
+    private Session Load(AtcAirport airport)
+    {
+        var map = new ApronStandMap
+        {
+            Icao = airport.Icao, Latitude = airport.Latitude, Longitude = airport.Longitude, LastVisit = DateTime.UtcNow,
+            Stands = airport.Parking.Select(p =>
+            {
+                var (x, z) = ApronGeo.Offset(airport.Latitude, airport.Longitude, p.Latitude, p.Longitude);
+                return new ApronMapStand
+                {
+                    Key = p.Name, Index = p.Index, TypeName = TypeName(p.Type), Jetway = p.Jetway,
+                    X = (float)x, Z = (float)z, Radius = (float)p.RadiusMeters, Heading = (float)p.Heading,
+                };
+            }).ToList(),
+            Lines = airport.Paths.Select(p =>
+            {
+                var (x1, z1) = ApronGeo.Offset(airport.Latitude, airport.Longitude, p.Latitude1, p.Longitude1);
+                var (x2, z2) = ApronGeo.Offset(airport.Latitude, airport.Longitude, p.Latitude2, p.Longitude2);
+                return new ApronMapLine { Kind = (int)p.Kind, X1 = x1, Z1 = z1, X2 = x2, Z2 = z2, Width = (float)p.WidthMeters };
+            }).ToList(),
+        };
+        Profiles.SaveMap(map);
+        if (own!.Type.Length > 0) Profiles.NoteSeen(own.Type, own.SpanMeters);
+        if (!detecting && DetectedVehicles.Load() is null)
+        {
+            detecting = true;
+            detected.Clear();
+            client.Post(s => s.EnumerateSimObjectsAndLiveries((Id)(client.IdBase + DetectId), SIMCONNECT_SIMOBJECT_TYPE.GROUND));
+        }
+        return new Session(airport.Icao, map);
+    }
+
+    /// <summary>"GATE_MEDIUM" → "Gate medium".</summary>
+    private static string TypeName(string type)
+    {
+        var words = type.Replace('_', ' ').Trim().ToLowerInvariant();
+        return words.Length == 0 ? "" : char.ToUpperInvariant(words[0]) + words.Substring(1);
+    }
+
+    private void End()
+    {
+        Release();
+        session = null;
+    }
+
+    /// <summary>Attaches the jetway and brings the service vehicles to the stand.</summary>
+    private void Serve(ApronMapStand stand)
+    {
+        var airport = Profiles.GetAirport(session!.Icao);
+        session.Served = stand;
+        session.Airport = airport;
+        var standProfile = airport?.Stands.TryGetValue(stand.Key, out var sp) == true ? sp : null;
+        var defaults = airport?.Default;
+        if (JetwayWanted(stand))
+        {
+            ToggleJetway();
+            session.JetwayAttached = true;
+        }
+        var aircraft = Profiles.GetAircraft(own!.Type);
+        var models = DetectedVehicles.Load();
+        int room = Setting<int>(nameof(UserSettings.ApronVehiclesPerAircraft));
+        foreach (var point in ApronServiceLayout.Points(own.SpanMeters > 5 ? own.SpanMeters : 35.8, aircraft))
+        {
+            if (room <= 0) break;
+            if (ApronServiceLayout.VehicleOf[point.ServiceId] is not { } service) continue;
+            if (point.ServiceId == "stairs" && session.JetwayAttached) continue;
+            var group = ApronServiceLayout.GroupOf[point.ServiceId];
+            if (GroupSetting.TryGetValue(group, out var key) && !Setting<bool>(key)) continue;
+            if ((Switched(standProfile, group) ?? Switched(defaults, group) ?? true) == false) continue;
+            var model = Pick(aircraft?.Vehicles, service) ?? Pick(standProfile?.Vehicles, service)
+                        ?? Pick(defaults?.Vehicles, service) ?? models?.For(service).FirstOrDefault();
+            if (model is null) continue;
+            Create(model, point, live: false);
+            room--;
+        }
+    }
+
+    private static bool? Switched(ApronStandProfile? p, string group) => p != null && p.Services.TryGetValue(group, out var on) ? on : null;
+
+    private static string? Pick(Dictionary<string, string>? chosen, string service) =>
+        chosen != null && chosen.TryGetValue(service, out var m) && m.Length > 0 ? m : null;
+
+    /// <summary>The jetway comes when jetways are on, the apron operates them, the stand has one and its profile does not say off.</summary>
+    private bool JetwayWanted(ApronMapStand stand)
+    {
+        var airport = session?.Airport;
+        var choice = airport?.Stands.TryGetValue(stand.Key, out var sp) == true ? sp.Jetway : airport?.Default.Jetway;
+        return stand.Jetway && choice != "off" && Setting<bool>(nameof(UserSettings.ApronJetways))
+               && store.Current.ApronJetwayOwner == ApronJetwayOwner.Apron;
+    }
+
+    private void ToggleJetway() =>
+        client.Post(s => s.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, (Id)(client.IdBase + JetwayEventId), 0,
+            (Id)SimConnect.SIMCONNECT_GROUP_PRIORITY_HIGHEST, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY));
+
+    /// <summary>Takes the stand's vehicles away and retracts its jetway.</summary>
+    private void Release()
+    {
+        foreach (var s in spawned.Where(s => !s.Live).ToList()) Remove(s);
+        if (session is { JetwayAttached: true }) ToggleJetway();
+        if (session != null)
+        {
+            session.JetwayAttached = false;
+            session.Served = null;
+        }
+    }
+
+    /// <summary>
+    /// A setting as it applies here: the airport profile's override while overrides are on,
+    /// otherwise the user's setting.
+    /// </summary>
+    private T Setting<T>(string name)
+    {
+        var s = store.Current;
+        var value = (T)typeof(UserSettings).GetProperty(name)!.GetValue(s)!;
+        if (!s.ApronAirportProfileSettings || session?.Airport is not { } airport
+            || !airport.Overrides.TryGetValue(name, out var text)) return value;
+        try { return (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture); }
+        catch (Exception e) when (e is FormatException or InvalidCastException or OverflowException) { return value; }
+    }
+
+    // ---- objects ------------------------------------------------------------------------------
+
+    private void Create(string model, ApronServicePointInfo point, bool live)
+    {
+        var h = own!.Heading * Math.PI / 180;
+        double east = point.F * Math.Sin(h) + point.R * Math.Cos(h), north = point.F * Math.Cos(h) - point.R * Math.Sin(h);
+        var (lat, lon) = ApronGeo.Move(own.Latitude, own.Longitude, east, north);
+        var request = client.IdBase + CreateIds + nextCreate++ % 100000;
+        spawned.Add(new Spawned(request, point.ServiceId, live));
+        var position = new SIMCONNECT_DATA_INITPOSITION
+        {
+            Latitude = lat, Longitude = lon, Heading = (own.Heading + (point.Heading ?? 0) + 360) % 360, OnGround = 1,
+        };
+        client.Post(s => s.AICreateSimulatedObject(model, position, (Id)request));
+    }
+
+    private void Assigned(uint request, uint objectId)
+    {
+        bool liveDone = false;
+        lock (gate)
+        {
+            var s = spawned.FirstOrDefault(x => x.Request == request && x.ObjectId == 0);
+            if (s is null)
+            {
+                // Released before the simulator made it: it goes at once.
+                if (request >= client.IdBase + CreateIds && request < client.IdBase + CreateIds + 100000)
+                    client.Post(c => c.AIRemoveObject(objectId, (Id)request));
+                return;
+            }
+            s.ObjectId = objectId;
+            if (s.Live && liveType != null)
+            {
+                var placed = spawned.Count(x => x.Live && x.ObjectId != 0);
+                live = new ApronLiveState
+                {
+                    Stage = placed >= live.Services ? ApronLiveStage.Ready : ApronLiveStage.CreatingVehicles,
+                    Placed = placed, Services = live.Services,
+                };
+                liveDone = true;
+            }
+        }
+        if (liveDone) Profiles.RaiseLive();
+    }
+
+    private void Remove(Spawned s)
+    {
+        spawned.Remove(s);
+        if (s.ObjectId != 0) client.Post(c => c.AIRemoveObject(s.ObjectId, (Id)s.Request));
+    }
+
+    private void Detected(SIMCONNECT_RECV_ENUMERATE_SIMOBJECT_AND_LIVERY_LIST list)
+    {
+        lock (gate)
+        {
+            detected.AddRange(list.rgData.OfType<SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY>().Select(l => l.AircraftTitle ?? "").Where(t => t.Length > 0));
+            if (list.dwEntryNumber + 1 < list.dwOutOf) return;
+            detecting = false;
+            try { DetectedVehicles.From(detected, DateTime.UtcNow).Save(); }
+            catch (Exception e) when (e is IOException or UnauthorizedAccessException) { log.Warning(e, "Apron: saving the detected models failed"); }
+        }
+        ApronStatus.Touch();
+    }
+
+    // ---- live preview -------------------------------------------------------------------------
+
+    internal ApronLiveState Live
+    {
+        get { lock (gate) return live; }
+    }
+
+    internal bool LiveStart(string type, ApronAircraftProfile? profile)
+    {
+        lock (gate)
+        {
+            if (!client.Connected) return false;
+            StopLive();
+            liveType = type;
+            LiveProfile = profile;
+            live = new ApronLiveState { Stage = ApronLiveStage.WaitingSim };
+            if (own != null) PlaceLive();
+        }
+        Profiles.RaiseLive();
+        return true;
+    }
+
+    private ApronAircraftProfile? LiveProfile { get; set; }
+
+    /// <summary>Puts a vehicle on each of the type's service points around the user aircraft.</summary>
+    private void PlaceLive()
+    {
+        liveSpan = own!.Type == liveType && own.SpanMeters > 5 ? own.SpanMeters
+            : Profiles.AircraftDefaults(liveType!).SeenSpan ?? 35.8;
+        livePoints = ApronServiceLayout.Points(liveSpan, LiveProfile);
+        var models = DetectedVehicles.Load();
+        if (models is not { Ok.Count: > 0 })
+        {
+            live = new ApronLiveState { Stage = ApronLiveStage.NoModel, Message = "No vehicle models are detected yet." };
+            return;
+        }
+        var wanted = livePoints.Select(p => (p, model: ApronServiceLayout.VehicleOf[p.ServiceId] is { } service
+            ? Pick(LiveProfile?.Vehicles, service) ?? models.For(service).FirstOrDefault() : null))
+            .Where(x => x.model != null).ToList();
+        live = new ApronLiveState { Stage = wanted.Count == 0 ? ApronLiveStage.Ready : ApronLiveStage.CreatingVehicles, Services = wanted.Count };
+        foreach (var (p, model) in wanted) Create(model!, p, live: true);
+    }
+
+    internal void LiveStop()
+    {
+        lock (gate)
+        {
+            if (liveType == null) return;
+            StopLive();
+        }
+        Profiles.RaiseLive();
+    }
+
+    private void StopLive()
+    {
+        foreach (var s in spawned.Where(s => s.Live).ToList()) Remove(s);
+        liveType = null;
+        livePoints = [];
+        live = new ApronLiveState { Stage = ApronLiveStage.Stopped };
+    }
+
+    private void SetLive(ApronLiveState state)
+    {
+        lock (gate) live = state;
+        Profiles.RaiseLive();
+    }
+
+    /// <summary>The point picked in the profile window.</summary>
+    internal string? LiveSelected { get; private set; }
+
+    internal void LiveSelect(string id) => LiveSelected = id;
+
+    internal IReadOnlyList<ApronServicePointInfo>? LivePoints(string type)
+    {
+        lock (gate) return liveType == type && own != null ? livePoints : null;
+    }
+
+    internal ApronAircraftFrame? LiveFrame(string type)
+    {
+        lock (gate) return liveType == type && own != null ? ApronServiceLayout.Frame(liveSpan) : null;
+    }
+
+    // ---- the jetway pack ----------------------------------------------------------------------
+
+    /// <summary>The jetway helper and the own bridges follow the jetway pack, the connection and the style it was loaded with.</summary>
+    private void UpdateHelpers()
+    {
+        var pack = packs?.Status(JetwayPack);
+        bool installed = pack?.State == ContentPackState.Ready, restart = pack?.RestartNeeded == true;
+        ApronBridgeStyle? loaded;
+        lock (gate) loaded = styleAtConnect;
+        JetwayHelperStatus.Set(!installed ? JetwayHelperState.NotInstalled : restart ? JetwayHelperState.NotRunning : JetwayHelperState.Running);
+        OwnBridgeStatus.Set(!installed ? OwnBridgeState.NotInstalled
+            : restart ? OwnBridgeState.RestartRequired
+            : loaded != null && loaded != store.Current.ApronBridgeStyle ? OwnBridgeState.StyleRestart
+            : OwnBridgeState.Ready);
+    }
+
+    /// <summary>The ICAO type code in ATC MODEL ("A320", or "ATCCOM.AC_MODEL A320.0.text").</summary>
+    internal static string TypeOf(string? atcModel)
+    {
+        var m = System.Text.RegularExpressions.Regex.Match((atcModel ?? "").ToUpperInvariant(), @"(?:AC_MODEL[ _]?)?([A-Z0-9]{2,6})(?:\.0\.TEXT)?$");
+        return m.Success ? m.Groups[1].Value : "";
+    }
+
+    private enum Id : uint { }
+
+    private sealed record OwnAircraft(string Type, double Latitude, double Longitude, double Heading, bool OnGround, double GroundSpeed, double SpanMeters);
+
+    private sealed class Session(string icao, ApronStandMap map)
+    {
+        public string Icao { get; } = icao;
+        public ApronStandMap Map { get; } = map;
+        public ApronMapStand? Served { get; set; }
+        public ApronAirportProfile? Airport { get; set; }
+        public bool JetwayAttached { get; set; }
+    }
+
+    private sealed class Spawned(uint request, string serviceId, bool live)
+    {
+        public uint Request { get; } = request;
+        public string ServiceId { get; } = serviceId;
+        public bool Live { get; } = live;
+        public uint ObjectId { get; set; }
+    }
+
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+    private struct OwnData
+    {
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)] public string AtcModel;
+        public double Latitude, Longitude, Heading, OnGround, GroundSpeed, WingSpan;
+    }
+}

@@ -1,0 +1,21 @@
+namespace quadaTro.Functions.Apron;
+
+/// <summary>The apron's current state, and an event when it changes (raised on the simulator thread).</summary>
+public static class ApronStatus
+{
+    public static ApronSnapshot Current { get; private set; } = new();
+
+    public static event EventHandler? Changed;
+
+    internal static void Set(ApronSnapshot snapshot)
+    {
+        var old = Current;
+        Current = snapshot;
+        if (old.State != snapshot.State || old.AirportIcao != snapshot.AirportIcao || old.UsesTaxiways != snapshot.UsesTaxiways
+            || old.Stands != snapshot.Stands || old.RoadNodes != snapshot.RoadNodes || old.Aircraft != snapshot.Aircraft)
+            Changed?.Invoke(null, EventArgs.Empty);
+    }
+
+    /// <summary>Tells the listeners that something shown beside the state changed, such as the detected models.</summary>
+    internal static void Touch() => Changed?.Invoke(null, EventArgs.Empty);
+}
