@@ -16,6 +16,7 @@ internal sealed class OfflineSim : ISimHost
     public string SimName => "";
     public string AircraftTitle => "";
     public string AtcModel => "";
+    public IEnumerable<object> Modules => Array.Empty<object>();
     public void Start() { }
     public void Stop() { }
     public ISimVar Var(string name) => new NoValue();
