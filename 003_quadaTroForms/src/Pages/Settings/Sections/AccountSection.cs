@@ -29,9 +29,9 @@ namespace quadaTro.Forms.Pages.Settings.Sections
         {
             var card = AddCard("accountSettings");
             card.AddInput("simbriefAccount", Settings.SimbriefUsername, v => Settings.SimbriefUsername = v.Trim(), "simbriefPlaceholder");
-            card.AddInput("captainName", Settings.CaptainName, commit: null, out var captainName, "captainNamePlaceholder");
+            card.AddInput("captainName", Settings.CaptainName, changed: null, out var captainName, "captainNamePlaceholder");
             LettersOnly(captainName, v => Settings.CaptainName = v);
-            card.AddInput("chiefPurserName", Settings.ChiefPurserName, commit: null, out var purserName, "chiefPurserNamePlaceholder");
+            card.AddInput("chiefPurserName", Settings.ChiefPurserName, changed: null, out var purserName, "chiefPurserNamePlaceholder");
             LettersOnly(purserName, v => Settings.ChiefPurserName = v);
         }
 

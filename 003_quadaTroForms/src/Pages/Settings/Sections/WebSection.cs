@@ -1,7 +1,6 @@
 using quadaTro.Controls;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Threading;
-using quadaTro.Function.Web;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
