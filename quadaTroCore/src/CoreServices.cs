@@ -27,6 +27,7 @@ public static class CoreServices
         services.AddSingleton<CareerStore>();
         services.AddSingleton<FlightScoreStore>();
         services.AddSingleton<LandingStore>();
+        services.AddSingleton<VideoStore>();
         services.AddSingleton<ISimHost, SimHost>();
         services.AddSingleton<IWebAccess, WebAccess>();
         services.AddSingleton<IEncryptedFiles, EncryptedFiles>();
