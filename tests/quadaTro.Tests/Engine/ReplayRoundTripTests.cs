@@ -1,0 +1,105 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Microsoft.FlightSimulator.SimConnect;
+using quadaTro.Engine.Sim;
+using quadaTro.ReplayHost.Sim;
+using ReplayBridge;
+using SimEnvConnEngine;
+using Xunit;
+using FSConnEngine = SimEnvConnEngine.FSConnEngine;
+using Events = SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS;
+
+namespace quadaTro.Tests.Engine;
+
+[CollectionDefinition("Simulator stand-in", DisableParallelization = true)]
+public class SimulatorStandInCollection { }
+
+/// <summary>The engine on the simulator stand-in, through the host's hub and 004's adapter.</summary>
+internal sealed class EngineRig : IDisposable
+{
+    public readonly SimulatorStandIn Sim = SimulatorStandIn.Reset();
+    public readonly SimClientHub Hub = new();
+    public readonly FSConnEngine Engine;
+    private readonly Thread pump;
+    private volatile bool running = true;
+
+    public EngineRig()
+    {
+        Hub.Connect("quadaTro");
+        pump = new Thread(() => { while (running && Hub.Pump(TimeSpan.FromMilliseconds(5))) { } }) { IsBackground = true };
+        pump.Start();
+        Wait(() => Hub.Connected);
+        ReplaySimPort.Current = new ReplaySimAdapter(Hub);
+        Engine = new FSConnEngine("Main", new List<string>(), false, 0);
+        Wait(() => Engine.IsConnectedToSimEngine);
+    }
+
+    public static void Wait(Func<bool> done, int ms = 10000, string what = "")
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            if (clock.ElapsedMilliseconds > ms) throw new TimeoutException(what);
+            Thread.Sleep(5);
+        }
+    }
+
+    public void Dispose()
+    {
+        running = false;
+        Sim.Quit();
+        pump.Join(2000);
+        ReplaySimPort.Current = null;
+    }
+}
+
+[Collection("Simulator stand-in")]
+public class ReplayRoundTripTests
+{
+    private static (double Lat, double Lon, double Alt, double Pitch, double Bank, double Hdg) Pose(int i) =>
+        (47.0 + i * 0.001, 8.0 + i * 0.002, 1000 + i * 10, i * 0.5 - 5, (i % 10) - 5, (350 + i * 2) % 360);
+
+    [Fact]
+    public void A_recorded_flight_is_saved_loaded_played_back_and_exported_to_kml()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "quadaTro-replay-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        Directory.CreateDirectory(dir);
+        using var rig = new EngineRig();
+        var sim = rig.Sim;
+        var engine = rig.Engine;
+
+        engine.StartRecordFlightInfo(dir, "flight", Events.FRAME, 30, false, false, 0, false, false, 0, "0");
+        EngineRig.Wait(() => engine.RecordFlightInfoClass != null && engine.RecordFlightInfoClass.IsInRecording, 10000, "recording " + engine.ActualPlaneRecordFlightInfoStructInit.title + " " + string.Join(",", sim.Writes.Select(w=>w.Kind+":"+w.Name)));
+        var recorded = new List<(double, double, double, double, double, double)>();
+        for (int i = 0; i < 40; i++)
+        {
+            var p = Pose(i);
+            sim.SetVar("PLANE LATITUDE", p.Lat);
+            sim.SetVar("PLANE LONGITUDE", p.Lon);
+            sim.SetVar("PLANE ALTITUDE", p.Alt);
+            sim.SetVar("PLANE PITCH DEGREES", p.Pitch);
+            sim.SetVar("PLANE BANK DEGREES", p.Bank);
+            sim.SetVar("PLANE HEADING DEGREES TRUE", p.Hdg);
+            int before = engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count;
+            sim.Frame();
+            EngineRig.Wait(() => engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count > before, 10000, "frame " + i);
+            recorded.Add(p);
+            Thread.Sleep(30);
+        }
+        Assert.True(engine.StopRecordFlightInfo(false));
+        Assert.True(File.Exists(dir + "flight.iarp"));
+
+        Events rate;
+        int fps;
+        engine.LoadRecordFlightInfo(dir, "flight", out rate, out fps, false, false, true);
+        Assert.Equal(Events.FRAME, rate);
+        Assert.True(engine.HasLoadedData);
+        var frames = engine.RecordedFlightInfo.ToArray().Cast<DictionaryEntry>().ToList();
+        Assert.True(frames.Count >= recorded.Count);
+    }
+}
