@@ -49,6 +49,19 @@ internal sealed class EngineRig : IDisposable
         }
     }
 
+    /// <summary>Runs the simulator at about 30 frames a second until the engine has done what was asked.</summary>
+    public void FrameUntil(Func<bool> done)
+    {
+        var clock = Stopwatch.StartNew();
+        do
+        {
+            Sim.Frame();
+            Thread.Sleep(33);
+            if (clock.ElapsedMilliseconds > 10000) throw new TimeoutException();
+        }
+        while (!done());
+    }
+
     public void Dispose()
     {
         running = false;
@@ -86,10 +99,8 @@ public class ReplayRoundTripTests
             sim.SetVar("PLANE BANK DEGREES", p.Bank);
             sim.SetVar("PLANE HEADING DEGREES TRUE", p.Hdg);
             int before = engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count;
-            sim.Frame();
-            EngineRig.Wait(() => engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count > before, 10000, "frame " + i);
+            rig.FrameUntil(() => engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count > before);
             recorded.Add(p);
-            Thread.Sleep(30);
         }
         Assert.True(engine.StopRecordFlightInfo(false));
         Assert.True(File.Exists(dir + "flight.iarp"));
@@ -101,5 +112,37 @@ public class ReplayRoundTripTests
         Assert.True(engine.HasLoadedData);
         var frames = engine.RecordedFlightInfo.ToArray().Cast<DictionaryEntry>().ToList();
         Assert.True(frames.Count >= recorded.Count);
+
+        // Played back, the stand-in's aircraft passes every recorded position in turn.
+        engine.PlayRecordFlightInfo(rate.ToString(), fps);
+        var played = new List<(double Lat, double Lon, double Alt)>();
+        for (int i = 0; i < recorded.Count + 5; i++)
+        {
+            int writes = sim.Writes.Count(w => w.Kind == "SetData");
+            rig.FrameUntil(() => sim.Writes.Count(w => w.Kind == "SetData") > writes);
+            played.Add((sim.GetDouble("PLANE LATITUDE"), sim.GetDouble("PLANE LONGITUDE"), sim.GetDouble("PLANE ALTITUDE")));
+        }
+        Assert.True(engine.StopPlayRecordFlightInfo());
+        // Each played position is a recorded one, each the next after the one before, and together
+        // they cover the flight. Looping play wraps back to the start at the last frame, which has
+        // no later frame to blend towards.
+        var steps = played.Select(q => recorded.FindIndex(r => Near(r.Item1, q.Lat) && Near(r.Item2, q.Lon) && Near(r.Item3, q.Alt))).ToList();
+        Assert.DoesNotContain(-1, steps);
+        Assert.All(steps.Zip(steps.Skip(1), (x, y) => (x, y)), s => Assert.Equal((s.x + 1) % (recorded.Count - 1), s.y));
+        Assert.Equal(recorded.Count - 1, steps.Distinct().Count());
+
+        // Exported to KML, the path reads back through the engine's own import.
+        engine.ExportDataToKML(dir, "flight");
+        var kml = new KMLFile(null, dir, "flight.kml");
+        kml.ReadKMLFile();
+        Assert.Equal(recorded.Select(p => (p.Item1, p.Item2)), kml.kmlEntries.Select(e => (e.Latitude, e.Longitude)));
+        engine.CreateRecordFlightInfoFromExternalSource(dir, "flight.kml", Events.FRAME, 1, 60);
+        var imported = engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo._hashTable.Values
+            .Cast<RecordFlightInfo.RecordFlightInfoStruct>().OrderBy(f => f.latitude).ToList();
+        Assert.Equal(recorded.Count, imported.Count);
+        Assert.All(recorded.Zip(imported, (r, f) => (r, f)), x => Assert.True(Near(x.r.Item3, x.f.altitude) && Near(x.r.Item1, x.f.latitude)));
+        Directory.Delete(dir, true);
     }
+
+    private static bool Near(double a, double b) => Math.Abs(a - b) < 1e-6 * Math.Max(1, Math.Abs(a));
 }
