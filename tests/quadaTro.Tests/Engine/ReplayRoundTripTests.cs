@@ -118,8 +118,8 @@ public class ReplayRoundTripTests
         var played = new List<(double Lat, double Lon, double Alt)>();
         for (int i = 0; i < recorded.Count + 5; i++)
         {
-            int writes = sim.Writes.Count(w => w.Kind == "SetData");
-            rig.FrameUntil(() => sim.Writes.Count(w => w.Kind == "SetData") > writes);
+            int writes = Positions(sim);
+            rig.FrameUntil(() => Positions(sim) > writes);
             played.Add((sim.GetDouble("PLANE LATITUDE"), sim.GetDouble("PLANE LONGITUDE"), sim.GetDouble("PLANE ALTITUDE")));
         }
         Assert.True(engine.StopPlayRecordFlightInfo());
@@ -143,6 +143,8 @@ public class ReplayRoundTripTests
         Assert.All(recorded.Zip(imported, (r, f) => (r, f)), x => Assert.True(Near(x.r.Item3, x.f.altitude) && Near(x.r.Item1, x.f.latitude)));
         Directory.Delete(dir, true);
     }
+
+    private static int Positions(SimulatorStandIn sim) => sim.Writes.Count(w => w.Kind == "SetData" && w.Values.ContainsKey("PLANE LATITUDE"));
 
     private static bool Near(double a, double b) => Math.Abs(a - b) < 1e-6 * Math.Max(1, Math.Abs(a));
 }
