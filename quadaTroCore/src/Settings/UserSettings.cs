@@ -45,6 +45,8 @@ public sealed partial class UserSettings : ObservableObject, AppSettings, ISetti
     /// <summary>Host of the program's own back end (licence, ads).</summary>
     [ObservableProperty] private string backendHost = "localhost";
     [ObservableProperty] private string simbriefUsername = "";
+    /// <summary>Host of the SimBrief service (plan fetch and the dispatch page).</summary>
+    [ObservableProperty] private string simbriefHost = "localhost";
     [ObservableProperty] private string captainName = "";
     [ObservableProperty] private string chiefPurserName = "";
 
