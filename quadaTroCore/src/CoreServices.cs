@@ -1,11 +1,16 @@
 using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
+using quadaTro.Core.Aircraft;
 using quadaTro.Core.Airport;
 using quadaTro.Core.Data;
+using quadaTro.Core.Gsx;
+using quadaTro.Core.Nav;
+using quadaTro.Core.Plan;
 using quadaTro.Core.Security;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
 using quadaTro.Core.State;
+using quadaTro.Core.Traffic;
 using quadaTro.Core.Web;
 using quadaTro.Engine.Sim;
 
@@ -14,7 +19,7 @@ namespace quadaTro.Core;
 /// <summary>
 /// The quadaTro.Core services the program resolves, one line each; Main adds the ones it builds
 /// itself (settings, licence, ads). Clients of the program's own back end take their
-/// <see cref="HttpMessageHandler"/> as a keyed service ("resources", …) that Main registers, so it
+/// <see cref="HttpMessageHandler"/> as a keyed service ("resources", "flightdata", …) that Main registers, so it
 /// decides which server (or stand-in) answers.
 /// </summary>
 public static class CoreServices
@@ -35,6 +40,15 @@ public static class CoreServices
         services.AddSingleton<IAdvancedSpeech>(sp => new AdvancedSpeech(sp.GetRequiredService<SettingsStore>()));
         services.AddSingleton<IResourceDownloads>(sp => new ResourceDownloads(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("resources"))));
         services.AddSingleton<IAircraftShapes, AircraftShapeFiles>();
+        services.AddSingleton<IAircraftSystems>(sp => sp.GetRequiredService<AircraftStore>());
+        services.AddSingleton<FlightPlanStore>();
+        services.AddSingleton<MapStore>();
+        services.AddSingleton<FeatureStatusStore>();
+        services.AddSingleton<IAirlineDirectory, AirlineDirectory>();
+        services.AddSingleton<INavData, NavData>();
+        services.AddSingleton<IGsxState, GsxState>();
+        services.AddSingleton(sp => new MyBriefLink(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
+        services.AddSingleton(sp => new LiveTrafficStore(sp.GetRequiredService<SettingsStore>(), sp.GetRequiredService<ISimHost>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
         return services;
     }
 }

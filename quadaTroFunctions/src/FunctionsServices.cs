@@ -1,12 +1,21 @@
 using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
+using quadaTro.Core.Nav;
+using quadaTro.Core.Plan;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
+using quadaTro.Functions.Aircraft;
+using quadaTro.Functions.Airport;
+using quadaTro.Functions.Atc;
 using quadaTro.Functions.Career;
 using quadaTro.Functions.Apron;
 using quadaTro.Functions.Apron.Packs;
 using quadaTro.Functions.Diagnostics;
 using quadaTro.Functions.FirstOfficer;
+using quadaTro.Functions.FlightPath;
+using quadaTro.Functions.GroundComms;
+using quadaTro.Functions.Phase;
+using quadaTro.Functions.Plan;
 using quadaTro.Functions.Raas;
 using quadaTro.Functions.Settings;
 using quadaTro.Functions.Weather.Inject;
@@ -16,7 +25,7 @@ namespace quadaTro.Functions;
 
 /// <summary>
 /// The Functions services for the container. Back-end clients take their
-/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather", "careercloud", "packs") that the
+/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather", "careercloud", "packs", "simbrief", "flightdata") that the
 /// composition root registers.
 /// </summary>
 public static class FunctionsServices
@@ -36,6 +45,17 @@ public static class FunctionsServices
         services.AddSingleton<ApronModule>();
         services.AddSingleton<ISimModule>(sp => sp.GetRequiredService<ApronModule>());
         services.AddSingleton<ISimApronObjects>(sp => sp.GetRequiredService<ApronModule>());
+        services.AddSingleton(sp => new PlanFunctions(sp.GetRequiredService<SettingsStore>(), sp.GetRequiredService<FlightPlanStore>(),
+            sp.GetRequiredService<MyBriefLink>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("simbrief"))));
+        services.AddSingleton(sp => new AirportFunctions(sp.GetRequiredService<INavData>(), sp.GetRequiredService<SettingsStore>(),
+            new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
+        services.AddSingleton(sp => new AirportBoardFunctions(sp.GetRequiredService<SettingsStore>(), sp.GetRequiredService<INavData>(),
+            sp.GetRequiredService<ISimHost>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
+        services.AddSingleton<FlightPhaseFunctions>();
+        services.AddSingleton<LightFunctions>();
+        services.AddSingleton<GroundCommsModule>();
+        services.AddSingleton<AtcFunctions>();
+        services.AddSingleton<ProcedureRouteService>();
         return services;
     }
 }

@@ -4,4 +4,6 @@ namespace quadaTro.Core.Atc;
 public sealed class AtcMapSnapshot
 {
     public AtcTrafficAircraft[] Traffic { get; init; } = [];
+    /// <summary>The cleared taxi route; null when none.</summary>
+    public IReadOnlyList<(double Lat, double Lon)>? TaxiRoute { get; init; }
 }

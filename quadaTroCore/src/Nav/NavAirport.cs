@@ -18,6 +18,20 @@ public sealed class NavAirport
     public int? TransitionLevel { get; set; }
     public List<NavRunway> Runways { get; set; } = [];
     public List<NavProcedure> Procedures { get; set; } = [];
+    public List<NavFrequency> Frequencies { get; set; } = [];
+}
+
+/// <summary>A radio frequency of the airport.</summary>
+public sealed class NavFrequency
+{
+    /// <summary>DEL, GND, TWR, DEP, APP, CTR or ATIS.</summary>
+    public string Kind { get; set; } = "";
+    /// <summary>The station's radio name, "Tokyo Ground".</summary>
+    public string Name { get; set; } = "";
+    /// <summary>MHz as "121.700".</summary>
+    public string Frequency { get; set; } = "";
+    public List<string> Runways { get; set; } = [];
+    public string CpdlcLogonCode { get; set; } = "";
 }
 
 /// <summary>One runway end.</summary>

@@ -58,6 +58,7 @@ public sealed class NavData : INavData
             a.Country ??= "";
             a.Runways ??= [];
             a.Procedures ??= [];
+            a.Frequencies ??= [];
         }
         byIcao = list.GroupBy(a => a.Icao).ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase);
         return list;
