@@ -37,15 +37,15 @@ public class SkPanel : SkElement
         InvalidateMeasure();
     }
 
-    private bool HasHeaderRow => !title.IsEmpty || !titleRight.IsEmpty || header is { Visible: true };
     private float TitleWidth => title.IsEmpty ? 0 : MeasureText(title.Resolve(), TitleFont).Width + TitleGap;
     private float NoteWidth => titleRight.IsEmpty ? 0 : MeasureText(titleRight.Resolve(), NoteFont).Width + TitleGap;
 
+    /// <summary>The header row's height: a title line, or the header element's height if taller; 0 for an empty row.</summary>
     private float HeaderHeight(float width)
     {
-        if (!HasHeaderRow) return 0;
-        float h = MeasureText("Ag", TitleFont).Height + 4;
-        if (header != null) h = Math.Max(h, header.Measure(new SizeF(Math.Max(0, width - TitleWidth - NoteWidth), float.PositiveInfinity)).Height);
+        float h = title.IsEmpty && titleRight.IsEmpty ? 0 : MeasureText("Ag", TitleFont).Height + 4;
+        if (header is { Visible: true })
+            h = Math.Max(h, header.Measure(new SizeF(Math.Max(0, width - TitleWidth - NoteWidth), float.PositiveInfinity)).Height);
         return h;
     }
 
