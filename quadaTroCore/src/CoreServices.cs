@@ -6,6 +6,7 @@ using quadaTro.Core.Data;
 using quadaTro.Core.Gsx;
 using quadaTro.Core.Nav;
 using quadaTro.Core.Plan;
+using quadaTro.Core.Pa;
 using quadaTro.Core.Security;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
@@ -20,6 +21,7 @@ namespace quadaTro.Core;
 /// The quadaTro.Core services the program resolves, one line each; Main adds the ones it builds
 /// itself (settings, licence, ads). Clients of the program's own back end take their
 /// <see cref="HttpMessageHandler"/> as a keyed service ("resources", "flightdata", …) that Main registers, so it
+/// <see cref="HttpMessageHandler"/> as a keyed service ("resources", "pastore", …) that Main registers, so it
 /// decides which server (or stand-in) answers.
 /// </summary>
 public static class CoreServices
@@ -49,6 +51,7 @@ public static class CoreServices
         services.AddSingleton<IGsxState, GsxState>();
         services.AddSingleton(sp => new MyBriefLink(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
         services.AddSingleton(sp => new LiveTrafficStore(sp.GetRequiredService<SettingsStore>(), sp.GetRequiredService<ISimHost>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
+        services.AddSingleton<OfficialPaService>(sp => new OfficialPaService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("pastore"))));
         return services;
     }
 }

@@ -7,6 +7,7 @@ using quadaTro.Core.State;
 using quadaTro.Functions.Aircraft;
 using quadaTro.Functions.Airport;
 using quadaTro.Functions.Atc;
+using quadaTro.Functions.Cabin.Sim;
 using quadaTro.Functions.Career;
 using quadaTro.Functions.Apron;
 using quadaTro.Functions.Apron.Packs;
@@ -16,6 +17,7 @@ using quadaTro.Functions.FlightPath;
 using quadaTro.Functions.GroundComms;
 using quadaTro.Functions.Phase;
 using quadaTro.Functions.Plan;
+using quadaTro.Functions.Pa;
 using quadaTro.Functions.Raas;
 using quadaTro.Functions.Settings;
 using quadaTro.Functions.Weather.Inject;
@@ -56,6 +58,9 @@ public static class FunctionsServices
         services.AddSingleton<GroundCommsModule>();
         services.AddSingleton<AtcFunctions>();
         services.AddSingleton<ProcedureRouteService>();
+        services.AddSingleton<PaTexts>();
+        services.AddSingleton<PaFunctions>();
+        services.AddSingleton<CabinSimModule>();
         return services;
     }
 }

@@ -37,6 +37,16 @@ public sealed class AdvancedSpeech : IAdvancedSpeech
         return audio;
     }
 
+    public async Task<bool> SpeakToFileAsync(SpeechRequest request, string wavPath)
+    {
+        try
+        {
+            File.WriteAllBytes(wavPath, await SynthesizeAsync(request.Text, request.Language).ConfigureAwait(false));
+            return true;
+        }
+        catch (Exception e) when (e is HttpRequestException or TaskCanceledException or InvalidDataException or UriFormatException or IOException) { return false; }
+    }
+
     public async Task<SpeechTestResult> SelfTestAsync()
     {
         try

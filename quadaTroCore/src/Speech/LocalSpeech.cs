@@ -13,9 +13,13 @@ public sealed class LocalSpeech : ISpeechSynthesizer
 {
     private static readonly ILogger log = Log.ForContext<LocalSpeech>();
 
-    public Task<bool> SpeakAsync(SpeechRequest request) => Task.Run(() =>
+    public Task<bool> SpeakAsync(SpeechRequest request) => SpeakAsync(request, null);
+
+    public Task<bool> SpeakToFileAsync(SpeechRequest request, string wavPath) => SpeakAsync(request, wavPath);
+
+    private static Task<bool> SpeakAsync(SpeechRequest request, string? wavPath) => Task.Run(() =>
     {
-        try { return Speak(request); }
+        try { return Speak(request, wavPath); }
         // Missing System.Speech (no Windows speech runtime) surfaces here as a load failure.
         catch (Exception e)
         {
@@ -25,7 +29,7 @@ public sealed class LocalSpeech : ISpeechSynthesizer
     });
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private static bool Speak(SpeechRequest request)
+    private static bool Speak(SpeechRequest request, string? wavPath)
     {
         using var synth = new System.Speech.Synthesis.SpeechSynthesizer();
         var voices = synth.GetInstalledVoices().Where(v => v.Enabled
@@ -34,7 +38,8 @@ public sealed class LocalSpeech : ISpeechSynthesizer
         var wanted = request.Gender == VoiceGender.Male ? System.Speech.Synthesis.VoiceGender.Male : System.Speech.Synthesis.VoiceGender.Female;
         var voice = voices.FirstOrDefault(v => request.Gender == null || v.VoiceInfo.Gender == wanted) ?? voices[0];
         synth.SelectVoice(voice.VoiceInfo.Name);
-        synth.SetOutputToDefaultAudioDevice();
+        if (wavPath != null) synth.SetOutputToWaveFile(wavPath);
+        else synth.SetOutputToDefaultAudioDevice();
         // 100 % is rate 0; each 10 % is one step of the synthesizer's -10..10 scale.
         synth.Rate = Math.Max(-10, Math.Min(10, (int)Math.Round((request.SpeedPercent - 100) / 10.0)));
         synth.Volume = Math.Max(0, Math.Min(100, request.Volume));

@@ -29,4 +29,5 @@ internal sealed class SilentVoice : ISpeechSynthesizer
 {
     public List<SpeechRequest> Asked { get; } = new();
     public Task<bool> SpeakAsync(SpeechRequest request) { lock (Asked) Asked.Add(request); return Task.FromResult(false); }
+    public Task<bool> SpeakToFileAsync(SpeechRequest request, string wavPath) => SpeakAsync(request);
 }
