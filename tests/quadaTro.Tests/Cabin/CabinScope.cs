@@ -35,6 +35,9 @@ internal sealed class CabinScope : IDisposable
         var services = new ServiceCollection().AddQuadaTroCore().AddQuadaTroFunctions();
         services.AddSingleton(Store);
         services.AddKeyedSingleton<HttpMessageHandler>("pastore", new PaStoreStandIn());
+        // The other back-end clients the container builds on the way (none is asked here).
+        foreach (var key in new[] { "bugreport", "careercloud", "packs", "resources", "weather" })
+            services.AddKeyedSingleton<HttpMessageHandler>(key, new LicenseServerStandIn());
         Services = services.BuildServiceProvider();
         LayoutLibrary.Use(Services.GetRequiredService<quadaTro.Core.Security.IEncryptedFiles>());
         CabinSim.Current = new CabinSimState();
