@@ -299,6 +299,12 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
             ToggleJetway();
             session.JetwayAttached = true;
         }
+        Bring(standProfile, defaults);
+    }
+
+    /// <summary>Brings a vehicle to each service point the settings and profiles leave on, as many as the aircraft may have.</summary>
+    private void Bring(ApronStandProfile? standProfile, ApronStandProfile? defaults)
+    {
         var aircraft = Profiles.GetAircraft(own!.Type);
         var models = DetectedVehicles.Load();
         int room = Setting<int>(nameof(UserSettings.ApronVehiclesPerAircraft));
@@ -306,7 +312,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         {
             if (room <= 0) break;
             if (ApronServiceLayout.VehicleOf[point.ServiceId] is not { } service) continue;
-            if (point.ServiceId == "stairs" && session.JetwayAttached) continue;
+            if (point.ServiceId == "stairs" && session!.JetwayAttached) continue;
             var group = ApronServiceLayout.GroupOf[point.ServiceId];
             if (GroupSetting.TryGetValue(group, out var key) && !Setting<bool>(key)) continue;
             if ((Switched(standProfile, group) ?? Switched(defaults, group) ?? true) == false) continue;
@@ -421,6 +427,9 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
             detecting = false;
             try { DetectedVehicles.From(detected, DateTime.UtcNow).Save(); }
             catch (Exception e) when (e is IOException or UnauthorizedAccessException) { log.Warning(e, "Apron: saving the detected models failed"); }
+            // An aircraft already on its stand gets the vehicles it waited for.
+            if (session?.Served is { } stand && !spawned.Any(x => !x.Live))
+                Bring(session.Airport?.Stands.TryGetValue(stand.Key, out var sp) == true ? sp : null, session.Airport?.Default);
         }
         ApronStatus.Touch();
     }
