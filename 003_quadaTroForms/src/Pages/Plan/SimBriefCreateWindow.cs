@@ -14,8 +14,6 @@ using quadaTro.Core.Plan;
 using quadaTro.Core.State;
 using quadaTro.Functions.Airport;
 using quadaTro.Functions.Plan;
-using quadaTro.Forms.Shell;
-using quadaTro.Forms.Windowing;
 
 namespace quadaTro.Forms.Pages.Plan {
     /// <summary>Create a flight in SimBrief: pick airline / flight number / origin / destination /
@@ -388,7 +386,7 @@ namespace quadaTro.Forms.Pages.Plan {
                 if (!ok) Dialogs.Warn(Tr.T("start.mode.simple"), Tr.T("start.simple.incomplete"), owner);
                 return ok;
             }
-            if (Dialogs.ShowContent(Tr.T("start.mode.simple"), form, Tr.T("start"),
+            if (Dialogs.ShowContent(Tr.T("start.mode.simple"), form, Tr.T("start"), null,
                                     owner: owner, validate: valid) != DialogResult.OK) return false;
 
             // Values are stored only after the dialog returns OK. A cancel leaves the store and
