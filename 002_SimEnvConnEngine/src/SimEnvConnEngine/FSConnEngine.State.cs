@@ -77,10 +77,30 @@ namespace SimEnvConnEngine
         /// <summary>Dynamic text is shown once a text type is chosen.</summary>
         private string strategySchema => m_PublisherTests;
 
-        public int CutReplayStartIndex { get; set; } = -1;
-        public int CutReplayEndIndex { get; set; } = -1;
-        public DateTime CutReplayStartDateTime { get; set; } = DateTime.MinValue;
-        public DateTime CutReplayEndDateTime { get; set; } = DateTime.MinValue;
+        /// <summary>The cut marks: first and last frame (-1 when unset) and their times.</summary>
+        public int CutReplayStartIndex
+        {
+            get => (int)_ProductSchema;
+            set => _ProductSchema = value;
+        }
+
+        public int CutReplayEndIndex
+        {
+            get => (int)m_ThreadSchema;
+            set => m_ThreadSchema = value;
+        }
+
+        public DateTime CutReplayStartDateTime
+        {
+            get => candidateSchema;
+            set => candidateSchema = value;
+        }
+
+        public DateTime CutReplayEndDateTime
+        {
+            get => m_ProducerSchema;
+            set => m_ProducerSchema = value;
+        }
 
         public bool IsCLVEnabled { get; set; }
         public bool IsRecoverySystemActivated { get; set; }
@@ -90,9 +110,20 @@ namespace SimEnvConnEngine
 
         public bool FBCMode { get; set; }
         public bool FBCFixedMode { get; set; }
-        public double FlyByFOV { get; set; }
+        public double FlyByFOV
+        {
+            get => readerSchema;
+            set => readerSchema = value;
+        }
+
         public uint IDAIObjectsForFlyBy { get; set; }
-        public uint IDFBC { get; set; } = 99999;
+
+        /// <summary>The fly-by camera object (99999 when there is none).</summary>
+        public uint IDFBC
+        {
+            get => _RecordSchema;
+            set => _RecordSchema = value;
+        }
 
         /// <summary>Fly-by camera angle (degrees), distance and farthest distance.</summary>
         public double ReplayFlyByAngle
@@ -114,10 +145,29 @@ namespace SimEnvConnEngine
         }
 
         public bool IsPathMarkerEnabled { get; set; }
-        public double PathMarkerSpacingFt { get; set; }
-        public int MaxPathMarkers { get; set; }
-        public double PathMarkerWindowAheadMeters { get; set; } = 500000;
-        public int PathMarkerCreateDelayMs { get; set; }
+        public double PathMarkerSpacingFt
+        {
+            get => configurationSchema;
+            set => configurationSchema = value;
+        }
+
+        public int MaxPathMarkers
+        {
+            get => reponseSchema;
+            set => reponseSchema = value;
+        }
+
+        public double PathMarkerWindowAheadMeters
+        {
+            get => m_ModelSchema;
+            set => m_ModelSchema = value;
+        }
+
+        public int PathMarkerCreateDelayMs
+        {
+            get => baseSchema;
+            set => baseSchema = value;
+        }
 
         public bool IsOrbitEnabled { get; set; }
         public bool IsSpiralOrbitEnabled { get; set; }

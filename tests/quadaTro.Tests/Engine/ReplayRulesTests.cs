@@ -1,0 +1,108 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using SimEnvConnEngine;
+using Xunit;
+using Frame = SimEnvConnEngine.RecordFlightInfo.RecordFlightInfoStruct;
+
+namespace quadaTro.Tests.Engine;
+
+public class ReplayRulesTests
+{
+    private static readonly DateTime T0 = new DateTime(2026, 1, 1, 12, 0, 0, DateTimeKind.Utc);
+
+    /// <summary>A replay recorded at one frame a second, built in memory and ready to play.</summary>
+    private static RecordFlightInfo Replay(IEnumerable<Frame> frames)
+    {
+        var replay = new RecordFlightInfo(9, 1);
+        int i = 0;
+        foreach (var frame in frames) replay.RecordDataFromExternalSource(frame, T0.AddSeconds(i++));
+        replay.ReLoad();
+        return replay;
+    }
+
+    private static List<(DateTime Time, Frame Frame)> Frames(RecordFlightInfo replay) =>
+        replay.tableFlightInfoClonePerf.Cast<DictionaryEntry>().Select(e => ((DateTime)e.Key, (Frame)e.Value)).ToList();
+
+    [Fact]
+    public void Interpolation_fills_each_gap_at_the_target_rate_and_turns_the_short_way_round()
+    {
+        var replay = Replay(new[]
+        {
+            new Frame { latitude = 10, altitude = 1000, heading = 350 },
+            new Frame { latitude = 11, altitude = 2000, heading = 10 },
+            new Frame { latitude = 12, altitude = 3000, heading = 30 },
+        });
+        replay.IPs(4, true);
+
+        var frames = Frames(replay);
+        // Three frames added per one-second gap, a quarter second apart.
+        Assert.Equal(Enumerable.Range(0, 9).Select(i => T0.AddMilliseconds(250 * i)), frames.Select(f => f.Time));
+        // Positions move steadily from each recorded frame to the next.
+        Assert.All(frames.Zip(frames.Skip(1), (a, b) => b.Frame.latitude - a.Frame.latitude), step => Assert.True(step > -1e-9));
+        Assert.Equal(10 + 1 / 3.0, frames[1].Frame.latitude, 9);
+        Assert.Equal(1000 + 1000 / 3.0, frames[1].Frame.altitude, 9);
+        // From 350 to 10 degrees the heading crosses north, not south.
+        Assert.All(frames.Take(4), f => Assert.True(f.Frame.heading >= 350 || f.Frame.heading <= 10.000001, f.Frame.heading.ToString()));
+    }
+
+    [Fact]
+    public void Playback_steps_by_the_speed_and_the_simulator_frame_rate()
+    {
+        var replay = Replay(Enumerable.Range(0, 6).Select(i => new Frame { latitude = i }));
+        // Recorded at 1 frame a second, played at 2 simulator frames a second: half a frame per
+        // step, blended; twice the speed plays whole frames.
+        replay.GetItemToPlay(out _, 1, out _, 2);
+        var half = (Frame)replay.GetItemToPlay(out int index, 1, out _, 2).Value;
+        Assert.Equal((1, 1.0), (index, half.latitude));
+        var mid = (Frame)replay.GetItemToPlay(out index, 1, out _, 2).Value;
+        Assert.Equal((1, 1.5), (index, mid.latitude));
+        var fast = (Frame)replay.GetItemToPlay(out index, 2, out _, 2).Value;
+        Assert.Equal((2, 2.5), (index, fast.latitude));
+
+        // The speed the user picks maps to the step the engine plays with.
+        var engine = new FSConnEngine("Rules", new List<string>(), false, 0, true);
+        Assert.Equal(new[] { -2, 1, 2, 4 }, new[] { 0.5, 1, 2, 3 }.Select(speed =>
+        {
+            engine.SetSpeedPlayFromUi(speed);
+            return engine.SpeedPlay;
+        }));
+    }
+
+    [Fact]
+    public void A_cut_removes_the_frames_between_its_marks_seconds_included()
+    {
+        var replay = Replay(Enumerable.Range(0, 6).Select(i => new Frame { latitude = i }));
+        replay.CuteReplay(2, 3, T0.AddSeconds(2).AddMilliseconds(400), T0.AddSeconds(3));
+        replay.ReLoad();
+        Assert.Equal(new double[] { 0, 1, 4, 5 }, Frames(replay).Select(f => f.Frame.latitude));
+    }
+
+    [Fact]
+    public void Highlights_mark_lift_off_and_steep_banks_and_play_only_around_them()
+    {
+        var frames = Enumerable.Range(0, 40).Select(i => new Frame
+        {
+            latitude = i,
+            airspeedind = 80,
+            IsSimOnGround = i < 10,
+            landGear = i < 12,          // gear up 2 s after lift-off: within 5 s of it, no new mark
+            bank = i == 25 ? 60 : 0,
+        }).ToList();
+        var replay = Replay(frames);
+        replay.BuildHighlightsFromLoadedReplay();
+
+        var marks = replay.OptionalFrameAttachedEvents.Where(e => e.Value.Key == "HIGHLIGHT").Select(e => e.Key).ToList();
+        Assert.Equal(new[] { T0.AddSeconds(10), T0.AddSeconds(25) }, marks);
+
+        // Playing highlights only stays within 4 s of a mark; past the last one it holds the last
+        // frame, then starts over.
+        replay.PlayOnlyHighlights = true;
+        var played = new List<double>();
+        for (int step = 0; step < 60; step++) played.Add(((Frame)replay.GetItemToPlay(out int _, 1, out _, 1).Value).latitude);
+        Assert.All(played, lat => Assert.True(Math.Abs(lat - 10) <= 4 || Math.Abs(lat - 25) <= 4 || lat == 39, lat.ToString()));
+        Assert.Contains(6.0, played);
+        Assert.Contains(29.0, played);
+    }
+}
