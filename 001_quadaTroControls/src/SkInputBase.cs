@@ -101,10 +101,8 @@ namespace quadaTro.Controls
 
         void ApplyCue ()
             {
-            // Without the Win32 edit control (Mono) there is no cue banner to set.
             if ( Box.IsHandleCreated )
-                try { SendMessage ( Box.Handle, EM_SETCUEBANNER, (IntPtr) 1, placeholder.Resolve () ); }
-                catch ( Exception e ) when ( e is EntryPointNotFoundException || e is DllNotFoundException ) { }
+                SendMessage ( Box.Handle, EM_SETCUEBANNER, (IntPtr) 1, placeholder.Resolve () );
             }
 
         void ApplySkin ()

@@ -97,8 +97,6 @@ namespace quadaTro.Controls
                     InvalidateMeasure();
                 }
             }
-            // Without the Win32 edit control (Mono) the bar is not synced to the box.
-            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException) { }
             finally
             {
                 syncing = false;
@@ -118,8 +116,6 @@ namespace quadaTro.Controls
                 // current first visible line is sent.
                 if (delta != 0) SendMessage(Box.Handle, EM_LINESCROLL, IntPtr.Zero, (IntPtr)delta);
             }
-            // Without the Win32 edit control (Mono) the bar is not synced to the box.
-            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException) { }
             finally
             {
                 syncing = false;
