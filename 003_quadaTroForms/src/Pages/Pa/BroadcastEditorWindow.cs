@@ -8,7 +8,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using quadaTro.Controls;
-using quadaTro.Core.Backend.Services;
 using quadaTro.Core.I18n;
 using quadaTro.Functions.Media;
 using quadaTro.Functions.Pa;

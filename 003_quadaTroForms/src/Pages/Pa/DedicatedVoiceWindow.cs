@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using quadaTro.Controls;
 using quadaTro.Core;
-using quadaTro.Core.Backend.Services;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Pa;
 using quadaTro.Core.Settings;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using quadaTro.Controls;
 using quadaTro.Core.Auth;
-using quadaTro.Core.Backend.Services;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Pa;
 using quadaTro.Core.Settings;

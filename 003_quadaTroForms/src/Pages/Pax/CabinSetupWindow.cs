@@ -413,7 +413,7 @@ namespace quadaTro.Forms.Pages.Pax
             form.AddNumber("pax.col.price", price, 0, 99999, v => price = v, step: 1, decimals: 2);
             form.AddNumber("pax.col.stock", stock, 0, 999, v => stock = (int)v, step: 1, decimals: 0);
             if (Dialogs.ShowContent(product == null ? Tr.T("pax.setup.addProduct") : Tr.T("pax.setup.editProduct"),
-                    form, Tr.T("pax.layout.save"), host: this) != System.Windows.Forms.DialogResult.OK)
+                    form, Tr.T("pax.layout.save"), owner: this) != System.Windows.Forms.DialogResult.OK)
                 return;
             if (string.IsNullOrWhiteSpace(name))
                 return;

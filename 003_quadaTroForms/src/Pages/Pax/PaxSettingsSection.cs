@@ -153,7 +153,7 @@ namespace quadaTro.Forms.Pages.Pax
                 // disabled state in case the click arrives with another selection.
                 if (l is not { Source: LayoutSource.Custom }) return;
                 if (!Dialogs.Confirm(Tr.T("pax.layout.delete"), Tr.F("pax.layout.deleteConfirm", ("name", l.Display)),
-                    destructive: true, parent: FindForm())) return;
+                    danger: true, owner: FindForm())) return;
                 // The table is not refreshed here; it relies on LayoutLibrary.Changed, subscribed
                 // below, to call FillLayouts.
                 LayoutLibrary.Delete(l);
@@ -238,9 +238,9 @@ namespace quadaTro.Forms.Pages.Pax
             if (dlg.ShowDialog(FindForm()) != System.Windows.Forms.DialogResult.OK) return;
 
             var code = "";
-            var panel = new FormPanel(panelW: 120);
-            panel.AddInput("pax.setup.aircraft", "", v => code = v, "pax.layout.codeHint", required: false);
-            if (Dialogs.ShowContent(Tr.T("pax.layout.import"), panel, Tr.T("pax.layout.import"), parent: FindForm())
+            var panel = new FormPanel(controlWidth: 120);
+            panel.AddInput("pax.setup.aircraft", "", v => code = v, "pax.layout.codeHint");
+            if (Dialogs.ShowContent(Tr.T("pax.layout.import"), panel, Tr.T("pax.layout.import"), owner: FindForm())
                 != System.Windows.Forms.DialogResult.OK) return;
             // One aircraft code applies to every selected file. A blank code ends the import
             // silently before any file is read.
@@ -270,8 +270,8 @@ namespace quadaTro.Forms.Pages.Pax
                 + (failed.Count > 0 ? "\n" + Tr.F("pax.layout.importFailed", ("files", string.Join(", ", failed))) : "");
             // A warning is shown when any file failed, even if others were imported; otherwise a
             // success message.
-            if (failed.Count > 0) Dialogs.Warn(Tr.T("pax.layout.import"), msg, parent: FindForm());
-            else Dialogs.Success(Tr.T("pax.layout.import"), msg, parent: FindForm());
+            if (failed.Count > 0) Dialogs.Warn(Tr.T("pax.layout.import"), msg, owner: FindForm());
+            else Dialogs.Success(Tr.T("pax.layout.import"), msg, owner: FindForm());
         }
 
         void ExportLayout(LayoutEntry l)
@@ -288,13 +288,13 @@ namespace quadaTro.Forms.Pages.Pax
             {
                 // Written through a round trip via LayoutGrid, as UTF-8 without a byte-order mark.
                 File.WriteAllText(dlg.FileName, LayoutGrid.FromText(LayoutLibrary.Text(l)).ToText(), new UTF8Encoding(false));
-                Dialogs.Success(Tr.T("pax.layout.export"), Tr.F("pax.layout.exported", ("file", Path.GetFileName(dlg.FileName))), parent: FindForm());
+                Dialogs.Success(Tr.T("pax.layout.export"), Tr.F("pax.layout.exported", ("file", Path.GetFileName(dlg.FileName))), owner: FindForm());
             }
             catch (Exception ex)
             {
                 // Write errors such as a locked or read-only file are shown to the user instead of
                 // propagating.
-                Dialogs.Error(Tr.T("pax.layout.export"), ex.Message, parent: FindForm());
+                Dialogs.Error(Tr.T("pax.layout.export"), ex.Message, owner: FindForm());
             }
         }
     }

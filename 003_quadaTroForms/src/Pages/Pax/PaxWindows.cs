@@ -189,7 +189,7 @@ internal static class PaxView
     }
 
     public static List<SeatMapCell> ToMapCells(CabinLayoutText.Deck deck) => deck.Cells
-        .Select(c => new SeatMapCell { Column = c.Column, Lane = c.Lane, Kind = c.Kind, Label = c.Label ?? "", Tag = c.Cabin })
+        .Select(c => new SeatMapCell { Column = c.Column, Lane = c.Lane, Kind = (SeatMapCellKind)c.Kind, Label = c.Label ?? "", Tag = c.Cabin })
         .ToList();
 
     /// <summary>The map cells of one deck of a layout grid, seats tinted by cabin class, with the deck's row labels.</summary>

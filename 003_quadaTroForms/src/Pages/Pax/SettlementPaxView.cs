@@ -123,7 +123,7 @@ public sealed class SettlementPaxView : Flex
             // kinds show a filled star.
             baoRow.Add(new SkBadge { Text = UiText.Raw((flown || prev ? "★ " : "☆ ") + Tr.T("pax.ach." + code)),
                                      Tone = flown ? Tone.Success : prev ? Tone.Info : Tone.Neutral },
-                       FlexSize.Content, min: 16);
+                       FlexSize.Content, cross: 16);
         }
         // This count includes titles from this flight and from the history, and the same title is
         // counted only once.

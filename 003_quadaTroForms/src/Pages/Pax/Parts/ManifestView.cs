@@ -25,7 +25,7 @@ internal sealed class ManifestView : Flex, ILiveView
         // filtered list.
         filter.SelectedChanged += (_, _) => Fill();
         var head = new Flex { Horizontal = true, Gap = 6 };
-        head.Add(count, FlexSize.Content).Add(new Flex(), FlexSize.Fill(1)).Add(filter, FlexSize.Content, min: 24);
+        head.Add(count, FlexSize.Content).Add(new Flex(), FlexSize.Fill(1)).Add(filter, FlexSize.Content, cross: 24);
 
         table = new SkTable { SelectableRows = true };
         table.SetColumns(

@@ -6,8 +6,6 @@ using quadaTro.Core.Aircraft;
 using quadaTro.Core.Cabin.Passengers;
 using quadaTro.Core.I18n;
 using quadaTro.Controls;
-using quadaTro.Interface;
-using quadaTro.Interface.Bridge;
 
 namespace quadaTro.Forms.Pages.Pax.Parts;
 
