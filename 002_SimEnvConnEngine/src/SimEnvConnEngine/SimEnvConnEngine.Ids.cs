@@ -82,7 +82,8 @@ namespace SimEnvConnEngine
 
         /// <summary>
         /// The same client event ids as RevertBase reads them, followed by the simulator events the
-        /// engine maps and sends (freezes, slew, gear, axes, throttles).
+        /// engine maps and sends (freezes, slew, gear, axes, throttles) and those SetOperation sends
+        /// by name.
         /// </summary>
         public enum EVENTS : uint
         {
@@ -174,6 +175,46 @@ namespace SimEnvConnEngine
             ENGINE2_REVERSE_TOGGLE,
             ENGINE3_REVERSE_TOGGLE,
             ENGINE4_REVERSE_TOGGLE,
+            PAUSE_OFF,
+            PAUSE_ON,
+            KEY_PC_CROUCH_SET,
+            PLANE_CONTROL,
+            SPOILERS_ARM_ON,
+            SPOILERS_ARM_OFF,
+            FLAPS_UP,
+            FLAPS_INCR,
+            SPOILERS_SET,
+            SPOILERS_OFF,
+            THROTTLE_AXIS_SET_EX1,
+            THROTTLE_REVERSE_THRUST_HOLD,
+            THROTTLE_IDLE,
+            FLY_BY_WIRE_SEC_TOGGLE,
+            THROTTLE_INCR,
+            THROTTLE_80,
+            THROTTLE_DECR,
+            AUTO_THROTTLE_DISCONNECT,
+            THROTTLE_10,
+            ROTOR_BRAKE_ON,
+            ROTOR_BRAKE_OFF,
+            ROTOR_CLUTCH_SWITCH_SET,
+            ROTOR_GOV_SWITCH_SET,
+            ROTOR_LATERAL_TRIM_SET,
+            ROTOR_LONGITUDINAL_TRIM_SET,
+            ALTERNATOR_ON,
+            ALTERNATOR_OFF,
+            NAV_LIGHTS_ON,
+            NAV_LIGHTS_OFF,
+            NAV1_RADIO_SET,
+            NAV1_STBY_SET,
+            NAV2_RADIO_SET,
+            NAV2_STBY_SET,
+            COM_RADIO_SET,
+            COM_STBY_RADIO_SET,
+            LANDING_LIGHTS_SET,
+            STROBES_SET,
+            PANEL_LIGHTS_SET,
+            RELOAD_USER_AIRCRAFT,
+            SIM_RESET,
         }
 
         /// <summary>The same client event ids under the simulator-side names RunExpression reads.</summary>
@@ -236,7 +277,7 @@ namespace SimEnvConnEngine
 
             public enum EventsEx1 : uint
             {
-                ATC_MENU_1 = EVENTS.ENGINE4_REVERSE_TOGGLE + 1,
+                ATC_MENU_1 = EVENTS.SIM_RESET + 1,
                 ATC_MENU_2,
             }
         }

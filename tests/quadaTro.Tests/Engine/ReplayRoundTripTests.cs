@@ -123,6 +123,8 @@ public class ReplayRoundTripTests
             played.Add((sim.GetDouble("PLANE LATITUDE"), sim.GetDouble("PLANE LONGITUDE"), sim.GetDouble("PLANE ALTITUDE")));
         }
         Assert.True(engine.StopPlayRecordFlightInfo());
+        // Recording let the simulator run, loading paused it and playing let it run again.
+        Assert.Equal(new[] { "PAUSE_OFF", "PAUSE_ON", "PAUSE_OFF" }, sim.Writes.Where(w => w.Kind == "Event" && w.Name.StartsWith("PAUSE_")).Select(w => w.Name));
         // Each played position is a recorded one, each the next after the one before, and together
         // they cover the flight. Looping play wraps back to the start at the last frame, which has
         // no later frame to blend towards.
