@@ -120,15 +120,13 @@ public static class SkText
     {
         var style = bold ? FontStyle.Bold : FontStyle.Regular;
         px = Math.Max(0.5f, px);
-        try
-        {
-            return new Font(new FontFamily(family), px, style, GraphicsUnit.Pixel);
-        }
-        catch (ArgumentException)
-        {
-            var generic = family == SkFonts.MonoFamily ? FontFamily.GenericMonospace : FontFamily.GenericSansSerif;
-            return new Font(generic, px, style, GraphicsUnit.Pixel);
-        }
+        FontFamily? found = null;
+        try { found = new FontFamily(family); }
+        catch (ArgumentException) { }
+        // Windows refuses a missing family; Mono quietly hands back another one under its own name.
+        if (found == null || !string.Equals(found.Name, family, StringComparison.OrdinalIgnoreCase))
+            found = family == SkFonts.MonoFamily ? FontFamily.GenericMonospace : FontFamily.GenericSansSerif;
+        return new Font(found, px, style, GraphicsUnit.Pixel);
     }
 
     /// <summary>The string format for a text style, laid out like DirectWrite: no padding, trailing spaces counted.</summary>
