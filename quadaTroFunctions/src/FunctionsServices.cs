@@ -43,6 +43,7 @@ public static class FunctionsServices
         services.AddSingleton<CareerData>();
         services.AddSingleton<CareerEngine>();
         services.AddSingleton<CareerCloud>(sp => new CareerCloud(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("careercloud"))));
+        services.AddSingleton<CareerFunctions>();
         services.AddSingleton<ContentPacksService>(sp => new ContentPacksService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("packs"))));
         services.AddSingleton<ApronModule>();
         services.AddSingleton<ISimModule>(sp => sp.GetRequiredService<ApronModule>());

@@ -100,7 +100,7 @@ public sealed class CareerCloud
         {
             using var content = new StringContent(body.ToJsonString(), Encoding.UTF8, "application/json");
             using var response = await http.PostAsync($"https://{settings.Current.BackendHost}/career/{action}", content).ConfigureAwait(false);
-            var text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+            var text = response.Content == null ? "" : await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             if (!response.IsSuccessStatusCode && text.Trim().Length == 0)
                 return CareerCloudResult.Fail("network_error", ((int)response.StatusCode).ToString());
             answer = JsonNode.Parse(text) as JsonObject ?? throw new JsonException("not an object");

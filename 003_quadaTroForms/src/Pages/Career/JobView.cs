@@ -15,7 +15,6 @@ using quadaTro.Core.Settings;
 using quadaTro.Core.State;
 using quadaTro.Forms.Pages.Pax;
 using quadaTro.Forms.Pages.Plan;
-using quadaTro.Forms.Style;
 using quadaTro.Functions.Airport;
 using quadaTro.Functions.Career;
 using quadaTro.Functions.Plan;
