@@ -7,6 +7,7 @@ using quadaTro.Core.Gsx;
 using quadaTro.Core.Nav;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Pa;
+using quadaTro.Core.Replay;
 using quadaTro.Core.Security;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
@@ -52,6 +53,8 @@ public static class CoreServices
         services.AddSingleton(sp => new MyBriefLink(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
         services.AddSingleton(sp => new LiveTrafficStore(sp.GetRequiredService<SettingsStore>(), sp.GetRequiredService<ISimHost>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
         services.AddSingleton<OfficialPaService>(sp => new OfficialPaService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("pastore"))));
+        services.AddSingleton<ReplayStore>();
+        services.AddSingleton<ReplayBackgroundRecording>();
         return services;
     }
 }

@@ -24,6 +24,12 @@ namespace SimEnvConnEngine
 
         public bool HasLoadedData => registryTests != null && registryTests.HasLoadedData;
 
+        /// <summary>The camera definitions of the loaded replay's saved flight.</summary>
+        public List<CameraDefinition> FlightLoadedCameraDefinitions => rulesTests?.Cameras;
+
+        /// <summary>The loaded replay's attached events (dynamic text, highlights), keyed by second.</summary>
+        public List<KeyValuePair<DateTime, KeyValuePair<string, string>>> OptionalFrameAttachedEvents => registryTests?.OptionalFrameAttachedEvents;
+
         public string FlightRecordedFileName => registryTests?.FileName ?? string.Empty;
 
         public string FlightRecordedFilePath => registryTests?.FilePath ?? string.Empty;

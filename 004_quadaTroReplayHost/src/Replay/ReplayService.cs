@@ -522,9 +522,9 @@ namespace quadaTro.ReplayHost.Replay
         {
             switch (rate)
             {
-                case ReplaySampleRate.PerSecond1: return SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS.ONE_SECOND;
-                case ReplaySampleRate.PerSecond2: return SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS.TWO_SECOND;
-                case ReplaySampleRate.PerSecond4: return SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS.FOUR_SECOND;
+                case ReplaySampleRate.PerSecond1: return SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS.ONESEC;
+                case ReplaySampleRate.PerSecond2: return SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS.SIXHERTZ;
+                case ReplaySampleRate.PerSecond4: return SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS.FOURSECS;
                 default: return SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS.FRAME;
             }
         }
@@ -538,7 +538,7 @@ namespace quadaTro.ReplayHost.Replay
             RunConnected(() =>
             {
                 // A radius of 0 falls back to 50 metres.
-                main.StartRequestAIObjects(radiusMeters == 0 ? 50u : radiusMeters, "ALL");
+                main.StartRequestAIObjects(radiusMeters == 0 ? 50u : radiusMeters, "ALL", 0u);
                 return ReplayResult.Ok;
             });
 
@@ -646,7 +646,7 @@ namespace quadaTro.ReplayHost.Replay
             MuteFlightLoaded();
             SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS rate = default;
             int fps = 0;
-            main.LoadRecordFlightInfo(dir, name, ref rate, ref fps, true, Options.FrameRateAuto, LoadWithoutFlt());
+            main.LoadRecordFlightInfo(dir, name, out rate, out fps, true, Options.FrameRateAuto, LoadWithoutFlt());
             loadedSample = rate.ToString();
             loadedFps = fps;
             ResetAfterLoad();
@@ -689,7 +689,7 @@ namespace quadaTro.ReplayHost.Replay
                 MuteFlightLoaded();
                 SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS rate = default;
                 int fps = 0;
-                main.LoadRecordFlightInfo(dir, Path.GetFileNameWithoutExtension(paths[0]), ref rate, ref fps, true, Options.FrameRateAuto, LoadWithoutFlt());
+                main.LoadRecordFlightInfo(dir, Path.GetFileNameWithoutExtension(paths[0]), out rate, out fps, true, Options.FrameRateAuto, LoadWithoutFlt());
                 // With a fixed frame rate, main's ID is set to 0 after loading.
                 if (!Options.FrameRateAuto) main.ID = 0;
                 SimEnvConnEngine.SimEnvConnEngine.SYSTEMEVENTS r = default;
@@ -701,7 +701,7 @@ namespace quadaTro.ReplayHost.Replay
                     var e = new FSConnEngine("", new List<string>(), Options.CustomV1, true, (Enum)(FSConnEngine.CreateSnapTag)(9900 + i));
                     Hook(e);
                     extra.Add(e);
-                    e.LoadRecordFlightInfo(Dir(paths[i]), Path.GetFileNameWithoutExtension(paths[i]), ref r, ref f, true, Options.FrameRateAuto, true);
+                    e.LoadRecordFlightInfo(Dir(paths[i]), Path.GetFileNameWithoutExtension(paths[i]), out r, out f, true, Options.FrameRateAuto, true);
                 }
                 ApplyCustomLVars();
                 loadedSample = rate.ToString();
@@ -1463,9 +1463,9 @@ namespace quadaTro.ReplayHost.Replay
             }
             var mode = (RecordFlightInfo.CAMERACYCLE)Options.CameraCycleMode;
             var names = (Options.CameraCycleOrder ?? new List<string>()).Where(t => !string.IsNullOrWhiteSpace(t)).ToList();
-            // DEFINED mode needs at least one non-blank camera name. The other modes accept an
+            // CUSTOM mode needs at least one non-blank camera name. The other modes accept an
             // empty list.
-            if (mode == RecordFlightInfo.CAMERACYCLE.DEFINED && names.Count == 0) return ReplayResult.NotLoaded;
+            if (mode == RecordFlightInfo.CAMERACYCLE.CUSTOM && names.Count == 0) return ReplayResult.NotLoaded;
             // C++ prepends every change: reversed, so the first camera of the list wins.
             names.Reverse();
             // A cycle that is already running is stopped before starting again, so changing the
@@ -1519,7 +1519,7 @@ namespace quadaTro.ReplayHost.Replay
             {
                 main.PlayAI = true;
                 MuteFlightLoaded();
-                main.LoadRecordFlightInfoPlayAsAI("ASXGSA", Dir(entry.Path), Path.GetFileNameWithoutExtension(entry.Path), ref rate, ref fps, true,
+                main.LoadRecordFlightInfoPlayAsAI("ASXGSA", Dir(entry.Path), Path.GetFileNameWithoutExtension(entry.Path), out rate, out fps, true,
                     Options.FrameRateAuto, true, entry.Distance, entry.Altitude, entry.Angle, 0);
                 loadedSample = rate.ToString();
                 loadedFps = fps;
@@ -1680,7 +1680,7 @@ namespace quadaTro.ReplayHost.Replay
                     Engines = new[] { raw.Select(x => x.Eng1).ToArray(), raw.Select(x => x.Eng2).ToArray(), raw.Select(x => x.Eng3).ToArray(), raw.Select(x => x.Eng4).ToArray() },
                     Latitude = raw.Select(x => x.Latitude).ToArray(),
                     Longitude = raw.Select(x => x.Longitude).ToArray(),
-                    Events = (link.Events ?? new ReplayEngineTelemetry.TelemetryEvent[0]).Select(x => new ReplayTelemetryEvent { T = x.T, Label = x.Label ?? "" }).ToList(),
+                    Events = (link.Events ?? new ReplayEngineTelemetry.TelemetryEvent[0]).Select(x => new ReplayTelemetryEvent { T = x.T, Label = x.Tag ?? "" }).ToList(),
                     DurationSeconds = link.MaxTimeSeconds
                 };
             }

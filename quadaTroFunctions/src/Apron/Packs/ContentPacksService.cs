@@ -1,6 +1,7 @@
 using System.IO.Compression;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using quadaTro.Core.Replay;
 using quadaTro.Core.Settings;
 using quadaTro.Core.State;
 using Serilog;
@@ -13,7 +14,7 @@ namespace quadaTro.Functions.Apron.Packs;
 /// there; it needs a running subscription. The <see cref="HttpClient"/> given to it decides which
 /// server answers.
 /// </summary>
-public sealed class ContentPacksService
+public sealed class ContentPacksService : ICommunityPackages
 {
     private static readonly ILogger log = Log.ForContext<ContentPacksService>();
     private readonly SettingsStore store;
@@ -49,6 +50,14 @@ public sealed class ContentPacksService
             Pack = pack, State = ContentPackState.Ready, RestartNeeded = restart,
             TotalBytes = Directory.EnumerateFiles(dir, "*", SearchOption.AllDirectories).Sum(f => new FileInfo(f).Length),
         };
+    }
+
+    /// <summary>Fetches the pack unless it is installed already, and tells how that ended.</summary>
+    public CommunityPackageSync Sync(string pack)
+    {
+        if (Status(pack).State != ContentPackState.Ready) RequestAsync(pack).GetAwaiter().GetResult();
+        var status = Status(pack);
+        return new CommunityPackageSync { Status = status.State + (status.Error is { Length: > 0 } e ? ": " + e : "") };
     }
 
     /// <summary>Starts fetching the pack; <see cref="Changed"/> tells how it goes.</summary>
