@@ -18,7 +18,7 @@ namespace SimEnvConnEngine
     }
 
     /// <summary>
-    /// A recording as a KML file (filePath + name + ".kml"): a gx:Track of timed points. Made from a
+    /// A recording as a KML file (filePath + name + ".KML", as the replay host looks for it): a gx:Track of timed points. Made from a
     /// table that holds frames, it writes the file; ReadKMLFile reads a track back, either a
     /// gx:Track or placemarks that each carry a TimeStamp and a Point.
     /// </summary>
@@ -33,7 +33,7 @@ namespace SimEnvConnEngine
 
         public KMLFile(HashtableSerializationProxy table, string filePath, string fileName)
         {
-            string name = fileName.EndsWith(".kml", StringComparison.OrdinalIgnoreCase) ? fileName : fileName.Split('.')[0] + ".kml";
+            string name = fileName.EndsWith(".kml", StringComparison.OrdinalIgnoreCase) ? fileName : fileName.Split('.')[0] + ".KML";
             FileName = (filePath ?? "") + name;
             if (table != null && table.Count > 0) Write(table, Path.GetFileNameWithoutExtension(name));
         }

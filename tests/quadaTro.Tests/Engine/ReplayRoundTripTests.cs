@@ -135,10 +135,10 @@ public class ReplayRoundTripTests
 
         // Exported to KML, the path reads back through the engine's own import.
         engine.ExportDataToKML(dir, "flight");
-        var kml = new KMLFile(null, dir, "flight.kml");
+        var kml = new KMLFile(null, dir, "flight.KML");
         kml.ReadKMLFile();
         Assert.Equal(recorded.Select(p => (p.Item1, p.Item2)), kml.kmlEntries.Select(e => (e.Latitude, e.Longitude)));
-        engine.CreateRecordFlightInfoFromExternalSource(dir, "flight.kml", Events.FRAME, 1, 60);
+        engine.CreateRecordFlightInfoFromExternalSource(dir, "flight.KML", Events.FRAME, 1, 60);
         var imported = engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo._hashTable.Values
             .Cast<RecordFlightInfo.RecordFlightInfoStruct>().OrderBy(f => f.latitude).ToList();
         Assert.Equal(recorded.Count, imported.Count);
