@@ -1,4 +1,4 @@
-namespace quadaTro.Functions.Apron;
+namespace quadaTro.Core.Apron;
 
 /// <summary>The apron's state as the settings page shows it.</summary>
 public sealed class ApronSnapshot

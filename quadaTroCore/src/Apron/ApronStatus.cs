@@ -1,4 +1,4 @@
-namespace quadaTro.Functions.Apron;
+namespace quadaTro.Core.Apron;
 
 /// <summary>The apron's current state, and an event when it changes (raised on the simulator thread).</summary>
 public static class ApronStatus
@@ -7,7 +7,7 @@ public static class ApronStatus
 
     public static event EventHandler? Changed;
 
-    internal static void Set(ApronSnapshot snapshot)
+    public static void Set(ApronSnapshot snapshot)
     {
         var old = Current;
         Current = snapshot;
@@ -17,5 +17,5 @@ public static class ApronStatus
     }
 
     /// <summary>Tells the listeners that something shown beside the state changed, such as the detected models.</summary>
-    internal static void Touch() => Changed?.Invoke(null, EventArgs.Empty);
+    public static void Touch() => Changed?.Invoke(null, EventArgs.Empty);
 }
