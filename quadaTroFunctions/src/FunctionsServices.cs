@@ -63,6 +63,7 @@ public static class FunctionsServices
         services.AddSingleton<GroundCommsModule>();
         services.AddSingleton<AtcFunctions>();
         services.AddSingleton<ProcedureRouteService>();
+        services.AddSingleton<quadaTro.Functions.Cabin.CabinCommsModule>();
         services.AddSingleton<PaTexts>();
         services.AddSingleton<PaFunctions>();
         services.AddSingleton<CabinSimModule>();

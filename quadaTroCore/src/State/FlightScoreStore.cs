@@ -6,6 +6,13 @@ namespace quadaTro.Core.State;
 public sealed class FlightScoreStore : ObservableObject
 {
     private FlightScoreReport? score;
+    private IReadOnlyList<FlightProfilePoint> profile = [];
 
     public FlightScoreReport? Score { get => score; set => SetProperty(ref score, value); }
+
+    /// <summary>The flight's altitude and speeds, one point per sample, by minutes since take-off.</summary>
+    public IReadOnlyList<FlightProfilePoint> Profile { get => profile; set => SetProperty(ref profile, value ?? []); }
 }
+
+/// <summary>One sample of the flight profile: feet and knots.</summary>
+public sealed record FlightProfilePoint(double Minute, double Altitude, double GroundAltitude, double GroundSpeed, double IndicatedAirspeed, double TrueAirspeed);

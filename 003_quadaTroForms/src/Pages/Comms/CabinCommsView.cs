@@ -89,7 +89,7 @@ namespace quadaTro.Forms.Pages.Comms
                 Pair(commands[0], commands[1]), Pair(commands[2], commands[3]), Pair(commands[4], commands[5]), Pair(commands[6], more), serviceOrders);
 
             // 机长入口/乘务服务口令由 PaxSession.ShowEntries 决定；开关一变就跟着变。
-            PaxSession.ShowEntriesChanged += () => more.Visible = serviceOrders.Visible = PaxSession.ShowEntries;
+            PaxSession.Changed += () => more.Visible = serviceOrders.Visible = PaxSession.ShowEntries;
             // This is set once here because the event only fires on later changes.
             more.Visible = serviceOrders.Visible = PaxSession.ShowEntries;
         }

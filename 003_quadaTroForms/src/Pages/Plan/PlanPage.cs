@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using quadaTro.Controls;
-using quadaTro.Controls.Data;
 using quadaTro.Forms.Pages.Pax;
 using quadaTro.Functions.Plan;
 using quadaTro.Core.Backend;
@@ -258,7 +257,7 @@ namespace quadaTro.Forms.Pages.Plan
             // silently and no success message is shown.
             try { System.Windows.Forms.Clipboard.SetText(text); }
             catch (Exception) { return; }
-            Dialogs.Success(Tr.T(doneKey), owner: FindForm());
+            Dialogs.Success(Tr.T(doneKey), "", owner: FindForm());
         }
 
         private sealed class Field
