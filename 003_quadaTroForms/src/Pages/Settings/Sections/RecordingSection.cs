@@ -9,7 +9,6 @@ using quadaTro.Core.I18n;
 using quadaTro.Core.Replay;
 using quadaTro.Core.Settings;
 using quadaTro.Core.State;
-using quadaTro.Forms.Dialogs;
 using quadaTro.Functions.Replay;
 
 namespace quadaTro.Forms.Pages.Settings.Sections
