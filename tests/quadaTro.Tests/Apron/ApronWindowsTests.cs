@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.FlightSimulator.SimConnect;
@@ -67,10 +68,12 @@ public sealed class ApronWindowsTests : IDisposable
         section.EnsureBuilt();
         Assert.True(section.Children[0].Visible);
 
-        ComponentRegistry.Register(typeof(ApronAircraftProfilesWindow).Assembly);
-        foreach (var key in new[] { ApronAircraftProfilesWindow.Key, ApronAirportProfilesWindow.Key })
+        // As WindowManager makes a window registered under its key (registering the assembly here
+        // would load the Forms string table for every test after this one).
+        foreach (var (type, key) in new[] { (typeof(ApronAircraftProfilesWindow), "apron-aircraft-profiles"), (typeof(ApronAirportProfilesWindow), "apron-airport-profiles") })
         {
-            var form = (Form)ActivatorUtilities.CreateInstance(services, ComponentRegistry.FindWindow(key).Type);
+            Assert.Equal(key, type.GetCustomAttribute<WindowAttribute>().Key);
+            var form = (Form)ActivatorUtilities.CreateInstance(services, type);
             form.Show();
             Application.DoEvents();
             form.Close();
