@@ -1,0 +1,108 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using quadaTro.Core.Atc;
+using quadaTro.Core.Plan;
+using quadaTro.Functions.Atc;
+using Xunit;
+
+namespace quadaTro.Tests.Ops;
+
+[Collection("Simulator stand-in")]
+public class AtcTests
+{
+    /// <summary>ATC on, a plan from RJTT, COM1 on a frequency, the simulator connected.</summary>
+    private static AtcFunctions Open(OpsScope scope, double com1)
+    {
+        AtcFunctions.ReplyDelay = TimeSpan.Zero;
+        scope.Store.Current.EnableNatc = true;
+        SimBrief.Set(new FlightPlan { Callsign = "JAL123", Origin = "RJTT", Arrival = "RJAA", OriginRunway = "34R" });
+        scope.Sim.SetVar("COM ACTIVE FREQUENCY:1", com1);
+        scope.Sim.SetVar("SIM ON GROUND", 1.0);
+        var atc = scope.Get<AtcFunctions>();
+        scope.Connect();
+        Assert.True(scope.Until(() => { atc.Refresh(); return AtcComms.Current.Radio.Com1.Length > 0; }));
+        return atc;
+    }
+
+    [Fact]
+    public async Task A_request_puts_the_exchange_into_the_transcript()
+    {
+        using var scope = new OpsScope();
+        var atc = Open(scope, 121.875);
+        var s = AtcComms.Current;
+        Assert.True(s.SessionOpen && s.Radio.Tuned);
+        Assert.Equal("Tokyo Delivery", s.Radio.Station);
+        var request = Assert.Single(s.Actions);
+
+        Assert.Equal(AtcSubmitOutcome.Accepted, await atc.SubmitAsync(request));
+
+        Assert.True(scope.Until(() => AtcComms.Current.Lines.Count == 2));
+        var lines = AtcComms.Current.Lines;
+        Assert.Equal((AtcLineKind.Pilot, AtcLineKind.Controller), (lines[0].Kind, lines[1].Kind));
+        Assert.Contains("JAL123", lines[0].Text);
+        Assert.Contains("runway 34R", lines[1].Text);
+        Assert.True(AtcComms.Current.Cpdlc!.HasIfrClearance);
+        // The clearance is given once: the menu no longer offers it.
+        Assert.Equal(AtcSubmitOutcome.MenuChanged, await atc.SubmitAsync(request));
+    }
+
+    [Theory]
+    [InlineData(128.8, AtcMenuEmptyReason.MonitorOnly)]
+    [InlineData(119.1, AtcMenuEmptyReason.NoStation)]
+    public void Without_a_station_to_ask_the_menu_says_why(double com1, AtcMenuEmptyReason reason)
+    {
+        using var scope = new OpsScope();
+        Open(scope, com1);
+        Assert.Empty(AtcComms.Current.Actions);
+        Assert.Equal(reason, AtcComms.Current.EmptyReason);
+    }
+
+    [Fact]
+    public async Task Nothing_is_sent_while_ATC_is_off()
+    {
+        using var scope = new OpsScope();
+        var atc = scope.Get<AtcFunctions>();
+        atc.Refresh();
+        Assert.False(AtcComms.Current.SessionOpen);
+        Assert.Equal(AtcSubmitOutcome.NotRunning, await atc.SubmitAsync(new AtcAction("clearance", "")));
+        Assert.Equal(AtcCpdlcOutcome.NotRunning, await atc.CpdlcAsync(AtcCpdlcCommand.PdcRequest, ""));
+    }
+
+    [Fact]
+    public async Task A_PDC_is_answered_and_WILCO_takes_the_clearance()
+    {
+        using var scope = new OpsScope();
+        var atc = Open(scope, 121.7);
+        Assert.Equal(AtcCpdlcOutcome.NothingPending, await atc.CpdlcAsync(AtcCpdlcCommand.Wilco, ""));
+        Assert.Equal(AtcCpdlcOutcome.Accepted, await atc.CpdlcAsync(AtcCpdlcCommand.PdcRequest, ""));
+        var pending = AtcComms.Current.Cpdlc!.Pending!;
+        Assert.StartsWith("JAL123 CLEARED TO RJAA", pending.Text);
+        Assert.Contains(AtcCpdlcCommand.Wilco, pending.Responses);
+
+        Assert.Equal(AtcCpdlcOutcome.Accepted, await atc.CpdlcAsync(AtcCpdlcCommand.Wilco, ""));
+        var cpdlc = AtcComms.Current.Cpdlc!;
+        Assert.True(cpdlc.HasIfrClearance);
+        Assert.Null(cpdlc.Pending);
+        Assert.Equal(3, cpdlc.Messages.Count);
+        // Direct and level requests need a logon and an aircraft in the air.
+        Assert.Equal(AtcCpdlcOutcome.NotLoggedOn, await atc.CpdlcAsync(AtcCpdlcCommand.ClimbTo, "350"));
+    }
+
+    [Theory]
+    [InlineData("350", "FL350")]
+    [InlineData("FL240", "FL240")]
+    [InlineData("9000", "9000 FT")]
+    [InlineData("", null)]
+    public void Levels_read_as_flight_levels_or_feet(string text, string level) => Assert.Equal(level, AtcFunctions.Level(text));
+
+    [Fact]
+    public async Task Tuning_sends_the_frequency_to_the_simulator()
+    {
+        using var scope = new OpsScope();
+        var atc = Open(scope, 121.875);
+        Assert.True(await atc.TuneAsync("121.700"));
+        Assert.True(scope.Until(() => scope.Sim.Writes.Any(w => w.Kind == "Event" && w.Name == "COM_RADIO_SET_HZ")));
+        Assert.Equal(121700000u, Convert.ToUInt32(scope.Sim.Writes.Last(w => w.Name == "COM_RADIO_SET_HZ").Data));
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Http;
+using System.Threading;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.FlightSimulator.SimConnect;
+using quadaTro.Backend;
+using quadaTro.Core;
+using quadaTro.Core.Data;
+using quadaTro.Core.Nav;
+using quadaTro.Core.Plan;
+using quadaTro.Core.Sim;
+using quadaTro.Core.State;
+using quadaTro.Functions;
+using quadaTro.PlanService;
+
+namespace quadaTro.Tests.Ops;
+
+/// <summary>
+/// A program container the way Main builds it, with the settings, navigation data and airline
+/// directory in a folder of its own, the back ends answered by their stand-ins (or a test's own
+/// handler for "simbrief"/"flightdata"), and the simulator stand-in behind the host.
+/// </summary>
+internal sealed class OpsScope : IDisposable
+{
+    public readonly string Dir = Path.Combine(Path.GetTempPath(), "quadaTro-ops-" + Guid.NewGuid().ToString("N"));
+    public readonly ServiceProvider Services;
+    public readonly SettingsStore Store;
+    public readonly SimulatorStandIn Sim = SimulatorStandIn.Reset();
+
+    /// <summary>Two airports: RJTT with runways, frequencies and procedures, RJAA with a runway.</summary>
+    public const string NavJson = """
+        [{"icao":"RJTT","iata":"HND","name":"Tokyo Haneda","city":"Tokyo","country":"JP","latitude":35.55,"longitude":139.78,
+          "elevationFeet":35,"transitionAltitude":14000,
+          "runways":[{"id":"34R","magneticHeading":337,"lengthFeet":9843,"widthFeet":197,"latitude":35.54,"longitude":139.80}],
+          "frequencies":[{"kind":"DEL","name":"Tokyo Delivery","frequency":"121.875","cpdlcLogonCode":"RJTT"},
+                         {"kind":"GND","name":"Tokyo Ground","frequency":"121.700"},{"kind":"ATIS","name":"Tokyo Info","frequency":"128.800"}],
+          "procedures":[{"kind":"SID","ident":"LAXAS1","runways":["34R"],"fixes":[{"ident":"TT501","lat":35.6,"lon":139.85}],
+                         "transitions":{"CHOSHI":[{"ident":"CVC","lat":35.7,"lon":140.8}]}},
+                        {"kind":"APPROACH","ident":"I34R","label":"ILS 34R","runways":["34R"],"fixes":[{"ident":"CREAM","lat":35.4,"lon":139.7}]}]},
+         {"icao":"RJAA","iata":"NRT","name":"Narita","city":"Tokyo","country":"JP","latitude":35.77,"longitude":140.39,
+          "runways":[{"id":"16R","latitude":35.79,"longitude":140.38}]}]
+        """;
+
+    public OpsScope(HttpMessageHandler? simbrief = null, HttpMessageHandler? flightData = null)
+    {
+        // The pages' string table, which also holds the phrases the functions build at run time.
+        quadaTro.Core.I18n.Tr.Register(typeof(quadaTro.Forms.PageBase).Assembly);
+        Directory.CreateDirectory(Path.Combine(Dir, "navdata"));
+        File.WriteAllText(Path.Combine(Dir, "navdata", "airports.json"), NavJson);
+        File.WriteAllText(Path.Combine(Dir, "airlines.json"),
+            """[{"icao":"JAL","iata":"JL","callsign":"JAPANAIR","country":"JP","names":{"en":"Japan Airlines"}}]""");
+        Store = new SettingsStore(Path.Combine(Dir, "settings.json"));
+        var services = new ServiceCollection().AddQuadaTroCore().AddQuadaTroFunctions();
+        services.AddSingleton(Store);
+        services.AddSingleton<INavData>(new NavData(Path.Combine(Dir, "navdata", "airports.json")));
+        services.AddSingleton<IAirlineDirectory>(new AirlineDirectory(Path.Combine(Dir, "airlines.json")));
+        services.AddKeyedSingleton<HttpMessageHandler>("simbrief", simbrief ?? new SimBriefServerStandIn());
+        services.AddKeyedSingleton<HttpMessageHandler>("flightdata", flightData ?? new FlightDataServerStandIn());
+        foreach (var key in new[] { "bugreport", "careercloud", "packs", "resources", "weather", "pastore" })
+            services.AddKeyedSingleton<HttpMessageHandler>(key, new LicenseServerStandIn());
+        Services = services.BuildServiceProvider();
+        SimBrief.Set(null);
+    }
+
+    public T Get<T>() => Services.GetRequiredService<T>();
+
+    /// <summary>Starts the host on the simulator stand-in and waits for the connection and the variables to flow.</summary>
+    public ISimHost Connect(Func<bool>? until = null)
+    {
+        var host = Get<ISimHost>();
+        host.Start();
+        Until(() => host.State == SimConnectionState.Connected && (until?.Invoke() ?? true));
+        return host;
+    }
+
+    /// <summary>Steps the stand-in's frames until the condition holds (or five seconds pass).</summary>
+    public bool Until(Func<bool> done, int seconds = 5)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            if (clock.Elapsed > TimeSpan.FromSeconds(seconds)) return false;
+            Sim.Frame();
+            System.Windows.Forms.Application.DoEvents();
+            Thread.Sleep(20);
+        }
+        return true;
+    }
+
+    public void Dispose()
+    {
+        Get<ISimHost>().Stop();
+        Services.Dispose();
+        Sim.Quit();
+        SimBrief.Set(null);
+        try { Directory.Delete(Dir, true); } catch (IOException) { }
+    }
+}
+
+/// <summary>A server answering every request with one status and body, recording what was asked.</summary>
+internal sealed class Answer(System.Net.HttpStatusCode status, string body) : HttpMessageHandler
+{
+    public Uri? Asked;
+
+    protected override System.Threading.Tasks.Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
+    {
+        Asked = request.RequestUri;
+        return System.Threading.Tasks.Task.FromResult(new HttpResponseMessage(status) { RequestMessage = request, Content = new StringContent(body) });
+    }
+}

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Extensions.DependencyInjection;
+using quadaTro.Controls;
+using quadaTro.Core.Plan;
+using quadaTro.Core.Sim;
+using quadaTro.Core.State;
+using quadaTro.Forms;
+using quadaTro.Forms.Pages.Home;
+using quadaTro.Forms.Pages.Plan;
+using quadaTro.Forms.Pages.Status;
+using quadaTro.Functions.Phase;
+using Xunit;
+
+namespace quadaTro.Tests.Ops;
+
+/// <summary>The pages as the navigator creates them from the container.</summary>
+[Collection("Simulator stand-in")]
+public class PageTests
+{
+    internal static IEnumerable<T> All<T>(SkElement root) where T : SkElement
+    {
+        foreach (var child in root.Children)
+        {
+            if (child is T hit) yield return hit;
+            foreach (var deeper in All<T>(child)) yield return deeper;
+        }
+    }
+
+    [Fact]
+    public void Home_flight_info_is_stored_in_the_plan()
+    {
+        using var scope = new OpsScope();
+        var page = ActivatorUtilities.CreateInstance<HomePage>(scope.Services);
+        var plan = scope.Get<FlightPlanStore>();
+        var boxes = All<SkTextBox>(page).ToList();
+        var airline = boxes.Single(b => b.MaxLength == 3);
+        var dep = boxes.First(b => b.MaxLength == 4);
+
+        // An empty store shows the default cruise and writes it back.
+        Assert.Equal(35000, plan.CruiseAltitude);
+        airline.Text = " jal";
+        Assert.Equal("JAL", plan.AirlineCode);
+
+        dep.Text = "rjtt";
+        dep.RemoteSubmit();
+        Assert.Equal("RJTT", SimBrief.Current!.Origin);
+        // Anything but four characters (or none) goes back to the stored airport.
+        dep.Text = "RJT";
+        dep.RemoteBlur();
+        Assert.Equal("RJTT", dep.Text);
+        Assert.Equal("RJTT", SimBrief.Current!.Origin);
+
+        // A plan loaded elsewhere fills the boxes.
+        SimBrief.Set(new FlightPlan { Origin = "RJAA", Arrival = "RJTT" });
+        Assert.Equal("RJAA", dep.Text);
+    }
+
+    [Fact]
+    public void Home_phase_bar_sets_the_phase()
+    {
+        using var scope = new OpsScope();
+        var page = ActivatorUtilities.CreateInstance<HomePage>(scope.Services);
+        var bar = All<SkPhaseBar>(page).Single();
+        scope.Get<FlightPhaseFunctions>().SetPhase(4);
+        Assert.Equal(4, scope.Get<FlightRuntimeStore>().CurrentPhase);
+        Assert.Equal(4, bar.Current);
+    }
+
+    [Fact]
+    public void Plan_page_shows_the_loaded_plan()
+    {
+        using var scope = new OpsScope();
+        var page = ActivatorUtilities.CreateInstance<PlanPage>(scope.Services);
+        var grids = All<KeyValueGrid>(page).ToList();
+        SimBrief.Set(new FlightPlan { Airline = "JAL", FlightNumber = "123", Callsign = "JAL123", Origin = "RJTT", Arrival = "RJAA", Route = "LAXAS CVC" });
+        Assert.Equal("JAL123", grids.Select(g => g.Cell("flightNumber")).First(c => c != null)!.Text.ToString());
+        Assert.Equal("RJAA", grids.Select(g => g.Cell("arrivalAirport")).First(c => c != null)!.Text.ToString());
+    }
+
+    [Fact]
+    public void Status_rows_follow_the_simulator()
+    {
+        using var scope = new OpsScope();
+        scope.Sim.ApplicationName = "Stand-in Sim";
+        scope.Sim.SetVar("GROUND VELOCITY", 452.2);
+        var page = ActivatorUtilities.CreateInstance<StatusPage>(scope.Services);
+        page.OnActivated();
+        var grids = All<KeyValueGrid>(page).ToList();
+        string Cell(string key) => grids.Select(g => g.Cell(key)).First(c => c != null)!.Text.ToString();
+
+        Assert.Equal("--", Cell("groundSpeed"));
+        scope.Connect(() => scope.Get<AircraftStore>().Status.GroundSpeed == "452 kt");
+        Assert.True(scope.Until(() => Cell("groundSpeed") == "452 kt"));
+        Assert.True(scope.Until(() => Cell("sim") == "Stand-in Sim"));
+        page.OnDeactivated();
+    }
+}
