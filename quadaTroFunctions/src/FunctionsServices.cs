@@ -14,6 +14,7 @@ using quadaTro.Functions.Apron;
 using quadaTro.Functions.Apron.Packs;
 using quadaTro.Functions.Diagnostics;
 using quadaTro.Functions.FirstOfficer;
+using quadaTro.Functions.History;
 using quadaTro.Functions.FlightPath;
 using quadaTro.Functions.GroundComms;
 using quadaTro.Functions.Phase;
@@ -67,6 +68,7 @@ public static class FunctionsServices
         services.AddSingleton<PaTexts>();
         services.AddSingleton<PaFunctions>();
         services.AddSingleton<CabinSimModule>();
+        services.AddSingleton<FlightLogFunctions>();
         return services;
     }
 }

@@ -24,7 +24,6 @@ using quadaTro.Core.Cabin.Passengers;
 using quadaTro.Functions.Pa;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Backend;
-using quadaTro.Core.Backend.Services;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Threading;
 using Microsoft.Extensions.DependencyInjection;

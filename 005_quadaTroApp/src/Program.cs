@@ -1,0 +1,100 @@
+using System.Net.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using quadaTro.App.Shell;
+using quadaTro.Backend;
+using quadaTro.PlanService;
+using quadaTro.Controls;
+using quadaTro.Core;
+using quadaTro.Core.Ads;
+using quadaTro.Core.Auth;
+using quadaTro.Core.Diagnostics;
+using quadaTro.Core.I18n;
+using quadaTro.Core.State;
+using quadaTro.Core.Threading;
+using quadaTro.Core.Update;
+using quadaTro.Forms;
+using quadaTro.Forms.Mirror;
+using quadaTro.Forms.Pages.Settings;
+using quadaTro.Functions;
+using Serilog;
+using Serilog.Core;
+using Serilog.Events;
+
+namespace quadaTro.App;
+
+/// <summary>The program's start: the one place that creates the services and the main window.</summary>
+internal static class Program
+{
+    [STAThread]
+    private static void Main(string[] args)
+    {
+        if (!SingleInstance.Acquire())
+        {
+            return;
+        }
+        var level = new LoggingLevelSwitch();
+        Log.Logger = new LoggerConfiguration().MinimumLevel.ControlledBy(level).WriteTo.Sink(new SessionLog()).CreateLogger();
+        Application.EnableVisualStyles();
+        Application.SetCompatibleTextRenderingDefault(false);
+        UiThread.Initialize();
+
+        var store = new SettingsStore();
+        var settings = store.Current;
+        // The bug report's debug log switch.
+        void Level() => level.MinimumLevel = settings.DebugLogging ? LogEventLevel.Debug : LogEventLevel.Information;
+        Level();
+        settings.PropertyChanged += (_, _) => Level();
+        Tr.Language = SettingsStore.EffectiveLanguage(settings.Language);
+        ThemeManager.Apply(settings.IsDarkTheme);
+        // Before the first window, so the agreement and update prompts find their string tables.
+        ComponentRegistry.LoadModules(typeof(Program).Assembly);
+        if (!AgreementWindow.EnsureAccepted(settings))
+        {
+            return;
+        }
+
+        var licenses = new LicenseService(store, new HttpClient(new LicenseServerStandIn()));
+        var update = UpdateCheck.Begin(args);
+        if (UpdateCheck.PromptAndStart(update, licenses.VerifyAsync()!, settings))
+        {
+            return;
+        }
+
+        var ads = new AdService(store, new HttpClient(new AdServerStandIn()));
+        using var host = new HostBuilder().ConfigureServices(services => services.AddProgram(store, licenses, ads)).Build();
+        host.StartAsync().GetAwaiter().GetResult();
+
+        WindowManager.Initialize(host.Services);
+        var main = new MainWindow(host.Services);
+        WindowManager.MainForm = main;
+        host.Services.GetRequiredService<WebMirror>().Attach(main);
+        AppUpdater.CheckAsync = () => UpdateCheck.CheckNowAsync(store.Current);
+        AppUpdater.Ask = o => UpdateCheck.Ask(o.Version, o.Notes, o.Required);
+        AppUpdater.Start = o => UpdateCheck.StartUpdater(store.Current.UpdateSource, o.CloudflareOnly);
+        Application.Run(main);
+
+        host.StopAsync().GetAwaiter().GetResult();
+        Log.CloseAndFlush();
+    }
+
+    /// <summary>
+    /// The composition root: the settings, licence and ads made in <see cref="Main"/>, the back-end
+    /// clients' servers (stand-ins), the modules' services, then Core's and Functions'.
+    /// </summary>
+    internal static IServiceCollection AddProgram(this IServiceCollection services, SettingsStore store, ILicenseService licenses, IAdService ads) => services
+        .AddSingleton(store)
+        .AddSingleton(licenses)
+        .AddSingleton(ads)
+        .AddKeyedSingleton<HttpMessageHandler>("resources", new ResourceServerStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("bugreport", new BugReportServerStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("weather", new WeatherFeedStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("careercloud", new CareerCloudServerStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("flightdata", new FlightDataServerStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("pastore", new PaStoreStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("simbrief", new SimBriefServerStandIn())
+        .AddModules()
+        .AddQuadaTroCore()
+        .AddQuadaTroFunctions();
+}
