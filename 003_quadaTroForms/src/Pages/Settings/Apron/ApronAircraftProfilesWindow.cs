@@ -575,7 +575,7 @@ public sealed class ApronAircraftProfilesWindow : ToolWindow
         }
 
         var result = profiles.Import(json);
-        if (result.Kind == ApronImportKind.Error)
+        if (result.Kind is ApronImportKind.Error or ApronImportKind.Invalid)
         {
             status.Text = UiText.Raw(Tr.T("apron.profile.importFailed") + (string.IsNullOrEmpty(result.Error) ? "" : " (" + result.Error + ")"));
             return;
