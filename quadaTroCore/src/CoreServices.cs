@@ -8,6 +8,7 @@ using quadaTro.Core.Nav;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Pa;
 using quadaTro.Core.Replay;
+using quadaTro.Core.Panels;
 using quadaTro.Core.Security;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
@@ -15,6 +16,7 @@ using quadaTro.Core.State;
 using quadaTro.Core.Traffic;
 using quadaTro.Core.Web;
 using quadaTro.Engine.Sim;
+using quadaTro.PanelCapture;
 
 namespace quadaTro.Core;
 
@@ -55,6 +57,9 @@ public static class CoreServices
         services.AddSingleton<OfficialPaService>(sp => new OfficialPaService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("pastore"))));
         services.AddSingleton<ReplayStore>();
         services.AddSingleton<ReplayBackgroundRecording>();
+        services.AddSingleton<IPanelProfiles>(_ => new PanelProfiles());
+        services.AddSingleton<CaptureHost>();
+        services.AddSingleton<IPanelStream, PanelStream>();
         return services;
     }
 }

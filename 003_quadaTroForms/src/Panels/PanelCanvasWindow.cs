@@ -163,8 +163,8 @@ public sealed class PanelCanvasWindow : PanelWindowBase, IWindowArgs
                 foreach (var it in template.Items)
                 {
                     var dest = new RectangleF(it.X, it.Y, it.Width, it.Height);
-                    // Text items carry their source id in place of a panel id and have no crop.
-                    if (it.Type == PanelTemplateItemType.Text) items.Add(new CanvasItem(it.SourceId, RectangleF.Empty, dest));
+                    // Panel items carry the panel id as their source id and have no crop.
+                    if (it.Type == PanelTemplateItemType.Panel) items.Add(new CanvasItem(it.SourceId, RectangleF.Empty, dest));
                     else
                     {
                         var frag = profile.Fragments.FirstOrDefault(f => f.Id == it.SourceId);

@@ -12,7 +12,6 @@ using quadaTro.Core.State;
 using quadaTro.Core.Threading;
 using quadaTro.Core.Web;
 using Kind = quadaTro.Controls.Kind;
-using Timer = System.Windows.Forms.Timer;
 
 namespace quadaTro.Forms.Panels;
 

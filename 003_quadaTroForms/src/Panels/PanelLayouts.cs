@@ -186,7 +186,7 @@ public static class PanelLayouts
             if (askOwner != null)
             {
                 if (!Dialogs.Confirm(Tr.T("panel.profiles.screensChangedTitle"), Tr.T("panel.profiles.screensChanged"),
-                        Tr.T("panel.profiles.openAnyway"), owner: askOwner, focusNo: false))
+                        Tr.T("panel.profiles.openAnyway"), owner: askOwner))
                 {
                     return false;
                 }

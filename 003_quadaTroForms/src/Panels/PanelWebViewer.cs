@@ -318,9 +318,9 @@ internal sealed class PanelWebViewer : IHostedService
         private readonly Dictionary<int, DateTime> failedHoldUntil = new();
         private int overwrites;
         private int calmWindows;
-        private Timer adaptTimer;
+        private System.Threading.Timer adaptTimer;
         // Liveness: a ping every PingIntervalMs; too many missed pongs close the socket.
-        private Timer pingTimer;
+        private System.Threading.Timer pingTimer;
         private int lastPongs;
         private int missedPongs;
         private bool stopped;
@@ -349,7 +349,7 @@ internal sealed class PanelWebViewer : IHostedService
             }.Start();
             // Independent of stream events: the encoder can slip below its cap while the panel
             // window never changes (static image), and no event would ever rescue that cap.
-            adaptTimer = new Timer(
+            adaptTimer = new System.Threading.Timer(
                 _ =>
                 {
                     Adapt();
@@ -358,7 +358,7 @@ internal sealed class PanelWebViewer : IHostedService
                 null,
                 1000,
                 1000);
-            pingTimer = new Timer(_ => Ping(), null, PingIntervalMs, PingIntervalMs);
+            pingTimer = new System.Threading.Timer(_ => Ping(), null, PingIntervalMs, PingIntervalMs);
         }
 
         // More than PingMissTolerance ticks without a pong close the socket; the ping itself goes

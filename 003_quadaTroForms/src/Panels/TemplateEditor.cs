@@ -174,11 +174,11 @@ internal sealed class TemplateEditor : SkElement {
     }
 
     /// <summary>
-    /// An asset item names its source directly, and a fragment item goes through its fragment's
+    /// A panel item names its source directly, and a fragment item goes through its fragment's
     /// PanelId. An empty result means the fragment was not found.
     /// </summary>
     private string PanelOf(PanelTemplateItem it)
-        => it.Type == PanelTemplateItemType.Asset ? it.SourceId
+        => it.Type == PanelTemplateItemType.Panel ? it.SourceId
             : profile?.Fragments.FirstOrDefault(f => f.Id == it.SourceId)?.PanelId ?? "";
 
     private string NameOf(PanelTemplateItem it)

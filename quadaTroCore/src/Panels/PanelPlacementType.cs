@@ -1,0 +1,4 @@
+namespace quadaTro.Core.Panels;
+
+/// <summary>What a layout window shows.</summary>
+public enum PanelPlacementType { Panel, Fragment, Template }
