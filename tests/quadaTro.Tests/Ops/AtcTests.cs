@@ -40,8 +40,8 @@ public class AtcTests
         Assert.True(scope.Until(() => AtcComms.Current.Lines.Count == 2));
         var lines = AtcComms.Current.Lines;
         Assert.Equal((AtcLineKind.Pilot, AtcLineKind.Controller), (lines[0].Kind, lines[1].Kind));
-        Assert.Contains("JAL123", lines[0].Text);
-        Assert.Contains("runway 34R", lines[1].Text);
+        Assert.Equal(("JAL123", "Tokyo Delivery", "121.875"), (lines[0].Byline, lines[1].Station, lines[1].StationFrequency));
+        Assert.Equal("atc.say.clearance.atc", lines[1].Text);
         Assert.True(AtcComms.Current.Cpdlc!.HasIfrClearance);
         // The clearance is given once: the menu no longer offers it.
         Assert.Equal(AtcSubmitOutcome.MenuChanged, await atc.SubmitAsync(request));

@@ -45,8 +45,6 @@ internal sealed class OpsScope : IDisposable
 
     public OpsScope(HttpMessageHandler? simbrief = null, HttpMessageHandler? flightData = null)
     {
-        // The pages' string table, which also holds the phrases the functions build at run time.
-        quadaTro.Core.I18n.Tr.Register(typeof(quadaTro.Forms.PageBase).Assembly);
         Directory.CreateDirectory(Path.Combine(Dir, "navdata"));
         File.WriteAllText(Path.Combine(Dir, "navdata", "airports.json"), NavJson);
         File.WriteAllText(Path.Combine(Dir, "airlines.json"),
