@@ -13,10 +13,13 @@ using quadaTro.Backend;
 using quadaTro.Core;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Replay;
+using quadaTro.Core.Settings;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
 using quadaTro.Functions;
+using quadaTro.Functions.Apron.Packs;
 using quadaTro.ReplayHost;
+using quadaTro.ReplayHost.Replay;
 using Xunit;
 
 namespace quadaTro.Tests.Replay;
@@ -51,6 +54,10 @@ public sealed class ReplayServiceTests : IDisposable
 
     public void Dispose()
     {
+        // The engines let go of the simulator before it goes: an engine told the simulator quit
+        // aborts its own thread, which Mono may not survive.
+        settings.Current.RecordingEnabled = false;
+        replay.Pause().GetAwaiter().GetResult();
         host.Services.GetRequiredService<ISimHost>().Stop();
         host.StopAsync().GetAwaiter().GetResult();
         host.Dispose();
@@ -206,7 +213,7 @@ public sealed class ReplayServiceTests : IDisposable
     [Fact]
     public async Task Saved_options_read_back_and_a_partial_or_broken_file_keeps_the_defaults()
     {
-        string file = ReplayHost.Replay.ReplayOptionsFile.FilePath;
+        string file = ReplayOptionsFile.FilePath;
         byte[]? before = File.Exists(file) ? File.ReadAllBytes(file) : null;
         try
         {
@@ -220,22 +227,33 @@ public sealed class ReplayServiceTests : IDisposable
             o.CameraCycleOrder = new List<string> { "Cockpit", "Drone" };
             o.AudioInputDevice = "Headset";
             await replay.SaveOptions();
-            var json = System.Text.Json.JsonSerializer.Serialize(o, quadaTro.Core.Settings.SettingsJson.Options);
-            Assert.Equal(json, System.Text.Json.JsonSerializer.Serialize(ReplayHost.Replay.ReplayOptionsFile.Load(), quadaTro.Core.Settings.SettingsJson.Options));
+            var json = System.Text.Json.JsonSerializer.Serialize(o, SettingsJson.Options);
+            Assert.Equal(json, System.Text.Json.JsonSerializer.Serialize(ReplayOptionsFile.Load(), SettingsJson.Options));
 
             File.WriteAllText(file, "{ \"frameRate\": 24, \"sampleRate\": \"NoSuchRate\" }");
-            var partial = ReplayHost.Replay.ReplayOptionsFile.Load();
+            var partial = ReplayOptionsFile.Load();
             Assert.Equal(24, partial.FrameRate);
             Assert.Equal(ReplaySampleRate.Frame, partial.SampleRate);
             Assert.True(partial.FrameRateAuto);
 
             File.WriteAllText(file, "not json");
-            Assert.Equal(30, ReplayHost.Replay.ReplayOptionsFile.Load().FrameRate);
+            Assert.Equal(30, ReplayOptionsFile.Load().FrameRate);
         }
         finally
         {
             if (before != null) File.WriteAllBytes(file, before);
             else File.Delete(file);
         }
+    }
+
+    [Fact]
+    public void A_subscription_syncs_the_camera_bridge_package_and_no_Community_folder_fails_it()
+    {
+        var packs = host.Services.GetRequiredService<ContentPacksService>();
+        Assert.Equal(ContentPackState.NeverDownloaded, packs.Status(ReplayService.BridgePackage).State);
+
+        License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
+        Assert.True(Soon(() => packs.Status(ReplayService.BridgePackage).State == ContentPackState.Failed));
+        Assert.Contains("Community folder", packs.Status(ReplayService.BridgePackage).Error);
     }
 }
