@@ -4,6 +4,7 @@ using Microsoft.Extensions.Hosting;
 using quadaTro.App.Shell;
 using quadaTro.Backend;
 using quadaTro.PlanService;
+using quadaTro.ReplayHost;
 using quadaTro.Controls;
 using quadaTro.Core;
 using quadaTro.Core.Ads;
@@ -48,7 +49,7 @@ internal static class Program
         Tr.Language = SettingsStore.EffectiveLanguage(settings.Language);
         ThemeManager.Apply(settings.IsDarkTheme);
         // Before the first window, so the agreement and update prompts find their string tables.
-        ComponentRegistry.LoadModules(typeof(Program).Assembly);
+        ComponentRegistry.LoadModules(typeof(Program).Assembly, typeof(ReplayServiceCollectionExtensions).Assembly);
         if (!AgreementWindow.EnsureAccepted(settings))
         {
             return;
@@ -95,6 +96,7 @@ internal static class Program
         .AddKeyedSingleton<HttpMessageHandler>("pastore", new PaStoreStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("simbrief", new SimBriefServerStandIn())
         .AddModules()
+        .AddQuadaTroReplay()
         .AddQuadaTroCore()
         .AddQuadaTroFunctions();
 }
