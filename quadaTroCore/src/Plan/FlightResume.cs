@@ -17,9 +17,18 @@ public static class FlightResume
     private static readonly Dictionary<string, (Func<ResumeCodec, JsonNode?> Capture, Action<JsonNode, ResumeCodec> Restore)> parts = new(StringComparer.Ordinal);
     private static bool loaded;
     private static ResumeSnapshot? pending;
+    private static string filePath = Path.Combine(AppData.Root, "resume.json");
 
-    /// <summary>Where the snapshot is saved between runs.</summary>
-    public static string FilePath { get; set; } = Path.Combine(AppData.Root, "resume.json");
+    /// <summary>Where the snapshot is saved between runs; <see cref="Pending"/> is read from here.</summary>
+    public static string FilePath
+    {
+        get => filePath;
+        set
+        {
+            filePath = value;
+            loaded = false;
+        }
+    }
 
     /// <summary>Whether a flight runs now (set by the main window).</summary>
     public static Func<bool>? IsFlightRunning { get; set; }
