@@ -52,6 +52,7 @@ public static class CoreServices
         services.AddSingleton<IAirlineDirectory, AirlineDirectory>();
         services.AddSingleton<INavData, NavData>();
         services.AddSingleton<IGsxState, GsxState>();
+        services.AddSingleton<IGsxInstallation, GsxInstallation>();
         services.AddSingleton(sp => new MyBriefLink(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
         services.AddSingleton(sp => new LiveTrafficStore(sp.GetRequiredService<SettingsStore>(), sp.GetRequiredService<ISimHost>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("flightdata"))));
         services.AddSingleton<OfficialPaService>(sp => new OfficialPaService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("pastore"))));

@@ -1,3 +1,6 @@
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using quadaTro.Core.Data;
 using quadaTro.Core.Gsx;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Sim;
@@ -18,6 +21,9 @@ public sealed class GroundCommsModule : IDisposable
     /// <summary>The pause between two lines of an exchange.</summary>
     internal static TimeSpan LineGap = TimeSpan.FromMilliseconds(1500);
 
+    /// <summary>Where the aircraft profiles (profiles/*.json), the pilot's overrides and the patch guards are kept.</summary>
+    internal static string Folder = Path.Combine(AppData.Directory, "groundcomms");
+
     private readonly SettingsStore settings;
     private readonly ISimHost host;
     private readonly IGsxState gsx;
@@ -27,6 +33,8 @@ public sealed class GroundCommsModule : IDisposable
     private GroundScenario? last;
     private int speaking;
     private GroundCommsStatus status;
+    private List<(GroundProfile Profile, string[] Match)>? profiles;
+    private string? profileKey;
 
     public GroundCommsModule(SettingsStore settings, ISimHost host, IGsxState gsx)
     {
@@ -35,6 +43,9 @@ public sealed class GroundCommsModule : IDisposable
         this.gsx = gsx;
         onGround = host.Var("S:SIM ON GROUND|Bool");
         ActionPrompt = new GsxActionPromptWatcher(host);
+        AircraftOverrides = new AircraftOverrides(Path.Combine(Folder, "overrides.json"));
+        FilePatch = new GsxFilePatch(Path.Combine(Folder, "patch"));
+        Bounce = new GsxVerbosityBounce(gsx);
         gsx.Changed += (_, _) => OnGsxChanged();
         host.StateChanged += (_, _) => CheckStatus();
         settings.Current.PropertyChanged += (_, _) => CheckStatus();
@@ -45,6 +56,46 @@ public sealed class GroundCommsModule : IDisposable
 
     /// <summary>GSX menus waiting for the pilot.</summary>
     public GsxActionPromptWatcher ActionPrompt { get; }
+
+    public AircraftOverrides AircraftOverrides { get; }
+    public GroundAlertGate AlertGate { get; } = new();
+    public GsxVerbosityBounce Bounce { get; }
+    public GsxFilePatch FilePatch { get; }
+    public GsxMessageSuppressor Suppressor { get; } = new();
+
+    /// <summary>The loaded aircraft, as the simulator names it; empty while none.</summary>
+    public string AircraftFolder => host.AircraftTitle;
+
+    /// <summary>The key the pilot's overrides are kept under: the aircraft's ICAO type; null while no aircraft is loaded.</summary>
+    public string? OverrideKey => host.State == SimConnectionState.Connected && host.AtcModel.Length > 0 ? host.AtcModel : null;
+
+    /// <summary>The profile for the loaded aircraft: the first whose "match" names its type or a word of its title.</summary>
+    public GroundProfile? BaseProfile
+    {
+        get
+        {
+            if (OverrideKey is not { } type) return null;
+            var title = host.AircraftTitle;
+            return Profiles().FirstOrDefault(p => p.Match.Any(m => m.Equals(type, StringComparison.OrdinalIgnoreCase)
+                || title.IndexOf(m, StringComparison.OrdinalIgnoreCase) >= 0)).Profile;
+        }
+    }
+
+    /// <summary>The base profile with the pilot's overrides on top; null while no aircraft is loaded.</summary>
+    public GroundProfile? Profile
+    {
+        get
+        {
+            if (OverrideKey is not { } key) return null;
+            var baseProfile = BaseProfile;
+            var merged = baseProfile?.Properties.DeepClone() as JsonObject ?? new JsonObject();
+            foreach (var pair in AircraftOverrides.Properties(key)) merged[pair.Key] = pair.Value?.DeepClone();
+            return new GroundProfile(baseProfile?.Name ?? AircraftFolder, merged);
+        }
+    }
+
+    /// <summary>Raised when another aircraft is loaded.</summary>
+    public event Action<GroundProfile?>? ProfileChanged;
 
     /// <summary>The crew is told to start one engine only for the taxi.</summary>
     public bool SingleEngineTaxi { get; set; }
@@ -67,8 +118,34 @@ public sealed class GroundCommsModule : IDisposable
     /// <summary>Says the last exchange again; false when there is none or the crew cannot talk now.</summary>
     public bool ReplayLastScenario() => last != null && Play(last);
 
+    private List<(GroundProfile Profile, string[] Match)> Profiles()
+    {
+        if (profiles != null) return profiles;
+        var list = new List<(GroundProfile, string[])>();
+        var folder = Path.Combine(Folder, "profiles");
+        if (Directory.Exists(folder))
+            foreach (var file in Directory.GetFiles(folder, "*.json").OrderBy(f => f, StringComparer.OrdinalIgnoreCase))
+            {
+                try
+                {
+                    if (JsonNode.Parse(File.ReadAllText(file)) is not JsonObject o) continue;
+                    var match = (o["match"] as JsonArray)?.Select(m => m?.ToString() ?? "").Where(m => m.Length > 0).ToArray() ?? [];
+                    list.Add((new GroundProfile(o["name"]?.ToString() ?? Path.GetFileNameWithoutExtension(file), o["properties"] as JsonObject ?? new JsonObject()), match));
+                }
+                catch (Exception e) when (e is IOException or JsonException) { }
+            }
+        return profiles = list;
+    }
+
     private void CheckStatus()
     {
+        var key = OverrideKey;
+        if (key != profileKey)
+        {
+            profileKey = key;
+            ProfileChanged?.Invoke(Profile);
+        }
+        Suppressor.Set(settings.Current.C2gSuppressGsxMessages && Status == GroundCommsStatus.Active);
         var now = Status;
         if (now == status) return;
         status = now;

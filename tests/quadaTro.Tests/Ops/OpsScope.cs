@@ -27,7 +27,10 @@ internal sealed class OpsScope : IDisposable
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "quadaTro-ops-" + Guid.NewGuid().ToString("N"));
     public readonly ServiceProvider Services;
     public readonly SettingsStore Store;
-    public readonly SimulatorStandIn Sim = SimulatorStandIn.Reset();
+    private SimulatorStandIn? sim;
+
+    /// <summary>The simulator stand-in, reset on first use (it is process-wide).</summary>
+    public SimulatorStandIn Sim => sim ??= SimulatorStandIn.Reset();
 
     /// <summary>Two airports: RJTT with runways, frequencies and procedures, RJAA with a runway.</summary>
     public const string NavJson = """
@@ -54,6 +57,7 @@ internal sealed class OpsScope : IDisposable
         services.AddSingleton(Store);
         services.AddSingleton<INavData>(new NavData(Path.Combine(Dir, "navdata", "airports.json")));
         services.AddSingleton<IAirlineDirectory>(new AirlineDirectory(Path.Combine(Dir, "airlines.json")));
+        new quadaTro.Forms.Overlays.OverlaysModule().ConfigureServices(services);
         services.AddKeyedSingleton<HttpMessageHandler>("simbrief", simbrief ?? new SimBriefServerStandIn());
         services.AddKeyedSingleton<HttpMessageHandler>("flightdata", flightData ?? new FlightDataServerStandIn());
         foreach (var key in new[] { "bugreport", "careercloud", "packs", "resources", "weather", "pastore" })
@@ -68,6 +72,7 @@ internal sealed class OpsScope : IDisposable
     public ISimHost Connect(Func<bool>? until = null)
     {
         var host = Get<ISimHost>();
+        _ = Sim;
         host.Start();
         Until(() => host.State == SimConnectionState.Connected && (until?.Invoke() ?? true));
         return host;
@@ -91,7 +96,7 @@ internal sealed class OpsScope : IDisposable
     {
         Get<ISimHost>().Stop();
         Services.Dispose();
-        Sim.Quit();
+        sim?.Quit();
         SimBrief.Set(null);
         try { Directory.Delete(Dir, true); } catch (IOException) { }
     }
