@@ -96,3 +96,26 @@ public class PageTests
         page.OnDeactivated();
     }
 }
+
+[Collection("Simulator stand-in")]
+public class MapViewTests
+{
+    [Fact]
+    public void Without_its_page_or_the_browser_runtime_the_map_explains_itself()
+    {
+        var map = new MapView();
+        using var surface = new SkSurface { Size = new System.Drawing.Size(400, 300), Content = map };
+        surface.CreateControl();
+        _ = surface.Handle;
+        surface.UpdateLayout();
+        var fallback = map.Children[1];
+        for (var i = 0; i < 50 && !fallback.Visible; i++)
+        {
+            System.Windows.Forms.Application.DoEvents();
+            System.Threading.Thread.Sleep(20);
+        }
+        Assert.True(fallback.Visible);
+        var alert = PageTests.All<SkAlert>(map).Single();
+        Assert.Contains(alert.Text.ToString(), new[] { "map.resourcesMissing", "map.runtimeMissing", "map.initFailed" }.Select(quadaTro.Core.I18n.Tr.T));
+    }
+}
