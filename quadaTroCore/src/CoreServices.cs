@@ -38,6 +38,9 @@ public static class CoreServices
         services.AddSingleton<FlightScoreStore>();
         services.AddSingleton<LandingStore>();
         services.AddSingleton<VideoStore>();
+        services.AddSingleton<ChecklistStore>();
+        services.AddSingleton<FlightLogStore>();
+        services.AddSingleton<LandingRecordingStore>();
         services.AddSingleton<ISimHost, SimHost>();
         services.AddSingleton<IWebAccess, WebAccess>();
         services.AddSingleton<IEncryptedFiles, EncryptedFiles>();

@@ -10,6 +10,7 @@ using quadaTro.Functions.Airport;
 using quadaTro.Functions.Atc;
 using quadaTro.Functions.Cabin.Sim;
 using quadaTro.Functions.Career;
+using quadaTro.Functions.Checklist;
 using quadaTro.Functions.Apron;
 using quadaTro.Functions.Apron.Packs;
 using quadaTro.Functions.Diagnostics;
@@ -17,6 +18,7 @@ using quadaTro.Functions.FirstOfficer;
 using quadaTro.Functions.History;
 using quadaTro.Functions.FlightPath;
 using quadaTro.Functions.GroundComms;
+using quadaTro.Functions.Landing;
 using quadaTro.Functions.Phase;
 using quadaTro.Functions.Plan;
 using quadaTro.Functions.Pa;
@@ -30,7 +32,7 @@ namespace quadaTro.Functions;
 
 /// <summary>
 /// The Functions services for the container. Back-end clients take their
-/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather", "careercloud", "packs", "simbrief", "flightdata") that the
+/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather", "careercloud", "packs", "simbrief", "flightdata", "historycloud") that the
 /// composition root registers.
 /// </summary>
 public static class FunctionsServices
@@ -68,6 +70,11 @@ public static class FunctionsServices
         services.AddSingleton<PaTexts>();
         services.AddSingleton<PaFunctions>();
         services.AddSingleton<CabinSimModule>();
+        services.AddSingleton<FlightScoring>();
+        services.AddSingleton<LandingAnalyzer>();
+        services.AddSingleton<ChecklistFunctions>();
+        services.AddHostedService<FlightTracking>();
+        services.AddSingleton<HistoryCloud>(sp => new HistoryCloud(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("historycloud"))));
         services.AddSingleton<FlightLogFunctions>();
         return services;
     }

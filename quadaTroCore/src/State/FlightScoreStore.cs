@@ -2,7 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace quadaTro.Core.State;
 
-/// <summary>The score of the flight being flown, as the scoring fills it.</summary>
+/// <summary>The score and the altitude/speed profile of the flight being flown, as the scoring fills them.</summary>
 public sealed class FlightScoreStore : ObservableObject
 {
     private FlightScoreReport? score;
@@ -13,6 +13,3 @@ public sealed class FlightScoreStore : ObservableObject
     /// <summary>The flight's altitude and speeds, one point per sample, by minutes since take-off.</summary>
     public IReadOnlyList<FlightProfilePoint> Profile { get => profile; set => SetProperty(ref profile, value ?? []); }
 }
-
-/// <summary>One sample of the flight profile: feet and knots.</summary>
-public sealed record FlightProfilePoint(double Minute, double Altitude, double GroundAltitude, double GroundSpeed, double IndicatedAirspeed, double TrueAirspeed);

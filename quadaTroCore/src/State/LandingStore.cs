@@ -2,7 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace quadaTro.Core.State;
 
-/// <summary>The analysis of the last landing.</summary>
+/// <summary>The analysis of the last landing; null before one, and again once the aircraft takes off.</summary>
 public sealed class LandingStore : ObservableObject
 {
     private LandingAnalysis? analysis;

@@ -184,7 +184,7 @@ namespace quadaTro.Forms.Pages.Flight
             resetAll.Click += (s, e) =>
             {
                 if (Dialogs.Confirm(Tr.T("checklistResetAll"), Tr.T("flight.checklist.resetAllConfirm"),
-                    Tr.T("checklistResetAll"), form: FindForm()))
+                    Tr.T("checklistResetAll"), owner: FindForm()))
                     functions.ResetAll();
             };
             var actions = new WrapPanel { Uniform = false, Stretch = false, Gap = 4f, LineGap = 4f };

@@ -94,7 +94,7 @@ namespace quadaTro.Forms.Pages.History
             overallBox = new Flex { Gap = 4 };
             overallBox.Add(total, FlexSize.Px(38), 0);
             overallBox.Add(box, FlexSize.Fill(), 0);
-            landingView = new LandingAnalysisView(scoring: true)
+            landingView = new LandingAnalysisView(compact: true)
             {
                 Visible = false,
                 EmptyTitle = "history.noLanding",

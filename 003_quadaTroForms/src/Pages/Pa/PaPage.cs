@@ -127,7 +127,7 @@ public sealed class PaPage : PageBase
         chime.SelectedChanged += (_, index) => Edit(item => item.Chime = (PaChime)index);
         // Option 0 is "none" and option n is track n-1, so the bgm indices are shifted by one
         // against PaCatalog.BgmNames.
-        bgm.SetOptions(new[] { "paPage.none" }.Concat(PaCatalog.BgmNames.Select(UiText.Raw)), 0);
+        bgm.SetOptions(new UiText[] { "paPage.none" }.Concat(PaCatalog.BgmNames.Select(UiText.Raw)), 0);
         bgm.SelectedChanged += (_, index) => Edit(item =>
         {
             // When index is 0, BgmTrack is left as it was, so turning music back on can show the

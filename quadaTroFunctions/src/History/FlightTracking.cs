@@ -1,0 +1,20 @@
+using Microsoft.Extensions.Hosting;
+using quadaTro.Functions.Checklist;
+using quadaTro.Functions.Landing;
+
+namespace quadaTro.Functions.History;
+
+/// <summary>
+/// Starts following the flight when the program starts: the scoring, the landing analysis and the
+/// checklists listen to the simulator's readouts from their creation on.
+/// </summary>
+public sealed class FlightTracking : IHostedService
+{
+    public FlightTracking(FlightScoring scoring, LandingAnalyzer landing, ChecklistFunctions checklist)
+    {
+    }
+
+    public Task StartAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+
+    public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+}
