@@ -76,6 +76,7 @@ public static class FunctionsServices
         services.AddHostedService<FlightTracking>();
         services.AddSingleton<HistoryCloud>(sp => new HistoryCloud(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("historycloud"))));
         services.AddSingleton<FlightLogFunctions>();
+        services.AddSingleton<LandingRecordingFunctions>();
         return services;
     }
 }

@@ -5,6 +5,7 @@ using quadaTro.Core.I18n;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
+using quadaTro.Functions.History;
 using quadaTro.Functions.Plan;
 using Serilog;
 
@@ -25,9 +26,10 @@ public sealed partial class CareerFunctions
     private readonly FlightRuntimeStore runtime;
     private readonly FlightScoreStore scores;
     private readonly LandingStore landings;
+    private readonly FlightLogFunctions flightLog;
 
     public CareerFunctions(CareerStore store, CareerEngine engine, CareerData data, CareerCloud cloud, PlanFunctions plans,
-        ISimHost sim, FlightRuntimeStore runtime, FlightScoreStore scores, LandingStore landings)
+        ISimHost sim, FlightRuntimeStore runtime, FlightScoreStore scores, LandingStore landings, FlightLogFunctions flightLog)
     {
         this.store = store;
         Engine = engine;
@@ -38,6 +40,7 @@ public sealed partial class CareerFunctions
         this.runtime = runtime;
         this.scores = scores;
         this.landings = landings;
+        this.flightLog = flightLog;
     }
 
     public CareerEngine Engine { get; }
@@ -260,6 +263,8 @@ public sealed partial class CareerFunctions
         var kind = SubmitKind;
         var report = FlightReport(out var missing);
         if (report == null) return (BackendResultKind.DispatchMissing, Report(CareerResult.Fail("noFlightData")), missing);
+        // The submitted flight goes into the logbook, a career one marked as such.
+        await flightLog.SubmitAsync(kind != CareerSubmitKind.None);
         switch (kind)
         {
             case CareerSubmitKind.Exam:
@@ -291,8 +296,8 @@ public sealed partial class CareerFunctions
         foreach (var row in score.Rows)
         {
             if (row.Kind == ScoreRowKind.PenaltySection) section = row.Key;
-            else if (row.Kind == ScoreRowKind.Penalty && row.Score < 0)
-                fines.Add(new CareerSettlement.Item { Key = row.Key, Category = section, Amount = -row.Score * FinePerPoint });
+            else if (row.Kind == ScoreRowKind.Penalty && row.Score > 0)
+                fines.Add(new CareerSettlement.Item { Key = row.Key, Category = section, Amount = row.Score * FinePerPoint });
         }
         return new CareerFlightReport
         {

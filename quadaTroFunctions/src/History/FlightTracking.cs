@@ -5,12 +5,13 @@ using quadaTro.Functions.Landing;
 namespace quadaTro.Functions.History;
 
 /// <summary>
-/// Starts following the flight when the program starts: the scoring, the landing analysis and the
-/// checklists listen to the simulator's readouts from their creation on.
+/// Starts following the flight when the program starts: the scoring, the landing analysis, the
+/// checklists and the landing recorder listen to the simulator's readouts from their creation on.
 /// </summary>
 public sealed class FlightTracking : IHostedService
 {
-    public FlightTracking(FlightScoring scoring, LandingAnalyzer landing, ChecklistFunctions checklist)
+    public FlightTracking(FlightScoring scoring, LandingAnalyzer landing, ChecklistFunctions checklist,
+        LandingRecordingFunctions recorder)
     {
     }
 

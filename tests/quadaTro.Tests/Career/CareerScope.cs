@@ -30,6 +30,7 @@ internal sealed class CareerScope : IDisposable
         services.AddQuadaTroCore();
         services.AddQuadaTroFunctions();
         services.AddKeyedSingleton<HttpMessageHandler>("careercloud", new CareerCloudServerStandIn());
+        services.AddKeyedSingleton<HttpMessageHandler>("historycloud", new HistoryCloudServerStandIn());
         services.AddKeyedSingleton<HttpMessageHandler>("simbrief", new SimBriefServerStandIn());
         services.AddKeyedSingleton<HttpMessageHandler>("flightdata", new FlightDataServerStandIn());
         services.AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn());
