@@ -199,7 +199,8 @@ internal sealed class FlightStats
         {
             if (wasAirborne) Landed = true;
             wasAirborne = climbingOut = false;
-            if (s.Phase is FlightPhaseFunctions.TaxiOut or FlightPhaseFunctions.TaxiIn)
+            // From 40 kt on, the aircraft is rolling for take-off, as the phase logic counts it.
+            if (s.Phase is FlightPhaseFunctions.TaxiOut or FlightPhaseFunctions.TaxiIn && s.GroundSpeed < 40)
             {
                 TaxiSeen = true;
                 TaxiMaxGs = Math.Max(TaxiMaxGs, s.GroundSpeed);
