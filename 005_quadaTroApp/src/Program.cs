@@ -91,6 +91,7 @@ internal static class Program
         .AddKeyedSingleton<HttpMessageHandler>("bugreport", new BugReportServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("weather", new WeatherFeedStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("careercloud", new CareerCloudServerStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("historycloud", new HistoryCloudServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("flightdata", new FlightDataServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("pastore", new PaStoreStandIn())
