@@ -23,9 +23,11 @@ public enum SkFrameFit { Contain, Stretch, Native, FillCrop, OneToOne = Native }
 public enum SkStripStyle
 {
     Tabs, Nav, Segmented,
-    Bevel, Blocks, Box, Button, Buttons, Folder, LatticeFill, Neutral, Panel, Pill, Pills, Rail, Row, Soft,
+    Bevel, Blocks, Box, Button, Buttons, Folder, LatticeFill, Neutral, Panel, Pill, Pills, Rail, Row,
     StaggeredIcons, Subtle, Theme, Underline,
     Tab = Tabs, Segment = Segmented,
+    /// <summary>The career page's module list: a side column like <see cref="Nav"/>.</summary>
+    Soft = Nav,
 }
 
 public enum SkRemotePointer { Move, Down, Up, Cancel }

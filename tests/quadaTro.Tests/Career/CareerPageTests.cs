@@ -208,6 +208,9 @@ public sealed class CareerPageTests : IDisposable
     public void Every_module_shows_the_save()
     {
         var s = SetUpThroughThePage();
+        Module(0);
+        var modules = Field<SkTabStrip>(page, "modules");
+        Assert.True(modules.Bounds.Height > modules.Bounds.Width, "the modules stand in the left column");
         for (var i = 0; i < 10; i++)
         {
             Module(i);
