@@ -1,8 +1,6 @@
 /* Stand-in for shcore.dll, the Windows DPI library: every monitor reports the standard 96 dpi.
    Built as libshcore.dll.so. */
-#include <stdint.h>
-
-int GetDpiForMonitor(intptr_t monitor, int type, unsigned *dpiX, unsigned *dpiY)
+int GetDpiForMonitor(long monitor, int type, unsigned *dpiX, unsigned *dpiY)
 {
     if (dpiX) *dpiX = 96;
     if (dpiY) *dpiY = 96;

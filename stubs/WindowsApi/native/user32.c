@@ -1,11 +1,8 @@
 /* Stand-in for user32.dll, the Windows window manager library: the entry points the program's
    files DllImport, with neutral answers. Windows is the program's host; under Mono the windows
    belong to Mono's own X11 driver, so nothing here reaches them. Built as libuser32.dll.so. */
-#include <stdint.h>
-#include <string.h>
-
-typedef intptr_t HANDLE;
-typedef uint16_t WCHAR;
+typedef long HANDLE; /* pointer-sized on the LP64 systems Mono runs on */
+typedef unsigned short WCHAR;
 
 /* Registered message names get the numbers Windows hands out (0xC000 to 0xFFFF), one per name. */
 #define MAX_MESSAGES 64
@@ -13,15 +10,21 @@ typedef uint16_t WCHAR;
 static WCHAR names[MAX_MESSAGES][MAX_NAME];
 static int count;
 
+static int same(const WCHAR *a, const WCHAR *b, int n)
+{
+    for (int i = 0; i < n; i++) if (a[i] != b[i]) return 0;
+    return a[n] == 0;
+}
+
 int RegisterWindowMessageW(const WCHAR *name)
 {
     if (name == 0) return 0;
-    size_t n = 0;
+    int n = 0;
     while (name[n] && n < MAX_NAME - 1) n++;
     for (int i = 0; i < count; i++)
-        if (memcmp(names[i], name, n * sizeof(WCHAR)) == 0 && names[i][n] == 0) return 0xC000 + i;
+        if (same(names[i], name, n)) return 0xC000 + i;
     if (count == MAX_MESSAGES) return 0;
-    memcpy(names[count], name, n * sizeof(WCHAR));
+    for (int i = 0; i < n; i++) names[count][i] = name[i];
     names[count][n] = 0;
     return 0xC000 + count++;
 }
