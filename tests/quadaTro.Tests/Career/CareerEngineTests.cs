@@ -488,4 +488,89 @@ public sealed class CareerEngineTests
         Assert.Equal(new[] { "United States" }, st.Countries);
         Assert.Equal(new[] { "NA" }, st.Continents);
     }
+
+    [Fact]
+    public void A_weekly_challenge_counts_the_weeks_legs_and_pays_once_when_claimed()
+    {
+        var s = world.LicensedPilot();
+        s.WeeklyChallenges = [new WeeklyChallenge { Template = "airports", Target = 1, RewardType = "energy", RewardValue = 2 }];
+        Assert.Equal("notUnlocked", Engine.ClaimChallenge(s, "airports").Code);
+        var leg = world.StartFirstLeg(s);
+
+        Engine.Settle(s, CareerWorld.Flight(80, 80, leg.Arr));
+
+        Assert.True(s.WeeklyChallenges[0].Completed);
+        Assert.Equal(1, CareerEngine.ClaimableChallenges(s));
+        Assert.Contains(s.Mail, m => m.Command == "claimChallenge" && m.CommandArg == "airports");
+        Assert.True(Engine.ClaimChallenge(s, "airports").Success);
+        Assert.Equal(2, s.PurchasedEnergyDrinks);
+        Assert.Equal("alreadyClaimed", Engine.ClaimChallenge(s, "airports").Code);
+    }
+
+    [Fact]
+    public void A_new_week_brings_new_challenges()
+    {
+        var s = world.NewPilot();
+        var week = s.ChallengeWeek;
+        s.WeeklyChallenges[0].Progress = 1;
+
+        world.Now = world.Now.AddDays(7);
+        Engine.Tick(s);
+
+        Assert.NotEqual(week, s.ChallengeWeek);
+        Assert.Equal(3, s.WeeklyChallenges.Count);
+        Assert.All(s.WeeklyChallenges, c => Assert.Equal(0, c.Progress));
+    }
+
+    [Fact]
+    public void An_accepted_mission_is_flown_next_and_pays_its_bonus_before_the_deadline()
+    {
+        var s = world.LicensedPilot();
+        world.Engine.MissionChance = 1;
+        var leg = world.StartFirstLeg(s);
+        Engine.Settle(s, CareerWorld.Flight(80, 80, leg.Arr));
+        var mission = Assert.Single(s.Missions);
+        Assert.Equal("offered", mission.Status);
+        Assert.Equal(s.CurrentLocation, mission.Dep);
+
+        Assert.True(Engine.AcceptMission(s, mission.Id).Success);
+        var next = CareerEngine.ActiveLeg(s)!;
+        Assert.Equal(mission.FlightNo, next.FlightNo);
+        Assert.True(s.JobScheduleLegs[s.JobScheduleLegs.IndexOf(next) + 1].Positioning);
+
+        Engine.StartLeg(s, false);
+        var t = Engine.Settle(s, CareerWorld.Flight(80, 80, mission.Arr));
+
+        Assert.True(t.MissionSucceeded);
+        Assert.Equal(mission.Bonus, t.MissionBonus);
+        Assert.Equal("succeeded", mission.Status);
+    }
+
+    [Fact]
+    public void An_offered_mission_runs_out_at_its_deadline()
+    {
+        var s = world.LicensedPilot();
+        world.Engine.MissionChance = 1;
+        var leg = world.StartFirstLeg(s);
+        Engine.Settle(s, CareerWorld.Flight(80, 80, leg.Arr));
+
+        world.Now = world.Now.AddHours(49);
+        Engine.Tick(s);
+
+        Assert.Equal("expired", s.Missions.Single().Status);
+        Assert.Equal("missionClosed", Engine.AcceptMission(s, s.Missions.Single().Id).Code);
+    }
+
+    [Fact]
+    public void Cancelling_the_flight_puts_the_leg_back_unflown()
+    {
+        var s = world.LicensedPilot();
+        var leg = world.StartFirstLeg(s);
+
+        Assert.True(Engine.CancelSession(s).Success);
+
+        Assert.Equal("accepted", leg.Status);
+        Assert.False(s.CareerFlightSession.Active);
+        Assert.Equal("noSession", Engine.CancelSession(s).Code);
+    }
 }

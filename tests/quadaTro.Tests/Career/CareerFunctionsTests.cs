@@ -206,4 +206,39 @@ public sealed class CareerFunctionsTests : IDisposable
         Assert.Equal(CareerLoadState.NeedSetup, scope.Store.LoadState);
         Assert.Null(scope.Functions.CheckLocalSave());
     }
+
+    [Fact]
+    public async Task A_simbrief_start_without_a_username_reports_it_and_opens_nothing()
+    {
+        var f = scope.Functions;
+        var s = await SetUp();
+        s.LicenseState["E175"] = "owned";
+        await f.GenerateScheduleAsync(new ScheduleFilter());
+        await f.AcceptScheduleAsync();
+
+        var r = await f.StartFlightAsync(false, PlanSource.SimBrief);
+
+        Assert.Equal("no_username", r.Code);
+        Assert.Equal("career.err.no_username", scope.Store.Message);
+        Assert.False(s.CareerFlightSession.Active);
+    }
+
+    [Fact]
+    public async Task Every_text_the_career_builds_at_run_time_has_English()
+    {
+        quadaTro.Forms.ComponentRegistry.LoadModules();
+        var s = await SetUp();
+        var keys = s.Achievements.SelectMany(a => new[] { "career.ach." + a.Id, "career.ach." + a.Id + ".detail" })
+            .Concat(Enumerable.Range(1, 7).Select(i => "career.level." + i))
+            .Concat(Enumerable.Range(0, 6).Select(i => "career.companyRank." + i))
+            .Concat(CareerStats.AllContinents.Select(c => "career.continent." + c))
+            .Concat(new[] { "legs", "hours", "landings", "airports", "distance" }.Select(t => "career.challenge." + t))
+            .Concat(new[] { "welcome", "trainingStarted", "examPassed", "examFailed", "applicationAccepted", "applicationRejected", "signed",
+                "achievement", "challenge", "mission", "contractDone", "warning", "suspended", "fired", "promotion" }
+                .SelectMany(m => new[] { "career.mail." + m + ".subject", "career.mail." + m + ".body" }))
+            .Concat(new[] { "system", "hr", "training", "ops" }.Select(m => "career.mail.from." + m))
+            .Concat(new[] { "unemployed", "suspended", "fatigued", "examInProgress", "wrongLocation", "planMismatch", "no_username" }.Select(e => "career.err." + e));
+
+        Assert.Empty(keys.Where(k => !quadaTro.Core.I18n.Tr.Has(k)));
+    }
 }
