@@ -48,6 +48,12 @@ internal static class Program
         settings.PropertyChanged += (_, _) => Level();
         Tr.Language = SettingsStore.EffectiveLanguage(settings.Language);
         ThemeManager.Apply(settings.IsDarkTheme);
+        // The rest of the saved appearance, as the settings page applies it.
+        ThemeManager.FontFamily = settings.FontFamily;
+        SkDpi.UiScale = (float)settings.UiScale;
+        SkWindow.WindowOpacity = settings.WindowOpacity / 100d;
+        SkWindow.CompactOpacity = settings.CompactOpacity / 100d;
+        SkWindow.ClickThrough = settings.ClickThrough;
         // Before the first window, so the agreement and update prompts find their string tables.
         ComponentRegistry.LoadModules(typeof(Program).Assembly, typeof(ReplayServiceCollectionExtensions).Assembly);
         if (!AgreementWindow.EnsureAccepted(settings))
