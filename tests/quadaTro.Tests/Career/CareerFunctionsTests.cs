@@ -237,6 +237,7 @@ public sealed class CareerFunctionsTests : IDisposable
                 "achievement", "challenge", "mission", "contractDone", "warning", "suspended", "fired", "promotion" }
                 .SelectMany(m => new[] { "career.mail." + m + ".subject", "career.mail." + m + ".body" }))
             .Concat(new[] { "system", "hr", "training", "ops" }.Select(m => "career.mail.from." + m))
+            .Concat(new[] { "career.fine.category.penalties", "career.fine.advice.penalties" })
             .Concat(new[] { "unemployed", "suspended", "fatigued", "examInProgress", "wrongLocation", "planMismatch", "no_username" }.Select(e => "career.err." + e));
 
         Assert.Empty(keys.Where(k => !quadaTro.Core.I18n.Tr.Has(k)));
