@@ -67,6 +67,7 @@ public static class FunctionsServices
         services.AddSingleton<AtcFunctions>();
         services.AddSingleton<ProcedureRouteService>();
         services.AddSingleton<quadaTro.Functions.Cabin.CabinCommsModule>();
+        services.AddHostedService<FlightModulesStartup>();
         services.AddSingleton<PaTexts>();
         services.AddSingleton<PaFunctions>();
         services.AddSingleton<CabinSimModule>();

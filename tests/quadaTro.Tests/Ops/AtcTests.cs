@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Core.Atc;
 using quadaTro.Core.Plan;
 using quadaTro.Functions.Atc;
@@ -45,6 +46,17 @@ public class AtcTests
         Assert.True(AtcComms.Current.Cpdlc!.HasIfrClearance);
         // The clearance is given once: the menu no longer offers it.
         Assert.Equal(AtcSubmitOutcome.MenuChanged, await atc.SubmitAsync(request));
+    }
+
+    [Fact]
+    public async Task ATC_opens_by_itself_once_the_program_has_started()
+    {
+        using var scope = new OpsScope();
+        var startup = scope.Services.GetServices<Microsoft.Extensions.Hosting.IHostedService>().Single(s => s.GetType().Name == "FlightModulesStartup");
+        await startup.StartAsync(default);
+        scope.Store.Current.EnableNatc = true;
+        scope.Connect();
+        Assert.True(scope.Until(() => AtcComms.Current.SessionOpen));
     }
 
     [Theory]
