@@ -6,7 +6,8 @@ namespace quadaTro.Functions.History;
 
 /// <summary>
 /// Starts following the flight when the program starts: the scoring, the landing analysis, the
-/// checklists and the landing recorder listen to the simulator's readouts from their creation on.
+/// checklists and the landing recorder listen to the simulator's readouts from their creation on,
+/// in this order: the recorder keeps the analysis of the landing it stops after with its recording.
 /// </summary>
 public sealed class FlightTracking : IHostedService
 {

@@ -154,7 +154,8 @@ public sealed class HistoryCloud
         {
             using var content = new StringContent(body.ToJsonString(), Encoding.UTF8, "application/json");
             using var response = await http.PostAsync($"https://{settings.Current.BackendHost}/history/{action}", content).ConfigureAwait(false);
-            var text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+            // An answer without a body has no content under .NET Framework.
+            var text = response.Content == null ? "" : await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             if (!response.IsSuccessStatusCode && text.Trim().Length == 0)
                 return (HistoryCloudResult.Fail("network_error", ((int)response.StatusCode).ToString()), null);
             answer = JsonNode.Parse(text) as JsonObject ?? throw new JsonException("not an object");

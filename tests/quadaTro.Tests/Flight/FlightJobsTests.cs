@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Microsoft.Extensions.DependencyInjection;
+using quadaTro.Controls;
+using quadaTro.Core.Auth;
+using quadaTro.Core.I18n;
+using quadaTro.Core.Replay;
+using quadaTro.Core.State;
+using quadaTro.Forms.Pages.Flight;
+using quadaTro.Forms.Pages.History;
+using quadaTro.Forms.Pages.Landing;
+using quadaTro.Forms.Pages.Settings;
+using quadaTro.Forms.Pages.Settings.Sections;
+using quadaTro.Forms.Pages.Video;
+using quadaTro.Functions.Checklist;
+using quadaTro.Functions.History;
+using quadaTro.Functions.Landing;
+using Xunit;
+
+namespace quadaTro.Tests.Flight;
+
+/// <summary>The flight, landing, history, checklist, logbook and video jobs, through the program's host and the pages it makes.</summary>
+[Collection("License")]
+public sealed class FlightJobsTests
+{
+    internal static IEnumerable<SkElement> Tree(SkElement e) => new[] { e }.Concat(e.Children.SelectMany(Tree));
+
+    internal static bool Soon(Func<bool> done, int seconds = 5)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            if (clock.Elapsed > TimeSpan.FromSeconds(seconds)) return false;
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(20);
+        }
+        return true;
+    }
+
+    [Fact]
+    public async Task A_flight_is_scored_landed_and_logged_and_the_history_page_lists_filters_and_deletes_it()
+    {
+        using var scope = new FlightScope();
+        var page = ActivatorUtilities.CreateInstance<FlightPage>(scope.Services);
+        page.OnActivated();
+        scope.FlyToLanding();
+
+        var score = scope.Get<FlightScoreStore>().Score;
+        Assert.Equal((89, 5, 0, 94), (score.Positive, score.Bonus, score.Penalty, score.Total));
+        Assert.Equal("40°", score.Rows.Single(r => r.Key == "bankLimit").Status);
+        Assert.True(scope.Get<FlightScoreStore>().Profile.Count >= 3);
+        var landing = scope.Get<LandingStore>().Analysis;
+        Assert.Equal(("TEST", "09", 0, 96), (landing.Airport, landing.Runway, landing.Bounces, landing.CombinedScore));
+
+        var log = scope.Get<FlightLogFunctions>();
+        Assert.True(log.CanSubmit);
+        var record = await log.SubmitAsync(career: false);
+        Assert.False(log.CanSubmit);
+        Assert.Equal(("--", "TEST", 94), (record.Departure, record.Arrival, record.OverallScore));
+
+        // The history page reads the logbook from its file when shown.
+        scope.Get<FlightLogStore>().Records = Array.Empty<FlightLogRecord>();
+        var history = ActivatorUtilities.CreateInstance<HistoryPage>(scope.Services);
+        history.OnActivated();
+        Assert.True(Soon(() => scope.Get<FlightLogStore>().Records.Count == 1), "records " + scope.Get<FlightLogStore>().Records.Count + " file " + File.Exists(scope.Get<FlightLogFunctions>().FilePath));
+        var empty = Tree(history).OfType<SkLabel>().Single(l => l.Text.Resolve() == Tr.T("historyNoFlightData"));
+        Assert.False(empty.Visible);
+        var filter = Tree(history).OfType<SkTabStrip>().First();
+        filter.Choose(1); // career flights only
+        Assert.True(empty.Visible);
+        filter.Choose(2); // the others
+        Assert.False(empty.Visible);
+
+        Assert.True((await log.DeleteAsync(scope.Get<FlightLogStore>().Records[0])).Success);
+        Assert.True(empty.Visible);
+        Assert.Empty(log.Read());
+    }
+
+    [Fact]
+    public void The_landing_page_shows_the_analysis_once_the_store_has_one()
+    {
+        using var scope = new FlightScope();
+        var page = ActivatorUtilities.CreateInstance<LandingPage>(scope.Services);
+        var none = Tree(page).OfType<SkAlert>().Single(a => a.Title.Resolve() == Tr.T("landing.none.title"));
+        Assert.True(none.Visible);
+        scope.Get<LandingStore>().Analysis = new LandingAnalysis { Airport = "TEST", Touchdowns = { new TouchdownSample { VerticalSpeedFpm = -120 } } };
+        Assert.False(none.Visible);
+    }
+
+    [Fact]
+    public void Checklist_items_tick_from_the_simulator_and_by_hand_from_their_phase_on_and_reset()
+    {
+        using var scope = new FlightScope();
+        var view = ActivatorUtilities.CreateInstance<ChecklistView>(scope.Services);
+        view.Activate();
+        var store = scope.Get<ChecklistStore>();
+        var functions = scope.Get<ChecklistFunctions>();
+        scope.Runtime.AircraftCode = "A20N";
+        scope.Sim.Set("BRAKE PARKING POSITION", 1);
+        scope.Readout(true);
+        ChecklistSectionState Section(string id) => store.State.Sections.Single(s => s.Id == id);
+
+        Assert.Equal(("GENERIC", "A20N"), (store.State.Sheet, store.State.Aircraft));
+        var brake = Section("beforeStart").Items.Single(i => i.Id == "beforeStart/parkingBrake");
+        Assert.True(brake.Checked && brake.AutoChecked);
+        // A later phase's items wait for it.
+        functions.Toggle("taxi/controls");
+        Assert.False(Section("taxi").Items.Single(i => i.Id == "taxi/controls").Checked);
+        functions.Toggle("beforeStart/briefing");
+        Assert.True(Section("beforeStart").Items.Single(i => i.Id == "beforeStart/briefing").Checked);
+
+        functions.ResetSection("beforeStart");
+        Assert.False(Section("beforeStart").Items.Single(i => i.Id == "beforeStart/briefing").Checked);
+        // What the simulator still shows done ticks itself again.
+        Assert.True(Section("beforeStart").Items.Single(i => i.Id == "beforeStart/parkingBrake").Checked);
+        var revision = store.State.Revision;
+        functions.Toggle("beforeStart/parkingBrake");
+        functions.ResetAll();
+        Assert.Equal(revision + 1, store.State.Revision);
+        Assert.True(Section("beforeStart").Items.Single(i => i.Id == "beforeStart/parkingBrake").Checked);
+    }
+
+    [Fact]
+    public void The_checklist_stays_locked_without_a_subscription()
+    {
+        using var scope = new FlightScope(new LicenseInfo { Kind = LicenseKind.Licensed });
+        var view = ActivatorUtilities.CreateInstance<ChecklistView>(scope.Services);
+        view.Activate();
+        var locked = Tree(view).OfType<SkAlert>().Single(a => a.Title.Resolve() == Tr.T("checklist.subscribeTitle"));
+        Assert.True(locked.Visible);
+        License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
+        view.Refresh();
+        Assert.False(locked.Visible);
+    }
+
+    [Fact]
+    public async Task The_logbook_section_counts_the_flights_and_reports_the_cloud_unreachable()
+    {
+        using var scope = new FlightScope();
+        scope.Settings.Current.ActivationEmail = "pilot@example.org";
+        scope.FlyToLanding();
+        await scope.Get<FlightLogFunctions>().SubmitAsync(false);
+        SettingsSection.FlightLog = scope.Get<FlightLogFunctions>();
+        var section = (SettingsSection)Activator.CreateInstance(typeof(LogbookSection), true);
+        section.EnsureBuilt();
+
+        var local = Tree(section).OfType<SkStatistic>().Single(s => s.Caption.Resolve() == Tr.T("history.backup.localCount"));
+        Assert.True(Soon(() => local.Value.Resolve() == "1"), "local " + local.Value.Resolve());
+        var cloud = await scope.Get<HistoryCloud>().BackupAsync("manual");
+        Assert.Equal((false, "network_error", 0), (cloud.Ok, cloud.Code, cloud.Uploaded));
+    }
+
+    [Fact]
+    public async Task Landing_recordings_are_kept_listed_and_deleted_and_play_only_with_the_replay_connected()
+    {
+        using var scope = new FlightScope();
+        var functions = scope.Get<LandingRecordingFunctions>();
+        var store = scope.Get<LandingRecordingStore>();
+        // The replay's background recording writes the file the recorder names.
+        var started = new List<string>();
+        scope.Get<ReplayBackgroundRecording>().Attach((path, fps) =>
+        {
+            started.Add(path);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path + ".iarp", "frames");
+            return Task.FromResult(true);
+        }, discard => Task.FromResult(true));
+        scope.Settings.Current.LandingRecEnabled = true;
+        scope.FlyToLanding();
+
+        Assert.Single(started);
+        Assert.True(Soon(() => store.Recordings.Count == 1), string.Join(",", Directory.GetFiles(Path.GetDirectoryName(started[0]))));
+        var kept = store.Recordings[0];
+        Assert.Equal(("TEST", "09", -140.0, 1.25), (kept.AirportIcao, kept.Runway, kept.TouchdownVerticalSpeed, kept.TouchdownGForce));
+        var view = ActivatorUtilities.CreateInstance<LandingRecordingsView>(scope.Services);
+        view.Activate();
+
+        Assert.Equal(LandingRecordingResult.NotConnected, await functions.PlayAsync(kept.Id));
+        Assert.Equal(LandingRecordingResult.NotFound, functions.RevealVideo(kept));
+        Assert.Equal(LandingRecordingResult.Ok, await functions.DeleteAsync(kept.Id));
+        Assert.Empty(store.Recordings);
+        Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(started[0])));
+    }
+
+    [Fact]
+    public void The_video_page_plays_audio_only_without_a_purchase_and_lets_go_of_a_video_it_cannot_show()
+    {
+        using var scope = new FlightScope(new LicenseInfo());
+        var videos = scope.Get<VideoStore>();
+        var page = ActivatorUtilities.CreateInstance<VideoPage>(scope.Services);
+        var audioOnly = Tree(page).OfType<SkAlert>().Single(a => a.Text.Resolve() == Tr.T("video.audioOnly"));
+        Assert.True(audioOnly.Visible);
+
+        var file = Path.Combine(scope.Dir, "safety.mp4");
+        File.WriteAllBytes(file, new byte[16]);
+        videos.Current = new VideoRequest { Path = file, BroadcastName = "safety" };
+        using var form = new Form { Width = 640, Height = 400 };
+        form.Controls.Add(new SkSurface { Dock = DockStyle.Fill, Content = page });
+        form.Show();
+        // No browser here: the page falls back and finishes the video, so the announcement goes on.
+        Assert.True(Soon(() => videos.Current == null, 10));
+
+        License.Set(new LicenseInfo { Kind = LicenseKind.Permanent });
+        Assert.True(Soon(() => !audioOnly.Visible));
+    }
+}
