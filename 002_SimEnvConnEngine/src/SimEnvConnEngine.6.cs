@@ -45,11 +45,12 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Message pump for the SimConnect connection. Each pass blocks on m_GlobalSchema and then
         /// drains one round of messages, so nothing is dispatched until that handle is signalled.
-        /// The loop has no exit condition and never returns, so it must run on its own thread.
+        /// The loop runs until the engine lets go of its worker thread (the quit handler does), so
+        /// it must run on its own thread.
         /// </summary>
         private void ConnectBase()
         {
-            while (true)
+            while (prototypeSchema != null)
             {
                 try
                 {

@@ -677,23 +677,12 @@ namespace SimEnvConnEngine
                 methodMapper(this,new SimEnvEventArgs("Disconnected"));
             }
 
-            // The worker thread is suspended before Abort is called on it.
-            prototypeSchema.Suspend();
+            // This handler runs on the worker thread itself (ReceiveMessage dispatches on the
+            // thread that pumps), which cannot suspend and then abort itself: letting go of it
+            // ends its loop in ConnectBase once the handler returns.
+            prototypeSchema = null;
 
-            try
-            {
-                prototypeSchema.Abort();
-                prototypeSchema = null;
-            }
-
-            catch (System.Threading.ThreadStateException atx)
-            {
-                prototypeSchema.Resume();
-                RestartBase(atx.Message);
-                simConnect = null;
-            }
-
-            // These status lines are logged on both the success path and the exception path.
+            // These status lines are logged once the worker thread has been let go.
             RestartBase("Connection closing...");
 
 

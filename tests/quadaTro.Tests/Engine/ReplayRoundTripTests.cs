@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.FlightSimulator.SimConnect;
 using quadaTro.Engine.Sim;
@@ -31,7 +32,14 @@ internal sealed class EngineRig : IDisposable
     public EngineRig()
     {
         Hub.Connect("quadaTro");
-        pump = new Thread(() => { while (running && Hub.Pump(TimeSpan.FromMilliseconds(5))) { } }) { IsBackground = true };
+        // Pumped as the program's SimHost does: a call on a connection the simulator closed throws,
+        // and the hub then closes, so its clients hear the simulator quit.
+        pump = new Thread(() =>
+        {
+            try { while (running && Hub.Pump(TimeSpan.FromMilliseconds(5))) { } }
+            catch (COMException) { }
+            Hub.Close();
+        }) { IsBackground = true };
         pump.Start();
         Wait(() => Hub.Connected);
         ReplaySimPort.Current = new ReplaySimAdapter(Hub);
@@ -144,6 +152,19 @@ public class ReplayRoundTripTests
         Assert.Equal(recorded.Count, imported.Count);
         Assert.All(recorded.Zip(imported, (r, f) => (r, f)), x => Assert.True(Near(x.r.Item3, x.f.altitude) && Near(x.r.Item1, x.f.latitude)));
         Directory.Delete(dir, true);
+    }
+
+    [Fact]
+    public void The_simulator_quitting_lets_the_engine_close_its_connection()
+    {
+        using var rig = new EngineRig();
+        var log = new List<string>();
+        rig.Engine.ReceiveEventLog += (_, e) => { lock (log) log.Add(e.Message); };
+        rig.Sim.Quit();
+        // The engine's message thread hears the quit and closes down to its last status line.
+        EngineRig.Wait(() => { lock (log) return log.Contains("Disconnected to FSX"); }, 5000, "quit");
+        Assert.False(rig.Engine.IsConnectedToSimEngine);
+        Assert.Equal(new[] { "FSX has exited", "Connection closing...", "Disconnected to FSX" }, log.Skip(log.IndexOf("FSX has exited")));
     }
 
     private static int Positions(SimulatorStandIn sim) => sim.Writes.Count(w => w.Kind == "SetData" && w.Values.ContainsKey("PLANE LATITUDE"));

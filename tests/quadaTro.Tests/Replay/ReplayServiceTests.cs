@@ -54,10 +54,6 @@ public sealed class ReplayServiceTests : IDisposable
 
     public void Dispose()
     {
-        // The engines let go of the simulator before it goes: an engine told the simulator quit
-        // aborts its own thread, which Mono may not survive.
-        settings.Current.RecordingEnabled = false;
-        replay.Pause().GetAwaiter().GetResult();
         host.Services.GetRequiredService<ISimHost>().Stop();
         host.StopAsync().GetAwaiter().GetResult();
         host.Dispose();
