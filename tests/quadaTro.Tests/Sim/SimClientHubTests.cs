@@ -68,4 +68,15 @@ public class SimClientHubTests
         ca.Dispose();
         Assert.Equal(ca.IdBase, hub.Open("A", new Sink()).IdBase);
     }
+
+    [Fact]
+    public void Clients_open_at_once_under_one_name_get_ranges_of_their_own()
+    {
+        // Two engines that connect in the same millisecond open under the same name.
+        var hub = new SimClientHub();
+        var first = hub.Open("Replay:VE_SC_WPF417", new Sink());
+        var second = hub.Open("Replay:VE_SC_WPF417", new Sink());
+        var other = hub.Open("Main", new Sink());
+        Assert.Equal(3, new[] { first.IdBase, second.IdBase, other.IdBase }.Distinct().Count());
+    }
 }

@@ -5,7 +5,8 @@ namespace quadaTro.Engine.Sim;
 
 /// <summary>
 /// One SimConnect connection shared by named clients. Each name gets its own range of ids
-/// (<see cref="Stride"/> wide, the same range every time the name opens); calls posted by the
+/// (<see cref="Stride"/> wide, the same range every time the name opens again; a client opened
+/// while another of its name is open gets a range of its own); calls posted by the
 /// clients run in order on the thread that pumps the hub, and each message goes to the client
 /// whose range holds its id. The owner drives it: <see cref="Connect"/>, <see cref="Pump"/>,
 /// <see cref="Close"/>.
@@ -18,6 +19,7 @@ public sealed class SimClientHub
     private readonly object gate = new();
     private readonly List<SimClient> clients = [];
     private readonly Dictionary<string, uint> slots = new(StringComparer.Ordinal);
+    private uint lastSlot;
     private readonly ConcurrentQueue<(SimClient Client, Action<SimConnect> Call)> calls = new();
     /// <summary>Which client sent each recent packet, so an exception goes back to its sender.</summary>
     private readonly Dictionary<uint, SimClient> senders = [];
@@ -34,8 +36,8 @@ public sealed class SimClientHub
         SimClient client;
         lock (gate)
         {
-            if (!slots.TryGetValue(name, out var slot))
-                slots[name] = slot = (uint)slots.Count + 1;
+            if (!slots.TryGetValue(name, out var slot) || clients.Exists(c => c.IdBase == slot * Stride))
+                slots[name] = slot = ++lastSlot;
             client = new SimClient(this, name, slot * Stride, sink);
             clients.Add(client);
         }
