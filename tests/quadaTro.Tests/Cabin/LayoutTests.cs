@@ -1,5 +1,6 @@
 using System.Linq;
 using quadaTro.Core.Cabin.Passengers;
+using quadaTro.Core.I18n;
 using Xunit;
 
 namespace quadaTro.Tests.Cabin;
@@ -56,7 +57,7 @@ public sealed class LayoutTests
     [InlineData("E E Q E", "pax.layout.invalid.code")]
     [InlineData("D - D\nK - T", "pax.layout.invalid.noSeats")]
     public void Validate_names_what_is_wrong(string text, string key)
-        => Assert.Equal(key, LayoutLibrary.Validate(text));
+        => Assert.Equal(Tr.F(key, ("code", "Q"), ("line", 1)), LayoutLibrary.Validate(text));
 
     [Fact]
     public void Without_any_layout_files_an_aircraft_gets_the_standard_layout()

@@ -3,6 +3,10 @@ using Xunit;
 
 namespace quadaTro.Tests.Core;
 
+/// <summary>The language is process-wide: switching it must not reach tests drawing text meanwhile.</summary>
+[CollectionDefinition("Tr", DisableParallelization = true)]
+public class TrCollection { }
+
 [Collection("Tr")]
 public class TrTests
 {

@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Core.Atc;
+using quadaTro.Core.I18n;
 using quadaTro.Core.Plan;
 using quadaTro.Functions.Atc;
 using Xunit;
@@ -42,7 +44,9 @@ public class AtcTests
         var lines = AtcComms.Current.Lines;
         Assert.Equal((AtcLineKind.Pilot, AtcLineKind.Controller), (lines[0].Kind, lines[1].Kind));
         Assert.Equal(("JAL123", "Tokyo Delivery", "121.875"), (lines[0].Byline, lines[1].Station, lines[1].StationFrequency));
-        Assert.Equal("atc.say.clearance.atc", lines[1].Text);
+        // The controller's phrase, as the string table reads (or its key, with no table loaded).
+        var said = Regex.Escape(Tr.F("atc.say.clearance.atc", ("callsign", "JAL123"), ("arrival", "RJAA"), ("runway", "34R")));
+        Assert.Matches("^" + Regex.Replace(said, @"\\\{\w+}", ".+") + "$", lines[1].Text);
         Assert.True(AtcComms.Current.Cpdlc!.HasIfrClearance);
         // The clearance is given once: the menu no longer offers it.
         Assert.Equal(AtcSubmitOutcome.MenuChanged, await atc.SubmitAsync(request));
