@@ -47,7 +47,7 @@ public sealed class PaFunctions
         runtime.PropertyChanged += OnRuntimeChanged;
     }
 
-    /// <summary>Raised after the airlines on disk changed (an export).</summary>
+    /// <summary>Raised after the airlines on disk changed (an export) or the folder moved (Apply).</summary>
     public event EventHandler? CatalogChanged;
 
     /// <summary>Raised when a boarding step's announcement starts: 0 start, 1 welcome, 2 end.</summary>
@@ -96,6 +96,22 @@ public sealed class PaFunctions
             }
             finally { Interlocked.Exchange(ref loading, 0); }
         });
+    }
+
+    /// <summary>
+    /// Puts the broadcast folder from the settings in use (the settings' Apply): creates it and
+    /// has the catalogue read anew from there; "io" when the folder cannot be made.
+    /// </summary>
+    public PaResult ApplyFolder()
+    {
+        try { Directory.CreateDirectory(Root); }
+        catch (Exception e) when (e is IOException or UnauthorizedAccessException or ArgumentException or NotSupportedException)
+        {
+            log.Warning("PA folder {Folder} could not be created: {Error}", PaPaths.Root, e.Message);
+            return PaResult.Fail("io", e.Message);
+        }
+        CatalogChanged?.Invoke(this, EventArgs.Empty);
+        return PaResult.Ok(PaPaths.Root);
     }
 
     private PaAirline ReadAirline(string key)

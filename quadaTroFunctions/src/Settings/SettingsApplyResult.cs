@@ -2,6 +2,6 @@ namespace quadaTro.Functions.Settings;
 
 /// <summary>
 /// What <see cref="SettingsFunctions.ApplyAsync"/> came to. <see cref="Reason"/> names the step
-/// that failed: "autostart", "save", or "busy" while another apply is running.
+/// that failed: "save", "pa", "autostart", or "busy" while another apply is running.
 /// </summary>
 public sealed record SettingsApplyResult(bool Success, string Reason = "");

@@ -1,27 +1,30 @@
 using quadaTro.Core.State;
+using quadaTro.Functions.Pa;
 using quadaTro.Functions.Raas;
 using Serilog;
 
 namespace quadaTro.Functions.Settings;
 
 /// <summary>
-/// The footer's Apply: writes the settings file, registers or removes the start-with-simulator
-/// entry, and hands the new values to the running RAAS module.
+/// The footer's Apply: writes the settings file, puts the announcement folder in use, registers or
+/// removes the start-with-simulator entry, and hands the new values to the running RAAS module.
 /// </summary>
 public sealed class SettingsFunctions
 {
     private static readonly ILogger log = Log.ForContext<SettingsFunctions>();
     private readonly SettingsStore store;
     private readonly RaasModule raas;
+    private readonly PaFunctions pa;
     private readonly SimAutoStart autoStart;
     private int running;
 
-    public SettingsFunctions(SettingsStore store, RaasModule raas) : this(store, raas, SimAutoStart.DefaultFolders()) { }
+    public SettingsFunctions(SettingsStore store, RaasModule raas, PaFunctions pa) : this(store, raas, pa, SimAutoStart.DefaultFolders()) { }
 
-    internal SettingsFunctions(SettingsStore store, RaasModule raas, IReadOnlyList<string> simFolders)
+    internal SettingsFunctions(SettingsStore store, RaasModule raas, PaFunctions pa, IReadOnlyList<string> simFolders)
     {
         this.store = store;
         this.raas = raas;
+        this.pa = pa;
         autoStart = new SimAutoStart(simFolders);
     }
 
@@ -40,6 +43,8 @@ public sealed class SettingsFunctions
         var settings = store.Current;
         try { store.Save(); }
         catch (Exception e) { log.Warning(e, "Apply: saving settings failed"); return new SettingsApplyResult(false, "save"); }
+
+        if (!pa.ApplyFolder().Success) return new SettingsApplyResult(false, "pa");
 
         try
         {

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using quadaTro.Controls;
 using quadaTro.Core.I18n;
 using quadaTro.Core.State;
+using quadaTro.Core.Plan;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Settings;
 using quadaTro.Core.Threading;
@@ -69,7 +70,7 @@ namespace quadaTro.Forms.Pages.Settings.Sections
             // Segment index 1 maps to Cloudflare and 0 to Nas, in both the initial selection and
             // the setter, so reordering the options must swap both mappings.
             var source = card.AddSegmented("settings.update.source",
-                Options("settings.update.sourceCloudflare", "settings.update.sourceNas"),
+                Options("settings.update.sourceNas", "settings.update.sourceCloudflare"),
                 Settings.UpdateSource == UpdateSource.Cloudflare ? 1 : 0,
                 i => Settings.UpdateSource = i == 1 ? UpdateSource.Cloudflare : UpdateSource.Nas);
             source.Visible = !AppUpdater.IsFreeUser(Settings, License.Current);

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
+using quadaTro.App;
+using quadaTro.Backend;
+using quadaTro.Controls;
+using quadaTro.Core.Ads;
+using quadaTro.Core.Auth;
+using quadaTro.Core.I18n;
+using quadaTro.Core.Plan;
+using quadaTro.Core.Settings;
+using quadaTro.Core.State;
+using quadaTro.Core.Update;
+using quadaTro.Forms;
+using quadaTro.Forms.Pages.Settings;
+using quadaTro.Functions.Settings;
+using Xunit;
+
+namespace quadaTro.Tests.Settings;
+
+/// <summary>The settings page as the navigator makes it from the program's container, driven through its sections' own controls.</summary>
+[Collection("License")]
+public sealed class SettingsPageTests : IDisposable
+{
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "quadaTro-settings-" + Guid.NewGuid().ToString("N"));
+    private readonly SettingsStore store;
+    private readonly ServiceProvider services;
+    private readonly SkSurface surface = new() { Size = new Size(1200, 4000) };
+    private readonly SettingsPage page;
+
+    public SettingsPageTests()
+    {
+        License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
+        store = new SettingsStore(Path.Combine(dir, "settings.json"));
+        store.Current.BroadcastDirectory = Path.Combine(dir, "pa");
+        store.Current.WebAccessPort = 0; // any free port on the loopback default
+        ComponentRegistry.LoadModules();
+        services = new ServiceCollection()
+            .AddProgram(store, new LicenseService(store, new HttpClient(new LicenseServerStandIn())), new AdService(store, new HttpClient(new AdServerStandIn())))
+            .BuildServiceProvider();
+        var navigator = new Navigator(new PageHost(), services);
+        Assert.True(navigator.Navigate("settings"));
+        page = (SettingsPage)navigator.Current;
+        surface.Content = page;
+        surface.CreateControl();
+        _ = surface.Handle;
+    }
+
+    public void Dispose()
+    {
+        services.GetRequiredService<quadaTro.Core.Web.IWebAccess>().Stop();
+        surface.Dispose();
+        services.Dispose();
+        License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+    }
+
+    private static IEnumerable<SkElement> Tree(SkElement e) => new[] { e }.Concat(e.Children.SelectMany(Tree));
+
+    /// <summary>Opens a section by its tab, as picking it in the left column does.</summary>
+    private SettingsSection Open(string key)
+    {
+        var nav = (SkTabStrip)typeof(SettingsPage).GetField("nav", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(page);
+        var tabs = SettingsSection.All.Where(s => s.Attribute.IsVisible).Select(s => s.Attribute.Key).ToList();
+        nav.Choose(tabs.IndexOf(key));
+        surface.UpdateLayout();
+        return Tree(page).OfType<SettingsSection>().Single(s => s.Visible);
+    }
+
+    private static SkSettingRow Row(SkElement root, string titleKey)
+        => Tree(root).OfType<SkSettingRow>().Single(r => r.Title.Resolve() == Tr.T(titleKey));
+
+    private static T In<T>(SkSettingRow row) => Tree(row.Editor).OfType<T>().First();
+
+    private void Press(SkElement e, float at = 0.5f)
+    {
+        surface.UpdateLayout();
+        Assert.True(Tree(page).Contains(e) && e.Visible && e.Enabled, "the control can be pressed");
+        var p = new PointF(e.SurfaceOffset.X + e.Bounds.Width * at, e.SurfaceOffset.Y + e.Bounds.Height / 2);
+        surface.RemotePointer(SkRemotePointer.Down, p);
+        surface.RemotePointer(SkRemotePointer.Up, p);
+    }
+
+    [Fact]
+    public void Each_section_changes_its_setting_and_Apply_saves_it()
+    {
+        store.Current.ActivationEmail = "pilot@example.org";
+        store.Current.ActivationCode = "code";
+        var broadcast = Open("broadcast");
+        Press(In<SkTabStrip>(Row(broadcast, "broadcastTtsEngine")), 0.9f);
+        var port = In<SkNumberBox>(Row(Open("web"), "settings.webAccess.port"));
+        surface.RemoteWheel(new PointF(port.SurfaceOffset.X + 20, port.SurfaceOffset.Y + 5), 120);
+        var system = Open("system");
+        Press(In<SkTabStrip>(Row(system, "settings.update.source")), 0.1f);
+
+        // Waited on, not awaited: the surface put the WinForms context on this thread, which no loop pumps.
+        var result = services.GetRequiredService<SettingsFunctions>().ApplyAsync().GetAwaiter().GetResult();
+        Assert.True(result.Success, result.Reason);
+        var saved = new SettingsStore(store.FilePath).Current;
+        Assert.Equal((BroadcastTtsEngine.Ai, 2, UpdateSource.Nas), (saved.BroadcastTtsEngine, saved.WebAccessPort, saved.UpdateSource));
+        Assert.True(Directory.Exists(store.Current.BroadcastDirectory));
+    }
+
+    [Fact]
+    public void Broadcast_the_AI_voice_engine_shows_its_server_rows_in_place_of_the_standard_ones()
+    {
+        var section = Open("broadcast");
+        var host = Row(section, "aiTtsHost");
+        var speed = Row(section, "localTtsSpeed");
+        Assert.Equal((false, true), (host.Visible, speed.Visible));
+        Press(In<SkTabStrip>(Row(section, "broadcastTtsEngine")), 0.9f);
+        Assert.Equal(BroadcastTtsEngine.Ai, store.Current.BroadcastTtsEngine);
+        Assert.Equal((true, false), (host.Visible, speed.Visible));
+        // The folder box names where announcements go while no folder is set.
+        Assert.Equal(quadaTro.Core.Pa.PaPaths.DefaultRoot, In<SkTextBox>(Row(section, "broadcastDirectory")).Placeholder.Resolve());
+    }
+
+    [Fact]
+    public void Web_the_service_button_starts_the_server_and_the_links_name_its_pages()
+    {
+        var section = Open("web");
+        var web = services.GetRequiredService<quadaTro.Core.Web.IWebAccess>();
+        var toggle = In<SkKey>(Row(section, "settings.webAccessService"));
+        Press(toggle);
+        Assert.True(store.Current.WebAccessEnabled);
+        Assert.True(web.Running);
+        var url = Assert.Single(web.Urls);
+        Assert.Equal(url.TrimEnd('/') + FlightInfoBar.WebPath, In<SkScreen>(Row(section, "flightInfoBarWebPage")).Text.Resolve());
+        Assert.Equal(Tr.F("settings.webAccess.running", ("n", "0")), In<SkLabel>(Row(section, "settings.webAccess.status")).Text.Resolve());
+
+        Press(toggle);
+        Assert.False(web.Running);
+        Assert.Equal("--", In<SkScreen>(Row(section, "settings.webAccess.url")).Text.Resolve());
+    }
+
+    [Fact]
+    public void System_an_update_found_during_a_flight_is_asked_started_and_the_flight_kept_for_the_next_start()
+    {
+        var asked = new List<string>();
+        var resumeFile = FlightResume.FilePath;
+        var started = new TaskCompletionSource<bool>();
+        FlightResume.FilePath = Path.Combine(dir, "resume.json");
+        FlightResume.IsFlightRunning = () => true;
+        AppUpdater.CheckAsync = () => Task.FromResult(new UpdateOffer { Version = "9.9.9", Notes = "Fixes" });
+        AppUpdater.Ask = o => { asked.Add(o.Notes); return true; };
+        AppUpdater.Start = o => { started.SetResult(true); return true; };
+        try
+        {
+            var section = Open("system");
+            Press(Tree(section).OfType<SkKey>().Single(k => k.Text.Resolve() == Tr.T("settings.update.checkButton")));
+            Assert.True(started.Task.Wait(TimeSpan.FromSeconds(10)));
+            SpinWait.SpinUntil(() => File.Exists(FlightResume.FilePath), TimeSpan.FromSeconds(5));
+            Assert.Equal(Tr.T("settings.update.resumeNote") + Environment.NewLine + Environment.NewLine + "Fixes", Assert.Single(asked));
+            Assert.NotNull(FlightResume.Pending);
+        }
+        finally
+        {
+            AppUpdater.CheckAsync = null;
+            AppUpdater.Ask = AppUpdater.Start = null;
+            FlightResume.IsFlightRunning = null;
+            FlightResume.Discard("test");
+            FlightResume.FilePath = resumeFile;
+        }
+    }
+}
