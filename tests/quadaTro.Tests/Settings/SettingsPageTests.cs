@@ -12,6 +12,7 @@ using quadaTro.App;
 using quadaTro.Backend;
 using quadaTro.Controls;
 using quadaTro.Core.Ads;
+using quadaTro.Core.Atc;
 using quadaTro.Core.Auth;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Plan;
@@ -93,6 +94,7 @@ public sealed class SettingsPageTests : IDisposable
     {
         store.Current.ActivationEmail = "pilot@example.org";
         store.Current.ActivationCode = "code";
+        Press(In<SkToggle>(Row(Open("atc"), "natc.settings.trafficEnable")));
         var broadcast = Open("broadcast");
         Press(In<SkTabStrip>(Row(broadcast, "broadcastTtsEngine")), 0.9f);
         var port = In<SkNumberBox>(Row(Open("web"), "settings.webAccess.port"));
@@ -104,8 +106,22 @@ public sealed class SettingsPageTests : IDisposable
         var result = services.GetRequiredService<SettingsFunctions>().ApplyAsync().GetAwaiter().GetResult();
         Assert.True(result.Success, result.Reason);
         var saved = new SettingsStore(store.FilePath).Current;
-        Assert.Equal((BroadcastTtsEngine.Ai, 2, UpdateSource.Nas), (saved.BroadcastTtsEngine, saved.WebAccessPort, saved.UpdateSource));
+        Assert.Equal((true, BroadcastTtsEngine.Ai, 2, UpdateSource.Nas), (saved.NatcSimTraffic, saved.BroadcastTtsEngine, saved.WebAccessPort, saved.UpdateSource));
         Assert.True(Directory.Exists(store.Current.BroadcastDirectory));
+    }
+
+    [Fact]
+    public void Atc_the_traffic_switch_frees_the_sliders_and_the_parked_one_keeps_the_count_of_its_step()
+    {
+        var section = Open("atc");
+        var parked = Row(section, "natc.settings.parkedDensity");
+        Assert.False(parked.Enabled);
+        Press(In<SkToggle>(Row(section, "natc.settings.trafficEnable")));
+        Assert.True(parked.Enabled);
+        Press(In<SkSlider>(parked), 0.99f);
+        Assert.Equal(AtcTrafficDensity.ParkedCounts.Last(), store.Current.NatcTrafficParkedDensity);
+        Press(In<SkSlider>(parked), 0.01f);
+        Assert.Equal(0, store.Current.NatcTrafficParkedDensity);
     }
 
     [Fact]
