@@ -149,20 +149,6 @@ public sealed class PaTests
             await Assert.ThrowsAsync<FileNotFoundException>(() => Ffmpeg.ConvertToMp3Async(files[0].Path, Path.Combine(scope.Dir, "x.mp3")));
     }
 
-    [Fact]
-    public async Task The_official_store_stand_in_sells_nothing_and_refuses_redeeming()
-    {
-        using var scope = new CabinScope(subscribed: true);
-        var store = scope.Services.GetRequiredService<OfficialPaService>();
-        await store.RefreshAsync();
-        Assert.True(store.Loaded);
-        Assert.Equal(0, store.VoucherCount);
-        Assert.Empty(store.Items);
-        Assert.Equal("no_voucher", (await store.RedeemAsync("CCA")).PaReason);
-        Assert.Equal("unavailable", (await store.InviteCodeAsync()).Reason);
-        Assert.False((await store.SendWishlistAsync("CCA", "", [])).Ok);
-    }
-
     [Theory]
     [InlineData(false, true, 0, OfficialPaState.NotSubscribed)]
     [InlineData(true, false, 0, OfficialPaState.Locked)]

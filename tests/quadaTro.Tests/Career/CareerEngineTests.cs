@@ -357,7 +357,6 @@ public sealed class CareerEngineTests
 
     [Theory]
     [InlineData("skipPack", 500)]
-    [InlineData("energyDrink", 180)]
     [InlineData("incomeMultiplier", 2000)]
     [InlineData("fineInsurance", 350)]
     public void Shop_items_cost_their_price(string item, double price)

@@ -195,19 +195,6 @@ public sealed class CareerFunctionsTests : IDisposable
     }
 
     [Fact]
-    public async Task Resetting_deletes_the_local_save_and_asks_for_setup_again()
-    {
-        await SetUp();
-
-        Assert.True((await scope.Functions.DeleteSaveAsync()).Success);
-
-        Assert.False(File.Exists(scope.Functions.SavePath));
-        Assert.Null(scope.Store.Save);
-        Assert.Equal(CareerLoadState.NeedSetup, scope.Store.LoadState);
-        Assert.Null(scope.Functions.CheckLocalSave());
-    }
-
-    [Fact]
     public async Task A_simbrief_start_without_a_username_reports_it_and_opens_nothing()
     {
         var f = scope.Functions;

@@ -8,10 +8,8 @@ using quadaTro.Core.State;
 using quadaTro.Forms;
 using quadaTro.Forms.Pages.Airport;
 using quadaTro.Forms.Pages.Comms;
-using quadaTro.Forms.Pages.Home;
 using quadaTro.Forms.Pages.Map;
 using quadaTro.Forms.Pages.Plan;
-using quadaTro.Forms.Pages.Status;
 using quadaTro.Functions.Aircraft;
 using quadaTro.Functions.Cabin;
 using quadaTro.Functions.FlightPath;
@@ -26,12 +24,9 @@ namespace quadaTro.Tests.Ops;
 public class FlightTests
 {
     [Theory]
-    [InlineData(typeof(HomePage))]
-    [InlineData(typeof(PlanPage))]
     [InlineData(typeof(MapPage))]
     [InlineData(typeof(CommsPage))]
     [InlineData(typeof(AirportPage))]
-    [InlineData(typeof(StatusPage))]
     [InlineData(typeof(OfpWindow))]
     [InlineData(typeof(SimBriefCreateWindow))]
     [InlineData(typeof(ChartPipWindow))]

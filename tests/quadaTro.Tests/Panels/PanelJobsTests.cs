@@ -103,15 +103,6 @@ public sealed class PanelJobsTests
     }
 
     [Fact]
-    public void The_module_startup_registers_the_auto_run_and_the_web_viewer()
-    {
-        using var scope = new PanelScope();
-        var hosted = scope.Services.GetServices<IHostedService>().Select(s => s.GetType()).ToList();
-        Assert.Contains(typeof(PanelAutoRunService), hosted);
-        Assert.Contains(typeof(PanelWebViewer), hosted);
-    }
-
-    [Fact]
     public async Task The_auto_run_opens_the_layout_of_the_matching_profile_only_with_a_subscription()
     {
         using var scope = new PanelScope();

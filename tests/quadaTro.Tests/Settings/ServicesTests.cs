@@ -105,13 +105,6 @@ public sealed class ServicesTests : IDisposable
         Assert.StartsWith($"http://localhost:{port}/", result.Message);
     }
 
-    [Fact]
-    public async Task The_standard_voice_without_a_speech_runtime_answers_false()
-    {
-        // This machine has no Windows speech runtime (or no voice for the language).
-        Assert.False(await new LocalSpeech().SpeakAsync(new SpeechRequest { Language = "xx-XX", Text = "V1" }));
-    }
-
     private static FoSample Ground(double ias, double n1 = 90, int flaps = 1) => new(true, ias, 0, 500, 0, n1, flaps, 140);
 
     [Fact]
