@@ -16,6 +16,7 @@ using quadaTro.Forms;
 using quadaTro.Forms.Pages.Career;
 using quadaTro.Functions.Career;
 using Xunit;
+using static quadaTro.Tests.Elements;
 
 namespace quadaTro.Tests.Career;
 
@@ -24,12 +25,12 @@ namespace quadaTro.Tests.Career;
 public sealed class CareerPageTests : IDisposable
 {
     private readonly CareerScope scope = new();
-    private readonly SkSurface surface = new() { Size = new Size(1400, 900) };
+    private SkSurface surface;
     private CareerPage page;
 
     public void Dispose()
     {
-        surface.Dispose();
+        surface?.Dispose();
         License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
         scope.Dispose();
         if (Directory.Exists(scope.Dir)) Directory.Delete(scope.Dir, true);
@@ -44,22 +45,15 @@ public sealed class CareerPageTests : IDisposable
     private void Open()
     {
         ComponentRegistry.LoadModules();
-        var navigator = new Navigator(new PageHost(), scope.Services);
-        Assert.True(navigator.Navigate("career"));
-        page = (CareerPage)navigator.Current;
-        surface.Content = page;
-        surface.CreateControl();
-        _ = surface.Handle;
-        surface.UpdateLayout();
+        page = OpenPage<CareerPage>(scope.Services, "career");
+        surface = Show(page, new Size(1400, 900));
     }
 
     private void Click(SkElement e)
     {
         surface.UpdateLayout();
         Assert.True(e.Visible && e.Enabled, "the control can be pressed");
-        var at = new PointF(e.SurfaceOffset.X + e.Bounds.Width / 2, e.SurfaceOffset.Y + e.Bounds.Height / 2);
-        surface.RemotePointer(SkRemotePointer.Down, at);
-        surface.RemotePointer(SkRemotePointer.Up, at);
+        Tap(surface, new PointF(e.SurfaceOffset.X + e.Bounds.Width / 2, e.SurfaceOffset.Y + e.Bounds.Height / 2));
     }
 
     /// <summary>Presses the button cell of a table row: across the row from the right until it answers.</summary>
@@ -72,9 +66,7 @@ public sealed class CareerPageTests : IDisposable
         var b = table.RowBounds(row);
         for (var x = b.Right - 4; x > b.Left && !hit; x -= 6)
         {
-            var at = new PointF(table.SurfaceOffset.X + x, table.SurfaceOffset.Y + b.Top + b.Height / 2);
-            surface.RemotePointer(SkRemotePointer.Down, at);
-            surface.RemotePointer(SkRemotePointer.Up, at);
+            Tap(surface, new PointF(table.SurfaceOffset.X + x, table.SurfaceOffset.Y + b.Top + b.Height / 2));
         }
         table.CellButtonClick -= Hit;
         Assert.True(hit, "the row has a button");
@@ -105,8 +97,6 @@ public sealed class CareerPageTests : IDisposable
         timer.Start();
         return () => { timer.Dispose(); return title; };
     }
-
-    private static IEnumerable<SkElement> Tree(SkElement e) => new[] { e }.Concat(e.Children.SelectMany(Tree));
 
     private static SkKey Key(SkElement root, string textKey)
         => Tree(root).OfType<SkKey>().Single(k => k.Text.Resolve() == quadaTro.Core.I18n.Tr.T(textKey));
@@ -308,8 +298,7 @@ public sealed class CareerPageTests : IDisposable
         var offers = Field<SkTable>(market, "offers");
         var row = Field<List<AirlineOffer>>(market, "shown").FindIndex(o => o.Code == "HOP");
         var b = offers.RowBounds(row);
-        surface.RemotePointer(SkRemotePointer.Down, new PointF(offers.SurfaceOffset.X + 20, offers.SurfaceOffset.Y + b.Top + b.Height / 2));
-        surface.RemotePointer(SkRemotePointer.Up, new PointF(offers.SurfaceOffset.X + 20, offers.SurfaceOffset.Y + b.Top + b.Height / 2));
+        Tap(surface, new PointF(offers.SurfaceOffset.X + 20, offers.SurfaceOffset.Y + b.Top + b.Height / 2));
 
         Click(Field<SkKey>(market, "apply"));
 

@@ -3,46 +3,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using quadaTro.Controls;
 using Xunit;
+using static quadaTro.Tests.Elements;
 
 namespace quadaTro.Tests.Controls;
 
-/// <summary>Children stacked top to bottom at their desired heights (001 has no panel of its own).</summary>
-internal sealed class Column : SkElement
-{
-    public Column(params SkElement[] children)
-    {
-        foreach (var c in children) AddChild(c);
-    }
-
-    protected override SizeF MeasureOverride(SizeF available)
-    {
-        float h = 0;
-        foreach (var c in Children) h += c.Measure(new SizeF(available.Width, float.PositiveInfinity)).Height;
-        return new SizeF(available.Width, h);
-    }
-
-    protected override void ArrangeOverride(SizeF size)
-    {
-        float y = 0;
-        foreach (var c in Children)
-        {
-            c.Arrange(new RectangleF(0, y, size.Width, c.DesiredSize.Height));
-            y += c.DesiredSize.Height;
-        }
-    }
-}
-
 public class SurfaceTests
 {
-    private static SkSurface Host(SkElement content)
-    {
-        var surface = new SkSurface { Size = new Size(240, 120), Content = content };
-        surface.CreateControl();
-        _ = surface.Handle;
-        surface.UpdateLayout();
-        return surface;
-    }
-
     private static Color Pixel(SkOffscreenFrame f, int x, int y)
     {
         int i = (y * f.Width + x) * 4;
@@ -67,7 +33,7 @@ public class SurfaceTests
         var label = new SkLabel { Text = UiText.Raw("WWWW"), FontPx = 20, Bold = true };
         var empty = new SkLabel { FontPx = 20 };
         var key = new SkKey { Text = UiText.Raw("Go"), Tone = Tone.Success, MinWidth = 120 };
-        using var surface = Host(new Column(label, empty, key));
+        using var surface = Show(Ui.Column(label, empty, key), new Size(240, 120));
 
         var frame = surface.RenderOffscreen(1f);
 
@@ -85,7 +51,7 @@ public class SurfaceTests
     {
         var key = new SkKey { Text = UiText.Raw("Go"), MinWidth = 80 };
         var label = new SkLabel { Text = UiText.Raw("elsewhere") };
-        using var surface = Host(new Column(key, label));
+        using var surface = Show(Ui.Column(key, label), new Size(240, 120));
         int clicks = 0, labelDowns = 0;
         key.Click += (_, _) => clicks++;
         label.PointerDown += (_, _) => labelDowns++;
@@ -119,7 +85,7 @@ public class SurfaceTests
         var box = new SkNumberBox { Minimum = 0, Maximum = 1, Increment = 0.25m, Decimals = 1 };
         var changes = new System.Collections.Generic.List<decimal>();
         box.ValueChanged += (_, v) => changes.Add(v);
-        using var surface = Host(new Column(box));
+        using var surface = Show(Ui.Column(box), new Size(240, 120));
 
         box.Value = 0.66m;
         Assert.Equal(0.7m, box.Value);

@@ -49,25 +49,13 @@ internal sealed class EngineRig : IDisposable
 
     public static void Wait(Func<bool> done, int ms = 10000, string what = "")
     {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (clock.ElapsedMilliseconds > ms) throw new TimeoutException(what);
-            Thread.Sleep(5);
-        }
+        if (!quadaTro.Tests.Wait.Until(done, null, ms / 1000.0, 5)) throw new TimeoutException(what);
     }
 
     /// <summary>Runs the simulator at about 30 frames a second until the engine has done what was asked.</summary>
     public void FrameUntil(Func<bool> done)
     {
-        var clock = Stopwatch.StartNew();
-        do
-        {
-            Sim.Frame();
-            Thread.Sleep(33);
-            if (clock.ElapsedMilliseconds > 10000) throw new TimeoutException();
-        }
-        while (!done());
+        if (!quadaTro.Tests.Wait.Until(done, () => Sim.Frame(), 10, 33)) throw new TimeoutException();
     }
 
     public void Dispose()

@@ -21,6 +21,7 @@ using quadaTro.Functions.Checklist;
 using quadaTro.Functions.History;
 using quadaTro.Functions.Landing;
 using Xunit;
+using static quadaTro.Tests.Elements;
 
 namespace quadaTro.Tests.Flight;
 
@@ -28,19 +29,7 @@ namespace quadaTro.Tests.Flight;
 [Collection("License")]
 public sealed class FlightJobsTests
 {
-    internal static IEnumerable<SkElement> Tree(SkElement e) => new[] { e }.Concat(e.Children.SelectMany(Tree));
-
-    internal static bool Soon(Func<bool> done, int seconds = 5)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (clock.Elapsed > TimeSpan.FromSeconds(seconds)) return false;
-            Application.DoEvents();
-            System.Threading.Thread.Sleep(20);
-        }
-        return true;
-    }
+    private static bool Soon(Func<bool> done, int seconds = 5) => Wait.Until(done, Application.DoEvents, seconds);
 
     [Fact]
     public async Task A_flight_is_scored_landed_and_logged_and_the_history_page_lists_filters_and_deletes_it()
@@ -146,7 +135,7 @@ public sealed class FlightJobsTests
         scope.FlyToLanding();
         await scope.Get<FlightLogFunctions>().SubmitAsync(false);
         SettingsSection.FlightLog = scope.Get<FlightLogFunctions>();
-        var section = (SettingsSection)Activator.CreateInstance(typeof(LogbookSection), true);
+        var section = Section("history");
         section.EnsureBuilt();
 
         var local = Tree(section).OfType<SkStatistic>().Single(s => s.Caption.Resolve() == Tr.T("history.backup.localCount"));

@@ -11,6 +11,7 @@ using quadaTro.Forms.Pages.Plan;
 using quadaTro.Forms.Pages.Status;
 using quadaTro.Functions.Phase;
 using Xunit;
+using static quadaTro.Tests.Elements;
 
 namespace quadaTro.Tests.Ops;
 
@@ -18,22 +19,13 @@ namespace quadaTro.Tests.Ops;
 [Collection("Simulator stand-in")]
 public class PageTests
 {
-    internal static IEnumerable<T> All<T>(SkElement root) where T : SkElement
-    {
-        foreach (var child in root.Children)
-        {
-            if (child is T hit) yield return hit;
-            foreach (var deeper in All<T>(child)) yield return deeper;
-        }
-    }
-
     [Fact]
     public void Home_flight_info_is_stored_in_the_plan()
     {
         using var scope = new OpsScope();
         var page = ActivatorUtilities.CreateInstance<HomePage>(scope.Services);
         var plan = scope.Get<FlightPlanStore>();
-        var boxes = All<SkTextBox>(page).ToList();
+        var boxes = Tree(page).OfType<SkTextBox>().ToList();
         var airline = boxes.Single(b => b.MaxLength == 3);
         var dep = boxes.First(b => b.MaxLength == 4);
 
@@ -61,7 +53,7 @@ public class PageTests
     {
         using var scope = new OpsScope();
         var page = ActivatorUtilities.CreateInstance<HomePage>(scope.Services);
-        var bar = All<SkPhaseBar>(page).Single();
+        var bar = Tree(page).OfType<SkPhaseBar>().Single();
         scope.Get<FlightPhaseFunctions>().SetPhase(4);
         Assert.Equal(4, scope.Get<FlightRuntimeStore>().CurrentPhase);
         Assert.Equal(4, bar.Current);
@@ -72,7 +64,7 @@ public class PageTests
     {
         using var scope = new OpsScope();
         var page = ActivatorUtilities.CreateInstance<PlanPage>(scope.Services);
-        var grids = All<KeyValueGrid>(page).ToList();
+        var grids = Tree(page).OfType<KeyValueGrid>().ToList();
         SimBrief.Set(new FlightPlan { Airline = "JAL", FlightNumber = "123", Callsign = "JAL123", Origin = "RJTT", Arrival = "RJAA", Route = "LAXAS CVC" });
         Assert.Equal("JAL123", grids.Select(g => g.Cell("flightNumber")).First(c => c != null)!.Text.ToString());
         Assert.Equal("RJAA", grids.Select(g => g.Cell("arrivalAirport")).First(c => c != null)!.Text.ToString());
@@ -86,7 +78,7 @@ public class PageTests
         scope.Sim.SetVar("GROUND VELOCITY", 452.2);
         var page = ActivatorUtilities.CreateInstance<StatusPage>(scope.Services);
         page.OnActivated();
-        var grids = All<KeyValueGrid>(page).ToList();
+        var grids = Tree(page).OfType<KeyValueGrid>().ToList();
         string Cell(string key) => grids.Select(g => g.Cell(key)).First(c => c != null)!.Text.ToString();
 
         Assert.Equal("--", Cell("groundSpeed"));
@@ -104,18 +96,11 @@ public class MapViewTests
     public void Without_its_page_or_the_browser_runtime_the_map_explains_itself()
     {
         var map = new MapView();
-        using var surface = new SkSurface { Size = new System.Drawing.Size(400, 300), Content = map };
-        surface.CreateControl();
-        _ = surface.Handle;
-        surface.UpdateLayout();
+        using var surface = Show(map, new System.Drawing.Size(400, 300));
         var fallback = map.Children[1];
-        for (var i = 0; i < 50 && !fallback.Visible; i++)
-        {
-            System.Windows.Forms.Application.DoEvents();
-            System.Threading.Thread.Sleep(20);
-        }
+        Wait.Until(() => fallback.Visible, System.Windows.Forms.Application.DoEvents, 1);
         Assert.True(fallback.Visible);
-        var alert = PageTests.All<SkAlert>(map).Single();
+        var alert = Tree(map).OfType<SkAlert>().Single();
         Assert.Contains(alert.Text.ToString(), new[] { "map.resourcesMissing", "map.runtimeMissing", "map.initFailed" }.Select(quadaTro.Core.I18n.Tr.T));
     }
 }

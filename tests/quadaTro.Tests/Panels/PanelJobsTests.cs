@@ -17,6 +17,7 @@ using quadaTro.Forms;
 using quadaTro.Forms.Pages.Settings;
 using quadaTro.Forms.Panels;
 using Xunit;
+using static quadaTro.Tests.Elements;
 
 namespace quadaTro.Tests.Panels;
 
@@ -26,15 +27,7 @@ public sealed class PanelJobsTests
 {
     private static void Subscribe() => License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
 
-    private static void Pump(Func<bool> done, int ms = 4000)
-    {
-        var until = DateTime.UtcNow.AddMilliseconds(ms);
-        while (!done() && DateTime.UtcNow < until)
-        {
-            Application.DoEvents();
-            Thread.Sleep(20);
-        }
-    }
+    private static void Pump(Func<bool> done, int ms = 4000) => Wait.Until(done, Application.DoEvents, ms / 1000.0);
 
     [Fact]
     public void The_panel_section_builds_behind_a_subscription()
@@ -45,14 +38,13 @@ public sealed class PanelJobsTests
         SettingsSection.PanelStream = scope.Services.GetRequiredService<IPanelStream>();
         SettingsSection.Sim = scope.Sim;
         SettingsSection.Shared = scope.Store.Current;
-        var type = SettingsSection.All.Single(s => s.Attribute.Key == "panel").Type;
 
         License.Set(new LicenseInfo { Kind = LicenseKind.Permanent });
-        var locked = (SettingsSection)Activator.CreateInstance(type, true);
+        var locked = Section("panel");
         Assert.False(locked.Children[0].Visible);
 
         Subscribe();
-        var section = (SettingsSection)Activator.CreateInstance(type, true);
+        var section = Section("panel");
         section.EnsureBuilt();
         Assert.True(section.Children[0].Visible);
     }

@@ -3,6 +3,7 @@ using System.Linq;
 using quadaTro.Core.Auth;
 using quadaTro.Forms.Pages.Settings;
 using Xunit;
+using static quadaTro.Tests.Elements;
 
 namespace quadaTro.Tests.Settings;
 
@@ -14,8 +15,7 @@ public sealed class SectionGateTests : IDisposable
 
     private static bool Locked(string key)
     {
-        var type = SettingsSection.All.Single(s => s.Attribute.Key == key).Type;
-        var section = (SettingsSection)Activator.CreateInstance(type, true);
+        var section = Section(key);
         // The first child is the section's body; a locked section hides it behind its lock notice.
         return !section.Children[0].Visible;
     }
@@ -41,8 +41,7 @@ public sealed class SectionGateTests : IDisposable
     public void A_licence_change_unlocks_an_open_section()
     {
         License.Set(new LicenseInfo());
-        var type = SettingsSection.All.Single(s => s.Attribute.Key == "raas").Type;
-        var section = (SettingsSection)Activator.CreateInstance(type, true);
+        var section = Section("raas");
         Assert.False(section.Children[0].Visible);
         License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
         Assert.True(section.Children[0].Visible);

@@ -12,6 +12,7 @@ using quadaTro.Core.Auth;
 using quadaTro.Core.Data;
 using quadaTro.Core.Diagnostics;
 using quadaTro.Core.Settings;
+using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
 using quadaTro.Core.State;
 using quadaTro.Functions.Diagnostics;
@@ -144,7 +145,7 @@ public sealed class ServicesTests : IDisposable
     public async Task The_first_officer_does_not_speak_without_a_subscription()
     {
         var voice = new SilentVoice();
-        using var fo = new FirstOfficerModule(new OfflineSim(), store, voice);
+        using var fo = new FirstOfficerModule(new FakeSim { State = SimConnectionState.Disconnected }, store, voice);
         Assert.False(await fo.SayAsync("V1"));
         Assert.Empty(voice.Asked);
         Subscribe();
@@ -182,9 +183,8 @@ public sealed class ServicesTests : IDisposable
             host.Start();
             sim.SetVar("PLANE LATITUDE", 47.5);
             sim.SetVar("SIM ON GROUND", 1.0);
-            var clock = System.Diagnostics.Stopwatch.StartNew();
             using var weather = new WeatherModule(host, hub, store, new StrataFeed(store, new HttpClient(new WeatherFeedStandIn())));
-            while (!host.Var("S:PLANE LATITUDE|degrees").HasValue && clock.Elapsed < TimeSpan.FromSeconds(5)) { sim.Frame(); Thread.Sleep(20); }
+            Wait.Until(() => host.Var("S:PLANE LATITUDE|degrees").HasValue, () => sim.Frame());
             store.Current.WeatherInjectEnabled = true;
 
             await weather.RefreshAsync();
@@ -198,7 +198,7 @@ public sealed class ServicesTests : IDisposable
             using var fed = new WeatherModule(host, hub, store, new StrataFeed(store, new HttpClient(new OneFrame())));
             await fed.RefreshAsync();
             Assert.Equal(("running", "moderate", "conv"), (fed.TurbulenceStatus!.Module!.State, fed.TurbulenceStatus.Now!.Ride, fed.TurbulenceStatus.Now.Dominant));
-            while (!sim.Writes.Any(w => w.Name == "observation") && clock.Elapsed < TimeSpan.FromSeconds(10)) { sim.Frame(); Thread.Sleep(20); }
+            Wait.Until(() => sim.Writes.Any(w => w.Name == "observation"), () => sim.Frame(), 10);
             var observation = sim.Writes.Last(w => w.Name == "observation");
             Assert.Equal(fed.LastObservation, observation.Data);
             Assert.Contains("09005KT 9999 SCT030 20/10 Q1020", (string)observation.Data);

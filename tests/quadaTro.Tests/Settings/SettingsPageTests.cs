@@ -23,6 +23,7 @@ using quadaTro.Forms;
 using quadaTro.Forms.Pages.Settings;
 using quadaTro.Functions.Settings;
 using Xunit;
+using static quadaTro.Tests.Elements;
 
 namespace quadaTro.Tests.Settings;
 
@@ -33,7 +34,7 @@ public sealed class SettingsPageTests : IDisposable
     private readonly string dir = Path.Combine(Path.GetTempPath(), "quadaTro-settings-" + Guid.NewGuid().ToString("N"));
     private readonly SettingsStore store;
     private readonly ServiceProvider services;
-    private readonly SkSurface surface = new() { Size = new Size(1200, 4000) };
+    private readonly SkSurface surface;
     private readonly SettingsPage page;
 
     public SettingsPageTests()
@@ -46,12 +47,8 @@ public sealed class SettingsPageTests : IDisposable
         services = new ServiceCollection()
             .AddProgram(store, new LicenseService(store, new HttpClient(new LicenseServerStandIn())), new AdService(store, new HttpClient(new AdServerStandIn())))
             .BuildServiceProvider();
-        var navigator = new Navigator(new PageHost(), services);
-        Assert.True(navigator.Navigate("settings"));
-        page = (SettingsPage)navigator.Current;
-        surface.Content = page;
-        surface.CreateControl();
-        _ = surface.Handle;
+        page = OpenPage<SettingsPage>(services, "settings");
+        surface = Show(page, new Size(1200, 4000));
     }
 
     public void Dispose()
@@ -62,8 +59,6 @@ public sealed class SettingsPageTests : IDisposable
         License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
     }
-
-    private static IEnumerable<SkElement> Tree(SkElement e) => new[] { e }.Concat(e.Children.SelectMany(Tree));
 
     /// <summary>Opens a section by its tab, as picking it in the left column does.</summary>
     private SettingsSection Open(string key)
@@ -84,9 +79,7 @@ public sealed class SettingsPageTests : IDisposable
     {
         surface.UpdateLayout();
         Assert.True(Tree(page).Contains(e) && e.Visible && e.Enabled, "the control can be pressed");
-        var p = new PointF(e.SurfaceOffset.X + e.Bounds.Width * at, e.SurfaceOffset.Y + e.Bounds.Height / 2);
-        surface.RemotePointer(SkRemotePointer.Down, p);
-        surface.RemotePointer(SkRemotePointer.Up, p);
+        Tap(surface, new PointF(e.SurfaceOffset.X + e.Bounds.Width * at, e.SurfaceOffset.Y + e.Bounds.Height / 2));
     }
 
     [Fact]

@@ -30,17 +30,7 @@ public class SimHostTests : IDisposable
     }
 
     /// <summary>Steps the stand-in's frames until the condition holds.</summary>
-    private bool Until(Func<bool> done, int seconds = 5)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (clock.Elapsed > TimeSpan.FromSeconds(seconds)) return false;
-            sim.Frame();
-            Thread.Sleep(20);
-        }
-        return true;
-    }
+    private bool Until(Func<bool> done) => Wait.Until(done, () => sim.Frame());
 
     [Fact]
     public void Start_connects_and_Stop_disconnects()

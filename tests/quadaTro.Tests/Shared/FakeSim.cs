@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using quadaTro.Core.Sim;
 
-namespace quadaTro.Tests.Flight;
+namespace quadaTro.Tests;
 
-/// <summary>A connected simulator whose variables the test sets by name ("SIM ON GROUND"), whatever unit they are asked in.</summary>
+/// <summary>
+/// A simulator the test drives: connected unless its state is set otherwise, with the aircraft and the
+/// variables the test sets by name ("SIM ON GROUND"), whatever unit they are asked in.
+/// </summary>
 internal sealed class FakeSim : ISimHost
 {
     private readonly Dictionary<string, double> values = new();
@@ -18,7 +21,7 @@ internal sealed class FakeSim : ISimHost
 
     public void Set(string datum, double value) { lock (values) values[datum] = value; }
 
-    public bool Running => true;
+    public bool Running => State != SimConnectionState.Disconnected;
     public SimConnectionState State { get; set; } = SimConnectionState.Connected;
     public event EventHandler StateChanged { add { } remove { } }
     public string SimName => "Fake";
