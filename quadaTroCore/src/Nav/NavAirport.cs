@@ -1,3 +1,5 @@
+using quadaTro.Core.Plan;
+
 namespace quadaTro.Core.Nav;
 
 /// <summary>An airport of the navigation data, with its runways and procedures.</summary>
@@ -60,13 +62,6 @@ public sealed class NavProcedure
     public string Label { get; set; } = "";
     /// <summary>The runways it serves; empty for all.</summary>
     public List<string> Runways { get; set; } = [];
-    public List<NavFix> Fixes { get; set; } = [];
-    public Dictionary<string, List<NavFix>> Transitions { get; set; } = new(StringComparer.OrdinalIgnoreCase);
-}
-
-public sealed class NavFix
-{
-    public string Ident { get; set; } = "";
-    public double Lat { get; set; }
-    public double Lon { get; set; }
+    public List<RoutePoint> Fixes { get; set; } = [];
+    public Dictionary<string, List<RoutePoint>> Transitions { get; set; } = new(StringComparer.OrdinalIgnoreCase);
 }

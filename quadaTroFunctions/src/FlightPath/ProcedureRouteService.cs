@@ -31,8 +31,8 @@ public sealed class ProcedureRouteService
         var fixes = new List<RoutePoint>();
         if (Find(airport, "SID", sid) is { } procedure)
         {
-            fixes.AddRange(procedure.Fixes.Select(Point));
-            if (procedure.Transitions.TryGetValue(transition ?? "", out var legs)) fixes.AddRange(legs.Select(Point));
+            fixes.AddRange(procedure.Fixes);
+            if (procedure.Transitions.TryGetValue(transition ?? "", out var legs)) fixes.AddRange(legs);
         }
         if (entry is { } e && !fixes.Any(f => f.Ident.Equals(e.Ident, StringComparison.OrdinalIgnoreCase)))
             fixes.Add(new RoutePoint { Ident = e.Ident, Lat = e.Lat, Lon = e.Lon });
@@ -46,13 +46,13 @@ public sealed class ProcedureRouteService
         var fixes = new List<RoutePoint>();
         if (Find(airport, "STAR", star) is { } arrival)
         {
-            if (arrival.Transitions.TryGetValue(starTransition ?? "", out var legs)) fixes.AddRange(legs.Select(Point));
-            fixes.AddRange(arrival.Fixes.Select(Point));
+            if (arrival.Transitions.TryGetValue(starTransition ?? "", out var legs)) fixes.AddRange(legs);
+            fixes.AddRange(arrival.Fixes);
         }
         if (Find(airport, "APPROACH", approach) is { } final)
         {
-            if (final.Transitions.TryGetValue(via ?? "", out var legs)) fixes.AddRange(legs.Select(Point));
-            fixes.AddRange(final.Fixes.Select(Point));
+            if (final.Transitions.TryGetValue(via ?? "", out var legs)) fixes.AddRange(legs);
+            fixes.AddRange(final.Fixes);
         }
         // A fix named twice in a row (the STAR's last is the approach's first) is drawn once.
         fixes = [.. fixes.Where((f, i) => i == 0 || !f.Ident.Equals(fixes[i - 1].Ident, StringComparison.OrdinalIgnoreCase))];
@@ -63,8 +63,6 @@ public sealed class ProcedureRouteService
     }
 
     private static ProcedureRoute Route(List<RoutePoint> line, List<RoutePoint> fixes) => line.Count < 2 ? ProcedureRoute.Empty : new ProcedureRoute(line, fixes);
-
-    private static RoutePoint Point(NavFix f) => new() { Ident = f.Ident, Lat = f.Lat, Lon = f.Lon };
 
     private static NavProcedure? Find(NavAirport airport, string kind, string ident)
         => string.IsNullOrEmpty(ident) ? null
