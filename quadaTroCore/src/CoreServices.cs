@@ -23,8 +23,7 @@ namespace quadaTro.Core;
 /// <summary>
 /// The quadaTro.Core services the program resolves, one line each; Main adds the ones it builds
 /// itself (settings, licence, ads). Clients of the program's own back end take their
-/// <see cref="HttpMessageHandler"/> as a keyed service ("resources", "flightdata", …) that Main registers, so it
-/// <see cref="HttpMessageHandler"/> as a keyed service ("resources", "pastore", …) that Main registers, so it
+/// <see cref="HttpMessageHandler"/> as a keyed service ("resources", "flightdata", "pastore", "careercloud") that Main registers, so it
 /// decides which server (or stand-in) answers.
 /// </summary>
 public static class CoreServices
@@ -35,6 +34,7 @@ public static class CoreServices
         services.AddSingleton<FlightRuntimeStore>();
         services.AddSingleton<AircraftStore>();
         services.AddSingleton<CareerStore>();
+        services.AddSingleton(sp => new CareerCloud(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("careercloud"))));
         services.AddSingleton<FlightScoreStore>();
         services.AddSingleton<LandingStore>();
         services.AddSingleton<VideoStore>();
@@ -61,7 +61,7 @@ public static class CoreServices
         services.AddSingleton<OfficialPaService>(sp => new OfficialPaService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("pastore"))));
         services.AddSingleton<ReplayStore>();
         services.AddSingleton<ReplayBackgroundRecording>();
-        services.AddSingleton<IPanelProfiles>(_ => new PanelProfiles());
+        services.AddSingleton<IPanelProfiles, PanelProfiles>();
         services.AddSingleton<CaptureHost>();
         services.AddSingleton<IPanelStream, PanelStream>();
         return services;

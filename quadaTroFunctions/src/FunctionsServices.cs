@@ -32,7 +32,7 @@ namespace quadaTro.Functions;
 
 /// <summary>
 /// The Functions services for the container. Back-end clients take their
-/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather", "careercloud", "packs", "simbrief", "flightdata", "historycloud") that the
+/// <see cref="HttpMessageHandler"/> as a keyed service ("bugreport", "weather", "packs", "simbrief", "flightdata", "historycloud") that the
 /// composition root registers.
 /// </summary>
 public static class FunctionsServices
@@ -47,7 +47,6 @@ public static class FunctionsServices
         services.AddSingleton<WeatherModule>();
         services.AddSingleton<CareerData>();
         services.AddSingleton<CareerEngine>();
-        services.AddSingleton<CareerCloud>(sp => new CareerCloud(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("careercloud"))));
         services.AddSingleton<CareerFunctions>();
         services.AddSingleton<ContentPacksService>(sp => new ContentPacksService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("packs"))));
         services.AddSingleton<ICommunityPackages>(sp => sp.GetRequiredService<ContentPacksService>());
