@@ -1,9 +1,11 @@
+using quadaTro.Core.Data;
+
 namespace quadaTro.Core.Pa;
 
 /// <summary>Where the announcements live: one folder per airline code, "bgm" for music, "official" for downloaded packs.</summary>
 public static class PaPaths
 {
-    public static string DefaultRoot => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "quadaTro", "pa");
+    public static string DefaultRoot => Path.Combine(AppData.Root, "pa");
 
     /// <summary>The root in use: the broadcast folder from the settings, else <see cref="DefaultRoot"/>.</summary>
     public static string Root { get; set; } = DefaultRoot;
