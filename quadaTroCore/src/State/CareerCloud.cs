@@ -1,10 +1,8 @@
 using System.Net.Http;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using quadaTro.Core.Auth;
+using quadaTro.Core.Backend;
 using quadaTro.Core.Data;
-using quadaTro.Core.Settings;
 using Serilog;
 
 namespace quadaTro.Core.State;
@@ -29,7 +27,7 @@ public sealed class CareerCloud
     }
 
     /// <summary>An account is signed in: a purchased licence with its email.</summary>
-    public bool SignedIn => License.Current.IsPurchased && settings.Current.ActivationEmail.Trim().Length > 0;
+    public bool SignedIn => AccountRequest.SignedIn(settings.Current);
 
     public CareerCloudOptions LoadOptions()
     {
@@ -91,29 +89,8 @@ public sealed class CareerCloud
 
     private async Task<CareerCloudResult> AskAsync(string action, JsonObject body, Action<JsonObject>? read = null)
     {
-        if (!SubscriptionStatus.IsActive()) return CareerCloudResult.Fail("not_subscribed");
-        if (!SignedIn) return CareerCloudResult.Fail("not_signed_in");
-        body["email"] = settings.Current.ActivationEmail.Trim();
-        body["code"] = settings.Current.ActivationCode.Trim();
-        JsonObject answer;
-        try
-        {
-            using var content = new StringContent(body.ToJsonString(), Encoding.UTF8, "application/json");
-            using var response = await http.PostAsync($"https://{settings.Current.BackendHost}/career/{action}", content).ConfigureAwait(false);
-            var text = response.Content == null ? "" : await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-            if (!response.IsSuccessStatusCode && text.Trim().Length == 0)
-                return CareerCloudResult.Fail("network_error", ((int)response.StatusCode).ToString());
-            answer = JsonNode.Parse(text) as JsonObject ?? throw new JsonException("not an object");
-        }
-        catch (HttpRequestException e)
-        {
-            log.Warning(e, "Career cloud {Action} unreachable", action);
-            return CareerCloudResult.Fail("network_error", e.Message);
-        }
-        catch (JsonException e)
-        {
-            return CareerCloudResult.Fail("bad_response", e.Message);
-        }
+        var (answer, code, message) = await AccountRequest.PostAsync(http, settings.Current, "career/" + action, body).ConfigureAwait(false);
+        if (answer == null) return CareerCloudResult.Fail(code, message);
         var r = new CareerCloudResult
         {
             Ok = (bool?)answer["ok"] == true,

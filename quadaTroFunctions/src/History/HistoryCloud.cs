@@ -1,10 +1,8 @@
 using System.Net.Http;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using quadaTro.Core.Auth;
+using quadaTro.Core.Backend;
 using quadaTro.Core.Data;
-using quadaTro.Core.Settings;
 using quadaTro.Core.State;
 using Serilog;
 
@@ -144,31 +142,8 @@ public sealed class HistoryCloud
 
     private async Task<(HistoryCloudResult Result, JsonObject? Answer)> AskAsync(string action, JsonObject body)
     {
-        if (!SubscriptionStatus.IsActive()) return (HistoryCloudResult.Fail("not_subscribed"), null);
-        if (!License.Current.IsPurchased || settings.Current.ActivationEmail.Trim().Length == 0)
-            return (HistoryCloudResult.Fail("not_signed_in"), null);
-        body["email"] = settings.Current.ActivationEmail.Trim();
-        body["code"] = settings.Current.ActivationCode.Trim();
-        JsonObject answer;
-        try
-        {
-            using var content = new StringContent(body.ToJsonString(), Encoding.UTF8, "application/json");
-            using var response = await http.PostAsync($"https://{settings.Current.BackendHost}/history/{action}", content).ConfigureAwait(false);
-            // An answer without a body has no content under .NET Framework.
-            var text = response.Content == null ? "" : await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-            if (!response.IsSuccessStatusCode && text.Trim().Length == 0)
-                return (HistoryCloudResult.Fail("network_error", ((int)response.StatusCode).ToString()), null);
-            answer = JsonNode.Parse(text) as JsonObject ?? throw new JsonException("not an object");
-        }
-        catch (HttpRequestException e)
-        {
-            log.Warning(e, "History cloud {Action} unreachable", action);
-            return (HistoryCloudResult.Fail("network_error", e.Message), null);
-        }
-        catch (JsonException e)
-        {
-            return (HistoryCloudResult.Fail("bad_response", e.Message), null);
-        }
+        var (answer, code, message) = await AccountRequest.PostAsync(http, settings.Current, "history/" + action, body).ConfigureAwait(false);
+        if (answer == null) return (HistoryCloudResult.Fail(code, message), null);
         var ok = (bool?)answer["ok"] == true;
         return (new HistoryCloudResult { Ok = ok, Code = (string?)answer["code"] ?? (ok ? "" : "failed"), Message = (string?)answer["message"] ?? "" }, answer);
     }
