@@ -1,3 +1,4 @@
+using quadaTro.Core.Sim;
 using quadaTro.Core.State;
 using quadaTro.Functions.Pa;
 using quadaTro.Functions.Raas;
@@ -18,7 +19,7 @@ public sealed class SettingsFunctions
     private readonly SimAutoStart autoStart;
     private int running;
 
-    public SettingsFunctions(SettingsStore store, RaasModule raas, PaFunctions pa) : this(store, raas, pa, SimAutoStart.DefaultFolders()) { }
+    public SettingsFunctions(SettingsStore store, RaasModule raas, PaFunctions pa) : this(store, raas, pa, SimCommunityFolder.UserFolders()) { }
 
     internal SettingsFunctions(SettingsStore store, RaasModule raas, PaFunctions pa, IReadOnlyList<string> simFolders)
     {

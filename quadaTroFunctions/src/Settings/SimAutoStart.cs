@@ -14,20 +14,6 @@ internal sealed class SimAutoStart
 
     public SimAutoStart(IReadOnlyList<string> folders) => this.folders = folders;
 
-    /// <summary>Where MSFS 2020 and 2024 (Steam and Store) keep their exe.xml.</summary>
-    public static IReadOnlyList<string> DefaultFolders()
-    {
-        var roaming = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-        var local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-        return new[]
-        {
-            Path.Combine(roaming, "Microsoft Flight Simulator"),
-            Path.Combine(local, "Packages", "Microsoft.FlightSimulator_8wekyb3d8bbwe", "LocalCache"),
-            Path.Combine(roaming, "Microsoft Flight Simulator 2024"),
-            Path.Combine(local, "Packages", "Microsoft.Limitless_8wekyb3d8bbwe", "LocalCache"),
-        };
-    }
-
     /// <summary>
     /// Adds or removes the entry; false when it should be added and no simulator installation
     /// exists to add it to.
