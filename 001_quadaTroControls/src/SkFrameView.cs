@@ -144,12 +144,6 @@ namespace quadaTro.Controls
                     float y = (float) Math.Round ( ( h - ih ) / 2f * scale ) / scale;
                     return new RectangleF ( x, y, iw, ih );
                     }
-                // FillCrop keeps the aspect ratio and covers the view; Draw clips what overflows.
-                case SkFrameFit.FillCrop:
-                    {
-                    float s = Math.Max ( w / src.Width, h / src.Height );
-                    return new RectangleF ( ( w - src.Width * s ) / 2f, ( h - src.Height * s ) / 2f, src.Width * s, src.Height * s );
-                    }
                 // Fit keeps the aspect ratio and letterboxes. A 1600x900 frame in an 800x800 view
                 // gets s=0.5, size 800x450, and y offset 175.
                 default:
@@ -186,9 +180,7 @@ namespace quadaTro.Controls
             lastDest = LayoutFrame ( src.Size, c.Scale );
             // The last argument is false only for Native, which is drawn at one device pixel per
             // frame pixel.
-            c.PushClip ( bounds );
             c.DrawFrame ( source.Buffer, src, lastDest, fit != SkFrameFit.Native );
-            c.PopClip ();
 
             // FramePainted fires once per buffer version, not once per repaint, so resizes and
             // hover repaints do not report latency again.
