@@ -106,8 +106,8 @@ namespace quadaTro.Controls
         /// Clamps a selection past the new end to the last item; an empty list leaves -1, meaning
         /// nothing is selected.
         /// </summary>
-        public void SetItems(params UiText[] texts) => SetItems((IEnumerable<UiText>)texts);
         public void SetItems(IEnumerable<UiText> texts) { items.Clear(); items.AddRange(texts); if (selected >= items.Count) selected = items.Count - 1; InvalidateMeasure(); }
+        public void SetItems(params UiText[] texts) => SetItems((IEnumerable<UiText>)texts);
 
         public int SelectedIndex { get => selected; set { if (selected == value) return; selected = value; InvalidateVisual(); } }
         public SkStripStyle Style { get; set; }
