@@ -321,9 +321,6 @@ public static class PaxSession
     /// <summary>Whether passenger entries are shown; true while the session is active.</summary>
     public static bool ShowEntries => Active;
 
-    /// <summary>Raised when <see cref="ShowEntries"/> changes, which is when <see cref="Active"/> does.</summary>
-    public static event Action ShowEntriesChanged { add => Changed += value; remove => Changed -= value; }
-
     /// <summary>Call once while starting a session. Changed fires only on an edge, so repeated sends
     /// into the same state stay quiet.</summary>
     public static void Begin(bool cabinMode)
