@@ -424,7 +424,7 @@ namespace SimEnvConnEngine
                 dicSchema.CycleOrderCustom = l;
                 algoTests.Stop();
                 // Removing the handler before adding it again keeps repeated starts from calling
-                // CameraCycle more than once per tick.
+                // ResolveBase more than once per tick.
                 algoTests.Elapsed -= ResolveBase;
                 algoTests.Elapsed += ResolveBase;
                 // The interval is in milliseconds; for example, 5000 moves the cycle on every 5
