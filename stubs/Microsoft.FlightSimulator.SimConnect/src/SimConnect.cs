@@ -191,11 +191,6 @@ public class SimConnect : IDisposable
         Sim.Call(this, () => Sim.Log(this, "Weather", 0, "observation", szMETAR, new Dictionary<string, object> { ["Seconds"] = Seconds }));
     }
 
-    public void RequestSystemState(Enum RequestID, string szState)
-    {
-        Sim.Call(this, () => Sim.AnswerSystemState(this, Id(RequestID), szState));
-    }
-
     // --- events ----------------------------------------------------------------------------------
 
     public void MapClientEventToSimEvent(Enum EventID, string EventName)

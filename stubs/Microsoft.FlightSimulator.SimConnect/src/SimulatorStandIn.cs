@@ -34,7 +34,6 @@ public sealed class SimulatorStandIn
     private static SimulatorStandIn? current;
 
     private readonly Dictionary<uint, Dictionary<string, object>> objects = new() { [UserObjectId] = new() };
-    private readonly Dictionary<string, (uint Integer, float Float, string Text)> states = new(StringComparer.OrdinalIgnoreCase);
     private readonly List<SimConnect> connections = new();
     private readonly List<SimulatorWrite> writes = new();
     private uint nextObjectId = 100;
@@ -51,7 +50,7 @@ public sealed class SimulatorStandIn
     /// <summary>
     /// The settings file: QUADATRO_SIMCONNECT_STANDIN if set, else simconnect-standin.ini under
     /// ApplicationData/quadaTro. Lines are "key = value": running, autorun, framerate, simspeed,
-    /// version, name, var.NAME or var.OBJECT.NAME (a variable), state.NAME (a system state),
+    /// version, name, var.NAME or var.OBJECT.NAME (a variable),
     /// livery = TITLE | LIVERY, inputevent = NAME | HASH. '#' starts a comment.
     /// </summary>
     public static string SettingsPath =>
@@ -76,7 +75,6 @@ public sealed class SimulatorStandIn
     public float SimSpeed { get; set; } = 1;
     public string ApplicationName { get; set; } = "SimConnect stand-in";
     public uint ApplicationVersionMajor { get; set; } = 12;
-    public bool Paused { get; private set; }
     public long FrameCount { get; private set; }
     public double SimTime => FrameCount / FrameRate;
     public SIMCONNECT_DATA_CAMERA Camera { get; set; }
@@ -112,12 +110,6 @@ public sealed class SimulatorStandIn
         GetVar(objectId, name) is { } v && !(v is string) ? Convert.ToDouble(v, CultureInfo.InvariantCulture) : 0;
 
     public double GetDouble(string name) => GetDouble(UserObjectId, name);
-
-    /// <summary>Sets what RequestSystemState answers for a state name (AircraftLoaded, FlightLoaded, Sim…).</summary>
-    public void SetSystemState(string name, uint integer = 0, float number = 0, string text = "")
-    {
-        lock (gate) states[name] = (integer, number, text ?? "");
-    }
 
     internal static string Normalize(string name) =>
         string.Join(" ", (name ?? "").Trim().ToUpperInvariant().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
@@ -170,21 +162,6 @@ public sealed class SimulatorStandIn
             }
             foreach (var c in due) c.Signal();
         }
-    }
-
-    /// <summary>Raises a system event by its SimConnect name (Pause, SimStart, Crashed, …) on every subscriber.</summary>
-    public void SystemEvent(string name, uint data = 0)
-    {
-        List<SimConnect> due;
-        lock (gate)
-        {
-            if (name.Equals("Pause", StringComparison.OrdinalIgnoreCase)) Paused = data != 0;
-            foreach (var c in connections)
-                foreach (var s in c.Subscriptions.Where(s => s.Value.On && s.Value.Name.Equals(name, StringComparison.OrdinalIgnoreCase)))
-                    c.Enqueue(Event(s.Key, data));
-            due = connections.ToList();
-        }
-        foreach (var c in due) c.Signal();
     }
 
     /// <summary>Raises a file-name event (FlightLoaded, FlightSaved, AircraftLoaded) on every subscriber.</summary>
@@ -307,15 +284,6 @@ public sealed class SimulatorStandIn
             m.dwoutof = (uint)ids.Count;
             c.Enqueue(m);
         }
-    }
-
-    internal void AnswerSystemState(SimConnect c, uint request, string name)
-    {
-        states.TryGetValue(name ?? "", out var s);
-        c.Enqueue(new SIMCONNECT_RECV_SYSTEM_STATE
-        {
-            dwID = (uint)SIMCONNECT_RECV_ID.SYSTEM_STATE, dwRequestID = request, dwInteger = s.Integer, fFloat = s.Float, szString = s.Text ?? "",
-        });
     }
 
     internal void Store(SimConnect c, uint objectId, Dictionary<string, object> values)
@@ -461,7 +429,6 @@ public sealed class SimulatorStandIn
             else if (lower == "name") sim.ApplicationName = value;
             else if (lower == "livery") sim.Liveries.Add(new SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY { AircraftTitle = parts[0], LiveryName = parts.ElementAtOrDefault(1) ?? "" });
             else if (lower == "inputevent") sim.InputEvents.Add(new SIMCONNECT_INPUT_EVENT_DESCRIPTOR { Name = parts[0], Hash = ulong.Parse(parts[1], inv) });
-            else if (lower.StartsWith("state.")) sim.SetSystemState(key.Substring(6), uint.TryParse(value, out var i) ? i : 0, float.TryParse(value, NumberStyles.Float, inv, out var f) ? f : 0, value);
             else if (lower.StartsWith("var."))
             {
                 string name = key.Substring(4);
