@@ -15,5 +15,5 @@ public sealed class PaBroadcast
     public bool? Male { get; set; }
 
     [JsonIgnore]
-    public string BgmName => BgmTrack >= 0 && BgmTrack < PaCatalog.BgmNames.Count ? PaCatalog.BgmNames[BgmTrack] : "";
+    public string BgmName => PaCatalog.BgmNames.ElementAtOrDefault(BgmTrack) ?? "";
 }
