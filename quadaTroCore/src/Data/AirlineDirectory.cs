@@ -1,5 +1,6 @@
 using System.Text.Json;
 using Serilog;
+using quadaTro.Core.Settings;
 
 namespace quadaTro.Core.Data;
 
@@ -32,7 +33,7 @@ public sealed class AirlineDirectory : IAirlineDirectory
         try
         {
             if (File.Exists(path))
-                list = JsonSerializer.Deserialize<List<AirlineRecord>>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true }) ?? [];
+                list = JsonSerializer.Deserialize<List<AirlineRecord>>(File.ReadAllText(path), SettingsJson.Options) ?? [];
         }
         catch (Exception e) when (e is IOException or JsonException or UnauthorizedAccessException)
         {

@@ -1,6 +1,7 @@
 using System.Text.Json;
 using quadaTro.Core.Data;
 using Serilog;
+using quadaTro.Core.Settings;
 
 namespace quadaTro.Core.Nav;
 
@@ -42,7 +43,7 @@ public sealed class NavData : INavData
         try
         {
             if (File.Exists(path))
-                list = JsonSerializer.Deserialize<List<NavAirport>>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true }) ?? [];
+                list = JsonSerializer.Deserialize<List<NavAirport>>(File.ReadAllText(path), SettingsJson.Options) ?? [];
         }
         catch (Exception e) when (e is IOException or JsonException or UnauthorizedAccessException)
         {

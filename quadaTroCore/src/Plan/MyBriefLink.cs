@@ -4,6 +4,7 @@ using System.Text;
 using System.Text.Json;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Backend;
+using quadaTro.Core.Settings;
 using quadaTro.Core.State;
 using Serilog;
 using License = quadaTro.Core.Auth.License;
@@ -18,7 +19,6 @@ namespace quadaTro.Core.Plan;
 public sealed class MyBriefLink
 {
     private static readonly ILogger log = Log.ForContext<MyBriefLink>();
-    internal static readonly JsonSerializerOptions Json = new() { PropertyNameCaseInsensitive = true };
     private readonly SettingsStore store;
     private readonly HttpClient http;
 
@@ -78,7 +78,7 @@ public sealed class MyBriefLink
         using var document = answer.Data!;
         try
         {
-            var plan = document.RootElement.Deserialize<FlightPlan>(Json);
+            var plan = document.RootElement.Deserialize<FlightPlan>(SettingsJson.Options);
             if (plan == null) return BackendResult<FlightPlan>.Fail("mybrief_no_plan");
             plan.Source = PlanSource.MyBrief;
             plan.Manual = false;

@@ -4,6 +4,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
 using Serilog;
+using quadaTro.Core.Settings;
 
 namespace quadaTro.Core.Traffic;
 
@@ -45,7 +46,7 @@ public sealed partial class LiveTrafficStore : ObservableObject, IDisposable
                 return;
             }
             var text = await http.GetStringAsync(new Uri("https://" + settings.Current.BackendHost + "/live/players")).ConfigureAwait(false);
-            Players = JsonSerializer.Deserialize<List<LivePlayer>>(text, new JsonSerializerOptions { PropertyNameCaseInsensitive = true }) ?? [];
+            Players = JsonSerializer.Deserialize<List<LivePlayer>>(text, SettingsJson.Options) ?? [];
         }
         catch (Exception e) when (e is HttpRequestException or TaskCanceledException or JsonException or UriFormatException)
         {
