@@ -76,9 +76,6 @@ public sealed class CareerData
     public int Distance(string from, string to)
     {
         if (Airport(from) is not { } a || Airport(to) is not { } b) return 0;
-        double Rad(double d) => d * Math.PI / 180;
-        var h = Math.Pow(Math.Sin(Rad(b.Latitude - a.Latitude) / 2), 2)
-            + Math.Cos(Rad(a.Latitude)) * Math.Cos(Rad(b.Latitude)) * Math.Pow(Math.Sin(Rad(b.Longitude - a.Longitude) / 2), 2);
-        return (int)Math.Round(2 * 3440.065 * Math.Asin(Math.Min(1, Math.Sqrt(h))));
+        return (int)Math.Round(Landing.Geo.Meters(a.Latitude, a.Longitude, b.Latitude, b.Longitude) / 1852);
     }
 }

@@ -69,7 +69,7 @@ public static class TaxiPlan
                     break;
                 case TaxiPlanCommandKind.AddWaypoint:
                     // A click on a waypoint removes it; elsewhere it adds the next one.
-                    var hit = points.FindIndex(p => Meters(p.Lat, p.Lon, command.Lat, command.Lon) <= command.ToleranceMeters);
+                    var hit = points.FindIndex(p => Landing.Geo.Meters(p.Lat, p.Lon, command.Lat, command.Lon) <= command.ToleranceMeters);
                     if (hit >= 0) points.RemoveAt(hit);
                     else points.Add(new TaxiWaypoint(command.Lat, command.Lon, ""));
                     break;
@@ -81,12 +81,5 @@ public static class TaxiPlan
             current = current with { Waypoints = points, Route = [.. points.Select(p => (p.Lat, p.Lon))] };
         }
         Changed?.Invoke(null, EventArgs.Empty);
-    }
-
-    private static double Meters(double lat1, double lon1, double lat2, double lon2)
-    {
-        static double R(double d) => d * Math.PI / 180;
-        var a = Math.Pow(Math.Sin(R(lat2 - lat1) / 2), 2) + Math.Cos(R(lat1)) * Math.Cos(R(lat2)) * Math.Pow(Math.Sin(R(lon2 - lon1) / 2), 2);
-        return 2 * 6_371_008.8 * Math.Asin(Math.Min(1, Math.Sqrt(a)));
     }
 }
