@@ -73,7 +73,6 @@ public static class FunctionsServices
         services.AddSingleton<FlightScoring>();
         services.AddSingleton<LandingAnalyzer>();
         services.AddSingleton<ChecklistFunctions>();
-        services.AddHostedService<FlightTracking>();
         services.AddSingleton<HistoryCloud>(sp => new HistoryCloud(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("historycloud"))));
         services.AddSingleton<FlightLogFunctions>();
         services.AddSingleton<LandingRecordingFunctions>();
