@@ -171,9 +171,8 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     /// <summary>"350", "FL350" or "35000" as "FL350"; null when it does not read.</summary>
     internal static string? Level(string text)
     {
-        var digits = new string(text.Where(char.IsDigit).ToArray());
-        if (!int.TryParse(digits, NumberStyles.None, Inv, out var value) || value <= 0) return null;
-        var feet = value < 1000 ? value * 100 : value;
+        var feet = Plan.PlanFunctions.Feet(text);
+        if (feet <= 0) return null;
         return feet >= 18000 ? "FL" + (feet / 100).ToString("000", Inv) : feet.ToString(Inv) + " FT";
     }
 
