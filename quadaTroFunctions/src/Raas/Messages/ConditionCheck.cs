@@ -15,25 +15,20 @@ namespace quadaTro.Functions.Raas.Messages;
 public sealed class ConditionCheck
 {
     private readonly Func<Func<string, double>, double> eval;
-    private readonly List<string> variables = new();
 
     public ConditionCheck(string condition)
     {
         Condition = condition;
-        var parser = new Parser(condition, variables);
-        eval = parser.Parse();
+        eval = new Parser(condition).Parse();
     }
 
     public string Condition { get; }
-
-    /// <summary>The variables the condition reads, as <c>X:NAME|unit</c>.</summary>
-    public IReadOnlyList<string> Variables => variables;
 
     public double Evaluate(Func<string, double> variable) => eval(variable);
 
     public bool IsTrue(Func<string, double> variable) => Evaluate(variable) != 0;
 
-    private sealed class Parser(string text, List<string> variables)
+    private sealed class Parser(string text)
     {
         private int pos;
 
@@ -140,7 +135,6 @@ public sealed class ConditionCheck
                 var name = text.Substring(pos, end - pos).Trim();
                 if (name.Length < 3 || name[1] != ':') throw Error();
                 pos = end + 1;
-                variables.Add(name);
                 return v => v(name);
             }
             var start = pos;
