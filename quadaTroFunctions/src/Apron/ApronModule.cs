@@ -376,7 +376,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         double east = point.F * Math.Sin(h) + point.R * Math.Cos(h), north = point.F * Math.Cos(h) - point.R * Math.Sin(h);
         var (lat, lon) = ApronGeo.Move(own.Latitude, own.Longitude, east, north);
         var request = client.IdBase + CreateIds + nextCreate++ % 100000;
-        spawned.Add(new Spawned(request, point.ServiceId, live));
+        spawned.Add(new Spawned(request, live));
         var position = new SIMCONNECT_DATA_INITPOSITION
         {
             Latitude = lat, Longitude = lon, Heading = (own.Heading + (point.Heading ?? 0) + 360) % 360, OnGround = 1,
@@ -501,11 +501,6 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         Profiles.RaiseLive();
     }
 
-    /// <summary>The point picked in the profile window.</summary>
-    internal string? LiveSelected { get; private set; }
-
-    internal void LiveSelect(string id) => LiveSelected = id;
-
     internal IReadOnlyList<ApronServicePointInfo>? LivePoints(string type)
     {
         lock (gate) return liveType == type && own != null ? livePoints : null;
@@ -552,10 +547,9 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         public bool JetwayAttached { get; set; }
     }
 
-    private sealed class Spawned(uint request, string serviceId, bool live)
+    private sealed class Spawned(uint request, bool live)
     {
         public uint Request { get; } = request;
-        public string ServiceId { get; } = serviceId;
         public bool Live { get; } = live;
         public uint ObjectId { get; set; }
     }

@@ -28,7 +28,7 @@ public sealed class ContentPacksService : ICommunityPackages
     {
         this.store = store;
         this.http = http;
-        community = communityFolder ?? FindCommunityFolder();
+        community = communityFolder ?? Core.Sim.SimCommunityFolder.Find();
         Current = this;
     }
 
@@ -107,7 +107,4 @@ public sealed class ContentPacksService : ICommunityPackages
     }
 
     private void Raise() => Changed?.Invoke(this, EventArgs.Empty);
-
-    /// <summary>The Community folder named by the simulator's UserCfg.opt (InstalledPackagesPath); null when no simulator is installed.</summary>
-    public static string? FindCommunityFolder() => Core.Sim.SimCommunityFolder.Find();
 }

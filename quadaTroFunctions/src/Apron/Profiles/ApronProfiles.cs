@@ -222,7 +222,8 @@ public sealed class ApronProfiles : IApronProfiles
 
     public void LiveStop() => module?.LiveStop();
 
-    public void LiveSelect(string id) => module?.LiveSelect(id);
+    /// <summary>The preview places every point alike: the pick changes nothing in the simulator.</summary>
+    public void LiveSelect(string id) { }
 
     internal void RaiseLive() => LiveChanged?.Invoke();
 
