@@ -1,7 +1,7 @@
 namespace quadaTro.Core.Apron;
 
 /// <summary>The apron's state as the settings page shows it.</summary>
-public sealed class ApronSnapshot
+public sealed record ApronSnapshot
 {
     public ApronState State { get; init; }
     public string AirportIcao { get; init; } = "";

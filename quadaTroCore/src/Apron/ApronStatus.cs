@@ -11,9 +11,7 @@ public static class ApronStatus
     {
         var old = Current;
         Current = snapshot;
-        if (old.State != snapshot.State || old.AirportIcao != snapshot.AirportIcao || old.UsesTaxiways != snapshot.UsesTaxiways
-            || old.Stands != snapshot.Stands || old.RoadNodes != snapshot.RoadNodes || old.Aircraft != snapshot.Aircraft)
-            Changed?.Invoke(null, EventArgs.Empty);
+        if (old != snapshot) Changed?.Invoke(null, EventArgs.Empty);
     }
 
     /// <summary>Tells the listeners that something shown beside the state changed, such as the detected models.</summary>
