@@ -35,11 +35,8 @@ public class SkLabel : SkElement
         var color = Dim || !IsEnabled ? Theme.TextDim : Theme.Text;
         // Text that does not fit is cut with an ellipsis rather than running out of the box.
         var style = new SkTextStyle(Align, wrap, true);
-        if (Engraved)
-        {
-            c.DrawText(text.Resolve(), Font, Theme.Highlight, new RectangleF(r.X, r.Y + 1, r.Width, r.Height), style);
-        }
-        c.DrawText(text.Resolve(), Font, color, r, style);
+        if (Engraved) SkPaint.Engraved(c, text.Resolve(), Font, color, r, style);
+        else c.DrawText(text.Resolve(), Font, color, r, style);
     }
 }
 

@@ -69,10 +69,10 @@ public static class SkPaint
     public static void Flat(SkCanvas c, RectangleF r, float radius, Color color) => c.FillRoundRect(r, radius, color);
 
     /// <summary>Text cut into the panel: a lit copy one unit below, the text above it.</summary>
-    public static void Engraved(SkCanvas c, string text, SkFont font, Color color, RectangleF r, ContentAlignment align)
+    public static void Engraved(SkCanvas c, string text, SkFont font, Color color, RectangleF r, SkTextStyle style)
     {
-        c.DrawText(text, font, Theme.Highlight, new RectangleF(r.X, r.Y + 1, r.Width, r.Height), align);
-        c.DrawText(text, font, color, r, align);
+        c.DrawText(text, font, Theme.Highlight, new RectangleF(r.X, r.Y + 1, r.Width, r.Height), style);
+        c.DrawText(text, font, color, r, style);
     }
 
     /// <summary>A key pushed in: deeper at the top, shadowed inside.</summary>
