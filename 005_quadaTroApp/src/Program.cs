@@ -47,6 +47,8 @@ internal static class Program
         Level();
         settings.PropertyChanged += (_, _) => Level();
         Tr.Language = SettingsStore.EffectiveLanguage(settings.Language);
+        // The licence is known only after its check, which unlocks (or locks again) the saved language.
+        License.Changed += _ => UiThread.Post(() => Tr.Language = SettingsStore.EffectiveLanguage(settings.Language));
         ThemeManager.Apply(settings.IsDarkTheme);
         // The rest of the saved appearance, as the settings page applies it.
         ThemeManager.FontFamily = settings.FontFamily;
