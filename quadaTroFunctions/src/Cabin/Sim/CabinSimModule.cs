@@ -217,28 +217,34 @@ public sealed class CabinSimModule : IDisposable
     /// <summary>Satisfaction falls a point a minute for each pressing need (70+), and with a cabin too cold or too warm.</summary>
     private void Feel(CabinPassenger p, double minutes, CabinSetup setup)
     {
-        void Change(string category, double by)
-        {
-            p.Satisfaction = Grow(p.Satisfaction, by);
-            categories[category] = (categories.TryGetValue(category, out var v) ? v : 0) + by;
-        }
-        if (p.Thirst >= 70) Change("service", -minutes);
-        if (p.Hunger >= 70) Change("service", -minutes);
-        if (p.Toilet >= 70) Change("comfort", -minutes);
-        if (p.Boredom >= 70) Change("entertainment", -minutes);
-        if (p.Anxiety >= 70) Change("safety", -minutes);
-        if (p.Tired >= 85) Change("comfort", -minutes / 2);
+        if (p.Thirst >= 70) Rate(p, "service", -minutes);
+        if (p.Hunger >= 70) Rate(p, "service", -minutes);
+        if (p.Toilet >= 70) Rate(p, "comfort", -minutes);
+        if (p.Boredom >= 70) Rate(p, "entertainment", -minutes);
+        if (p.Anxiety >= 70) Rate(p, "safety", -minutes);
+        if (p.Tired >= 85) Rate(p, "comfort", -minutes / 2);
         int temp = Front(p) ? CabinControls.TempFront : CabinControls.TempAft;
-        if (temp < 21 || temp > 25) Change("comfort", -minutes / 2);
+        if (temp < 21 || temp > 25) Rate(p, "comfort", -minutes / 2);
+    }
+
+    /// <summary>Moves a passenger's satisfaction, and counts the change to the category the report lists it under.</summary>
+    private void Rate(CabinPassenger p, string category, double by)
+    {
+        p.Satisfaction = Grow(p.Satisfaction, by);
+        categories[category] = (categories.TryGetValue(category, out var v) ? v : 0) + by;
     }
 
     private static bool Front(CabinPassenger p) => p.Cabin != "economy";
 
     private static string Thought(CabinPassenger p)
     {
-        var top = new[] { p.Thirst, p.Hunger, p.Toilet, p.Boredom, p.Anxiety, p.Tired }.Select((v, i) => (v, i)).OrderByDescending(x => x.v).First();
+        var top = TopNeed(p);
         return top.v >= 50 ? Needs[top.i] : p.Satisfaction >= 80 ? "happy" : p.Status == "Waiting" ? "waiting" : "fine";
     }
+
+    /// <summary>The passenger's most pressing need: its level and its index in <see cref="Needs"/>.</summary>
+    private static (int v, int i) TopNeed(CabinPassenger p)
+        => new[] { p.Thirst, p.Hunger, p.Toilet, p.Boredom, p.Anxiety, p.Tired }.Select((v, i) => (v, i)).OrderByDescending(x => x.v).First();
 
     /// <summary>
     /// Services run one at a time once their moment has come (after take-off from the climb, the
@@ -295,11 +301,7 @@ public sealed class CabinSimModule : IDisposable
         }
         if (current.Progress >= 1) { current.Status = "Completed"; current.Detail = ""; }
 
-        void Reward(CabinPassenger p, int by)
-        {
-            p.Satisfaction = Grow(p.Satisfaction, by);
-            categories["service"] = (categories.TryGetValue("service", out var v) ? v : 0) + by;
-        }
+        void Reward(CabinPassenger p, int by) => Rate(p, "service", by);
     }
 
     /// <summary>Passengers in real need ring the crew; the crew answers one call a tick, slow when it rang long.</summary>
@@ -327,8 +329,7 @@ public sealed class CabinSimModule : IDisposable
         opinionClock -= 5;
         var aboard = list.Where(p => p.Aboard).ToList();
         if (aboard.Count == 0) return;
-        var worst = aboard.Select(p => (p, need: new[] { p.Thirst, p.Hunger, p.Toilet, p.Boredom, p.Anxiety, p.Tired }.Select((v, i) => (v, i)).OrderByDescending(x => x.v).First()))
-            .OrderByDescending(x => x.need.v).First();
+        var worst = aboard.Select(p => (p, need: TopNeed(p))).OrderByDescending(x => x.need.v).First();
         CabinOpinion opinion;
         if (worst.need.v >= 70)
             opinion = new CabinOpinion { Seat = worst.p.Seat, Text = Needs[worst.need.i], Category = worst.need.i < 2 ? "service" : worst.need.i == 3 ? "entertainment" : worst.need.i == 4 ? "safety" : "comfort", Sign = worst.need.v >= 90 ? -2 : -1 };
