@@ -6,7 +6,6 @@ using quadaTro.Core.I18n;
 using quadaTro.Core.Pa;
 using quadaTro.Core.Settings;
 using quadaTro.Core.Speech;
-using quadaTro.Core.Settings;
 using quadaTro.Core.State;
 using quadaTro.Core.Threading;
 using quadaTro.Functions.Media;
@@ -261,7 +260,7 @@ public sealed class PaFunctions
             var text = LoadDedicated(airline).Get(broadcast.Name, language);
             if (string.IsNullOrWhiteSpace(text)) return [];
             var wav = TempWav();
-            return await advanced.SpeakToFileAsync(new SpeechRequest { Text = Fill(text!, language), Language = language, Gender = broadcast.Male != false ? VoiceGender.Male : VoiceGender.Female }, wav).ConfigureAwait(false)
+            return await DedicatedVoiceAsync(text!, language, broadcast.Male != false, wav).ConfigureAwait(false)
                 ? [wav] : throw new IOException("dedicated voice");
         }
         // The airline's own recordings; without them the standard voice reads the standard text.
@@ -271,9 +270,21 @@ public sealed class PaFunctions
         var standard = Tr.T(key, LanguageOf(language));
         if (standard == key) return [];
         var file = TempWav();
-        return await speech.SpeakToFileAsync(new SpeechRequest { Text = Fill(standard, language), Language = language, Gender = broadcast.Male != false ? VoiceGender.Male : VoiceGender.Female, SpeedPercent = store.Current.LocalTtsSpeed, Effect = SpeechEffect.Complete }, file).ConfigureAwait(false)
+        return await StandardVoiceAsync(standard, language, broadcast.Male != false, file).ConfigureAwait(false)
             ? [file] : throw new IOException("standard voice");
     }
+
+    /// <summary>The standard voice reads a text, its tokens filled in, into a file as an announcement.</summary>
+    private Task<bool> StandardVoiceAsync(string text, string language, bool male, string file)
+        => speech.SpeakToFileAsync(new SpeechRequest
+        {
+            Text = Fill(text, language), Language = language, Gender = male ? VoiceGender.Male : VoiceGender.Female,
+            SpeedPercent = store.Current.LocalTtsSpeed, Effect = SpeechEffect.Complete,
+        }, file);
+
+    /// <summary>The dedicated voice reads a text, its tokens filled in, into a file.</summary>
+    private Task<bool> DedicatedVoiceAsync(string text, string language, bool male, string file)
+        => advanced.SpeakToFileAsync(new SpeechRequest { Text = Fill(text, language), Language = language, Gender = male ? VoiceGender.Male : VoiceGender.Female }, file);
 
     private static string TempWav() => Path.Combine(Path.GetTempPath(), "quadaTro-pa-" + Guid.NewGuid().ToString("N") + ".wav");
 
@@ -395,8 +406,7 @@ public sealed class PaFunctions
     {
         if (string.IsNullOrWhiteSpace(text)) return PaResult.Fail("empty");
         var wav = TempWav();
-        if (!await speech.SpeakToFileAsync(new SpeechRequest { Text = Fill(text, language), Language = language, Gender = male ? VoiceGender.Male : VoiceGender.Female, SpeedPercent = store.Current.LocalTtsSpeed, Effect = SpeechEffect.Complete }, wav).ConfigureAwait(false))
-            return PaResult.Fail("voice");
+        if (!await StandardVoiceAsync(text, language, male, wav).ConfigureAwait(false)) return PaResult.Fail("voice");
         return await PlayAsync(new PaBroadcast { Name = name, Chime = PaChime.DingDong }, [wav]).ConfigureAwait(false);
     }
 
@@ -406,8 +416,7 @@ public sealed class PaFunctions
     {
         if (string.IsNullOrWhiteSpace(text)) return PaResult.Fail("empty");
         var wav = TempWav();
-        if (!await advanced.SpeakToFileAsync(new SpeechRequest { Text = Fill(text, language), Language = language, Gender = isMale ? VoiceGender.Male : VoiceGender.Female }, wav).ConfigureAwait(false))
-            return PaResult.Fail("voice");
+        if (!await DedicatedVoiceAsync(text, language, isMale, wav).ConfigureAwait(false)) return PaResult.Fail("voice");
         return StartPreview(wav);
     }
 
