@@ -29,25 +29,13 @@ public sealed class CareerCloud
     /// <summary>An account is signed in: a purchased licence with its email.</summary>
     public bool SignedIn => AccountRequest.SignedIn(settings.Current);
 
-    public CareerCloudOptions LoadOptions()
-    {
-        try
-        {
-            if (File.Exists(optionsPath)) return JsonSerializer.Deserialize<CareerCloudOptions>(File.ReadAllText(optionsPath)) ?? new();
-        }
-        catch (Exception e) when (e is IOException or UnauthorizedAccessException or JsonException)
-        {
-            log.Warning(e, "Reading {Path} failed", optionsPath);
-        }
-        return new();
-    }
+    public CareerCloudOptions LoadOptions() => JsonFiles.Read<CareerCloudOptions>(optionsPath) ?? new();
 
     public void SaveOptions(CareerCloudOptions options)
     {
         try
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(optionsPath)!);
-            File.WriteAllText(optionsPath, JsonSerializer.Serialize(options));
+            JsonFiles.Write(optionsPath, options);
         }
         catch (Exception e) when (e is IOException or UnauthorizedAccessException)
         {

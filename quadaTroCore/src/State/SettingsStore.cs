@@ -50,12 +50,7 @@ public sealed class SettingsStore
         {
             try
             {
-                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(FilePath)!);
-                // Written beside the file first, so a failed write leaves the old file whole.
-                var tmp = FilePath + ".tmp";
-                File.WriteAllText(tmp, JsonSerializer.Serialize(Current, SettingsJson.Indented));
-                if (File.Exists(FilePath)) File.Delete(FilePath);
-                File.Move(tmp, FilePath);
+                JsonFiles.Write(FilePath, Current, SettingsJson.Indented);
             }
             catch (Exception e) when (e is IOException or UnauthorizedAccessException)
             {

@@ -1,6 +1,7 @@
 using System.Text.Json;
 using quadaTro.Core.Backend;
 using quadaTro.Core.Career;
+using quadaTro.Core.Data;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Sim;
@@ -115,11 +116,7 @@ public sealed partial class CareerFunctions
     {
         try
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(SavePath)!);
-            var tmp = SavePath + ".tmp";
-            File.WriteAllText(tmp, JsonSerializer.Serialize(s, Json));
-            if (File.Exists(SavePath)) File.Delete(SavePath);
-            File.Move(tmp, SavePath);
+            JsonFiles.Write(SavePath, s, Json);
             return true;
         }
         catch (Exception e) when (e is IOException or UnauthorizedAccessException)

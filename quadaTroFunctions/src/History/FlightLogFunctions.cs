@@ -102,16 +102,7 @@ public sealed class FlightLogFunctions
     /// <summary>The records on disk, newest first.</summary>
     internal List<FlightLogRecord> Read()
     {
-        try
-        {
-            if (File.Exists(FilePath))
-                return JsonSerializer.Deserialize<List<FlightLogRecord>>(File.ReadAllText(FilePath)) ?? [];
-        }
-        catch (Exception e) when (e is IOException or UnauthorizedAccessException or JsonException)
-        {
-            log.Warning(e, "Logbook {Path} unreadable", FilePath);
-        }
-        return [];
+        return JsonFiles.Read<List<FlightLogRecord>>(FilePath) ?? [];
     }
 
     /// <summary>Changes the logbook on disk and then in the store; nothing is written when the change finds nothing to do.</summary>
@@ -122,11 +113,7 @@ public sealed class FlightLogFunctions
         {
             var list = Read();
             if (!change(list)) return FlightLogResult.Fail("notFound");
-            var temp = FilePath + ".tmp";
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath)!);
-            File.WriteAllText(temp, JsonSerializer.Serialize(list, Json));
-            if (File.Exists(FilePath)) File.Delete(FilePath);
-            File.Move(temp, FilePath);
+            JsonFiles.Write(FilePath, list, Json);
             Core.Threading.UiThread.Post(() => store.Records = list);
             return FlightLogResult.Ok();
         }

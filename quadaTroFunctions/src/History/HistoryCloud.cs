@@ -31,18 +31,7 @@ public sealed class HistoryCloud
 
     internal void Attach(FlightLogFunctions log) => logbook = log;
 
-    public HistoryCloudOptions LoadOptions()
-    {
-        try
-        {
-            if (File.Exists(optionsPath)) return JsonSerializer.Deserialize<HistoryCloudOptions>(File.ReadAllText(optionsPath)) ?? new();
-        }
-        catch (Exception e) when (e is IOException or UnauthorizedAccessException or JsonException)
-        {
-            log.Warning(e, "Reading {Path} failed", optionsPath);
-        }
-        return new();
-    }
+    public HistoryCloudOptions LoadOptions() => JsonFiles.Read<HistoryCloudOptions>(optionsPath) ?? new();
 
     public void SetOptions(bool? enabled = null, int? intervalMinutes = null) => Save(o =>
     {
@@ -56,8 +45,7 @@ public sealed class HistoryCloud
         change(options);
         try
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(optionsPath)!);
-            File.WriteAllText(optionsPath, JsonSerializer.Serialize(options));
+            JsonFiles.Write(optionsPath, options);
         }
         catch (Exception e) when (e is IOException or UnauthorizedAccessException)
         {

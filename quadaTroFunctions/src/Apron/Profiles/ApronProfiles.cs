@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using quadaTro.Core.Apron;
 using quadaTro.Core.Data;
 using quadaTro.Functions.Apron.Engine;
-using Serilog;
 
 namespace quadaTro.Functions.Apron.Profiles;
 
@@ -17,7 +16,6 @@ namespace quadaTro.Functions.Apron.Profiles;
 /// </summary>
 public sealed class ApronProfiles : IApronProfiles
 {
-    private static readonly ILogger log = Log.ForContext<ApronProfiles>();
     private static readonly Regex TypeId = new("^[A-Z0-9]{2,6}$"), AirportId = new("^[A-Z0-9]{3,8}$");
 
     internal static readonly JsonSerializerOptions Json = new()
@@ -278,24 +276,9 @@ public sealed class ApronProfiles : IApronProfiles
     private static string Export<T>(string kind, T profile) =>
         new JsonObject { ["kind"] = kind, ["version"] = 1, ["profile"] = JsonSerializer.SerializeToNode(profile, Json) }.ToJsonString(Json);
 
-    private static T? Read<T>(string path) where T : class
-    {
-        try { return File.Exists(path) ? JsonSerializer.Deserialize<T>(File.ReadAllText(path), Json) : null; }
-        catch (Exception e) when (e is IOException or UnauthorizedAccessException or JsonException)
-        {
-            log.Warning(e, "Apron: {Path} cannot be read", path);
-            return null;
-        }
-    }
+    private static T? Read<T>(string path) where T : class => JsonFiles.Read<T>(path, Json);
 
-    private static void Write<T>(string path, T value)
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(path)!);
-        var tmp = path + ".tmp";
-        File.WriteAllText(tmp, JsonSerializer.Serialize(value, Json));
-        if (File.Exists(path)) File.Delete(path);
-        File.Move(tmp, path);
-    }
+    private static void Write<T>(string path, T value) => JsonFiles.Write(path, value, Json);
 
     private static void Delete(string path)
     {
