@@ -575,7 +575,7 @@ public sealed class ApronAircraftProfilesWindow : ToolWindow
         }
 
         var result = profiles.Import(json);
-        if (result.Kind is ApronImportKind.Error or ApronImportKind.Invalid)
+        if (result.Kind == ApronImportKind.Error)
         {
             status.Text = UiText.Raw(Tr.T("apron.profile.importFailed") + (string.IsNullOrEmpty(result.Error) ? "" : " (" + result.Error + ")"));
             return;

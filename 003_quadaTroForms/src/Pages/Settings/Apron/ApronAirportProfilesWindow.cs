@@ -773,7 +773,7 @@ namespace quadaTro.Forms.Pages.Settings.Apron
                     return;
                 }
                 ApronImportResult result = profiles.Import(json);
-                if (result.Kind is ApronImportKind.Invalid or ApronImportKind.Error) {
+                if (result.Kind == ApronImportKind.Invalid) {
                     status.Text = UiText.Raw(Tr.T("apron.profile.importFailed") + (string.IsNullOrEmpty(result.Error) ? "" : " (" + result.Error + ")"));
                     return;
                 }
