@@ -1,5 +1,5 @@
-using System.Text.Json;
 using System.Text.Json.Serialization;
+using quadaTro.Core.Data;
 using quadaTro.Functions.Raas.Config;
 
 namespace quadaTro.Functions.Raas;
@@ -18,17 +18,10 @@ public sealed class RaasOptions
 
     public static RaasOptions Load(string path)
     {
-        RaasOptions? options = null;
-        try { if (File.Exists(path)) options = JsonSerializer.Deserialize<RaasOptions>(File.ReadAllText(path), RaasConfigs.Json); }
-        catch (Exception e) when (e is JsonException or IOException) { }
-        options ??= new RaasOptions();
+        var options = JsonFiles.Read<RaasOptions>(path, RaasConfigs.Json) ?? new RaasOptions();
         options.Path = path;
         return options;
     }
 
-    public void Save()
-    {
-        Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path)!);
-        File.WriteAllText(Path, JsonSerializer.Serialize(this, RaasConfigs.Json));
-    }
+    public void Save() => JsonFiles.Write(Path, this, RaasConfigs.Json);
 }

@@ -1,4 +1,5 @@
 using System.Text.Json;
+using quadaTro.Core.Data;
 
 namespace quadaTro.Functions.Apron.Engine;
 
@@ -27,11 +28,7 @@ public sealed class DetectedVehicles
     public List<DetectedVehicle> Ok { get; set; } = [];
 
     /// <summary>The saved detection; null when there is none or it cannot be read.</summary>
-    public static DetectedVehicles? Load()
-    {
-        try { return JsonSerializer.Deserialize<DetectedVehicles>(File.ReadAllText(FilePath)); }
-        catch (Exception e) when (e is IOException or UnauthorizedAccessException or JsonException) { return null; }
-    }
+    public static DetectedVehicles? Load() => JsonFiles.Read<DetectedVehicles>(FilePath);
 
     /// <summary>The vehicles among <paramref name="titles"/>: each title with at least one service.</summary>
     public static DetectedVehicles From(IEnumerable<string> titles, DateTime now) => new()
@@ -48,11 +45,7 @@ public sealed class DetectedVehicles
         return Kinds.Where(k => k.Words.Any(t.Contains)).Select(k => k.Service).ToList();
     }
 
-    internal void Save()
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(FilePath)!);
-        File.WriteAllText(FilePath, JsonSerializer.Serialize(this, new JsonSerializerOptions { WriteIndented = true }));
-    }
+    internal void Save() => JsonFiles.Write(FilePath, this, new JsonSerializerOptions { WriteIndented = true });
 
     internal static void Forget()
     {

@@ -62,9 +62,5 @@ public sealed class RaasConfigs
         return new();
     }
 
-    private static void Save(string path, AircraftConfig config)
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(path)!);
-        File.WriteAllText(path, JsonSerializer.Serialize(config, Json));
-    }
+    private static void Save(string path, AircraftConfig config) => JsonFiles.Write(path, config, Json);
 }
