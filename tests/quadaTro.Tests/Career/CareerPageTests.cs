@@ -53,7 +53,7 @@ public sealed class CareerPageTests : IDisposable
     {
         surface.UpdateLayout();
         Assert.True(e.Visible && e.Enabled, "the control can be pressed");
-        Tap(surface, new PointF(e.SurfaceOffset.X + e.Bounds.Width / 2, e.SurfaceOffset.Y + e.Bounds.Height / 2));
+        Press(surface, e);
     }
 
     /// <summary>Presses the button cell of a table row: across the row from the right until it answers.</summary>
@@ -78,24 +78,6 @@ public sealed class CareerPageTests : IDisposable
         Field<SkTabStrip>(page, "modules").SelectedIndex = index;
         page.OnActivated();
         surface.UpdateLayout();
-    }
-
-    /// <summary>Answers the next <paramref name="count"/> modal dialogs with OK as they come up, and gives back the first one's title.</summary>
-    private static Func<string> AnswerNextDialog(int count = 1)
-    {
-        string title = null;
-        var timer = new Timer { Interval = 100 };
-        timer.Tick += (_, _) =>
-        {
-            var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-            if (dialog == null) return;
-            title ??= dialog.Text;
-            dialog.DialogResult = DialogResult.OK;
-            dialog.Close();
-            if (--count == 0) timer.Stop();
-        };
-        timer.Start();
-        return () => { timer.Dispose(); return title; };
     }
 
     private static SkKey Key(SkElement root, string textKey)
@@ -179,7 +161,7 @@ public sealed class CareerPageTests : IDisposable
 
         // The footer submits the flight; the settlement dialog comes up on the job module.
         Flown(88, 82, leg.Arr);
-        var answered = AnswerNextDialog();
+        var answered = AnswerDialogs();
         var (kind, result, _) = await f.SubmitAsync();
         Assert.Equal(quadaTro.Core.Backend.BackendResultKind.CareerFlightSubmitted, kind);
         Assert.True(result.Success);
@@ -253,7 +235,7 @@ public sealed class CareerPageTests : IDisposable
         Click(Field<SkKey>(job, "energy"));
         Assert.Equal(5, s.Fatigue);
 
-        var answered = AnswerNextDialog();
+        var answered = AnswerDialogs();
         Click(Field<SkKey>(job, "skip"));
         answered();
         Assert.Equal("skipped", leg.Status);
@@ -267,7 +249,7 @@ public sealed class CareerPageTests : IDisposable
         s.Balance = 20000;
         Module(4);
 
-        var answered = AnswerNextDialog();
+        var answered = AnswerDialogs();
         ClickCell(Field<SkTable>(View<LicensesView>(), "table"), CareerRules.Ratings.ToList().FindIndex(r => r.Code == "ATR72"));
         answered();
 
@@ -331,7 +313,7 @@ public sealed class CareerPageTests : IDisposable
         Assert.True(Field<SkAlert>(settings, "cloudLocked").Visible);
         Assert.False(Field<Flex>(settings, "cloudBody").Visible);
 
-        var answered = AnswerNextDialog(2);
+        var answered = AnswerDialogs(2);
         Click(Key(settings, "career.resetLocalSave"));
         answered();
 

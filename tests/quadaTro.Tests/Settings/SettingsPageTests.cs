@@ -79,7 +79,7 @@ public sealed class SettingsPageTests : IDisposable
     {
         surface.UpdateLayout();
         Assert.True(Tree(page).Contains(e) && e.Visible && e.Enabled, "the control can be pressed");
-        Tap(surface, new PointF(e.SurfaceOffset.X + e.Bounds.Width * at, e.SurfaceOffset.Y + e.Bounds.Height / 2));
+        Elements.Press(surface, e, at);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using quadaTro.Controls;
 using quadaTro.Forms;
 using quadaTro.Forms.Pages.Settings;
@@ -30,6 +31,46 @@ internal static class Elements
     {
         surface.RemotePointer(SkRemotePointer.Down, at);
         surface.RemotePointer(SkRemotePointer.Up, at);
+    }
+
+    /// <summary>Presses an element where a user would: at the share of its width given, half way down.</summary>
+    public static void Press(SkSurface surface, SkElement e, float at = 0.5f)
+    {
+        surface.UpdateLayout();
+        Tap(surface, new PointF(e.SurfaceOffset.X + e.Bounds.Width * at, e.SurfaceOffset.Y + e.Bounds.Height / 2));
+    }
+
+    /// <summary>Presses the button of a window that reads the text.</summary>
+    public static void PressButton(Form window, string text)
+    {
+        var surface = ((SkWindow)window).Surface;
+        Press(surface, Tree(surface.Content).OfType<SkKey>().First(k => k.Text.Resolve() == text));
+    }
+
+    /// <summary>
+    /// Answers the next <paramref name="count"/> modal windows as they come up: each is handed to
+    /// <paramref name="answer"/>, or closed with OK when none is given. The function given back stops
+    /// answering and tells the first one's title.
+    /// </summary>
+    public static Func<string> AnswerDialogs(int count = 1, Action<Form> answer = null)
+    {
+        string title = null;
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+            if (dialog == null) return;
+            title ??= dialog.Text;
+            if (answer != null) answer(dialog);
+            else
+            {
+                dialog.DialogResult = DialogResult.OK;
+                dialog.Close();
+            }
+            if (--count == 0) timer.Stop();
+        };
+        timer.Start();
+        return () => { timer.Dispose(); return title; };
     }
 
     /// <summary>The page registered under the key, as the shell's navigator makes and opens it.</summary>
