@@ -10,18 +10,17 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.FlightSimulator.SimConnect;
 using quadaTro.Backend;
-using quadaTro.Core;
 using quadaTro.Core.Apron;
 using quadaTro.Core.Atc;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
-using quadaTro.Functions;
 using quadaTro.Functions.Apron;
 using quadaTro.Functions.Apron.Engine;
 using quadaTro.Functions.Apron.Jetways;
 using quadaTro.Functions.Apron.Packs;
 using quadaTro.Functions.Apron.Profiles;
+using quadaTro.Tests.Shell;
 using Xunit;
 
 namespace quadaTro.Tests.Apron;
@@ -44,11 +43,7 @@ public sealed class ApronModuleTests : IDisposable
     {
         ApronProfiles.DefaultFolder = folder;
         store = new SettingsStore(Path.Combine(folder, "settings.json"));
-        var collection = new ServiceCollection();
-        collection.AddSingleton(store);
-        collection.AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn());
-        collection.AddQuadaTroCore().AddQuadaTroFunctions();
-        services = collection.BuildServiceProvider();
+        services = new ServiceCollection().AddProgram(store).BuildServiceProvider();
         host = services.GetRequiredService<ISimHost>();
         // As the apron section finds it.
         apron = host.Modules.OfType<ApronModule>().Single();

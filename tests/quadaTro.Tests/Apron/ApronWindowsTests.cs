@@ -1,13 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.FlightSimulator.SimConnect;
-using quadaTro.Backend;
-using quadaTro.Core;
 using quadaTro.Core.Apron;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Sim;
@@ -15,9 +12,9 @@ using quadaTro.Core.State;
 using quadaTro.Forms;
 using quadaTro.Forms.Pages.Settings;
 using quadaTro.Forms.Pages.Settings.Apron;
-using quadaTro.Functions;
 using quadaTro.Functions.Apron;
 using quadaTro.Functions.Apron.Profiles;
+using quadaTro.Tests.Shell;
 using Xunit;
 
 namespace quadaTro.Tests.Apron;
@@ -35,11 +32,7 @@ public sealed class ApronWindowsTests : IDisposable
         SimulatorStandIn.Reset();
         ApronProfiles.DefaultFolder = folder;
         store = new SettingsStore(Path.Combine(folder, "settings.json"));
-        var collection = new ServiceCollection();
-        collection.AddSingleton(store);
-        collection.AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn());
-        collection.AddQuadaTroCore().AddQuadaTroFunctions();
-        services = collection.BuildServiceProvider();
+        services = new ServiceCollection().AddProgram(store).BuildServiceProvider();
     }
 
     public void Dispose()
@@ -68,8 +61,7 @@ public sealed class ApronWindowsTests : IDisposable
         section.EnsureBuilt();
         Assert.True(section.Children[0].Visible);
 
-        // As WindowManager makes a window registered under its key (registering the assembly here
-        // would load the Forms string table for every test after this one).
+        // As WindowManager makes a window registered under its key.
         foreach (var (type, key) in new[] { (typeof(ApronAircraftProfilesWindow), "apron-aircraft-profiles"), (typeof(ApronAirportProfilesWindow), "apron-airport-profiles") })
         {
             Assert.Equal(key, type.GetCustomAttribute<WindowAttribute>().Key);

@@ -1,14 +1,11 @@
 using System;
 using System.IO;
-using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
-using quadaTro.Backend;
-using quadaTro.Core;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Cabin.Passengers;
 using quadaTro.Core.Pa;
 using quadaTro.Core.State;
-using quadaTro.Functions;
+using quadaTro.Tests.Shell;
 
 namespace quadaTro.Tests.Cabin;
 
@@ -32,13 +29,7 @@ internal sealed class CabinScope : IDisposable
         Store.Current.BroadcastDirectory = Path.Combine(Dir, "pa");
         PaPaths.Root = Store.Current.BroadcastDirectory;
         License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, Dlcs = ["pax"], SubscriptionActive = subscribed });
-        var services = new ServiceCollection().AddQuadaTroCore().AddQuadaTroFunctions();
-        services.AddSingleton(Store);
-        services.AddKeyedSingleton<HttpMessageHandler>("pastore", new PaStoreStandIn());
-        // The other back-end clients the container builds on the way (none is asked here).
-        foreach (var key in new[] { "bugreport", "careercloud", "packs", "resources", "weather" })
-            services.AddKeyedSingleton<HttpMessageHandler>(key, new LicenseServerStandIn());
-        Services = services.BuildServiceProvider();
+        Services = new ServiceCollection().AddProgram(Store).BuildServiceProvider();
         LayoutLibrary.Use(Services.GetRequiredService<quadaTro.Core.Security.IEncryptedFiles>());
         CabinSim.Current = new CabinSimState();
         CabinSim.SessionActive = false;

@@ -2,14 +2,11 @@ using System;
 using System.IO;
 using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
-using quadaTro.Backend;
-using quadaTro.Core;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
-using quadaTro.Functions;
 using quadaTro.Functions.Career;
-using quadaTro.PlanService;
+using quadaTro.Tests.Shell;
 
 namespace quadaTro.Tests.Career;
 
@@ -26,17 +23,7 @@ internal sealed class CareerScope : IDisposable
     {
         if (dir != null) Dir = dir;
         var services = new ServiceCollection();
-        services.AddSingleton(new SettingsStore(Path.Combine(Dir, "settings.json")));
-        services.AddQuadaTroCore();
-        services.AddQuadaTroFunctions();
-        services.AddKeyedSingleton<HttpMessageHandler>("careercloud", new CareerCloudServerStandIn());
-        services.AddKeyedSingleton<HttpMessageHandler>("historycloud", new HistoryCloudServerStandIn());
-        services.AddKeyedSingleton<HttpMessageHandler>("simbrief", new SimBriefServerStandIn());
-        services.AddKeyedSingleton<HttpMessageHandler>("flightdata", new FlightDataServerStandIn());
-        services.AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn());
-        services.AddKeyedSingleton<HttpMessageHandler>("resources", new ResourceServerStandIn());
-        services.AddKeyedSingleton<HttpMessageHandler>("bugreport", new BugReportServerStandIn());
-        services.AddKeyedSingleton<HttpMessageHandler>("weather", new WeatherFeedStandIn());
+        services.AddProgram(new SettingsStore(Path.Combine(Dir, "settings.json")));
         services.AddSingleton(new CareerStore(Path.Combine(Dir, "career", "career.json")));
         services.AddSingleton(sp => new CareerCloud(sp.GetRequiredService<SettingsStore>(),
             new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("careercloud")), Path.Combine(Dir, "career", "cloud.json")));

@@ -4,16 +4,14 @@ using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using quadaTro.Backend;
-using quadaTro.Core;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Nav;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
-using quadaTro.Functions;
 using quadaTro.Functions.History;
 using quadaTro.Functions.Landing;
 using quadaTro.Functions.Phase;
-using quadaTro.ReplayHost;
+using quadaTro.Tests.Shell;
 
 namespace quadaTro.Tests.Flight;
 
@@ -45,14 +43,10 @@ internal sealed class FlightScope : IDisposable
         Settings.Current.RecordingEnabled = false;
         host = new HostBuilder().ConfigureServices(services =>
         {
-            services.AddSingleton(Settings);
-            services.AddQuadaTroCore().AddQuadaTroFunctions().AddQuadaTroReplay();
+            services.AddProgram(Settings);
             services.AddSingleton<ISimHost>(Sim);
             services.AddSingleton<INavData>(new NavData(Path.Combine(Dir, "airports.json")));
             services.AddSingleton(new HistoryCloud(Settings, new HttpClient(new HistoryCloudServerStandIn()), Path.Combine(Dir, "cloud.json")));
-            services.AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn());
-            foreach (var key in new[] { "bugreport", "careercloud", "resources", "weather", "pastore", "simbrief", "flightdata" })
-                services.AddKeyedSingleton<HttpMessageHandler>(key, new LicenseServerStandIn());
         }).Build();
         host.StartAsync().GetAwaiter().GetResult();
         Get<FlightLogFunctions>().FilePath = Path.Combine(Dir, "history", "flights.json");

@@ -5,15 +5,12 @@ using System.Net.Http;
 using System.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.FlightSimulator.SimConnect;
-using quadaTro.Backend;
-using quadaTro.Core;
 using quadaTro.Core.Data;
 using quadaTro.Core.Nav;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
-using quadaTro.Functions;
-using quadaTro.PlanService;
+using quadaTro.Tests.Shell;
 
 namespace quadaTro.Tests.Ops;
 
@@ -53,15 +50,11 @@ internal sealed class OpsScope : IDisposable
         File.WriteAllText(Path.Combine(Dir, "airlines.json"),
             """[{"icao":"JAL","iata":"JL","callsign":"JAPANAIR","country":"JP","names":{"en":"Japan Airlines"}}]""");
         Store = new SettingsStore(Path.Combine(Dir, "settings.json"));
-        var services = new ServiceCollection().AddQuadaTroCore().AddQuadaTroFunctions();
-        services.AddSingleton(Store);
+        var services = new ServiceCollection().AddProgram(Store);
         services.AddSingleton<INavData>(new NavData(Path.Combine(Dir, "navdata", "airports.json")));
         services.AddSingleton<IAirlineDirectory>(new AirlineDirectory(Path.Combine(Dir, "airlines.json")));
-        new quadaTro.Forms.Overlays.OverlaysModule().ConfigureServices(services);
-        services.AddKeyedSingleton<HttpMessageHandler>("simbrief", simbrief ?? new SimBriefServerStandIn());
-        services.AddKeyedSingleton<HttpMessageHandler>("flightdata", flightData ?? new FlightDataServerStandIn());
-        foreach (var key in new[] { "bugreport", "careercloud", "packs", "resources", "weather", "pastore" })
-            services.AddKeyedSingleton<HttpMessageHandler>(key, new LicenseServerStandIn());
+        if (simbrief != null) services.AddKeyedSingleton<HttpMessageHandler>("simbrief", simbrief);
+        if (flightData != null) services.AddKeyedSingleton<HttpMessageHandler>("flightdata", flightData);
         Services = services.BuildServiceProvider();
         SimBrief.Set(null);
     }

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
-using quadaTro.Core;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Panels;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
 using quadaTro.Forms;
 using quadaTro.Forms.Panels;
+using quadaTro.Tests.Shell;
 
 namespace quadaTro.Tests.Panels;
 
@@ -33,9 +33,8 @@ internal sealed class SimWithAircraft : ISimHost
 }
 
 /// <summary>
-/// The program's container as Main builds it (Core services, then the modules through AddModules),
-/// with the settings and panel profiles in a folder of their own and the web server on a free
-/// loopback port.
+/// The program's container as Main composes it, with the settings and panel profiles in a folder
+/// of their own and the web server on a free loopback port.
 /// </summary>
 internal sealed class PanelScope : IDisposable
 {
@@ -48,13 +47,10 @@ internal sealed class PanelScope : IDisposable
     {
         Store = new SettingsStore(Path.Combine(Dir, "settings.json"));
         Store.Current.WebAccessPort = 0;
-        var services = new ServiceCollection().AddQuadaTroCore();
-        services.AddSingleton(Store);
+        var services = new ServiceCollection().AddProgram(Store);
         services.AddSingleton<ISimHost>(Sim);
         services.AddSingleton<IPanelProfiles>(new PanelProfiles(Path.Combine(Dir, "panels")));
         extra?.Invoke(services);
-        ComponentRegistry.Register(typeof(PanelsModule).Assembly);
-        services.AddModules();
         Services = services.BuildServiceProvider();
         WindowManager.Initialize(Services);
     }

@@ -3,30 +3,26 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.FlightSimulator.SimConnect;
-using quadaTro.Backend;
-using quadaTro.Core;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Replay;
 using quadaTro.Core.Settings;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
-using quadaTro.Functions;
 using quadaTro.Functions.Apron.Packs;
-using quadaTro.ReplayHost;
 using quadaTro.ReplayHost.Replay;
+using quadaTro.Tests.Shell;
 using Xunit;
 
 namespace quadaTro.Tests.Replay;
 
 /// <summary>
-/// The replay service in the program's host (Core, Functions and the replay host registered as Main
-/// registers them) on the simulator stand-in. Licence and stand-in are process-wide: licence collection.
+/// The replay service in the program's host (composed and started as Main does it) on the
+/// simulator stand-in. Licence and stand-in are process-wide: licence collection.
 /// </summary>
 [Collection("License")]
 public sealed class ReplayServiceTests : IDisposable
@@ -41,12 +37,7 @@ public sealed class ReplayServiceTests : IDisposable
     {
         Directory.CreateDirectory(dir);
         settings = new SettingsStore(Path.Combine(dir, "settings.json"));
-        host = new HostBuilder().ConfigureServices(services =>
-        {
-            services.AddSingleton(settings);
-            services.AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn());
-            services.AddQuadaTroCore().AddQuadaTroFunctions().AddQuadaTroReplay();
-        }).Build();
+        host = new HostBuilder().ConfigureServices(services => services.AddProgram(settings)).Build();
         host.StartAsync().GetAwaiter().GetResult();
         host.Services.GetRequiredService<ISimHost>().Start();
         replay = host.Services.GetRequiredService<IReplayService>();

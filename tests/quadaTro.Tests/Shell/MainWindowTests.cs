@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.FlightSimulator.SimConnect;
 using quadaTro.App;
 using quadaTro.App.Shell;
-using quadaTro.Backend;
 using quadaTro.Controls;
-using quadaTro.Core.Ads;
 using quadaTro.Core.Auth;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Plan;
@@ -36,10 +33,8 @@ public class MainWindowTests : IDisposable
         // No flight kept from a run on this machine resumes when the window opens.
         FlightResume.FilePath = Path.Combine(dir, "resume.json");
         var store = new SettingsStore(Path.Combine(dir, "settings.json"));
-        ComponentRegistry.LoadModules(typeof(MainWindow).Assembly, typeof(MainWindowTests).Assembly);
-        services = new ServiceCollection()
-            .AddProgram(store, new LicenseService(store, new HttpClient(new LicenseServerStandIn())), new AdService(store, new HttpClient(new AdServerStandIn())))
-            .BuildServiceProvider();
+        ComponentRegistry.LoadModules(typeof(MainWindowTests).Assembly);
+        services = new ServiceCollection().AddProgram(store).BuildServiceProvider();
         window = new MainWindow(services);
     }
 
