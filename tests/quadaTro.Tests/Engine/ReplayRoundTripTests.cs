@@ -109,16 +109,17 @@ public class ReplayRoundTripTests
         var frames = engine.RecordedFlightInfo.ToArray().Cast<DictionaryEntry>().ToList();
         Assert.True(frames.Count >= recorded.Count);
 
-        // Played back, the stand-in's aircraft passes every recorded position in turn.
+        // Played back, the stand-in's aircraft is put on every recorded position in turn. Each
+        // position written is read from the simulator's log: the engine may answer two frames
+        // between two looks at the aircraft.
+        int start = Positions(sim);
         engine.PlayRecordFlightInfo(rate.ToString(), fps);
-        var played = new List<(double Lat, double Lon, double Alt)>();
-        for (int i = 0; i < recorded.Count + 5; i++)
-        {
-            int writes = Positions(sim);
-            rig.FrameUntil(() => Positions(sim) > writes);
-            played.Add((sim.GetDouble("PLANE LATITUDE"), sim.GetDouble("PLANE LONGITUDE"), sim.GetDouble("PLANE ALTITUDE")));
-        }
+        for (int n = 1; n <= recorded.Count + 5; n++)
+            rig.FrameUntil(() => Positions(sim) >= start + n);
         Assert.True(engine.StopPlayRecordFlightInfo());
+        var played = sim.Writes.Where(IsPosition).Skip(start).Take(recorded.Count + 5)
+            .Select(w => (Lat: Convert.ToDouble(w.Values["PLANE LATITUDE"]), Lon: Convert.ToDouble(w.Values["PLANE LONGITUDE"]), Alt: Convert.ToDouble(w.Values["PLANE ALTITUDE"])))
+            .ToList();
         // Recording let the simulator run, loading paused it and playing let it run again.
         Assert.Equal(new[] { "PAUSE_OFF", "PAUSE_ON", "PAUSE_OFF" }, sim.Writes.Where(w => w.Kind == "Event" && w.Name.StartsWith("PAUSE_")).Select(w => w.Name));
         // Each played position is a recorded one, each the next after the one before, and together
@@ -155,7 +156,9 @@ public class ReplayRoundTripTests
         Assert.Equal(new[] { "FSX has exited", "Connection closing...", "Disconnected to FSX" }, log.Skip(log.IndexOf("FSX has exited")));
     }
 
-    private static int Positions(SimulatorStandIn sim) => sim.Writes.Count(w => w.Kind == "SetData" && w.Values.ContainsKey("PLANE LATITUDE"));
+    private static bool IsPosition(SimulatorWrite w) => w.Kind == "SetData" && w.Values.ContainsKey("PLANE LATITUDE");
+
+    private static int Positions(SimulatorStandIn sim) => sim.Writes.Count(IsPosition);
 
     private static bool Near(double a, double b) => Math.Abs(a - b) < 1e-6 * Math.Max(1, Math.Abs(a));
 }
