@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
-using quadaTro.App;
-using quadaTro.Backend;
 using quadaTro.Controls;
-using quadaTro.Core.Ads;
 using quadaTro.Core.Atc;
 using quadaTro.Core.Auth;
 using quadaTro.Core.I18n;
@@ -22,6 +18,7 @@ using quadaTro.Core.Update;
 using quadaTro.Forms;
 using quadaTro.Forms.Pages.Settings;
 using quadaTro.Functions.Settings;
+using quadaTro.Tests.Shell;
 using Xunit;
 using static quadaTro.Tests.Elements;
 
@@ -43,10 +40,7 @@ public sealed class SettingsPageTests : IDisposable
         store = new SettingsStore(Path.Combine(dir, "settings.json"));
         store.Current.BroadcastDirectory = Path.Combine(dir, "pa");
         store.Current.WebAccessPort = 0; // any free port on the loopback default
-        ComponentRegistry.LoadModules();
-        services = new ServiceCollection()
-            .AddProgram(store, new LicenseService(store, new HttpClient(new LicenseServerStandIn())), new AdService(store, new HttpClient(new AdServerStandIn())))
-            .BuildServiceProvider();
+        services = new ServiceCollection().AddProgram(store).BuildServiceProvider();
         page = OpenPage<SettingsPage>(services, "settings");
         surface = Show(page, new Size(1200, 4000));
     }

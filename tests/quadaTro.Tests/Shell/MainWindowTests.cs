@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.FlightSimulator.SimConnect;
-using quadaTro.App;
 using quadaTro.App.Shell;
 using quadaTro.Controls;
 using quadaTro.Core.Auth;
