@@ -47,10 +47,13 @@ public sealed class SectionGateTests : IDisposable
         Assert.True(section.Children[0].Visible);
     }
 
-    [Fact]
-    public void The_weather_tab_stays_listed_to_explain_its_lock()
+    [Theory]
+    [InlineData("weather", null, true)]     // listed with the lock that explains it
+    [InlineData("pax", null, false)]        // no lock to explain: hidden
+    [InlineData("pax", "pax", true)]
+    public void A_dlc_tab_is_listed_with_its_add_on_or_a_lock_that_explains_it(string key, string dlc, bool listed)
     {
-        License.Set(new LicenseInfo());
-        Assert.Contains(SettingsSection.All, s => s.Attribute.Key == "weather" && s.Attribute.IsVisible);
+        License.Set(new LicenseInfo { Dlcs = dlc == null ? new string[0] : new[] { dlc } });
+        Assert.Equal(listed, SettingsSection.All.Single(s => s.Attribute.Key == key).Attribute.IsVisible);
     }
 }

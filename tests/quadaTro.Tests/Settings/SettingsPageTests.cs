@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Controls;
 using quadaTro.Core.Atc;
@@ -95,6 +96,46 @@ public sealed class SettingsPageTests : IDisposable
         var saved = new SettingsStore(store.FilePath).Current;
         Assert.Equal((true, BroadcastTtsEngine.Ai, 2, UpdateSource.Nas), (saved.NatcSimTraffic, saved.BroadcastTtsEngine, saved.WebAccessPort, saved.UpdateSource));
         Assert.True(Directory.Exists(store.Current.BroadcastDirectory));
+    }
+
+    [Fact]
+    public void General_the_light_theme_is_put_on_and_kept()
+    {
+        try
+        {
+            Press(In<SkTabStrip>(Row(Open("general"), "theme")), 0.9f);
+            Assert.Equal((AppThemeName.Light, false), (store.Current.Theme, ThemeManager.IsDark));
+        }
+        finally { ThemeManager.Apply(true); }
+    }
+
+    [Fact]
+    public void Account_a_subscription_code_the_server_refuses_shows_the_refusal()
+    {
+        using var main = new Form();
+        WindowManager.MainForm = main;
+        try
+        {
+            var section = Open("account");
+            Tree(section).OfType<SkTextBox>().Single(b => b.Placeholder.Resolve() == Tr.T("subscriptionCodePlaceholder")).Text = "Y-VOUCHER";
+            Press(Tree(section).OfType<SkKey>().Single(k => k.Text.Resolve() == Tr.T("subscribe")));
+            // The main window's notice.
+            SkWindow notice = null;
+            Assert.True(Wait.Until(() => (notice = Application.OpenForms.OfType<SkWindow>().LastOrDefault(f => f.Owner == main)) != null, Application.DoEvents));
+            var alert = Tree(notice.Content).OfType<SkAlert>().Single();
+            Assert.Equal((Tr.T("subscriptionSettings"), LicenseTexts.DetailText(new LicenseInfo { Problem = LicenseProblem.Refused }).Resolve()),
+                (alert.Title.Resolve(), alert.Text.Resolve()));
+            Assert.True(SubscriptionStatus.IsActive());
+        }
+        finally { WindowManager.MainForm = null; }
+    }
+
+    [Fact]
+    public void Navigation_online_charts_stay_locked_without_MyBrief()
+    {
+        var source = In<SkTabStrip>(Row(Open("navigation"), "chartSource"));
+        Press(source, 0.9f);
+        Assert.Equal((0, ChartSource.Offline), (source.SelectedIndex, store.Current.ChartSource));
     }
 
     [Fact]
