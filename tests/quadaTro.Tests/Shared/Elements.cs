@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using quadaTro.Controls;
 using quadaTro.Forms;
@@ -72,6 +74,31 @@ internal static class Elements
         timer.Start();
         return () => { timer.Dispose(); return title; };
     }
+
+    /// <summary>
+    /// Lets go of the windows and pages that earlier tests made, as a fresh start of the program has
+    /// none: their handlers on the program's static events (the plan, the licence, ...) are dropped,
+    /// so a plan set now does not start their work on this test's thread.
+    /// </summary>
+    public static void ForgetEarlierWindows()
+    {
+        var fields = AppDomain.CurrentDomain.GetAssemblies()
+            .Where(a => a.GetName().Name.StartsWith("quadaTro", StringComparison.Ordinal))
+            .SelectMany(a => a.GetTypes())
+            .SelectMany(t => t.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .Select(e => t.GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic)))
+            .Where(f => f != null);
+        foreach (var field in fields)
+        {
+            if (field.GetValue(null) is not Delegate handlers) continue;
+            field.SetValue(null, Delegate.Combine(handlers.GetInvocationList().Where(h => !HoldsUi(h.Target, 3)).ToArray()));
+        }
+    }
+
+    /// <summary>The handler's target is an element or a control, or a closure that holds one.</summary>
+    private static bool HoldsUi(object target, int depth) => target is SkElement or Control
+        || depth > 0 && target != null && target.GetType().IsDefined(typeof(CompilerGeneratedAttribute))
+            && target.GetType().GetFields().Any(f => HoldsUi(f.GetValue(target), depth - 1));
 
     /// <summary>The page registered under the key, as the shell's navigator makes and opens it.</summary>
     public static T OpenPage<T>(IServiceProvider services, string key) where T : PageBase

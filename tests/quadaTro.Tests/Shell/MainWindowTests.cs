@@ -28,6 +28,7 @@ public class MainWindowTests : IDisposable
 
     public MainWindowTests()
     {
+        ForgetEarlierWindows();
         License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
         // No flight kept from a run on this machine resumes when the window opens.
         FlightResume.FilePath = Path.Combine(dir, "resume.json");
