@@ -50,7 +50,8 @@ public sealed class ReplayServiceTests : IDisposable
         host.Dispose();
         sim.Quit();
         License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
-        Directory.Delete(dir, true);
+        // A file the engine is still closing can keep the folder in the temp folder.
+        try { Directory.Delete(dir, true); } catch (IOException) { }
     }
 
     private static void Purchase() => License.Set(new LicenseInfo { Kind = LicenseKind.Licensed });
