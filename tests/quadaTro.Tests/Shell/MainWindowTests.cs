@@ -23,6 +23,7 @@ public class MainWindowTests : IDisposable
 {
     private readonly string dir = Path.Combine(Path.GetTempPath(), "quadaTro-shell-" + Guid.NewGuid().ToString("N"));
     private readonly SimulatorStandIn sim = SimulatorStandIn.Reset();
+    private readonly UiQueue ui = new();
     private readonly ServiceProvider services;
     private readonly MainWindow window;
 
@@ -44,6 +45,7 @@ public class MainWindowTests : IDisposable
         sim.Quit();
         window.Dispose();
         services.Dispose();
+        ui.Dispose();
         SimBrief.Set(null);
         License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
@@ -54,7 +56,7 @@ public class MainWindowTests : IDisposable
     private void Press(SkElement key) => Elements.Press(window.Surface, key);
 
     /// <summary>Runs the simulator stand-in's frames and the window's messages until the condition holds.</summary>
-    private bool Until(Func<bool> done) => Wait.Until(done, () => { sim.Frame(); Application.DoEvents(); });
+    private bool Until(Func<bool> done) => Wait.Until(done, () => { sim.Frame(); ui.Run(); });
 
     [Fact]
     public void The_composition_root_gives_the_main_window_what_it_asks_for_and_it_opens_on_the_first_menu_page()
@@ -167,11 +169,12 @@ public class MainWindowTests : IDisposable
             d.Close();
         });
         window.Show();
-        Wait.Until(() => seen.Count > 0, Application.DoEvents, 0.5); // shown while the licence is still checked
+        Wait.Until(() => seen.Count > 0, ui.Run, 0.5); // shown while the licence is still checked
         Assert.Empty(seen);
 
         License.Set(new LicenseInfo { Problem = LicenseProblem.Refused });
         License.Set(new LicenseInfo { Problem = LicenseProblem.Refused });
+        ui.Run();
 
         Assert.Equal(Tr.T("activation.title"), answered());
         Assert.Contains(LicenseTexts.DetailText(License.Current).Resolve(), Assert.Single(seen));
