@@ -195,11 +195,18 @@ public sealed class SettingsPageTests : IDisposable
         AppUpdater.CheckAsync = () => Task.FromResult(new UpdateOffer { Version = "9.9.9", Notes = "Fixes" });
         AppUpdater.Ask = o => { asked.Add(o.Notes); return true; };
         AppUpdater.Start = o => { started.SetResult(true); return true; };
+        // A window of the program that declines the exit the update asks for: the test sees the exit
+        // asked, and no quit is left on a test thread to end a later test's dialog.
+        var exitAsked = false;
+        using var open = new Form();
+        open.FormClosing += (_, e) => e.Cancel = exitAsked |= e.CloseReason == CloseReason.ApplicationExitCall;
+        open.Show();
         try
         {
             var section = Open("system");
             Press(Tree(section).OfType<SkKey>().Single(k => k.Text.Resolve() == Tr.T("settings.update.checkButton")));
             Assert.True(started.Task.Wait(TimeSpan.FromSeconds(10)));
+            Assert.True(SpinWait.SpinUntil(() => exitAsked, TimeSpan.FromSeconds(5)));
             SpinWait.SpinUntil(() => File.Exists(FlightResume.FilePath), TimeSpan.FromSeconds(5));
             Assert.Equal(Tr.T("settings.update.resumeNote") + Environment.NewLine + Environment.NewLine + "Fixes", Assert.Single(asked));
             Assert.NotNull(FlightResume.Pending);
