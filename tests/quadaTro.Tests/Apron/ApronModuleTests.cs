@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -60,17 +59,7 @@ public sealed class ApronModuleTests : IDisposable
 
     private static void Subscribe() => License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
 
-    private bool Until(Func<bool> done, int seconds = 10)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (clock.Elapsed > TimeSpan.FromSeconds(seconds)) return false;
-            sim.Frame(10);
-            Thread.Sleep(20);
-        }
-        return true;
-    }
+    private bool Until(Func<bool> done, int seconds = 10) => Wait.Until(done, () => sim.Frame(10), seconds);
 
     /// <summary>The user aircraft standing still on the ground at the position.</summary>
     private void Park(double latitude, double longitude)

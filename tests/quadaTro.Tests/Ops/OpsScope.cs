@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
 using System.Threading;
@@ -73,17 +72,7 @@ internal sealed class OpsScope : IDisposable
 
     /// <summary>Steps the stand-in's frames until the condition holds (or five seconds pass).</summary>
     public bool Until(Func<bool> done, int seconds = 5)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (clock.Elapsed > TimeSpan.FromSeconds(seconds)) return false;
-            Sim.Frame();
-            System.Windows.Forms.Application.DoEvents();
-            Thread.Sleep(20);
-        }
-        return true;
-    }
+        => Wait.Until(done, () => { Sim.Frame(); System.Windows.Forms.Application.DoEvents(); }, seconds);
 
     public void Dispose()
     {

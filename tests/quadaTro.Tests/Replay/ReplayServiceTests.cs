@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -57,25 +56,10 @@ public sealed class ReplayServiceTests : IDisposable
     private static void Purchase() => License.Set(new LicenseInfo { Kind = LicenseKind.Licensed });
 
     /// <summary>Runs the stand-in at about 30 frames a second until the condition holds.</summary>
-    private bool Until(Func<bool> done, int seconds = 10)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (clock.Elapsed > TimeSpan.FromSeconds(seconds)) return false;
-            sim.Frame();
-            Thread.Sleep(33);
-        }
-        return true;
-    }
+    private bool Until(Func<bool> done, int seconds = 10) => Wait.Until(done, () => sim.Frame(), seconds, 33);
 
     /// <summary>The service publishes its state just after it answers; waits for that.</summary>
-    private static bool Soon(Func<bool> done)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done() && clock.ElapsedMilliseconds < 2000) Thread.Sleep(10);
-        return done();
-    }
+    private static bool Soon(Func<bool> done) => Wait.Until(done, null, 2, 10);
 
     private static double Latitude(int i) => 47.0 + i * 0.001;
 
