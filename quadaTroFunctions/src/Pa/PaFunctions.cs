@@ -274,13 +274,18 @@ public sealed class PaFunctions
             ? [file] : throw new IOException("standard voice");
     }
 
-    /// <summary>The standard voice reads a text, its tokens filled in, into a file as an announcement.</summary>
+    /// <summary>
+    /// The TTS engine of the Broadcast settings reads a text, its tokens filled in, into a file as
+    /// an announcement: the standard voice at its speed, or the AI voice server at its own.
+    /// </summary>
     private Task<bool> StandardVoiceAsync(string text, string language, bool male, string file)
-        => speech.SpeakToFileAsync(new SpeechRequest
-        {
-            Text = Fill(text, language), Language = language, Gender = male ? VoiceGender.Male : VoiceGender.Female,
-            SpeedPercent = store.Current.LocalTtsSpeed, Effect = SpeechEffect.Complete,
-        }, file);
+    {
+        var request = new SpeechRequest { Text = Fill(text, language), Language = language, Gender = male ? VoiceGender.Male : VoiceGender.Female };
+        if (store.Current.BroadcastTtsEngine == BroadcastTtsEngine.Ai) return advanced.SpeakToFileAsync(request, file);
+        request.SpeedPercent = store.Current.LocalTtsSpeed;
+        request.Effect = SpeechEffect.Complete;
+        return speech.SpeakToFileAsync(request, file);
+    }
 
     /// <summary>The dedicated voice reads a text, its tokens filled in, into a file.</summary>
     private Task<bool> DedicatedVoiceAsync(string text, string language, bool male, string file)

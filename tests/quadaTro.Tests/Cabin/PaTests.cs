@@ -8,6 +8,7 @@ using Microsoft.Extensions.DependencyInjection;
 using NAudio.Wave;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Pa;
+using quadaTro.Core.Settings;
 using quadaTro.Functions.Media;
 using quadaTro.Functions.Pa;
 using Xunit;
@@ -53,6 +54,26 @@ public sealed class PaTests
         Assert.False(result.Success);
         Assert.Equal("voice", result.Reason);
         Assert.Equal("empty", (await pa.SpeakAsync("Captain", " ", "en-US", true)).Reason);
+    }
+
+    [Fact]
+    public async Task With_the_ai_engine_chosen_a_standard_announcement_is_read_by_the_voice_server()
+    {
+        using var scope = new CabinScope();
+        using var server = new VoiceServer(scope.Store);
+        var pa = scope.Services.GetRequiredService<PaFunctions>();
+        var airline = (await pa.LoadAsync()).Data.FindAirline(PaAirline.DefaultKey)!;
+        var approach = airline.Find("Approach")!;
+        // The standard engine is System.Speech, which this machine lacks; the server hears nothing.
+        Assert.Equal("voice", (await pa.PlayAsync(airline, approach)).Reason);
+        Assert.Empty(server.Asked);
+
+        scope.Store.Current.BroadcastTtsEngine = BroadcastTtsEngine.Ai;
+        scope.Store.Current.AdvancedTtsSpeed = 1.25;
+        // The server's line reaches the audio output, which this machine lacks.
+        Assert.Equal("device", (await pa.PlayAsync(airline, approach)).Reason);
+        var asked = Assert.Single(server.Asked);
+        Assert.Equal(("Cabin crew, please prepare the cabin for landing.", "en-US", "1.25"), (asked["text"], asked["lang"], asked["speed"]));
     }
 
     [Fact]
