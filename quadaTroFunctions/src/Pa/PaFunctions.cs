@@ -253,9 +253,11 @@ public sealed class PaFunctions
             var folder = Path.Combine(PaPaths.Official, airline.Key);
             var lang = Directory.Exists(folder) ? Directory.GetDirectories(folder).FirstOrDefault(d => string.Equals(Path.GetFileName(d), language, StringComparison.OrdinalIgnoreCase)
                 || language.StartsWith(Path.GetFileName(d) + "-", StringComparison.OrdinalIgnoreCase)) : null;
-            return lang == null ? [] : Audio(Path.Combine(lang, broadcast.Name));
+            var recorded = lang == null ? [] : Audio(Path.Combine(lang, broadcast.Name));
+            // "Fill gaps": an announcement the pack lacks is read from the standard text by the TTS engine.
+            if (recorded.Count > 0 || !store.Current.OfficialPaTtsSupplement) return recorded;
         }
-        if (source == PaVoiceSource.Dedicated)
+        else if (source == PaVoiceSource.Dedicated)
         {
             var text = LoadDedicated(airline).Get(broadcast.Name, language);
             if (string.IsNullOrWhiteSpace(text)) return [];
@@ -264,7 +266,7 @@ public sealed class PaFunctions
                 ? [wav] : throw new IOException("dedicated voice");
         }
         // The airline's own recordings; without them the standard voice reads the standard text.
-        var own = airline.IsDefault ? [] : Audio(Path.Combine(PaPaths.Airline(airline.Key), broadcast.Name));
+        var own = airline.IsDefault || source == PaVoiceSource.Official ? [] : Audio(Path.Combine(PaPaths.Airline(airline.Key), broadcast.Name));
         if (own.Count > 0) return own;
         var key = "pa.text." + broadcast.Name.Replace(" ", "");
         var standard = Tr.T(key, LanguageOf(language));

@@ -77,6 +77,30 @@ public sealed class PaTests
     }
 
     [Fact]
+    public async Task Fill_gaps_has_the_tts_engine_read_what_the_official_pack_lacks()
+    {
+        using var scope = new CabinScope(subscribed: true);
+        using var server = new VoiceServer(scope.Store);
+        scope.Store.Current.BroadcastTtsEngine = BroadcastTtsEngine.Ai;
+        var pa = scope.Services.GetRequiredService<PaFunctions>();
+        var pack = Path.Combine(PaPaths.Official, "TST");
+        Directory.CreateDirectory(pack);
+        File.WriteAllText(Path.Combine(pack, "pack.json"), "{\"languages\":[\"en\"]}");
+        Wav(Path.Combine(pack, "en", "Approach", "01.wav"));
+        var airline = (await pa.LoadAsync()).Data.FindAirline("TST")!;
+        Assert.Null(pa.OfficialBlocker(airline));
+        airline.VoiceSource = PaVoiceSource.Official;
+
+        scope.Store.Current.OfficialPaTtsSupplement = false;
+        Assert.Equal("empty", (await pa.PlayAsync(airline, airline.Find("Arrival")!)).Reason);
+        scope.Store.Current.OfficialPaTtsSupplement = true;
+        Assert.Equal("device", (await pa.PlayAsync(airline, airline.Find("Approach")!)).Reason);
+        Assert.Empty(server.Asked);
+        Assert.Equal("device", (await pa.PlayAsync(airline, airline.Find("Arrival")!)).Reason);
+        Assert.Equal("Thank you for flying with us. We hope to see you again soon.", Assert.Single(server.Asked)["text"]);
+    }
+
+    [Fact]
     public async Task Airline_settings_are_kept_and_the_boarding_steps_follow_them()
     {
         using var scope = new CabinScope();
