@@ -41,6 +41,7 @@ public static class FunctionsServices
     {
         services.AddSingleton<SettingsFunctions>();
         services.AddSingleton<RaasModule>();
+        services.AddSingleton<CrewVoice>();
         services.AddSingleton<FirstOfficerModule>();
         services.AddSingleton<BugReportService>(sp => new BugReportService(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("bugreport"))));
         services.AddSingleton<StrataFeed>(sp => new StrataFeed(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("weather"))));

@@ -6,6 +6,7 @@ namespace quadaTro.Core.Speech;
 /// <summary>
 /// Client of the AI TTS server the user runs at <c>AiTtsHost:AiTtsPort</c>:
 /// <c>GET http://{host}:{port}/tts?text=…&amp;lang=…&amp;speed=…</c> answers the spoken line as WAV audio.
+/// The speed is the set factor, scaled by a request's own speed (ATC's).
 /// </summary>
 public sealed class AdvancedSpeech : IAdvancedSpeech
 {
@@ -24,9 +25,9 @@ public sealed class AdvancedSpeech : IAdvancedSpeech
     public string Endpoint => $"http://{store.Current.AiTtsHost.Trim()}:{store.Current.AiTtsPort}/";
 
     /// <summary>The line as WAV bytes.</summary>
-    public async Task<byte[]> SynthesizeAsync(string text, string language)
+    public async Task<byte[]> SynthesizeAsync(string text, string language, int speedPercent = 100)
     {
-        var speed = store.Current.AdvancedTtsSpeed.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+        var speed = (store.Current.AdvancedTtsSpeed * speedPercent / 100).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
         var url = Endpoint + "tts?text=" + Uri.EscapeDataString(text) + "&lang=" + Uri.EscapeDataString(language) + "&speed=" + speed;
         using var response = await http.GetAsync(url).ConfigureAwait(false);
         response.EnsureSuccessStatusCode();
@@ -41,7 +42,7 @@ public sealed class AdvancedSpeech : IAdvancedSpeech
     {
         try
         {
-            File.WriteAllBytes(wavPath, await SynthesizeAsync(request.Text, request.Language).ConfigureAwait(false));
+            File.WriteAllBytes(wavPath, await SynthesizeAsync(request.Text, request.Language, request.SpeedPercent).ConfigureAwait(false));
             return true;
         }
         catch (Exception e) when (e is HttpRequestException or TaskCanceledException or InvalidDataException or UriFormatException or IOException) { return false; }

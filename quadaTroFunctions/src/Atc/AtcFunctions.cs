@@ -6,8 +6,10 @@ using quadaTro.Core.Nav;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Settings;
 using quadaTro.Core.Sim;
+using quadaTro.Core.Speech;
 using quadaTro.Core.State;
 using quadaTro.Engine.Sim;
+using quadaTro.Functions.Pa;
 
 namespace quadaTro.Functions.Atc;
 
@@ -30,6 +32,7 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     private readonly SettingsStore settings;
     private readonly ISimHost host;
     private readonly INavData nav;
+    private readonly CrewVoice voice;
     private readonly SimClient client;
     private readonly ISimVar com1, com2, onGround;
     private readonly System.Threading.Timer timer;
@@ -45,11 +48,12 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     private (AtcCpdlcPending Pending, string Effect)? pending;
     private string signature = "";
 
-    public AtcFunctions(SettingsStore settings, ISimHost host, SimClientHub hub, INavData nav)
+    public AtcFunctions(SettingsStore settings, ISimHost host, SimClientHub hub, INavData nav, CrewVoice voice)
     {
         this.settings = settings;
         this.host = host;
         this.nav = nav;
+        this.voice = voice;
         com1 = host.Var("S:COM ACTIVE FREQUENCY:1|MHz");
         com2 = host.Var("S:COM ACTIVE FREQUENCY:2|MHz");
         onGround = host.Var("S:SIM ON GROUND|Bool");
@@ -297,7 +301,8 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     }
 
     private void Say(AtcLineKind kind, string text, (NavAirport Airport, NavFrequency Freq) station, bool own)
-        => AddLine(new AtcLine
+    {
+        AddLine(new AtcLine
         {
             Kind = kind,
             Text = text,
@@ -306,6 +311,14 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
             Station = station.Freq.Name,
             StationFrequency = station.Freq.Frequency,
         });
+        // The pilot's own lines are the user's; the others are heard in the ATC voice at its speed.
+        var s = settings.Current;
+        if (!own)
+            _ = voice.SpeakAsync(s.AtcVoiceSource, new SpeechRequest
+            {
+                Language = AppLanguages.VoiceOf(Tr.Language), Text = text, SpeedPercent = s.AtcTtsSpeed, Volume = s.AtcVoiceVolume,
+            });
+    }
 
     private void AddLine(AtcLine line)
     {

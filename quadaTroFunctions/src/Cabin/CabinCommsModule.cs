@@ -2,7 +2,9 @@ using quadaTro.Core.Cabin;
 using quadaTro.Core.Cabin.Passengers;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Sim;
+using quadaTro.Core.Speech;
 using quadaTro.Core.State;
+using quadaTro.Functions.Pa;
 
 namespace quadaTro.Functions.Cabin;
 
@@ -35,6 +37,7 @@ public sealed class CabinCommsModule : IDisposable
     private readonly SettingsStore settings;
     private readonly ISimHost host;
     private readonly FlightRuntimeStore runtime;
+    private readonly CrewVoice voice;
     private readonly ISimVar leftDoor, rightDoor;
     private readonly System.Threading.Timer timer;
     private readonly object gate = new();
@@ -46,11 +49,12 @@ public sealed class CabinCommsModule : IDisposable
     private CabinReadiness readiness;
     private CabinServiceState service;
 
-    public CabinCommsModule(SettingsStore settings, ISimHost host, FlightRuntimeStore runtime)
+    public CabinCommsModule(SettingsStore settings, ISimHost host, FlightRuntimeStore runtime, CrewVoice voice)
     {
         this.settings = settings;
         this.host = host;
         this.runtime = runtime;
+        this.voice = voice;
         leftDoor = host.Var("S:EXIT OPEN:0|percent");
         rightDoor = host.Var("S:EXIT OPEN:1|percent");
         timer = new System.Threading.Timer(_ => Update(), null, 1000, 1000);
@@ -125,8 +129,16 @@ public sealed class CabinCommsModule : IDisposable
 
     private void Say(CabinSpeaker speaker, string key)
     {
-        lines.Add(new CabinLine(++seq, DateTime.UtcNow, speaker, Tr.T(key)));
+        var text = Tr.T(key);
+        lines.Add(new CabinLine(++seq, DateTime.UtcNow, speaker, text));
         if (lines.Count > MaxLines) lines.RemoveAt(0);
+        // The captain is the pilot; the crew's answers are spoken in the cabin voice.
+        var s = settings.Current;
+        if (speaker == CabinSpeaker.Purser)
+            _ = voice.SpeakAsync(s.CabinVoiceSource, new SpeechRequest
+            {
+                Language = AppLanguages.VoiceOf(Tr.Language), Gender = s.CabinCrewGender, Text = text, Volume = s.CabinVolume,
+            });
     }
 
     /// <summary>Opens or closes the session, places the crew's calls and reads the boarding.</summary>

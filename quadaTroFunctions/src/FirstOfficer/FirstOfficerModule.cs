@@ -2,6 +2,7 @@ using quadaTro.Core.Settings;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
 using quadaTro.Core.State;
+using quadaTro.Functions.Pa;
 using Serilog;
 
 namespace quadaTro.Functions.FirstOfficer;
@@ -16,17 +17,17 @@ public sealed class FirstOfficerModule : IDisposable
     private static readonly ILogger log = Log.ForContext<FirstOfficerModule>();
     private readonly ISimHost sim;
     private readonly SettingsStore store;
-    private readonly ISpeechSynthesizer speech;
+    private readonly CrewVoice voice;
     private readonly FoCallouts callouts = new();
     private readonly System.Threading.Timer timer;
     private readonly ISimVar onGround, ias, agl, altitude, vs, n1, flaps, rotate;
     private int ticking;
 
-    public FirstOfficerModule(ISimHost sim, SettingsStore store, ISpeechSynthesizer speech)
+    public FirstOfficerModule(ISimHost sim, SettingsStore store, CrewVoice voice)
     {
         this.sim = sim;
         this.store = store;
-        this.speech = speech;
+        this.voice = voice;
         onGround = sim.Var("S:SIM ON GROUND|bool");
         ias = sim.Var("S:AIRSPEED INDICATED|knots");
         agl = sim.Var("S:PLANE ALT ABOVE GROUND|feet");
@@ -46,7 +47,7 @@ public sealed class FirstOfficerModule : IDisposable
     {
         var s = store.Current;
         if (!SubscriptionStatus.IsActive() || !s.EnableFirstOfficerVoice) return false;
-        var ok = await speech.SpeakAsync(new SpeechRequest
+        var ok = await voice.SpeakAsync(s.FirstOfficerVoiceSource, new SpeechRequest
         {
             Language = s.FirstOfficerLanguage,
             Gender = s.FirstOfficerGender,

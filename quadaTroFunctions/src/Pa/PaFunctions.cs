@@ -293,7 +293,7 @@ public sealed class PaFunctions
     private Task<bool> DedicatedVoiceAsync(string text, string language, bool male, string file)
         => advanced.SpeakToFileAsync(new SpeechRequest { Text = Fill(text, language), Language = language, Gender = male ? VoiceGender.Male : VoiceGender.Female }, file);
 
-    private static string TempWav() => Path.Combine(Path.GetTempPath(), "quadaTro-pa-" + Guid.NewGuid().ToString("N") + ".wav");
+    internal static string TempWav() => Path.Combine(Path.GetTempPath(), "quadaTro-pa-" + Guid.NewGuid().ToString("N") + ".wav");
 
     private static List<string> Audio(string folder)
         => Directory.Exists(folder)

@@ -6,6 +6,7 @@ using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Core.Atc;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Plan;
+using quadaTro.Core.Settings;
 using quadaTro.Functions.Atc;
 using Xunit;
 
@@ -50,6 +51,22 @@ public class AtcTests
         Assert.True(AtcComms.Current.Cpdlc!.HasIfrClearance);
         // The clearance is given once: the menu no longer offers it.
         Assert.Equal(AtcSubmitOutcome.MenuChanged, await atc.SubmitAsync(request));
+    }
+
+    [Fact]
+    public async Task The_controller_is_heard_from_the_chosen_source_at_the_atc_speed()
+    {
+        using var scope = new OpsScope();
+        using var server = new VoiceServer(scope.Store);
+        scope.Store.Current.BroadcastTtsEngine = BroadcastTtsEngine.Ai;
+        scope.Store.Current.AtcVoiceSource = C2gVoiceSource.Tts;
+        scope.Store.Current.AtcTtsSpeed = 150;
+        var atc = Open(scope, 121.875);
+        Assert.Equal(AtcSubmitOutcome.Accepted, await atc.SubmitAsync(AtcComms.Current.Actions[0]));
+        Assert.True(scope.Until(() => server.Asked.Count > 0));
+        // Only the controller is heard; the pilot's line is the user's own.
+        var asked = Assert.Single(server.Asked);
+        Assert.Equal((AtcComms.Current.Lines[1].Text, "1.50"), (asked["text"], asked["speed"]));
     }
 
     [Fact]

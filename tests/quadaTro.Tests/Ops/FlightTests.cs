@@ -4,6 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Core.Cabin;
 using quadaTro.Core.Gsx;
 using quadaTro.Core.Plan;
+using quadaTro.Core.Settings;
 using quadaTro.Core.State;
 using quadaTro.Forms;
 using quadaTro.Forms.Pages.Airport;
@@ -155,6 +156,9 @@ public class FlightTests
     {
         using var scope = new OpsScope();
         var cabin = scope.Get<CabinCommsModule>();
+        using var server = new VoiceServer(scope.Store);
+        scope.Store.Current.BroadcastTtsEngine = BroadcastTtsEngine.Ai;
+        scope.Store.Current.CabinVoiceSource = C2gVoiceSource.Tts;
         scope.Store.Current.EnableCabinComms = true;
         scope.Connect();
         Assert.True(scope.Until(() => { cabin.Update(); return CabinComms.Current.Running; }));
@@ -170,6 +174,9 @@ public class FlightTests
         Assert.Equal(CabinReadiness.ReadyForLanding, CabinComms.Current.Readiness);
         Assert.Equal(new[] { CabinSpeaker.Captain, CabinSpeaker.Purser, CabinSpeaker.Captain, CabinSpeaker.Purser },
             CabinComms.Current.Lines.Select(l => l.Speaker).ToArray());
+        // The purser's answers are heard in the cabin voice, the captain's are the user's own.
+        Assert.True(scope.Until(() => server.Asked.Count == 2));
+        Assert.Equal(new[] { CabinComms.Current.Lines[1].Text, CabinComms.Current.Lines[3].Text }.OrderBy(t => t), server.Asked.Select(q => q["text"]).OrderBy(t => t));
         scope.Get<FlightRuntimeStore>().CurrentPhase = P.Ready;
     }
 }

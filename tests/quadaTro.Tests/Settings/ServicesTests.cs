@@ -17,6 +17,7 @@ using quadaTro.Core.Speech;
 using quadaTro.Core.State;
 using quadaTro.Functions.Diagnostics;
 using quadaTro.Functions.FirstOfficer;
+using quadaTro.Functions.Pa;
 using quadaTro.Functions.Weather.Inject;
 using quadaTro.Functions.Weather.Strata.Frame;
 using quadaTro.Functions.Weather.Strata.Live;
@@ -145,13 +146,32 @@ public sealed class ServicesTests : IDisposable
     public async Task The_first_officer_does_not_speak_without_a_subscription()
     {
         var voice = new SilentVoice();
-        using var fo = new FirstOfficerModule(new FakeSim { State = SimConnectionState.Disconnected }, store, voice);
+        using var fo = new FirstOfficerModule(new FakeSim { State = SimConnectionState.Disconnected }, store, new CrewVoice(store, voice, new AdvancedSpeech(store)));
         Assert.False(await fo.SayAsync("V1"));
         Assert.Empty(voice.Asked);
         Subscribe();
         store.Current.FirstOfficerLanguage = "ja-JP";
         await fo.SayAsync("V1");
         Assert.Equal("ja-JP", Assert.Single(voice.Asked).Language);
+    }
+
+    [Fact]
+    public async Task The_first_officer_speaks_from_the_voice_source_chosen()
+    {
+        Subscribe();
+        using var server = new VoiceServer(store);
+        store.Current.BroadcastTtsEngine = BroadcastTtsEngine.Ai;
+        var voice = new SilentVoice();
+        using var fo = new FirstOfficerModule(new FakeSim { State = SimConnectionState.Disconnected }, store, new CrewVoice(store, voice, new AdvancedSpeech(store)));
+        store.Current.FirstOfficerVoiceSource = C2gVoiceSource.Pack;
+        await fo.SayAsync("V1");
+        Assert.Equal("V1", Assert.Single(voice.Asked).Text);
+        Assert.Empty(server.Asked);
+        store.Current.FirstOfficerVoiceSource = C2gVoiceSource.Tts;
+        // The server's line reaches the audio output, which this machine lacks.
+        Assert.False(await fo.SayAsync("Rotate"));
+        Assert.Equal("Rotate", Assert.Single(server.Asked)["text"]);
+        Assert.Single(voice.Asked);
     }
 
     [Fact]
