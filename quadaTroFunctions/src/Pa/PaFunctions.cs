@@ -28,13 +28,15 @@ public sealed class PaFunctions
     private readonly IAdvancedSpeech advanced;
     private readonly OfficialPaService official;
     private readonly PaTexts texts;
+    private readonly VideoStore videos;
     private readonly Queue<string> queue = new();
     private readonly object gate = new();
     private PaCatalog? catalog;
     private PaPlayback? playing, preview;
+    private VideoRequest? video;
     private int loading, phase;
 
-    public PaFunctions(SettingsStore store, FlightRuntimeStore runtime, ISpeechSynthesizer speech, IAdvancedSpeech advanced, OfficialPaService official, PaTexts texts)
+    public PaFunctions(SettingsStore store, FlightRuntimeStore runtime, ISpeechSynthesizer speech, IAdvancedSpeech advanced, OfficialPaService official, PaTexts texts, VideoStore videos)
     {
         this.store = store;
         this.runtime = runtime;
@@ -42,8 +44,10 @@ public sealed class PaFunctions
         this.advanced = advanced;
         this.official = official;
         this.texts = texts;
+        this.videos = videos;
         phase = runtime.CurrentPhase;
         runtime.PropertyChanged += OnRuntimeChanged;
+        videos.PropertyChanged += OnVideoChanged;
     }
 
     /// <summary>Raised after the airlines on disk changed (an export) or the folder moved (Apply).</summary>
@@ -300,14 +304,57 @@ public sealed class PaFunctions
             ? Directory.GetFiles(folder).Where(f => PaPaths.Playable.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f, StringComparer.OrdinalIgnoreCase).ToList()
             : [];
 
-    /// <summary>Plays one announcement; "empty" when it has nothing to say, "device" when there is no audio output.</summary>
-    public async Task<PaResult> PlayAsync(PaAirline airline, PaBroadcast broadcast)
+    /// <summary>
+    /// Plays one announcement; "empty" when it has nothing to say, "device" when there is no audio
+    /// output. A video bound to the safety demonstration is handed to the video players instead:
+    /// played from the PA page it plays inline there, from the flight's phases on the video page.
+    /// </summary>
+    public async Task<PaResult> PlayAsync(PaAirline airline, PaBroadcast broadcast, bool inline = true)
     {
+        if (VideoOf(airline, broadcast) is { } file) return PlayVideo(broadcast, file, inline);
         List<string> voice;
         try { voice = await VoiceAsync(airline, broadcast).ConfigureAwait(false); }
         catch (IOException e) { return PaResult.Fail("voice", e.Message); }
         if (voice.Count == 0) return PaResult.Fail("empty");
         return await PlayAsync(broadcast, voice).ConfigureAwait(false);
+    }
+
+    /// <summary>The airline's own video of the safety demonstration (exported beside its recordings), if any.</summary>
+    private string? VideoOf(PaAirline airline, PaBroadcast broadcast)
+    {
+        var folder = Path.Combine(PaPaths.Airline(airline.Key), broadcast.Name);
+        return airline.IsDefault || broadcast.Name != PaBroadcastEditor.VideoBroadcast || !Directory.Exists(folder) ? null
+            : Directory.GetFiles(folder, "*.mp4").OrderBy(f => f, StringComparer.OrdinalIgnoreCase).FirstOrDefault();
+    }
+
+    private PaResult PlayVideo(PaBroadcast broadcast, string file, bool inline)
+    {
+        var request = new VideoRequest { Path = file, BroadcastName = broadcast.Name, Inline = inline };
+        lock (gate)
+        {
+            playing?.Stop();
+            video = request;
+        }
+        UiThread.Post(() =>
+        {
+            videos.Current = request;
+            runtime.CurrentPaName = broadcast.Name;
+        });
+        return PaResult.Ok();
+    }
+
+    /// <summary>The players are done with the video (ended, failed or stopped): the next announcement follows.</summary>
+    private void OnVideoChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        VideoRequest? ended;
+        lock (gate)
+        {
+            if (e.PropertyName != nameof(VideoStore.Current) || video == null || ReferenceEquals(videos.Current, video)) return;
+            ended = video;
+            video = null;
+        }
+        if (runtime.CurrentPaName == ended.BroadcastName) runtime.CurrentPaName = "";
+        PlayNext();
     }
 
     private Task<PaResult> PlayAsync(PaBroadcast broadcast, List<string> voice)
@@ -353,14 +400,23 @@ public sealed class PaFunctions
         return PaResult.Ok();
     }
 
-    public Task<PaResult> PauseAsync(string name) => Task.FromResult(Control(name, p => p.Pause()));
+    /// <summary>Acts on the video playing, when it is the named broadcast's (or any, without a name); null when none is.</summary>
+    private PaResult? VideoControl(string? name, Action<VideoRequest> action)
+    {
+        if (videos.Current is not { } current || (name != null && current.BroadcastName != name)) return null;
+        action(current);
+        return PaResult.Ok();
+    }
 
-    public Task<PaResult> ResumeAsync(string name) => Task.FromResult(Control(name, p => p.Resume()));
+    public Task<PaResult> PauseAsync(string name) => Task.FromResult(VideoControl(name, _ => videos.Paused = true) ?? Control(name, p => p.Pause()));
+
+    public Task<PaResult> ResumeAsync(string name) => Task.FromResult(VideoControl(name, _ => videos.Paused = false) ?? Control(name, p => p.Resume()));
 
     /// <summary>Stops the announcement and drops the ones waiting after it.</summary>
     public Task<PaResult> StopAsync(string? name)
     {
         lock (gate) queue.Clear();
+        if (VideoControl(name, videos.Finish) is { } stopped) return Task.FromResult(stopped);
         var result = Control(name, p => p.Stop());
         // Nothing playing is no failure for a stop without a name (the page stops a video that way).
         return Task.FromResult(name == null ? PaResult.Ok() : result);
@@ -394,7 +450,7 @@ public sealed class PaFunctions
         if (airline == null) return;
         lock (gate)
             foreach (var b in ForPhaseChange(airline, from, phase)) queue.Enqueue(b.Name);
-        lock (gate) if (playing != null) return;
+        lock (gate) if (playing != null || video != null) return;
         PlayNext();
     }
 
@@ -405,7 +461,7 @@ public sealed class PaFunctions
         lock (gate) next = queue.Count > 0 ? queue.Dequeue() : null;
         var airline = CurrentAirline;
         if (next == null || airline?.Find(next) is not { } broadcast) return;
-        _ = PlayAsync(airline, broadcast).ContinueWith(t => { if (!t.Result.Success) PlayNext(); }, TaskScheduler.Default);
+        _ = PlayAsync(airline, broadcast, inline: false).ContinueWith(t => { if (!t.Result.Success) PlayNext(); }, TaskScheduler.Default);
     }
 
     /// <summary>Has the standard voice read a text as an announcement (the captain's PA), after a ding-dong.</summary>

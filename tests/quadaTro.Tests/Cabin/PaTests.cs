@@ -9,6 +9,9 @@ using NAudio.Wave;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Pa;
 using quadaTro.Core.Settings;
+using quadaTro.Core.State;
+using quadaTro.Core.Cabin.Passengers;
+using quadaTro.Core.Flight;
 using quadaTro.Functions.Media;
 using quadaTro.Functions.Pa;
 using Xunit;
@@ -98,6 +101,40 @@ public sealed class PaTests
         Assert.Empty(server.Asked);
         Assert.Equal("device", (await pa.PlayAsync(airline, airline.Find("Arrival")!)).Reason);
         Assert.Equal("Thank you for flying with us. We hope to see you again soon.", Assert.Single(server.Asked)["text"]);
+    }
+
+    [Fact]
+    public async Task A_video_bound_to_the_safety_demonstration_goes_to_the_video_players()
+    {
+        using var scope = new CabinScope();
+        var pa = scope.Services.GetRequiredService<PaFunctions>();
+        var videos = scope.Services.GetRequiredService<VideoStore>();
+        var runtime = scope.Services.GetRequiredService<FlightRuntimeStore>();
+        var mp4 = Path.Combine(scope.Dir, "safety.mp4");
+        File.WriteAllBytes(mp4, new byte[16]);
+        var bound = new Dictionary<string, List<PaMediaFile>> { [PaBroadcastEditor.VideoBroadcast] = [new PaMediaFile(mp4)] };
+        await pa.ExportAsync("TST", bound, new Progress<PaExportProgress>(), CancellationToken.None);
+        var airline = (await pa.LoadAsync()).Data.FindAirline("TST")!;
+
+        // Played from the PA page, it plays in the page's own player; stopping ends it.
+        Assert.True((await pa.PlayAsync(airline, airline.Find(PaBroadcastEditor.VideoBroadcast)!)).Success);
+        Assert.Equal((Path.Combine(pa.Root, "TST", PaBroadcastEditor.VideoBroadcast, "01.mp4"), true), (videos.Current!.Path, videos.Current.Inline));
+        Assert.Equal(PaBroadcastEditor.VideoBroadcast, runtime.CurrentPaName);
+        Assert.True((await pa.PauseAsync(PaBroadcastEditor.VideoBroadcast)).Success);
+        Assert.True(videos.Paused);
+        Assert.True((await pa.StopAsync(null)).Success);
+        Assert.Null(videos.Current);
+        Assert.Equal("", runtime.CurrentPaName);
+
+        // Taxiing out, it opens the video page.
+        CabinSetup.Current.Airline = "TST";
+        try
+        {
+            runtime.CurrentPhase = (int)FlightPhase.TaxiOut;
+            Assert.True(Wait.Until(() => videos.Current != null));
+            Assert.False(videos.Current!.Inline);
+        }
+        finally { CabinSetup.Current.Airline = ""; runtime.CurrentPhase = 0; }
     }
 
     [Fact]

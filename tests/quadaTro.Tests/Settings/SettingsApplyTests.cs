@@ -32,7 +32,7 @@ public sealed class SettingsApplyTests : IDisposable
         raas = new RaasModule(new FakeSim { State = SimConnectionState.Disconnected }, store, new SilentVoice(), Path.Combine(dir, "raas"));
         store.Current.BroadcastDirectory = Path.Combine(dir, "pa");
         pa = new PaFunctions(store, new FlightRuntimeStore(), new SilentVoice(), new AdvancedSpeech(store),
-            new OfficialPaService(store, new HttpClient(new PaStoreStandIn())), new PaTexts());
+            new OfficialPaService(store, new HttpClient(new PaStoreStandIn())), new PaTexts(), new VideoStore());
     }
 
     public void Dispose()
