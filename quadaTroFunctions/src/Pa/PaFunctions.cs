@@ -269,7 +269,7 @@ public sealed class PaFunctions
             return await DedicatedVoiceAsync(text!, language, broadcast.Male != false, wav).ConfigureAwait(false)
                 ? [wav] : throw new IOException("dedicated voice");
         }
-        // The airline's own recordings; without them the standard voice reads the standard text.
+        // The airline's own recordings; without them the TTS engine reads the standard text.
         var own = airline.IsDefault || source == PaVoiceSource.Official ? [] : Audio(Path.Combine(PaPaths.Airline(airline.Key), broadcast.Name));
         if (own.Count > 0) return own;
         var key = "pa.text." + broadcast.Name.Replace(" ", "");
@@ -322,7 +322,7 @@ public sealed class PaFunctions
     /// <summary>The airline's own video of the safety demonstration (exported beside its recordings), if any.</summary>
     private string? VideoOf(PaAirline airline, PaBroadcast broadcast)
     {
-        var folder = Path.Combine(PaPaths.Airline(airline.Key), broadcast.Name);
+        var folder = Path.Combine(Root, airline.Key, broadcast.Name);
         return airline.IsDefault || broadcast.Name != PaBroadcastEditor.VideoBroadcast || !Directory.Exists(folder) ? null
             : Directory.GetFiles(folder, "*.mp4").OrderBy(f => f, StringComparer.OrdinalIgnoreCase).FirstOrDefault();
     }
