@@ -7,6 +7,7 @@ using System.Text.Json.Nodes;
 using quadaTro.Controls;
 using quadaTro.Core.Airport;
 using quadaTro.Core.Settings;
+using quadaTro.Core.Threading;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Serilog;
@@ -57,7 +58,9 @@ public sealed class MapView : Flex
 
     public MapView()
     {
-        web = new WebView2Host();
+        // Hidden until Initialize has the browser ready: a shown control paints through WebView2,
+        // which cannot run where its runtime is missing.
+        web = new WebView2Host { Visible = false };
         fallback = new SkAlert
         {
             Kind = Kind.Warning,
@@ -76,9 +79,9 @@ public sealed class MapView : Flex
                    .Add(new Flex(), FlexSize.Fill(1));
         Add(web, FlexSize.Fill(1));
         Add(fallbackBox, FlexSize.Fill(1));
-        // BeginInvoke defers initialization until handle creation has finished, instead of
-        // starting async work inside the HandleCreated callback.
-        web.Browser.HandleCreated += (s, e) => web.Browser.BeginInvoke(new Action(Initialize));
+        // Initialization starts once the control is placed on a surface, posted so it runs after
+        // the placement has finished.
+        web.Browser.ParentChanged += (s, e) => UiThread.Post(Initialize);
         ThemeManager.Changed += OnThemeChanged;
         SetState("theme", new JsonObject { ["dark"] = ThemeManager.IsDark });
         SetState("layer", JsonValue.Create("street"));

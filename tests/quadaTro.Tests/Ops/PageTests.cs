@@ -1,15 +1,21 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Controls;
+using quadaTro.Core.Auth;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
 using quadaTro.Forms;
+using quadaTro.Forms.Pages.Career;
 using quadaTro.Forms.Pages.Home;
 using quadaTro.Forms.Pages.Plan;
 using quadaTro.Forms.Pages.Status;
 using quadaTro.Functions.Phase;
+using quadaTro.Tests.Career;
 using Xunit;
 using static quadaTro.Tests.Elements;
 
@@ -89,18 +95,43 @@ public class PageTests
     }
 }
 
-[Collection("Simulator stand-in")]
+[Collection("License")]
 public class MapViewTests
 {
     [Fact]
-    public void Without_its_page_or_the_browser_runtime_the_map_explains_itself()
+    public async Task Map_airport_history_and_career_stats_open_on_screen_and_their_maps_explain_themselves()
     {
-        var map = new MapView();
-        using var surface = Show(map, new System.Drawing.Size(400, 300));
-        var fallback = map.Children[1];
-        Wait.Until(() => fallback.Visible, System.Windows.Forms.Application.DoEvents, 1);
-        Assert.True(fallback.Visible);
-        var alert = Tree(map).OfType<SkAlert>().Single();
-        Assert.Contains(alert.Text.ToString(), new[] { "map.resourcesMissing", "map.runtimeMissing", "map.initFailed" }.Select(quadaTro.Core.I18n.Tr.T));
+        using var scope = new CareerScope();
+        using var ui = new UiQueue();
+        License.Set(new LicenseInfo { Kind = LicenseKind.Permanent });
+        await scope.Functions.LoadAsync();
+        Assert.True((await scope.Functions.CreateProfileAsync("Ada Lane", "US-123456", "US", scope.Store.Offers.First(o => o.Code == "SKW"), "KSLC", "E175")).Success);
+        var host = new PageHost();
+        var navigator = new Navigator(host, scope.Services);
+        using var window = new SkWindow { Content = host, ClientSize = new Size(1200, 800) };
+        window.Show();
+        try
+        {
+            foreach (var key in new[] { "map", "airport", "history", "career" })
+            {
+                Assert.True(navigator.Navigate(key));
+                if (key == "career")
+                {
+                    // The Stats module (tab 7), as picking its tab does.
+                    ((SkTabStrip)typeof(CareerPage).GetField("modules", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(navigator.Current)).SelectedIndex = 7;
+                    navigator.Current.OnActivated();
+                }
+                window.Surface.UpdateLayout();
+                var map = Tree(navigator.Current).OfType<MapView>().Single(m => m.IsShown);
+                Assert.True(Wait.Until(() => map.Children[1].IsShown, ui.Run), key);
+                Assert.Contains(Tree(map).OfType<SkAlert>().Single().Text.ToString(), new[] { "map.resourcesMissing", "map.runtimeMissing", "map.initFailed" }.Select(quadaTro.Core.I18n.Tr.T));
+            }
+            ui.Run();
+            Assert.True(window.Visible);
+        }
+        finally
+        {
+            License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
+        }
     }
 }

@@ -24,7 +24,8 @@ public sealed class VideoSurface : Flex {
     private readonly VideoStore store;
     private readonly UserSettings settings;
     private readonly bool inline;
-    private readonly WebView2Host web = new();
+    // Hidden until Initialize has the browser ready (see MapView).
+    private readonly WebView2Host web = new() { Visible = false };
     private readonly SkAlert fallback = new() { Kind = Kind.Warning, Icon = "TvOutline", Title = "video.unavailable", Visible = false };
     private readonly SkAlert audioOnly = Layouts.Locked("license.fullRequiredTitle", "video.audioOnly");
     private static bool Picture => SubscriptionStatus.IsPurchased();
@@ -38,7 +39,7 @@ public sealed class VideoSurface : Flex {
         this.inline = inline;
         audioOnly.Visible = !Picture;
         Add(audioOnly).Add(web, FlexSize.Fill()).Add(fallback);
-        web.Browser.HandleCreated += (_, _) => web.Browser.BeginInvoke(Initialize);
+        web.Browser.ParentChanged += (_, _) => UiThread.Post(Initialize);
         store.PropertyChanged += OnStoreChanged;
         settings.PropertyChanged += OnSettingsChanged;
         License.Changed += _ => UiThread.Post(ApplyPicture);
@@ -120,6 +121,7 @@ public sealed class VideoSurface : Flex {
             core.NavigationStarting += (_, e) => { if (!e.Uri.StartsWith("https://" + PageHost + "/", StringComparison.OrdinalIgnoreCase)) e.Cancel = true; };
             core.NewWindowRequested += (_, e) => { e.Handled = true; };
             core.Navigate("https://" + PageHost + "/index.html");
+            web.Visible = true;
         } catch (Exception ex) { log.Error(ex, "Video (WebView2) initialization failed"); ShowFallback("map.initFailed"); }
         finally { initializing = false; }
     }
