@@ -103,7 +103,7 @@ internal static class Program
         .AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("flightdata", new FlightDataServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("pastore", new PaStoreStandIn())
-        .AddKeyedSingleton<HttpMessageHandler>("simbrief", new SimBriefServerStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("simbrief", new SimBriefServerStandIn(Path.Combine(Core.Data.AppData.Root, "simbrief")))
         .AddModules()
         .AddQuadaTroReplay()
         .AddQuadaTroCore()

@@ -1,8 +1,11 @@
+using System;
+using System.IO;
 using System.Net;
 using System.Threading.Tasks;
 using quadaTro.Core.Plan;
 using quadaTro.Core.State;
 using quadaTro.Functions.Plan;
+using quadaTro.PlanService;
 using Xunit;
 
 namespace quadaTro.Tests.Ops;
@@ -39,6 +42,27 @@ public class PlanTests
         var store = scope.Get<FlightPlanStore>();
         Assert.Equal(("JAL", 35000, 14000, 16000), (store.AirlineCode, store.CruiseAltitude, store.TransitionAltitude, store.TransitionLevel));
         Assert.Equal("JAL123 & OFP\nLINE 2", PlanFunctions.OfpText(current));
+    }
+
+    [Fact]
+    public async Task A_pilots_plan_kept_in_the_SimBrief_folder_is_fetched_by_the_username()
+    {
+        var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "quadaTro-simbrief-" + Guid.NewGuid().ToString("N"))).FullName;
+        File.WriteAllText(Path.Combine(folder, "pilot1.json"), Ofp);
+        try
+        {
+            using var scope = new OpsScope(simbrief: new SimBriefServerStandIn(folder));
+            scope.Store.Current.SimbriefUsername = "pilot1";
+
+            var result = await scope.Get<PlanFunctions>().PrepareSimBriefStartAsync(PlanSource.SimBrief);
+
+            Assert.True(result.Success, result.Reason);
+            Assert.Equal(("JAL123", "RJTT", "RJAA"), (SimBrief.Current!.Callsign, SimBrief.Current.Origin, SimBrief.Current.Arrival));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
     }
 
     [Theory]
