@@ -1,6 +1,10 @@
 using System.Globalization;
 using CommunityToolkit.Mvvm.ComponentModel;
+using quadaTro.Core.Apron;
+using quadaTro.Core.Nav;
+using quadaTro.Core.Plan;
 using quadaTro.Core.Sim;
+using quadaTro.Core.Threading;
 
 namespace quadaTro.Core.State;
 
@@ -8,14 +12,22 @@ namespace quadaTro.Core.State;
 /// The flight as it runs: the readouts fed from the simulator, the header texts made from them,
 /// the aircraft code, the flight phase and the PA playing. PropertyChanged comes on the UI thread.
 /// </summary>
-public sealed class FlightRuntimeStore : ObservableObject
+public sealed class FlightRuntimeStore : ObservableObject, IDisposable
 {
     private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+    private readonly INavData? nav;
 
     private FlightReadouts readouts = FlightReadouts.Empty;
     private string headerGs = "", headerIas = "", headerTas = "", headerAltitude = "", headerAgl = "",
         headerHeading = "", headerVerticalSpeed = "", aircraftCode = "", currentPaName = "";
     private int currentPhase;
+
+    public FlightRuntimeStore(INavData? nav = null)
+    {
+        this.nav = nav;
+        SimBrief.Changed += OnPlanChanged;
+        Readouts = WithPlan(Readouts);
+    }
 
     public FlightReadouts Readouts
     {
@@ -51,14 +63,17 @@ public sealed class FlightRuntimeStore : ObservableObject
 
     public string CurrentPaName { get => currentPaName; set => SetProperty(ref currentPaName, value ?? ""); }
 
-    /// <summary>Takes the simulator's current values; the plan's fields of the readouts are kept.</summary>
+    /// <summary>Takes the simulator's current values, the plan's fields and the progress from the aircraft's position.</summary>
     internal void Feed(ISimHost sim)
     {
         double? V(string name) => sim.Var(name) is { HasValue: true } v ? v.Value : null;
         var ete = V("S:GPS ETE|seconds");
         var squawk = V("S:TRANSPONDER CODE:1|Bco16");
-        Readouts = Readouts with
+        var plan = WithPlan(Readouts);
+        Readouts = plan with
         {
+            Progress = nav == null ? null
+                : ProgressOf(nav.Airport(plan.Departure), nav.Airport(plan.Arrival), V("S:PLANE LATITUDE|degrees"), V("S:PLANE LONGITUDE|degrees")),
             Connected = sim.State == SimConnectionState.Connected,
             GroundSpeed = V("S:GROUND VELOCITY|knots"),
             IndicatedAirspeed = V("S:AIRSPEED INDICATED|knots"),
@@ -80,6 +95,35 @@ public sealed class FlightRuntimeStore : ObservableObject
         };
         AircraftCode = sim.AtcModel;
     }
+
+    private void OnPlanChanged(object? sender, EventArgs e) => UiThread.Post(() => Readouts = WithPlan(Readouts));
+
+    /// <summary>The readouts with the flight number (airline and number, or the callsign) and airports of the current plan.</summary>
+    private static FlightReadouts WithPlan(FlightReadouts r)
+    {
+        var plan = SimBrief.Current;
+        return r with
+        {
+            FlightNumber = plan == null ? "" : string.IsNullOrWhiteSpace(plan.FlightNumber) ? plan.Callsign : plan.Airline + plan.FlightNumber,
+            Departure = FlightPlan.IcaoOf(plan?.Origin),
+            Arrival = FlightPlan.IcaoOf(plan?.Arrival),
+        };
+    }
+
+    /// <summary>
+    /// How far the aircraft has come from the departure to the arrival airport: its distance from
+    /// the departure over the sum of its distances from both, 0 at the departure and 1 at the
+    /// arrival; null without both airports or the position.
+    /// </summary>
+    internal static double? ProgressOf(NavAirport? departure, NavAirport? arrival, double? latitude, double? longitude)
+    {
+        if (departure == null || arrival == null || latitude is not { } lat || longitude is not { } lon) return null;
+        var flown = ApronGeo.Meters(lat, lon, departure.Latitude, departure.Longitude);
+        var left = ApronGeo.Meters(lat, lon, arrival.Latitude, arrival.Longitude);
+        return flown + left > 0 ? flown / (flown + left) : null;
+    }
+
+    public void Dispose() => SimBrief.Changed -= OnPlanChanged;
 
     /// <summary>A squawk sent as four octal digits, one per hex nibble: 0x7700 is 7700.</summary>
     internal static int Bco16(int code)
