@@ -32,7 +32,7 @@ public static class CoreServices
     {
         services.AddSingleton<SimClientHub>();
         services.AddSingleton<FlightRuntimeStore>();
-        services.AddSingleton<AircraftStore>();
+        services.AddSingleton(sp => new AircraftStore(sp.GetRequiredService<INavData>(), () => sp.GetRequiredService<IGsxState>()));
         services.AddSingleton<CareerStore>();
         services.AddSingleton(sp => new CareerCloud(sp.GetRequiredService<SettingsStore>(), new HttpClient(sp.GetRequiredKeyedService<HttpMessageHandler>("careercloud"))));
         services.AddSingleton<FlightScoreStore>();

@@ -1,6 +1,9 @@
 using System.Globalization;
 using CommunityToolkit.Mvvm.ComponentModel;
 using quadaTro.Core.Aircraft;
+using quadaTro.Core.Apron;
+using quadaTro.Core.Gsx;
+using quadaTro.Core.Nav;
 using quadaTro.Core.Sim;
 
 namespace quadaTro.Core.State;
@@ -14,6 +17,9 @@ public sealed class AircraftStore : ObservableObject, IAircraftSystems
     private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     private const string None = FlightStatus.None;
 
+    private readonly INavData? nav;
+    /// <summary>Asked for on each feed: the GSX state reads the simulator host, which feeds this store.</summary>
+    private readonly Func<IGsxState>? gsx;
     private FlightStatus status = FlightStatus.Empty;
     private AircraftSystems systems = AircraftSystems.Empty;
 
@@ -22,6 +28,12 @@ public sealed class AircraftStore : ObservableObject, IAircraftSystems
     public AircraftSystems Systems { get => systems; set => SetProperty(ref systems, value ?? AircraftSystems.Empty); }
 
     AircraftSystems IAircraftSystems.Current => Systems;
+
+    public AircraftStore(INavData? nav = null, Func<IGsxState>? gsx = null)
+    {
+        this.nav = nav;
+        this.gsx = gsx;
+    }
 
     internal void Feed(SimHost sim)
     {
@@ -41,6 +53,14 @@ public sealed class AircraftStore : ObservableObject, IAircraftSystems
             ? sp > 0 ? "EXT" : V("S:SPOILERS ARMED|Bool") is > 0 ? "ARM" : "RET" : None;
         var glideSlope = V("S:NAV RAW GLIDE SLOPE:1|degrees") is { } g && g > 0 ? g.ToString("0.0", Inv) + "°" : None;
         var pitch = V("S:PLANE PITCH DEGREES|degrees") is { } p ? (-p).ToString("0.0", Inv) + "°" : None;
+        var nearby = nav != null && V("S:PLANE LATITUDE|degree") is { } lat && V("S:PLANE LONGITUDE|degree") is { } lon ? Nearby(nav, lat, lon) : null;
+        var runway = nearby?.Runway;
+        var services = gsx?.Invoke() is { Link: GsxLinkState.Detected } link ? link.Current : null;
+        var performing = GsxState.Services.Where(x => services?.Service(x.Id)?.StateRaw == (int)GsxCore.ServiceState.Performing).Select(x => x.Id).ToList();
+        // GSX counts the passengers and the cargo on and off.
+        var pax = V("L:FSDT_GSX_NUMPASSENGERS|number");
+        var paxAboard = V("L:FSDT_GSX_NUMPASSENGERS_BOARDING_TOTAL|number") - (V("L:FSDT_GSX_NUMPASSENGERS_DEBOARDING_TOTAL|number") ?? 0);
+        var cargoAboard = V("L:FSDT_GSX_BOARDING_CARGO_PERCENT|number") - (V("L:FSDT_GSX_DEBOARDING_CARGO_PERCENT|number") ?? 0);
 
         Status = new FlightStatus
         {
@@ -65,11 +85,20 @@ public sealed class AircraftStore : ObservableObject, IAircraftSystems
             TrueHeading = F("S:PLANE HEADING DEGREES TRUE|degree", "0", "°"),
             MagneticHeading = F("S:PLANE HEADING DEGREES MAGNETIC|degrees", "0", "°"),
             MagneticVariation = F("S:MAGVAR|degrees", "0.0", "°"),
+            NearbyAirport = nearby?.Airport.Icao ?? None,
+            NearbyRunway = runway?.Id ?? None,
+            RunwayLatitude = runway != null ? runway.Latitude.ToString("0.00", Inv) + "°" : None,
+            RunwayLongitude = runway != null ? runway.Longitude.ToString("0.00", Inv) + "°" : None,
+            RunwayAltitude = (runway?.ElevationFeet ?? nearby?.Airport.ElevationFeet) is { } elevation ? elevation.ToString("#,0", Inv) + " ft" : None,
             Pressure = F("S:SEA LEVEL PRESSURE|millibars", "0.0"),
             Flaps = flaps,
             Autopilot = Flag("S:AUTOPILOT MASTER|Bool", "ON", "OFF"),
             LandingGear = Flag("S:GEAR HANDLE POSITION|Bool", "DOWN", "UP"),
+            GsxState = services == null ? None : performing.Count > 0 ? string.Join(", ", performing) : "IDLE",
+            PaxPercent = services != null && pax > 0 && paxAboard is { } boarded ? (boarded / pax.Value * 100).ToString("0", Inv) + " %" : None,
+            CargoPercent = services != null && cargoAboard is { } cargo ? cargo.ToString("0", Inv) + " %" : None,
             Spoilers = spoilers,
+            Chocks = Flag("S:WHEEL CHOCKS ON|Bool", "ON", "OFF"),
             Gpu = Flag("S:EXTERNAL POWER ON:1|Bool", "ON", "OFF"),
             LeftDoor = Door(0),
             RightDoor = Door(1),
@@ -82,6 +111,17 @@ public sealed class AircraftStore : ObservableObject, IAircraftSystems
         };
         if (Systems.Identity.IcaoType != sim.AtcModel)
             Systems = Systems with { Identity = Systems.Identity with { IcaoType = sim.AtcModel } };
+    }
+
+    /// <summary>
+    /// The airport of the navigation data whose reference point is nearest to the position, and its
+    /// runway end whose threshold is nearest (null when it has none); null without airports.
+    /// </summary>
+    public static (NavAirport Airport, NavRunway? Runway)? Nearby(INavData nav, double latitude, double longitude)
+    {
+        double Meters(double lat, double lon) => ApronGeo.Meters(latitude, longitude, lat, lon);
+        var airport = nav.Airports.OrderBy(a => Meters(a.Latitude, a.Longitude)).FirstOrDefault();
+        return airport == null ? null : (airport, airport.Runways.OrderBy(r => Meters(r.Latitude, r.Longitude)).FirstOrDefault());
     }
 
     private static string Text(string s) => string.IsNullOrEmpty(s) ? None : s;

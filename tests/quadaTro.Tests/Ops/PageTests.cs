@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Controls;
+using quadaTro.Core.Nav;
 using quadaTro.Core.Plan;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
@@ -86,6 +87,40 @@ public class PageTests
         Assert.True(scope.Until(() => Cell("groundSpeed") == "452 kt"));
         Assert.True(scope.Until(() => Cell("sim") == "Stand-in Sim"));
         page.OnDeactivated();
+    }
+
+    [Fact]
+    public void The_route_progress_and_nearby_runway_follow_the_plan_and_the_position()
+    {
+        using var scope = new OpsScope();
+        var runtime = scope.Get<FlightRuntimeStore>();
+        var status = scope.Get<AircraftStore>();
+        SimBrief.Set(new FlightPlan { Airline = "JAL", FlightNumber = "123", Callsign = "JAL123", Origin = "RJTT", Arrival = "RJAA" });
+        Assert.True(scope.Until(() => runtime.Readouts.FlightNumber == "JAL123"));
+        Assert.Equal(("RJTT", "RJAA", null), (runtime.Readouts.Departure, runtime.Readouts.Arrival, runtime.Readouts.Progress));
+
+        // Half way between RJTT and RJAA, then on RJAA's runway.
+        scope.Sim.SetVar("PLANE LATITUDE", 35.66);
+        scope.Sim.SetVar("PLANE LONGITUDE", 140.085);
+        scope.Connect(() => runtime.Readouts.Progress != null);
+        Assert.InRange(runtime.Readouts.Progress!.Value, 0.45, 0.55);
+        scope.Sim.SetVar("PLANE LATITUDE", 35.79);
+        scope.Sim.SetVar("PLANE LONGITUDE", 140.38);
+        Assert.True(scope.Until(() => runtime.Readouts.Progress > 0.95 && status.Status.NearbyAirport == "RJAA"));
+        Assert.Equal(("16R", "35.79°", "140.38°"), (status.Status.NearbyRunway, status.Status.RunwayLatitude, status.Status.RunwayLongitude));
+
+        // The runway end nearest to the position, of the nearest airport.
+        var file = System.IO.Path.Combine(scope.Dir, "two.json");
+        System.IO.File.WriteAllText(file, """
+            [{ "Icao": "TEST", "Latitude": 50.0, "Longitude": 8.0, "Runways": [ { "Id": "09", "Latitude": 50.0, "Longitude": 7.99 },
+                                                                            { "Id": "27", "Latitude": 50.0, "Longitude": 8.01 } ] },
+             { "Icao": "DEPT", "Latitude": 50.0, "Longitude": 7.9 }]
+            """);
+        var nav = new NavData(file);
+        Assert.Equal(("TEST", "27"), AircraftStore.Nearby(nav, 50.001, 8.008) is var (a, r) ? (a.Icao, r!.Id) : default);
+        Assert.Equal(("TEST", "09"), AircraftStore.Nearby(nav, 50.0, 7.96) is var (b, q) ? (b.Icao, q!.Id) : default);
+        Assert.Null(AircraftStore.Nearby(nav, 50.0, 7.91)!.Value.Runway);
+        Assert.Null(AircraftStore.Nearby(new NavData(file + ".none"), 50.0, 8.0));
     }
 }
 
