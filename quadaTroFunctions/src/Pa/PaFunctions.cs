@@ -237,7 +237,10 @@ public sealed class PaFunctions
     // ------------------------------------------------------------ playback
 
     /// <summary>The airline of the flight: its own when it has announcements, else the default.</summary>
-    public PaAirline? CurrentAirline => catalog?.FindAirline(CabinSetup.Current.Airline) ?? catalog?.FindAirline(PaAirline.DefaultKey);
+    public PaAirline? CurrentAirline => Catalog?.FindAirline(CabinSetup.Current.Airline) ?? Catalog?.FindAirline(PaAirline.DefaultKey);
+
+    /// <summary>The catalogue, read first when nothing has read it yet (boarding or a phase before the PA page was shown).</summary>
+    private PaCatalog? Catalog => catalog ?? LoadAsync().GetAwaiter().GetResult().Data;
 
     private string VoiceLanguage(PaAirline airline)
         => !string.IsNullOrEmpty(airline.Language) ? airline.Language! : AppLanguages.VoiceOf(Tr.Language);
@@ -360,8 +363,8 @@ public sealed class PaFunctions
     }
 
     /// <summary>
-    /// One step of boarding by hand: 0 start, 1 welcome, 2 end. Refused while the announcements
-    /// are not loaded or the step's announcement is off; its playback runs on by itself.
+    /// One step of boarding by hand: 0 start, 1 welcome, 2 end. Refused when the announcements
+    /// cannot be read or the step's announcement is off; its playback runs on by itself.
     /// </summary>
     public PaResult ManualBoarding(int step)
     {

@@ -60,7 +60,8 @@ public sealed class PaTests
     {
         using var scope = new CabinScope();
         var pa = scope.Services.GetRequiredService<PaFunctions>();
-        Assert.Equal("notLoaded", pa.ManualBoarding(0).Reason);
+        // Home asks before the PA page has read the catalogue: it is read then.
+        Assert.True(pa.ManualBoarding(0).Success);
         var airline = (await pa.LoadAsync()).Data.FindAirline(PaAirline.DefaultKey)!;
         var start = airline.Find("Boarding Start")!;
         start.IsChecked = false;
