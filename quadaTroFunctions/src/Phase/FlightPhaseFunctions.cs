@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using quadaTro.Core.Settings;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
 
@@ -14,13 +15,15 @@ public sealed class FlightPhaseFunctions
 
     private readonly FlightRuntimeStore runtime;
     private readonly ISimHost host;
+    private readonly SettingsStore settings;
     private readonly ISimVar onGround, engineRunning;
     private double peakAltitude;
 
-    public FlightPhaseFunctions(FlightRuntimeStore runtime, ISimHost host)
+    public FlightPhaseFunctions(FlightRuntimeStore runtime, ISimHost host, SettingsStore settings)
     {
         this.runtime = runtime;
         this.host = host;
+        this.settings = settings;
         onGround = host.Var("S:SIM ON GROUND|Bool");
         engineRunning = host.Var("S:GENERAL ENG COMBUSTION:1|Bool");
         runtime.PropertyChanged += OnRuntimeChanged;
@@ -41,7 +44,7 @@ public sealed class FlightPhaseFunctions
         var sample = new PhaseSample(onGround.Value != 0, r.GroundSpeed ?? 0, r.VerticalSpeed ?? 0, r.Altitude ?? 0, r.Agl ?? 0,
             !engineRunning.HasValue || engineRunning.Value != 0);
         peakAltitude = Math.Max(peakAltitude, sample.Altitude);
-        var next = Next(runtime.CurrentPhase, sample, peakAltitude);
+        var next = Next(runtime.CurrentPhase, sample, peakAltitude, settings.Current);
         if (next != runtime.CurrentPhase) runtime.CurrentPhase = next;
     }
 
@@ -50,37 +53,40 @@ public sealed class FlightPhaseFunctions
 
     /// <summary>
     /// The phase after one readout. Each phase leaves only for the next ones: moving on the
-    /// ground starts the taxi, 40 kt the take-off roll, leaving the ground the climb; level
-    /// within 1,000 ft of the highest altitude is the cruise, a sustained sink the descent, below
-    /// 3,000 ft above ground the approach, the touchdown the landing, slowing below 40 kt the taxi
-    /// in, and standing with the engine off the parked aircraft.
+    /// ground starts the taxi, 40 kt or leaving the ground the take-off, above the take-off height
+    /// the climb; level within 1,000 ft of the highest altitude is the cruise, a sustained sink
+    /// below the descent height the descent, below the approach height the approach, the
+    /// touchdown the landing, slowing below the landing speed the taxi in, and standing with the
+    /// engine off the parked aircraft. The heights (above ground) and the landing speed are the
+    /// Broadcast settings' thresholds.
     /// </summary>
-    internal static int Next(int phase, PhaseSample s, double peakAltitude)
+    internal static int Next(int phase, PhaseSample s, double peakAltitude, UserSettings thresholds)
     {
+        var takeoff = !s.OnGround && s.Agl > thresholds.TakeoffAglFt ? Climb : Takeoff;
         switch (phase)
         {
             case Ready:
                 return s.OnGround && s.GroundSpeed > 3 ? TaxiOut : Ready;
             case TaxiOut:
-                return !s.OnGround ? Climb : s.GroundSpeed >= 40 ? Takeoff : TaxiOut;
+                return !s.OnGround || s.GroundSpeed >= 40 ? takeoff : TaxiOut;
             case Takeoff:
-                return !s.OnGround ? Climb : s.GroundSpeed < 20 ? TaxiOut : Takeoff;
+                return s.OnGround && s.GroundSpeed < 20 ? TaxiOut : takeoff;
             case Climb:
                 if (s.OnGround) return Landing;
                 return Math.Abs(s.VerticalSpeed) < 300 && s.Altitude >= peakAltitude - 1000 && s.Agl > 3000 ? Cruise : Climb;
             case Cruise:
                 if (s.OnGround) return Landing;
-                return s.VerticalSpeed < -500 ? Descent : Cruise;
+                return s.VerticalSpeed < -500 && s.Agl < thresholds.DescentAglFt ? Descent : Cruise;
             case Descent:
                 if (s.OnGround) return Landing;
-                if (s.Agl < 3000 && s.VerticalSpeed < 0) return Approach;
+                if (s.Agl < thresholds.ApproachAglFt && s.VerticalSpeed < 0) return Approach;
                 return s.VerticalSpeed > 500 ? Climb : Descent;
             case Approach:
                 if (s.OnGround) return Landing;
                 return s.VerticalSpeed > 500 && s.Agl > 1500 ? Climb : Approach;
             case Landing:
                 if (!s.OnGround) return Climb;
-                return s.GroundSpeed < 40 ? TaxiIn : Landing;
+                return s.GroundSpeed < thresholds.LandingGroundSpeedKt ? TaxiIn : Landing;
             case TaxiIn:
                 return s.OnGround && s.GroundSpeed < 1 && !s.EngineRunning ? Parked : TaxiIn;
             default:

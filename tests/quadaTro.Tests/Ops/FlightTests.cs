@@ -4,6 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Core.Cabin;
 using quadaTro.Core.Gsx;
 using quadaTro.Core.Plan;
+using quadaTro.Core.Settings;
 using quadaTro.Core.State;
 using quadaTro.Forms;
 using quadaTro.Forms.Pages.Airport;
@@ -92,17 +93,23 @@ public class FlightTests
     [Theory]
     [InlineData(P.Ready, true, 10, 0, 0, true, P.TaxiOut)]
     [InlineData(P.TaxiOut, true, 60, 0, 0, true, P.Takeoff)]
-    [InlineData(P.Takeoff, false, 150, 2000, 100, true, P.Climb)]
+    [InlineData(P.TaxiOut, false, 150, 2000, 100, true, P.Takeoff)]
+    [InlineData(P.Takeoff, false, 150, 2000, 500, true, P.Takeoff)]
+    [InlineData(P.Takeoff, false, 150, 2000, 1500, true, P.Climb)]
+    [InlineData(P.Takeoff, false, 150, 2000, 1500, true, P.Takeoff, 2000)]
     [InlineData(P.Climb, false, 450, 100, 35000, true, P.Cruise)]
     [InlineData(P.Climb, false, 450, 1500, 20000, true, P.Climb)]
-    [InlineData(P.Cruise, false, 450, -1500, 30000, true, P.Descent)]
+    [InlineData(P.Cruise, false, 450, -1500, 30000, true, P.Cruise)]
+    [InlineData(P.Cruise, false, 450, -1500, 9000, true, P.Descent)]
     [InlineData(P.Descent, false, 200, -800, 2500, true, P.Approach)]
     [InlineData(P.Approach, true, 130, 0, 0, true, P.Landing)]
-    [InlineData(P.Landing, true, 30, 0, 0, true, P.TaxiIn)]
+    [InlineData(P.Landing, true, 35, 0, 0, true, P.Landing)]
+    [InlineData(P.Landing, true, 25, 0, 0, true, P.TaxiIn)]
     [InlineData(P.TaxiIn, true, 0, 0, 0, true, P.TaxiIn)]
     [InlineData(P.TaxiIn, true, 0, 0, 0, false, P.Parked)]
-    public void The_phase_follows_the_readouts(int phase, bool ground, double gs, double vs, double altitude, bool engine, int next)
-        => Assert.Equal(next, P.Next(phase, new P.PhaseSample(ground, gs, vs, altitude, ground ? 0 : altitude, engine), 35000));
+    public void The_phase_follows_the_readouts(int phase, bool ground, double gs, double vs, double altitude, bool engine, int next, int takeoffAglFt = 1000)
+        => Assert.Equal(next, P.Next(phase, new P.PhaseSample(ground, gs, vs, altitude, ground ? 0 : altitude, engine), 35000,
+            new UserSettings { TakeoffAglFt = takeoffAglFt }));
 
     [Fact]
     public void Procedures_make_departure_and_arrival_routes()
