@@ -17,7 +17,8 @@ namespace quadaTro.Functions.Landing;
 /// <summary>
 /// The landing recorder. With landing videos on (and a subscription), it records each approach
 /// from 1,500 ft above the ground through the replay's background recording, until the chosen stop
-/// signal after touchdown or the longest length; a go-around throws the recording away. Each
+/// signal after touchdown or the longest length; a go-around throws the recording away. Only the
+/// pilot's own flying is recorded, never the replay playing or exporting a recording. Each
 /// recording is kept as an .iarp in data/landings with a .json of its landing; the oldest beyond
 /// the number to keep go. Recordings play back in the simulator, export to MP4 through ffmpeg and
 /// can be deleted.
@@ -137,7 +138,8 @@ public sealed class LandingRecordingFunctions
         var s = settings.Current;
         if (!recording)
         {
-            if (!starting && s.LandingRecEnabled && SubscriptionStatus.IsActive() && !ground && (r.Agl ?? 0) < 1500 && (r.VerticalSpeed ?? 0) < -200)
+            if (!starting && s.LandingRecEnabled && SubscriptionStatus.IsActive() && !ground && (r.Agl ?? 0) < 1500 && (r.VerticalSpeed ?? 0) < -200
+                && !replayStore.Playing && !store.Replay.Active && store.ExportingId.Length == 0)
                 _ = StartAsync();
             return;
         }

@@ -174,6 +174,11 @@ public sealed class FlightJobsTests
         Assert.Equal(LandingRecordingResult.Ok, await functions.DeleteAsync(kept.Id));
         Assert.Empty(store.Recordings);
         Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(started[0])));
+
+        // The replay flying the aircraft down is no landing of the pilot's.
+        scope.Get<ReplayStore>().Playing = true;
+        scope.FlyToLanding();
+        Assert.Single(started);
     }
 
     [Fact]
