@@ -1,5 +1,7 @@
 using System.Globalization;
 using quadaTro.Core.Replay;
+using quadaTro.Core.Settings;
+using quadaTro.Core.State;
 using quadaTro.Functions.Media;
 
 namespace quadaTro.Functions.Replay;
@@ -8,8 +10,15 @@ namespace quadaTro.Functions.Replay;
 public sealed class ReplayFunctions
 {
     private readonly IReplayService replay;
+    private readonly SettingsStore settings;
+    private readonly LandingRecordingStore encoders;
 
-    public ReplayFunctions(IReplayService replay) => this.replay = replay;
+    public ReplayFunctions(IReplayService replay, SettingsStore settings, LandingRecordingStore encoders)
+    {
+        this.replay = replay;
+        this.settings = settings;
+        this.encoders = encoders;
+    }
 
     public ReplayOptions Options => replay.Options;
     public string DefaultDirectory => replay.DefaultDirectory;
@@ -61,7 +70,8 @@ public sealed class ReplayFunctions
 
     /// <summary>
     /// Plays the loaded recording from its start and films the screen with ffmpeg for as long as
-    /// the recording lasts; <paramref name="progress"/> gets the percentage played.
+    /// the recording lasts, with the chosen encoder (automatic: the first ffmpeg offers) and video
+    /// bit rate; <paramref name="progress"/> gets the percentage played.
     /// </summary>
     public async Task<ReplayResult> ExportVideo(string path, Action<int> progress)
     {
@@ -72,7 +82,8 @@ public sealed class ReplayFunctions
         if (result == ReplayResult.Ok) result = await replay.Play();
         if (result != ReplayResult.Ok) return result;
         var film = Ffmpeg.RunAsync("-f gdigrab -framerate 30 -t " + seconds.ToString("0.###", CultureInfo.InvariantCulture)
-            + " -i desktop -c:v libx264 -pix_fmt yuv420p \"" + path + "\"");
+            + " -i desktop -c:v " + Encoder() + " -b:v " + settings.Current.LandingRecVideoBitrateMbps.ToString(CultureInfo.InvariantCulture)
+            + "M -pix_fmt yuv420p \"" + path + "\"");
         while (await Task.WhenAny(film, Task.Delay(500)) != film)
         {
             var now = replay.Progress;
@@ -87,5 +98,13 @@ public sealed class ReplayFunctions
         }
         progress(100);
         return ReplayResult.Ok;
+    }
+
+    /// <summary>ffmpeg's H.264 encoder for the chosen one: GPU ones by their maker, "cpu" libx264.</summary>
+    private string Encoder()
+    {
+        var chosen = settings.Current.LandingRecEncoder;
+        var key = chosen == LandingRecEncoder.Auto ? encoders.Encoders.FirstOrDefault() ?? "cpu" : chosen.ToString().ToLowerInvariant();
+        return key == "cpu" ? "libx264" : "h264_" + key;
     }
 }
