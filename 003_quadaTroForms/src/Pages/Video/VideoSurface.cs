@@ -64,6 +64,8 @@ public sealed class VideoSurface : Flex {
     }
     private void Sync() {
         var wanted = Wanted;
+        // With the fallback up no page will report ready: the request finishes at once, as in ShowFallback.
+        if (fallback.Visible) { store.Finish(wanted); return; }
         // Before the page reports ready nothing is sent; the "ready" message calls Sync again.
         if (!ready || wanted == loaded) return;
         loaded = wanted;
