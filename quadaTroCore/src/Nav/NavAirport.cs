@@ -1,8 +1,9 @@
+using quadaTro.Core.Atc;
 using quadaTro.Core.Plan;
 
 namespace quadaTro.Core.Nav;
 
-/// <summary>An airport of the navigation data, with its runways and procedures.</summary>
+/// <summary>An airport of the navigation data, with its runways, procedures, parking and paths.</summary>
 public sealed class NavAirport
 {
     public string Icao { get; set; } = "";
@@ -21,6 +22,10 @@ public sealed class NavAirport
     public List<NavRunway> Runways { get; set; } = [];
     public List<NavProcedure> Procedures { get; set; } = [];
     public List<NavFrequency> Frequencies { get; set; } = [];
+    /// <summary>The parking positions ATC assigns.</summary>
+    public List<AtcParking> Parking { get; set; } = [];
+    /// <summary>The runway, taxiway and road segments between them.</summary>
+    public List<AtcTaxiPath> Paths { get; set; } = [];
 }
 
 /// <summary>A radio frequency of the airport.</summary>

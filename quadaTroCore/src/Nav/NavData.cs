@@ -60,6 +60,8 @@ public sealed class NavData : INavData
             a.Runways ??= [];
             a.Procedures ??= [];
             a.Frequencies ??= [];
+            a.Parking ??= [];
+            a.Paths ??= [];
         }
         byIcao = list.GroupBy(a => a.Icao).ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase);
         return list;

@@ -31,12 +31,14 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     private readonly ISimHost host;
     private readonly INavData nav;
     private readonly SimClient client;
-    private readonly ISimVar com1, com2, onGround;
+    private readonly ISimVar com1, com2, onGround, latitude, longitude;
     private readonly System.Threading.Timer timer;
     private readonly object gate = new();
     private readonly List<AtcLine> lines = [];
     private readonly List<AtcCpdlcMessage> cpdlcMessages = [];
     private readonly Random random = new();
+    /// <summary>The airports put into <see cref="AtcAirports"/> this session.</summary>
+    private readonly HashSet<string> served = new(StringComparer.OrdinalIgnoreCase);
     private bool open;
     private int epoch, seq;
     private bool busy, cleared, pushApproved, taxiCleared, takeoffCleared, landingCleared, checkedIn;
@@ -53,6 +55,8 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
         com1 = host.Var("S:COM ACTIVE FREQUENCY:1|MHz");
         com2 = host.Var("S:COM ACTIVE FREQUENCY:2|MHz");
         onGround = host.Var("S:SIM ON GROUND|Bool");
+        latitude = host.Var("S:PLANE LATITUDE|degrees");
+        longitude = host.Var("S:PLANE LONGITUDE|degrees");
         client = hub.Open("Atc", this);
         timer = new System.Threading.Timer(_ => Refresh(), null, 1000, 1000);
     }
@@ -329,10 +333,27 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
                 busy = cleared = pushApproved = taxiCleared = takeoffCleared = landingCleared = checkedIn = loggedOn = false;
                 pending = null;
                 squawk = "";
+                served.Clear();
             }
             else if (!want && open) open = false;
         }
+        if (open) LoadAirports();
         Publish(force: false);
+    }
+
+    /// <summary>
+    /// Puts the airports ATC serves (the plan's departure and arrival, and the one the aircraft
+    /// stands at) into <see cref="AtcAirports"/> with their parking positions and paths, each once a session.
+    /// </summary>
+    private void LoadAirports()
+    {
+        var airports = PlanAirports().ToList();
+        if (OnGround && latitude.HasValue && Landing.LandingAnalyzer.Nearest(nav, latitude.Value, longitude.Value) is { } here)
+            airports.Add(here);
+        List<NavAirport> fresh;
+        lock (gate) fresh = airports.Where(a => served.Add(a.Icao)).ToList();
+        foreach (var a in fresh)
+            AtcAirports.Put(new AtcAirport { Icao = a.Icao, Latitude = a.Latitude, Longitude = a.Longitude, Parking = a.Parking, Paths = a.Paths });
     }
 
     private void Publish(bool force)

@@ -75,6 +75,37 @@ public class AtcTests
     }
 
     [Fact]
+    public void ATC_loads_the_airport_it_stands_at_and_the_plans_with_their_parking_and_paths()
+    {
+        using var scope = new OpsScope();
+        var put = new System.Collections.Generic.List<string>();
+        void Note(string icao) { lock (put) put.Add(icao); }
+        AtcAirports.Changed += Note;
+        try
+        {
+            scope.Store.Current.EnableNatc = true;
+            scope.Sim.SetVar("SIM ON GROUND", 1.0);
+            scope.Sim.SetVar("PLANE LATITUDE", 35.771);
+            scope.Sim.SetVar("PLANE LONGITUDE", 140.391);
+            var atc = scope.Get<AtcFunctions>();
+            scope.Connect();
+            Assert.True(scope.Until(() => { atc.Refresh(); lock (put) return put.Contains("RJAA"); }));
+            Assert.Empty(AtcAirports.Get("RJAA")!.Parking);
+
+            SimBrief.Set(new FlightPlan { Origin = "RJTT", Arrival = "RJAA" });
+            Assert.True(scope.Until(() => { atc.Refresh(); lock (put) return put.Contains("RJTT"); }));
+            atc.Refresh();
+            lock (put) Assert.Equal(["RJAA", "RJTT"], put);
+            var rjtt = AtcAirports.Get("RJTT")!;
+            Assert.Equal((35.55, 139.78), (rjtt.Latitude, rjtt.Longitude));
+            var gate = Assert.Single(rjtt.Parking);
+            Assert.Equal((3, "GATE 114", "GATE_HEAVY", 40.0, true), (gate.Index, gate.Name, gate.Type, gate.RadiusMeters, gate.Jetway));
+            Assert.Equal(AtcPathKind.Road, Assert.Single(rjtt.Paths).Kind);
+        }
+        finally { AtcAirports.Changed -= Note; }
+    }
+
+    [Fact]
     public async Task Nothing_is_sent_while_ATC_is_off()
     {
         using var scope = new OpsScope();

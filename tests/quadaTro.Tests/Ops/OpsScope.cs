@@ -28,10 +28,12 @@ internal sealed class OpsScope : IDisposable
     /// <summary>The simulator stand-in, reset on first use (it is process-wide).</summary>
     public SimulatorStandIn Sim => sim ??= SimulatorStandIn.Reset();
 
-    /// <summary>Two airports: RJTT with runways, frequencies and procedures, RJAA with a runway.</summary>
+    /// <summary>Two airports: RJTT with runways, frequencies, procedures, a gate and a road, RJAA with a runway.</summary>
     public const string NavJson = """
         [{"icao":"RJTT","iata":"HND","name":"Tokyo Haneda","city":"Tokyo","country":"JP","latitude":35.55,"longitude":139.78,
           "elevationFeet":35,"transitionAltitude":14000,
+          "parking":[{"index":3,"name":"GATE 114","type":"GATE_HEAVY","latitude":35.549,"longitude":139.785,"heading":180,"radiusMeters":40,"jetway":true}],
+          "paths":[{"kind":"Road","latitude1":35.548,"longitude1":139.784,"latitude2":35.548,"longitude2":139.788,"widthMeters":8}],
           "runways":[{"id":"34R","magneticHeading":337,"lengthFeet":9843,"widthFeet":197,"latitude":35.54,"longitude":139.80}],
           "frequencies":[{"kind":"DEL","name":"Tokyo Delivery","frequency":"121.875","cpdlcLogonCode":"RJTT"},
                          {"kind":"GND","name":"Tokyo Ground","frequency":"121.700"},{"kind":"ATIS","name":"Tokyo Info","frequency":"128.800"}],
