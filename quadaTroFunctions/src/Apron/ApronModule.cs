@@ -21,8 +21,8 @@ namespace quadaTro.Functions.Apron;
 /// <summary>
 /// The apron: while it is on (and subscribed), the simulator connected and the user aircraft on
 /// the ground at an airport ATC has loaded, it keeps that airport's stand map and, once the
-/// aircraft stands still on a stand, brings the jetway and the service vehicles its profiles ask
-/// for; they go again when the aircraft moves off. It also places an aircraft profile's vehicles
+/// aircraft stands still on a stand, brings the jetway, the service vehicles, people and objects its
+/// settings and profiles ask for; they go again when the aircraft moves off. It also places an aircraft profile's vehicles
 /// for the live preview, detects the simulator's vehicle models and follows the jetway pack.
 /// </summary>
 public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
@@ -302,13 +302,19 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         Bring(standProfile, defaults);
     }
 
-    /// <summary>Brings a vehicle to each service point the settings and profiles leave on, as many as the aircraft may have.</summary>
+    /// <summary>
+    /// Brings a vehicle to each service point the settings and profiles leave on, as many as the
+    /// aircraft may have, then the people and objects around it and the ops cars on the roads.
+    /// </summary>
     private void Bring(ApronStandProfile? standProfile, ApronStandProfile? defaults)
     {
         var aircraft = Profiles.GetAircraft(own!.Type);
         var models = DetectedVehicles.Load();
+        var span = own.SpanMeters > 5 ? own.SpanMeters : 35.8;
         int room = Setting<int>(nameof(UserSettings.ApronVehiclesPerAircraft));
-        foreach (var point in ApronServiceLayout.Points(own.SpanMeters > 5 ? own.SpanMeters : 35.8, aircraft))
+        var points = ApronServiceLayout.Points(span, aircraft);
+        var vehicles = new List<ApronServicePointInfo>();
+        foreach (var point in points)
         {
             if (room <= 0) break;
             if (ApronServiceLayout.VehicleOf[point.ServiceId] is not { } service) continue;
@@ -320,7 +326,110 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
                         ?? Pick(defaults?.Vehicles, service) ?? models?.For(service).FirstOrDefault();
             if (model is null) continue;
             Create(model, point, live: false);
+            vehicles.Add(point);
             room--;
+        }
+        var nose = ApronServiceLayout.Frame(span).Nose;
+        foreach (var (kind, point) in Around(span, points, standProfile, defaults, aircraft))
+        {
+            var vehicle = kind is "busBoard" or "pushback";
+            if (vehicle && room <= 0) continue;
+            var choices = kind == "passenger" ? Passengers(models) : [.. models?.For(kind) ?? []];
+            var model = vehicle ? Pick(standProfile?.Vehicles, kind) ?? Pick(defaults?.Vehicles, kind) ?? choices.FirstOrDefault()
+                : choices.Count > 0 ? choices[spawned.Count % choices.Count] : null;
+            if (model is null) continue;
+            Create(model, point, live: false);
+            if (vehicle) { vehicles.Add(point); room--; }
+        }
+        if (Setting<bool>(nameof(UserSettings.ApronGroundStaff)))
+        {
+            var crew = Setting<int>(nameof(UserSettings.ApronMaxGroundCrew)) - spawned.Count(s => !s.Live && s.Kind == "marshaller");
+            foreach (var v in vehicles.Take(Math.Max(0, crew)))
+                if (models?.For("groundStaff") is [var staff, ..])
+                    Create(staff, new ApronServicePointInfo { ServiceId = "groundStaff", F = v.F + 2, R = v.R, Heading = 0 }, live: false);
+        }
+        BringOpsCars(models, nose);
+    }
+
+    /// <summary>The passenger models the passenger-model setting allows: the simulator's own, GSX's, or both.</summary>
+    private List<string> Passengers(DetectedVehicles? models)
+    {
+        var choice = Setting<ApronPassengerModels>(nameof(UserSettings.ApronPassengerModels));
+        return [.. (models?.For("passenger") ?? []).Where(t => choice == ApronPassengerModels.Mixed
+            || t.IndexOf("gsx", StringComparison.OrdinalIgnoreCase) >= 0 == (choice == ApronPassengerModels.Gsx))];
+    }
+
+    /// <summary>
+    /// The people and objects of the served stand, as a model kind and a point in the aircraft's
+    /// frame: passengers in the jetway or, without one, at the stairs with barriers along their walk
+    /// and a bus on a remote stand; the crew at the front door; a marshaller and the pushback tug
+    /// ahead of the nose; cones at the nose, wingtips and tail.
+    /// </summary>
+    private List<(string Kind, ApronServicePointInfo Point)> Around(double span, List<ApronServicePointInfo> points,
+        ApronStandProfile? standProfile, ApronStandProfile? defaults, ApronAircraftProfile? aircraft)
+    {
+        var list = new List<(string, ApronServicePointInfo)>();
+        void Add(string kind, double f, double r, double heading) =>
+            list.Add((kind, new ApronServicePointInfo { ServiceId = kind, F = f, R = r, Heading = heading }));
+        var frame = ApronServiceLayout.Frame(span);
+        var bridge = session!.JetwayAttached;
+        var door = points.FirstOrDefault(p => p.ServiceId == (bridge ? "jetway" : "stairs"))
+                   ?? points.FirstOrDefault(p => p.ServiceId is "stairs" or "stairsRear")
+                   ?? ApronServiceLayout.Points(span, null).First(p => p.ServiceId == "jetway");
+        int wanted = Setting<int>(nameof(UserSettings.ApronPassengersPerFlight));
+        int pax = Math.Min(wanted > 0 ? wanted : span > 45 ? 12 : 6, Setting<int>(nameof(UserSettings.ApronMaxPassengersWalking)));
+        if (!Setting<bool>(bridge ? nameof(UserSettings.ApronPassengersInJetway) : nameof(UserSettings.ApronPassengersAtStairs))) pax = 0;
+        for (var i = 0; i < pax; i++) Add("passenger", door.F + (i % 2) * 0.8, door.R - 2 - i / 2 * 1.2, 90);
+        if (!bridge && pax > 0 && Setting<bool>(nameof(UserSettings.ApronBarriers)))
+            for (var i = 0; i < 2; i++) Add("barrier", door.F - 1.5 + i * 3.8, door.R - 2 - pax / 4 * 1.2, 90);
+        var busChoice = Choice(standProfile?.Bus) ?? Choice(defaults?.Bus) ?? "auto";
+        var remote = store.Current.ApronRemoteStands switch
+        {
+            ApronRemoteStands.All => true, ApronRemoteStands.None => false, _ => !session.Served!.Jetway,
+        };
+        if (!bridge && busChoice != "off" && (busChoice == "on" || remote) && Setting<bool>(nameof(UserSettings.ApronSvBus))
+            && (Switched(standProfile, "bus") ?? Switched(defaults, "bus") ?? true)
+            && !(aircraft?.Services.TryGetValue("bus", out var busOn) == true && !busOn))
+            Add("busBoard", door.F, door.R - frame.Half - 14, 90);
+        if (Setting<bool>(nameof(UserSettings.ApronCrew)))
+            for (var i = 0; i < 2; i++) Add("crew", door.F - 1 - i, door.R - 1, 90);
+        if (Setting<bool>(nameof(UserSettings.ApronMarshallers)) && Setting<int>(nameof(UserSettings.ApronMaxGroundCrew)) > 0)
+            Add("marshaller", frame.Nose + 20, 0, 180);
+        if (Setting<bool>(nameof(UserSettings.ApronPushbackTug))) Add("pushback", frame.Nose + 3, 0, 180);
+        if (Setting<bool>(nameof(UserSettings.ApronCones)))
+        {
+            Add("cone", frame.Nose + 1, 0, 0);
+            Add("cone", 0, -span / 2 - 1, 0);
+            Add("cone", 0, span / 2 + 1, 0);
+            Add("cone", frame.Tail - 1, 0, 0);
+        }
+        return list;
+    }
+
+    private static string? Choice(string? value) => value is null or "auto" ? null : value;
+
+    /// <summary>
+    /// Ops cars at the middle of the airport's roads (its taxiways when it has none) within the cars
+    /// radius, the nearest first: the patrol count of them, or one per 500 m of those roads on auto.
+    /// </summary>
+    private void BringOpsCars(DetectedVehicles? models, double nose)
+    {
+        if (!Setting<bool>(nameof(UserSettings.ApronOpsCars)) || models?.For("opsCar") is not [var model, ..]
+            || AtcAirports.Get(session!.Icao) is not { } airport) return;
+        var radius = Setting<int>(nameof(UserSettings.ApronCarsRadius));
+        var roads = airport.Paths.Where(p => p.Kind == AtcPathKind.Road).ToList();
+        var near = (roads.Count > 0 ? roads : airport.Paths.Where(p => p.Kind == AtcPathKind.Taxiway))
+            .Select(p => (p, mid: ((p.Latitude1 + p.Latitude2) / 2, (p.Longitude1 + p.Longitude2) / 2)))
+            .Select(x => (x.p, x.mid, d: ApronGeo.Meters(own!.Latitude, own.Longitude, x.mid.Item1, x.mid.Item2)))
+            .Where(x => x.d <= radius && x.d > nose).OrderBy(x => x.d).ToList();
+        var count = Setting<bool>(nameof(UserSettings.ApronPatrolAuto))
+            ? (int)Math.Ceiling(near.Sum(x => ApronGeo.Meters(x.p.Latitude1, x.p.Longitude1, x.p.Latitude2, x.p.Longitude2)) / 500)
+            : Setting<int>(nameof(UserSettings.ApronPatrolCount));
+        foreach (var (p, mid, _) in near.Take(count))
+        {
+            var (east, north) = ApronGeo.Offset(p.Latitude1, p.Longitude1, p.Latitude2, p.Longitude2);
+            Create(model, new ApronServicePointInfo { ServiceId = "opsCar", Heading = 0 }, live: false, mid.Item1, mid.Item2,
+                Math.Atan2(east, north) * 180 / Math.PI);
         }
     }
 
@@ -370,16 +479,20 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
 
     // ---- objects ------------------------------------------------------------------------------
 
-    private void Create(string model, ApronServicePointInfo point, bool live)
+    private void Create(string model, ApronServicePointInfo point, bool live) =>
+        Create(model, point, live, own!.Latitude, own.Longitude, own.Heading);
+
+    /// <summary>Places a model at a point in the frame of something standing at the position with the heading.</summary>
+    private void Create(string model, ApronServicePointInfo point, bool live, double latitude, double longitude, double heading)
     {
-        var h = own!.Heading * Math.PI / 180;
+        var h = heading * Math.PI / 180;
         double east = point.F * Math.Sin(h) + point.R * Math.Cos(h), north = point.F * Math.Cos(h) - point.R * Math.Sin(h);
-        var (lat, lon) = ApronGeo.Move(own.Latitude, own.Longitude, east, north);
+        var (lat, lon) = ApronGeo.Move(latitude, longitude, east, north);
         var request = client.IdBase + CreateIds + nextCreate++ % 100000;
-        spawned.Add(new Spawned(request, live));
+        spawned.Add(new Spawned(request, live, point.ServiceId));
         var position = new SIMCONNECT_DATA_INITPOSITION
         {
-            Latitude = lat, Longitude = lon, Heading = (own.Heading + (point.Heading ?? 0) + 360) % 360, OnGround = 1,
+            Latitude = lat, Longitude = lon, Heading = (heading + (point.Heading ?? 0) + 360) % 360, OnGround = 1,
         };
         client.Post(s => s.AICreateSimulatedObject(model, position, (Id)request));
     }
@@ -547,10 +660,12 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         public bool JetwayAttached { get; set; }
     }
 
-    private sealed class Spawned(uint request, bool live)
+    private sealed class Spawned(uint request, bool live, string kind)
     {
         public uint Request { get; } = request;
         public bool Live { get; } = live;
+        /// <summary>The service point or kind of person or object it stands for.</summary>
+        public string Kind { get; } = kind;
         public uint ObjectId { get; set; }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -12,6 +13,8 @@ using quadaTro.Backend;
 using quadaTro.Core.Apron;
 using quadaTro.Core.Atc;
 using quadaTro.Core.Auth;
+using quadaTro.Core.Nav;
+using quadaTro.Core.Settings;
 using quadaTro.Core.Sim;
 using quadaTro.Core.State;
 using quadaTro.Functions.Apron;
@@ -19,6 +22,7 @@ using quadaTro.Functions.Apron.Engine;
 using quadaTro.Functions.Apron.Jetways;
 using quadaTro.Functions.Apron.Packs;
 using quadaTro.Functions.Apron.Profiles;
+using quadaTro.Functions.Atc;
 using quadaTro.Tests.Shell;
 using Xunit;
 
@@ -42,7 +46,8 @@ public sealed class ApronModuleTests : IDisposable
     {
         ApronProfiles.DefaultFolder = folder;
         store = new SettingsStore(Path.Combine(folder, "settings.json"));
-        services = new ServiceCollection().AddProgram(store).BuildServiceProvider();
+        services = new ServiceCollection().AddProgram(store)
+            .AddSingleton<INavData>(new NavData(Path.Combine(folder, "airports.json"))).BuildServiceProvider();
         host = services.GetRequiredService<ISimHost>();
         // As the apron section finds it.
         apron = host.Modules.OfType<ApronModule>().Single();
@@ -118,6 +123,86 @@ public sealed class ApronModuleTests : IDisposable
         sim.SetVar("GROUND VELOCITY", 12.0);
         Assert.True(Until(() => !apron.OwnObjectIds().Any() && sim.ObjectIds.All(i => i == SimulatorStandIn.UserObjectId)));
         Assert.Equal(4, JetwayToggles);
+    }
+
+    [Fact]
+    public void Apron_starts_at_a_gate_of_the_airport_ATC_loads_from_the_navigation_data()
+    {
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, "airports.json"), """
+            [{"icao":"LSGG","latitude":46.238,"longitude":6.109,
+              "parking":[{"index":1,"name":"GATE A1","type":"GATE_MEDIUM","latitude":46.2390,"longitude":6.1100,"radiusMeters":24,"jetway":true},
+                         {"index":2,"name":"GATE A2","type":"GATE_MEDIUM","latitude":46.2393,"longitude":6.1100,"radiusMeters":24,"jetway":true}],
+              "paths":[{"kind":"Taxiway","latitude1":46.238,"longitude1":6.108,"latitude2":46.238,"longitude2":6.112}]}]
+            """);
+        Subscribe();
+        store.Current.ApronEnabled = true;
+        store.Current.EnableNatc = true;
+        Park(46.2390, 6.1100);
+        _ = services.GetRequiredService<AtcFunctions>();
+        host.Start();
+        Assert.True(Until(() => ApronStatus.Current is { State: ApronState.Started, AirportIcao: "LSGG" }));
+        Assert.Equal((2, true), (ApronStatus.Current.Stands, ApronStatus.Current.UsesTaxiways));
+        Assert.True(Until(() => JetwayToggles == 1));
+    }
+
+    /// <summary>Every kind of model the apron places, by its title.</summary>
+    private static readonly Dictionary<string, string> KindOf = new()
+    {
+        ["ASO GPU"] = "vehicle", ["ASO Fuel Truck"] = "vehicle", ["ASO Catering Truck"] = "vehicle", ["ASO Baggage Loader"] = "vehicle",
+        ["ASO Stairs"] = "vehicle", ["ASO Bus"] = "bus", ["ASO Pushback"] = "pushback", ["ASO Follow Me"] = "opsCar", ["Cone"] = "cone",
+        ["Barrier"] = "barrier", ["Passenger Male"] = "passenger", ["GSX Passenger"] = "gsxPassenger", ["Cabin Crew"] = "crew",
+        ["Ramp Agent"] = "groundStaff", ["Marshaller"] = "marshaller",
+    };
+
+    /// <summary>
+    /// The A320 on a jetway gate or a remote stand of EDDM (two roads nearby) under the settings given as "Name=value;…": what the apron places,
+    /// counted by kind, and all of it gone once the aircraft moves.
+    /// </summary>
+    [Theory]
+    [InlineData("gate", "", "vehicle=5 pushback=1 passenger=6 crew=2 marshaller=1 groundStaff=6 cone=4 opsCar=2")]
+    [InlineData("remote", "", "vehicle=6 bus=1 pushback=1 passenger=6 barrier=2 crew=2 marshaller=1 groundStaff=8 cone=4 opsCar=2")]
+    [InlineData("remote", "ApronVehiclesPerAircraft=6;ApronMaxGroundCrew=4;ApronMaxPassengersWalking=3;ApronPatrolCount=1",
+        "vehicle=6 passenger=3 barrier=2 crew=2 marshaller=1 groundStaff=3 cone=4 opsCar=1")]
+    [InlineData("remote", "ApronPassengersAtStairs=false;ApronCrew=false;ApronGroundStaff=false;ApronMarshallers=false;ApronRemoteStands=None",
+        "vehicle=6 pushback=1 cone=4 opsCar=2")]
+    [InlineData("gate", "ApronPassengersPerFlight=30;ApronPassengerModels=Gsx;ApronCones=false;ApronPushbackTug=false;ApronOpsCars=false;ApronMaxGroundCrew=0",
+        "vehicle=5 gsxPassenger=24 crew=2")]
+    public void Apron_places_people_and_objects_as_the_settings_say_and_takes_them_away(string stand, string settings, string expected)
+    {
+        Subscribe();
+        store.Current.ApronEnabled = true;
+        foreach (var pair in settings.Split([';'], StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=')))
+        {
+            var property = typeof(UserSettings).GetProperty(pair[0])!;
+            property.SetValue(store.Current, property.PropertyType.IsEnum ? Enum.Parse(property.PropertyType, pair[1])
+                : Convert.ChangeType(pair[1], property.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+        }
+        Models([.. KindOf.Keys]);
+        var (lat, lon) = stand.StartsWith("gate") ? (48.3540, 11.7860) : (48.3520, 11.7900);
+        AtcMap.Publish(new AtcMapSnapshot
+        {
+            Traffic = stand.EndsWith("traffic") ? [new AtcTrafficAircraft { OnGround = true, ParkingIndex = 7, Latitude = lat + 0.0009, Longitude = lon, Heading = 90 }] : [],
+        });
+        AtcAirports.Put(new AtcAirport
+        {
+            Icao = "EDDM", Latitude = 48.3538, Longitude = 11.7861,
+            Parking = [new AtcParking { Index = 1, Name = "GATE 101", Latitude = 48.3540, Longitude = 11.7860, RadiusMeters = 24, Jetway = true },
+                       new AtcParking { Index = 2, Name = "REMOTE 1", Latitude = 48.3520, Longitude = 11.7900, RadiusMeters = 24 }],
+            Paths = [new AtcTaxiPath { Kind = AtcPathKind.Road, Latitude1 = 48.3530, Longitude1 = 11.7850, Latitude2 = 48.3530, Longitude2 = 11.7870 },
+                     new AtcTaxiPath { Kind = AtcPathKind.Road, Latitude1 = 48.3532, Longitude1 = 11.7880, Latitude2 = 48.3532, Longitude2 = 11.7910 }],
+        });
+        Park(lat, lon);
+        host.Start();
+        var want = expected.Split(' ').Select(e => e.Split('=')).ToDictionary(e => e[0], e => int.Parse(e[1]));
+        List<string> Placed() => [.. sim.Writes.Where(w => w.Kind == "AICreate").Select(w => KindOf[w.Name])];
+        Assert.True(Until(() => Placed().Count >= want.Values.Sum() && apron.OwnObjectIds().Count() == Placed().Count));
+        sim.Frame(10);
+        Thread.Sleep(100);
+        Assert.Equal(want, Placed().GroupBy(k => k).ToDictionary(g => g.Key, g => g.Count()));
+
+        sim.SetVar("GROUND VELOCITY", 12.0);
+        Assert.True(Until(() => !apron.OwnObjectIds().Any() && sim.ObjectIds.All(i => i == SimulatorStandIn.UserObjectId)));
     }
 
     [Fact]

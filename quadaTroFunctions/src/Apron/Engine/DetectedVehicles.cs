@@ -4,8 +4,8 @@ using quadaTro.Core.Data;
 namespace quadaTro.Functions.Apron.Engine;
 
 /// <summary>
-/// The vehicle models the apron found among the simulator's objects, saved as
-/// <c>apron/detected-vehicles.json</c>. A model's services come from the words in its title.
+/// The vehicle, people and object models the apron found among the simulator's objects, saved as
+/// <c>apron/detected-vehicles.json</c>. A model's services (or kinds) come from the words in its title.
 /// </summary>
 public sealed class DetectedVehicles
 {
@@ -19,6 +19,10 @@ public sealed class DetectedVehicles
         ("fuel", ["fuel"]), ("catering", ["catering"]), ("cateringFront", ["catering"]),
         ("lavatory", ["lavatory", "toilet", "waste"]), ("water", ["water"]),
         ("stairs", ["stairs", "stair"]),
+        ("pushback", ["pushback"]), ("opsCar", ["follow_me", "followme", "ops_car", "operations_car"]),
+        ("cone", ["cone"]), ("barrier", ["barrier"]), ("passenger", ["passenger"]),
+        ("crew", ["cabin_crew", "flight_crew", "pilot", "attendant"]), ("groundStaff", ["ground_staff", "ground_crew", "ramp_agent"]),
+        ("marshaller", ["marshal"]),
     ];
 
     internal static string FilePath => Path.Combine(Profiles.ApronProfiles.DefaultFolder, "detected-vehicles.json");
