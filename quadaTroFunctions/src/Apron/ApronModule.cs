@@ -304,14 +304,16 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
 
     /// <summary>
     /// Brings a vehicle to each service point the settings and profiles leave on, as many as the
-    /// aircraft may have, then the people and objects around it and the ops cars on the roads.
+    /// aircraft may have, then the people and objects around it, the parked aircraft's vehicles
+    /// nearby and the ops cars on the roads, within the vehicle limit.
     /// </summary>
     private void Bring(ApronStandProfile? standProfile, ApronStandProfile? defaults)
     {
         var aircraft = Profiles.GetAircraft(own!.Type);
         var models = DetectedVehicles.Load();
         var span = own.SpanMeters > 5 ? own.SpanMeters : 35.8;
-        int room = Setting<int>(nameof(UserSettings.ApronVehiclesPerAircraft));
+        int max = Setting<int>(nameof(UserSettings.ApronMaxVehicles)), total = max > 0 ? max : int.MaxValue;
+        int room = Math.Min(Setting<int>(nameof(UserSettings.ApronVehiclesPerAircraft)), total);
         var points = ApronServiceLayout.Points(span, aircraft);
         var vehicles = new List<ApronServicePointInfo>();
         foreach (var point in points)
@@ -341,6 +343,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
             Create(model, point, live: false);
             if (vehicle) { vehicles.Add(point); room--; }
         }
+        total -= spawned.Count(s => !s.Live && IsVehicle(s));
         if (Setting<bool>(nameof(UserSettings.ApronGroundStaff)))
         {
             var crew = Setting<int>(nameof(UserSettings.ApronMaxGroundCrew)) - spawned.Count(s => !s.Live && s.Kind == "marshaller");
@@ -348,8 +351,11 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
                 if (models?.For("groundStaff") is [var staff, ..])
                     Create(staff, new ApronServicePointInfo { ServiceId = "groundStaff", F = v.F + 2, R = v.R, Heading = 0 }, live: false);
         }
-        BringOpsCars(models, nose);
+        total = BringTraffic(models, total);
+        BringOpsCars(models, total, nose);
     }
+
+    private static bool IsVehicle(Spawned s) => s.Kind is not ("passenger" or "crew" or "groundStaff" or "marshaller" or "cone" or "barrier");
 
     /// <summary>The passenger models the passenger-model setting allows: the simulator's own, GSX's, or both.</summary>
     private List<string> Passengers(DetectedVehicles? models)
@@ -409,10 +415,39 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
     private static string? Choice(string? value) => value is null or "auto" ? null : value;
 
     /// <summary>
+    /// The ATC traffic parked within the service radius gets its vehicles too, the nearest first and
+    /// as many aircraft as the limit allows with the user's; beyond the spawn distance nothing is
+    /// placed. Returns the vehicles still allowed.
+    /// </summary>
+    private int BringTraffic(DetectedVehicles? models, int total)
+    {
+        int most = Setting<int>(nameof(UserSettings.ApronMaxAircraft)), per = Setting<int>(nameof(UserSettings.ApronVehiclesPerAircraft));
+        double reach = Math.Min(Setting<int>(nameof(UserSettings.ApronServiceRadius)), Setting<int>(nameof(UserSettings.ApronSpawnDistance)));
+        var parked = AtcMap.Current.Traffic.Where(a => a.OnGround && a.ParkingIndex >= 0)
+            .Select(a => (a, d: ApronGeo.Meters(own!.Latitude, own.Longitude, a.Latitude, a.Longitude)))
+            .Where(x => x.d > 5 && x.d <= reach).OrderBy(x => x.d).Select(x => x.a)
+            .Take(most > 0 ? most - 1 : int.MaxValue);
+        foreach (var a in parked)
+        {
+            var room = per;
+            foreach (var point in ApronServiceLayout.Points(a.LengthMeters > 5 ? a.LengthMeters : 35.8, null))
+            {
+                if (room <= 0 || total <= 0) break;
+                if (ApronServiceLayout.VehicleOf[point.ServiceId] is not { } service || models?.For(service) is not [var model, ..]) continue;
+                if (GroupSetting.TryGetValue(ApronServiceLayout.GroupOf[point.ServiceId], out var key) && !Setting<bool>(key)) continue;
+                Create(model, point, live: false, a.Latitude, a.Longitude, a.Heading);
+                room--;
+                total--;
+            }
+        }
+        return total;
+    }
+
+    /// <summary>
     /// Ops cars at the middle of the airport's roads (its taxiways when it has none) within the cars
     /// radius, the nearest first: the patrol count of them, or one per 500 m of those roads on auto.
     /// </summary>
-    private void BringOpsCars(DetectedVehicles? models, double nose)
+    private void BringOpsCars(DetectedVehicles? models, int total, double nose)
     {
         if (!Setting<bool>(nameof(UserSettings.ApronOpsCars)) || models?.For("opsCar") is not [var model, ..]
             || AtcAirports.Get(session!.Icao) is not { } airport) return;
@@ -425,7 +460,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         var count = Setting<bool>(nameof(UserSettings.ApronPatrolAuto))
             ? (int)Math.Ceiling(near.Sum(x => ApronGeo.Meters(x.p.Latitude1, x.p.Longitude1, x.p.Latitude2, x.p.Longitude2)) / 500)
             : Setting<int>(nameof(UserSettings.ApronPatrolCount));
-        foreach (var (p, mid, _) in near.Take(count))
+        foreach (var (p, mid, _) in near.Take(Math.Min(count, total)))
         {
             var (east, north) = ApronGeo.Offset(p.Latitude1, p.Longitude1, p.Latitude2, p.Longitude2);
             Create(model, new ApronServicePointInfo { ServiceId = "opsCar", Heading = 0 }, live: false, mid.Item1, mid.Item2,

@@ -156,7 +156,8 @@ public sealed class ApronModuleTests : IDisposable
     };
 
     /// <summary>
-    /// The A320 on a jetway gate or a remote stand of EDDM (two roads nearby) under the settings given as "Name=value;…": what the apron places,
+    /// The A320 on a jetway gate or a remote stand of EDDM (two roads nearby, and with "traffic" an
+    /// aircraft parked 100 m away) under the settings given as "Name=value;…": what the apron places,
     /// counted by kind, and all of it gone once the aircraft moves.
     /// </summary>
     [Theory]
@@ -168,6 +169,10 @@ public sealed class ApronModuleTests : IDisposable
         "vehicle=6 pushback=1 cone=4 opsCar=2")]
     [InlineData("gate", "ApronPassengersPerFlight=30;ApronPassengerModels=Gsx;ApronCones=false;ApronPushbackTug=false;ApronOpsCars=false;ApronMaxGroundCrew=0",
         "vehicle=5 gsxPassenger=24 crew=2")]
+    [InlineData("gate", "ApronPatrolAuto=true;ApronMaxVehicles=7;ApronPassengersInJetway=false", "vehicle=5 pushback=1 crew=2 marshaller=1 groundStaff=6 cone=4 opsCar=1")]
+    [InlineData("gate traffic", "ApronOpsCars=false", "vehicle=11 pushback=1 passenger=6 crew=2 marshaller=1 groundStaff=6 cone=4")]
+    [InlineData("gate traffic", "ApronOpsCars=false;ApronMaxAircraft=1", "vehicle=5 pushback=1 passenger=6 crew=2 marshaller=1 groundStaff=6 cone=4")]
+    [InlineData("gate traffic", "ApronOpsCars=false;ApronSpawnDistance=50", "vehicle=5 pushback=1 passenger=6 crew=2 marshaller=1 groundStaff=6 cone=4")]
     public void Apron_places_people_and_objects_as_the_settings_say_and_takes_them_away(string stand, string settings, string expected)
     {
         Subscribe();
