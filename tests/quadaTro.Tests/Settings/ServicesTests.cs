@@ -160,7 +160,7 @@ public sealed class ServicesTests : IDisposable
         var frame = StrataFeed.Parse("{\"wind\":[275,14],\"visibility\":6000,\"qnh\":1008.6,\"temp\":-3.4,\"dew\":-6,"
             + "\"clouds\":[[4500,1.0],[1200,0.3],[8000,0.05]],\"precip\":\"-SN\",\"turbulence\":{\"cat\":0.5,\"low\":0.1}}")!;
         var s = new UserSettings { WeatherCloudDensity = 150, WeatherCloudCoverCap = 75 };
-        Assert.Equal("QWX1 051230Z 27514KT 6000 -SN SCT012 BKN045 FEW080 M03/M06 Q1009",
+        Assert.Equal("QWX1 051230Z 27514KT&D980MG 6000 -SN SCT012 BKN045 FEW080 M03/M06 Q1009",
             MetarBuilder.Build(frame, s, new DateTime(2026, 3, 5, 12, 30, 0)));
     }
 
@@ -201,7 +201,7 @@ public sealed class ServicesTests : IDisposable
             Wait.Until(() => sim.Writes.Any(w => w.Name == "observation"), () => sim.Frame(), 10);
             var observation = sim.Writes.Last(w => w.Name == "observation");
             Assert.Equal(fed.LastObservation, observation.Data);
-            Assert.Contains("09005KT 9999 SCT030 20/10 Q1020", (string)observation.Data);
+            Assert.Contains("09005KT&D980MG 9999 SCT030 20/10 Q1020", (string)observation.Data);
             Assert.Equal(60u, observation.Values["Seconds"]);
         }
         finally

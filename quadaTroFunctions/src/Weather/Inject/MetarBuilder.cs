@@ -1,13 +1,16 @@
 using System.Globalization;
 using quadaTro.Core.Settings;
 using quadaTro.Functions.Weather.Strata.Frame;
+using quadaTro.Functions.Weather.Strata.Live;
 
 namespace quadaTro.Functions.Weather.Inject;
 
 /// <summary>
-/// Writes a frame as the METAR observation the simulator takes: wind, visibility, precipitation,
-/// cloud layers (cover scaled by the density setting and capped by the coverage cap, in eighths:
-/// 1–2 FEW, 3–4 SCT, 5–7 BKN, 8 OVC), temperature/dew point and QNH.
+/// Writes a frame as the METAR observation the simulator takes: wind (with the turbulence the
+/// settings let through in the extended wind group, "&amp;D980" and L, M or S for light, moderate or
+/// severe; none while other add-ons are left the turbulence), visibility, precipitation, cloud
+/// layers (cover scaled by the density setting and capped by the coverage cap, in eighths: 1–2 FEW,
+/// 3–4 SCT, 5–7 BKN, 8 OVC), temperature/dew point and QNH.
 /// </summary>
 public static class MetarBuilder
 {
@@ -18,7 +21,11 @@ public static class MetarBuilder
         {
             station,
             utc.ToString("ddHHmm", inv) + "Z",
-            ((int)Math.Round(f.WindDirection) % 360).ToString("000", inv) + Math.Min(99, (int)Math.Round(f.WindKnots)).ToString("00", inv) + "KT",
+            ((int)Math.Round(f.WindDirection) % 360).ToString("000", inv) + Math.Min(99, (int)Math.Round(f.WindKnots)).ToString("00", inv) + "KT"
+                + (s.WeatherTurbCoexist == WeatherTurbCoexist.Yield ? "" : TurbulenceModel.Ride(f.Turbulence, s).Ride switch
+                {
+                    "light" => "&D980LG", "moderate" => "&D980MG", "severe" => "&D980SG", _ => "",
+                }),
             Math.Max(0, Math.Min(9999, (int)Math.Round(f.VisibilityMeters))).ToString("0000", inv),
         };
         if (f.Precipitation.Length > 0) parts.Add(f.Precipitation);
