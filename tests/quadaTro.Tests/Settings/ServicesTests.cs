@@ -211,6 +211,92 @@ public sealed class ServicesTests : IDisposable
         }
     }
 
+    /// <summary>Answers the weather frame in a file for any place, and keeps the places asked for.</summary>
+    private sealed class FileFrame(string path) : HttpMessageHandler
+    {
+        public List<string> Asked { get; } = new();
+
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            lock (Asked) Asked.Add(request.RequestUri!.Query.TrimStart('?'));
+            return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(File.ReadAllText(path)) });
+        }
+    }
+
+    /// <summary>
+    /// A flight LSZH→EDDM along a route due north, the feed answered from a file: on the ground at
+    /// LSZH, in cruise or near EDDM under the settings given as "Name=value;…", where the weather is
+    /// taken over two refreshes and what reaches the simulator ("custom mode|seconds|part of the METAR").
+    /// </summary>
+    [Theory]
+    [InlineData("ground", "", "lat=47.458&lon=8.548", "custom|60|09005KT&D980MG 9999 SCT030 20/10")]
+    [InlineData("cruise", "", "lat=47.5&lon=9", "custom|60|09005KT&D980MG 9999 SCT030 20/10")]
+    [InlineData("cruise", "WeatherRouteArmed=false;WeatherTransition=Glacial", "lat=47&lon=9.733", "custom|600|09005KT&D980MG 9999 SCT030 20/10")]
+    [InlineData("cruise", "WeatherMorph=false;WeatherDepiction=Passive;WeatherTurbCoexist=Yield", "lat=47.5&lon=9", "|0|09005KT 9999 20/10")]
+    [InlineData("arrival", "", "lat=48.354&lon=11.786", "custom|60|09005KT&D980MG 9999 SCT030 20/10")]
+    [InlineData("cruise", "WeatherTargetSim=Msfs2020", "", "")]
+    public async Task Weather_options_choose_where_the_weather_is_taken_and_what_the_simulator_gets(string where, string settings, string asked, string sent)
+    {
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "frame.json"),
+            "{\"wind\":[90,5],\"visibility\":9999,\"qnh\":1020,\"temp\":20,\"dew\":10,\"clouds\":[[3000,0.5]],\"turbulence\":{\"conv\":0.4}}");
+        File.WriteAllText(Path.Combine(dir, "airports.json"),
+            "[{\"icao\":\"LSZH\",\"latitude\":47.458,\"longitude\":8.548},{\"icao\":\"EDDM\",\"latitude\":48.354,\"longitude\":11.786}]");
+        quadaTro.Core.Plan.SimBrief.Set(new quadaTro.Core.Plan.FlightPlan
+        {
+            Origin = "LSZH", Arrival = "EDDM",
+            RoutePoints = [new() { Ident = "SOUTH", Lat = 47.2, Lon = 9 }, new() { Ident = "NORTH", Lat = 48, Lon = 9 }],
+        });
+        foreach (var pair in settings.Split([';'], StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=')))
+        {
+            var property = typeof(UserSettings).GetProperty(pair[0])!;
+            property.SetValue(store.Current, property.PropertyType.IsEnum ? Enum.Parse(property.PropertyType, pair[1]) : bool.Parse(pair[1]));
+        }
+        store.Current.WeatherInjectEnabled = true;
+        License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, Dlcs = new[] { "weather" } });
+        var sim = Microsoft.FlightSimulator.SimConnect.SimulatorStandIn.Reset();
+        var hub = new quadaTro.Engine.Sim.SimClientHub();
+        var host = new quadaTro.Core.Sim.SimHost(hub, new FlightRuntimeStore(), new AircraftStore());
+        var (lat, lon, alt) = where switch { "ground" => (47.458, 8.548, 1400.0), "arrival" => (48.2, 11.7, 4000.0), _ => (47.0, 9.0, 35000.0) };
+        sim.SetVar("PLANE LATITUDE", lat);
+        sim.SetVar("PLANE LONGITUDE", lon);
+        sim.SetVar("PLANE ALTITUDE", alt);
+        sim.SetVar("PLANE ALT ABOVE GROUND", alt - 400);
+        sim.SetVar("SIM ON GROUND", where == "ground" ? 1.0 : 0.0);
+        sim.SetVar("GPS GROUND TRUE TRACK", 90.0);
+        var feed = new FileFrame(Path.Combine(dir, "frame.json"));
+        try
+        {
+            host.Start();
+            using var weather = new WeatherModule(host, hub, store, new StrataFeed(store, new HttpClient(feed)), new quadaTro.Core.Nav.NavData(Path.Combine(dir, "airports.json")));
+            Assert.True(Wait.Until(() => host.Var("S:PLANE ALTITUDE|feet").Value == alt && host.Var("S:GPS GROUND TRUE TRACK|degrees").Value == 90, () => sim.Frame()));
+            await weather.RefreshAsync();
+            await weather.RefreshAsync();
+
+            if (asked.Length == 0)
+            {
+                Assert.Equal("no-sim", weather.TurbulenceStatus!.Module!.State);
+                Assert.Empty(feed.Asked);
+                return;
+            }
+            // Within the arrival hold the weather, once in, stays.
+            Assert.Equal(Enumerable.Repeat(asked, where == "arrival" ? 1 : 2), feed.Asked);
+            Assert.True(Wait.Until(() => sim.Writes.Any(w => w.Name == "observation"), () => sim.Frame()));
+            var writes = sim.Writes.Where(w => w.Kind == "Weather").ToList();
+            var observation = writes.Last(w => w.Name == "observation");
+            var part = sent.Split('|');
+            Assert.Equal(part[0] == "custom", writes.Any(w => w.Name == "custom"));
+            Assert.Equal(uint.Parse(part[1]), observation.Values["Seconds"]);
+            Assert.Contains(part[2], (string)observation.Data!);
+        }
+        finally
+        {
+            host.Stop();
+            sim.Quit();
+            quadaTro.Core.Plan.SimBrief.Set(null);
+        }
+    }
+
     [Theory]
     [InlineData(100, false, true, "moderate", "cat")]
     [InlineData(200, false, true, "moderate", "cat")]

@@ -10,7 +10,8 @@ namespace quadaTro.Functions.Weather.Inject;
 /// settings let through in the extended wind group, "&amp;D980" and L, M or S for light, moderate or
 /// severe; none while other add-ons are left the turbulence), visibility, precipitation, cloud
 /// layers (cover scaled by the density setting and capped by the coverage cap, in eighths: 1–2 FEW,
-/// 3–4 SCT, 5–7 BKN, 8 OVC), temperature/dew point and QNH.
+/// 3–4 SCT, 5–7 BKN, 8 OVC; none with passive depiction, which leaves the simulator's own clouds),
+/// temperature/dew point and QNH.
 /// </summary>
 public static class MetarBuilder
 {
@@ -32,12 +33,13 @@ public static class MetarBuilder
         var clouds = f.Clouds
             .Select(c => (c.BaseFt, Eighths: (int)Math.Round(Math.Min(c.Coverage * s.WeatherCloudDensity / 100.0, s.WeatherCloudCoverCap / 100.0) * 8)))
             .Where(c => c.Eighths > 0).OrderBy(c => c.BaseFt).ToList();
+        if (s.WeatherDepiction == WeatherDepiction.Passive) clouds.Clear();
         foreach (var c in clouds)
         {
             var cover = c.Eighths <= 2 ? "FEW" : c.Eighths <= 4 ? "SCT" : c.Eighths <= 7 ? "BKN" : "OVC";
             parts.Add(cover + Math.Max(0, Math.Min(999, (int)Math.Round(c.BaseFt / 100))).ToString("000", inv));
         }
-        if (clouds.Count == 0) parts.Add("SKC");
+        if (clouds.Count == 0 && s.WeatherDepiction == WeatherDepiction.Preset) parts.Add("SKC");
         parts.Add(Temp(f.TemperatureC) + "/" + Temp(f.DewPointC));
         parts.Add("Q" + ((int)Math.Round(f.QnhHpa)).ToString("0000", inv));
         return string.Join(" ", parts);
