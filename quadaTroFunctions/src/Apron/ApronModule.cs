@@ -21,9 +21,10 @@ namespace quadaTro.Functions.Apron;
 /// <summary>
 /// The apron: while it is on (and subscribed), the simulator connected and the user aircraft on
 /// the ground at an airport ATC has loaded, it keeps that airport's stand map and, once the
-/// aircraft stands still on a stand, brings the jetway, the service vehicles, people and objects its
-/// settings and profiles ask for; they go again when the aircraft moves off. It also places an aircraft profile's vehicles
-/// for the live preview, detects the simulator's vehicle models and follows the jetway pack.
+/// aircraft stands still on a stand, brings the jetway, the service vehicles, people and objects
+/// its settings and profiles ask for; they go again when the aircraft moves off. It also places an
+/// aircraft profile's vehicles for the live preview, detects the simulator's vehicle models and
+/// follows the jetway pack.
 /// </summary>
 public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
 {
@@ -331,7 +332,6 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
             vehicles.Add(point);
             room--;
         }
-        var nose = ApronServiceLayout.Frame(span).Nose;
         foreach (var (kind, point) in Around(span, points, standProfile, defaults, aircraft))
         {
             var vehicle = kind is "busBoard" or "pushback";
@@ -352,7 +352,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
                     Create(staff, new ApronServicePointInfo { ServiceId = "groundStaff", F = v.F + 2, R = v.R, Heading = 0 }, live: false);
         }
         total = BringTraffic(models, total);
-        BringOpsCars(models, total, nose);
+        BringOpsCars(models, total);
     }
 
     private static bool IsVehicle(Spawned s) => s.Kind is not ("passenger" or "crew" or "groundStaff" or "marshaller" or "cone" or "barrier");
@@ -367,7 +367,8 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
 
     /// <summary>
     /// The people and objects of the served stand, as a model kind and a point in the aircraft's
-    /// frame: passengers in the jetway or, without one, at the stairs with barriers along their walk
+    /// frame: passengers (the passengers per flight, on auto six, twelve for a wide body, up to the
+    /// walking limit) in the jetway or, without one, at the stairs with barriers along their walk
     /// and a bus on a remote stand; the crew at the front door; a marshaller and the pushback tug
     /// ahead of the nose; cones at the nose, wingtips and tail.
     /// </summary>
@@ -447,7 +448,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
     /// Ops cars at the middle of the airport's roads (its taxiways when it has none) within the cars
     /// radius, the nearest first: the patrol count of them, or one per 500 m of those roads on auto.
     /// </summary>
-    private void BringOpsCars(DetectedVehicles? models, int total, double nose)
+    private void BringOpsCars(DetectedVehicles? models, int total)
     {
         if (!Setting<bool>(nameof(UserSettings.ApronOpsCars)) || models?.For("opsCar") is not [var model, ..]
             || AtcAirports.Get(session!.Icao) is not { } airport) return;
@@ -456,7 +457,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         var near = (roads.Count > 0 ? roads : airport.Paths.Where(p => p.Kind == AtcPathKind.Taxiway))
             .Select(p => (p, mid: ((p.Latitude1 + p.Latitude2) / 2, (p.Longitude1 + p.Longitude2) / 2)))
             .Select(x => (x.p, x.mid, d: ApronGeo.Meters(own!.Latitude, own.Longitude, x.mid.Item1, x.mid.Item2)))
-            .Where(x => x.d <= radius && x.d > nose).OrderBy(x => x.d).ToList();
+            .Where(x => x.d <= radius).OrderBy(x => x.d).ToList();
         var count = Setting<bool>(nameof(UserSettings.ApronPatrolAuto))
             ? (int)Math.Ceiling(near.Sum(x => ApronGeo.Meters(x.p.Latitude1, x.p.Longitude1, x.p.Latitude2, x.p.Longitude2)) / 500)
             : Setting<int>(nameof(UserSettings.ApronPatrolCount));
