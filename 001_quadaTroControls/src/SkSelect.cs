@@ -172,6 +172,9 @@ namespace quadaTro.Controls
 
             public bool IsOpen => popup != null && !popup.IsDisposed;
 
+            /// <summary>True while the list is being shown: the box losing the focus then is not the user leaving it.</summary>
+            public bool Showing { get; private set; }
+
             public void Update(System.Drawing.Rectangle anchor, IList<string> items)
             {
                 // An empty or null list, or an owner not on a form, closes the suggestions rather
@@ -194,7 +197,12 @@ namespace quadaTro.Controls
                     // Same guard for the suggest list: a popup that closes after Update replaced
                     // it must not clear the new one.
                     p.FormClosed += (s, e) => { if (popup == p) popup = null; };
+                    // Mono focuses a form it shows whatever ShowWithoutActivation says: the focus
+                    // goes back to the box, and the focus the list took while showing closes nothing.
+                    Showing = true;
                     p.Show(owner.FindForm());
+                    Showing = false;
+                    owner.Focus();
                 }
             }
 
@@ -246,7 +254,8 @@ namespace quadaTro.Controls
                 ShowInTaskbar = false;
                 StartPosition = System.Windows.Forms.FormStartPosition.Manual;
                 AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-                surface = new SkSurface { Dock = System.Windows.Forms.DockStyle.Fill };
+                // A click picks a row without taking the focus from the box that opened the list.
+                surface = new SkSurface { Dock = System.Windows.Forms.DockStyle.Fill, TakeFocusOnPointerDown = false };
                 Controls.Add(surface);
                 SetItems(items);
             }

@@ -91,6 +91,8 @@ namespace quadaTro.Controls
             Box.GotFocus += ( s, e ) => RefreshSuggestions ();
             Box.LostFocus += ( s, e ) =>
                 {
+                if ( suggest.Showing )
+                    return;
                 suggest.Close ();
                 var h = Blurred;
                 if ( h != null )

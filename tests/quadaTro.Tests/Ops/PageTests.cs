@@ -49,6 +49,24 @@ public class PageTests
     }
 
     [Fact]
+    public void Home_airport_suggestions_leave_the_typing_in_the_box()
+    {
+        using var scope = new OpsScope();
+        var page = ActivatorUtilities.CreateInstance<HomePage>(scope.Services);
+        using var window = new System.Windows.Forms.Form { ClientSize = new System.Drawing.Size(900, 600) };
+        var surface = new SkSurface { Dock = System.Windows.Forms.DockStyle.Fill, Content = page };
+        window.Controls.Add(surface);
+        window.Show();
+        surface.Refresh();   // a paint places the native boxes
+        var dep = (System.Windows.Forms.TextBox)Tree(page).OfType<SkTextBox>().First(b => b.MaxLength == 4).Native;
+        dep.Focus();
+        // The list opens at the first key; the next keys still reach the box, and the list stays.
+        foreach (var key in "RJT") dep.SelectedText = key.ToString();
+        Assert.Equal(("RJT", true), (dep.Text, dep.Focused));
+        Assert.Contains(System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>(), f => f.Owner == window && f.Visible);
+    }
+
+    [Fact]
     public void Home_phase_bar_sets_the_phase()
     {
         using var scope = new OpsScope();
