@@ -56,7 +56,7 @@ public sealed class SettingsPage : PageBase
         SettingsSection.Sim = sim;
         SettingsSection.Shared = store.Current;
 
-        nav = new SkTabStrip { Style = SkStripStyle.Segment, FontPx = 10f, Gap = 3f, Pad = 3f };
+        nav = new SkTabStrip { Style = SkStripStyle.Nav, FontPx = 10f, Gap = 3f, Pad = 3f };
         nav.SelectedChanged += (_, i) => { if (i >= 0 && i < visible.Count) Show(visible[i].Section.Key); };
 
         var navCol = Layouts.VStack(0);
