@@ -196,7 +196,9 @@ namespace quadaTro.Controls
         public String Text
             {
             get { return Box.Text; }
-            set { Box.Text = value ?? ""; }
+            // The caret keeps its distance from the end, so a filter that drops a typed character
+            // leaves it where the typing was.
+            set { int tail = Box.Text.Length - Box.SelectionStart; Box.Text = value ?? ""; Box.SelectionStart = Math.Max ( 0, Box.Text.Length - tail ); }
             }
 
         public bool Password

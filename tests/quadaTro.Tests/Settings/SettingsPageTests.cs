@@ -131,6 +131,15 @@ public sealed class SettingsPageTests : IDisposable
     }
 
     [Fact]
+    public void Account_the_captain_name_keeps_the_letters_in_the_order_typed()
+    {
+        var name = (TextBox)In<SkTextBox>(Row(Open("account"), "captainName")).Native;
+        // Each key lands at the caret, as typing does; the filter drops the others.
+        foreach (var key in "Anne-Marie 2") name.SelectedText = key.ToString();
+        Assert.Equal(("AnneMarie", "AnneMarie"), (name.Text, store.Current.CaptainName));
+    }
+
+    [Fact]
     public void Navigation_online_charts_stay_locked_without_MyBrief()
     {
         var source = In<SkTabStrip>(Row(Open("navigation"), "chartSource"));
