@@ -752,7 +752,7 @@ public sealed partial class MainWindow : SkWindow
         var active = gsxPrompt.Status.IsActive;
         for (var i = 0; i < tabPages.Count; i++)
         {
-            tabs.SetDot(i, active && string.Equals(tabPages[i].Key, "gsx", StringComparison.OrdinalIgnoreCase));
+            tabs.SetDot(i, active && string.Equals(tabPages[i].Key, "comms", StringComparison.OrdinalIgnoreCase));
         }
     }
 
