@@ -23,11 +23,13 @@ public enum SkFrameFit { Contain, Stretch, Native, FillCrop, OneToOne = Native }
 public enum SkStripStyle
 {
     Tabs, Nav, Segmented,
-    Bevel, Blocks, Box, Button, Buttons, Folder, LatticeFill, Neutral, Panel, Pill, Pills, Rail, Row,
+    Bevel, Blocks, Box, Button, Buttons, Folder, LatticeFill, Neutral, Panel, Pill, Rail, Row,
     StaggeredIcons, Subtle, Theme, Underline,
     Tab = Tabs, Segment = Segmented,
     /// <summary>The career page's module list: a side column like <see cref="Nav"/>.</summary>
     Soft = Nav,
+    /// <summary>The Captain PA window's announcement list: a side column like <see cref="Nav"/>.</summary>
+    Pills = Nav,
 }
 
 public enum SkRemotePointer { Move, Down, Up, Cancel }
