@@ -142,6 +142,7 @@ public sealed class CareerPage : PageBase
         // Switches to the job tab while the dialog is up, so closing it lands on the related
         // module.
         modules.SelectedIndex = Array.IndexOf(ModuleKeys, "job");
+        ShowState();
         SettlementDialog.Show(settlement, FindForm());
     }
 
