@@ -91,6 +91,8 @@ namespace quadaTro.Controls
             Box.GotFocus += ( s, e ) => RefreshSuggestions ();
             Box.LostFocus += ( s, e ) =>
                 {
+                if ( suggest.Showing )
+                    return;
                 suggest.Close ();
                 var h = Blurred;
                 if ( h != null )
@@ -194,7 +196,9 @@ namespace quadaTro.Controls
         public String Text
             {
             get { return Box.Text; }
-            set { Box.Text = value ?? ""; }
+            // The caret keeps its distance from the end, so a filter that drops a typed character
+            // leaves it where the typing was.
+            set { int tail = Box.Text.Length - Box.SelectionStart; Box.Text = value ?? ""; Box.SelectionStart = Math.Max ( 0, Box.Text.Length - tail ); }
             }
 
         public bool Password
