@@ -45,7 +45,7 @@ public sealed class FirstOfficerModule : IDisposable
     public async Task<bool> SayAsync(string text)
     {
         var s = store.Current;
-        if (!SubscriptionStatus.IsActive() || !s.EnableFirstOfficerVoice) return false;
+        if (!SubscriptionStatus.IsActive() || !s.EnableFirstOfficerVoice || !s.EnableFirstOfficerBroadcast) return false;
         var ok = await speech.SpeakAsync(new SpeechRequest
         {
             Language = s.FirstOfficerLanguage,
