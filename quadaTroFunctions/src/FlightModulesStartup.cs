@@ -5,6 +5,7 @@ using quadaTro.Core.Traffic;
 using quadaTro.Functions.Atc;
 using quadaTro.Functions.Cabin;
 using quadaTro.Functions.Checklist;
+using quadaTro.Functions.FirstOfficer;
 using quadaTro.Functions.GroundComms;
 using quadaTro.Functions.History;
 using quadaTro.Functions.Landing;
@@ -15,7 +16,7 @@ namespace quadaTro.Functions;
 /// <summary>
 /// Starts with the program the modules that follow the flight by themselves: the scoring, the
 /// landing analysis, the checklists, the landing recorder, the flight phase, the map track, live
-/// traffic, ATC, the ground crew and the cabin crew. Each runs from its constructor, so resolving
+/// traffic, ATC, the ground crew, the cabin crew and the first officer. Each runs from its constructor, so resolving
 /// it is all it takes. The first four listen to the readouts in that order: the recorder keeps
 /// the analysis of the landing it stops after with its recording.
 /// </summary>
@@ -33,6 +34,7 @@ internal sealed class FlightModulesStartup(IServiceProvider services) : IHostedS
         _ = services.GetRequiredService<AtcFunctions>();
         _ = services.GetRequiredService<GroundCommsModule>();
         _ = services.GetRequiredService<CabinCommsModule>();
+        _ = services.GetRequiredService<FirstOfficerModule>();
         return Task.CompletedTask;
     }
 

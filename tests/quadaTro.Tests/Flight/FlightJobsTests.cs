@@ -10,6 +10,7 @@ using quadaTro.Controls;
 using quadaTro.Core.Auth;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Replay;
+using quadaTro.Core.Speech;
 using quadaTro.Core.State;
 using quadaTro.Forms.Pages.Flight;
 using quadaTro.Forms.Pages.History;
@@ -20,6 +21,7 @@ using quadaTro.Forms.Pages.Video;
 using quadaTro.Functions.Checklist;
 using quadaTro.Functions.History;
 using quadaTro.Functions.Landing;
+using quadaTro.Tests.Settings;
 using Xunit;
 using static quadaTro.Tests.Elements;
 
@@ -68,6 +70,23 @@ public sealed class FlightJobsTests
         Assert.True((await log.DeleteAsync(scope.Get<FlightLogStore>().Records[0])).Success);
         Assert.True(empty.Visible);
         Assert.Empty(log.Read());
+    }
+
+    [Fact]
+    public void The_first_officer_calls_from_the_start_without_the_settings_opened_until_callouts_are_switched_off()
+    {
+        var voice = new SilentVoice();
+        using var scope = new FlightScope(more: s => s.AddSingleton<ISpeechSynthesizer>(voice));
+        string[] Said() { lock (voice.Asked) return voice.Asked.Select(r => r.Text).ToArray(); }
+        scope.Sim.Set("SIM ON GROUND", 1);
+        scope.Sim.Set("AIRSPEED INDICATED", 85);
+        Assert.True(Soon(() => Said().Contains("Eighty knots")), string.Join(",", Said()));
+
+        scope.Settings.Current.EnableFirstOfficerBroadcast = false;
+        scope.Sim.Set("DESIGN TAKEOFF SPEED", 140);
+        scope.Sim.Set("AIRSPEED INDICATED", 145);
+        System.Threading.Thread.Sleep(1500);
+        Assert.Equal(new[] { "Eighty knots" }, Said());
     }
 
     [Fact]

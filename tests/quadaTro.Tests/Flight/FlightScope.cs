@@ -18,7 +18,7 @@ namespace quadaTro.Tests.Flight;
 /// <summary>
 /// The program's host as Main builds and starts it, on a simulator the test drives, with the
 /// logbook, landing recordings, cloud options and navigation data (one airport, TEST, runway 09/27)
-/// in a folder of its own. Every readout moves the clock on five seconds.
+/// in a folder of its own, and what the test registers over it. Every readout moves the clock on five seconds.
 /// </summary>
 internal sealed class FlightScope : IDisposable
 {
@@ -28,7 +28,7 @@ internal sealed class FlightScope : IDisposable
     private readonly IHost host;
     private DateTime now = new(2025, 3, 1, 12, 0, 0);
 
-    public FlightScope(LicenseInfo licence = null)
+    public FlightScope(LicenseInfo licence = null, Action<IServiceCollection> more = null)
     {
         License.Set(licence ?? new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
         Directory.CreateDirectory(Dir);
@@ -47,6 +47,7 @@ internal sealed class FlightScope : IDisposable
             services.AddSingleton<ISimHost>(Sim);
             services.AddSingleton<INavData>(new NavData(Path.Combine(Dir, "airports.json")));
             services.AddSingleton(new HistoryCloud(Settings, new HttpClient(new HistoryCloudServerStandIn()), Path.Combine(Dir, "cloud.json")));
+            more?.Invoke(services);
         }).Build();
         host.StartAsync().GetAwaiter().GetResult();
         Get<FlightLogFunctions>().FilePath = Path.Combine(Dir, "history", "flights.json");
