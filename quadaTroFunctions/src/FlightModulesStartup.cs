@@ -10,13 +10,14 @@ using quadaTro.Functions.GroundComms;
 using quadaTro.Functions.History;
 using quadaTro.Functions.Landing;
 using quadaTro.Functions.Phase;
+using quadaTro.Functions.Raas;
 
 namespace quadaTro.Functions;
 
 /// <summary>
 /// Starts with the program the modules that follow the flight by themselves: the scoring, the
 /// landing analysis, the checklists, the landing recorder, the flight phase, the map track, live
-/// traffic, ATC, the ground crew, the cabin crew and the first officer. Each runs from its constructor, so resolving
+/// traffic, ATC, the ground crew, the cabin crew, the first officer and RAAS. Each runs from its constructor, so resolving
 /// it is all it takes. The first four listen to the readouts in that order: the recorder keeps
 /// the analysis of the landing it stops after with its recording.
 /// </summary>
@@ -35,6 +36,7 @@ internal sealed class FlightModulesStartup(IServiceProvider services) : IHostedS
         _ = services.GetRequiredService<GroundCommsModule>();
         _ = services.GetRequiredService<CabinCommsModule>();
         _ = services.GetRequiredService<FirstOfficerModule>();
+        _ = services.GetRequiredService<RaasModule>();
         return Task.CompletedTask;
     }
 

@@ -157,15 +157,20 @@ public sealed class LandingAnalyzer
         (string, double, double, double)? best = null;
         foreach (var end in airport.Runways)
         {
-            var other = airport.Runways.FirstOrDefault(o => o.Id == Opposite(end.Id));
-            double? course = other != null ? Geo.Bearing(end.Latitude, end.Longitude, other.Latitude, other.Longitude)
-                : end.MagneticHeading + (airport.MagneticVariation ?? 0);
-            if (course is not { } c || Math.Abs(Geo.Turn(c, f.TrueHeading)) > 30) continue;
+            if (Course(airport, end) is not { } c || Math.Abs(Geo.Turn(c, f.TrueHeading)) > 30) continue;
             var (along, cross) = Geo.Offset(end.Latitude, end.Longitude, c, f.Latitude, f.Longitude);
             if (Math.Abs(cross) > 100 || best is { } b && Math.Abs(b.Item4) <= Math.Abs(cross)) continue;
             best = (end.Id, c, along, cross);
         }
         return best;
+    }
+
+    /// <summary>Degrees true along a runway end: towards its other end, else its heading; null when neither is known.</summary>
+    internal static double? Course(NavAirport airport, NavRunway end)
+    {
+        var other = airport.Runways.FirstOrDefault(o => o.Id == Opposite(end.Id));
+        return other != null ? Geo.Bearing(end.Latitude, end.Longitude, other.Latitude, other.Longitude)
+            : end.MagneticHeading + (airport.MagneticVariation ?? 0);
     }
 
     /// <summary>The other end of a runway: 34R for 16L.</summary>

@@ -1,7 +1,11 @@
+using quadaTro.Core.Apron;
 using quadaTro.Core.Data;
+using quadaTro.Core.Nav;
+using quadaTro.Core.Settings;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
 using quadaTro.Core.State;
+using quadaTro.Functions.Landing;
 using quadaTro.Functions.Raas.Config;
 using quadaTro.Functions.Raas.Display;
 using quadaTro.Functions.Raas.Messages;
@@ -13,6 +17,9 @@ namespace quadaTro.Functions.Raas;
 /// RAAS (runway awareness and advisory): per-aircraft config, its messages on the cockpit
 /// displays and spoken in the crew voice. Follows the loaded aircraft while the simulator is
 /// connected, and draws the displays while the screen option is on or the display window is open.
+/// Switched on (and subscribed), it powers up with the aircraft: after the config's power-on delay
+/// it makes the runway callouts of <see cref="RaasRunwayCallouts"/> against the airport within 5 NM,
+/// measured from the point the config's position shift puts ahead of the aircraft.
 /// </summary>
 public sealed class RaasModule : IDisposable
 {
@@ -20,14 +27,22 @@ public sealed class RaasModule : IDisposable
     private readonly ISimHost sim;
     private readonly SettingsStore store;
     private readonly ISpeechSynthesizer speech;
+    private readonly INavData nav;
     private readonly System.Threading.Timer timer;
     private readonly Dictionary<string, ISimVar> vars = new(StringComparer.OrdinalIgnoreCase);
+    private readonly RaasRunwayCallouts runways = new();
+    private NavAirport? airport;
+    private DateTime airportAt, poweredAt;
+    private string powered = "";
+    private readonly object speakGate = new();
+    private Task speaking = Task.CompletedTask;
 
-    public RaasModule(ISimHost sim, SettingsStore store, ISpeechSynthesizer speech, string? folder = null)
+    public RaasModule(ISimHost sim, SettingsStore store, ISpeechSynthesizer speech, INavData nav, string? folder = null)
     {
         this.sim = sim;
         this.store = store;
         this.speech = speech;
+        this.nav = nav;
         Configs = new RaasConfigs(folder);
         Options = RaasOptions.Load(Path.Combine(Configs.Folder, "options.json"));
         Filter = Options.AudioFilter;
@@ -72,8 +87,15 @@ public sealed class RaasModule : IDisposable
     {
         var test = new RaasMessage(new MessageConstructor { MessageEnum = MessageEnum.Mm01, Type = MessageType.Advisory },
             new MessageHideConditions(null, false, false, false, false));
-        Messages.DisplayMessage(test);
-        _ = Say(test.Text);
+        Post(test);
+    }
+
+    /// <summary>Shows a message and speaks it after what is being said, as a speaker says one line after the other.</summary>
+    private void Post(RaasMessage message)
+    {
+        log.Information("RAAS {Text} ({Type})", message.Text, message.Type);
+        Messages.DisplayMessage(message);
+        lock (speakGate) speaking = speaking.ContinueWith(_ => Say(message.Text)).Unwrap();
     }
 
     /// <summary>Speaks a RAAS line at the RAAS volume; false when no voice could speak it.</summary>
@@ -95,10 +117,48 @@ public sealed class RaasModule : IDisposable
         try
         {
             Follow();
+            Callouts();
             if (Aircraft is not { } aircraft || !(store.Current.EnableRaasScreen || Displays.Awake)) return;
-            Displays.Render(aircraft.Config, Messages.Current(), Variable);
+            Displays.Render(aircraft.Config, Messages.Current(Hidden), Variable);
         }
         catch (Exception e) { log.Warning(e, "RAAS display tick failed"); }
+    }
+
+    private void Callouts()
+    {
+        var aircraft = Aircraft;
+        if (!store.Current.EnableRaas || !SubscriptionStatus.IsActive() || aircraft is null || aircraft.Config.General?.Enabled == false)
+        {
+            powered = "";
+            return;
+        }
+        var now = DateTime.UtcNow;
+        if (powered != aircraft.AircraftName)
+        {
+            powered = aircraft.AircraftName;
+            poweredAt = now;
+        }
+        if ((now - poweredAt).TotalSeconds < (aircraft.Config.General?.PowerOnDelay ?? 0)) return;
+        var heading = Variable("S:PLANE HEADING DEGREES TRUE|degrees");
+        var shift = aircraft.Config.General?.PositionShiftMeters ?? 0;
+        var (lat, lon) = ApronGeo.Move(Variable("S:PLANE LATITUDE|degrees"), Variable("S:PLANE LONGITUDE|degrees"),
+            shift * Math.Sin(heading * Math.PI / 180), shift * Math.Cos(heading * Math.PI / 180));
+        if (now - airportAt > TimeSpan.FromSeconds(5))
+        {
+            airport = nav.IsAvailable ? LandingAnalyzer.Nearest(nav, lat, lon) : null;
+            airportAt = now;
+        }
+        var sample = new RaasSample(lat, lon, heading, Variable("S:GROUND VELOCITY|knots"), Variable("S:SIM ON GROUND|bool") != 0,
+            Variable("S:PLANE ALT ABOVE GROUND|feet"), Variable("S:VERTICAL SPEED|feet per minute"), now);
+        foreach (var message in runways.Step(sample, airport, aircraft.Config)) Post(message);
+    }
+
+    /// <summary>Whether a shown message's hide conditions hold now.</summary>
+    private bool Hidden(MessageHideConditions hide)
+    {
+        var onGround = Variable("S:SIM ON GROUND|bool") != 0;
+        return hide.OnGround && onGround || hide.Airborne && !onGround || hide.OnRunway && runways.OnRunway
+               || hide.OffRunway && !runways.OnRunway || hide.When?.IsTrue(Variable) == true;
     }
 
     /// <summary>A simulator variable's value; 0 until the simulator sends one.</summary>

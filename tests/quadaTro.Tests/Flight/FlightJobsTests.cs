@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Controls;
 using quadaTro.Core.Auth;
+using quadaTro.Core.Apron;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Replay;
 using quadaTro.Core.Speech;
@@ -21,6 +22,8 @@ using quadaTro.Forms.Pages.Video;
 using quadaTro.Functions.Checklist;
 using quadaTro.Functions.History;
 using quadaTro.Functions.Landing;
+using quadaTro.Functions.Raas;
+using quadaTro.Functions.Raas.Config;
 using quadaTro.Tests.Settings;
 using Xunit;
 using static quadaTro.Tests.Elements;
@@ -87,6 +90,35 @@ public sealed class FlightJobsTests
         scope.Sim.Set("AIRSPEED INDICATED", 145);
         System.Threading.Thread.Sleep(1500);
         Assert.Equal(new[] { "Eighty knots" }, Said());
+    }
+
+    [Fact]
+    public void Raas_switched_on_calls_the_runway_the_aircraft_taxies_onto_once_powered_up()
+    {
+        var voice = new SilentVoice();
+        var folder = Path.Combine(Path.GetTempPath(), "quadaTro-raas-" + Guid.NewGuid().ToString("N"));
+        new RaasConfigs(folder).SaveGlobal(new AircraftConfig { General = new() { PowerOnDelay = 1 } });
+        try
+        {
+            using var scope = new FlightScope(more: s => s
+                .AddSingleton<ISpeechSynthesizer>(voice)
+                .AddSingleton(sp => ActivatorUtilities.CreateInstance<RaasModule>(sp, folder)));
+            string[] Said() { lock (voice.Asked) return voice.Asked.Select(r => r.Text).ToArray(); }
+            // On runway 09 of TEST, 200 m past its threshold, lined up and taxiing.
+            var (lat, lon) = ApronGeo.Move(50.0, 7.99, 200, 0);
+            scope.Sim.Set("SIM ON GROUND", 1);
+            scope.Sim.Set("PLANE LATITUDE", lat);
+            scope.Sim.Set("PLANE LONGITUDE", lon);
+            scope.Sim.Set("PLANE HEADING DEGREES TRUE", 90);
+            scope.Sim.Set("GROUND VELOCITY", 5);
+            System.Threading.Thread.Sleep(1500);
+            Assert.Empty(Said());
+
+            scope.Settings.Current.EnableRaas = true;
+            Assert.True(Soon(() => Said().Length >= 2), string.Join(",", Said()));
+            Assert.Equal(new[] { "ON RUNWAY 09", "REMAINING 3900" }, Said());
+        }
+        finally { Directory.Delete(folder, true); }
     }
 
     [Fact]

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using quadaTro.Backend;
 using quadaTro.Core.Pa;
+using quadaTro.Core.Nav;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
 using quadaTro.Core.State;
@@ -29,7 +30,7 @@ public sealed class SettingsApplyTests : IDisposable
     public SettingsApplyTests()
     {
         store = new SettingsStore(Path.Combine(dir, "settings.json"));
-        raas = new RaasModule(new FakeSim { State = SimConnectionState.Disconnected }, store, new SilentVoice(), Path.Combine(dir, "raas"));
+        raas = new RaasModule(new FakeSim { State = SimConnectionState.Disconnected }, store, new SilentVoice(), new NavData(Path.Combine(dir, "airports.json")), Path.Combine(dir, "raas"));
         store.Current.BroadcastDirectory = Path.Combine(dir, "pa");
         pa = new PaFunctions(store, new FlightRuntimeStore(), new SilentVoice(), new AdvancedSpeech(store),
             new OfficialPaService(store, new HttpClient(new PaStoreStandIn())), new PaTexts());
