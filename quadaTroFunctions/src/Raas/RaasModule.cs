@@ -34,6 +34,7 @@ public sealed class RaasModule : IDisposable
     private NavAirport? airport;
     private DateTime airportAt, poweredAt;
     private string powered = "";
+    private bool tested;
     private readonly object speakGate = new();
     private Task speaking = Task.CompletedTask;
 
@@ -98,17 +99,34 @@ public sealed class RaasModule : IDisposable
         lock (speakGate) speaking = speaking.ContinueWith(_ => Say(message.Text)).Unwrap();
     }
 
-    /// <summary>Speaks a RAAS line at the RAAS volume; false when no voice could speak it.</summary>
+    /// <summary>Speaks a RAAS line at the RAAS volume through the speaker filter; false when no voice or device could speak it.</summary>
     public async Task<bool> Say(string text)
     {
         var settings = store.Current;
-        var ok = await speech.SpeakAsync(new SpeechRequest
+        var filter = Filter;
+        var wav = Path.Combine(Path.GetTempPath(), "quadaTro-raas-" + Guid.NewGuid().ToString("N") + ".wav");
+        var ok = false;
+        try
         {
-            Language = "en-US",
-            Text = text,
-            Volume = settings.RaasVolume * Options.VolumeNormal / 100,
-        }).ConfigureAwait(false);
-        if (!ok) log.Information("RAAS could not speak {Text}", text);
+            ok = await speech.SpeakToFileAsync(new SpeechRequest
+            {
+                Language = "en-US",
+                Text = text,
+                Volume = settings.RaasVolume * Options.VolumeNormal / 100,
+            }, wav).ConfigureAwait(false);
+            if (ok) await Task.Run(() => RaasSpeaker.Play(wav, filter)).ConfigureAwait(false);
+        }
+        // Without an output device the line ends here, as the speech does without a voice.
+        catch (Exception e)
+        {
+            log.Warning(e, "RAAS audio output failed");
+            ok = false;
+        }
+        finally
+        {
+            try { File.Delete(wav); } catch (IOException) { }
+        }
+        if (!ok) log.Information("RAAS could not speak {Text} through the {Filter} speaker", text, filter);
         return ok;
     }
 
@@ -137,8 +155,14 @@ public sealed class RaasModule : IDisposable
         {
             powered = aircraft.AircraftName;
             poweredAt = now;
+            tested = false;
         }
         if ((now - poweredAt).TotalSeconds < (aircraft.Config.General?.PowerOnDelay ?? 0)) return;
+        if (!tested)
+        {
+            tested = true;
+            if (Options.PlayTestOnStartup) SelfTest();
+        }
         var heading = Variable("S:PLANE HEADING DEGREES TRUE|degrees");
         var shift = aircraft.Config.General?.PositionShiftMeters ?? 0;
         var (lat, lon) = ApronGeo.Move(Variable("S:PLANE LATITUDE|degrees"), Variable("S:PLANE LONGITUDE|degrees"),

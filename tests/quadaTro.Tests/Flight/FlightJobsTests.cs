@@ -93,7 +93,7 @@ public sealed class FlightJobsTests
     }
 
     [Fact]
-    public void Raas_switched_on_calls_the_runway_the_aircraft_taxies_onto_once_powered_up()
+    public void Raas_switched_on_tests_itself_at_power_on_then_calls_the_runway_the_aircraft_taxies_onto()
     {
         var voice = new SilentVoice();
         var folder = Path.Combine(Path.GetTempPath(), "quadaTro-raas-" + Guid.NewGuid().ToString("N"));
@@ -115,8 +115,8 @@ public sealed class FlightJobsTests
             Assert.Empty(Said());
 
             scope.Settings.Current.EnableRaas = true;
-            Assert.True(Soon(() => Said().Length >= 2), string.Join(",", Said()));
-            Assert.Equal(new[] { "ON RUNWAY 09", "REMAINING 3900" }, Said());
+            Assert.True(Soon(() => Said().Length >= 3), string.Join(",", Said()));
+            Assert.Equal(new[] { "RAAS TEST", "ON RUNWAY 09", "REMAINING 3900" }, Said());
         }
         finally { Directory.Delete(folder, true); }
     }

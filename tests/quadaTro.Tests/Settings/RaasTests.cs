@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using NAudio.Wave.SampleProviders;
+using quadaTro.Functions.Raas;
 using quadaTro.Functions.Raas.Config;
 using quadaTro.Functions.Raas.Display;
 using quadaTro.Functions.Raas.Messages;
@@ -154,5 +156,21 @@ public sealed class RaasTests : IDisposable
         Assert.Equal(MessageType.Caution, display.MessageLevel);
         Assert.Equal("[L:SW|number] > 0", display.Displays![0].DisplayPower!.Condition);
         Assert.Equal("red", display.Displays[0].AdditionalStyles!["COLOR"]);
+    }
+
+    [Fact]
+    public void The_speaker_keeps_the_voice_band_as_chosen_and_a_worn_one_narrows_and_clips_it()
+    {
+        static double Level(SpeakerFilter filter, double hz)
+        {
+            var buffer = new float[16000];
+            new RaasSpeaker(new SignalGenerator(16000, 1) { Frequency = hz, Gain = 0.5, Type = SignalGeneratorType.Sin }, filter).Read(buffer, 0, buffer.Length);
+            return buffer.Skip(8000).Max(Math.Abs);
+        }
+        Assert.Equal(0.5, Level(SpeakerFilter.High, 100), 2);
+        Assert.True(Level(SpeakerFilter.Standard, 100) < 0.1);
+        Assert.True(Level(SpeakerFilter.Standard, 1000) > 0.45);
+        Assert.True(Level(SpeakerFilter.Worn, 300) < Level(SpeakerFilter.Standard, 300) / 2);
+        Assert.Equal(0.25, Level(SpeakerFilter.Worn, 1000), 3);
     }
 }
