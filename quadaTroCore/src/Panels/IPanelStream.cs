@@ -25,4 +25,6 @@ public interface IPanelStream
     void SendKey(string? panelId, string key);
     /// <summary>Chooses which of a panel's candidate textures is captured.</summary>
     void SetCandidatePick(string panelId, int pick);
+    /// <summary>Passes a RAAS display frame (HTML the page shows over its content, or a command) to a page.</summary>
+    void SendRaasFrame(string panelId, string frame);
 }

@@ -1,6 +1,7 @@
 using quadaTro.Core.Apron;
 using quadaTro.Core.Data;
 using quadaTro.Core.Nav;
+using quadaTro.Core.Panels;
 using quadaTro.Core.Settings;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
@@ -19,7 +20,8 @@ namespace quadaTro.Functions.Raas;
 /// connected, and draws the displays while the screen option is on or the display window is open.
 /// Switched on (and subscribed), it powers up with the aircraft: after the config's power-on delay
 /// it makes the runway callouts of <see cref="RaasRunwayCallouts"/> against the airport within 5 NM,
-/// measured from the point the config's position shift puts ahead of the aircraft.
+/// measured from the point the config's position shift puts ahead of the aircraft. The cockpit
+/// panels the panel capture finds join the display server.
 /// </summary>
 public sealed class RaasModule : IDisposable
 {
@@ -38,7 +40,7 @@ public sealed class RaasModule : IDisposable
     private readonly object speakGate = new();
     private Task speaking = Task.CompletedTask;
 
-    public RaasModule(ISimHost sim, SettingsStore store, ISpeechSynthesizer speech, INavData nav, string? folder = null)
+    public RaasModule(ISimHost sim, SettingsStore store, ISpeechSynthesizer speech, INavData nav, IPanelStream panels, string? folder = null)
     {
         this.sim = sim;
         this.store = store;
@@ -49,6 +51,8 @@ public sealed class RaasModule : IDisposable
         Filter = Options.AudioFilter;
         Displays = new RaasDisplays(DisplayServer);
         sim.StateChanged += (_, _) => Follow();
+        panels.PanelsChanged += (_, _) => Join(panels);
+        Join(panels);
         timer = new System.Threading.Timer(_ => Tick(), null, 250, 250);
     }
 
@@ -81,6 +85,19 @@ public sealed class RaasModule : IDisposable
     {
         var title = sim.State == SimConnectionState.Connected ? sim.AircraftTitle : "";
         if (title != (Aircraft?.AircraftName ?? "")) ReloadAircraft();
+    }
+
+    /// <summary>
+    /// Connects the captured panels to the display server and disconnects those gone. The capture
+    /// reports no instrument files and no clicks, so a panel joins by its name alone; its frames go
+    /// back to its page over the capture.
+    /// </summary>
+    private void Join(IPanelStream panels)
+    {
+        var captured = panels.Panels;
+        foreach (var gone in DisplayServer.Panels.Where(p => captured.All(c => c.Id != p.Id))) DisplayServer.Disconnect(gone.Id);
+        foreach (var panel in captured.Where(c => DisplayServer.Panels.All(p => p.Id != c.Id)))
+            DisplayServer.Connect(new RaasPanelConnection(panel.Id, panel.Name, [], false, frame => panels.SendRaasFrame(panel.Id, frame)));
     }
 
     /// <summary>Shows and speaks the self-test.</summary>

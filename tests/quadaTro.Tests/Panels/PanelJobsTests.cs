@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -16,6 +17,8 @@ using quadaTro.Core.Web;
 using quadaTro.Forms;
 using quadaTro.Forms.Pages.Settings;
 using quadaTro.Forms.Panels;
+using quadaTro.Functions.Raas;
+using quadaTro.Functions.Raas.Display;
 using Xunit;
 using static quadaTro.Tests.Elements;
 
@@ -191,6 +194,23 @@ public sealed class PanelJobsTests
         await client.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
     }
 
+    [Fact]
+    public void A_captured_panel_joins_the_raas_displays_and_gets_its_messages_over_the_capture()
+    {
+        var stream = new StreamWithFrames();
+        using var scope = new PanelScope(s => s.AddSingleton<IPanelStream>(stream));
+        scope.Sim.Title = "A320";
+        var raas = scope.Services.GetRequiredService<RaasModule>();
+        var panel = Assert.Single(raas.DisplayServer.Panels);
+        Assert.Equal(("pfd", "PFD"), (panel.Id, panel.DisplayName));
+
+        raas.Displays.TestDisplays = [new RaasDisplay { ID = "CPT", PanelName = "PFD" }];
+        raas.Displays.HoldAwake(true);
+        raas.SelfTest();
+        bool Shown() { lock (stream.RaasFrames) return stream.RaasFrames.Any(f => f.StartsWith("pfd show:<div id=\"CPT\"") && f.EndsWith(">RAAS TEST</div>")); }
+        Assert.True(Wait.Until(Shown), string.Join("\n", stream.RaasFrames));
+    }
+
     /// <summary>A capture attached to a simulator in flight, whose frames the test hands in.</summary>
     private sealed class StreamWithFrames : IPanelStream, IPanelSubscription
     {
@@ -220,5 +240,7 @@ public sealed class PanelJobsTests
         public void SendText(string panelId, string text) { }
         public void SendKey(string panelId, string key) { }
         public void SetCandidatePick(string panelId, int pick) { }
+        public readonly List<string> RaasFrames = new();
+        public void SendRaasFrame(string panelId, string frame) { lock (RaasFrames) RaasFrames.Add(panelId + " " + frame); }
     }
 }

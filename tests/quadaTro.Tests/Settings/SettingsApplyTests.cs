@@ -6,14 +6,16 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using quadaTro.Backend;
-using quadaTro.Core.Pa;
 using quadaTro.Core.Nav;
+using quadaTro.Core.Pa;
+using quadaTro.Core.Panels;
 using quadaTro.Core.Sim;
 using quadaTro.Core.Speech;
 using quadaTro.Core.State;
 using quadaTro.Functions.Pa;
 using quadaTro.Functions.Raas;
 using quadaTro.Functions.Settings;
+using quadaTro.PanelCapture;
 using Xunit;
 
 namespace quadaTro.Tests.Settings;
@@ -25,12 +27,15 @@ public sealed class SettingsApplyTests : IDisposable
     private readonly string dir = Path.Combine(Path.GetTempPath(), "quadaTro-apply-" + Guid.NewGuid().ToString("N"));
     private readonly SettingsStore store;
     private readonly RaasModule raas;
+    private readonly PanelStream panels;
     private readonly PaFunctions pa;
 
     public SettingsApplyTests()
     {
         store = new SettingsStore(Path.Combine(dir, "settings.json"));
-        raas = new RaasModule(new FakeSim { State = SimConnectionState.Disconnected }, store, new SilentVoice(), new NavData(Path.Combine(dir, "airports.json")), Path.Combine(dir, "raas"));
+        var sim = new FakeSim { State = SimConnectionState.Disconnected };
+        panels = new PanelStream(store, sim, new CaptureHost());
+        raas = new RaasModule(sim, store, new SilentVoice(), new NavData(Path.Combine(dir, "airports.json")), panels, Path.Combine(dir, "raas"));
         store.Current.BroadcastDirectory = Path.Combine(dir, "pa");
         pa = new PaFunctions(store, new FlightRuntimeStore(), new SilentVoice(), new AdvancedSpeech(store),
             new OfficialPaService(store, new HttpClient(new PaStoreStandIn())), new PaTexts());
@@ -39,6 +44,7 @@ public sealed class SettingsApplyTests : IDisposable
     public void Dispose()
     {
         raas.Dispose();
+        panels.Dispose();
         PaPaths.Root = PaPaths.DefaultRoot;
         Directory.Delete(dir, true);
     }
