@@ -124,8 +124,9 @@ public sealed class RaasRunwayCallouts
                 if (!entered) holdingCalls++;
                 var shortAhead = aligned && c.TakeoffShortRunwayEnabled == true && on.Remaining < (c.TakeoffShortRunwayLength ?? 0);
                 calls.Add(Message(MessageEnum.Mm02, shortAhead ? MessageType.Caution : MessageType.Advisory, Number(on.Runway.Id), offRunway));
-                if (entered && aligned && c.TodaCallEnabled != false && on.Remaining <= (c.TodaCallMaxLength ?? 0))
-                    calls.Add(Message(MessageEnum.Mm06, MessageType.Advisory, Distance(on.Remaining, metric), offRunway));
+                var ahead = Distance(on.Remaining, metric);
+                if (entered && aligned && c.TodaCallEnabled != false && on.Remaining <= (c.TodaCallMaxLength ?? 0) && ahead > 0)
+                    calls.Add(Message(MessageEnum.Mm06, MessageType.Advisory, ahead, offRunway));
             }
         }
         if (slow && aligned && c.RunwayEnd == true && on.Remaining <= EndM && made.Add("rwy:end"))

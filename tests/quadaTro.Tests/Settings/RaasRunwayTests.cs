@@ -63,6 +63,9 @@ public sealed class RaasRunwayTests
         config.SmartRunway!.TakeoffShortRunwayLength = 500;
         Assert.Equal("", Step(600, 200, 0, 10));
         Assert.Equal("ON RUNWAY 27, REMAINING 1900", Step(600, 0, 270, 10));
+        // Entering at the far end leaves no distance to call.
+        Assert.Equal("", Step(1420, 200, 0, 10));
+        Assert.Equal("ON RUNWAY 09!, RUNWAY END", Step(1420, 0, 90, 5));
         config.SmartRunway.OnRunwayGround = false;
         Assert.Equal("", Step(600, 200, 0, 10));
         Assert.Equal("", Step(600, 0, 270, 10));
