@@ -32,11 +32,12 @@ public sealed class RaasModule : IDisposable
     private readonly INavData nav;
     private readonly System.Threading.Timer timer;
     private readonly Dictionary<string, ISimVar> vars = new(StringComparer.OrdinalIgnoreCase);
-    private readonly RaasRunwayCallouts runways = new();
+    private RaasRunwayCallouts runways = new();
     private NavAirport? airport;
     private DateTime airportAt, poweredAt;
     private string powered = "";
     private bool tested;
+    private int ticking;
     private readonly object speakGate = new();
     private Task speaking = Task.CompletedTask;
 
@@ -149,6 +150,8 @@ public sealed class RaasModule : IDisposable
 
     private void Tick()
     {
+        // A tick that outlasts the period (the first read of the navigation data) is not overlapped.
+        if (Interlocked.Exchange(ref ticking, 1) == 1) return;
         try
         {
             Follow();
@@ -156,9 +159,11 @@ public sealed class RaasModule : IDisposable
             if (Aircraft is not { } aircraft || !(store.Current.EnableRaasScreen || Displays.Awake)) return;
             Displays.Render(aircraft.Config, Messages.Current(Hidden), Variable);
         }
-        catch (Exception e) { log.Warning(e, "RAAS display tick failed"); }
+        catch (Exception e) { log.Warning(e, "RAAS tick failed"); }
+        finally { Interlocked.Exchange(ref ticking, 0); }
     }
 
+    /// <summary>Powers up with the aircraft, says the power-on test once the delay has passed, then posts the runway callouts.</summary>
     private void Callouts()
     {
         var aircraft = Aircraft;
@@ -173,6 +178,7 @@ public sealed class RaasModule : IDisposable
             powered = aircraft.AircraftName;
             poweredAt = now;
             tested = false;
+            runways = new RaasRunwayCallouts();
         }
         if ((now - poweredAt).TotalSeconds < (aircraft.Config.General?.PowerOnDelay ?? 0)) return;
         if (!tested)
