@@ -46,7 +46,7 @@ public sealed class FirstOfficerModule : IDisposable
     public async Task<bool> SayAsync(string text)
     {
         var s = store.Current;
-        if (!SubscriptionStatus.IsActive() || !s.EnableFirstOfficerVoice) return false;
+        if (!SubscriptionStatus.IsActive() || !s.EnableFirstOfficerVoice || !s.EnableFirstOfficerBroadcast) return false;
         var ok = await voice.SpeakAsync(s.FirstOfficerVoiceSource, new SpeechRequest
         {
             Language = s.FirstOfficerLanguage,

@@ -8,8 +8,10 @@ using System.Windows.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Controls;
 using quadaTro.Core.Auth;
+using quadaTro.Core.Apron;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Replay;
+using quadaTro.Core.Speech;
 using quadaTro.Core.State;
 using quadaTro.Forms.Pages.Flight;
 using quadaTro.Forms.Pages.History;
@@ -20,6 +22,9 @@ using quadaTro.Forms.Pages.Video;
 using quadaTro.Functions.Checklist;
 using quadaTro.Functions.History;
 using quadaTro.Functions.Landing;
+using quadaTro.Functions.Raas;
+using quadaTro.Functions.Raas.Config;
+using quadaTro.Tests.Settings;
 using Xunit;
 using static quadaTro.Tests.Elements;
 
@@ -68,6 +73,52 @@ public sealed class FlightJobsTests
         Assert.True((await log.DeleteAsync(scope.Get<FlightLogStore>().Records[0])).Success);
         Assert.True(empty.Visible);
         Assert.Empty(log.Read());
+    }
+
+    [Fact]
+    public void The_first_officer_calls_from_the_start_without_the_settings_opened_until_callouts_are_switched_off()
+    {
+        var voice = new SilentVoice();
+        using var scope = new FlightScope(more: s => s.AddSingleton<ISpeechSynthesizer>(voice));
+        string[] Said() { lock (voice.Asked) return voice.Asked.Select(r => r.Text).ToArray(); }
+        scope.Sim.Set("SIM ON GROUND", 1);
+        scope.Sim.Set("AIRSPEED INDICATED", 85);
+        Assert.True(Soon(() => Said().Contains("Eighty knots")), string.Join(",", Said()));
+
+        scope.Settings.Current.EnableFirstOfficerBroadcast = false;
+        scope.Sim.Set("DESIGN TAKEOFF SPEED", 140);
+        scope.Sim.Set("AIRSPEED INDICATED", 145);
+        System.Threading.Thread.Sleep(1500);
+        Assert.Equal(new[] { "Eighty knots" }, Said());
+    }
+
+    [Fact]
+    public void Raas_switched_on_tests_itself_at_power_on_then_calls_the_runway_the_aircraft_taxies_onto()
+    {
+        var voice = new SilentVoice();
+        var folder = Path.Combine(Path.GetTempPath(), "quadaTro-raas-" + Guid.NewGuid().ToString("N"));
+        new RaasConfigs(folder).SaveGlobal(new AircraftConfig { General = new() { PowerOnDelay = 1 } });
+        try
+        {
+            using var scope = new FlightScope(more: s => s
+                .AddSingleton<ISpeechSynthesizer>(voice)
+                .AddSingleton(sp => ActivatorUtilities.CreateInstance<RaasModule>(sp, folder)));
+            string[] Said() { lock (voice.Asked) return voice.Asked.Select(r => r.Text).ToArray(); }
+            // On runway 09 of TEST, 200 m past its threshold, lined up and taxiing.
+            var (lat, lon) = ApronGeo.Move(50.0, 7.99, 200, 0);
+            scope.Sim.Set("SIM ON GROUND", 1);
+            scope.Sim.Set("PLANE LATITUDE", lat);
+            scope.Sim.Set("PLANE LONGITUDE", lon);
+            scope.Sim.Set("PLANE HEADING DEGREES TRUE", 90);
+            scope.Sim.Set("GROUND VELOCITY", 5);
+            System.Threading.Thread.Sleep(1500);
+            Assert.Empty(Said());
+
+            scope.Settings.Current.EnableRaas = true;
+            Assert.True(Soon(() => Said().Length >= 3), string.Join(",", Said()));
+            Assert.Equal(new[] { "RAAS TEST", "ON RUNWAY 09", "REMAINING 3900" }, Said());
+        }
+        finally { Directory.Delete(folder, true); }
     }
 
     [Fact]
