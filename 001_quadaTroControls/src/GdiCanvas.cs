@@ -158,6 +158,9 @@ public sealed class GdiCanvas : SkCanvas
     {
         if (r.Width <= 0 || r.Height <= 0) return;
         using var brush = new SolidBrush(color);
+        // libgdiplus ignores the trimming on a single line (a right-aligned one loses its start), so
+        // the line is cut here as DirectWrite cuts it: the start kept, an ellipsis at the end.
+        if (style.Ellipsis && !style.Wrap) text = SkText.Fit(text, font, r.Width).text;
         // Clipped to the box like Direct2D's DrawTextOptions.Clip.
         g.DrawString(text, SkText.GdiFont(font), brush, r, SkText.Format(style));
     }

@@ -104,6 +104,29 @@ public class LayoutTests
     }
 
     [Fact]
+    public void Right_aligned_text_cut_with_an_ellipsis_keeps_its_start()
+    {
+        const string text = "Ready at LSZH: 120 stands, 16 road nodes, 0 aircraft";
+        var font = SkFonts.Ui(12, true);
+        var box = new RectangleF(20, 0, 150, 30);
+        Bitmap Draw(string s, bool ellipsis)
+        {
+            var bitmap = new Bitmap(200, 30);
+            using var g = Graphics.FromImage(bitmap);
+            g.Clear(Color.Black);
+            new GdiCanvas(g, 1f, true).DrawText(s, font, Color.White, box, new SkTextStyle(ContentAlignment.MiddleRight, false, ellipsis));
+            return bitmap;
+        }
+
+        using var cut = Draw(text, true);
+        using var start = Draw(SkText.Fit(text, font, box.Width).text, false);
+
+        for (int x = 0; x < 200; x++)
+            for (int y = 0; y < 30; y++)
+                Assert.Equal(start.GetPixel(x, y).ToArgb(), cut.GetPixel(x, y).ToArgb());
+    }
+
+    [Fact]
     public void A_decoded_frame_is_drawn_into_its_box_at_the_canvas_scale()
     {
         byte[] png;
