@@ -11,6 +11,7 @@ using quadaTro.Forms.Pages.Comms;
 using quadaTro.Forms.Pages.Pa;
 using quadaTro.Forms.Pages.Pax;
 using quadaTro.Forms.Pages.Pax.Parts;
+using quadaTro.Forms.Pages.Settings;
 using quadaTro.Functions.Landing;
 using Xunit;
 
@@ -41,7 +42,10 @@ public class StringTableTests
             .SelectMany(p => Directory.GetFiles(Path.Combine(root, p, "src"), "*.cs", SearchOption.AllDirectories))
             .Select(f => Regex.Replace(File.ReadAllText(f), @"//.*", "")).ToArray();
         foreach (var table in new[] { "003_quadaTroForms", "005_quadaTroApp" })
-            Tr.Load(new StreamReader(Path.Combine(root, table, "Strings", "en.txt")), texts);
+        {
+            using var reader = new StreamReader(Path.Combine(root, table, "Strings", "en.txt"));
+            Tr.Load(reader, texts);
+        }
     }
 
     private static IEnumerable<string> Static(Type type, string name)
@@ -67,8 +71,14 @@ public class StringTableTests
             foreach (Match m in DottedKey.Matches(source))
                 if (!NotKey.IsMatch(m.Groups[1].Value)) yield return m.Groups[1].Value;
         }
-        foreach (var page in typeof(ComponentRegistry).Assembly.GetTypes().Select(t => t.GetCustomAttribute<PageAttribute>()).Where(a => a != null))
-            yield return page!.TitleKey;
+        foreach (var type in typeof(ComponentRegistry).Assembly.GetTypes())
+        {
+            if (type.GetCustomAttribute<PageAttribute>() is { } page) yield return page.TitleKey;
+            if (type.GetCustomAttribute<SectionAttribute>() is not { } section) continue;
+            yield return section.TitleKey;
+            foreach (var lockText in new[] { section.DlcLock, section.SubscriptionLock }.Where(l => l != null))
+                foreach (var part in new[] { "Title", "Desc" }) yield return lockText + part;
+        }
         foreach (var cpa in CaptainPaCatalog.All)
         {
             yield return "pax.cpa." + cpa.Key;
