@@ -1,6 +1,7 @@
 using System.Reflection;
 using System.Text.RegularExpressions;
 using quadaTro.App;
+using quadaTro.Core.Atc;
 using quadaTro.Core.Cabin;
 using quadaTro.Core.Flight;
 using quadaTro.Core.I18n;
@@ -94,6 +95,7 @@ public class StringTableTests
             Family("flight.rec.error.", LandingRecordingResult.Ok, LandingRecordingResult.Started),
             Family("flight.replay.error.", ReplayResult.Ok),
             Family<FlightPhase>("pax.ife.phase."),
+            Family("comms.atc.cpdlc.outcome.", AtcCpdlcOutcome.Accepted),
             Family<CabinSpeaker>("comms.cabin.speaker."),
             Family<CabinServiceState>("comms.cabin.service."),
             Family("comms.cabin.stage.", BoardingStage.Unknown),
