@@ -84,8 +84,10 @@ public class SkPanel : SkElement
         float head = headHeight;
         if (!title.IsEmpty)
             SkPaint.Engraved(c, title.Resolve(), TitleFont, Theme.Text, new RectangleF(inner.X, inner.Y, inner.Width, head), ContentAlignment.MiddleLeft);
+        // The note keeps to the room right of the title and is cut there, so it never prints over it.
         if (!titleRight.IsEmpty)
-            c.DrawText(titleRight.Resolve(), NoteFont, Theme.TextDim, new RectangleF(inner.X, inner.Y, inner.Width, head), ContentAlignment.MiddleRight);
+            c.DrawText(titleRight.Resolve(), NoteFont, Theme.TextDim, new RectangleF(inner.X + TitleWidth, inner.Y, inner.Width - TitleWidth, head),
+                new SkTextStyle(ContentAlignment.MiddleRight, false, true));
     }
 }
 
@@ -169,8 +171,11 @@ public class SkMeter : SkElement
     protected override void Draw(SkCanvas c)
     {
         var line = new RectangleF(2, 2, Bounds.Width - 4, MeasureText("Ag", Font).Height);
-        c.DrawText(caption.Resolve(), Font, Theme.TextDim, line, new SkTextStyle(ContentAlignment.MiddleLeft, false, true));
-        c.DrawText(text.Resolve(), SkFonts.Ui(10f, true), Theme.Text, line, ContentAlignment.MiddleRight);
+        // The caption is cut short of the value, so the two never print over each other.
+        string shown = text.Resolve();
+        float room = line.Width - (string.IsNullOrEmpty(shown) ? 0 : MeasureText(shown, SkFonts.Ui(10f, true)).Width + 4);
+        c.DrawText(caption.Resolve(), Font, Theme.TextDim, new RectangleF(line.X, line.Y, Math.Max(0, room), line.Height), new SkTextStyle(ContentAlignment.MiddleLeft, false, true));
+        c.DrawText(shown, SkFonts.Ui(10f, true), Theme.Text, line, ContentAlignment.MiddleRight);
         var track = new RectangleF(2, Math.Min(line.Bottom + 4, Bounds.Height - 10), Bounds.Width - 4, 8);
         SkPaint.Slot(c, track, 4);
         var fill = new RectangleF(track.X + 1, track.Y + 1, (track.Width - 2) * value, track.Height - 3);

@@ -114,4 +114,31 @@ public class SurfaceTests
         Assert.Equal(300 - 2 * column.Gap - top.DesiredSize.Height - bottom.DesiredSize.Height, view.Bounds.Height, 3);
         Assert.Equal(300 - bottom.DesiredSize.Height, bottom.Bounds.Y, 3);
     }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void A_panel_note_or_meter_caption_too_long_for_the_row_is_cut_short_of_the_text_beside_it(bool panel)
+    {
+        // The panel's title and the meter's value are drawn as if alone; the other text yields.
+        SkElement Make(bool both) => panel
+            ? new SkPanel { Title = UiText.Raw("Weekly challenge"), TitleRight = UiText.Raw(both ? "Week of 2026-12-14" : "") }
+            : new SkMeter { Caption = UiText.Raw(both ? "Promotion" : ""), Text = UiText.Raw("0.0 / 50 h") };
+        SkOffscreenFrame Render(bool both)
+        {
+            using var surface = Show(Make(both), new Size(panel ? 160 : 90, 40));
+            return surface.RenderOffscreen(1f);
+        }
+        var alone = Render(false);
+        var together = Render(true);
+
+        int from = alone.Width, to = -1;
+        for (int x = 0; x < alone.Width; x++)
+            for (int y = 0; y < alone.Height; y++)
+                if (Pixel(alone, x, y).GetBrightness() > 0.5f) { from = Math.Min(from, x); to = Math.Max(to, x); }
+        Assert.True(to > from, "the kept text is drawn");
+        for (int x = from; x <= to; x++)
+            for (int y = 0; y < alone.Height; y++)
+                Assert.Equal(Pixel(alone, x, y), Pixel(together, x, y));
+    }
 }
