@@ -338,10 +338,11 @@ public sealed class PaFunctions
             playing?.Stop();
             video = request;
         }
+        // The name goes first: a player that cannot show the video finishes it at once, which clears the name.
         UiThread.Post(() =>
         {
-            videos.Current = request;
             runtime.CurrentPaName = broadcast.Name;
+            videos.Current = request;
         });
         return PaResult.Ok();
     }

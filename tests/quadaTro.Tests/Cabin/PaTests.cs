@@ -125,6 +125,12 @@ public sealed class PaTests
         Assert.True((await pa.StopAsync(null)).Success);
         Assert.Null(videos.Current);
         Assert.Equal("", runtime.CurrentPaName);
+        // A player that cannot show it (no browser) finishes it at once: nothing is left playing.
+        System.ComponentModel.PropertyChangedEventHandler cannotShow = (_, _) => videos.Finish(videos.Current);
+        videos.PropertyChanged += cannotShow;
+        Assert.True((await pa.PlayAsync(airline, airline.Find(PaBroadcastEditor.VideoBroadcast)!)).Success);
+        videos.PropertyChanged -= cannotShow;
+        Assert.Equal("", runtime.CurrentPaName);
 
         // Taxiing out, it opens the video page.
         CabinSetup.Current.Airline = "TST";
