@@ -24,6 +24,7 @@ public sealed class PaFunctions
     private static readonly string[] BoardingSteps = ["Boarding Start", "Boarding Welcome", "Boarding End"];
     private readonly SettingsStore store;
     private readonly FlightRuntimeStore runtime;
+    private readonly FlightPlanStore plan;
     private readonly ISpeechSynthesizer speech;
     private readonly IAdvancedSpeech advanced;
     private readonly OfficialPaService official;
@@ -36,10 +37,11 @@ public sealed class PaFunctions
     private VideoRequest? video;
     private int loading, phase;
 
-    public PaFunctions(SettingsStore store, FlightRuntimeStore runtime, ISpeechSynthesizer speech, IAdvancedSpeech advanced, OfficialPaService official, PaTexts texts, VideoStore videos)
+    public PaFunctions(SettingsStore store, FlightRuntimeStore runtime, FlightPlanStore plan, ISpeechSynthesizer speech, IAdvancedSpeech advanced, OfficialPaService official, PaTexts texts, VideoStore videos)
     {
         this.store = store;
         this.runtime = runtime;
+        this.plan = plan;
         this.speech = speech;
         this.advanced = advanced;
         this.official = official;
@@ -240,8 +242,8 @@ public sealed class PaFunctions
 
     // ------------------------------------------------------------ playback
 
-    /// <summary>The airline of the flight: its own when it has announcements, else the default.</summary>
-    public PaAirline? CurrentAirline => Catalog?.FindAirline(CabinSetup.Current.Airline) ?? Catalog?.FindAirline(PaAirline.DefaultKey);
+    /// <summary>The airline of the flight (the home page's code, which a plan fills in): its own when it has announcements, else the default.</summary>
+    public PaAirline? CurrentAirline => Catalog?.FindAirline(plan.AirlineCode) ?? Catalog?.FindAirline(PaAirline.DefaultKey);
 
     /// <summary>The catalogue, read first when nothing has read it yet (boarding or a phase before the PA page was shown).</summary>
     private PaCatalog? Catalog => catalog ?? LoadAsync().GetAwaiter().GetResult().Data;

@@ -132,15 +132,16 @@ public sealed class PaTests
         videos.PropertyChanged -= cannotShow;
         Assert.Equal("", runtime.CurrentPaName);
 
-        // Taxiing out, it opens the video page.
-        CabinSetup.Current.Airline = "TST";
+        // Taxiing out as that airline's flight (the home page's code), it opens the video page.
+        var plan = scope.Services.GetRequiredService<FlightPlanStore>();
+        plan.AirlineCode = "TST";
         try
         {
             runtime.CurrentPhase = (int)FlightPhase.TaxiOut;
             Assert.True(Wait.Until(() => videos.Current != null));
             Assert.False(videos.Current!.Inline);
         }
-        finally { CabinSetup.Current.Airline = ""; runtime.CurrentPhase = 0; }
+        finally { plan.AirlineCode = ""; runtime.CurrentPhase = 0; }
     }
 
     [Fact]

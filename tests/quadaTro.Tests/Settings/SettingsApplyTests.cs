@@ -31,7 +31,7 @@ public sealed class SettingsApplyTests : IDisposable
         store = new SettingsStore(Path.Combine(dir, "settings.json"));
         raas = new RaasModule(new FakeSim { State = SimConnectionState.Disconnected }, store, new SilentVoice(), Path.Combine(dir, "raas"));
         store.Current.BroadcastDirectory = Path.Combine(dir, "pa");
-        pa = new PaFunctions(store, new FlightRuntimeStore(), new SilentVoice(), new AdvancedSpeech(store),
+        pa = new PaFunctions(store, new FlightRuntimeStore(), new FlightPlanStore(), new SilentVoice(), new AdvancedSpeech(store),
             new OfficialPaService(store, new HttpClient(new PaStoreStandIn())), new PaTexts(), new VideoStore());
     }
 
