@@ -125,16 +125,23 @@ public sealed class PaTests
         Assert.True((await pa.StopAsync(null)).Success);
         Assert.Null(videos.Current);
         Assert.Equal("", runtime.CurrentPaName);
+        // A player that cannot show it (no browser) finishes it at once: nothing is left playing.
+        System.ComponentModel.PropertyChangedEventHandler cannotShow = (_, _) => videos.Finish(videos.Current);
+        videos.PropertyChanged += cannotShow;
+        Assert.True((await pa.PlayAsync(airline, airline.Find(PaBroadcastEditor.VideoBroadcast)!)).Success);
+        videos.PropertyChanged -= cannotShow;
+        Assert.Equal("", runtime.CurrentPaName);
 
-        // Taxiing out, it opens the video page.
-        CabinSetup.Current.Airline = "TST";
+        // Taxiing out as that airline's flight (the home page's code), it opens the video page.
+        var plan = scope.Services.GetRequiredService<FlightPlanStore>();
+        plan.AirlineCode = "TST";
         try
         {
             runtime.CurrentPhase = (int)FlightPhase.TaxiOut;
             Assert.True(Wait.Until(() => videos.Current != null));
             Assert.False(videos.Current!.Inline);
         }
-        finally { CabinSetup.Current.Airline = ""; runtime.CurrentPhase = 0; }
+        finally { plan.AirlineCode = ""; runtime.CurrentPhase = 0; }
     }
 
     [Fact]

@@ -37,7 +37,7 @@ public sealed class SettingsApplyTests : IDisposable
         panels = new PanelStream(store, sim, new CaptureHost());
         raas = new RaasModule(sim, store, new SilentVoice(), new NavData(Path.Combine(dir, "airports.json")), panels, Path.Combine(dir, "raas"));
         store.Current.BroadcastDirectory = Path.Combine(dir, "pa");
-        pa = new PaFunctions(store, new FlightRuntimeStore(), new SilentVoice(), new AdvancedSpeech(store),
+        pa = new PaFunctions(store, new FlightRuntimeStore(), new FlightPlanStore(), new SilentVoice(), new AdvancedSpeech(store),
             new OfficialPaService(store, new HttpClient(new PaStoreStandIn())), new PaTexts(), new VideoStore());
     }
 
