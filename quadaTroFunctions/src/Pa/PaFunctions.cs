@@ -212,16 +212,20 @@ public sealed class PaFunctions
         var r = runtime.Readouts;
         int hour = r.LocalTimeSeconds is { } lt ? (int)(lt / 3600) % 24 : DateTime.Now.Hour;
         var ete = r.EteSeconds ?? 0;
+        // A flight started without the cabin takes these from its plan.
+        static string Or(string value, string plan) => value.Length > 0 ? value : plan;
+        var origin = Or(setup.OriginIcao, r.Departure);
+        var arrival = Or(setup.ArrivalIcao, r.Arrival);
         string Tok(string key) => Tr.T("pa.token." + key, LanguageOf(language));
         var values = new Dictionary<string, string>
         {
             ["Greeting"] = Tok(hour < 12 ? "morning" : hour < 18 ? "afternoon" : "evening"),
-            ["Airline"] = setup.Airline,
-            ["FlightNo"] = setup.Flight,
-            ["DepAirport"] = texts.AirportName(setup.OriginIcao, language) ?? setup.OriginIcao,
-            ["DepAirportCity"] = texts.CityName(setup.OriginIcao, language) ?? setup.OriginIcao,
-            ["ArrAirport"] = texts.AirportName(setup.ArrivalIcao, language) ?? setup.ArrivalIcao,
-            ["ArrAirportCity"] = texts.CityName(setup.ArrivalIcao, language) ?? setup.ArrivalIcao,
+            ["Airline"] = Or(setup.Airline, (plan.AirlineCode ?? "").Trim().ToUpperInvariant()),
+            ["FlightNo"] = Or(setup.Flight, r.FlightNumber),
+            ["DepAirport"] = texts.AirportName(origin, language) ?? origin,
+            ["DepAirportCity"] = texts.CityName(origin, language) ?? origin,
+            ["ArrAirport"] = texts.AirportName(arrival, language) ?? arrival,
+            ["ArrAirportCity"] = texts.CityName(arrival, language) ?? arrival,
             ["AirportIntro"] = "",
             ["CaptainName"] = s.CaptainName,
             ["ChiefPurserName"] = s.ChiefPurserName,

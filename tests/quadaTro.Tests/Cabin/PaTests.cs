@@ -8,6 +8,7 @@ using Microsoft.Extensions.DependencyInjection;
 using NAudio.Wave;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Pa;
+using quadaTro.Core.Plan;
 using quadaTro.Core.Settings;
 using quadaTro.Core.State;
 using quadaTro.Core.Cabin.Passengers;
@@ -167,6 +168,17 @@ public sealed class PaTests
         try { Assert.True(pa.ManualBoarding(1).Success); }
         finally { PaFunctions.BoardingStep -= seen; }
         Assert.Equal(1, step);
+    }
+
+    [Fact]
+    public void A_flight_without_the_cabin_fills_the_announcements_from_its_plan()
+    {
+        using var scope = new CabinScope();
+        var pa = scope.Services.GetRequiredService<PaFunctions>();
+        var runtime = scope.Services.GetRequiredService<FlightRuntimeStore>();
+        SimBrief.Set(new FlightPlan { Airline = "JAL", FlightNumber = "123", Callsign = "JAL123", Origin = "RJTT", Arrival = "RJAA" });
+        Assert.True(Wait.Until(() => runtime.Readouts.Arrival == "RJAA"));
+        Assert.Equal("JAL123 RJTT RJAA", pa.Fill("{FlightNo} {DepAirport} {ArrAirport}", "en-US"));
     }
 
     [Fact]
