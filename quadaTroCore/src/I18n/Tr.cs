@@ -67,10 +67,13 @@ public static class Tr
     public static bool Has(string key) => Find(key, language) != null;
 
     /// <summary>Looks up <paramref name="key"/> and fills its <c>{name}</c> / <c>{name:format}</c> placeholders.</summary>
-    public static string F(string key, params (string name, object? value)[] args)
+    public static string F(string key, params (string name, object? value)[] args) => F(language, key, args);
+
+    /// <summary>As <see cref="F(string, (string, object?)[])"/>, in <paramref name="lang"/> rather than the program's language.</summary>
+    public static string F(AppLanguage lang, string key, params (string name, object? value)[] args)
     {
-        var culture = Culture;
-        return Placeholder.Replace(T(key), m =>
+        var culture = CultureInfo.GetCultureInfo(AppLanguages.Of(lang).Code);
+        return Placeholder.Replace(T(key, lang), m =>
         {
             foreach (var (name, value) in args)
             {

@@ -1,5 +1,6 @@
 using System.Globalization;
 using Microsoft.FlightSimulator.SimConnect;
+using quadaTro.Core.Apron;
 using quadaTro.Core.Atc;
 using quadaTro.Core.I18n;
 using quadaTro.Core.Nav;
@@ -16,7 +17,9 @@ namespace quadaTro.Functions.Atc;
 /// the station among the plan's airports' frequencies; the menu offers what that station
 /// handles at this point of the flight (clearance, pushback, taxi, take-off, check-in, landing),
 /// and each request is said by the pilot and answered by the controller into the transcript.
-/// CPDLC gives the same clearances in writing. The session is published as <see cref="AtcComms.Current"/>.
+/// CPDLC gives the same clearances in writing. An instruction waits for the pilot's readback, and
+/// some readbacks are followed by a handoff to the next station. The session is published as
+/// <see cref="AtcComms.Current"/>, its taxi route as <see cref="AtcMap.Current"/>.
 /// </summary>
 public sealed class AtcFunctions : ISimClientSink, IDisposable
 {
@@ -25,13 +28,22 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     private const int MaxLines = 500;
 
-    private enum Ids : uint { Group = 0, Com1 = 1, Com2 = 2 }
+    private enum Ids : uint { Group = 0, Com1 = 1, Com2 = 2, Transponder = 3, GsxMenu = 4, PlanActivated = 5, GsxChoice = 6, Objects = 1000 }
+
+    /// <summary>The item of GSX's main menu that asks for the pushback (L:FSDT_GSX_MENU_CHOICE counts from 0).</summary>
+    private const int GsxPushbackChoice = 4;
+    /// <summary>The simulated object placed along the taxi route, every <see cref="ArrowSpacing"/> metres.</summary>
+    internal const string TaxiArrowTitle = "quadatro-taxi-arrow";
+    private const double ArrowSpacing = 30;
+    /// <summary>How far from the runway the aircraft may be for a taxi route to it.</summary>
+    private const double MaxTaxiMeters = 8000;
 
     private readonly SettingsStore settings;
     private readonly ISimHost host;
     private readonly INavData nav;
     private readonly SimClient client;
-    private readonly ISimVar com1, com2, onGround;
+    private readonly ISimVar com1, com2, onGround, comTransmit2, com1Volume, parkingBrake, latitude, longitude;
+    private readonly AtcSimObjects objects;
     private readonly System.Threading.Timer timer;
     private readonly object gate = new();
     private readonly List<AtcLine> lines = [];
@@ -44,6 +56,17 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     private bool loggedOn;
     private (AtcCpdlcPending Pending, string Effect)? pending;
     private string signature = "";
+    /// <summary>The program's own radio (MHz) while the cockpit radios are not used: COM1 as first seen, then what the program tunes.</summary>
+    private double radio;
+    /// <summary>The instruction awaiting the pilot's readback.</summary>
+    private Readback? readback;
+    private bool airborneHandoff, landedHandoff;
+    private IReadOnlyList<(double Lat, double Lon)>? taxiRoute;
+    private List<RoutePoint> simPlan = [];
+    private (string Path, DateTime Time, List<RoutePoint> Points) planFile = ("", default, []);
+
+    private sealed record Readback(string Id, (NavAirport Airport, NavFrequency Freq) Station, (string name, object? value)[] Args,
+        (NavAirport Airport, NavFrequency Freq)? Next);
 
     public AtcFunctions(SettingsStore settings, ISimHost host, SimClientHub hub, INavData nav)
     {
@@ -53,7 +76,13 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
         com1 = host.Var("S:COM ACTIVE FREQUENCY:1|MHz");
         com2 = host.Var("S:COM ACTIVE FREQUENCY:2|MHz");
         onGround = host.Var("S:SIM ON GROUND|Bool");
+        comTransmit2 = host.Var("S:COM TRANSMIT:2|Bool");
+        com1Volume = host.Var("S:COM VOLUME:1|percent over 100");
+        parkingBrake = host.Var("S:BRAKE PARKING POSITION|Bool");
+        latitude = host.Var("S:PLANE LATITUDE|degrees");
+        longitude = host.Var("S:PLANE LONGITUDE|degrees");
         client = hub.Open("Atc", this);
+        objects = new AtcSimObjects(client, client.IdBase + (uint)Ids.Objects);
         timer = new System.Threading.Timer(_ => Refresh(), null, 1000, 1000);
     }
 
@@ -67,33 +96,125 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
             var station = Tuned();
             if (station == null) return Task.FromResult(AtcSubmitOutcome.NoStation);
             if (!Menu(station.Value.Freq.Kind).Contains(action.Id)) return Task.FromResult(AtcSubmitOutcome.MenuChanged);
-            var args = Args(station.Value);
-            Say(AtcLineKind.Pilot, Tr.F("atc.say." + action.Id + ".pilot", args), station.Value, own: true);
-            busy = true;
-            _ = Task.Delay(ReplyDelay).ContinueWith(_ =>
-            {
-                lock (gate)
-                {
-                    busy = false;
-                    if (!open) return;
-                    Apply(action.Id);
-                    Say(AtcLineKind.Controller, Tr.F("atc.say." + action.Id + ".atc", args), station.Value, own: false);
-                }
-                Publish(force: true);
-            }, TaskScheduler.Default);
+            if (action.Id == "readback") ReadBack();
+            else Request(action.Id, station.Value);
         }
         Publish(force: true);
         return Task.FromResult(AtcSubmitOutcome.Accepted);
     }
 
+    /// <summary>The pilot's request, said now; the controller answers after <see cref="ReplyDelay"/>.</summary>
+    private void Request(string id, (NavAirport Airport, NavFrequency Freq) station)
+    {
+        var args = Args(station);
+        Say(AtcLineKind.Pilot, Phrase("atc.say." + id + ".pilot", args), station, own: true);
+        busy = true;
+        _ = Task.Delay(ReplyDelay).ContinueWith(_ =>
+        {
+            lock (gate)
+            {
+                busy = false;
+                if (!open) return;
+                Apply(id);
+                args = Args(station);
+                var answer = id == "vfr" ? "atc.say.vfr.atc." + Region() : "atc.say." + id + ".atc";
+                Instruct(id, answer, station, args, Next(id, station));
+            }
+            Publish(force: true);
+        }, TaskScheduler.Default);
+    }
+
+    /// <summary>The station a readback hands the aircraft on to: ground after a clearance from delivery, tower after the taxi.</summary>
+    private static (NavAirport Airport, NavFrequency Freq)? Next(string id, (NavAirport Airport, NavFrequency Freq) station) => (id, station.Freq.Kind) switch
+    {
+        ("clearance" or "vfr", "DEL") => Find(station.Airport, "GND"),
+        ("taxi", "GND") => Find(station.Airport, "TWR"),
+        _ => null,
+    };
+
+    private static (NavAirport Airport, NavFrequency Freq)? Find(NavAirport? airport, params string[] kinds)
+        => airport?.Frequencies.Where(f => kinds.Contains(f.Kind)).OrderBy(f => Array.IndexOf(kinds, f.Kind)).FirstOrDefault() is { } f
+            ? (airport, f) : null;
+
+    /// <summary>The controller says an instruction; it waits for the readback, which auto-respond says by itself.</summary>
+    private void Instruct(string id, string key, (NavAirport Airport, NavFrequency Freq) station, (string name, object? value)[] args,
+        (NavAirport Airport, NavFrequency Freq)? next)
+    {
+        Say(AtcLineKind.Controller, Phrase(key, args), station, own: false);
+        if (id == "checkin") return;
+        var wanted = readback = new Readback(id, station, args, next);
+        if (!settings.Current.NatcAutoRespond) return;
+        _ = Task.Delay(ReplyDelay).ContinueWith(_ =>
+        {
+            lock (gate)
+                if (open && readback == wanted) ReadBack();
+            Publish(force: true);
+        }, TaskScheduler.Default);
+    }
+
+    /// <summary>The pilot reads the instruction back; a handoff follows where one is due, and auto-tune takes the new frequency.</summary>
+    private void ReadBack()
+    {
+        if (readback is not { } r) return;
+        readback = null;
+        Say(AtcLineKind.Pilot, Phrase("atc.say." + r.Id + ".readback", r.Args), r.Station, own: true);
+        if (r.Id != "handoff" && r.Next is { } next) Handoff(r.Station, next);
+        else if (r.Id == "handoff" && r.Next is { } to && settings.Current.NatcAutoTune) Tune(to.Freq.Frequency, com2: false);
+    }
+
+    private void Handoff((NavAirport Airport, NavFrequency Freq) from, (NavAirport Airport, NavFrequency Freq) to)
+        => Instruct("handoff", "atc.say.handoff.atc", from, [.. Args(from), ("next", to.Freq.Name), ("nextFrequency", to.Freq.Frequency)], to);
+
+    /// <summary>The ATC phrases in the ATC language: the program's own on Automatic.</summary>
+    private string Phrase(string key, (string name, object? value)[] args) => Tr.F(settings.Current.AtcLanguage switch
+    {
+        AtcLanguage.Chinese => AppLanguage.ChineseSimplified,
+        AtcLanguage.Japanese => AppLanguage.Japanese,
+        AtcLanguage.English => AppLanguage.English,
+        _ => Tr.Language,
+    }, key, args);
+
     /// <summary>Tunes COM1 (or COM2) to a frequency in MHz ("121.700"); false without a simulator.</summary>
     public Task<bool> TuneAsync(string frequency, bool com2 = false)
     {
-        if (!client.Connected || !decimal.TryParse(frequency, NumberStyles.Float, Inv, out var mhz)) return Task.FromResult(false);
+        bool sent;
+        lock (gate) sent = Tune(frequency, com2);
+        Publish(force: true);
+        return Task.FromResult(sent);
+    }
+
+    /// <summary>Sets the cockpit radio and, for COM1, the program's own radio.</summary>
+    private bool Tune(string frequency, bool com2)
+    {
+        if (!client.Connected || !decimal.TryParse(frequency, NumberStyles.Float, Inv, out var mhz)) return false;
+        if (!com2) radio = (double)mhz;
         var hz = (uint)Math.Round(mhz * 1_000_000m);
         client.Post(sc => sc.TransmitClientEvent(0, (Ids)(client.IdBase + (uint)(com2 ? Ids.Com2 : Ids.Com1)), hz, (Ids)client.IdBase,
             SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY));
-        return Task.FromResult(true);
+        return true;
+    }
+
+    /// <summary>Sets the transponder to the assigned squawk (its four octal digits as BCD).</summary>
+    private void SetTransponder()
+    {
+        var code = Convert.ToUInt32(squawk, 16);
+        client.Post(sc => sc.TransmitClientEvent(0, (Ids)(client.IdBase + (uint)Ids.Transponder), code, (Ids)client.IdBase,
+            SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY));
+    }
+
+    /// <summary>Opens GSX's menu (on arrival it offers the gates) and, when given, picks an item of it.</summary>
+    private void AskGsx(int? choice)
+    {
+        void Set(Ids id, double value) => client.Post(sc => sc.SetDataOnSimObject((Ids)(client.IdBase + (uint)id),
+            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, new GsxValue { Value = value }));
+        Set(Ids.GsxMenu, 1);
+        if (choice is { } item) Set(Ids.GsxChoice, item);
+    }
+
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
+    private struct GsxValue
+    {
+        public double Value;
     }
 
     /// <summary>A CPDLC request or answer.</summary>
@@ -194,27 +315,62 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     {
         switch (id)
         {
-            case "clearance": EnsureSquawk(); cleared = true; break;
-            case "pushback": pushApproved = true; break;
-            case "taxi": taxiCleared = true; break;
-            case "takeoff": takeoffCleared = true; break;
+            case "clearance":
+            case "vfr":
+                EnsureSquawk();
+                cleared = true;
+                if (settings.Current.NatcAutoTransponder) SetTransponder();
+                break;
+            case "pushback":
+                pushApproved = true;
+                if (settings.Current.NatcGsxDeparture) AskGsx(GsxPushbackChoice);
+                break;
+            case "taxi": taxiCleared = true; TaxiRoute(); break;
+            case "takeoff": takeoffCleared = true; TaxiRoute(); break;
             case "checkin": checkedIn = true; break;
             case "landing": landingCleared = true; break;
         }
     }
 
-    /// <summary>The requests a station takes now.</summary>
+    /// <summary>
+    /// The taxi route while the taxi clearance holds (the aircraft at the airport to the runway), published for the
+    /// map; with taxi arrows on, arrows stand along it in the simulator.
+    /// </summary>
+    private void TaxiRoute()
+    {
+        var runway = nav.Airport(Departure())?.Runways.FirstOrDefault(r => r.Id == Runway());
+        taxiRoute = taxiCleared && !takeoffCleared && runway != null && latitude.HasValue && longitude.HasValue
+            && ApronGeo.Meters(latitude.Value, longitude.Value, runway.Latitude, runway.Longitude) <= MaxTaxiMeters
+            ? [(latitude.Value, longitude.Value), (runway.Latitude, runway.Longitude)] : null;
+        objects.Remove("arrow");
+        if (taxiRoute is [var from, var to] && settings.Current.NatcTaxiArrows)
+        {
+            var (east, north) = ApronGeo.Offset(from.Lat, from.Lon, to.Lat, to.Lon);
+            var length = Math.Sqrt(east * east + north * north);
+            var heading = (Math.Atan2(east, north) * 180 / Math.PI + 360) % 360;
+            for (var d = ArrowSpacing; d < length; d += ArrowSpacing)
+            {
+                var (lat, lon) = ApronGeo.Move(from.Lat, from.Lon, east * d / length, north * d / length);
+                objects.Add("arrow", TaxiArrowTitle, null, new SIMCONNECT_DATA_INITPOSITION { Latitude = lat, Longitude = lon, Heading = heading, OnGround = 1 });
+            }
+        }
+        AtcMap.Publish(new AtcMapSnapshot { Traffic = AtcMap.Current.Traffic, TaxiRoute = taxiRoute });
+    }
+
+    /// <summary>The requests a station takes now; while an instruction awaits its readback, only the readback.</summary>
     private List<string> Menu(string kind)
     {
+        if (readback != null) return ["readback"];
         var ground = OnGround;
         var menu = new List<string>();
+        var clearance = settings.Current.NatcFlightRules == NatcFlightRules.Vfr ? "vfr" : "clearance";
         switch (kind)
         {
             case "DEL":
-                if (ground && !cleared) menu.Add("clearance");
+                if (ground && !cleared) menu.Add(clearance);
                 break;
             case "GND":
-                if (ground && !cleared) menu.Add("clearance");
+                if (ground && !cleared) menu.Add(clearance);
                 if (ground && cleared && !pushApproved) menu.Add("pushback");
                 if (ground && cleared && !taxiCleared) menu.Add("taxi");
                 break;
@@ -233,12 +389,34 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
 
     private bool OnGround => !onGround.HasValue || onGround.Value != 0;
 
-    private (NavAirport Airport, NavFrequency Freq)? Tuned() => Station(com1);
+    private (NavAirport Airport, NavFrequency Freq)? Tuned() => Station(Radio());
 
-    private (NavAirport Airport, NavFrequency Freq)? Station(ISimVar com)
+    /// <summary>
+    /// The frequency ATC listens on: with the cockpit radios, the COM radio selected to transmit;
+    /// otherwise the program's own radio. 0 while none is known.
+    /// </summary>
+    private double Radio()
     {
-        if (!com.HasValue || com.Value <= 0) return null;
-        var mhz = Mhz(com.Value);
+        if (settings.Current.NatcCockpitRadioControls)
+        {
+            var com = comTransmit2.HasValue && comTransmit2.Value != 0 ? com2 : com1;
+            return com.HasValue ? com.Value : 0;
+        }
+        if (radio <= 0 && com1.HasValue) radio = com1.Value;
+        return radio;
+    }
+
+    /// <summary>The ATC voice's volume in percent: COM1's own volume with the cockpit radios, the setting otherwise.</summary>
+    public int VoiceVolume => settings.Current.NatcCockpitRadioControls
+        ? (int)Math.Round(Math.Max(0, Math.Min(1, com1Volume.HasValue ? com1Volume.Value : 0)) * 100)
+        : settings.Current.AtcVoiceVolume;
+
+    private (NavAirport Airport, NavFrequency Freq)? Station(ISimVar com) => Station(com.HasValue ? com.Value : 0);
+
+    private (NavAirport Airport, NavFrequency Freq)? Station(double frequency)
+    {
+        if (frequency <= 0) return null;
+        var mhz = Mhz(frequency);
         foreach (var airport in PlanAirports())
             foreach (var f in airport.Frequencies)
                 if (decimal.TryParse(f.Frequency, NumberStyles.Float, Inv, out var value) && value.ToString("0.000", Inv) == mhz)
@@ -275,6 +453,47 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     private static string Initial()
         => SimBrief.Current?.InitialAltitude is { Length: > 0 } a ? Level(a) ?? a : "5000 FT";
 
+    /// <summary>The VFR phraseology: the setting, or on Automatic the departure's country by its ICAO prefix (US elsewhere).</summary>
+    private string Region() => settings.Current.NatcVfrRegion switch
+    {
+        NatcVfrRegion.Uk => "uk",
+        NatcVfrRegion.Au => "au",
+        NatcVfrRegion.Us => "us",
+        _ => Departure() switch
+        {
+            var d when d.StartsWith("EG", StringComparison.Ordinal) => "uk",
+            var d when d.StartsWith("Y", StringComparison.Ordinal) => "au",
+            _ => "us",
+        },
+    };
+
+    /// <summary>
+    /// The VFR route's waypoints, from the source the settings name: the SimBrief plan, the plan
+    /// the simulator last activated, or a .pln / .lnmpln file (read again when it changes).
+    /// </summary>
+    private List<RoutePoint> VfrRoute()
+    {
+        var s = settings.Current;
+        switch (s.NatcVfrPlanSource)
+        {
+            case NatcVfrPlanSource.Msfs: return simPlan;
+            case NatcVfrPlanSource.File:
+                var time = File.Exists(s.NatcVfrPlanFile) ? File.GetLastWriteTimeUtc(s.NatcVfrPlanFile) : default;
+                if (planFile.Path != s.NatcVfrPlanFile || planFile.Time != time)
+                    planFile = (s.NatcVfrPlanFile, time, time == default ? [] : AtcVfrPlan.Read(s.NatcVfrPlanFile));
+                return planFile.Points;
+            default: return SimBrief.Current?.RoutePoints ?? [];
+        }
+    }
+
+    /// <summary>The route's waypoints between the airports, as said: "SEA1 ALDER".</summary>
+    private string RouteText()
+    {
+        var ends = new[] { Departure(), Arrival() };
+        var names = VfrRoute().Select(p => p.Ident).Where(i => i.Length > 0 && !ends.Contains(i, StringComparer.OrdinalIgnoreCase));
+        return string.Join(" ", names);
+    }
+
     private void EnsureSquawk()
     {
         if (squawk.Length == 0) squawk = string.Concat(Enumerable.Range(0, 4).Select(_ => random.Next(0, 8).ToString(Inv)));
@@ -293,6 +512,7 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
         [
             ("callsign", Callsign()), ("station", station.Freq.Name), ("departure", Departure()), ("arrival", Arrival()),
             ("runway", Runway()), ("initial", Initial()), ("squawk", squawk), ("frequency", station.Freq.Frequency),
+            ("route", RouteText()),
         ];
     }
 
@@ -327,12 +547,45 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
                 lines.Clear();
                 cpdlcMessages.Clear();
                 busy = cleared = pushApproved = taxiCleared = takeoffCleared = landingCleared = checkedIn = loggedOn = false;
+                airborneHandoff = landedHandoff = false;
                 pending = null;
+                readback = null;
                 squawk = "";
+                radio = 0;
             }
-            else if (!want && open) open = false;
+            else if (!want && open)
+            {
+                open = false;
+                taxiCleared = false;
+                TaxiRoute();
+            }
+            if (open) Progress();
         }
         Publish(force: false);
+    }
+
+    /// <summary>
+    /// What follows from the aircraft's own progress: the handoff to departure once airborne after
+    /// the take-off clearance, to ground (and, with GSX on arrival, GSX's gate menu) once landed,
+    /// and the taxi request once the parking brake is off with auto-request taxi on.
+    /// </summary>
+    private void Progress()
+    {
+        var tuned = Tuned();
+        if (takeoffCleared && !OnGround && !airborneHandoff && readback == null && tuned is { } tower)
+        {
+            airborneHandoff = true;
+            if (Find(nav.Airport(Departure()), "DEP", "APP", "CTR") is { } departure) Handoff(tower, departure);
+        }
+        if (landingCleared && OnGround && !landedHandoff && readback == null && tuned is { } arrival)
+        {
+            landedHandoff = true;
+            if (settings.Current.NatcGsxArrival) AskGsx(null);
+            if (Find(nav.Airport(Arrival()), "GND") is { } ground) Handoff(arrival, ground);
+        }
+        if (settings.Current.NatcAutoRequestTaxi && !busy && tuned is { } station && Menu(station.Freq.Kind).Contains("taxi")
+            && parkingBrake.HasValue && parkingBrake.Value == 0)
+            Request("taxi", station);
     }
 
     private void Publish(bool force)
@@ -341,7 +594,8 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
         lock (gate) snapshot = Snapshot();
         var sign = string.Join("|", snapshot.SessionOpen, snapshot.Epoch, seq, snapshot.Radio, snapshot.Busy, snapshot.PlanLoaded, snapshot.DataMissing,
             string.Join(",", snapshot.Actions.Select(a => a.Id)), snapshot.EmptyReason, snapshot.Cpdlc?.LoggedOn, snapshot.Cpdlc?.Pending?.Text,
-            snapshot.Cpdlc?.OnGround, snapshot.Cpdlc?.LogonStation, snapshot.Chips.Count, snapshot.IsVfr);
+            snapshot.Cpdlc?.OnGround, snapshot.Cpdlc?.LogonStation, snapshot.Chips.Count, snapshot.IsVfr,
+            snapshot.Radio.AutoTune);
         lock (gate)
         {
             if (!force && sign == signature) return;
@@ -353,13 +607,15 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     private AtcCommsSnapshot Snapshot()
     {
         var station = open ? Tuned() : null;
-        var com1Text = com1.HasValue && com1.Value > 0 ? Mhz(com1.Value) : "";
+        var frequency = Radio();
+        var com1Text = frequency > 0 ? Mhz(frequency) : "";
         var second = open ? Station(com2) : null;
-        var reason = !com1.HasValue || com1.Value <= 0 ? AtcMenuEmptyReason.RadioOff
+        var reason = frequency <= 0 ? AtcMenuEmptyReason.RadioOff
             : station == null ? AtcMenuEmptyReason.NoStation
             : station.Value.Freq.Kind == "ATIS" ? AtcMenuEmptyReason.MonitorOnly : AtcMenuEmptyReason.None;
         var actions = station == null ? [] : Menu(station.Value.Freq.Kind).Select(id => new AtcAction(id, Tr.T("atc.action." + id))).ToList();
         var rules = settings.Current.NatcFlightRules;
+        var route = rules == NatcFlightRules.Vfr ? RouteText() : "";
         var chips = new List<AtcChip>();
         if (cleared)
         {
@@ -368,6 +624,7 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
             chips.Add(new AtcChip("Initial Climb", Initial()));
             chips.Add(new AtcChip("Squawk", squawk));
         }
+        if (route.Length > 0) chips.Add(new AtcChip("Route", route));
         var airports = PlanAirports().Select(a => new AtcRadioAirport(a.Icao, a.Name,
             [.. a.Frequencies.GroupBy(f => f.Kind).Select(g => new AtcRadioGroup(g.Key, "",
                 [.. g.Select(f => new AtcRadioEntry(f.Frequency, f.Runways, f.CpdlcLogonCode))]))])).ToList();
@@ -393,9 +650,10 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
                 AirportIcao = station?.Airport.Icao ?? "",
                 Com2Station = second?.Freq.Name ?? "",
                 Com2Frequency = second?.Freq.Frequency ?? "",
+                AutoTune = settings.Current.NatcAutoTune,
             },
             Lines = [.. lines],
-            MenuKind = AtcMenuKind.Request,
+            MenuKind = readback != null ? AtcMenuKind.Response : AtcMenuKind.Request,
             Actions = actions,
             EmptyReason = reason,
             Chips = chips,
@@ -417,11 +675,38 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     {
         client.Post(sc => sc.MapClientEventToSimEvent((Ids)(client.IdBase + (uint)Ids.Com1), "COM_RADIO_SET_HZ"));
         client.Post(sc => sc.MapClientEventToSimEvent((Ids)(client.IdBase + (uint)Ids.Com2), "COM2_RADIO_SET_HZ"));
+        client.Post(sc => sc.MapClientEventToSimEvent((Ids)(client.IdBase + (uint)Ids.Transponder), "XPNDR_SET"));
+        foreach (var (id, name) in new[] { (Ids.GsxMenu, "L:FSDT_GSX_MENU_OPEN"), (Ids.GsxChoice, "L:FSDT_GSX_MENU_CHOICE") })
+        {
+            var def = (Ids)(client.IdBase + (uint)id);
+            client.Post(sc =>
+            {
+                sc.AddToDataDefinition(def, name, "number", SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);
+                sc.RegisterDataDefineStruct<GsxValue>(def);
+            });
+        }
+        client.Post(sc => sc.SubscribeToSystemEvent((Ids)(client.IdBase + (uint)Ids.PlanActivated), "FlightPlanActivated"));
     }
 
-    void ISimClientSink.OnDisconnected() { }
+    void ISimClientSink.OnDisconnected()
+    {
+        lock (gate) objects.Forget();
+    }
 
-    void ISimClientSink.OnMessage(SIMCONNECT_RECV data) { }
+    void ISimClientSink.OnMessage(SIMCONNECT_RECV data)
+    {
+        switch (data)
+        {
+            case SIMCONNECT_RECV_EVENT_FILENAME f when f.uEventID == client.IdBase + (uint)Ids.PlanActivated:
+                var points = AtcVfrPlan.Read(f.szFileName);
+                lock (gate) simPlan = points;
+                Publish(force: true);
+                break;
+            case SIMCONNECT_RECV_ASSIGNED_OBJECT_ID a:
+                lock (gate) objects.Assigned(a.dwRequestID, a.dwObjectID);
+                break;
+        }
+    }
 
     public void Dispose() => timer.Dispose();
 }

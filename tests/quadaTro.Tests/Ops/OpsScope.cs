@@ -28,18 +28,20 @@ internal sealed class OpsScope : IDisposable
     /// <summary>The simulator stand-in, reset on first use (it is process-wide).</summary>
     public SimulatorStandIn Sim => sim ??= SimulatorStandIn.Reset();
 
-    /// <summary>Two airports: RJTT with runways, frequencies and procedures, RJAA with a runway.</summary>
+    /// <summary>Two airports: RJTT with runways, frequencies and procedures, RJAA with a runway and frequencies.</summary>
     public const string NavJson = """
         [{"icao":"RJTT","iata":"HND","name":"Tokyo Haneda","city":"Tokyo","country":"JP","latitude":35.55,"longitude":139.78,
           "elevationFeet":35,"transitionAltitude":14000,
           "runways":[{"id":"34R","magneticHeading":337,"lengthFeet":9843,"widthFeet":197,"latitude":35.54,"longitude":139.80}],
           "frequencies":[{"kind":"DEL","name":"Tokyo Delivery","frequency":"121.875","cpdlcLogonCode":"RJTT"},
-                         {"kind":"GND","name":"Tokyo Ground","frequency":"121.700"},{"kind":"ATIS","name":"Tokyo Info","frequency":"128.800"}],
+                         {"kind":"GND","name":"Tokyo Ground","frequency":"121.700"},{"kind":"ATIS","name":"Tokyo Info","frequency":"128.800"},
+                         {"kind":"TWR","name":"Tokyo Tower","frequency":"118.100"},{"kind":"DEP","name":"Tokyo Departure","frequency":"126.000"}],
           "procedures":[{"kind":"SID","ident":"LAXAS1","runways":["34R"],"fixes":[{"ident":"TT501","lat":35.6,"lon":139.85}],
                          "transitions":{"CHOSHI":[{"ident":"CVC","lat":35.7,"lon":140.8}]}},
                         {"kind":"APPROACH","ident":"I34R","label":"ILS 34R","runways":["34R"],"fixes":[{"ident":"CREAM","lat":35.4,"lon":139.7}]}]},
          {"icao":"RJAA","iata":"NRT","name":"Narita","city":"Tokyo","country":"JP","latitude":35.77,"longitude":140.39,
-          "runways":[{"id":"16R","latitude":35.79,"longitude":140.38}]}]
+          "runways":[{"id":"16R","latitude":35.79,"longitude":140.38}],
+          "frequencies":[{"kind":"TWR","name":"Narita Tower","frequency":"118.200"},{"kind":"GND","name":"Narita Ground","frequency":"121.850"}]}]
         """;
 
     public OpsScope(HttpMessageHandler? simbrief = null, HttpMessageHandler? flightData = null)
