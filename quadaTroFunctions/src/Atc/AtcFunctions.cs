@@ -18,13 +18,16 @@ namespace quadaTro.Functions.Atc;
 /// handles at this point of the flight (clearance, pushback, taxi, take-off, check-in, landing),
 /// and each request is said by the pilot and answered by the controller into the transcript.
 /// CPDLC gives the same clearances in writing. An instruction waits for the pilot's readback, and
-/// some readbacks are followed by a handoff to the next station. The session is published as
-/// <see cref="AtcComms.Current"/>, its taxi route as <see cref="AtcMap.Current"/>.
+/// some readbacks are followed by a handoff to the next station. With traffic on, ATC places
+/// traffic in the simulator (<see cref="AtcTraffic"/>) and speaks with it on its frequency. The
+/// session is published as <see cref="AtcComms.Current"/>, its taxi route and traffic as <see cref="AtcMap.Current"/>.
 /// </summary>
 public sealed class AtcFunctions : ISimClientSink, IDisposable
 {
     /// <summary>How long the controller takes to answer.</summary>
     internal static TimeSpan ReplyDelay = TimeSpan.FromSeconds(2);
+    /// <summary>How often the traffic on the tuned frequency speaks.</summary>
+    internal static TimeSpan TrafficChatter = TimeSpan.FromSeconds(20);
     private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     private const int MaxLines = 500;
 
@@ -44,6 +47,8 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     private readonly SimClient client;
     private readonly ISimVar com1, com2, onGround, comTransmit2, com1Volume, parkingBrake, latitude, longitude;
     private readonly AtcSimObjects objects;
+    private readonly AtcTraffic traffic;
+    private DateTime chatterAt;
     private readonly System.Threading.Timer timer;
     private readonly object gate = new();
     private readonly List<AtcLine> lines = [];
@@ -83,6 +88,7 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
         longitude = host.Var("S:PLANE LONGITUDE|degrees");
         client = hub.Open("Atc", this);
         objects = new AtcSimObjects(client, client.IdBase + (uint)Ids.Objects);
+        traffic = new AtcTraffic(objects, random);
         timer = new System.Threading.Timer(_ => Refresh(), null, 1000, 1000);
     }
 
@@ -354,7 +360,24 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
                 objects.Add("arrow", TaxiArrowTitle, null, new SIMCONNECT_DATA_INITPOSITION { Latitude = lat, Longitude = lon, Heading = heading, OnGround = 1 });
             }
         }
-        AtcMap.Publish(new AtcMapSnapshot { Traffic = AtcMap.Current.Traffic, TaxiRoute = taxiRoute });
+        PublishMap();
+    }
+
+    private void PublishMap() => AtcMap.Publish(new AtcMapSnapshot { Traffic = [.. traffic.Aircraft], TaxiRoute = taxiRoute });
+
+    /// <summary>Now and then a traffic aircraft on the tuned frequency calls, and the controller answers it.</summary>
+    private void Chatter()
+    {
+        if (DateTime.UtcNow - chatterAt < TrafficChatter || busy || readback != null || Tuned() is not { } station
+            || traffic.OnFrequency(station.Freq.Frequency) is not { } other) return;
+        chatterAt = DateTime.UtcNow;
+        var id = other.OnGround ? "taxi" : "landing";
+        var runway = station.Airport.Runways.FirstOrDefault(r => r.MagneticHeading != null)?.Id ?? Runway();
+        (string, object?)[] args = [("callsign", other.Callsign), ("station", station.Freq.Name), ("runway", runway)];
+        AddLine(new AtcLine { Kind = AtcLineKind.Aircraft, Text = Phrase("atc.traffic." + id + ".pilot", args), Byline = other.Callsign,
+            Station = station.Freq.Name, StationFrequency = station.Freq.Frequency });
+        AddLine(new AtcLine { Kind = AtcLineKind.TrafficPilot, Text = Phrase("atc.traffic." + id + ".atc", args),
+            Station = station.Freq.Name, StationFrequency = station.Freq.Frequency });
     }
 
     /// <summary>The requests a station takes now; while an instruction awaits its readback, only the readback.</summary>
@@ -559,7 +582,13 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
                 taxiCleared = false;
                 TaxiRoute();
             }
-            if (open) Progress();
+            var own = latitude.HasValue && longitude.HasValue ? (latitude.Value, longitude.Value) : ((double, double)?)null;
+            if (traffic.Update(open && settings.Current.NatcSimTraffic, settings.Current, [.. PlanAirports()], host.AircraftTitle, own)) PublishMap();
+            if (open)
+            {
+                Progress();
+                Chatter();
+            }
         }
         Publish(force: false);
     }
@@ -595,7 +624,7 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
         var sign = string.Join("|", snapshot.SessionOpen, snapshot.Epoch, seq, snapshot.Radio, snapshot.Busy, snapshot.PlanLoaded, snapshot.DataMissing,
             string.Join(",", snapshot.Actions.Select(a => a.Id)), snapshot.EmptyReason, snapshot.Cpdlc?.LoggedOn, snapshot.Cpdlc?.Pending?.Text,
             snapshot.Cpdlc?.OnGround, snapshot.Cpdlc?.LogonStation, snapshot.Chips.Count, snapshot.IsVfr,
-            snapshot.Radio.AutoTune);
+            snapshot.Radio.AutoTune, snapshot.TrafficEnabled, snapshot.TrafficActive, snapshot.TrafficParked);
         lock (gate)
         {
             if (!force && sign == signature) return;
@@ -638,6 +667,9 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
             IsVfr = rules == NatcFlightRules.Vfr,
             FlightRulesForced = rules != NatcFlightRules.Plan,
             Transmitting = busy,
+            TrafficEnabled = open && settings.Current.NatcSimTraffic,
+            TrafficActive = traffic.Moving,
+            TrafficParked = traffic.Parked,
             Busy = busy,
             Radio = new AtcRadio
             {
@@ -690,7 +722,11 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
 
     void ISimClientSink.OnDisconnected()
     {
-        lock (gate) objects.Forget();
+        lock (gate)
+        {
+            objects.Forget();
+            traffic.Forget();
+        }
     }
 
     void ISimClientSink.OnMessage(SIMCONNECT_RECV data)
@@ -703,7 +739,12 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
                 Publish(force: true);
                 break;
             case SIMCONNECT_RECV_ASSIGNED_OBJECT_ID a:
-                lock (gate) objects.Assigned(a.dwRequestID, a.dwObjectID);
+                lock (gate)
+                {
+                    if (!objects.Assigned(a.dwRequestID, a.dwObjectID)) return;
+                    PublishMap();
+                }
+                Publish(force: true);
                 break;
         }
     }

@@ -248,6 +248,39 @@ public class AtcTests
     }
 
     [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void With_traffic_on_ATC_parks_and_flies_aircraft_in_the_simulator_and_talks_to_them(bool on)
+    {
+        AtcFunctions.TrafficChatter = TimeSpan.Zero;
+        using var scope = new OpsScope();
+        var s = scope.Store.Current;
+        s.NatcSimTraffic = on;
+        s.NatcTrafficParkedDensity = 2;
+        s.NatcTrafficActiveDensity = 50;
+        AtcAirports.Put(new AtcAirport
+        {
+            Icao = "RJTT", Latitude = 35.55, Longitude = 139.78,
+            Parking = [.. Enumerable.Range(0, 3).Select(i => new AtcParking { Index = i, Name = "SPOT " + i, Latitude = 35.55 + i * 0.001, Longitude = 139.78, RadiusMeters = 30 })],
+        });
+        scope.Sim.SetVar("TITLE", "Airbus A320");
+        var atc = Open(scope, 121.7);
+        // Two parked on RJTT's spots and two on final to its runway; RJAA has no spots and no runway heading.
+        Assert.Equal(on, scope.Until(() => { atc.Refresh(); return AtcComms.Current is { TrafficParked: 2, TrafficActive: 2 }; }, on ? 5 : 1));
+        Assert.Equal(on, AtcComms.Current.TrafficEnabled);
+        Assert.Equal(on ? 4 : 0, scope.Sim.Writes.Count(w => w.Kind == "AICreate" && w.Name == "Airbus A320"));
+        if (!on) return;
+        Assert.Equal(4, AtcMap.Current.Traffic.Count(a => a.InSim && a.SimObjectId > 0));
+        Assert.Equal(2, AtcMap.Current.Traffic.Count(a => a is { OnGround: false, AltitudeFeet: > 900, Frequency: "118.100" }));
+        // The parked traffic is on ground's frequency, where it asks for taxi and is answered.
+        Assert.True(scope.Until(() => { atc.Refresh(); return AtcComms.Current.Lines.Any(l => l.Kind == AtcLineKind.TrafficPilot); }));
+        var call = AtcComms.Current.Lines.First(l => l.Kind == AtcLineKind.Aircraft);
+        Assert.Contains(AtcMap.Current.Traffic, a => a.OnGround && a.Callsign == call.Byline);
+        s.NatcSimTraffic = false;
+        Assert.True(scope.Until(() => { atc.Refresh(); return scope.Sim.Writes.Count(w => w.Kind == "AIRemove") == 4 && !AtcComms.Current.TrafficEnabled; }));
+    }
+
+    [Theory]
     [InlineData(AtcLanguage.Chinese, AppLanguage.ChineseSimplified)]
     [InlineData(AtcLanguage.English, AppLanguage.English)]
     public async Task ATC_speaks_in_the_ATC_language(AtcLanguage language, AppLanguage spoken)
