@@ -14,12 +14,16 @@ namespace quadaTro.Functions.GroundComms;
 /// The cockpit-to-ground crew conversation: on the ground with the simulator connected, the GSX
 /// services start the exchanges (boarding done, pushback, engine start, disconnect), and the
 /// pilot can call for a radio check or hear the last exchange again. Each line goes into the
-/// <see cref="Transcript"/>, one after another with the time it takes to say.
+/// <see cref="Transcript"/>, one after another with the time it takes to say. Holding GSX's remote
+/// control keeps the pushback at "release parking brake" until the brake is off; on a slippery
+/// surface the engine start can wait until the pushback is done.
 /// </summary>
 public sealed class GroundCommsModule : IDisposable
 {
     /// <summary>The pause between two lines of an exchange.</summary>
     internal static TimeSpan LineGap = TimeSpan.FromMilliseconds(1500);
+    /// <summary>How often a held pushback looks at the parking brake.</summary>
+    private static readonly TimeSpan HoldPoll = TimeSpan.FromMilliseconds(250);
 
     /// <summary>Where the aircraft profiles (profiles/*.json), the pilot's overrides and the patch guards are kept.</summary>
     internal static string Folder = Path.Combine(AppData.Directory, "groundcomms");
@@ -27,7 +31,7 @@ public sealed class GroundCommsModule : IDisposable
     private readonly SettingsStore settings;
     private readonly ISimHost host;
     private readonly IGsxState gsx;
-    private readonly ISimVar onGround;
+    private readonly ISimVar onGround, parkingBrake, surface;
     private readonly System.Threading.Timer timer;
     private readonly Dictionary<string, int?> services = new();
     private GroundScenario? last;
@@ -35,6 +39,7 @@ public sealed class GroundCommsModule : IDisposable
     private GroundCommsStatus status;
     private List<(GroundProfile Profile, string[] Match)>? profiles;
     private string? profileKey;
+    private bool engineStartDelayed;
 
     public GroundCommsModule(SettingsStore settings, ISimHost host, IGsxState gsx)
     {
@@ -42,6 +47,9 @@ public sealed class GroundCommsModule : IDisposable
         this.host = host;
         this.gsx = gsx;
         onGround = host.Var("S:SIM ON GROUND|Bool");
+        parkingBrake = host.Var("S:BRAKE PARKING POSITION|Bool");
+        // 0 dry, 1 wet, 2 icy, 3 snow.
+        surface = host.Var("S:SURFACE CONDITION|Enum");
         ActionPrompt = new GsxActionPromptWatcher(host);
         AircraftOverrides = new AircraftOverrides(Path.Combine(Folder, "overrides.json"));
         FilePatch = new GsxFilePatch(Path.Combine(Folder, "patch"));
@@ -152,7 +160,10 @@ public sealed class GroundCommsModule : IDisposable
         StatusChanged?.Invoke();
     }
 
-    /// <summary>A service entering a state that starts an exchange plays it, once per state.</summary>
+    /// <summary>
+    /// A service entering a state that starts an exchange plays it, once per state. With the delay
+    /// on a slippery surface, the engine start waits for the pushback to be done and comes before the disconnect.
+    /// </summary>
     private void OnGsxChanged()
     {
         var current = gsx.Current;
@@ -162,24 +173,42 @@ public sealed class GroundCommsModule : IDisposable
             services.TryGetValue(id, out var before);
             services[id] = state;
             if (state == before || state is not { } raw) continue;
-            if (GroundScenario.For(id, (GsxCore.ServiceState)raw, SingleEngineTaxi) is { } scenario) Play(scenario);
+            if (GroundScenario.For(id, (GsxCore.ServiceState)raw, SingleEngineTaxi) is not { } scenario) continue;
+            if (scenario == GroundScenario.EngineStart || scenario == GroundScenario.EngineStartSingle)
+            {
+                engineStartDelayed = settings.Current.C2gDelayEngineStartWhenSlippery && surface.HasValue && surface.Value != 0;
+                if (engineStartDelayed) continue;
+            }
+            if (scenario == GroundScenario.Disconnect && engineStartDelayed)
+            {
+                engineStartDelayed = false;
+                Play(SingleEngineTaxi ? GroundScenario.EngineStartSingle : GroundScenario.EngineStart, scenario);
+            }
+            else Play(scenario);
         }
     }
 
-    /// <summary>Starts an exchange; false when the crew is not on the line or another exchange is being said.</summary>
-    private bool Play(GroundScenario scenario)
+    /// <summary>Starts exchanges, one after another; false when the crew is not on the line or another exchange is being said.</summary>
+    private bool Play(params GroundScenario[] scenarios)
     {
         if (Status != GroundCommsStatus.Active || Interlocked.Exchange(ref speaking, 1) == 1) return false;
-        last = scenario;
+        last = scenarios[scenarios.Length - 1];
         _ = Task.Run(async () =>
         {
             try
             {
-                Transcript.Add(new TranscriptEntry(DateTime.UtcNow, SpeakerRole.Ground, Tr.T("c2g.scenario." + scenario.Id), true));
-                for (var i = 0; i < scenario.Lines.Count; i++)
+                foreach (var scenario in scenarios)
                 {
-                    if (i > 0) await Task.Delay(LineGap).ConfigureAwait(false);
-                    Transcript.Add(new TranscriptEntry(DateTime.UtcNow, scenario.Lines[i], Tr.T($"c2g.scenario.{scenario.Id}.{i + 1}")));
+                    Transcript.Add(new TranscriptEntry(DateTime.UtcNow, SpeakerRole.Ground, Tr.T("c2g.scenario." + scenario.Id), true));
+                    for (var i = 0; i < scenario.Lines.Count; i++)
+                    {
+                        if (i > 0) await Task.Delay(LineGap).ConfigureAwait(false);
+                        // A held remote control: the cockpit's "parking brake released" waits for the brake.
+                        if (scenario == GroundScenario.Pushback && i == 1 && settings.Current.C2gGsxRemoteControlHold)
+                            while (Status == GroundCommsStatus.Active && parkingBrake.HasValue && parkingBrake.Value != 0)
+                                await Task.Delay(HoldPoll).ConfigureAwait(false);
+                        Transcript.Add(new TranscriptEntry(DateTime.UtcNow, scenario.Lines[i], Tr.T($"c2g.scenario.{scenario.Id}.{i + 1}")));
+                    }
                 }
             }
             finally

@@ -58,6 +58,39 @@ public class FlightTests
         Assert.True(scope.Until(() => ground.Status == GroundCommsStatus.Paused));
     }
 
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void The_crew_holds_the_pushback_for_the_brake_and_starts_the_engines_after_it_when_slippery(bool on)
+    {
+        GroundCommsModule.LineGap = TimeSpan.Zero;
+        using var scope = new OpsScope();
+        var s = scope.Store.Current;
+        s.C2gEnabled = s.EnableGsx = true;
+        s.C2gGsxRemoteControlHold = s.C2gDelayEngineStartWhenSlippery = on;
+        var ground = scope.Get<GroundCommsModule>();
+        var gsx = (GsxState)scope.Get<IGsxState>();
+        foreach (var (name, value) in new[] { ("SIM ON GROUND", 1.0), ("BRAKE PARKING POSITION", 1.0), ("SURFACE CONDITION", 2.0), ("L:FSDT_GSX_COUATL_STARTED", 1.0) })
+            scope.Sim.SetVar(name, value);
+        scope.Connect();
+        Assert.True(scope.Until(() => ground.Status == GroundCommsStatus.Active));
+        int Lines() => ground.Transcript.Count(e => !e.IsHeader);
+        bool Departure(GsxCore.ServiceState state, int lines, int seconds = 5)
+        {
+            scope.Sim.SetVar("L:FSDT_GSX_DEPARTURE_STATE", (double)state);
+            return scope.Until(() => { gsx.Poll(); return Lines() == lines; }, seconds);
+        }
+        // Held, the pushback stops at "release parking brake" until the brake is off.
+        Assert.Equal(!on, Departure(GsxCore.ServiceState.Requested, 4, on ? 1 : 5));
+        scope.Sim.SetVar("BRAKE PARKING POSITION", 0.0);
+        Assert.True(scope.Until(() => Lines() == 4));
+        // On the icy surface the engine start waits for the pushback to be done.
+        Assert.Equal(!on, Departure(GsxCore.ServiceState.Performing, 6, on ? 1 : 5));
+        Assert.True(Departure(GsxCore.ServiceState.Completed, 9));
+        Assert.Equal(new[] { "pushback", "engineStart", "disconnect" }.Select(id => quadaTro.Core.I18n.Tr.T("c2g.scenario." + id)),
+            ground.Transcript.Where(e => e.IsHeader).Select(e => e.Text));
+    }
+
     [Fact]
     public void GSX_services_show_once_GSX_is_seen_in_the_simulator()
     {
