@@ -202,7 +202,7 @@ public sealed class GroundCommsModule : IDisposable
                     Transcript.Add(new TranscriptEntry(DateTime.UtcNow, SpeakerRole.Ground, Tr.T("c2g.scenario." + scenario.Id), true));
                     for (var i = 0; i < scenario.Lines.Count; i++)
                     {
-                        if (i > 0) await Task.Delay(LineGap).ConfigureAwait(false);
+                        if (i > 0 || scenario != scenarios[0]) await Task.Delay(LineGap).ConfigureAwait(false);
                         // A held remote control: the cockpit's "parking brake released" waits for the brake.
                         if (scenario == GroundScenario.Pushback && i == 1 && settings.Current.C2gGsxRemoteControlHold)
                             while (Status == GroundCommsStatus.Active && parkingBrake.HasValue && parkingBrake.Value != 0)
