@@ -138,7 +138,8 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
         _ => null,
     };
 
-    private static (NavAirport Airport, NavFrequency Freq)? Find(NavAirport? airport, params string[] kinds)
+    /// <summary>The airport's first station of the kinds, in the order given.</summary>
+    internal static (NavAirport Airport, NavFrequency Freq)? Find(NavAirport? airport, params string[] kinds)
         => airport?.Frequencies.Where(f => kinds.Contains(f.Kind)).OrderBy(f => Array.IndexOf(kinds, f.Kind)).FirstOrDefault() is { } f
             ? (airport, f) : null;
 

@@ -39,13 +39,13 @@ internal sealed class AtcTraffic(AtcSimObjects objects, Random random)
         for (var i = 0; i < airports.Count; i++)
         {
             var airport = airports[i];
-            var ground = Frequency(airport, "GND", "TWR");
+            var ground = AtcFunctions.Find(airport, "GND", "TWR")?.Freq;
             var free = parking[i].Where(p => own is not { } o || ApronGeo.Meters(o.Lat, o.Lon, p.Latitude, p.Longitude) > Math.Max(p.RadiusMeters, 20))
                 .OrderBy(_ => random.Next()).Take(s.NatcTrafficParkedDensity);
             foreach (var p in free)
                 Place(title, airport, ground, p.Latitude, p.Longitude, p.Heading, (airport.ElevationFeet ?? 0) * MetersPerFoot, onGround: true, p.Index);
             if (airport.Runways.FirstOrDefault(r => r.MagneticHeading != null) is not { } runway) continue;
-            var tower = Frequency(airport, "TWR", "APP");
+            var tower = AtcFunctions.Find(airport, "TWR", "APP")?.Freq;
             var heading = runway.MagneticHeading!.Value + (airport.MagneticVariation ?? 0);
             var back = (heading + 180) * Math.PI / 180;
             var moving = (int)Math.Round(s.NatcTrafficActiveDensity * MovingBase / 100.0);
@@ -70,9 +70,6 @@ internal sealed class AtcTraffic(AtcSimObjects objects, Random random)
         var on = Aircraft.Where(a => a.InSim && a.Frequency == frequency).ToList();
         return on.Count == 0 ? null : on[random.Next(on.Count)];
     }
-
-    private static NavFrequency? Frequency(NavAirport airport, params string[] kinds)
-        => airport.Frequencies.Where(f => kinds.Contains(f.Kind)).OrderBy(f => Array.IndexOf(kinds, f.Kind)).FirstOrDefault();
 
     private void Place(string title, NavAirport airport, NavFrequency? frequency, double lat, double lon, double heading, double altitudeMeters,
         bool onGround, int parking, string runway = "")

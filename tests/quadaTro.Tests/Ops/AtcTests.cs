@@ -16,6 +16,9 @@ namespace quadaTro.Tests.Ops;
 [Collection("Simulator stand-in")]
 public class AtcTests
 {
+    /// <summary>No page of an earlier test renders the ATC session meanwhile, on whichever thread publishes it.</summary>
+    public AtcTests() => Elements.ForgetEarlierWindows();
+
     /// <summary>ATC on, a plan from RJTT, COM1 on a frequency, the simulator connected.</summary>
     private static AtcFunctions Open(OpsScope scope, double com1)
     {
