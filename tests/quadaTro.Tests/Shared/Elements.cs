@@ -95,8 +95,8 @@ internal static class Elements
         }
     }
 
-    /// <summary>The handler's target is an element or a control, or a closure that holds one.</summary>
-    private static bool HoldsUi(object target, int depth) => target is SkElement or Control
+    /// <summary>The handler's target is an element, a control or another part of a page (the Forms assembly's), or a closure that holds one.</summary>
+    private static bool HoldsUi(object target, int depth) => target is SkElement or Control || target?.GetType().Assembly == typeof(PageBase).Assembly
         || depth > 0 && target != null && target.GetType().IsDefined(typeof(CompilerGeneratedAttribute))
             && target.GetType().GetFields().Any(f => HoldsUi(f.GetValue(target), depth - 1));
 
