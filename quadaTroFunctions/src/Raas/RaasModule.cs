@@ -19,8 +19,8 @@ namespace quadaTro.Functions.Raas;
 /// displays and spoken in the crew voice. Follows the loaded aircraft while the simulator is
 /// connected, and draws the displays while the screen option is on or the display window is open.
 /// Switched on (and subscribed), it powers up with the aircraft: after the config's power-on delay
-/// it makes the runway callouts of <see cref="RaasRunwayCallouts"/> against the airport within 5 NM,
-/// measured from the point the config's position shift puts ahead of the aircraft. The cockpit
+/// it makes the runway callouts of <see cref="RaasRunwayCallouts"/> against the airport within 5 NM
+/// and the monitors of <see cref="RaasLandingMonitors"/>, measured from the point the config's position shift puts ahead of the aircraft. The cockpit
 /// panels the panel capture finds join the display server.
 /// </summary>
 public sealed class RaasModule : IDisposable
@@ -30,9 +30,11 @@ public sealed class RaasModule : IDisposable
     private readonly SettingsStore store;
     private readonly ISpeechSynthesizer speech;
     private readonly INavData nav;
+    private readonly FlightPlanStore plan;
     private readonly System.Threading.Timer timer;
     private readonly Dictionary<string, ISimVar> vars = new(StringComparer.OrdinalIgnoreCase);
     private RaasRunwayCallouts runways = new();
+    private RaasLandingMonitors monitors = new();
     private NavAirport? airport;
     private DateTime airportAt, poweredAt;
     private string powered = "";
@@ -41,12 +43,13 @@ public sealed class RaasModule : IDisposable
     private readonly object speakGate = new();
     private Task speaking = Task.CompletedTask;
 
-    public RaasModule(ISimHost sim, SettingsStore store, ISpeechSynthesizer speech, INavData nav, IPanelStream panels, string? folder = null)
+    public RaasModule(ISimHost sim, SettingsStore store, ISpeechSynthesizer speech, INavData nav, IPanelStream panels, FlightPlanStore plan, string? folder = null)
     {
         this.sim = sim;
         this.store = store;
         this.speech = speech;
         this.nav = nav;
+        this.plan = plan;
         Configs = new RaasConfigs(folder);
         Options = RaasOptions.Load(Path.Combine(Configs.Folder, "options.json"));
         Filter = Options.AudioFilter;
@@ -109,16 +112,20 @@ public sealed class RaasModule : IDisposable
         Post(test);
     }
 
-    /// <summary>Shows a message and speaks it after what is being said, as a speaker says one line after the other.</summary>
+    /// <summary>
+    /// Shows a message and speaks it after what is being said, as a speaker says one line after the other: cautions and
+    /// warnings at the normal volume, the rest at the low one.
+    /// </summary>
     private void Post(RaasMessage message)
     {
         log.Information("RAAS {Text} ({Type})", message.Text, message.Type);
         Messages.DisplayMessage(message);
-        lock (speakGate) speaking = speaking.ContinueWith(_ => Say(message.Text)).Unwrap();
+        var volume = message.Type >= MessageType.Caution ? Options.VolumeNormal : Options.VolumeLow;
+        lock (speakGate) speaking = speaking.ContinueWith(_ => Say(message.Text, volume)).Unwrap();
     }
 
-    /// <summary>Speaks a RAAS line at the RAAS volume through the speaker filter; false when no voice or device could speak it.</summary>
-    public async Task<bool> Say(string text)
+    /// <summary>Speaks a RAAS line at the RAAS volume (times the normal or the given callout volume) through the speaker filter; false when no voice or device could speak it.</summary>
+    public async Task<bool> Say(string text, int? volume = null)
     {
         var settings = store.Current;
         var filter = Filter;
@@ -130,7 +137,7 @@ public sealed class RaasModule : IDisposable
             {
                 Language = "en-US",
                 Text = text,
-                Volume = settings.RaasVolume * Options.VolumeNormal / 100,
+                Volume = settings.RaasVolume * (volume ?? Options.VolumeNormal) / 100,
             }, wav).ConfigureAwait(false);
             if (ok) await Task.Run(() => RaasSpeaker.Play(wav, filter)).ConfigureAwait(false);
         }
@@ -179,6 +186,7 @@ public sealed class RaasModule : IDisposable
             poweredAt = now;
             tested = false;
             runways = new RaasRunwayCallouts();
+            monitors = new RaasLandingMonitors();
         }
         if ((now - poweredAt).TotalSeconds < (aircraft.Config.General?.PowerOnDelay ?? 0)) return;
         if (!tested)
@@ -196,8 +204,13 @@ public sealed class RaasModule : IDisposable
             airportAt = now;
         }
         var sample = new RaasSample(lat, lon, heading, Variable("S:GROUND VELOCITY|knots"), Variable("S:SIM ON GROUND|bool") != 0,
-            Variable("S:PLANE ALT ABOVE GROUND|feet"), Variable("S:VERTICAL SPEED|feet per minute"), now);
+            Variable("S:PLANE ALT ABOVE GROUND|feet"), Variable("S:VERTICAL SPEED|feet per minute"), now,
+            Variable("S:AIRSPEED INDICATED|knots"), Variable("S:DESIGN SPEED VS0|knots"), Variable("S:INDICATED ALTITUDE|feet"),
+            Variable("S:FLAPS HANDLE INDEX|number"), Variable("S:FLAPS NUM HANDLE POSITIONS|number"), Variable("S:KOHLSMAN SETTING MB:1|millibars"),
+            Variable("S:SEA LEVEL PRESSURE|millibars"), Variable("S:AUTO BRAKE SWITCH CB|number") > 0);
         foreach (var message in runways.Step(sample, airport, aircraft.Config)) Post(message);
+        // The transition altitude of the airport nearby, else the plan's.
+        foreach (var message in monitors.Step(sample, runways, aircraft.Config, airport?.TransitionAltitude ?? plan.TransitionAltitude)) Post(message);
     }
 
     /// <summary>Whether a shown message's hide conditions hold now.</summary>

@@ -15,7 +15,7 @@ namespace quadaTro.Functions.Raas;
 /// between 750 and 300 ft: APPROACHING the runway lined up with (a caution when shorter than the approach
 /// limit; then its length, when within the LDA limit). Rolling out after a landing or in a rejected
 /// takeoff: each chosen distance REMAINING as it is passed. Distances are metres or feet as the config
-/// says, rounded down to 100. A call is made once until the aircraft leaves what it was made for.
+/// says, rounded down to 100, followed by the unit when the config announces it. A call is made once until the aircraft leaves what it was made for.
 /// </summary>
 public sealed class RaasRunwayCallouts
 {
@@ -34,6 +34,11 @@ public sealed class RaasRunwayCallouts
     /// <summary>True while the aircraft is on a runway, as of the last reading.</summary>
     public bool OnRunway => strip != null;
 
+    /// <summary>As of the last reading: the runway end lined up with in the air, the runway under the wheels on the ground, and whether it is a landing's roll-out.</summary>
+    internal Place? Lined { get; private set; }
+    internal Place? On { get; private set; }
+    internal bool Landed => landed;
+
     public IReadOnlyList<RaasMessage> Step(RaasSample now, NavAirport? airport, AircraftConfig config)
     {
         var c = config.SmartRunway ?? new SmartRunwayConfig();
@@ -41,6 +46,8 @@ public sealed class RaasRunwayCallouts
         var calls = new List<RaasMessage>();
         var places = airport is null ? [] : Runway.Of(airport).Select(r => r.Place(now)).ToList();
         var on = places.Where(p => p.OnStrip).OrderBy(p => Math.Abs(p.Turn)).FirstOrDefault();
+        On = now.OnGround ? on : null;
+        Lined = null;
         var slow = now.GroundSpeed < TaxiKt;
         if (now.OnGround)
         {
@@ -79,6 +86,7 @@ public sealed class RaasRunwayCallouts
             if (now.Agl > 1000) made.Clear();
             var lined = places.Where(p => Math.Abs(p.Turn) <= AlignedDeg && Math.Abs(p.Cross) <= LinedUpM && p.Along >= -FinalM && p.Along <= p.Runway.Length)
                 .OrderBy(p => Math.Abs(p.Cross)).FirstOrDefault();
+            Lined = lined;
             if (c.ApproachingRunwayAir == true && lined is { Along: < 0 } && now.Agl >= 300 && now.Agl <= 750 && made.Add("air:" + lined.Runway.Id))
             {
                 var length = lined.Runway.Length;
@@ -91,6 +99,8 @@ public sealed class RaasRunwayCallouts
                 calls.Add(Message(MessageEnum.Mm04, MessageType.Caution, 0, new(null, true, false, false, false)));
         }
         wasOnGround = now.OnGround;
+        if (c.AnnounceUnit == true)
+            foreach (var m in calls.Where(m => m.Constructor.MessageEnum == MessageEnum.Mm06)) m.Constructor.Unit = metric ? "METERS" : "FEET";
         return calls;
     }
 
@@ -162,7 +172,7 @@ public sealed class RaasRunwayCallouts
         new(new MessageConstructor { MessageEnum = message, Type = type, AppendNumber = number }, hide);
 
     /// <summary>A runway end in metres: threshold, true course, length to the far end and width; Strip names the runway both ends share.</summary>
-    private sealed record Runway(string Id, string Strip, double Latitude, double Longitude, double Course, double Length, double Width)
+    internal sealed record Runway(string Id, string Strip, double Latitude, double Longitude, double Course, double Length, double Width)
     {
         public static IEnumerable<Runway> Of(NavAirport airport)
         {
@@ -184,7 +194,7 @@ public sealed class RaasRunwayCallouts
     }
 
     /// <summary>The aircraft against one runway end: metres past its threshold and right of its centre line, and its heading off the runway's.</summary>
-    private sealed record Place(Runway Runway, double Along, double Cross, double Turn)
+    internal sealed record Place(Runway Runway, double Along, double Cross, double Turn)
     {
         public double Remaining => Runway.Length - Along;
         public double Edge => Math.Abs(Cross) - Runway.Width / 2;

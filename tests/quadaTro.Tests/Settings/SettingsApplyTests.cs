@@ -35,7 +35,8 @@ public sealed class SettingsApplyTests : IDisposable
         store = new SettingsStore(Path.Combine(dir, "settings.json"));
         var sim = new FakeSim { State = SimConnectionState.Disconnected };
         panels = new PanelStream(store, sim, new CaptureHost());
-        raas = new RaasModule(sim, store, new SilentVoice(), new NavData(Path.Combine(dir, "airports.json")), panels, Path.Combine(dir, "raas"));
+        raas = new RaasModule(sim, store, new SilentVoice(), new NavData(Path.Combine(dir, "airports.json")), panels, new FlightPlanStore(),
+            Path.Combine(dir, "raas"));
         store.Current.BroadcastDirectory = Path.Combine(dir, "pa");
         pa = new PaFunctions(store, new FlightRuntimeStore(), new FlightPlanStore(), new SilentVoice(), new AdvancedSpeech(store),
             new OfficialPaService(store, new HttpClient(new PaStoreStandIn())), new PaTexts(), new VideoStore());

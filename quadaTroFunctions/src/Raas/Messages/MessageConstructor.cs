@@ -7,6 +7,9 @@ public sealed class MessageConstructor
     public MessageType Type { get; set; }
     /// <summary>0 appends nothing; runway numbers below 10 are spoken and shown with two digits.</summary>
     public int AppendNumber { get; set; }
+    /// <summary>Said after the number: the unit of a distance, or nothing.</summary>
+    public string Unit { get; set; } = "";
 
-    public string Text => MessageTexts.Of(MessageEnum) + (AppendNumber > 0 ? " " + AppendNumber.ToString("00", System.Globalization.CultureInfo.InvariantCulture) : "");
+    public string Text => MessageTexts.Of(MessageEnum) + (AppendNumber > 0 ? " " + AppendNumber.ToString("00", System.Globalization.CultureInfo.InvariantCulture) : "")
+        + (Unit.Length > 0 ? " " + Unit : "");
 }

@@ -1,7 +1,7 @@
 namespace quadaTro.Functions.Raas.Messages;
 
 /// <summary>The RAAS messages; <see cref="MessageTexts"/> gives their wording.</summary>
-public enum MessageEnum { Mm01, Mm02, Mm03, Mm04, Mm05, Mm06 }
+public enum MessageEnum { Mm01, Mm02, Mm03, Mm04, Mm05, Mm06, Mm07, Mm08, Mm09, Mm10, Mm11, Mm12, Mm13 }
 
 public static class MessageTexts
 {
@@ -12,6 +12,13 @@ public static class MessageTexts
         MessageEnum.Mm03 => "APPROACHING",
         MessageEnum.Mm04 => "ON TAXIWAY",
         MessageEnum.Mm05 => "RUNWAY END",
-        _ => "REMAINING",
+        MessageEnum.Mm06 => "REMAINING",
+        MessageEnum.Mm07 => "FLAPS",
+        MessageEnum.Mm08 => "TOO HIGH",
+        MessageEnum.Mm09 => "TOO FAST",
+        MessageEnum.Mm10 => "ALTIMETER SETTING",
+        MessageEnum.Mm11 => "LONG LANDING",
+        MessageEnum.Mm12 => "DEEP LANDING",
+        _ => "BRAKE, MAX REVERSE",
     };
 }
