@@ -404,7 +404,7 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
                 break;
             case "GND":
                 if (ground && !cleared) menu.Add(clearance);
-                if (ground && cleared && !pushApproved) menu.Add("pushback");
+                if (ground && cleared && !pushApproved && !taxiCleared) menu.Add("pushback");
                 if (ground && cleared && !taxiCleared) menu.Add("taxi");
                 break;
             case "TWR":

@@ -295,6 +295,8 @@ public class AtcTests
         scope.Sim.SetVar("SIM ON GROUND", 1.0);
         Assert.True(Station(scope, atc, "Narita Ground"));
         Assert.Equal(gsx, scope.Until(() => scope.Sim.Writes.Any(w => w.Kind == "SetData" && w.Values.ContainsKey("L:FSDT_GSX_MENU_OPEN")), gsx ? 5 : 1));
+        // Taxied out once, the flight is offered no pushback at the arrival.
+        Assert.False(scope.Until(() => { atc.Refresh(); return AtcComms.Current.Actions.Any(a => a.Id == "pushback"); }, 1));
     }
 
     [Theory]
