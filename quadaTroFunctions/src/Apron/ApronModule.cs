@@ -32,6 +32,8 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
 
     /// <summary>Offsets from the client's IdBase.</summary>
     private const uint OwnId = 1, JetwayEventId = 2, DetectId = 3, CreateIds = 1000;
+    /// <summary>The groups of placed objects: the served stand's, and the live preview's.</summary>
+    private const string StandGroup = "stand", LiveGroup = "live";
     /// <summary>How far from an ATC airport's reference point the aircraft counts as there.</summary>
     private const double AirportRadius = 8000;
     private const string JetwayPack = "quadatro-jetways";
@@ -50,11 +52,10 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
     private readonly ContentPacksService? packs;
     private readonly SimClient client;
     private readonly object gate = new();
-    private readonly List<Spawned> spawned = [];
+    private readonly SimObjects objects;
     private readonly List<string> detected = [];
     private OwnAircraft? own;
     private Session? session;
-    private uint nextCreate;
     private bool detecting;
     private ApronBridgeStyle? styleAtConnect;
 
@@ -74,6 +75,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         AtcAirports.Changed += _ => Evaluate();
         if (packs != null) packs.Changed += (_, _) => UpdateHelpers();
         client = hub.Open("Apron", this);
+        objects = new SimObjects(client, client.IdBase + CreateIds);
         if (client.Connected) Connected();
         UpdateHelpers();
     }
@@ -83,7 +85,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
 
     public IEnumerable<uint> OwnObjectIds()
     {
-        lock (gate) return spawned.Where(s => s.ObjectId != 0).Select(s => s.ObjectId).ToList();
+        lock (gate) return objects.All.Where(s => s.ObjectId != 0).Select(s => s.ObjectId).ToList();
     }
 
     /// <summary>Forgets the detected vehicle models; they are detected again when the apron next starts at an airport.</summary>
@@ -137,7 +139,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         lock (gate)
         {
             // The simulator takes a client's objects away with the connection.
-            spawned.Clear();
+            objects.Forget();
             own = null;
             styleAtConnect = null;
             detecting = false;
@@ -338,15 +340,15 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
             if (vehicle && room <= 0) continue;
             var choices = kind == "passenger" ? Passengers(models) : [.. models?.For(kind) ?? []];
             var model = vehicle ? Pick(standProfile?.Vehicles, kind) ?? Pick(defaults?.Vehicles, kind) ?? choices.FirstOrDefault()
-                : choices.Count > 0 ? choices[spawned.Count % choices.Count] : null;
+                : choices.Count > 0 ? choices[objects.All.Count % choices.Count] : null;
             if (model is null) continue;
             Create(model, point, live: false);
             if (vehicle) { vehicles.Add(point); room--; }
         }
-        total -= spawned.Count(s => !s.Live && IsVehicle(s));
+        total -= objects.Of(StandGroup).Count(IsVehicle);
         if (Setting<bool>(nameof(UserSettings.ApronGroundStaff)))
         {
-            var crew = Setting<int>(nameof(UserSettings.ApronMaxGroundCrew)) - spawned.Count(s => !s.Live && s.Kind == "marshaller");
+            var crew = Setting<int>(nameof(UserSettings.ApronMaxGroundCrew)) - objects.Of(StandGroup).Count(s => Kind(s) == "marshaller");
             foreach (var v in vehicles.Take(Math.Max(0, crew)))
                 if (models?.For("groundStaff") is [var staff, ..])
                     Create(staff, new ApronServicePointInfo { ServiceId = "groundStaff", F = v.F + 2, R = v.R, Heading = 0 }, live: false);
@@ -355,7 +357,10 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         BringOpsCars(models, total);
     }
 
-    private static bool IsVehicle(Spawned s) => s.Kind is not ("passenger" or "crew" or "groundStaff" or "marshaller" or "cone" or "barrier");
+    private static bool IsVehicle(SimObjects.Placed s) => Kind(s) is not ("passenger" or "crew" or "groundStaff" or "marshaller" or "cone" or "barrier");
+
+    /// <summary>The service point or kind of person or object a placed object stands for.</summary>
+    private static string Kind(SimObjects.Placed s) => (string)s.Tag!;
 
     /// <summary>The passenger models the passenger-model setting allows: the simulator's own, GSX's, or both.</summary>
     private List<string> Passengers(DetectedVehicles? models)
@@ -490,7 +495,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
     /// <summary>Takes the stand's vehicles away and retracts its jetway.</summary>
     private void Release()
     {
-        foreach (var s in spawned.Where(s => !s.Live).ToList()) Remove(s);
+        objects.Remove(StandGroup);
         if (session is { JetwayAttached: true }) ToggleJetway();
         if (session != null)
         {
@@ -524,13 +529,10 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         var h = heading * Math.PI / 180;
         double east = point.F * Math.Sin(h) + point.R * Math.Cos(h), north = point.F * Math.Cos(h) - point.R * Math.Sin(h);
         var (lat, lon) = ApronGeo.Move(latitude, longitude, east, north);
-        var request = client.IdBase + CreateIds + nextCreate++ % 100000;
-        spawned.Add(new Spawned(request, live, point.ServiceId));
-        var position = new SIMCONNECT_DATA_INITPOSITION
+        objects.Add(live ? LiveGroup : StandGroup, model, null, new SIMCONNECT_DATA_INITPOSITION
         {
             Latitude = lat, Longitude = lon, Heading = (heading + (point.Heading ?? 0) + 360) % 360, OnGround = 1,
-        };
-        client.Post(s => s.AICreateSimulatedObject(model, position, (Id)request));
+        }, point.ServiceId);
     }
 
     private void Assigned(uint request, uint objectId)
@@ -538,18 +540,11 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         bool liveDone = false;
         lock (gate)
         {
-            var s = spawned.FirstOrDefault(x => x.Request == request && x.ObjectId == 0);
-            if (s is null)
+            // One released before the simulator made it goes at once.
+            if (!objects.Assigned(request, objectId)) return;
+            if (liveType != null && objects.Of(LiveGroup).Any(x => x.Request == request && x.ObjectId == objectId))
             {
-                // Released before the simulator made it: it goes at once.
-                if (request >= client.IdBase + CreateIds && request < client.IdBase + CreateIds + 100000)
-                    client.Post(c => c.AIRemoveObject(objectId, (Id)request));
-                return;
-            }
-            s.ObjectId = objectId;
-            if (s.Live && liveType != null)
-            {
-                var placed = spawned.Count(x => x.Live && x.ObjectId != 0);
+                var placed = objects.Of(LiveGroup).Count(x => x.ObjectId != 0);
                 live = new ApronLiveState
                 {
                     Stage = placed >= live.Services ? ApronLiveStage.Ready : ApronLiveStage.CreatingVehicles,
@@ -559,12 +554,6 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
             }
         }
         if (liveDone) Profiles.RaiseLive();
-    }
-
-    private void Remove(Spawned s)
-    {
-        spawned.Remove(s);
-        if (s.ObjectId != 0) client.Post(c => c.AIRemoveObject(s.ObjectId, (Id)s.Request));
     }
 
     private void Detected(SIMCONNECT_RECV_ENUMERATE_SIMOBJECT_AND_LIVERY_LIST list)
@@ -577,7 +566,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
             try { DetectedVehicles.From(detected, DateTime.UtcNow).Save(); }
             catch (Exception e) when (e is IOException or UnauthorizedAccessException) { log.Warning(e, "Apron: saving the detected models failed"); }
             // An aircraft already on its stand gets the vehicles it waited for.
-            if (session?.Served is { } stand && !spawned.Any(x => !x.Live))
+            if (session?.Served is { } stand && !objects.Of(StandGroup).Any())
                 Bring(session.Airport?.Stands.TryGetValue(stand.Key, out var sp) == true ? sp : null, session.Airport?.Default);
         }
         ApronStatus.Touch();
@@ -638,7 +627,7 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
 
     private void StopLive()
     {
-        foreach (var s in spawned.Where(s => s.Live).ToList()) Remove(s);
+        objects.Remove(LiveGroup);
         liveType = null;
         livePoints = [];
         live = new ApronLiveState { Stage = ApronLiveStage.Stopped };
@@ -694,15 +683,6 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         public ApronMapStand? Served { get; set; }
         public ApronAirportProfile? Airport { get; set; }
         public bool JetwayAttached { get; set; }
-    }
-
-    private sealed class Spawned(uint request, bool live, string kind)
-    {
-        public uint Request { get; } = request;
-        public bool Live { get; } = live;
-        /// <summary>The service point or kind of person or object it stands for.</summary>
-        public string Kind { get; } = kind;
-        public uint ObjectId { get; set; }
     }
 
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]

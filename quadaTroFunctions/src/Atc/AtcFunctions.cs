@@ -49,7 +49,7 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
     private readonly CrewVoice voice;
     private readonly SimClient client;
     private readonly ISimVar com1, com2, onGround, comTransmit2, com1Volume, parkingBrake, latitude, longitude;
-    private readonly AtcSimObjects objects;
+    private readonly SimObjects objects;
     private readonly AtcTraffic traffic;
     private DateTime chatterAt;
     private readonly System.Threading.Timer timer;
@@ -93,7 +93,7 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
         latitude = host.Var("S:PLANE LATITUDE|degrees");
         longitude = host.Var("S:PLANE LONGITUDE|degrees");
         client = hub.Open("Atc", this);
-        objects = new AtcSimObjects(client, client.IdBase + (uint)Ids.Objects);
+        objects = new SimObjects(client, client.IdBase + (uint)Ids.Objects);
         traffic = new AtcTraffic(objects, random);
         timer = new System.Threading.Timer(_ => Refresh(), null, 1000, 1000);
     }

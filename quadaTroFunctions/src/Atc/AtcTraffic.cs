@@ -12,7 +12,7 @@ namespace quadaTro.Functions.Atc;
 /// the parked density), and aircraft on final to the first runway (the moving density in percent
 /// of <see cref="MovingBase"/> per airport). Callers hold ATC's lock.
 /// </summary>
-internal sealed class AtcTraffic(AtcSimObjects objects, Random random)
+internal sealed class AtcTraffic(SimObjects objects, Random random)
 {
     /// <summary>Moving aircraft per airport at a density of 100.</summary>
     internal const int MovingBase = 4;

@@ -1,13 +1,14 @@
 using Microsoft.FlightSimulator.SimConnect;
 using quadaTro.Engine.Sim;
 
-namespace quadaTro.Functions.Atc;
+namespace quadaTro.Functions;
 
 /// <summary>
-/// What ATC puts into the simulator (taxi arrows, traffic), each made through the AI object calls,
-/// known by the id the simulator assigns, and taken away again by group. Callers hold ATC's lock.
+/// What a module puts into the simulator (ATC's taxi arrows and traffic, the apron's vehicles and
+/// people), each made through the AI object calls, known by the id the simulator assigns, and taken
+/// away again by group. Callers hold their module's lock.
 /// </summary>
-internal sealed class AtcSimObjects(SimClient client, uint firstRequest)
+internal sealed class SimObjects(SimClient client, uint firstRequest)
 {
     private const uint Requests = 100000;
     private readonly List<Placed> placed = [];
@@ -21,6 +22,8 @@ internal sealed class AtcSimObjects(SimClient client, uint firstRequest)
         public object? Tag { get; set; } = tag;
         public uint ObjectId { get; set; }
     }
+
+    public IReadOnlyList<Placed> All => placed;
 
     public IEnumerable<Placed> Of(string group) => placed.Where(p => p.Group == group);
 
@@ -42,7 +45,7 @@ internal sealed class AtcSimObjects(SimClient client, uint firstRequest)
         }
     }
 
-    /// <summary>Takes the simulator's id for a request; an object removed before it was made goes at once. False when the request is not ATC's.</summary>
+    /// <summary>Takes the simulator's id for a request; an object removed before it was made goes at once. False when the request is not this one's.</summary>
     public bool Assigned(uint request, uint objectId)
     {
         if (request < firstRequest || request >= firstRequest + Requests) return false;
