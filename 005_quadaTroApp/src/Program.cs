@@ -87,6 +87,9 @@ internal static class Program
         Log.CloseAndFlush();
     }
 
+    /// <summary>Where the back-end stand-ins keep what they are sent and find the files placed for them.</summary>
+    private static string Backend => Path.Combine(Core.Data.AppData.Root, "backend");
+
     /// <summary>
     /// The composition root: the settings, licence and ads made in <see cref="Main"/>, the back-end
     /// clients' servers (stand-ins), the modules' services, then Core's and Functions'.
