@@ -100,7 +100,7 @@ internal static class Program
         .AddSingleton(ads)
         .AddKeyedSingleton<HttpMessageHandler>("resources", new ResourceServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("bugreport", new BugReportServerStandIn())
-        .AddKeyedSingleton<HttpMessageHandler>("weather", new WeatherFeedStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("weather", new WeatherFeedStandIn(Backend))
         .AddKeyedSingleton<HttpMessageHandler>("careercloud", new CareerCloudServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("historycloud", new HistoryCloudServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn())

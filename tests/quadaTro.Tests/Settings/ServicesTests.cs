@@ -7,6 +7,7 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
 using quadaTro.Backend;
 using quadaTro.Core.Auth;
 using quadaTro.Core.Data;
@@ -21,6 +22,7 @@ using quadaTro.Functions.Pa;
 using quadaTro.Functions.Weather.Inject;
 using quadaTro.Functions.Weather.Strata.Frame;
 using quadaTro.Functions.Weather.Strata.Live;
+using quadaTro.Tests.Shell;
 using Serilog;
 using Xunit;
 
@@ -203,7 +205,7 @@ public sealed class ServicesTests : IDisposable
             host.Start();
             sim.SetVar("PLANE LATITUDE", 47.5);
             sim.SetVar("SIM ON GROUND", 1.0);
-            using var weather = new WeatherModule(host, hub, store, new StrataFeed(store, new HttpClient(new WeatherFeedStandIn())));
+            using var weather = new WeatherModule(host, hub, store, new StrataFeed(store, new HttpClient(new WeatherFeedStandIn(dir))));
             Wait.Until(() => host.Var("S:PLANE LATITUDE|degrees").HasValue, () => sim.Frame());
             store.Current.WeatherInjectEnabled = true;
 
@@ -229,6 +231,22 @@ public sealed class ServicesTests : IDisposable
             host.Stop();
             sim.Quit();
         }
+    }
+
+    [Fact]
+    public async Task The_weather_feed_answers_the_placed_frame_nearest_the_place_asked_for()
+    {
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "strata.json"), """
+            [{"lat":50.033,"lon":8.571,"wind":[250,12],"visibility":8000,"qnh":1011,"temp":9,"dew":4,"clouds":[[2500,0.6]],"precip":"-RA"},
+             {"lat":48.354,"lon":11.786,"wind":[70,6],"qnh":1024,"turbulence":{"low":0.2}}]
+            """);
+        using var services = new ServiceCollection().AddProgram(store)
+            .AddKeyedSingleton<HttpMessageHandler>("weather", new WeatherFeedStandIn(dir)).BuildServiceProvider();
+
+        var frame = await services.GetRequiredService<StrataFeed>().FrameAtAsync(48.2, 11.5);
+
+        Assert.Equal((70.0, 6.0, 1024.0, 9999.0), (frame!.WindDirection, frame.WindKnots, frame.QnhHpa, frame.VisibilityMeters));
     }
 
     /// <summary>Answers the weather frame in a file for any place, and keeps the places asked for.</summary>
