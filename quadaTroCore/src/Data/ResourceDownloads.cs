@@ -82,7 +82,7 @@ public sealed class ResourceDownloads : IResourceDownloads
         var target = Path.Combine(DataDirectory, item.Id);
         try
         {
-            Directory.CreateDirectory(DataDirectory);
+            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
             using (var response = await http.GetAsync(item.Url, HttpCompletionOption.ResponseHeadersRead).ConfigureAwait(false))
             {
                 response.EnsureSuccessStatusCode();

@@ -251,18 +251,11 @@ public sealed class ApronModuleTests : IDisposable
         Assert.True(Until(() => sim.ObjectIds.All(i => i == SimulatorStandIn.UserObjectId)));
     }
 
-    /// <summary>Serves one pack as a zip.</summary>
-    private sealed class OnePack(byte[] zip) : HttpMessageHandler
-    {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
-            Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new ByteArrayContent(zip) });
-    }
-
     [Fact]
     public async Task Jetway_pack_needs_a_subscription_and_a_simulator_restart_once_installed()
     {
         var community = Directory.CreateDirectory(Path.Combine(folder, "Community")).FullName;
-        var packs = new ContentPacksService(store, new HttpClient(new PackServerStandIn()), community);
+        var packs = new ContentPacksService(store, new HttpClient(new PackServerStandIn(Path.Combine(folder, "packs"))), community);
         await packs.RequestAsync("quadatro-jetways");
         Assert.Equal(ContentPackState.NeedsSubscription, packs.Status("quadatro-jetways").State);
 
@@ -270,10 +263,9 @@ public sealed class ApronModuleTests : IDisposable
         await packs.RequestAsync("quadatro-jetways");
         Assert.Equal(ContentPackState.Failed, packs.Status("quadatro-jetways").State);
 
-        var zip = new MemoryStream();
-        using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+        Directory.CreateDirectory(Path.Combine(folder, "packs"));
+        using (var archive = ZipFile.Open(Path.Combine(folder, "packs", "quadatro-jetways.zip"), ZipArchiveMode.Create))
             using (var w = new StreamWriter(archive.CreateEntry("manifest.json").Open())) w.Write("{}");
-        packs = new ContentPacksService(store, new HttpClient(new OnePack(zip.ToArray())), community);
         var module = new ApronModule(new quadaTro.Engine.Sim.SimClientHub(), store, packs);
         Assert.Equal(OwnBridgeState.NotInstalled, OwnBridgeStatus.State);
         await packs.RequestAsync("quadatro-jetways");

@@ -82,15 +82,21 @@ public sealed class ServicesTests : IDisposable
     }
 
     [Fact]
-    public async Task The_resource_list_from_the_stand_in_is_empty_and_no_pack_downloads_without_a_purchase()
+    public async Task A_placed_navigation_data_file_is_listed_and_once_purchased_installed_where_the_navigation_data_reads_it()
     {
-        var resources = new ResourceDownloads(store, new HttpClient(new ResourceServerStandIn()), dir);
-        var changed = 0;
-        resources.Changed += () => changed++;
+        var placed = Directory.CreateDirectory(Path.Combine(dir, "backend", "navdata")).FullName;
+        File.WriteAllText(Path.Combine(placed, "airports.json"), "[{\"icao\":\"EDDF\"}]");
+        var data = Path.Combine(dir, "data");
+        var resources = new ResourceDownloads(store, new HttpClient(new ResourceServerStandIn(Path.Combine(dir, "backend"))), data);
         await resources.RefreshAsync();
-        Assert.Empty(resources.Items);
-        Assert.Equal(1, changed);
-        await Assert.ThrowsAsync<InvalidOperationException>(() => resources.DownloadAsync("quadatro-airports"));
+        var item = Assert.Single(resources.Items);
+        Assert.Equal(("navdata/airports.json", 17L, ResourceState.NotInstalled), (item.Id, item.Size, item.State));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => resources.DownloadAsync(item.Id));
+
+        License.Set(new LicenseInfo { Kind = LicenseKind.Licensed });
+        await resources.DownloadAsync(item.Id);
+        Assert.Equal(ResourceState.Downloaded, item.State);
+        Assert.NotNull(new quadaTro.Core.Nav.NavData(Path.Combine(data, "navdata", "airports.json")).Airport("EDDF"));
     }
 
     [Fact]
