@@ -101,7 +101,7 @@ internal static class Program
         .AddKeyedSingleton<HttpMessageHandler>("resources", new ResourceServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("bugreport", new BugReportServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("weather", new WeatherFeedStandIn())
-        .AddKeyedSingleton<HttpMessageHandler>("careercloud", new CareerCloudServerStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("careercloud", new CareerCloudServerStandIn(Path.Combine(Backend, "career")))
         .AddKeyedSingleton<HttpMessageHandler>("historycloud", new HistoryCloudServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("flightdata", new FlightDataServerStandIn())

@@ -178,20 +178,28 @@ public sealed class CareerFunctionsTests : IDisposable
     }
 
     [Fact]
-    public async Task With_the_cloud_open_the_unreachable_server_is_reported_as_a_network_error()
+    public async Task A_career_backed_up_to_the_cloud_is_listed_restored_over_a_new_career_and_deleted()
     {
         await SetUp();
         License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
         scope.Services.GetRequiredService<SettingsStore>().Current.ActivationEmail = "pilot@example.org";
         var f = scope.Functions;
+        Assert.True((await f.CloudBackupAsync(false)).Ok);
+        await f.DeleteSaveAsync();
+        Assert.True((await f.CreateProfileAsync("Bo Park", "US-654321", "US", scope.Store.Offers.First(o => o.Code == "SKW"), "KSLC", "E175")).Success);
 
-        Assert.True(f.Cloud.SignedIn);
-        Assert.Equal("network_error", (await f.CloudBackupAsync(false)).Code);
-        Assert.Equal("network_error", (await f.CloudRestoreAsync("b1")).Code);
-        var everywhere = await f.DeleteSaveEverywhereAsync();
-        Assert.Equal("cloud_partial", everywhere.Code);
-        Assert.False(File.Exists(f.SavePath));
-        Assert.Equal(CareerLoadState.NeedSetup, scope.Store.LoadState);
+        var list = await f.CloudListAsync();
+        var kept = Assert.Single(list.Entries);
+        Assert.Equal(("Ada Lane", false), (kept.PilotName, kept.IsAuto));
+        Assert.True(kept.StateBytes > 0 && list.KeepManual > 0 && list.KeepAuto > 0);
+        var restored = await f.CloudRestoreAsync(kept.BackupId);
+        Assert.True(restored.Ok, restored.Code);
+        Assert.Equal("Ada Lane", scope.Store.Save.PilotName);
+        Assert.True(File.Exists(restored.RollbackPath));
+
+        Assert.Equal(1, (await f.CloudDeleteAsync(kept.BackupId)).Deleted);
+        Assert.Equal("not_found", (await f.CloudRestoreAsync(kept.BackupId)).Code);
+        Assert.Empty((await f.CloudListAsync()).Entries);
     }
 
     [Fact]
