@@ -104,7 +104,7 @@ internal static class Program
         .AddKeyedSingleton<HttpMessageHandler>("careercloud", new CareerCloudServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("historycloud", new HistoryCloudServerStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("packs", new PackServerStandIn())
-        .AddKeyedSingleton<HttpMessageHandler>("flightdata", new FlightDataServerStandIn())
+        .AddKeyedSingleton<HttpMessageHandler>("flightdata", new FlightDataServerStandIn(Path.Combine(Backend, "flightdata")))
         .AddKeyedSingleton<HttpMessageHandler>("pastore", new PaStoreStandIn())
         .AddKeyedSingleton<HttpMessageHandler>("simbrief", new SimBriefServerStandIn(Path.Combine(Core.Data.AppData.Root, "simbrief")))
         .AddModules()

@@ -1,12 +1,17 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text;
 using System.Threading.Tasks;
+using quadaTro.Backend;
 using quadaTro.Core.Airport;
+using quadaTro.Core.Auth;
 using quadaTro.Core.Nav;
 using quadaTro.Core.Plan;
+using quadaTro.Core.Settings;
 using quadaTro.Functions.Airport;
 using quadaTro.Functions.Atc;
 using Xunit;
@@ -113,5 +118,61 @@ public class AirportTests
     {
         using var scope = new OpsScope();
         Assert.Equal(AirportBoardProblem.Missing, (await scope.Get<AirportBoardFunctions>().LoadAsync("RJTT", true)).Problem);
+    }
+
+    [Fact]
+    public async Task The_flight_data_server_answers_the_METAR_and_charts_placed_for_an_airport()
+    {
+        var folder = FlightData(("metar/RJTT.txt", "METAR RJTT 140030Z 34012KT 9999 FEW020 12/M03 Q1021"),
+            ("charts/RJTT.json", """[{"id":"1","title":"ILS RWY 34R","category":"APP","imageDay":"ils34r.png"}]"""), ("charts/RJTT/ils34r.png", "PNG"));
+        License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, MyBriefActive = true });
+        try
+        {
+            using var scope = new OpsScope(flightData: new FlightDataServerStandIn(folder));
+            scope.Store.Current.ChartSource = ChartSource.ChartFox;
+            var airports = scope.Get<AirportFunctions>();
+
+            Assert.Equal("1021 hPa", (await airports.WeatherAsync("rjtt")).Data!.Pressure);
+            var (status, charts) = await airports.ChartsAsync("RJTT");
+            Assert.Equal((ChartListStatus.Ok, "ILS RWY 34R"), (status, charts.Single().Title));
+            Assert.Equal(Encoding.UTF8.GetBytes("PNG"), (await airports.ChartImageAsync("RJTT", charts.Single().ImageDay)).Bytes);
+            Assert.Equal("not_found", (await airports.WeatherAsync("RJAA")).Reason);
+            Assert.Equal(ChartListStatus.NotFound, (await airports.ChartsAsync("RJAA")).Status);
+        }
+        finally
+        {
+            License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
+            Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public async Task The_flight_data_server_answers_the_board_placed_for_an_airport_and_direction()
+    {
+        var folder = FlightData(("board/RJTT-arrivals.json", """[{"callsign":"JAL5","peerIcao":"RJAA","status":"Arrived"}]"""));
+        try
+        {
+            using var scope = new OpsScope(flightData: new FlightDataServerStandIn(folder));
+            var board = scope.Get<AirportBoardFunctions>();
+
+            Assert.Equal(("JAL5", "Narita"), (await board.LoadAsync("RJTT", true)).Flights.Select(f => (f.Callsign, f.PeerName)).Single());
+            Assert.Equal(AirportBoardProblem.Missing, (await board.LoadAsync("RJTT", false)).Problem);
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    /// <summary>A folder for the flight-data server holding these files (path under it, text).</summary>
+    private static string FlightData(params (string Path, string Text)[] files)
+    {
+        var folder = Path.Combine(Path.GetTempPath(), "quadaTro-flightdata-" + Guid.NewGuid().ToString("N"));
+        foreach (var (path, text) in files)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(folder, path))!);
+            File.WriteAllText(Path.Combine(folder, path), text);
+        }
+        return folder;
     }
 }

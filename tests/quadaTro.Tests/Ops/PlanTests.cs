@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Net;
 using System.Threading.Tasks;
+using quadaTro.Backend;
+using quadaTro.Core.Auth;
 using quadaTro.Core.Plan;
 using quadaTro.Core.State;
 using quadaTro.Functions.Plan;
@@ -90,6 +92,30 @@ public class PlanTests
         var result = await scope.Get<PlanFunctions>().SwitchSourceAsync(PlanSource.MyBrief);
         Assert.Equal("mybrief_offline", result.Reason);
         Assert.False(await scope.Get<PlanFunctions>().MyBrief.ProbeAsync());
+    }
+
+    [Fact]
+    public async Task A_flight_pushed_to_MyBrief_comes_back_as_its_plan()
+    {
+        License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, MyBriefActive = true });
+        try
+        {
+            using var scope = new OpsScope(flightData: new FlightDataServerStandIn(Path.Combine(Path.GetTempPath(), "quadaTro-none-" + Guid.NewGuid().ToString("N"))));
+            var plan = scope.Get<PlanFunctions>();
+            Assert.Equal("mybrief_no_plan", (await plan.SwitchSourceAsync(PlanSource.MyBrief)).Reason);
+
+            var flight = new MyBriefLink.Request { Airline = "JAL", FlightNumber = "123", Callsign = "JAL123", Origin = "RJTT", Destination = "RJAA", CruiseFeet = 35000 };
+            Assert.True((await plan.CreateWithMyBriefAsync(flight)).Success);
+            Assert.Equal("JAL123 RJTT → RJAA", plan.MyBrief.PlanSummary);
+
+            Assert.True((await plan.SwitchSourceAsync(PlanSource.MyBrief)).Success);
+            Assert.Equal((PlanSource.MyBrief, "JAL123", "RJTT", "RJAA"), (SimBrief.Current!.Source, SimBrief.Current.Callsign, SimBrief.Current.Origin, SimBrief.Current.Arrival));
+            Assert.Equal(35000, scope.Get<FlightPlanStore>().CruiseAltitude);
+        }
+        finally
+        {
+            License.Set(new LicenseInfo { Problem = LicenseProblem.Checking });
+        }
     }
 
     [Fact]
