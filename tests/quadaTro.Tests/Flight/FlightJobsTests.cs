@@ -179,20 +179,27 @@ public sealed class FlightJobsTests
     }
 
     [Fact]
-    public async Task The_logbook_section_counts_the_flights_and_reports_the_cloud_unreachable()
+    public async Task The_logbook_section_counts_the_flights_and_the_cloud_restores_one_deleted_after_its_backup()
     {
         using var scope = new FlightScope();
         scope.Settings.Current.ActivationEmail = "pilot@example.org";
         scope.FlyToLanding();
-        await scope.Get<FlightLogFunctions>().SubmitAsync(false);
-        SettingsSection.FlightLog = scope.Get<FlightLogFunctions>();
+        var log = scope.Get<FlightLogFunctions>();
+        var flight = await log.SubmitAsync(false);
+        SettingsSection.FlightLog = log;
         var section = Section("history");
         section.EnsureBuilt();
 
         var local = Tree(section).OfType<SkStatistic>().Single(s => s.Caption.Resolve() == Tr.T("history.backup.localCount"));
         Assert.True(Soon(() => local.Value.Resolve() == "1"), "local " + local.Value.Resolve());
-        var cloud = await scope.Get<HistoryCloud>().BackupAsync("manual");
-        Assert.Equal((false, "network_error", 0), (cloud.Ok, cloud.Code, cloud.Uploaded));
+        var cloud = scope.Get<HistoryCloud>();
+        var backup = await cloud.BackupAsync("manual");
+        Assert.Equal((true, 1), (backup.Ok, backup.Uploaded));
+        await log.DeleteAsync(flight);
+        var status = await cloud.StatusAsync();
+        Assert.Equal((true, 0, 1, 1), (status.CloudOk, status.LocalCount, status.CloudCount, status.PendingDownload));
+        Assert.Equal(1, (await cloud.RestoreAsync()).Restored);
+        Assert.Equal(flight.Id, Assert.Single(log.Read()).Id);
     }
 
     [Fact]

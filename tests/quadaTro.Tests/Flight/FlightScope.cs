@@ -17,7 +17,7 @@ namespace quadaTro.Tests.Flight;
 
 /// <summary>
 /// The program's host as Main builds and starts it, on a simulator the test drives, with the
-/// logbook, landing recordings, cloud options and navigation data (one airport, TEST, runway 09/27)
+/// logbook, landing recordings, cloud options and backups and navigation data (one airport, TEST, runway 09/27)
 /// in a folder of its own, and what the test registers over it. Every readout moves the clock on five seconds.
 /// </summary>
 internal sealed class FlightScope : IDisposable
@@ -46,7 +46,7 @@ internal sealed class FlightScope : IDisposable
             services.AddProgram(Settings);
             services.AddSingleton<ISimHost>(Sim);
             services.AddSingleton<INavData>(new NavData(Path.Combine(Dir, "airports.json")));
-            services.AddSingleton(new HistoryCloud(Settings, new HttpClient(new HistoryCloudServerStandIn()), Path.Combine(Dir, "cloud.json")));
+            services.AddSingleton(new HistoryCloud(Settings, new HttpClient(new HistoryCloudServerStandIn(Path.Combine(Dir, "backend", "history"))), Path.Combine(Dir, "cloud.json")));
             more?.Invoke(services);
         }).Build();
         host.StartAsync().GetAwaiter().GetResult();

@@ -26,18 +26,6 @@ using Xunit;
 
 namespace quadaTro.Tests.Settings;
 
-/// <summary>Keeps what a client posted and answers as the stand-in behind it.</summary>
-internal sealed class Recording(HttpMessageHandler inner) : DelegatingHandler(inner)
-{
-    public List<string> Bodies { get; } = new();
-
-    protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-    {
-        Bodies.Add(request.Content is null ? "" : await request.Content.ReadAsStringAsync());
-        return await base.SendAsync(request, cancellationToken);
-    }
-}
-
 /// <summary>The settings sections' services: bug report, resources, speech, first officer, weather.</summary>
 [Collection("License")]
 public sealed class ServicesTests : IDisposable
@@ -60,25 +48,26 @@ public sealed class ServicesTests : IDisposable
     private static void Subscribe() => License.Set(new LicenseInfo { Kind = LicenseKind.Licensed, SubscriptionActive = true });
 
     [Fact]
-    public async Task A_bug_report_needs_a_subscription_then_goes_out_with_the_session_log_and_comes_back_unavailable()
+    public async Task A_bug_report_needs_a_subscription_then_is_kept_with_the_session_log_and_screenshot_under_its_id()
     {
-        var server = new Recording(new BugReportServerStandIn());
-        var reports = new BugReportService(store, new HttpClient(server));
+        var reports = new BugReportService(store, new HttpClient(new BugReportServerStandIn(Path.Combine(dir, "bugreports"))));
         var request = new BugReportRequest { Description = "Map freezes", Contact = "pilot@example.org", IncludeLog = true };
         request.Screenshots.Add(new KeyValuePair<string, byte[]>("clipboard.jpg", new byte[] { 0xFF, 0xD8 }));
 
         Assert.Equal("subscription_required", (await reports.SubmitAsync(request)).Code);
-        Assert.Empty(server.Bodies);
+        Assert.False(Directory.Exists(Path.Combine(dir, "bugreports")));
 
         Subscribe();
         using (var logger = new LoggerConfiguration().WriteTo.Sink(new SessionLog()).CreateLogger()) logger.Information("before the report");
         var result = await reports.SubmitAsync(request);
-        Assert.Equal(new BugReportResult(false, "", "unavailable", ""), result);
-        var body = Assert.Single(server.Bodies);
-        Assert.Contains("Map freezes", body);
-        Assert.Contains("before the report", body);
-        Assert.Contains("clipboard.jpg", body);
-        Assert.Contains("name=logLines\r\n\r\n" + SessionLog.Count, body);
+        Assert.True(result.Ok, result.Code);
+        var report = Assert.Single(Directory.GetDirectories(Path.Combine(dir, "bugreports")));
+        Assert.Equal(result.ReportId, Path.GetFileName(report));
+        Assert.Equal("Map freezes", File.ReadAllText(Path.Combine(report, "description.txt")));
+        Assert.Equal("pilot@example.org", File.ReadAllText(Path.Combine(report, "contact.txt")));
+        Assert.Contains("before the report", File.ReadAllText(Path.Combine(report, "session.log")));
+        Assert.Equal(SessionLog.Count.ToString(), File.ReadAllText(Path.Combine(report, "logLines.txt")));
+        Assert.Equal(new byte[] { 0xFF, 0xD8 }, File.ReadAllBytes(Path.Combine(report, "clipboard.jpg")));
     }
 
     [Fact]
