@@ -205,7 +205,7 @@ public class AtcTests
         Assert.Equal(Tr.F("atc.say.handoff.atc", ("callsign", "JAL123"), ("next", "Tokyo Ground"), ("nextFrequency", "121.700")), lines[3].Text);
         // Auto-tune takes the new frequency after the readback; otherwise the radio stays.
         Assert.Equal(auto, Station(scope, atc, "Tokyo Ground", auto ? 5 : 1));
-        Assert.Equal(auto, scope.Sim.Writes.Any(w => w.Name == "COM_RADIO_SET_HZ" && Convert.ToUInt32(w.Data) == 121700000u));
+        Assert.Equal(auto, scope.Until(() => scope.Sim.Writes.Any(w => w.Name == "COM_RADIO_SET_HZ" && Convert.ToUInt32(w.Data) == 121700000u), auto ? 5 : 1));
         Assert.True(AtcComms.Current.Radio.AutoTune == auto);
     }
 
