@@ -69,13 +69,13 @@ public sealed class ApronModule : ISimModule, ISimApronObjects, ISimClientSink
         this.store = store;
         this.packs = packs;
         Profiles = new ApronProfiles(null, this);
+        client = hub.Open("Apron", this);
+        objects = new SimObjects(client, client.IdBase + CreateIds);
         store.Current.PropertyChanged += OnSettingChanged;
         store.Reloaded += (_, _) => { store.Current.PropertyChanged += OnSettingChanged; Evaluate(); };
         License.Changed += _ => Evaluate();
         AtcAirports.Changed += _ => Evaluate();
         if (packs != null) packs.Changed += (_, _) => UpdateHelpers();
-        client = hub.Open("Apron", this);
-        objects = new SimObjects(client, client.IdBase + CreateIds);
         if (client.Connected) Connected();
         UpdateHelpers();
     }
