@@ -19,14 +19,15 @@ public sealed class FoCallouts
         var calls = new List<(string Group, string Key, string Text)>();
         var prev = last ?? now;
         last = now;
-        // A slow aircraft on the ground starts a new takeoff; airborne and descending arms the approach.
-        if (now.OnGround && now.Ias < 30) made.Clear();
+        // A slow aircraft on the ground short of the stabilized thrust (stopped, or back at idle) starts a new takeoff; airborne and descending arms the approach.
+        var stabilized = now.N1 >= s.FirstOfficerStabilizedN1 && s.FirstOfficerStabilizedN1 > 0 && now.Ias > 0;
+        if (now.OnGround && now.Ias < 30 && !stabilized) made.Clear();
         if (!now.OnGround && now.VerticalSpeed < -300) { made.Remove("400"); made.Remove("acc"); made.Remove("passing"); }
         if (!now.OnGround && now.VerticalSpeed > 300) { made.Remove("minimums"); made.Remove("approaching"); }
 
         if (now.OnGround)
         {
-            if (now.N1 >= s.FirstOfficerStabilizedN1 && s.FirstOfficerStabilizedN1 > 0 && now.Ias > 0) calls.Add((FirstOfficerCallouts.Takeoff, "stabilized", "Stabilized"));
+            if (stabilized) calls.Add((FirstOfficerCallouts.Takeoff, "stabilized", "Stabilized"));
             var v = s.FirstOfficerVSpeedCalls;
             if (v == FoVSpeedCalls.All && now.Ias >= 80) calls.Add((FirstOfficerCallouts.Takeoff, "80", "Eighty knots"));
             if (now.RotateSpeed > 0 && now.Ias >= now.RotateSpeed)

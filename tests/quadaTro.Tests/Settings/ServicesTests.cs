@@ -117,7 +117,7 @@ public sealed class ServicesTests : IDisposable
         var said = new List<string>();
         foreach (var sample in new[]
         {
-            Ground(0, 20), Ground(40), Ground(85), Ground(141), Ground(145),
+            Ground(0, 20), Ground(10), Ground(20), Ground(40), Ground(85), Ground(141), Ground(145),
             new FoSample(false, 160, 450, 950, 2000, 90, 1, 140),
             new FoSample(false, 180, 1200, 1700, 2000, 90, 0, 140),
             new FoSample(false, 250, 9000, 9900, 2000, 90, 0, 140),
@@ -125,10 +125,12 @@ public sealed class ServicesTests : IDisposable
             new FoSample(false, 140, 280, 780, -700, 60, 3, 140),
             new FoSample(false, 140, 190, 690, -700, 60, 3, 140),
             new FoSample(false, 140, 150, 650, -700, 60, 3, 140),
+            // Landed, thrust back at idle, then the next takeoff.
+            Ground(20, 20, 3), Ground(10, 90, 3),
         })
             said.AddRange(fo.Step(sample, s));
         Assert.Equal(new[] { "Stabilized", "V1", "Rotate", "Four hundred", "Acceleration altitude", "Flaps up",
-            "Passing 10,000 feet", "Approaching minimums", "Flaps 3", "Minimums" }, said);
+            "Passing 10,000 feet", "Approaching minimums", "Flaps 3", "Minimums", "Stabilized" }, said);
     }
 
     [Fact]
