@@ -659,7 +659,7 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
         lock (gate) snapshot = Snapshot();
         var sign = string.Join("|", snapshot.SessionOpen, snapshot.Epoch, seq, snapshot.Radio, snapshot.Busy, snapshot.PlanLoaded, snapshot.DataMissing,
             string.Join(",", snapshot.Actions.Select(a => a.Id)), snapshot.EmptyReason, snapshot.Cpdlc?.LoggedOn, snapshot.Cpdlc?.Pending?.Text,
-            snapshot.Cpdlc?.OnGround, snapshot.Cpdlc?.LogonStation, snapshot.Chips.Count, snapshot.IsVfr,
+            snapshot.Cpdlc?.OnGround, snapshot.Cpdlc?.LogonStation, string.Join(",", snapshot.Chips), snapshot.IsVfr,
             snapshot.Radio.AutoTune, snapshot.TrafficEnabled, snapshot.TrafficActive, snapshot.TrafficParked);
         lock (gate)
         {

@@ -390,9 +390,12 @@ public class AtcTests
         Assert.Contains("TT501 CVC", AtcComms.Current.Lines[0].Text);
         var squawk = AtcComms.Current.Radio.Squawk;
         Assert.Equal(Tr.F(answer, ("callsign", "JAL123"), ("route", "TT501 CVC"), ("initial", "5000 FT"), ("squawk", squawk)), AtcComms.Current.Lines[1].Text);
-        // A plan file that does not read leaves the route empty.
-        File.WriteAllText(file, "not a plan");
-        if (source == NatcVfrPlanSource.Msfs) scope.Sim.FileEvent("FlightPlanActivated", file);
-        Assert.True(scope.Until(() => { atc.Refresh(); return !AtcComms.Current.Chips.Any(c => c.Title == "Route"); }));
+        // Another route takes the chip's place; a plan file that does not read leaves the route empty.
+        foreach (var (text, route) in new[] { (File.ReadAllText(file).Replace("CVC", "SPK"), "TT501 SPK"), ("not a plan", null) })
+        {
+            File.WriteAllText(file, text);
+            if (source == NatcVfrPlanSource.Msfs) scope.Sim.FileEvent("FlightPlanActivated", file);
+            Assert.True(scope.Until(() => { atc.Refresh(); return AtcComms.Current.Chips.FirstOrDefault(c => c.Title == "Route")?.Info == route; }));
+        }
     }
 }
