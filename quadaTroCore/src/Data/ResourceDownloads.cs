@@ -105,7 +105,8 @@ public sealed class ResourceDownloads : IResourceDownloads
             var installed = Installed();
             installed[item.Id] = item.Version;
             File.WriteAllText(InstalledPath, JsonSerializer.Serialize(installed));
-            item.State = ResourceState.Downloaded;
+            // The data files are read once, on first use (NavData), so a download takes effect after a restart.
+            item.State = ResourceState.PendingRestart;
         }
         catch (Exception)
         {

@@ -86,7 +86,7 @@ public sealed class ServicesTests : IDisposable
 
         License.Set(new LicenseInfo { Kind = LicenseKind.Licensed });
         await resources.DownloadAsync(item.Id);
-        Assert.Equal(ResourceState.Downloaded, item.State);
+        Assert.Equal(ResourceState.PendingRestart, item.State);
         Assert.NotNull(new quadaTro.Core.Nav.NavData(Path.Combine(data, "navdata", "airports.json")).Airport("EDDF"));
     }
 
