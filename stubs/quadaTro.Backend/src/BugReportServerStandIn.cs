@@ -32,10 +32,10 @@ public sealed class BugReportServerStandIn(string folder) : HttpMessageHandler
             parts = null;
         }
         // A name that is not a plain file name (empty, a path, "..") names no file of the report.
-        if (parts == null || parts.Any(p => p.Name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || p.Name.Trim('.').Length == 0))
-            return Answer(request, HttpStatusCode.BadRequest, new JsonObject { ["ok"] = false, ["code"] = "bad_request", ["message"] = "The report could not be read." });
+        if (parts == null || parts.Any(p => !ServerFiles.Plain(p.Name)))
+            return ServerFiles.Answer(request, HttpStatusCode.BadRequest, new JsonObject { ["ok"] = false, ["code"] = "bad_request", ["message"] = "The report could not be read." });
         if (!parts.Any(p => !p.IsFile && p.Name == "description" && Encoding.UTF8.GetString(p.Bytes).Trim().Length > 0))
-            return Answer(request, HttpStatusCode.BadRequest, new JsonObject { ["ok"] = false, ["code"] = "empty_description" });
+            return ServerFiles.Answer(request, HttpStatusCode.BadRequest, new JsonObject { ["ok"] = false, ["code"] = "empty_description" });
 
         var id = DateTime.UtcNow.ToString("yyyyMMdd-HHmmss", System.Globalization.CultureInfo.InvariantCulture) + "-" + Guid.NewGuid().ToString("N").Substring(0, 6);
         var report = Directory.CreateDirectory(Path.Combine(folder, id)).FullName;
@@ -46,12 +46,6 @@ public sealed class BugReportServerStandIn(string folder) : HttpMessageHandler
             for (var n = 2; File.Exists(path); n++) path = Path.Combine(report, n + "-" + file);
             File.WriteAllBytes(path, bytes);
         }
-        return Answer(request, HttpStatusCode.OK, new JsonObject { ["ok"] = true, ["reportId"] = id });
+        return ServerFiles.Answer(request, HttpStatusCode.OK, new JsonObject { ["ok"] = true, ["reportId"] = id });
     }
-
-    private static HttpResponseMessage Answer(HttpRequestMessage request, HttpStatusCode status, JsonObject answer) => new(status)
-    {
-        RequestMessage = request,
-        Content = new StringContent(answer.ToJsonString(), Encoding.UTF8, "application/json"),
-    };
 }

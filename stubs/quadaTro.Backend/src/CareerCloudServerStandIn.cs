@@ -11,7 +11,6 @@
 using System.IO;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -37,21 +36,17 @@ public sealed class CareerCloudServerStandIn(string folder) : HttpMessageHandler
         {
             (status, answer) = Fail(HttpStatusCode.BadRequest, "bad_request", e.Message);
         }
-        return new HttpResponseMessage(status)
-        {
-            RequestMessage = request,
-            Content = new StringContent(answer.ToJsonString(), Encoding.UTF8, "application/json"),
-        };
+        return ServerFiles.Answer(request, status, answer);
     }
 
     private (HttpStatusCode, JsonObject) Answer(string action, JsonObject body)
     {
         var email = ((string?)body["email"] ?? "").Trim().ToLowerInvariant();
-        if (!Plain(email)) return Fail(HttpStatusCode.Unauthorized, "not_signed_in", "No account e-mail.");
+        if (!ServerFiles.Plain(email)) return Fail(HttpStatusCode.Unauthorized, "not_signed_in", "No account e-mail.");
         var account = Path.Combine(folder, email);
         var id = (string?)body["backupId"] ?? "";
         var file = Path.Combine(account, id + ".json");
-        if (action is "restore" or "delete" && (!Plain(id) || !File.Exists(file)))
+        if (action is "restore" or "delete" && (!ServerFiles.Plain(id) || !File.Exists(file)))
             return Fail(HttpStatusCode.NotFound, "not_found", "No backup " + id + ".");
         switch (action)
         {
@@ -105,9 +100,6 @@ public sealed class CareerCloudServerStandIn(string folder) : HttpMessageHandler
             return e;
         })
         .OrderByDescending(e => (long?)e["createdAt"] ?? 0).ToList();
-
-    /// <summary>A name that is a plain file name (no path, no "..").</summary>
-    private static bool Plain(string name) => name.Length > 0 && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && name.Trim('.').Length > 0;
 
     private static (HttpStatusCode, JsonObject) Ok(JsonObject answer)
     {

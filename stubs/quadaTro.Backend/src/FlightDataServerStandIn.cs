@@ -58,7 +58,7 @@ public sealed class FlightDataServerStandIn(string folder) : HttpMessageHandler
     /// <summary>The placed file at these names under the folder; null when one is not a plain file name or no file is there.</summary>
     private string? Placed(params string[] names)
     {
-        if (names.Any(n => n.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || n.Trim('.').Length == 0)) return null;
+        if (!names.All(ServerFiles.Plain)) return null;
         var file = Path.Combine([folder, .. names]);
         return File.Exists(file) ? file : null;
     }

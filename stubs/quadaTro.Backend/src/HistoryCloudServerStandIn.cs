@@ -8,7 +8,6 @@
 using System.IO;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -27,17 +26,17 @@ public sealed class HistoryCloudServerStandIn(string folder) : HttpMessageHandle
         {
             body = null;
         }
-        if (body == null) return Answer(request, HttpStatusCode.BadRequest, new JsonObject { ["ok"] = false, ["code"] = "bad_request", ["message"] = "The request could not be read." });
+        if (body == null) return ServerFiles.Answer(request, HttpStatusCode.BadRequest, new JsonObject { ["ok"] = false, ["code"] = "bad_request", ["message"] = "The request could not be read." });
         var email = Text(body["email"])?.Trim() ?? "";
         // "." or ".." names no account's folder.
-        if (email.Trim('.').Length == 0) return Answer(request, HttpStatusCode.Unauthorized, new JsonObject { ["ok"] = false, ["code"] = "not_signed_in" });
+        if (email.Trim('.').Length == 0) return ServerFiles.Answer(request, HttpStatusCode.Unauthorized, new JsonObject { ["ok"] = false, ["code"] = "not_signed_in" });
         var account = Path.Combine(folder, Uri.EscapeDataString(email));
         var files = Directory.Exists(account) ? Directory.GetFiles(account, "*.json") : [];
         string Id(string file) => Uri.UnescapeDataString(Path.GetFileNameWithoutExtension(file));
         switch (request.RequestUri?.Segments.Last())
         {
             case "status":
-                return Answer(request, HttpStatusCode.OK, new JsonObject
+                return ServerFiles.Answer(request, HttpStatusCode.OK, new JsonObject
                 {
                     ["ok"] = true,
                     ["ids"] = new JsonArray(files.Select(f => (JsonNode?)Id(f)).ToArray()),
@@ -48,29 +47,23 @@ public sealed class HistoryCloudServerStandIn(string folder) : HttpMessageHandle
             case "backup":
                 var records = (body["records"] as JsonArray)?.Select(r => r as JsonObject).Select(r => (Id: Text(r?["id"]) ?? "", Data: Text(r?["data"]))).ToList();
                 if (records == null || records.Any(r => r.Id.Length == 0 || r.Data == null))
-                    return Answer(request, HttpStatusCode.BadRequest, new JsonObject { ["ok"] = false, ["code"] = "bad_request", ["message"] = "The records could not be read." });
+                    return ServerFiles.Answer(request, HttpStatusCode.BadRequest, new JsonObject { ["ok"] = false, ["code"] = "bad_request", ["message"] = "The records could not be read." });
                 Directory.CreateDirectory(account);
                 foreach (var (id, data) in records) File.WriteAllText(Path.Combine(account, Uri.EscapeDataString(id) + ".json"), data);
-                return Answer(request, HttpStatusCode.OK, new JsonObject { ["ok"] = true });
+                return ServerFiles.Answer(request, HttpStatusCode.OK, new JsonObject { ["ok"] = true });
             case "restore":
-                return Answer(request, HttpStatusCode.OK, new JsonObject
+                return ServerFiles.Answer(request, HttpStatusCode.OK, new JsonObject
                 {
                     ["ok"] = true,
                     ["records"] = new JsonArray(files.Select(f => (JsonNode?)new JsonObject { ["id"] = Id(f), ["data"] = File.ReadAllText(f) }).ToArray()),
                 });
             case "deleteAll":
                 if (Directory.Exists(account)) Directory.Delete(account, true);
-                return Answer(request, HttpStatusCode.OK, new JsonObject { ["ok"] = true });
+                return ServerFiles.Answer(request, HttpStatusCode.OK, new JsonObject { ["ok"] = true });
             default:
-                return Answer(request, HttpStatusCode.NotFound, new JsonObject { ["ok"] = false, ["code"] = "not_found" });
+                return ServerFiles.Answer(request, HttpStatusCode.NotFound, new JsonObject { ["ok"] = false, ["code"] = "not_found" });
         }
     }
 
     private static string? Text(JsonNode? node) => node is JsonValue value && value.TryGetValue<string>(out var text) ? text : null;
-
-    private static HttpResponseMessage Answer(HttpRequestMessage request, HttpStatusCode status, JsonObject answer) => new(status)
-    {
-        RequestMessage = request,
-        Content = new StringContent(answer.ToJsonString(), Encoding.UTF8, "application/json"),
-    };
 }
