@@ -653,20 +653,23 @@ public sealed class AtcFunctions : ISimClientSink, IDisposable
             Request("taxi", station);
     }
 
+    /// <summary>
+    /// Publishes the session (unless forced, only when it changed). One lock holds from the snapshot to
+    /// its publishing, so an older snapshot from another thread is not published after a newer one.
+    /// </summary>
     private void Publish(bool force)
     {
-        AtcCommsSnapshot snapshot;
-        lock (gate) snapshot = Snapshot();
-        var sign = string.Join("|", snapshot.SessionOpen, snapshot.Epoch, seq, snapshot.Radio, snapshot.Busy, snapshot.PlanLoaded, snapshot.DataMissing,
-            string.Join(",", snapshot.Actions.Select(a => a.Id)), snapshot.EmptyReason, snapshot.Cpdlc?.LoggedOn, snapshot.Cpdlc?.Pending?.Text,
-            snapshot.Cpdlc?.OnGround, snapshot.Cpdlc?.LogonStation, string.Join(",", snapshot.Chips), snapshot.IsVfr,
-            snapshot.Radio.AutoTune, snapshot.TrafficEnabled, snapshot.TrafficActive, snapshot.TrafficParked);
         lock (gate)
         {
+            var snapshot = Snapshot();
+            var sign = string.Join("|", snapshot.SessionOpen, snapshot.Epoch, seq, snapshot.Radio, snapshot.Busy, snapshot.PlanLoaded, snapshot.DataMissing,
+                string.Join(",", snapshot.Actions.Select(a => a.Id)), snapshot.EmptyReason, snapshot.Cpdlc?.LoggedOn, snapshot.Cpdlc?.Pending?.Text,
+                snapshot.Cpdlc?.OnGround, snapshot.Cpdlc?.LogonStation, string.Join(",", snapshot.Chips), snapshot.IsVfr,
+                snapshot.Radio.AutoTune, snapshot.TrafficEnabled, snapshot.TrafficActive, snapshot.TrafficParked);
             if (!force && sign == signature) return;
             signature = sign;
+            AtcComms.Set(snapshot);
         }
-        AtcComms.Set(snapshot);
     }
 
     private AtcCommsSnapshot Snapshot()
