@@ -224,7 +224,7 @@ public class AtcTests
         Assert.True(scope.Until(() => AtcComms.Current.Lines.Count == 6));
         var code = Convert.ToUInt32(AtcComms.Current.Radio.Squawk, 16);
         Assert.Equal(on, scope.Until(() => scope.Sim.Writes.Any(w => w.Name == "XPNDR_SET" && Convert.ToUInt32(w.Data) == code), on ? 5 : 1));
-        Assert.Equal(on, scope.Sim.Writes.Any(w => w.Kind == "SetData" && w.Values.TryGetValue("L:FSDT_GSX_MENU_CHOICE", out var c) && Convert.ToDouble(c) == 4));
+        Assert.Equal(on, scope.Until(() => scope.Sim.Writes.Any(w => w.Kind == "SetData" && w.Values.TryGetValue("L:FSDT_GSX_MENU_CHOICE", out var c) && Convert.ToDouble(c) == 4), on ? 5 : 1));
         Assert.Equal(on, scope.Sim.Writes.Any(w => w.Kind == "SetData" && w.Values.ContainsKey("L:FSDT_GSX_MENU_OPEN")));
     }
 
