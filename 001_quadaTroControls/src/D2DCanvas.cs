@@ -366,7 +366,7 @@ namespace quadaTro.Controls
                 if (bmp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppPArgb) {
                     // Convert other pixel formats to premultiplied 32bpp ARGB first.
                     converted = new Bitmap(bmp.Width, bmp.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-                    using (var g = Graphics.FromImage(converted)) g.DrawImageUnscaled(bmp, 0, 0);
+                    using (var g = Graphics.FromImage(converted)) g.DrawImage(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
                     bmp = converted;
                 }
                 var data = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly,
