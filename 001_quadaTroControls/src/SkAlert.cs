@@ -81,6 +81,8 @@ namespace quadaTro.Controls
             trailing?.Measure(available);
             var textW = TextWidth(available.Width);
             var h = 10 + TitleHeight;
+            var statusText = status.Resolve();
+            if (statusText.Length > 0) h += MeasureText(statusText, TextFont, textW).Height + 6;
             if (!text.IsEmpty) h += (title.IsEmpty ? 0 : 2) + MeasureText(text.Resolve(), TextFont, textW).Height;
             // At least 32 px tall even when there is no text and no title.
             return new SizeF(available.Width, Math.Max(32, h + 8));
