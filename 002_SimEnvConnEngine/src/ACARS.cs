@@ -373,6 +373,9 @@ namespace SimEnvConnEngine
 
                 catch (ThreadStateException)
                 {
+                    // Let the pending abort run and release the thread.
+                    m_GetterSchema.Resume();
+                    m_GetterSchema = null;
 
                     // The handlers are unhooked and the cinematic link is disposed only on the
                     // ThreadStateException path.
