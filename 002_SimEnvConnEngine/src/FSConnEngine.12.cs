@@ -22,10 +22,10 @@ namespace SimEnvConnEngine
                     i++;
                 }
 
-                if (i < 4)
+                if (i <= 4)
                 {
                     // Pads through index four, so a list of two variables gets three placeholder
-                    // entries for five in total; a list of four or more gets none.
+                    // entries for five in total; a list of five or more gets none.
                     for (; i <= 4; i++)
                     {
                         simConnect.AddToDataDefinition(key, "L:Wings_FoldR", "Percent over 100", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);

@@ -424,7 +424,7 @@ namespace SimEnvConnEngine
             if (verifyfirst3)
             {
                 // The count of custom entries drives the padding below, so this branch always
-                // produces at least four slots.
+                // produces at least five slots, as many as the else branch adds.
                 int added = 0;
                 foreach (KeyValuePair<string, string> kvp in CLVList)
                 {
@@ -433,13 +433,12 @@ namespace SimEnvConnEngine
                     simConnect.AddToDataDefinition(task, kvp.Key, kvp.Value, SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SIMCONNECT_UNUSED);
                     added++;
                 }
-                // The list is padded to four slots so that the fields after it keep fixed offsets.
-                // With one entry in CLVList, three padding entries are added. With an empty list,
-                // four are added. With five or more entries, no padding is added and every later
-                // field moves back by 8 bytes for each entry past four.
-                if (added < 4)
+                // The list is padded to five slots so that the fields after it keep fixed offsets.
+                // With one entry in CLVList, four padding entries are added. With an empty list,
+                // five are added. With five entries, no padding is added.
+                if (added < 5)
                 {
-                    for(; added < 4; added++)
+                    for(; added < 5; added++)
                     {
                         // The padding reuses one variable, so the values in these slots carry no
                         // meaning of their own.
