@@ -260,7 +260,7 @@ namespace SimEnvConnEngine
             {
                 // A radius of 0 with type USER limits the request to the user aircraft. The reply
                 // supplies the init struct, including the aircraft title.
-                simConnect.RequestDataOnSimObjectType(RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoInit,
+                simConnect?.RequestDataOnSimObjectType(RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoInit,
                 RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructInit,
                 0, SIMCONNECT_SIMOBJECT_TYPE.USER);
                 // A fresh camera list replaces any list left over from the previous flight.
@@ -437,7 +437,7 @@ namespace SimEnvConnEngine
             {
                 // The frame count is forwarded only while replay is active and someone listens on
                 // fieldTests.
-                if (fieldTests != null && instantReplayRecordFlightInfoClass.IsInstantReplayModeActive)
+                if (fieldTests != null && instantReplayRecordFlightInfoClass != null && instantReplayRecordFlightInfoClass.IsInstantReplayModeActive)
                 {
                     this.fieldTests(this,
                         new InstantReplayRecordedFrameInfo(e.NumberOfRecordedFrames));
