@@ -692,7 +692,7 @@ namespace SimEnvConnEngine
 								pitch = 0.0,
 								bank = 0.0
 							};
-							flightInfo.heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+							lightInfo.heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
 							Console.WriteLine(lightInfo.heading.ToString());
 							double headingOffset = ((360.0 + bearingToTarget < 270.0) ? ((lightInfo.heading - (360.0 + bearingToTarget)) * -1.0) : (360.0 + bearingToTarget - lightInfo.heading));
 							if (bearingOffset > 0.0)
@@ -702,7 +702,7 @@ namespace SimEnvConnEngine
 							lightInfo.pitch = pitchAngle / 2.0;
 							lightInfo.heading = m_ValSchema.Heading + headingOffset;
 							SIMCONNECT_DATA_CAMERA camera = default(SIMCONNECT_DATA_CAMERA);
-							if (decoratorSchema != (float)lightInfo.pitch && m_FieldSchema != (float)lightInfo.bank && _AuthenticationSchema != (float)lightInfo.heading)
+							if (decoratorSchema != (float)lightInfo.pitch || m_FieldSchema != (float)lightInfo.bank || _AuthenticationSchema != (float)lightInfo.heading)
 							{
 								camera.Pbh.Pitch = (float)lightInfo.pitch;
 								decoratorSchema = camera.Pbh.Pitch;
