@@ -174,7 +174,7 @@ namespace SimEnvConnEngine
                             RecordFlightInfo.RecordFlightInfoStructFBCLight();
                         structBC3.pitch = 0;
                         structBC3.bank = 0;
-                        structBC2.heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
+                        structBC3.heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
                         Console.WriteLine(structBC3.heading.ToString());
                         double heading = 360 + targetBearing < 270 ? ((structBC3.heading - (360 + targetBearing)) * -1) : (360 + targetBearing - structBC3.heading);
                         if (origin > 0)
