@@ -250,9 +250,9 @@ namespace SimEnvConnEngine
                                 bank = 0.0,
                             };
 
-                            // The light struct's heading stays 0 here, so the correction below is
-                            // computed against a heading of 0.
-                            flightInfoStructFBC1.heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                            // The light struct's heading is set to the resting heading here, so the
+                            // correction below is computed against angle + 90.
+                            flightInfoStructFbcLight.heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
                             Console.WriteLine(flightInfoStructFbcLight.heading.ToString());
                             double val2 = 360 + numBearingEnd < 270
                                 ? -(flightInfoStructFbcLight.heading - (360 + numBearingEnd))
@@ -648,7 +648,7 @@ namespace SimEnvConnEngine
                         }
                         num3 = RecordFlightInfo.ToDegrees(num3);
 
-                        if (this.m_ValSchema.Longitude != latitude2 || this.m_ValSchema.Latitude != longitude2)
+                        if (this.m_ValSchema.Longitude != longitude2 || this.m_ValSchema.Latitude != latitude2)
                         {
                             flightInfoStructFbc.altitude = (double)altitude_val;
                             flightInfoStructFbc.latitude = latitude2;
@@ -772,7 +772,7 @@ namespace SimEnvConnEngine
                         num6 = Math.Atan((flightInfoStructFbc.altitude - (double)altitude_val) / num5);
                     }
                     num6 = RecordFlightInfo.ToDegrees(num6);
-                    if (m_ValSchema.Longitude != latitude || m_ValSchema.Latitude != longitude)
+                    if (m_ValSchema.Longitude != longitude || m_ValSchema.Latitude != latitude)
                     {
                         flightInfoStructFbc.altitude = (double)altitude_val;
                         flightInfoStructFbc.latitude = latitude;
