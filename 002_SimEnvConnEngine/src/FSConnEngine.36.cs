@@ -17,7 +17,7 @@ namespace SimEnvConnEngine
 
             // angleOffset above 10000 takes this block, which always returns before the
             // positioning code below. Any other angleOffset falls through to the IDFBC checks.
-            if (!(angleOffset > 10000))
+            if (angleOffset > 10000)
             {
                 // Only IDFBC equal to 99999 does work here. Any other value returns at once with
                 // nothing changed.
@@ -157,7 +157,7 @@ namespace SimEnvConnEngine
 
                         rad4 = RecordFlightInfo.ToDegrees(rad4);
 
-                        if (m_ValSchema.Longitude != latitudeCalc || m_ValSchema.Latitude != longitudeCalc)
+                        if (m_ValSchema.Latitude != latitudeCalc || m_ValSchema.Longitude != longitudeCalc)
                         {
                             requestFBCData.altitude = altitude;
                             requestFBCData.latitude = latitudeCalc;
@@ -389,7 +389,7 @@ namespace SimEnvConnEngine
 
                         rad4 = RecordFlightInfo.ToDegrees(rad4);
 
-                        if (m_ValSchema.Longitude != latitudeCalc || m_ValSchema.Latitude != longitudeCalc)
+                        if (m_ValSchema.Latitude != latitudeCalc || m_ValSchema.Longitude != longitudeCalc)
                         {
                             requestFBCData.altitude = altitude;
                             requestFBCData.latitude = latitudeCalc;
