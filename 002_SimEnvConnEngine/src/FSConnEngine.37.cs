@@ -352,7 +352,7 @@ namespace SimEnvConnEngine
 
                                     Thread.Sleep(10);
 
-                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
+                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
 
                                     SetOperation("PAUSE_OFF", "1", "double");
 
@@ -558,7 +558,7 @@ namespace SimEnvConnEngine
                             // user's aircraft is the one left once the AI object is removed.
                             processorSchema = cameraFCS;
 
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
 
                             simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
