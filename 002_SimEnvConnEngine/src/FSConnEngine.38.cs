@@ -467,8 +467,8 @@ namespace SimEnvConnEngine
 
         public bool StopRecordRecovery()
         {
-            // Every exception is swallowed, so the method returns true even when stopping failed
-            // partway. It returns false only through the early exits.
+            // Every exception is swallowed, and the method then returns false, as it does through
+            // the early exits.
             try
             {
                 if (!isConnectedToSimEngine) return false;
@@ -508,6 +508,7 @@ namespace SimEnvConnEngine
             }
             catch (Exception)
             {
+                return false;
             }
 
             return true;
