@@ -77,7 +77,7 @@ namespace SimEnvConnEngine
 
               // The ACES simulator type takes the plain create call; the other types use the _EX1
               // form, which also takes a livery.
-              if (this.SimVer != SIMCONNECT_SIMULATOR_TYPE.ACES)
+              if (this.SimVer == SIMCONNECT_SIMULATOR_TYPE.ACES)
               {
                 // Only indices 0 to 10 create an aircraft, so at most eleven AI aircraft exist and
                 // any further tracks are ignored.
