@@ -87,7 +87,7 @@ namespace SimEnvConnEngine
                     // zero makes the interval infinite and every later tick returns here. The
                     // outer condition already requires IsFrameAutoMode to be false, so the branch
                     // after the else cannot be reached from this test.
-                    if (ticks <= (_RuleTests + (1000 / (IsFrameAutoMode == false ? registryTests.FrameValue : _PrototypeTests))))
+                    if (ticks >= _RuleTests && ticks <= (_RuleTests + (1000 / (IsFrameAutoMode == false ? registryTests.FrameValue : _PrototypeTests))))
                     {
                         if (IsFrameAutoMode == false)
                             return;
