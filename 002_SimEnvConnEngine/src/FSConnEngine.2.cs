@@ -375,9 +375,9 @@ namespace SimEnvConnEngine
                 simConnect.AddToDataDefinition(config, "GEAR HANDLE POSITION", "Bool", SIMCONNECT_DATATYPE.INT32, 0, SimConnect.SIMCONNECT_UNUSED);
 
                 simConnect.AddToDataDefinition(config, "FUEL TANK CENTER CAPACITY", "Gallons", SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);
-                simConnect.AddToDataDefinition(config, "ROTATION ACCELERATION BODY Z", "Radians per second", SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);
-                simConnect.AddToDataDefinition(config, "ROTATION ACCELERATION BODY X", "Radians per second", SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);
-                simConnect.AddToDataDefinition(config, "ROTATION ACCELERATION BODY Y", "Radians per second", SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);
+                simConnect.AddToDataDefinition(config, "ROTATION ACCELERATION BODY Z", "Radians per second squared", SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);
+                simConnect.AddToDataDefinition(config, "ROTATION ACCELERATION BODY X", "Radians per second squared", SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);
+                simConnect.AddToDataDefinition(config, "ROTATION ACCELERATION BODY Y", "Radians per second squared", SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);
                 // The collective position and the trim values use Percent over 100, so they range
                 // as fractions, with 1.0 meaning the full setting.
                 simConnect.AddToDataDefinition(config, "COLLECTIVE POSITION", "Percent over 100", SIMCONNECT_DATATYPE.FLOAT64, 0, SimConnect.SIMCONNECT_UNUSED);

@@ -305,9 +305,9 @@ namespace SimEnvConnEngine
                 simConnect.AddToDataDefinition(reference, "ROTOR GOV SWITCH POS", "Bool", SIMCONNECT_DATATYPE.INT32, 1f, SimConnect.SIMCONNECT_UNUSED);
 
                 //ROTATION ACCELERATION
-                simConnect.AddToDataDefinition(reference, "ROTATION ACCELERATION BODY Z", "Radians per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
-                simConnect.AddToDataDefinition(reference, "ROTATION ACCELERATION BODY X", "Radians per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
-                simConnect.AddToDataDefinition(reference, "ROTATION ACCELERATION BODY Y", "Radians per second", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+                simConnect.AddToDataDefinition(reference, "ROTATION ACCELERATION BODY Z", "Radians per second squared", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+                simConnect.AddToDataDefinition(reference, "ROTATION ACCELERATION BODY X", "Radians per second squared", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
+                simConnect.AddToDataDefinition(reference, "ROTATION ACCELERATION BODY Y", "Radians per second squared", SIMCONNECT_DATATYPE.FLOAT64, 0f, SimConnect.SIMCONNECT_UNUSED);
 
                 // Binds the struct layout of `T` to the definition ID given by `col`. Received
                 // data is marshalled into `T` field by field in declaration order.

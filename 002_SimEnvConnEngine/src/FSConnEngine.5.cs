@@ -334,10 +334,10 @@ namespace SimEnvConnEngine
             // GEAR HANDLE POSITION is added a second time here and takes another 4-byte slot.
             simConnect.AddToDataDefinition(spec, "GEAR HANDLE POSITION", "Bool", SIMCONNECT_DATATYPE.INT32, 0.0f, SimConnect.SIMCONNECT_UNUSED);
             simConnect.AddToDataDefinition(spec, "FUEL TANK CENTER CAPACITY", "Gallons", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
-            // Rotation acceleration is requested in "Radians per second", as written here.
-            simConnect.AddToDataDefinition(spec, "ROTATION ACCELERATION BODY Z", "Radians per second", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
-            simConnect.AddToDataDefinition(spec, "ROTATION ACCELERATION BODY X", "Radians per second", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
-            simConnect.AddToDataDefinition(spec, "ROTATION ACCELERATION BODY Y", "Radians per second", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
+            // Rotation acceleration is requested in "Radians per second squared".
+            simConnect.AddToDataDefinition(spec, "ROTATION ACCELERATION BODY Z", "Radians per second squared", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
+            simConnect.AddToDataDefinition(spec, "ROTATION ACCELERATION BODY X", "Radians per second squared", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
+            simConnect.AddToDataDefinition(spec, "ROTATION ACCELERATION BODY Y", "Radians per second squared", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
 
             // The ATC identity values are all 256-byte strings with a null unit. These six fields
             // add 1536 bytes to the end of the block.
