@@ -144,8 +144,7 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Only X is sent here. Y, Z and all angles go as 0, so this call resets them in the
-        /// simulator while the stored values stay as they were.
+        /// Sends the full stored position and angles after adding the step to X.
         /// </summary>
         public void SetCPosEX(float item)
         {
@@ -161,8 +160,9 @@ namespace SimEnvConnEngine
                     lock (obC)
                     {
                         simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
-                            0, 0,
-                            0, 0, 0);
+                            (float)recordflightinfoStructureCamera.EyeY, (float)recordflightinfoStructureCamera.EyeZ,
+                            CountMapper((float)recordflightinfoStructureCamera.PitchC), CountMapper((float)recordflightinfoStructureCamera.BankC),
+                            CountMapper((float)recordflightinfoStructureCamera.HDGC));
                     }
                 }
             }
@@ -174,8 +174,7 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Sends X, Y and Z but zero angles, so pitch, bank and heading are reset in the simulator,
-        /// not in the stored camera.
+        /// Sends the full stored position and angles after adding the step to Y.
         /// </summary>
         public void SetCPosEY(float task)
         {
@@ -189,7 +188,8 @@ namespace SimEnvConnEngine
                     {
                         simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
                         (float)recordflightinfoStructureCamera.EyeY, (float)recordflightinfoStructureCamera.EyeZ,
-                        0, 0, 0);
+                        CountMapper((float)recordflightinfoStructureCamera.PitchC), CountMapper((float)recordflightinfoStructureCamera.BankC),
+                        CountMapper((float)recordflightinfoStructureCamera.HDGC));
                     }
                 }
             }
