@@ -64,9 +64,9 @@ namespace SimEnvConnEngine
 					m_ServiceTests = asset.spoilerLevPercent;
 				}
 
-				// This test is true for any title without "flybywire", so the block at 150 can
+				// This test is true for any title without "flybywire" except "777" titles, so the block at 150 can
 				// also run in the same call. Both blocks read and write the same eventTests latch.
-				if (asset.title.ToLowerInvariant().Contains("airbus") || asset.title.ToLowerInvariant().Contains("a310") || asset.title.ToLowerInvariant().Contains("a350") || !asset.title.ToLowerInvariant().Contains("flybywire"))
+				if ((asset.title.ToLowerInvariant().Contains("airbus") || asset.title.ToLowerInvariant().Contains("a310") || asset.title.ToLowerInvariant().Contains("a350") || !asset.title.ToLowerInvariant().Contains("flybywire")) && !asset.title.ToLowerInvariant().Contains("777"))
 				{
 					// The flap detents below are reached by sending FLAPS_UP and then n
 					// FLAPS_INCR, which moves to detent n from fully retracted whatever the
@@ -79,8 +79,9 @@ namespace SimEnvConnEngine
 					}
 					if ((asset.flapsPerc >= 12) && (asset.flapsPerc < 13))
 					{
-						if ((eventTests == 25)||(eventTests == 0))
+						if (eventTests != 12.5)
 						{
+							eventTests = 12.5;
 							SetOperation("FLAPS_UP", "0", "double");
 							SetOperation("FLAPS_INCR", "0", "double");
 						}
@@ -433,8 +434,8 @@ namespace SimEnvConnEngine
 			return TrySetInputEventByName(name, DisableBase(value), out hash);
 		}
 		/// <summary>
-		/// When activating, every engine's method sends ENGINE1_REVERSE_TOGGLE_1. Deactivating
-		/// sends that engine's own toggle event. Toggle events flip state, so repeated calls
+		/// When activating, engine 1 sends ENGINE1_REVERSE_TOGGLE_1 and the other engines send their
+		/// own toggle event. Deactivating sends that engine's own toggle event. Toggle events flip state, so repeated calls
 		/// alternate it.
 		/// </summary>
 		public void SetEngine1Reverse(bool blnActivate)
@@ -452,7 +453,7 @@ namespace SimEnvConnEngine
 		{
 			if (blnActivate)
 			{
-				simConnect.TransmitClientEvent(0, EVENTS.ENGINE1_REVERSE_TOGGLE_1, 0, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(0, EVENTS.ENGINE2_REVERSE_TOGGLE, 0, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 			else
 			{
@@ -464,7 +465,7 @@ namespace SimEnvConnEngine
 		{
 			if (blnActivate)
 			{
-				simConnect.TransmitClientEvent(0, EVENTS.ENGINE1_REVERSE_TOGGLE_1, 0, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(0, EVENTS.ENGINE3_REVERSE_TOGGLE, 0, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 			else
 			{
@@ -475,7 +476,7 @@ namespace SimEnvConnEngine
 		{
 			if (blnActivate)
 			{
-				simConnect.TransmitClientEvent(0, EVENTS.ENGINE1_REVERSE_TOGGLE_1, 0, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(0, EVENTS.ENGINE4_REVERSE_TOGGLE, 0, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 			else
 			{

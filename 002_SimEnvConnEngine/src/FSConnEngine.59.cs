@@ -87,12 +87,13 @@ namespace SimEnvConnEngine
                         eventTests = 0;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                     }
-                    // The 12–13 % band does not write eventTests. It re-sends only while the
-                    // stored band is 0 or 25.
+                    // The 12–13 % band stores 12.5 in eventTests, so it is sent once per change,
+                    // from any other band.
                     if (i.flapsPerc >= 12 && i.flapsPerc < 13)
                     {
-                        if (eventTests == 25.0 || eventTests == 0)
+                        if (eventTests != 12.5)
                         {
+                            eventTests = 12.5;
                             SetOperation("FLAPS_UP", "0", "double", attrlow);
                             SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         }

@@ -86,14 +86,14 @@ namespace SimEnvConnEngine
 				SetOperation("SPOILERS_ARM_ON", "0", "double", IDGHOST);
 				m_ServiceTests = init.spoilerLevPercent;
 			}
-			if (init.title.ToLowerInvariant().Contains("pmdg") || init.title.ToLowerInvariant().Contains("airbus") || init.title.ToLowerInvariant().Contains("a310"))
+			if ((init.title.ToLowerInvariant().Contains("pmdg") || init.title.ToLowerInvariant().Contains("airbus") || init.title.ToLowerInvariant().Contains("a310")) && !init.title.ToLowerInvariant().Contains("777"))
 			{
 				if (init.flapsPerc == 0.0 && eventTests != 0.0)
 				{
 					eventTests = 0.0;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 12.0 && init.flapsPerc < 13.0 && (eventTests == 25.0 || eventTests == 0.0))
+				if (init.flapsPerc >= 12.0 && init.flapsPerc < 13.0 && eventTests != 12.5)
 				{
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
