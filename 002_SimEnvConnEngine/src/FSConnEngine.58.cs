@@ -441,8 +441,8 @@ namespace SimEnvConnEngine
                         {
                             //Spoiler full un-deploy on retraction or a310
                             Console.WriteLine("SpoilerPerc SET " + (-16383d).ToString());
-                            // The log prints -16383, but the transmitted value is 0.
-                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_SPOILER_SET, (uint)0, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            // The log prints -16383, and the same signed value is transmitted through the unsigned parameter.
+                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_SPOILER_SET, unchecked((uint)-16383), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                         }
                         //FBW seems paradoxal, only released upon flaps 50% movement, so putting just a spoiler_off !.event
                         if (value.title.ToLowerInvariant().Contains("a320neo v2"))
