@@ -402,7 +402,7 @@ namespace SimEnvConnEngine
                             Console.WriteLine("SpoilerPerc SET " + Spoilerpercentage.ToString());
                             // A negative value cast to uint carries the signed axis value through
                             // the unsigned event parameter.
-                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_SPOILER_SET, (uint)Math.Truncate(Spoilerpercentage), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(Spoilerpercentage), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                         }
                     }
                     else if (value.spoilerLevPercent > 0 && value.spoilerLevPercent < 50)
@@ -422,7 +422,7 @@ namespace SimEnvConnEngine
                             var Spoilerpercentage = value.spoilerLevPercent * axistospoileradoption - 16383;
 
                             Console.WriteLine("SpoilerPerc SET " + Spoilerpercentage.ToString());
-                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_SPOILER_SET, (uint)Math.Truncate(Spoilerpercentage), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(Spoilerpercentage), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 
                             //resetting spoilers fenix due to its particularity on retraction
                             if (value.title.ToLowerInvariant().Contains("fenix") && value.spoilerLevPercent == 0 && !value.title.ToLowerInvariant().Contains("a320neo v2"))

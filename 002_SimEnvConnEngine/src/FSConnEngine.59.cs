@@ -608,7 +608,7 @@ namespace SimEnvConnEngine
                         // % gives -8208, 50 % gives -33 and 100 % gives 16317.
                         double spoA = asset.spoilerLevPercent * mult - 16383;
                         Console.WriteLine("SpoilerPerc SET " + spoA.ToString());
-                        simConnect.TransmitClientEvent(index_cust, EVENTS.AXIS_SPOILER_SET, (uint)Math.Truncate(spoA),
+                        simConnect.TransmitClientEvent(index_cust, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(spoA),
                                                                     NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                         // This inner check cannot pass here, because the enclosing condition
                         // requires a percent above 0.
@@ -626,7 +626,7 @@ namespace SimEnvConnEngine
                     double mult = 327;
                     double spoA = asset.spoilerLevPercent * mult - 16383;
                     Console.WriteLine("SpoilerPerc SET " + spoA.ToString());
-                    simConnect.TransmitClientEvent(index_cust, EVENTS.AXIS_SPOILER_SET, (uint)Math.Truncate(spoA),
+                    simConnect.TransmitClientEvent(index_cust, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(spoA),
                                                                 NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                 }
             }
