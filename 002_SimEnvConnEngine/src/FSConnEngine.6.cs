@@ -196,7 +196,7 @@ namespace SimEnvConnEngine
                 simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructKDS, "L:IAREPLAY_PRESS_GOSTART", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
                 simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructKDS, "L:IAREPLAY_PRESS_GOEND", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
                 simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructKDS, "L:IAREPLAY_PRESS_BACKW", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
-                simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructKDS, "L_IAREPLAY_PRESS_FORW", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
+                simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructKDS, "L:IAREPLAY_PRESS_FORW", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
                 simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructKDS, "L:IAREPLAY_PRESS_LOADR", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
                 simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructKDS, "L:IAREPLAY_PRESS_STOPRECORD", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
                 simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructKDS, "L:IAREPLAY_PRESS_PLAY", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
@@ -297,7 +297,7 @@ namespace SimEnvConnEngine
                     SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
 
                 // 注册数据结构
-                simConnect.RegisterDataDefineStruct<RecordFlightInfo.RecordFlightInfoStructCameraForFBCEx3>(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3);
+                simConnect.RegisterDataDefineStruct<RecordFlightInfo.RecordFlightInfoStructCameraForFBCEx4>(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx4);
             }
         }
 
@@ -331,9 +331,9 @@ namespace SimEnvConnEngine
         /// </summary>
         public void RegisterDataDefineVarInternalZMSFS<T>(Enum definition, Enum counter, Type third)
         {
-            simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFS, "COCKPIT CAMERA ZOOM", "numbers",
+            simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalZMSFS, "COCKPIT CAMERA ZOOM", "numbers",
                    SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
-            simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFS, "COCKPIT CAMERA ZOOM", "numbers",
+            simConnect.AddToDataDefinition(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalZMSFS, "COCKPIT CAMERA ZOOM", "numbers",
                    SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
             // 注册数据结构
             simConnect.RegisterDataDefineStruct<RecordFlightInfo.RecordFlightInternalZMSFS>(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalZMSFS);
