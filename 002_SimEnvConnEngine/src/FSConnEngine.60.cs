@@ -95,6 +95,7 @@ namespace SimEnvConnEngine
 				}
 				if (init.flapsPerc >= 12.0 && init.flapsPerc < 13.0 && eventTests != 12.5)
 				{
+					eventTests = 12.5;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
@@ -480,13 +481,13 @@ namespace SimEnvConnEngine
 			}
 			if (ident.spoilerLevPercent >= 50.0)
 			{
-				// This branch is taken for 50% and above, so num2 is zero or positive here.
+				// This branch is taken for 50% and above, where num2 is still negative up to 50.1%.
 				double num = 327.0;
 				// Spoiler percent is mapped linearly onto the axis range around zero. 0% gives
-				// -16383, 50% gives 0 and 100% gives 16317.
+				// -16383, 50% gives -33 and 100% gives 16317.
 				double num2 = ident.spoilerLevPercent * num - 16383.0;
 				Console.WriteLine("SpoilerPerc SET " + num2);
-				simConnect.TransmitClientEvent(IDGHOST, EVENTS.AXIS_SPOILER_SET, (uint)Math.Truncate(num2), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(IDGHOST, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(num2), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 			else if (ident.spoilerLevPercent > 0.0 && ident.spoilerLevPercent < 50.0)
 			{
@@ -495,7 +496,7 @@ namespace SimEnvConnEngine
 				double num3 = 327.0;
 				double num4 = ident.spoilerLevPercent * num3 - 16383.0;
 				Console.WriteLine("SpoilerPerc SET " + num4);
-				simConnect.TransmitClientEvent(IDGHOST, EVENTS.AXIS_SPOILER_SET, (uint)Math.Truncate(num4), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(IDGHOST, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(num4), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 		}
 
