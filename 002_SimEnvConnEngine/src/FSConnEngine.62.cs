@@ -330,7 +330,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                 if (registryTests != null || ((registryTests == null) && (codeTests != null)))
                 {
                     // In AI playback, each reply either stops the request or advances the mapper.
-                    if (PlayAI == true && codeTests != null)
+                    if (PlayAI == true && codeTests != null && registryTests != null)
                     {
                         if (registryTests.IsPlaying == false)
                         {
