@@ -621,9 +621,15 @@ namespace SimEnvConnEngine
                                 // Reads each track's first item, index 0, so the AI aircraft
                                 // spawns at the track's starting position, pitch, bank and
                                 // heading.
-                                var RecordFlightInfoStruct =
-                                    (RecordFlightInfo.RecordFlightInfoStruct)TP.GetItemToPlay(out resultMapper, 0, out _, 60)
-                                        .Value;
+                                var firstItem = TP.GetItemToPlay(out resultMapper, 0, out _, 60).Value;
+                                // A track with no first frame is skipped and no aircraft is
+                                // created for it; its index slot is still used up.
+                                if (firstItem == null)
+                                {
+                                    i++;
+                                    continue;
+                                }
+                                var RecordFlightInfoStruct = (RecordFlightInfo.RecordFlightInfoStruct)firstItem;
 
                                 var initpos = new SIMCONNECT_DATA_INITPOSITION();
                                 initpos.Altitude = RecordFlightInfoStruct.altitude;

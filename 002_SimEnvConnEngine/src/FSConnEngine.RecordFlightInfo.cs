@@ -491,12 +491,14 @@ namespace SimEnvConnEngine
                             int indexOf_ = -1;
                             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> definition = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
 
-                            // A missing first frame for any recording stops all creation, and
-                            // bAIIsCreated stays false, so creation is tried again on the next
-                            // call.
+                            // A recording with no first frame is skipped and no aircraft is
+                            // created for it; its index slot is still used up.
                             DictionaryEntry myEntry = registration.GetItemToPlay(out indexOf_, 0, out definition, 60);
                             if (myEntry.Value == null)
-                                return;
+                            {
+                                index += 1;
+                                continue;
+                            }
 
                             RecordFlightInfo.RecordFlightInfoStruct recordedFrame = ((RecordFlightInfo.RecordFlightInfoStruct)myEntry.Value);
 
