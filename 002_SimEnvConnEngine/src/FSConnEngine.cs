@@ -34,11 +34,11 @@ namespace SimEnvConnEngine
 							indexesToDeleteOA.Add(k);
 						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
 							indexesToDeleteLG.Add(k);
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
-							found = false;
-						else
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key != RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
 							found = true;
 					}
+					if (kv.Key == DateTime.MaxValue && registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString() && dynamicAltitude != 0)
+						indexesToDeleteOA.Add(k);
 					k++;
 				}
 				if (!found)
@@ -114,9 +114,7 @@ namespace SimEnvConnEngine
 							this.m_WrapperSchema = -1;
 							indexesToDeleteLG.Add(k);
 						}
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
-							removed = false;
-						else
+						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key != RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
 							removed = true;
 					}
 					if (kv.Key == DateTime.MaxValue)
@@ -156,6 +154,12 @@ namespace SimEnvConnEngine
 							if (registryTests.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
 								tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
 						}
+						string eventKey = registryTests.OptionalFrameAttachedEvents[i].Value.Key;
+						if (eventKey != RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString()
+							&& eventKey != RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString()
+							&& eventKey != RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString()
+							&& eventKey != RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
+							tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
 						i++;
 					}
 					registryTests.OptionalFrameAttachedEvents = tempKvList;
