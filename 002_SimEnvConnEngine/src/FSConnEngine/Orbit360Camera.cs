@@ -2213,7 +2213,7 @@ namespace SimEnvConnEngine
                            dt => { wingSweep.Update(dt); }));
                     }
 
-                    if (id.Contains("Semi Behind->Front"))
+                    if (id.Contains("Semi Behind->Front") && !id.Contains("Semi Behind->Front Far"))
                     {
                         shots.Add(new Orbit360Camera.TimedShot("Semi Behind->Front", semiBehindToFront.DurationSec,
                           () => { semiBehindToFront.Start(); },
@@ -2234,7 +2234,7 @@ namespace SimEnvConnEngine
                            dt => { frontToBehindFar.Update(dt); }));
                     }
 
-                    if (id.Contains("Front->Behind"))
+                    if (id.Contains("Front->Behind") && !id.Contains("Front->Behind Far"))
                     {
                         shots.Add(new Orbit360Camera.TimedShot("Front->Behind", frontToBehind.DurationSec,
                            () => { frontToBehind.Start(); },
