@@ -58,10 +58,9 @@ namespace SimEnvConnEngine
                 this.bridgeSchema = 0d;
             }
 
-            // In normal replay a frame with no title inherits the title of the current user
-            // aircraft. The title is then lowercased and tested below, so if it is still null
-            // there, including during instant replay, ToLower throws a NullReferenceException.
-            if(!IsInstantReplayModeActive && recordFlightInfo.title == null) recordFlightInfo.title = ActualPlaneRecordFlightInfoStructInit.title; // Récupération du titre de l'avion pour les calculs
+            // A frame with no title inherits the title of the current user aircraft, in normal
+            // and in instant replay.
+            if(recordFlightInfo.title == null) recordFlightInfo.title = ActualPlaneRecordFlightInfoStructInit.title; // Récupération du titre de l'avion pour les calculs
 
             // Title matching is a plain substring test, so any title that merely contains "h1",
             // "hx", "bell" or "cabri" gets the rotor events. For example, a title containing
