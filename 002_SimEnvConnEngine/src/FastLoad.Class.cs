@@ -88,10 +88,9 @@ namespace SimEnvConnEngine {
             for (int step = 1; step <= framecount; step++)
             {
                 double tt = (double)step / framecount;
-                // Timestamps are spaced by targettimeSlice rather than by totalMs / framecount.
-                // For example, a slice of 20 and 3 frames gives offsets of +20, +40 and +60 ms,
-                // whatever the gap is.
-                DateTime timeA = timeStart.AddMilliseconds(step * targettimeSlice);
+                // Timestamps are spaced by the gap divided by framecount, so they stay inside the
+                // gap. For example, a 90 ms gap and 3 frames give offsets of +30, +60 and +90 ms.
+                DateTime timeA = timeStart.AddTicks((timeEnd - timeStart).Ticks * step / framecount);
                 // Hashtable.Add throws on a duplicate key, so any time that already holds a
                 // recorded or generated frame is kept and skipped.
                 if (hashClone.ContainsKey(timeA)) continue;
@@ -306,7 +305,7 @@ namespace SimEnvConnEngine {
                 for (int i = 1; i < framecount; i++)
                 {
                     double ratio = i * delta;
-                    DateTime interTime = timeStart.AddMilliseconds(i * targettimeSlice);
+                    DateTime interTime = timeStart.AddMilliseconds(ratio * totalMs);
                     // An existing key is skipped so that Hashtable.Add does not throw on a
                     // duplicate.
                     if (hashClone.ContainsKey(interTime)) continue;
@@ -395,7 +394,7 @@ namespace SimEnvConnEngine {
             }
         /// <summary>
         /// Earlier variant of the gap filler. Position is passed through Lerp2, speeds are rejected
-        /// rather than capped, and the engine-speed, wing and throttle fields are not set.
+        /// rather than capped.
         /// </summary>
         public bool AMPEx3(System.Collections.DictionaryEntry a1, System.Collections.DictionaryEntry b1, Hashtable hashClone, double iresample, double targetFrameRateValue, double targettimeSlice, bool isNormalS, string FCRType)
             {
@@ -439,9 +438,8 @@ namespace SimEnvConnEngine {
                 for (int i = 1; i < framecount; i++)
                 {
                     double ratio = i * delta;
-                    // Time offsets step by targettimeSlice rather than by the gap divided by the
-                    // count.
-                    DateTime interTime = timeStart.AddMilliseconds(i * targettimeSlice);
+                    // Time offsets step by the gap divided by the count, as the values do.
+                    DateTime interTime = timeStart.AddMilliseconds(ratio * totalMs);
                     if (hashClone.ContainsKey(interTime)) continue;
 
                     // Smoothing factor，数值越小越平滑，可调优
@@ -496,6 +494,27 @@ namespace SimEnvConnEngine {
                         accelerationWorldX = Lerp(p1.accelerationWorldX, p2.accelerationWorldX, ratio),
                         accelerationWorldY = Lerp(p1.accelerationWorldY, p2.accelerationWorldY, ratio),
                         accelerationWorldZ = Lerp(p1.accelerationWorldZ, p2.accelerationWorldZ, ratio),
+                        eng1TurbEngN2 = Lerp(p1.eng1TurbEngN2, p2.eng1TurbEngN2, ratio),
+                        eng2TurbEngN2 = Lerp(p1.eng2TurbEngN2, p2.eng2TurbEngN2, ratio),
+                        eng3TurbEngN2 = Lerp(p1.eng3TurbEngN2, p2.eng3TurbEngN2, ratio),
+                        eng4TurbEngN2 = Lerp(p1.eng4TurbEngN2, p2.eng4TurbEngN2, ratio),
+                        eng1TurbEngN1 = Lerp(p1.eng1TurbEngN1, p2.eng1TurbEngN1, ratio),
+                        eng2TurbEngN1 = Lerp(p1.eng2TurbEngN1, p2.eng2TurbEngN1, ratio),
+                        eng3TurbEngN1 = Lerp(p1.eng3TurbEngN1, p2.eng3TurbEngN1, ratio),
+                        eng4TurbEngN1 = Lerp(p1.eng4TurbEngN1, p2.eng4TurbEngN1, ratio),
+                        wingflex1 = Lerp(p1.wingflex1, p2.wingflex1, ratio),
+                        wingflex2 = Lerp(p1.wingflex2, p2.wingflex2, ratio),
+                        throttleLevPos1 = Lerp(p1.throttleLevPos1, p2.throttleLevPos1, ratio),
+                        throttleLevPos2 = Lerp(p1.throttleLevPos2, p2.throttleLevPos2, ratio),
+                        throttleLevPos3 = Lerp(p1.throttleLevPos3, p2.throttleLevPos3, ratio),
+                        throttleLevPos4 = Lerp(p1.throttleLevPos4, p2.throttleLevPos4, ratio),
+                        rotVelBodyZ = Lerp(p1.rotVelBodyZ, p2.rotVelBodyZ, ratio),
+                        rotVelBodyX = Lerp(p1.rotVelBodyX, p2.rotVelBodyX, ratio),
+                        rotVelBodyY = Lerp(p1.rotVelBodyY, p2.rotVelBodyY, ratio),
+                        deltaheading = Lerp(p1.deltaheading, p2.deltaheading, ratio),
+                        rotAccBodyZ = Lerp(p1.rotAccBodyZ, p2.rotAccBodyZ, ratio),
+                        rotAccBodyX = Lerp(p1.rotAccBodyX, p2.rotAccBodyX, ratio),
+                        rotAccBodyY = Lerp(p1.rotAccBodyY, p2.rotAccBodyY, ratio),
                     };
                     // Frames are added only at times not already present. The ContainsKey check
                     // above is what keeps Add from throwing.
