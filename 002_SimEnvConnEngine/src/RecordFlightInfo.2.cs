@@ -286,17 +286,15 @@ namespace SimEnvConnEngine
                     // Match is on the exact DateTime, milliseconds included.
                     if ((DateTime)dEntry.Key == aTimeToStartPlay)
                     {
+                        dEntryToRemove = dEntry;
                         break;
                     }
                     else
                     {
                         iCount++;
-                        // Tracks the entry just before the matching one; if no entry matches, the
-                        // last entry in the list is returned.
-                        dEntryToRemove = dEntry;
                     }
                 }
-                // A match on the very first entry, or no earlier entry, leaves this empty and
+                // No matching entry leaves this empty and
                 // stops playback.
                 if (dEntryToRemove.Value == null)
                 {
@@ -704,11 +702,10 @@ namespace SimEnvConnEngine
         {
             desired = ToRad(desired);
             current = ToRad(current);
-            var fp = Math.Atan(1);
-            double phi = (desired - current)
-                    + (8 * Math.Atan(1) % 2
-                    * Math.Atan(1));
-            phi = phi <= fp ? phi : phi - (2 * Math.Atan(1));
+            var fp = 4 * Math.Atan(1);
+            double phi = ((desired - current) % (2 * fp)
+                    + (2 * fp)) % (2 * fp);
+            phi = phi <= fp ? phi : phi - (2 * fp);
             return ToDegrees(phi);
 
         }
