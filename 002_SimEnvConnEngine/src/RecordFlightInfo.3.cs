@@ -142,7 +142,7 @@ namespace SimEnvConnEngine
                     // reached. A step is added normally unless this stamp is at or past b1 and the
                     // latitude or longitude test also holds.
                     var tempCheck = ((DateTime)a1.Key).AddMilliseconds(targettimeSlice);
-                    if (!(tempCheck >= endTimeS && (((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).latitude >= ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).latitude - (((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).latitude +( addedSlice * latToAdd)) || ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).longitude >= ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).longitude - (((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).longitude + ( addedSlice * lonToAdd)))))
+                    if (!(tempCheck >= endTimeS && (Math.Abs(((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).latitude) >= Math.Abs(((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).latitude - (((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).latitude +( addedSlice * latToAdd))) || Math.Abs(((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).longitude) >= Math.Abs(((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).longitude - (((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).longitude + ( addedSlice * lonToAdd))))))
                     {
                         // A normal step clears the resume point, so a later call does not rewind
                         // to a stamp from before this one.
