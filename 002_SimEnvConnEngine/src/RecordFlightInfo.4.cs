@@ -52,8 +52,8 @@ namespace SimEnvConnEngine
 
             for (int i = 1; i <= sampleCount; i++)
             {
-                // t is the fraction of the A to B segment, while dtNew advances by whole slices.
-                // With iReSample set, the two are independent.
+                // t is the fraction of the A to B segment. It is recomputed from dtNew below, so
+                // the interpolated values match the stored time.
                 double t = i * step;
                 DateTime dtNew;
 
@@ -88,6 +88,7 @@ namespace SimEnvConnEngine
                 // gives i = 10 and dtA + 1000 = dtB. It is skipped so the real sample at B is
                 // kept, and existing keys are never overwritten.
                 if (dtNew >= dtB || hashClone.ContainsKey(dtNew)) continue;
+                t = (dtNew - dtA).TotalMilliseconds / totalMs;
 
                 RecordFlightInfoStruct s = new RecordFlightInfoStruct();
 
@@ -337,6 +338,7 @@ namespace SimEnvConnEngine
                 }
 
                 if (dtNew >= dtB || hashClone.ContainsKey(dtNew)) continue;
+                t = (dtNew - dtA).TotalMilliseconds / totalMs;
 
                 RecordFlightInfoStruct s = new RecordFlightInfoStruct();
 
@@ -553,6 +555,7 @@ namespace SimEnvConnEngine
                 }
 
                 if (dtNew >= dtB || hashClone.ContainsKey(dtNew)) continue;
+                t = (dtNew - dtA).TotalMilliseconds / totalMs;
 
                 RecordFlightInfoStruct s = new RecordFlightInfoStruct();
 
@@ -600,14 +603,16 @@ namespace SimEnvConnEngine
                     double lngcheck = Math.Abs(s.longitude- lastData.longitude);
 
                     // When the new point barely differs from the last stored one in position and
-                    // altitude, its time is moved to one slice after that sample. This bypasses
-                    // the dtB and ContainsKey checks made earlier.
+                    // altitude, its time is moved to one slice after that sample. The moved time
+                    // is checked against dtB and existing keys again before storing.
                     if (alcheck < 0.01 && latcheck < 0.00001 && lngcheck < 0.00001)
                     {                        
                         dtNew = lastTime.AddMilliseconds(targettimeSlice);
                     }
 
                 }
+
+                if (dtNew >= dtB || hashClone.ContainsKey(dtNew)) continue;
 
                 hashClone[dtNew] = s;
             }
