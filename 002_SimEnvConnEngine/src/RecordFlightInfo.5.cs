@@ -124,6 +124,7 @@ namespace SimEnvConnEngine
                 // An existing key, recorded or earlier interpolated, wins over a new sample in
                 // this method.
                 if (hashClone.ContainsKey(t6)) continue;
+                t = (t6 - start).TotalMilliseconds / totalMs;
                 var interp = new RecordFlightInfoStruct();
                 if (useCatmull)
                 {
@@ -281,10 +282,9 @@ namespace SimEnvConnEngine
             for (int j = 1; j < addedSamples; j++)
             {
                 double t = j * denom;
-                // The timestamp advances by the slice while the fraction advances by
-                // 1/addedSamples. The two line up only when addedSamples equals the span divided
-                // by the slice.
-                DateTime t6 = start.AddMilliseconds(j * targettimeSlice);
+                // The timestamp is placed at the same fraction of the span as the blend, so it
+                // stays strictly between the two endpoints.
+                DateTime t6 = start.AddMilliseconds(t * totalMs);
                 var interp = new RecordFlightInfoStruct();
 
                 // Check if we have the outer points (v0 and v3) to make Catmull smooth
@@ -489,7 +489,7 @@ namespace SimEnvConnEngine
             for (int j = 1; j < addedSamples; j++)
             {
                 double t = j * denom;
-                DateTime t6 = start.AddMilliseconds(j * targettimeSlice);
+                DateTime t6 = start.AddMilliseconds(t * totalMs);
 
                 var interp = new RecordFlightInfoStruct();
 
