@@ -53,9 +53,9 @@ namespace SimEnvConnEngine
             for (int i = 1; i < num7; i++)
             {
                 double u = i * step;
-                // Each timestamp is a whole multiple of targettimeSlice after a1, not a fraction
-                // of the span. It matches u only when num7 times the slice equals the span.
-                DateTime targetTime = time2.AddMilliseconds(i * targettimeSlice);
+                // Each timestamp is the fraction u of the span after a1, so it matches the
+                // interpolated values and stays strictly between a1 and b1.
+                DateTime targetTime = time2.AddTicks((long)(u * (time3 - time2).Ticks));
 
                 RecordFlightInfoStruct synthetic = new RecordFlightInfoStruct
                 {
