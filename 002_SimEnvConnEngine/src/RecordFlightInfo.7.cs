@@ -134,19 +134,19 @@ namespace SimEnvConnEngine
             double eng3N2CorrectDiff = ((RecordFlightInfoStruct)b1.Value).eng3N2Correct - ((RecordFlightInfoStruct)a1.Value).eng3N2Correct;
             double eng4N2CorrectDiff = ((RecordFlightInfoStruct)b1.Value).eng4N2Correct - ((RecordFlightInfoStruct)a1.Value).eng4N2Correct;
 
-            // These four differences subtract a1's N2Correct value, not a1's TurbEngN2 value,
-            // while the later additions start from a1's TurbEngN2 value.
-            double eng1TurbEngN2Diff = ((RecordFlightInfoStruct)b1.Value).eng1TurbEngN2 - ((RecordFlightInfoStruct)a1.Value).eng1N2Correct;
-            double eng2TurbEngN2Diff = ((RecordFlightInfoStruct)b1.Value).eng2TurbEngN2 - ((RecordFlightInfoStruct)a1.Value).eng2N2Correct;
-            double eng3TurbEngN2Diff = ((RecordFlightInfoStruct)b1.Value).eng3TurbEngN2 - ((RecordFlightInfoStruct)a1.Value).eng3N2Correct;
-            double eng4TurbEngN2Diff = ((RecordFlightInfoStruct)b1.Value).eng4TurbEngN2 - ((RecordFlightInfoStruct)a1.Value).eng4N2Correct;
+            // These four differences subtract a1's TurbEngN2 value, matching the later additions
+            // that start from a1's TurbEngN2 value.
+            double eng1TurbEngN2Diff = ((RecordFlightInfoStruct)b1.Value).eng1TurbEngN2 - ((RecordFlightInfoStruct)a1.Value).eng1TurbEngN2;
+            double eng2TurbEngN2Diff = ((RecordFlightInfoStruct)b1.Value).eng2TurbEngN2 - ((RecordFlightInfoStruct)a1.Value).eng2TurbEngN2;
+            double eng3TurbEngN2Diff = ((RecordFlightInfoStruct)b1.Value).eng3TurbEngN2 - ((RecordFlightInfoStruct)a1.Value).eng3TurbEngN2;
+            double eng4TurbEngN2Diff = ((RecordFlightInfoStruct)b1.Value).eng4TurbEngN2 - ((RecordFlightInfoStruct)a1.Value).eng4TurbEngN2;
 
-            // These four differences subtract a1's N1Correct value, in the same way as the N2
+            // These four differences subtract a1's TurbEngN1 value, in the same way as the N2
             // differences above.
-            double eng1TurbEngN1Diff = ((RecordFlightInfoStruct)b1.Value).eng1TurbEngN1 - ((RecordFlightInfoStruct)a1.Value).eng1N1Correct;
-            double eng2TurbEngN1Diff = ((RecordFlightInfoStruct)b1.Value).eng2TurbEngN1 - ((RecordFlightInfoStruct)a1.Value).eng2N1Correct;
-            double eng3TurbEngN1Diff = ((RecordFlightInfoStruct)b1.Value).eng3TurbEngN1 - ((RecordFlightInfoStruct)a1.Value).eng3N1Correct;
-            double eng4TurbEngN1Diff = ((RecordFlightInfoStruct)b1.Value).eng4TurbEngN1 - ((RecordFlightInfoStruct)a1.Value).eng4N1Correct;
+            double eng1TurbEngN1Diff = ((RecordFlightInfoStruct)b1.Value).eng1TurbEngN1 - ((RecordFlightInfoStruct)a1.Value).eng1TurbEngN1;
+            double eng2TurbEngN1Diff = ((RecordFlightInfoStruct)b1.Value).eng2TurbEngN1 - ((RecordFlightInfoStruct)a1.Value).eng2TurbEngN1;
+            double eng3TurbEngN1Diff = ((RecordFlightInfoStruct)b1.Value).eng3TurbEngN1 - ((RecordFlightInfoStruct)a1.Value).eng3TurbEngN1;
+            double eng4TurbEngN1Diff = ((RecordFlightInfoStruct)b1.Value).eng4TurbEngN1 - ((RecordFlightInfoStruct)a1.Value).eng4TurbEngN1;
 
             double i_increments;
             // The default step fraction is one frame at the target rate. The loop replaces it
@@ -186,10 +186,10 @@ namespace SimEnvConnEngine
                 // The next step would land on or past the end sample. This branch writes that step
                 // under its own time key and removes the end sample's key from the table.
                 if (to >= endOfTimeSlice)
-                {   double latdiff1 = ((RecordFlightInfoStruct)a1.Value).latitude;
+                {   double latdiff1 = Math.Abs(((RecordFlightInfoStruct)a1.Value).latitude);
                     double latdiff2 = ((RecordFlightInfoStruct)b1.Value).latitude - (((RecordFlightInfoStruct)a1.Value).latitude + (i_increments * latdiff));
 
-                    double londiff1 = ((RecordFlightInfoStruct)a1.Value).longitude;
+                    double londiff1 = Math.Abs(((RecordFlightInfoStruct)a1.Value).longitude);
                     double londiff2 = ((RecordFlightInfoStruct)b1.Value).longitude - (((RecordFlightInfoStruct)a1.Value).longitude + (i_increments * londiff));
                     if (latdiff1 >= latdiff2 ||
                         londiff1 >= londiff2)
