@@ -27,8 +27,8 @@ namespace SimEnvConnEngine
 
                 // Every delta below is taken once, from the original a1 and b1, before the loop
                 // moves a1. Each pass therefore adds the same fixed increment, and the samples
-                // stay evenly spaced. For example, a latitude change of 0.002 gives 0.0001 per
-                // step.
+                // stay evenly spaced. For example, with nineteen added samples, a latitude change
+                // of 0.002 gives 0.0001 per step.
                 var latAcceleration = ((RecordFlightInfoStruct)b1.Value).latitude - ((RecordFlightInfoStruct)a1.Value).latitude;
                 var lonAcceleration = ((RecordFlightInfoStruct)b1.Value).longitude - ((RecordFlightInfoStruct)a1.Value).longitude;
 
@@ -89,10 +89,9 @@ namespace SimEnvConnEngine
 
 
                 var deltaflapsPerc = (((RecordFlightInfoStruct)b1.Value).flapsPerc - ((RecordFlightInfoStruct)a1.Value).flapsPerc);
-                // This is the share of each delta added per step. At 0.05, twenty steps cover the
-                // whole a1-to-b1 difference. A larger addedSamples carries the values past b1,
-                // because the increment never shrinks.
-                double stepFraction = 0.05;
+                // This is the share of each delta added per step. The requested samples split the
+                // a1-to-b1 difference into equal parts, so the last one stays short of b1.
+                double stepFraction = 1.0 / (Math.Round(addedSamples, MidpointRounding.AwayFromZero) + 1);
 
                 // addedSamples is rounded half away from zero, so 2.5 gives three samples and 2.4
                 // gives two. A value of zero or below gives none and still returns true.
@@ -106,7 +105,7 @@ namespace SimEnvConnEngine
                     double slongitude = ((RecordFlightInfoStruct)a1.Value).longitude + stepFraction * lonAcceleration;
                     // Timestamps advance by the same share of the gap. Two samples landing on the
                     // same instant collapse into one table entry.
-                    DateTime sTimeStamp = ((DateTime)a1.Key).AddMilliseconds(stepFraction * deltaTime.Milliseconds);
+                    DateTime sTimeStamp = ((DateTime)a1.Key).AddMilliseconds(stepFraction * deltaTime.TotalMilliseconds);
                     double saltitude = ((RecordFlightInfoStruct)a1.Value).altitude + stepFraction * deltaal;
                     double sgroundAltitude = ((RecordFlightInfoStruct)a1.Value).groundAltitude + stepFraction * deltagrndal;
                     double spitch = ((RecordFlightInfoStruct)a1.Value).pitch + stepFraction * deltapitch;
