@@ -532,12 +532,12 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Pitch in degrees from horizontal distance and climb, both in the same unit. For example,
         /// 100 m ahead and 10 m up gives about 5.71. With zero distance the result is ±90, and it
-        /// is -90 when the climb is also zero.
+        /// is 0 when the climb is also zero.
         /// </summary>
         private double approximatePitch(double distance, double dalt)
         {
             return (distance > 0 ? Math.Atan(dalt / distance) :
-                dalt > 0 ? Math.PI * 0.5 : -Math.PI * 0.5) * 180 / Math.PI;
+                dalt > 0 ? Math.PI * 0.5 : dalt < 0 ? -Math.PI * 0.5 : 0) * 180 / Math.PI;
         }
 
         /// <summary>
@@ -603,7 +603,7 @@ namespace SimEnvConnEngine
                 {
                     num3 = 0;
                     // Scans from the start of the stack for the first entry at least one second
-                    // after pair. num3 ends as the count of entries passed before it, which serves
+                    // after pair. num3 ends as the count of entries from pair up to it, which serves
                     // as the local frames per second.
                     foreach (DictionaryEntry de in tableFlightInfoInterpolate)
                     {
@@ -622,7 +622,7 @@ namespace SimEnvConnEngine
                             break;
                         }
 
-                        num3++;
+                        if ((DateTime)de.Key >= (DateTime)pair.Key) num3++;
                     }
 
                     // Integer division: 1000 / num3 is whole milliseconds per recorded frame.
@@ -638,13 +638,15 @@ namespace SimEnvConnEngine
                     var de = (DictionaryEntry)tempStack.GetValue(num2);
                     if (de.Key == null)
                         break;
-                    // Interpolation only happens while the next entry is still more than one
-                    // second before the reference item. Once it reaches that point, the reference
-                    // is cleared so the next pass measures a fresh second.
-                    if (!(((DateTime)de.Key).AddSeconds(1) >= (DateTime)oneSecondAfterItem.Key))
+                    // Interpolation only happens while the next entry has not passed the reference
+                    // item. Once it reaches that point, the reference is cleared so the next pass
+                    // measures a fresh second.
+                    if (oneSecondAfterItem.Key != null && (DateTime)de.Key <= (DateTime)oneSecondAfterItem.Key)
                     {
                         state = AMP(pair, de, dtemp, value_Ip, frameValue2, oneSecondAfterItem, latDelta, lonDelta,
                             dateTimeDelta, gDelta, alDelta);
+                        if ((DateTime)de.Key == (DateTime)oneSecondAfterItem.Key)
+                            oneSecondAfterItem = new DictionaryEntry(null, null);
                     }
                     else
                     {
@@ -660,9 +662,11 @@ namespace SimEnvConnEngine
 
             sortedHash = new SortedList(dtemp, reverseComparer);
 
-
+            tableFlightInfoClone = new Stack(sortedHash);
+            tableFlightInfoClonePerf = new ArrayList(tableFlightInfoClone.ToArray());
             tableFlightInitCount = dtemp.Count;
             tableFlightInfoClonePerf.ToArray();
+            flightinfoHash.tableFlightInfo._hashTable = dtemp;
             return true;
         }
 
