@@ -370,20 +370,17 @@ namespace SimEnvConnEngine
 			// on every pass.
 			Array tableFlightInfoClonePerf_arr = tableFlightInfoClonePerf.ToArray();
 
-			// Count is read again on every pass while the list shrinks, so the loop stops after
-			// about half the list. For example, a list of 10 entries stops after 5 removals, when
-			// i_2 = 5 and Count = 5.
-			for (int i_2 = 0; i_2 < tableFlightInfoClonePerf.Count; i_2++)
+			// The bound comes from the snapshot, so every entry is visited while the list shrinks.
+			for (int i_2 = 0; i_2 < tableFlightInfoClonePerf_arr.Length; i_2++)
 			{
 				i++;
 				tableFlightInfoClonePerf.RemoveAt(0);
 				if (i == addedSamples)
 				{
 
-					// i is reset to zero after each match, so the snapshot is read at index
-					// addedSamples each time. Array.GetValue throws IndexOutOfRangeException if
-					// that index is past the end.
-					DictionaryEntry n1 = (DictionaryEntry)tableFlightInfoClonePerf_arr.GetValue(i);
+					// i is reset to zero after each match, and the snapshot is read at the current
+					// position i_2.
+					DictionaryEntry n1 = (DictionaryEntry)tableFlightInfoClonePerf_arr.GetValue(i_2);
 
 					// A DictionaryEntry with a null Key stops the thinning early.
 					if (n1.Key == null)
