@@ -164,15 +164,15 @@ namespace SimEnvConnEngine
                 this.GoToStartKey = second[18];
                 this.GoToEndKey = second[19];
                 this.m_ExceptionInfo = second[20];
-                // Only lists longer than 21 entries reach this block. Here the indices are read
-                // again for the second set of fields.
+                // Only lists longer than 21 entries reach this block. Here entries 21 onward
+                // fill the second set of fields.
                 if (second.Count > 21)
                 {
-                    this._TaskInfo = second[5];
-                    this._TagInfo = second[16];
-                    this.m_RefInfo = second[17];
-                    this._GetterInfo = second[18];
-                    this.m_IndexerInfo = second[19];
+                    this._TaskInfo = second[21];
+                    this._TagInfo = second[22];
+                    this.m_RefInfo = second[23];
+                    this._GetterInfo = second[24];
+                    this.m_IndexerInfo = second[25];
                 }
             }
             catch (Exception)
