@@ -202,16 +202,15 @@ namespace SimEnvConnEngine
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, m_ErrorInfo, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN, 5U, false);
                 }
             }
-            // The record block is entered when procSchema is non-empty, but its branch tests
-            // m_ErrorInfo. The slot layout for record therefore follows the forward-slider
-            // binding.
+            // The record block is entered when procSchema is non-empty, and its branch tests
+            // procSchema too, so the slot layout for record follows its own binding.
             if (this.procSchema.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_UP, false);
-                if (this.m_ErrorInfo.Contains("joy"))
+                if (this.procSchema.Contains("joy"))
                 {
                     // In this branch RECORD_KEY_DOWN fires on release, with no event on press.
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, procSchema, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, 5U, false);
@@ -223,17 +222,16 @@ namespace SimEnvConnEngine
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, procSchema, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, 5U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, true);
                 }
             }
-            // The pitch, bank and heading blocks all choose their slot layout from m_BaseInfo, the
-            // back binding, rather than their own binding string. A non-joystick back binding puts
-            // _KEY_DOWN on press and _KEY_UP on release. A back binding containing "joy" swaps the
-            // two.
+            // The pitch, bank and heading blocks each choose their slot layout from their own
+            // binding string. A non-joystick binding puts _KEY_DOWN on press and _KEY_UP on
+            // release. A binding containing "joy" swaps the two.
             if (this.PitchUp.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.PitchUp_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.PitchUp_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.PitchUp_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.PitchUp_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.PitchUp.Contains("joy"))
                 {
                     // The press sends PitchUp_KEY_DOWN and the release sends PitchUp_KEY_UP, both
                     // with value 5. This press/release pair lets a handler track how long the
@@ -245,14 +243,14 @@ namespace SimEnvConnEngine
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, PitchUp, SimEnvConnEngine.SYSTEMEVENTS.PitchUp_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.PitchUp_KEY_DOWN, 5U, false);
                 }
             }
-            // This block follows the PitchUp rule and tests m_BaseInfo as well.
+            // This block follows the PitchUp rule and tests its own binding as well.
             if (this.PitchDown.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.PitchDown_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.PitchDown_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.PitchDown_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.PitchDown_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.PitchDown.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, PitchDown, SimEnvConnEngine.SYSTEMEVENTS.PitchDown_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.PitchDown_KEY_UP, 5U, false);
                 }
@@ -261,14 +259,14 @@ namespace SimEnvConnEngine
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, PitchDown, SimEnvConnEngine.SYSTEMEVENTS.PitchDown_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.PitchDown_KEY_DOWN, 5U, false);
                 }
             }
-            // Bank right and bank left follow the PitchUp rule, keyed on m_BaseInfo.
+            // Bank right and bank left follow the PitchUp rule, keyed on their own bindings.
             if (this.BankRight.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.BankRight_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.BankRight_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.BankRight_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.BankRight_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.BankRight.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, BankRight, SimEnvConnEngine.SYSTEMEVENTS.BankRight_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.BankRight_KEY_UP, 5U, false);
                 }
@@ -283,7 +281,7 @@ namespace SimEnvConnEngine
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.BankLeft_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.BankLeft_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.BankLeft_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.BankLeft.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, BankLeft, SimEnvConnEngine.SYSTEMEVENTS.BankLeft_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.BankLeft_KEY_UP, 5U, false);
                 }
@@ -292,14 +290,14 @@ namespace SimEnvConnEngine
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, BankLeft, SimEnvConnEngine.SYSTEMEVENTS.BankLeft_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.BankLeft_KEY_DOWN, 5U, false);
                 }
             }
-            // Heading right and left follow the PitchUp rule, keyed on m_BaseInfo.
+            // Heading right and left follow the PitchUp rule, keyed on their own bindings.
             if (this.HDGRight.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.HDGRight_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.HDGRight_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.HDGRight_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.HDGRight_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.HDGRight.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, HDGRight, SimEnvConnEngine.SYSTEMEVENTS.HDGRight_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.HDGRight_KEY_UP, 5U, false);
                 }
@@ -314,7 +312,7 @@ namespace SimEnvConnEngine
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.HDGLeft_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.HDGLeft_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.HDGLeft_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.HDGLeft.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, HDGLeft, SimEnvConnEngine.SYSTEMEVENTS.HDGLeft_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.HDGLeft_KEY_UP, 5U, false);
                 }
@@ -323,9 +321,9 @@ namespace SimEnvConnEngine
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, HDGLeft, SimEnvConnEngine.SYSTEMEVENTS.HDGLeft_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.HDGLeft_KEY_DOWN, 5U, false);
                 }
             }
-            // Some eye blocks have the opposite test sense. For EyeUp and EyeForward, a back
+            // Some eye blocks have the opposite test sense. For EyeUp and EyeForward, a
             // binding containing "joy" gives _KEY_UP on press. For EyeDown, EyeRight, EyeLeft and
-            // EyeBackward, a back binding without "joy" gives _KEY_DOWN on press.
+            // EyeBackward, a binding without "joy" gives _KEY_DOWN on press.
             if (this.EyeUp.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_DOWN, String.Empty);
@@ -334,7 +332,7 @@ namespace SimEnvConnEngine
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_UP, false);
                 // When the test is true, the press sends EyeUp_KEY_UP and the release sends
                 // EyeUp_KEY_DOWN.
-                if (this.m_BaseInfo.Contains("joy"))
+                if (this.EyeUp.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeUp, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_DOWN, 5U, false);
                 }
@@ -343,14 +341,14 @@ namespace SimEnvConnEngine
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeUp, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_UP, 5U, false);
                 }
             }
-            // EyeDown takes _KEY_DOWN on press when m_BaseInfo lacks "joy".
+            // EyeDown takes _KEY_DOWN on press when its binding lacks "joy".
             if (this.EyeDown.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.EyeDown_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeDown_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.EyeDown_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeDown_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.EyeDown.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeDown, SimEnvConnEngine.SYSTEMEVENTS.EyeDown_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeDown_KEY_UP, 5U, false);
                 }
@@ -366,7 +364,7 @@ namespace SimEnvConnEngine
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeRight_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.EyeRight_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeRight_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.EyeRight.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeRight, SimEnvConnEngine.SYSTEMEVENTS.EyeRight_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeRight_KEY_UP, 5U, false);
                 }
@@ -382,7 +380,7 @@ namespace SimEnvConnEngine
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeLeft_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.EyeLeft_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeLeft_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.EyeLeft.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeLeft, SimEnvConnEngine.SYSTEMEVENTS.EyeLeft_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeLeft_KEY_UP, 5U, false);
                 }
@@ -399,7 +397,7 @@ namespace SimEnvConnEngine
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_UP, false);
-                if (this.m_BaseInfo.Contains("joy"))
+                if (this.EyeUp.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeUp, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_DOWN, 5U, false);
                 }
@@ -408,14 +406,14 @@ namespace SimEnvConnEngine
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeUp, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeUp_KEY_UP, 5U, false);
                 }
             }
-            // EyeBackward uses the same layout as EyeDown, keyed on m_BaseInfo.
+            // EyeBackward uses the same layout as EyeDown, keyed on its own binding.
             if (this.EyeBackward.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.EyeBackward_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeBackward_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.EyeBackward_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeBackward_KEY_UP, false);
-                if (!this.m_BaseInfo.Contains("joy"))
+                if (!this.EyeBackward.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeBackward, SimEnvConnEngine.SYSTEMEVENTS.EyeBackward_KEY_DOWN, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeBackward_KEY_UP, 5U, false);
                 }
@@ -424,7 +422,7 @@ namespace SimEnvConnEngine
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeBackward, SimEnvConnEngine.SYSTEMEVENTS.EyeBackward_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeBackward_KEY_DOWN, 5U, false);
                 }
             }
-            // EyeForward uses the inverted test, like EyeUp. A back binding containing "joy" sends
+            // EyeForward uses the inverted test, like EyeUp. A binding containing "joy" sends
             // _KEY_UP on press.
             if (this.EyeForward.CompareTo(input) != 0)
             {
@@ -432,7 +430,7 @@ namespace SimEnvConnEngine
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeForward_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.EyeForward_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.EyeForward_KEY_UP, false);
-                if (this.m_BaseInfo.Contains("joy"))
+                if (this.EyeForward.Contains("joy"))
                 {
                     this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, EyeForward, SimEnvConnEngine.SYSTEMEVENTS.EyeForward_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.EyeForward_KEY_DOWN, 5U, false);
                 }
