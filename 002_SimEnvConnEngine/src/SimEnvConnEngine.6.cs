@@ -224,7 +224,7 @@ namespace SimEnvConnEngine
                         }
                         // Each pass starts a new thread rather than looping on one. Only the
                         // newest Thread object is kept in valueMapper.
-                        if (m_DescriptorMapper)
+                        if (m_DescriptorMapper && (valueMapper == null || (valueMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == valueMapper))
                         {
                             valueMapper = new Thread(delegate ()
                             {
@@ -266,7 +266,7 @@ namespace SimEnvConnEngine
                         {
                             m_ProxyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
                         }
-                        if (_ContextMapper)
+                        if (_ContextMapper && (objectMapper == null || (objectMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == objectMapper))
                         {
                             objectMapper = new Thread(delegate ()
                             {
@@ -374,7 +374,7 @@ namespace SimEnvConnEngine
                         {
                             IsEyeLeftPressed = true;
                         }
-                        else
+                        else if (_TaskMapper == null || (_TaskMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _TaskMapper)
                         {
                             _TaskMapper = new Thread(delegate ()
                             {
@@ -402,7 +402,7 @@ namespace SimEnvConnEngine
                         {
                             IsEyeRightPressed = true;
                         }
-                        else
+                        else if (m_TagMapper == null || (m_TagMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_TagMapper)
                         {
                             m_TagMapper = new Thread(delegate ()
                             {
@@ -428,7 +428,7 @@ namespace SimEnvConnEngine
                         {
                             m_PoolInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
                         }
-                        if (m_IteratorMapper)
+                        if (m_IteratorMapper && (m_IndexerMapper == null || (m_IndexerMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_IndexerMapper))
                         {
                             m_IndexerMapper = new Thread(delegate ()
                             {
@@ -486,7 +486,7 @@ namespace SimEnvConnEngine
                         {
                             advisorMapper = true;
                         }
-                        else
+                        else if (_MappingMapper == null || (_MappingMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _MappingMapper)
                         {
                             _MappingMapper = new Thread(delegate ()
                             {
@@ -517,7 +517,7 @@ namespace SimEnvConnEngine
                         {
                             recordMapper = true;
                         }
-                        else
+                        else if (getterMapper == null || (getterMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == getterMapper)
                         {
                             getterMapper = new Thread(delegate ()
                             {
@@ -544,7 +544,7 @@ namespace SimEnvConnEngine
                         {
                             _SystemMapper = true;
                         }
-                        else
+                        else if (m_MerchantMapper == null || (m_MerchantMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_MerchantMapper)
                         {
                             m_MerchantMapper = new Thread(delegate ()
                             {
@@ -568,7 +568,7 @@ namespace SimEnvConnEngine
                         {
                             _QueueInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
                         }
-                        if (_RuleMapper)
+                        if (_RuleMapper && (_RefMapper == null || (_RefMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _RefMapper))
                         {
                             _RefMapper = new Thread(delegate ()
                             {
@@ -596,7 +596,7 @@ namespace SimEnvConnEngine
                         {
                             paramsInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
                         }
-                        if (_CodeMapper)
+                        if (_CodeMapper && (_ComparatorMapper == null || (_ComparatorMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _ComparatorMapper))
                         {
                             _ComparatorMapper = new Thread(delegate ()
                             {
@@ -628,7 +628,7 @@ namespace SimEnvConnEngine
                         {
                             m_RegistryMapper = true;
                         }
-                        else
+                        else if (_WorkerMapper == null || (_WorkerMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _WorkerMapper)
                         {
                             _WorkerMapper = new Thread(delegate ()
                             {
@@ -664,7 +664,7 @@ namespace SimEnvConnEngine
                         {
                             _WrapperMapper = true;
                         }
-                        else
+                        else if (m_ResolverMapper == null || (m_ResolverMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_ResolverMapper)
                         {
                             m_ResolverMapper = new Thread(delegate ()
                             {
@@ -688,7 +688,7 @@ namespace SimEnvConnEngine
                         {
                             tokenInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
                         }
-                        if (_InitializerMapper)
+                        if (_InitializerMapper && (m_AnnotationMapper == null || (m_AnnotationMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_AnnotationMapper))
                         {
                             m_AnnotationMapper = new Thread(delegate ()
                             {
