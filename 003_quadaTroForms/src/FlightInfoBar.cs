@@ -138,6 +138,7 @@ public sealed class FlightInfoBar
         window = null;
         // Clearing the signature makes the first draw in a reopened window always paint.
         lastSignature = null;
+        lastBounds = Rectangle.Empty;
         log.Information("Flight info bar closed");
     }
 
