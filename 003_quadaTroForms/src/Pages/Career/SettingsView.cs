@@ -434,6 +434,8 @@ namespace quadaTro.Forms.Pages.Career
             // The list is emptied in every outcome, even a full failure, without asking the server
             // again; the next refresh or activation fills it anew.
             entries = Array.Empty<CareerCloudEntry>();
+            ShowList();
+            InvalidateMeasure();
         }
 
         private static string ErrorText(CareerCloudResult r)
