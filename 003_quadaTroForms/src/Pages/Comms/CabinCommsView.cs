@@ -146,6 +146,8 @@ namespace quadaTro.Forms.Pages.Comms
                 pickup.Text = s.Pending.Ringing ? "comms.cabin.pickup" : "comms.cabin.callBack";
                 agree.Visible = later.Visible = s.Pending.PickedUp;
             }
+            else
+                pickup.Visible = agree.Visible = later.Visible = false;
 
             // 登机：没有人数时按阶段显示，阶段未知显示 --。
             var b = BoardingStatus.Current;
