@@ -123,7 +123,7 @@ public sealed class FlightPage : PageBase
         // ApplyRecordingEnabled reads each of them.
         ApplyRecordingEnabled();
         tabs.SelectedChanged += (_, _) => ShowTab();
-        settings.Current.PropertyChanged += (_, e) =>
+        System.ComponentModel.PropertyChangedEventHandler onRecordingChanged = (_, e) =>
         {
             if (e.PropertyName == "RecordingEnabled")
             {
@@ -132,10 +132,15 @@ public sealed class FlightPage : PageBase
                 UiThread.Post(() => { ApplyRecordingEnabled(); ShowTab(); });
             }
         };
-        // Reloaded replaces Current wholesale, so the property event above never fires. The
-        // hidden-tab sync must hang off Reloaded as well.
+        var watchedSettings = settings.Current;
+        watchedSettings.PropertyChanged += onRecordingChanged;
+        // Reloaded replaces Current wholesale, so the property handler above is moved to the new
+        // object here. The hidden-tab sync must hang off Reloaded as well.
         settings.Reloaded += (_, _) =>
         {
+            watchedSettings.PropertyChanged -= onRecordingChanged;
+            watchedSettings = settings.Current;
+            watchedSettings.PropertyChanged += onRecordingChanged;
             ApplyRecordingEnabled();
             ShowTab();
         };
