@@ -69,7 +69,7 @@ namespace quadaTro.Forms.Pages.History
                 // "1700000000ABC123".
                 string key = r == null ? null : r.TimestampUnix.ToString(Inv) + r.Callsign;
                 // Narrow: a newly picked flight must show the analysis first.
-                if (narrow && key != null && key != selectedKey) scoreVisible = false;
+                if (narrow && key != null && key != selectedKey) scoreVisible = true;
                 selectedKey = key;
                 ShowSelection();
             };
