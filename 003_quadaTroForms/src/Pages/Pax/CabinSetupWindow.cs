@@ -52,8 +52,17 @@ namespace quadaTro.Forms.Pages.Pax
             // The goods field is replaced on every Build, so this always refills the current
             // table. Category tags and button captions are translated once when rows are filled,
             // so they have to be rebuilt when the language changes.
-            Tr.LanguageChanged += (_, _) => FillGoods();
-            FormClosed += (_, _) => Unhook();
+            Tr.LanguageChanged += OnLanguageChanged;
+            FormClosed += (_, _) =>
+            {
+                Tr.LanguageChanged -= OnLanguageChanged;
+                Unhook();
+            };
+        }
+
+        private void OnLanguageChanged(object sender, System.EventArgs e)
+        {
+            FillGoods();
         }
 
         private void Unhook()
@@ -75,7 +84,9 @@ namespace quadaTro.Forms.Pages.Pax
             nav.SelectedChanged += (_, i) => Show(i);
 
             var overviewForm = new FormPanel(200);
-            overviewForm.AddFull(new RouteHeader(navData, paTexts), 46);
+            var routeHeader = new RouteHeader(navData, paTexts);
+            unhook.Add(routeHeader.Unhook);
+            overviewForm.AddFull(routeHeader, 46);
             overviewForm.AddSection("pax.setup.timeline");
             var clock = new KeyValueGrid { Columns = 3, CellHeight = 38 };
             var times = s.Timeline();

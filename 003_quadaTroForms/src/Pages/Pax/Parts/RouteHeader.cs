@@ -41,7 +41,19 @@ namespace quadaTro.Forms.Pages.Pax.Parts
                .Add(arrow2, FlexSize.Px(16), 0).Add(arrivalFlag, FlexSize.Px(40), 34).Add(arrival, FlexSize.Fill(), 0);
             Fill();
             CabinManifest.Changed += Fill;
-            Tr.LanguageChanged += (_, _) => Fill();
+            Tr.LanguageChanged += OnLanguageChanged;
+        }
+
+        private void OnLanguageChanged(object? sender, EventArgs e) => Fill();
+
+        /// <summary>
+        /// Removes the manifest and language handlers. The window calls it when it rebuilds or
+        /// closes, so a dropped header is not kept alive and refilled.
+        /// </summary>
+        public void Unhook()
+        {
+            CabinManifest.Changed -= Fill;
+            Tr.LanguageChanged -= OnLanguageChanged;
         }
 
         private static SkKey Flag() => new SkKey { HitTestVisible = false, PaddingX = 4, IconSize = 22 };
