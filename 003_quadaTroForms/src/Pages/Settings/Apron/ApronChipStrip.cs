@@ -56,6 +56,7 @@ internal sealed class ApronChipStrip : SkElement
 
         // Scrolls the selection into view.
         Reveal(current);
+        Clamp();
         InvalidateVisual();
     }
 
