@@ -172,7 +172,7 @@ internal sealed class PanelWebViewer : IHostedService
         else if (profileId.Length > 0)
         {
             IReadOnlyList<string> panelIds = Array.Empty<string>();
-            string lastLayout = null;
+            string lastLayout = "";
             Action resolve = () => UiThread.InvokeAsync(() =>
             {
                 var profile = profiles.Find(profileId);
