@@ -536,6 +536,12 @@ internal sealed class TemplateEditor : SkElement {
             }
             h = MinItem;
         }
+        if (left && x < 0) {
+            w += x;
+        }
+        if (top && y < 0) {
+            h += y;
+        }
         x = Math.Max(0, x);
         y = Math.Max(0, y);
         // Width and height are trimmed to the canvas edge after x and y are floored at zero, so
