@@ -198,7 +198,8 @@ public sealed class WebView2Host : SkNativeHost
             using var ms = new MemoryStream();
             await core.CapturePreviewAsync(CoreWebView2CapturePreviewImageFormat.Png, ms);
             ms.Position = 0;
-            var fresh = new Bitmap(ms);
+            using var decoded = new Bitmap(ms);
+            var fresh = new Bitmap(decoded);
             // The old bitmap is disposed only after the swap, so Draw never sees a disposed
             // snapshot.
             var old = snapshot;
