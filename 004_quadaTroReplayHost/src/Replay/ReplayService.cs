@@ -251,6 +251,17 @@ namespace quadaTro.ReplayHost.Replay
             extra.Clear();
         }
 
+        private void DropExtra()
+        {
+            foreach (var engine in extra)
+            {
+                if (engine != null)
+                    try { engine.DisconnectToSim(); }
+                    catch (Exception e) { log.Debug(e, "Engine disconnect failed"); }
+            }
+            extra.Clear();
+        }
+
         private void OnConnected()
         {
             if (main == null) return;
@@ -289,6 +300,7 @@ namespace quadaTro.ReplayHost.Replay
             if (recording)
             {
                 recording = false;
+                StopAudioRecording();
                 log.Information("Replay recording interrupted by disconnect");
             }
             // The instant-replay buffer is saved before the engines are dropped, so
@@ -573,7 +585,7 @@ namespace quadaTro.ReplayHost.Replay
                 var mode = ModeString(Options.RecordMode);
                 var list = selected.ToList();
                 var user = list.FirstOrDefault(o => o.IsUser);
-                extra.Clear();
+                DropExtra();
                 void Start(FSConnEngine e, string name)
                 {
                     e.StartRecordFlightInfo(dir, Safe(name), service, RecordFps(),
@@ -625,7 +637,7 @@ namespace quadaTro.ReplayHost.Replay
                 if (recording) return ReplayResult.Busy;
                 if (!IsReplayFile(path)) return ReplayResult.NotLoaded;
                 PrepareLoad();
-                extra.Clear();
+                DropExtra();
                 highlights = false;
                 return LoadCore(Path.GetDirectoryName(Path.GetFullPath(path)) + Path.DirectorySeparatorChar, Path.GetFileNameWithoutExtension(path));
             });
@@ -682,7 +694,7 @@ namespace quadaTro.ReplayHost.Replay
                 if (paths.Count == 1) return LoadSingle(paths[0]);
                 PrepareLoad();
                 highlights = false;
-                extra.Clear();
+                DropExtra();
                 var dir = Dir(paths[0]);
                 main.PlayAI = false;
                 if (playing) PauseCore();
@@ -707,6 +719,7 @@ namespace quadaTro.ReplayHost.Replay
                 loadedSample = rate.ToString();
                 loadedFps = fps;
                 ResetAfterLoad();
+                OpenAudio(dir + Path.GetFileNameWithoutExtension(paths[0]));
                 loadedFile = dir + Path.GetFileNameWithoutExtension(paths[0]);
                 var loaded = loadedFile;
                 UiThread.Post(() => store.LoadedFile = loaded);
@@ -716,7 +729,7 @@ namespace quadaTro.ReplayHost.Replay
         private ReplayResult LoadSingle(string path)
         {
             PrepareLoad();
-            extra.Clear();
+            DropExtra();
             highlights = false;
             return LoadCore(Dir(path), Path.GetFileNameWithoutExtension(path));
         }
@@ -830,6 +843,7 @@ namespace quadaTro.ReplayHost.Replay
             {
                 index = 0;
                 positioned = false;
+                audioSeekSeconds = 0;
             }
             foreach (var engine in Playback().ToList()) engine.StopPlayRecordFlightInfo();
             playing = false;
@@ -934,6 +948,7 @@ namespace quadaTro.ReplayHost.Replay
             // Jump always stops play and switches to step mode before seeking, so SeekCore drives
             // the sim frame by frame.
             foreach (var engine in Playback().ToList()) engine.PausePlayRecordFlightInfo();
+            if (playing) PauseAudio();
             playing = false;
             stepMode = true;
             Snapshot();
