@@ -77,6 +77,21 @@ public sealed class PanelJobsTests
     }
 
     [Fact]
+    public void A_left_edge_dragged_past_the_canvas_stops_at_it_and_keeps_the_right_edge()
+    {
+        var item = new PanelTemplateItem { Id = "i1", Type = PanelTemplateItemType.Panel, SourceId = "pfd", X = 10, Y = 50, Width = 100, Height = 80 };
+        var editor = new TemplateEditor();
+        editor.Bind(new PanelProfile(), new PanelTemplate { CanvasWidth = 400, CanvasHeight = 300, Items = { item } }, _ => null, id => id);
+        editor.Selected = item;
+        // On a surface 12 pixels larger than the canvas, a canvas pixel is a screen pixel, 6 pixels in.
+        using var surface = Show(editor, new System.Drawing.Size(412, 312));
+        surface.RemotePointer(quadaTro.Controls.SkRemotePointer.Down, new System.Drawing.PointF(16, 96));
+        surface.RemotePointer(quadaTro.Controls.SkRemotePointer.Move, new System.Drawing.PointF(-30, 96));
+        surface.RemotePointer(quadaTro.Controls.SkRemotePointer.Up, new System.Drawing.PointF(-30, 96));
+        Assert.Equal((0, 110), (item.X, item.Width));
+    }
+
+    [Fact]
     public void A_saved_profile_loads_back_and_is_found_by_its_aircraft()
     {
         using var scope = new PanelScope();
@@ -164,6 +179,23 @@ public sealed class PanelJobsTests
         var status = JsonNode.Parse(await ReceiveText(client));
         while (status["t"].ToString() != "status") status = JsonNode.Parse(await ReceiveText(client));
         Assert.Equal(("pfd", Tr.T("panel.viewer.sessionStopped")), (status["id"].ToString(), status["text"].ToString()));
+        await client.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
+    }
+
+    [Fact]
+    public async Task The_web_viewer_tells_a_browser_that_its_profile_is_missing()
+    {
+        using var scope = new PanelScope();
+        scope.Store.Current.PanelCaptureEnabled = true;
+        scope.Services.GetServices<IHostedService>().OfType<PanelWebViewer>().Single();
+        var web = scope.Services.GetRequiredService<IWebAccess>();
+        web.Start();
+
+        using var client = new ClientWebSocket();
+        await client.ConnectAsync(new Uri(web.Urls[0].Replace("http:", "ws:") + "panel/ws?profile=none&template=t1"), CancellationToken.None);
+        var status = JsonNode.Parse(await ReceiveText(client));
+        while (status["t"].ToString() != "status") status = JsonNode.Parse(await ReceiveText(client));
+        Assert.Equal(Tr.T("panel.settings.canvasMissingProfile"), status["text"].ToString());
         await client.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
     }
 
