@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.Extensions.DependencyInjection;
+using quadaTro.Controls;
 using quadaTro.Core.Cabin;
 using quadaTro.Core.Gsx;
 using quadaTro.Core.Plan;
@@ -17,6 +18,7 @@ using quadaTro.Functions.FlightPath;
 using quadaTro.Functions.GroundComms;
 using quadaTro.Functions.Phase;
 using Xunit;
+using static quadaTro.Tests.Elements;
 using P = quadaTro.Functions.Phase.FlightPhaseFunctions;
 
 namespace quadaTro.Tests.Ops;
@@ -216,6 +218,30 @@ public class FlightTests
         // The purser's answers are heard in the cabin voice, the captain's are the user's own.
         Assert.True(scope.Until(() => server.Asked.Count == 2));
         Assert.Equal(new[] { CabinComms.Current.Lines[1].Text, CabinComms.Current.Lines[3].Text }.OrderBy(t => t), server.Asked.Select(q => q["text"]).OrderBy(t => t));
+        scope.Get<FlightRuntimeStore>().CurrentPhase = P.Ready;
+    }
+
+    [Fact]
+    public void The_cabin_call_keys_go_once_the_call_is_answered()
+    {
+        using var scope = new OpsScope();
+        var cabin = scope.Get<CabinCommsModule>();
+        var view = new CabinCommsView(cabin);
+        using var server = new VoiceServer(scope.Store);
+        scope.Store.Current.BroadcastTtsEngine = BroadcastTtsEngine.Ai;
+        scope.Store.Current.CabinVoiceSource = C2gVoiceSource.Tts;
+        scope.Store.Current.EnableCabinComms = true;
+        scope.Connect();
+        Assert.True(scope.Until(() => { cabin.Update(); return CabinComms.Current.Running; }));
+        scope.Get<FlightRuntimeStore>().CurrentPhase = P.Descent;
+        cabin.Update();
+        var call = CabinComms.Current.Pending!;
+        cabin.PickUp(call.Id);
+        view.Render();
+        Assert.Equal(2, Tree(view.Main).OfType<SkKey>().Count(k => k.Visible));
+        cabin.Answer(true, call.Id);
+        view.Render();
+        Assert.DoesNotContain(Tree(view.Main).OfType<SkKey>(), k => k.Visible);
         scope.Get<FlightRuntimeStore>().CurrentPhase = P.Ready;
     }
 }
