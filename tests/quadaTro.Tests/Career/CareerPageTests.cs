@@ -321,4 +321,23 @@ public sealed class CareerPageTests : IDisposable
         Assert.Equal(CareerLoadState.NeedSetup, scope.Store.LoadState);
         Assert.True(Field<SetupView>(page, "setup").Visible);
     }
+
+    [Fact]
+    public async Task Deleting_the_save_everywhere_empties_the_listed_cloud_backups()
+    {
+        SetUpThroughThePage();
+        License.Set(new LicenseInfo { Kind = LicenseKind.Permanent, SubscriptionActive = true });
+        scope.Services.GetRequiredService<SettingsStore>().Current.ActivationEmail = "pilot@example.org";
+        Assert.True((await scope.Functions.CloudBackupAsync(false)).Ok);
+        Module(9);
+        var settings = View<SettingsView>();
+        var list = Field<SkTable>(settings, "list");
+        Assert.True(Wait.Until(() => list.Visible, Application.DoEvents));
+
+        var answered = AnswerDialogs(2);
+        Click(Key(settings, "career.deleteSave"));
+        Assert.True(Wait.Until(() => !list.Visible, Application.DoEvents));
+        answered();
+        Assert.True(Field<SkLabel>(settings, "cloudEmpty").Visible);
+    }
 }
