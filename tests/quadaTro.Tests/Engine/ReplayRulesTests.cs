@@ -105,4 +105,11 @@ public class ReplayRulesTests
         Assert.Contains(6.0, played);
         Assert.Contains(29.0, played);
     }
+
+    [Fact]
+    public void Opening_a_saved_flight_without_a_simulator_does_not_throw()
+    {
+        var engine = new FSConnEngine("Rules", new List<string>(), false, 0, true);
+        Assert.Null(Record.Exception(() => engine.LoadRecordFlightInfo("", "flight.iarp", FSConnEngine.SYSTEMEVENTS.FRAME)));
+    }
 }
