@@ -48,6 +48,21 @@ public class ReplayRulesTests
     }
 
     [Fact]
+    public void Interpolated_turbine_speeds_move_from_each_recorded_frame_to_the_next()
+    {
+        var replay = Replay(new[]
+        {
+            new Frame { latitude = 10, eng1TurbEngN1 = 50, eng1TurbEngN2 = 70 },
+            new Frame { latitude = 11, eng1TurbEngN1 = 60, eng1TurbEngN2 = 80 },
+        });
+        replay.IPs(4, true);
+
+        var first = Frames(replay)[1].Frame;
+        Assert.Equal(50 + 10 / 3.0, first.eng1TurbEngN1, 9);
+        Assert.Equal(70 + 10 / 3.0, first.eng1TurbEngN2, 9);
+    }
+
+    [Fact]
     public void Playback_steps_by_the_speed_and_the_simulator_frame_rate()
     {
         var replay = Replay(Enumerable.Range(0, 6).Select(i => new Frame { latitude = i }));
