@@ -63,6 +63,14 @@ public class ReplayRulesTests
     }
 
     [Fact]
+    public void Frame_by_frame_play_returns_the_frame_recorded_at_the_time_asked()
+    {
+        var replay = Replay(Enumerable.Range(0, 3).Select(i => new Frame { latitude = i }));
+        Assert.Equal(0.0, ((Frame)replay.GetItemToPlayInterpolated(T0, out _, out _).Value).latitude);
+        Assert.Equal(1.0, ((Frame)replay.GetItemToPlayInterpolated(T0.AddSeconds(1), out _, out _).Value).latitude);
+    }
+
+    [Fact]
     public void Playback_steps_by_the_speed_and_the_simulator_frame_rate()
     {
         var replay = Replay(Enumerable.Range(0, 6).Select(i => new Frame { latitude = i }));
