@@ -156,6 +156,15 @@ public class ReplayRoundTripTests
         Assert.Equal(new[] { "FSX has exited", "Connection closing...", "Disconnected to FSX" }, log.Skip(log.IndexOf("FSX has exited")));
     }
 
+    [Fact]
+    public void Reverse_on_an_engine_toggles_that_engines_reverser()
+    {
+        using var rig = new EngineRig();
+        rig.Engine.SetEngine3Reverse(true);
+        rig.FrameUntil(() => rig.Sim.Writes.Any(w => w.Kind == "Event" && w.Name.Contains("REVERSE_TOGGLE")));
+        Assert.Equal(new[] { "ENGINE3_REVERSE_TOGGLE" }, rig.Sim.Writes.Where(w => w.Kind == "Event" && w.Name.Contains("REVERSE_TOGGLE")).Select(w => w.Name));
+    }
+
     private static bool IsPosition(SimulatorWrite w) => w.Kind == "SetData" && w.Values.ContainsKey("PLANE LATITUDE");
 
     private static int Positions(SimulatorStandIn sim) => sim.Writes.Count(IsPosition);
