@@ -1,4 +1,5 @@
 using Microsoft.FlightSimulator.SimConnect;
+using System.Diagnostics;
 using static SimEnvConnEngine.RecordFlightInfo;
 
 namespace SimEnvConnEngine
@@ -254,13 +255,13 @@ namespace SimEnvConnEngine
             aircraft.RUDDERPEDALPOSITION = asset.RUDDERPEDALPOSITION;
             
 
-            // Both counters are filled by out parameters. InvokeMapper runs before ChangeMapper,
-            // and only the value from ChangeMapper is kept. qpc3 is dropped once the method
+            // Both counters are read from Stopwatch. The frequency is read before the timestamp,
+            // and only the timestamp is kept. qpc3 is dropped once the method
             // returns.
             long qpc2;
             long qpc3;
-            InvokeMapper(out qpc3);
-            ChangeMapper(out qpc2);
+            qpc3 = Stopwatch.Frequency;
+            qpc2 = Stopwatch.GetTimestamp();
             // Stored on every conversion, so this field always holds the value taken while the
             // most recent sample was converted.
             collectionTests = qpc2;
@@ -630,8 +631,8 @@ namespace SimEnvConnEngine
             // Same counter step as in the other converter. Only qpc2 survives the call.
             long qpc2;
             long qpc3;
-            InvokeMapper(out qpc3);
-            ChangeMapper(out qpc2);
+            qpc3 = Stopwatch.Frequency;
+            qpc2 = Stopwatch.GetTimestamp();
             // Overwritten on every sample, like the other formats.
             collectionTests = qpc2;
 

@@ -1,4 +1,5 @@
 using Microsoft.FlightSimulator.SimConnect;
+using System.Diagnostics;
 using static SimEnvConnEngine.RecordFlightInfo;
 
 namespace SimEnvConnEngine
@@ -257,8 +258,8 @@ namespace SimEnvConnEngine
             // collectionTests, which replaces the previous sample. The frequency read on the next
             // line is not used afterwards in this method.
             long counter, frequency;
-            InvokeMapper(out frequency);
-            ChangeMapper(out counter);
+            frequency = Stopwatch.Frequency;
+            counter = Stopwatch.GetTimestamp();
             collectionTests = counter;
             result.rotorGovSwitch = ident.rotorGovSwitch;
             result.rotorClutchSwitch = ident.rotorClutchSwitch;
@@ -554,8 +555,8 @@ namespace SimEnvConnEngine
             // Same timer sample as in the no-position conversion; collectionTests always holds the
             // counter read by whichever conversion ran last.
             long counter, frequency;
-            InvokeMapper(out frequency);
-            ChangeMapper(out counter);
+            frequency = Stopwatch.Frequency;
+            counter = Stopwatch.GetTimestamp();
             collectionTests = counter;
             // Latitude and longitude are also kept in mockTests and _ObserverTests, so each call
             // replaces the last position held by this instance. Any code that reads those fields

@@ -1,4 +1,5 @@
 using Microsoft.FlightSimulator.SimConnect;
+using System.Diagnostics;
 using static SimEnvConnEngine.RecordFlightInfo;
 
 namespace SimEnvConnEngine
@@ -308,12 +309,12 @@ namespace SimEnvConnEngine
             result.RUDDERPEDALPOSITION = i.RUDDERPEDALPOSITION;
 
             long rtSchema, smSchema;
-            // Both calls write through out parameters. Only rtSchema is kept, stored in
+            // Both values are read from Stopwatch. Only rtSchema is kept, stored in
             // collectionTests. The latitude and longitude are also stored in fields, so after each
             // call these fields hold the values from the most recently converted sample, whichever
             // converter ran.
-            InvokeMapper(out smSchema);
-            ChangeMapper(out rtSchema);
+            smSchema = Stopwatch.Frequency;
+            rtSchema = Stopwatch.GetTimestamp();
             collectionTests = rtSchema;
             // The assignment stores the latitude in mockTests and in the result at once. The
             // longitude on the next line works the same way with _ObserverTests.
@@ -656,8 +657,8 @@ namespace SimEnvConnEngine
             // Like the other converter, this updates collectionTests, mockTests and _ObserverTests
             // as a side effect. Converting one sample therefore changes state that the next
             // conversion from either method reads or overwrites.
-            InvokeMapper(out smSchema);
-            ChangeMapper(out rtSchema);
+            smSchema = Stopwatch.Frequency;
+            rtSchema = Stopwatch.GetTimestamp();
             collectionTests = rtSchema;
             result.latitude = mockTests = param.latitude;
             result.longitude = _ObserverTests = param.longitude;

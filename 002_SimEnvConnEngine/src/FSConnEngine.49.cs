@@ -1,4 +1,5 @@
 using Microsoft.FlightSimulator.SimConnect;
+using System.Diagnostics;
 using SimEnvConnEngine;
 using System.Windows.Forms;
 
@@ -249,13 +250,13 @@ namespace SimEnvConnEngine
             RecordFlightInfoStructDefaultAircraftNoAltitude.ELEVTRIMPOSITION = task.ELEVTRIMPOSITION;
             RecordFlightInfoStructDefaultAircraftNoAltitude.RUDDERPEDALPOSITION = task.RUDDERPEDALPOSITION;
 
-            // Both mapper calls run on every conversion, before the position is stored. The
-            // frequency value from InvokeMapper is not used afterward in this method.
-            InvokeMapper(out long frequency);
-            // The long from ChangeMapper is widened to double in collectionTests. For example,
+            // Both Stopwatch reads run on every conversion, before the position is stored. The
+            // frequency value is not used afterward in this method.
+            long frequency = Stopwatch.Frequency;
+            // The timestamp is widened to double in collectionTests. For example,
             // 123456789 becomes 123456789.0. Values above 2^53 can lose their low digits in the
             // conversion.
-            ChangeMapper(out long v);
+            long v = Stopwatch.GetTimestamp();
             collectionTests = v * 1.0;
 
             // latitude and longitude are copied into the result and into mockTests and
@@ -510,13 +511,13 @@ namespace SimEnvConnEngine
             RecordFlightInfoStructDefaultAircraftCameraEx.ELEVTRIMPOSITION = instance.ELEVTRIMPOSITION;
             RecordFlightInfoStructDefaultAircraftCameraEx.RUDDERPEDALPOSITION = instance.RUDDERPEDALPOSITION;
 
-            // Both mapper calls run on every conversion, before the position is stored. The
-            // frequency value from InvokeMapper is not used afterward in this method.
-            InvokeMapper(out long frequency);
-            // The long from ChangeMapper is widened to double in collectionTests, as in the
+            // Both Stopwatch reads run on every conversion, before the position is stored. The
+            // frequency value is not used afterward in this method.
+            long frequency = Stopwatch.Frequency;
+            // The timestamp is widened to double in collectionTests, as in the
             // no-altitude conversion. Values above 2^53 can lose their low digits in the
             // conversion.
-            ChangeMapper(out long v);
+            long v = Stopwatch.GetTimestamp();
             collectionTests = v * 1.0;
 
             // latitude and longitude are copied into the result and into mockTests and

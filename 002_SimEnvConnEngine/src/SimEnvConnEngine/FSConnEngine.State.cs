@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.Threading;
 using Microsoft.FlightSimulator.SimConnect;
 
@@ -355,10 +354,6 @@ namespace SimEnvConnEngine
         {
             return frame;
         }
-
-        private static void InvokeMapper(out long frequency) => frequency = Stopwatch.Frequency;
-
-        private static void ChangeMapper(out long counter) => counter = Stopwatch.GetTimestamp();
 
         /// <summary>Stops the system events customizeSimEnv subscribed to.</summary>
         private void UnsubscribeAllSimEvents()
