@@ -18,7 +18,7 @@ namespace SimEnvConnEngine
             // This is uint.MaxValue, the value SimConnect reads as "unused". Cast to SYSTEMEVENTS,
             // it fills the down or up slot of MapInputEventToClientEvent so that no client event
             // fires for that edge.
-            uint eventId = 4294967295u;
+            uint eventId = SimConnect.SIMCONNECT_UNUSED;
             // The input groups are switched off before any mapping is added, so no half-built set
             // of bindings can fire events. Lines 368-371 switch them back on only after every
             // block has run.
