@@ -341,7 +341,7 @@ namespace SimEnvConnEngine
             {
                 // A separate SimConnect client named "Cinematic", so the director's traffic stays
                 // apart from the main link in simConnect.
-                _RefSchema = new SimConnect("Cinematic", IntPtr.Zero, 0, _MappingSchema, 0xFFFFFFFF);
+                _RefSchema = new SimConnect("Cinematic", IntPtr.Zero, 0, _MappingSchema, SimConnect.SIMCONNECT_OPEN_CONFIGINDEX_LOCAL);
                 _RefSchema.OnRecvOpen += new SimConnect.RecvOpenEventHandler(OnCinematicOpen);
                 _RefSchema.OnRecvQuit += new SimConnect.RecvQuitEventHandler(OnCinematicQuit);
 
