@@ -780,7 +780,7 @@ namespace SimEnvConnEngine
                 cameradata.TYPE1 = 0.0;
                 cameradata.TYPE2 = 0.0;
 
-                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructCameraCycle, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameradata);
+                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructCameraCycle, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameradata);
 
             }
 

@@ -87,7 +87,7 @@ namespace SimEnvConnEngine
                         // written at most once per request.
                         if (proxySchema == true)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                             proxySchema = false;
                         }
                     }
@@ -135,7 +135,7 @@ namespace SimEnvConnEngine
                         // Object id 0 in this call targets the object SimConnect treats as the
                         // user's aircraft. The struct layout must match the
                         // RecordFlightInfoStructFBC data definition.
-                        simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                        simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                         // The placed position is mirrored into m_ValSchema. Later bearings and
                         // distances are measured from it, and it is the state sent on the next
                         // creation.
@@ -186,7 +186,7 @@ namespace SimEnvConnEngine
 
                         if (proxySchema == true)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                             proxySchema = false;
                         }
                     }
@@ -227,7 +227,7 @@ namespace SimEnvConnEngine
                         var freezeAlt = SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                         var freezeAti = SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         var freezeLatLong = SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                        simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                        simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                         m_ValSchema.Altitude = structFBC.altitude;
                         m_ValSchema.Latitude = structFBC.latitude;
                         m_ValSchema.Longitude = structFBC.longitude;
@@ -341,7 +341,7 @@ namespace SimEnvConnEngine
 
                             if (proxySchema == true)
                             {
-                                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                                 proxySchema = false;
                             }
                         }
@@ -380,7 +380,7 @@ namespace SimEnvConnEngine
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                             m_ValSchema.Altitude = structFBC.altitude;
                             m_ValSchema.Latitude = structFBC.latitude;
                             m_ValSchema.Longitude = structFBC.longitude;
@@ -435,7 +435,7 @@ namespace SimEnvConnEngine
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                             m_ValSchema.Altitude = structFBC.altitude;
                             m_ValSchema.Latitude = structFBC.latitude;
                             m_ValSchema.Longitude = structFBC.longitude;
@@ -479,7 +479,7 @@ namespace SimEnvConnEngine
                             this._AttributeSchema = newHeading;
                             if (proxySchema == true)
                             {
-                                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                                 proxySchema = false;
                             }
                         }
@@ -568,7 +568,7 @@ namespace SimEnvConnEngine
 
                         if (proxySchema == true)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                             proxySchema = false;
                         }
 
@@ -615,7 +615,7 @@ namespace SimEnvConnEngine
 
                                 if (proxySchema == true)
                                 {
-                                    simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                                    simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                                     proxySchema = false;
                                 }
                             }
@@ -652,7 +652,7 @@ namespace SimEnvConnEngine
                                 SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                                 m_ValSchema.Altitude = structFBC.altitude;
                                 m_ValSchema.Latitude = structFBC.latitude;
                                 m_ValSchema.Longitude = structFBC.longitude;
@@ -703,7 +703,7 @@ namespace SimEnvConnEngine
 
                                 if (proxySchema == true)
                                 {
-                                    simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                                    simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                                     proxySchema = false;
 
                                 }
@@ -745,7 +745,7 @@ namespace SimEnvConnEngine
                                 SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
+                                simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                                 m_ValSchema.Altitude = structFBC.altitude;
                                 m_ValSchema.Latitude = structFBC.latitude;
                                 m_ValSchema.Longitude = structFBC.longitude;

@@ -139,7 +139,7 @@ namespace SimEnvConnEngine
 								SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0u);
 								SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
 								// Object id 0 is the user's own aircraft in SimConnect.
-								simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0u, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfo);
+								simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfo);
 								// The placed position is remembered, and later calls compare
 								// against it to measure distance and bearing.
 								m_ValSchema.Altitude = flightInfo.altitude;
@@ -180,7 +180,7 @@ namespace SimEnvConnEngine
 								SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0u);
 								SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0u);
 								SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
-								simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, 0u, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
+								simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
 								m_ValSchema.Pitch = 0.0;
 								m_ValSchema.Bank = 0.0;
 								m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
@@ -228,7 +228,7 @@ namespace SimEnvConnEngine
 							// is set, and then the flag is cleared.
 							if (proxySchema)
 							{
-								simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, 0u, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
+								simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
 								proxySchema = false;
 							}
 						}
@@ -280,7 +280,7 @@ namespace SimEnvConnEngine
 							SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0u);
 							SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0u);
 							SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
-							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0u, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfo);
+							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfo);
 							m_ValSchema.Altitude = flightInfo.altitude;
 							m_ValSchema.Latitude = flightInfo.latitude;
 							m_ValSchema.Longitude = flightInfo.longitude;
@@ -316,7 +316,7 @@ namespace SimEnvConnEngine
 							SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0u);
 							SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0u);
 							SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
-							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, 0u, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
+							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
 							m_ValSchema.Pitch = 0.0;
 							m_ValSchema.Bank = 0.0;
 							m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
@@ -361,7 +361,7 @@ namespace SimEnvConnEngine
 						_AttributeSchema = headingOffset;
 						if (proxySchema)
 						{
-							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, 0u, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
+							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
 							proxySchema = false;
 						}
 					}

@@ -132,7 +132,7 @@ namespace SimEnvConnEngine
 
                         data2.pitch = num6 / 2.0;
                         data2.heading = this.m_ValSchema.Heading + x;
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0U,
+                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                             SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)data2);
                         // Writes back the same position that was just sent, so the cached schema
                         // stays equal to what the simulator holds.
@@ -163,7 +163,7 @@ namespace SimEnvConnEngine
                         this.m_ValSchema.Latitude = latitude;
                         this.m_ValSchema.Longitude = longitude;
                         this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            0U, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct);
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct);
                     }
                 }
                 else if (numBearingEnd <= -1)
@@ -227,7 +227,7 @@ namespace SimEnvConnEngine
                             {
                                 simConnect.CameraSetRelative6DOF(30.0f, 5.0f, 8.0f, 0.0f, 0.0f, 0.0f);
                             }
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0U,
+                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                        SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFBC1);
 
                             // The cache is reset to the resting pose: heading angle + 90 and zero
@@ -277,7 +277,7 @@ namespace SimEnvConnEngine
                             }
 
                             this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                                0U, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                                SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
 
                             this.m_ValSchema.Pitch = 0.0;
                             this.m_ValSchema.Bank = 0.0;
@@ -327,7 +327,7 @@ namespace SimEnvConnEngine
                             dataStruct2.heading = this.m_ValSchema.Heading + x;
                             dataStruct2.bank = this.m_ValSchema.Bank;
 
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0U,
+                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                 SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
                         }
                         else
@@ -352,7 +352,7 @@ namespace SimEnvConnEngine
                             dataStruct2.bank = this.m_ValSchema.Bank;
 
                             this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                                0U, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
+                                SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
                         }
                     }
                 }
@@ -417,7 +417,7 @@ namespace SimEnvConnEngine
                         }
 
                         this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            0U, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
                         this.m_ValSchema.Pitch = 0.0;
                         this.m_ValSchema.Bank = 0.0;
                         this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
@@ -464,7 +464,7 @@ namespace SimEnvConnEngine
                             simConnect.CameraSetRelative6DOF(30.0f, 5.0f, 8.0f, 0.0f, 0.0f, 0.0f);
                         }
 
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0U,
+                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                             SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFBC1);
                         this.m_ValSchema.Altitude = flightInfoStructFBC1.altitude;
                         this.m_ValSchema.Latitude = flightInfoStructFBC1.latitude;
@@ -509,7 +509,7 @@ namespace SimEnvConnEngine
                         dataStruct2.pitch = num7 / 2.0;
                         dataStruct2.heading = this.m_ValSchema.Heading + x;
                         dataStruct2.bank = this.m_ValSchema.Bank;
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0U,
+                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                             SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
                     }
                     else
@@ -522,7 +522,7 @@ namespace SimEnvConnEngine
                         };
 
                         this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            0U, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
                     }
                 }
             }
@@ -624,7 +624,7 @@ namespace SimEnvConnEngine
                         // once, then the flag is cleared until set elsewhere.
                         if (this.proxySchema)
                         {
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, 0U,
+                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                 SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
                             this.proxySchema = false;
                         }
@@ -692,7 +692,7 @@ namespace SimEnvConnEngine
                             this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0U,
+                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                 SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbc);
 
                             this.m_ValSchema.Altitude = flightInfoStructFbc.altitude;
@@ -745,7 +745,7 @@ namespace SimEnvConnEngine
                             this.SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, 0U,
+                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                 SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
                             this.m_ValSchema.Pitch = 0.0;
                             this.m_ValSchema.Bank = 0.0;
@@ -805,7 +805,7 @@ namespace SimEnvConnEngine
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, 0U,
+                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                             SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbc);
 
                         this.m_ValSchema.Altitude = flightInfoStructFbc.altitude;
@@ -851,7 +851,7 @@ namespace SimEnvConnEngine
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            0U, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
                         this.m_ValSchema.Pitch = 0.0;
                         this.m_ValSchema.Bank = 0.0;
                         this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
@@ -902,7 +902,7 @@ namespace SimEnvConnEngine
                     if (this.proxySchema)
                     {
                         this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            0U, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
                         this.proxySchema = false;
                     }
                 }

@@ -48,26 +48,26 @@ namespace SimEnvConnEngine
                         // pause after the spot state is the longest wait in the method.
                         cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.World_MAP_LARGE_1;
                         cameraStruct.CAMERASUBSTATE = 0;
-                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
                         Thread.Sleep(150);
 
                         // CHANGE CAMERA MODE
                         camera = new RecordFlightInfo.RecordFlightInfoStructCameraForFBCEx2();
                         camera.CAMERAREQUESTACTION = 1; // RESET EXTERNAL CAMERA
-                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, 0, 0, camera);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, camera);
                         Thread.Sleep(150);
 
                         cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.Spot_plane_2;
                         cameraStruct.CAMERASUBSTATE = 0;
-                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
                         Thread.Sleep(5000);
 
                         cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.World_MAP_LARGE_1;
                         cameraStruct.CAMERASUBSTATE = 0;
-                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
                         // The FCS position is written just after switching back to the map camera,
                         // then the sim is paused and frozen before the entity is removed.
-                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, 0, 0, requestFCSData);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, requestFCSData);
                         Thread.Sleep(100);
 
                         // Pause and both freezes are set before AIRemoveObject and cleared after
@@ -81,11 +81,11 @@ namespace SimEnvConnEngine
 
                         recordFlightInfoStructCameraForFBC.DF = 0;
                         recordFlightInfoStructCameraForFBC.DL = 1;
-                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, 0, recordFlightInfoStructCameraForFBC);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructCameraForFBC);
 
                         cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.World_MAP_LARGE_1;
                         cameraStruct.CAMERASUBSTATE = 0;
-                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
 
                         simConnect.AIRemoveObject(IDFBC, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
@@ -93,7 +93,7 @@ namespace SimEnvConnEngine
 
                         SetOperation("FREEZE_ALTITUDE_SET", "0", "double");
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "0", "double");
-                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, 0, _ImporterSchema);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
 
                         SetOperation("PAUSE_OFF", "1", "double");
 
@@ -221,25 +221,25 @@ namespace SimEnvConnEngine
 
                             cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.World_MAP_LARGE_1;
                             cameraStruct.CAMERASUBSTATE = 0;
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
 
                             Thread.Sleep(100);
 
                             cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.World_MAP_LARGE_1;
                             cameraStruct.CAMERASUBSTATE = 0;
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
 
                             Thread.Sleep(100);
 
                             recordFlightInfoStructCameraForFBC.DF = 0;
                             recordFlightInfoStructCameraForFBC.DL = 1;
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, 0, recordFlightInfoStructCameraForFBC);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructCameraForFBC);
 
                             Thread.Sleep(200);
 
                             // The stored _ImporterSchema position is written back before the
                             // entity is removed. The 100 ms wait follows the removal.
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, 0, _ImporterSchema);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
 
                             // REMOVE ENTITY UFC
                             simConnect.AIRemoveObject(IDFBC, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
@@ -424,23 +424,23 @@ namespace SimEnvConnEngine
 
                             cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.World_MAP_LARGE_1;
                             cameraStruct.CAMERASUBSTATE = 0;
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
 
                             Thread.Sleep(100);
 
                             cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.World_MAP_LARGE_1;
                             cameraStruct.CAMERASUBSTATE = 0;
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
 
                             Thread.Sleep(100);
 
                             recordFlightInfoStructCameraForFBC.DF = 0;
                             recordFlightInfoStructCameraForFBC.DL = 1;
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, 0, recordFlightInfoStructCameraForFBC);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructCameraForFBC);
 
                             Thread.Sleep(200);
 
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, 0, _ImporterSchema);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
 
                             // REMOVE ENTITY UFC
                             simConnect.AIRemoveObject(IDFBC, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
@@ -544,9 +544,9 @@ namespace SimEnvConnEngine
 
                     cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.Spot_tower;
                     cameraStruct.CAMERASUBSTATE = 0;
-                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
 
-                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, 0, newRequestFBCData);
+                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, newRequestFBCData);
                     Thread.Sleep(200);
 
                     // The waits total 300 ms, 200 then 100, between the position write and the map
@@ -555,25 +555,25 @@ namespace SimEnvConnEngine
                     //CHANGE CAMERA MODE
                     cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.World_MAP_LARGE_1;
                     cameraStruct.CAMERASUBSTATE = 0;
-                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
 
                     Thread.Sleep(100);
 
                     cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.World_MAP_LARGE_1;
                     cameraStruct.CAMERASUBSTATE = 0;
-                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, 0, cameraStruct);
+                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, cameraStruct);
 
                     Thread.Sleep(100);
 
                     recordFlightInfoStructCameraForFBC.DF = 0;
                     recordFlightInfoStructCameraForFBC.DL = 1;
-                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, 0, recordFlightInfoStructCameraForFBC);
+                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructCameraForFBC);
                     Thread.Sleep(200);
 
                     // _ImporterSchema is written back before the removal. The schema then copies
                     // every field from it, so the new entity spawns there and not at the computed
                     // point.
-                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, 0, _ImporterSchema);
+                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
 
                     // REMOVE ENTITY UFC
                     simConnect.AIRemoveObject(IDFBC, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);

@@ -162,13 +162,13 @@ namespace SimEnvConnEngine
                             // sent before the simulator has processed the previous one, so the
                             // sleeps are the only spacing between them.
                             autopilotCommand.CAMERAREQUESTACTION = 1.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, autopilotCommand);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, autopilotCommand);
 
                             Thread.Sleep(100);
 
                             internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                             internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                             Thread.Sleep(100);
 
@@ -176,19 +176,19 @@ namespace SimEnvConnEngine
                             // placement sequence of this method.
                             internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                             internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                             Thread.Sleep(100);
 
                             internalCameraMSFSForFBCEx3.DF = 0.0;
                             internalCameraMSFSForFBCEx3.DL = 1.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
 
                             Thread.Sleep(200);
 
                             // Puts the user's aircraft back at the pose saved in _ImporterSchema
                             // before the AI object is removed.
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
 
                             // Removes the AI aircraft whose id is IDFBC. The response is tied to
                             // REQUEST_CreateFBC.
@@ -317,13 +317,13 @@ namespace SimEnvConnEngine
                                     // after that is the longest pause in this sequence.
                                     internalCameraMSFSForFBCEx.CAMERASTATE = 14.0;
                                     internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                                     Thread.Sleep(50);
 
                                     internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                                     internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                                     Thread.Sleep(4000);
 
@@ -331,20 +331,20 @@ namespace SimEnvConnEngine
                                     // put back to 0/1 once the request action is sent.
                                     internalCameraMSFSForFBCEx3.DF = 1.0;
                                     internalCameraMSFSForFBCEx3.DL = 0.0;
-                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
+                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
 
                                     Thread.Sleep(50);
 
-                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, createCameraPositionFBC);
+                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, createCameraPositionFBC);
 
                                     Thread.Sleep(1);
 
                                     autopilotCommand.CAMERAREQUESTACTION = 1.0;
-                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, autopilotCommand);
+                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, autopilotCommand);
 
                                     internalCameraMSFSForFBCEx3.DF = 0.0;
                                     internalCameraMSFSForFBCEx3.DL = 1.0;
-                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
+                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
 
                                     // processorSchema keeps the camera data passed in, so the same
                                     // snapshot is the one written back.
@@ -352,7 +352,7 @@ namespace SimEnvConnEngine
 
                                     Thread.Sleep(10);
 
-                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
+                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
 
                                     SetOperation("PAUSE_OFF", "1", "double");
 
@@ -525,32 +525,32 @@ namespace SimEnvConnEngine
                             // spacing as the other sequences.
                             internalCameraMSFSForFBCEx.CAMERASTATE = 7.0;
                             internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, createCameraPositionFBC);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, createCameraPositionFBC);
 
                             Thread.Sleep(200);
 
                             autopilotCommand.CAMERAREQUESTACTION = 1.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, autopilotCommand);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, autopilotCommand);
 
                             Thread.Sleep(100);
 
                             internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                             internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                             Thread.Sleep(100);
 
                             internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                             internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                             Thread.Sleep(100);
 
                             internalCameraMSFSForFBCEx3.DF = 0.0;
                             internalCameraMSFSForFBCEx3.DL = 1.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
 
                             Thread.Sleep(200);
 
@@ -558,7 +558,7 @@ namespace SimEnvConnEngine
                             // user's aircraft is the one left once the AI object is removed.
                             processorSchema = cameraFCS;
 
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
 
                             simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
@@ -648,7 +648,7 @@ namespace SimEnvConnEngine
 
                     internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                     internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                     Thread.Sleep(200);
 
@@ -657,23 +657,23 @@ namespace SimEnvConnEngine
                     SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double");
 
                     autopilotCommand.CAMERAREQUESTACTION = 1.0;
-                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, autopilotCommand);
+                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx2, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, autopilotCommand);
 
                     // The 5000 ms wait comes between the camera request and the pose write, and it
                     // blocks the calling thread for that time.
                     Thread.Sleep(5000);
 
-                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, createCameraPositionFBC);
+                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, createCameraPositionFBC);
 
                     Thread.Sleep(100);
 
                     internalCameraMSFSForFBCEx3.DF = 0.0;
                     internalCameraMSFSForFBCEx3.DL = 1.0;
-                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
+                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
 
                     internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                     internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                     simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
@@ -681,7 +681,7 @@ namespace SimEnvConnEngine
 
                     // The user's saved pose is written only after the AI object is removed and
                     // before the freezes are released.
-                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
 
                     SetOperation("FREEZE_ALTITUDE_SET", "0", "double");
                     SetOperation("FREEZE_ATTITUDE_SET", "0", "double");
@@ -734,9 +734,9 @@ namespace SimEnvConnEngine
 
                         internalCameraMSFSForFBCEx.CAMERASTATE = 7.0;
                         internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
-                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, createCameraPositionFBC);
+                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, createCameraPositionFBC);
 
                         Thread.Sleep(200);
 
@@ -744,23 +744,23 @@ namespace SimEnvConnEngine
 
                         internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                         internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                         Thread.Sleep(100);
 
                         internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                         internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                         Thread.Sleep(100);
 
                         internalCameraMSFSForFBCEx3.DF = 0.0;
                         internalCameraMSFSForFBCEx3.DL = 1.0;
-                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
+                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
 
                         Thread.Sleep(200);
 
-                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
 
                         simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
@@ -886,23 +886,23 @@ namespace SimEnvConnEngine
 
                             internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                             internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                             Thread.Sleep(100);
 
                             internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                             internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                             Thread.Sleep(100);
 
                             internalCameraMSFSForFBCEx3.DF = 0.0;
                             internalCameraMSFSForFBCEx3.DL = 1.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
 
                             Thread.Sleep(200);
 
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
 
                             simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
@@ -1084,23 +1084,23 @@ namespace SimEnvConnEngine
 
                             internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                             internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                             Thread.Sleep(100);
 
                             internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                             internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx);
 
                             Thread.Sleep(100);
 
                             internalCameraMSFSForFBCEx3.DF = 0.0;
                             internalCameraMSFSForFBCEx3.DL = 1.0;
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
 
                             Thread.Sleep(200);
 
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
 
                             simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 

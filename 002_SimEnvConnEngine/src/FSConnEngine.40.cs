@@ -234,64 +234,64 @@ namespace SimEnvConnEngine
                             simConnect.TransmitClientEvent(AIObjectID, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (count == 1)
                         {
                             simConnect.TransmitClientEvent(AIObjectID1, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID1, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID1, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID1, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID1, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (count == 2)
                         {
                             simConnect.TransmitClientEvent(AIObjectID2, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID2, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID2, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID2, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID2, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (count == 3)
                         {
                             simConnect.TransmitClientEvent(AIObjectID3, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID3, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID3, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID3, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID3, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (count == 4)
                         {
                             simConnect.TransmitClientEvent(AIObjectID4, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID4, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID4, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID4, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID4, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (count == 5)
                         {
                             simConnect.TransmitClientEvent(AIObjectID5, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID5, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID5, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID5, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID5, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
 
 
                         if (count == 6)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID6, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID6, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (count == 7)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID7, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID7, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (count == 8)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID8, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID8, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (count == 9)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID9, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID9, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (count == 10)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID10, 0, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID10, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
                         if (readerTests != null)
                         {

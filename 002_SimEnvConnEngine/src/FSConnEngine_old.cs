@@ -273,13 +273,13 @@ namespace SimEnvConnEngine
                                                 if (this.RecordMode == "0")
                                                 {
                                                     if (!m_SchemaSchema && !this.IsTakeControlUserPlaneActive)
-                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraEx, this.ID, 0U, recordFlightInfoStructDefaultAircraftCameraEx);
+                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraEx, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraftCameraEx);
                                                 }
                                                 else if (this.RecordMode == "1")
                                                 {
                                                     SetCPos(recordFlightInfo);
                                                     if (!m_SchemaSchema && !this.IsTakeControlUserPlaneActive)
-                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraEx, this.ID, 0U, recordFlightInfoStructDefaultAircraftCameraEx);
+                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraEx, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraftCameraEx);
                                                 }
                                                 else
                                                 {
@@ -300,7 +300,7 @@ namespace SimEnvConnEngine
                                                     if (this.RecordMode == "0")
                                                     {
                                                         if (!this.m_SchemaSchema && !this.IsTakeControlUserPlaneActive)
-                                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFenixAircraft, this.ID, 0U, recordFlightInfoStructFenixAircraft);
+                                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFenixAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructFenixAircraft);
                                                     }
                                                     else
                                                     {
@@ -308,7 +308,7 @@ namespace SimEnvConnEngine
                                                         {
                                                             SetCPos(recordFlightInfo);
                                                             if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive))
-                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFenixAircraft, this.ID, 0U, recordFlightInfoStructFenixAircraft);
+                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFenixAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructFenixAircraft);
                                                         }
                                                         else
                                                         {
@@ -323,7 +323,7 @@ namespace SimEnvConnEngine
                                                     if (this.RecordMode == "0")
                                                     {
                                                         if (!this.m_SchemaSchema && !this.IsTakeControlUserPlaneActive)
-                                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructAttachedEvent);
+                                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructAttachedEvent);
                                                     }
                                                     else
                                                     {
@@ -331,7 +331,7 @@ namespace SimEnvConnEngine
                                                         {
                                                             SetCPos(recordFlightInfo);
                                                             if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive))
-                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructAttachedEvent);
+                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructAttachedEvent);
                                                         }
                                                         else
                                                         {
@@ -402,7 +402,7 @@ namespace SimEnvConnEngine
                                             if (this.RecordMode == "0")
                                             {
                                                 if (!this.m_SchemaSchema && !this.IsTakeControlUserPlaneActive)
-                                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructDefaultAircraft);
+                                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraft);
                                             }
                                             else
                                             {
@@ -410,7 +410,7 @@ namespace SimEnvConnEngine
                                                 {
                                                     SetCPos(recordFlightInfo);
                                                     if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive))
-                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructDefaultAircraft);
+                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraft);
                                                 }
                                                 else
                                                 {
@@ -435,7 +435,7 @@ namespace SimEnvConnEngine
                                             {
                                                 if ((!this.m_SchemaSchema))
                                                     if ((!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructDefaultAircraft);
+                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraft);
                                             }
                                             else
                                             {
@@ -443,7 +443,7 @@ namespace SimEnvConnEngine
                                                 {
                                                     SetCPos(recordFlightInfo);
                                                     if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructDefaultAircraft);
+                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraft);
                                                 }
                                                 else
                                                 {
@@ -467,7 +467,7 @@ namespace SimEnvConnEngine
                                             {
                                                 if ((!this.m_SchemaSchema))
                                                     if ((!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructAttachedEventModificationPartie);
+                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructAttachedEventModificationPartie);
                                             }
                                             else
                                             {
@@ -475,7 +475,7 @@ namespace SimEnvConnEngine
                                                 {
                                                     SetCPos(recordFlightInfo);
                                                     if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructAttachedEventModificationPartie);
+                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructAttachedEventModificationPartie);
                                                 }
                                                 else
                                                 {
@@ -508,7 +508,7 @@ namespace SimEnvConnEngine
                                             {
                                                 if ((!this.m_SchemaSchema))
                                                     if ((!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultHeli, this.ID, 0U, recordFlightInfoStructDefaultHeli);
+                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultHeli, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultHeli);
                                             }
                                             else
                                             {
@@ -516,7 +516,7 @@ namespace SimEnvConnEngine
                                                 {
                                                     SetCPos(recordFlightInfo);
                                                     if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultHeli, this.ID, 0U, recordFlightInfoStructDefaultHeli);
+                                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultHeli, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultHeli);
                                                 }
                                                 else
                                                 {
@@ -535,7 +535,7 @@ namespace SimEnvConnEngine
                                                 {
                                                     if ((!this.m_SchemaSchema))
                                                         if ((!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructOrni, this.ID, 0U, recordFlightInfoStructOrni);
+                                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructOrni, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructOrni);
                                                 }
                                                 else
                                                 {
@@ -543,7 +543,7 @@ namespace SimEnvConnEngine
                                                     {
                                                         SetCPos(recordFlightInfo);
                                                         if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructOrni, this.ID, 0U, recordFlightInfoStructOrni);
+                                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructOrni, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructOrni);
                                                     }
                                                     else
                                                     {
@@ -565,7 +565,7 @@ namespace SimEnvConnEngine
                                                     {
                                                         if ((!this.m_SchemaSchema))
                                                             if ((!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftWithoutGears, this.ID, 0U, recordFlightInfoStructDefaultAircraftWithoutGears);
+                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftWithoutGears, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraftWithoutGears);
                                                     }
                                                     else
                                                     {
@@ -573,7 +573,7 @@ namespace SimEnvConnEngine
                                                         {
                                                             SetCPos(recordFlightInfo);
                                                             if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftWithoutGears, this.ID, 0U, recordFlightInfoStructDefaultAircraftWithoutGears);
+                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftWithoutGears, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraftWithoutGears);
                                                         }
                                                         else
                                                         {
@@ -590,7 +590,7 @@ namespace SimEnvConnEngine
                                                     {
                                                         if ((!this.m_SchemaSchema))
                                                             if ((!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructDefaultAircraft);
+                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraft);
                                                     }
                                                     else
                                                     {
@@ -598,7 +598,7 @@ namespace SimEnvConnEngine
                                                         {
                                                             SetCPos(recordFlightInfo);
                                                             if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, 0U, recordFlightInfoStructDefaultAircraft);
+                                                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraft);
                                                         }
                                                         else
                                                         {
@@ -618,7 +618,7 @@ namespace SimEnvConnEngine
                                         {
                                             if ((!this.m_SchemaSchema))
                                                 if ((!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFenixAircraft, this.ID, 0U, recordFlightInfoStructFenixAircraft);
+                                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFenixAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructFenixAircraft);
                                         }
                                         else
                                         {
@@ -626,7 +626,7 @@ namespace SimEnvConnEngine
                                             {
                                                 SetCPos(recordFlightInfo);
                                                 if (!this.m_SchemaSchema && (!this.IsTakeControlUserPlaneActive || this.IsInstantReplayModeInUse))
-                                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFenixAircraft, this.ID, 0U, recordFlightInfoStructFenixAircraft);
+                                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFenixAircraft, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructFenixAircraft);
                                             }
                                             else
                                             {
@@ -644,7 +644,7 @@ namespace SimEnvConnEngine
                                 if (this.RecordMode == "0")
                                 {
                                     if (!this.m_SchemaSchema)
-                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructRendering, this.ID, 0U, recordFlightInfoStructRendering);
+                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructRendering, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructRendering);
                                 }
                                 else
                                 {
@@ -652,7 +652,7 @@ namespace SimEnvConnEngine
                                     {
                                         SetCPos(recordFlightInfo);
                                         if (!this.m_SchemaSchema)
-                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructRendering, this.ID, 0U, recordFlightInfoStructRendering);
+                                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructRendering, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructRendering);
                                     }
                                     else
                                     {
@@ -670,14 +670,14 @@ namespace SimEnvConnEngine
 
                             if (this.RecordMode == "0")
                             {
-                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCustomV1, this.ID, 0U, recordFlightInfoStructDefaultAircraftCustomv1);
+                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCustomV1, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraftCustomv1);
                             }
                             else
                             {
                                 if (this.RecordMode == "1")
                                 {
                                     SetCPos(recordFlightInfo);
-                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCustomV1, this.ID, 0U, recordFlightInfoStructDefaultAircraftCustomv1);
+                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCustomV1, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraftCustomv1);
                                 }
                                 else
                                 {
@@ -698,7 +698,7 @@ namespace SimEnvConnEngine
                         if (this.RecordMode == "0")
                         {
                             if (!this.IsTakeControlUserPlaneActive)
-                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftPerfMode, this.ID, 0U, recordFlightInfoStructDefaultAircraftPerfMode);
+                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftPerfMode, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraftPerfMode);
                         }
                         else
                         {
@@ -706,7 +706,7 @@ namespace SimEnvConnEngine
                             {
                                 SetCPos(recordFlightInfo);
                                 if (!this.IsTakeControlUserPlaneActive)
-                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftPerfMode, this.ID, 0U, recordFlightInfoStructDefaultAircraftPerfMode);
+                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftPerfMode, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructDefaultAircraftPerfMode);
                             }
                             else
                             {
@@ -726,7 +726,7 @@ namespace SimEnvConnEngine
                             if (this.RecordMode == "0")
                             {
                                 if (!this.IsTakeControlUserPlaneActive)
-                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737, this.ID, 0U, recordFlightInfoStructPMDG737);
+                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG737);
                             }
                             else
                             {
@@ -734,7 +734,7 @@ namespace SimEnvConnEngine
                                 {
                                     SetCPos(recordFlightInfo);
                                     if (!this.IsTakeControlUserPlaneActive)
-                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737, this.ID, 0U, recordFlightInfoStructPMDG737);
+                                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG737);
                                 }
                                 else
                                 {
@@ -749,14 +749,14 @@ namespace SimEnvConnEngine
                             recordFlightInfoStructPMDG737Rendering = ConvertToPMDG737RenderingFormat(recordFlightInfo);
                             if (this.RecordMode == "0")
                             {
-                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737Rendering, this.ID, 0U, recordFlightInfoStructPMDG737Rendering);
+                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737Rendering, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG737Rendering);
                             }
                             else
                             {
                                 if (this.RecordMode == "1")
                                 {
                                     SetCPos(recordFlightInfo);
-                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737Rendering, this.ID, 0U, recordFlightInfoStructPMDG737Rendering);
+                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737Rendering, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG737Rendering);
                                 }
                                 else
                                 {
@@ -771,14 +771,14 @@ namespace SimEnvConnEngine
                         RecordFlightInfo.RecordFlightInfoStructPMDG737PerfMode recordFlightInfoStructPMDG747PerfMode_ = ConvertToPMDG737FormatPerfMode(recordFlightInfo);
                         if (this.RecordMode == "0")
                         {
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737PerfMode, this.ID, 0U, recordFlightInfoStructPMDG747PerfMode_);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737PerfMode, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG747PerfMode_);
                         }
                         else
                         {
                             if (this.RecordMode == "1")
                             {
                                 SetCPos(recordFlightInfo);
-                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737PerfMode, this.ID, 0U, recordFlightInfoStructPMDG747PerfMode_);
+                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG737PerfMode, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG747PerfMode_);
                             }
                             else
                             {
@@ -794,7 +794,7 @@ namespace SimEnvConnEngine
                     if (this.RecordMode == "0")
                     {
                         if (!this.IsTakeControlUserPlaneActive)
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747PerfMode, this.ID, 0U, recordFlightInfoStructPMDG747PerfMode);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747PerfMode, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG747PerfMode);
                     }
                     else
                     {
@@ -802,7 +802,7 @@ namespace SimEnvConnEngine
                         {
                             SetCPos(recordFlightInfo);
                             if (!this.IsTakeControlUserPlaneActive)
-                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747PerfMode, this.ID, 0U, recordFlightInfoStructPMDG747PerfMode);
+                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747PerfMode, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG747PerfMode);
                         }
                         else
                         {
@@ -815,7 +815,7 @@ namespace SimEnvConnEngine
                         if (this.RecordMode == "0")
                         {
                             if (!this.IsTakeControlUserPlaneActive)
-                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747, this.ID, 0U, recordFlightInfoStructPMDG);
+                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG);
                         }
                         else
                         {
@@ -823,7 +823,7 @@ namespace SimEnvConnEngine
                             {
                                 SetCPos(recordFlightInfo);
                                 if (!this.IsTakeControlUserPlaneActive)
-                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747, this.ID, 0U, recordFlightInfoStructPMDG);
+                                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG);
                             }
                             else
                             {
@@ -835,14 +835,14 @@ namespace SimEnvConnEngine
                         recordFlightInfoStructPMDG747Rendering = ConvertToPMDG747RenderingFormat(recordFlightInfo);
                         if (this.RecordMode == "0")
                         {
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747Rendering, this.ID, 0U, recordFlightInfoStructPMDG747Rendering);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747Rendering, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG747Rendering);
                         }
                         else
                         {
                             if (this.RecordMode == "1")
                             {
                                 SetCPos(recordFlightInfo);
-                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747Rendering, this.ID, 0U, recordFlightInfoStructPMDG747Rendering);
+                                this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructPMDG747Rendering, this.ID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructPMDG747Rendering);
                             }
                             else
                             {
