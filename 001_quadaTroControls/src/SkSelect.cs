@@ -327,7 +327,7 @@ namespace quadaTro.Controls
                 base.OnDeactivate(e);
                 // Closing is posted rather than done inside the deactivate handler; the closing
                 // flag means a close that has already started is not posted again.
-                if (!closing && IsHandleCreated) BeginInvoke((Action)CloseMenu);
+                if (!closing && IsHandleCreated) BeginInvoke(CloseMenu);
             }
 
             protected override void OnKeyDown(System.Windows.Forms.KeyEventArgs e)

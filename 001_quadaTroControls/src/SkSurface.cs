@@ -330,7 +330,7 @@ namespace quadaTro.Controls
             // before elements are touched.
             if (InvokeRequired)
             {
-                BeginInvoke((Action)(() => OnSkinChanged(sender, e)));
+                BeginInvoke(() => OnSkinChanged(sender, e));
                 return;
             }
             OnSkinChanged(sender, e);
@@ -354,7 +354,7 @@ namespace quadaTro.Controls
             // twice at once.
             if (painting)
             {
-                BeginInvoke((Action)(() => RequestRender()));
+                BeginInvoke(() => RequestRender());
                 return;
             }
             painting = true;
@@ -382,7 +382,7 @@ namespace quadaTro.Controls
             {
                 log.Error(error, "Render failed, rebuilding GPU resources");
                 ReleaseGpu();
-                BeginInvoke((Action)(() => RequestRender()));
+                BeginInvoke(() => RequestRender());
             }
             finally
             {
@@ -634,7 +634,7 @@ namespace quadaTro.Controls
         /// </summary>
         internal bool IsPressed(SkElement e) => ReferenceEquals(pressed, e) && IsHovered(e);
 
-        private SkElement Hit(PointF p) => root.HitTest(p) ?? (SkElement)root;
+        private SkElement Hit(PointF p) => root.HitTest(p) ?? root;
 
         private static PointF Local(SkElement e, PointF surfacePoint)
         {
@@ -1053,7 +1053,7 @@ namespace quadaTro.Controls
                 // Rows are copied one at a time, because the mapped pitch can be wider than w*4.
                 // The output is packed BGRA with no padding.
                 for (int row = 0; row < h; row++)
-                    Marshal.Copy(IntPtr.Add(mapped.Bits, row * (int)mapped.Pitch), pixels, row * rowBytes, rowBytes);
+                    Marshal.Copy(IntPtr.Add(mapped.Bits, row * mapped.Pitch), pixels, row * rowBytes, rowBytes);
                 return new SkOffscreenFrame(w, h, pixels);
             }
             finally { offCpu.Unmap(); }
