@@ -458,7 +458,7 @@ public sealed class FlightInfoBar
                 // A value of -1 is HWND_TOPMOST. The flags keep the current size and position and
                 // skip activation, so this only re-asserts z-order. The simulator can push the bar
                 // behind it when it takes focus.
-                SetWindowPos(Handle, (nint)(-1), 0, 0, 0, 0, 0x0010 | 0x0002 | 0x0001);
+                SetWindowPos(Handle, -1, 0, 0, 0, 0, 0x0010 | 0x0002 | 0x0001);
             }
         }
 

@@ -315,7 +315,7 @@ public class SkWindow : Form
             var lp = m.LParam.ToInt64();
             // The screen coordinates are signed 16-bit values; the short cast keeps negative
             // coordinates correct on monitors left of or above the primary one.
-            var pt = PointToClient(new Point((int)(short)(lp & 0xFFFF), (int)(short)((lp >> 16) & 0xFFFF)));
+            var pt = PointToClient(new Point((short)(lp & 0xFFFF), (short)((lp >> 16) & 0xFFFF)));
             var hit = ResizeHit(pt);
             if (hit != 0) { m.Result = (IntPtr)hit; return; }
         }

@@ -123,7 +123,7 @@ public sealed class SwitchGrid : SkElement
         }
 
         foreach (var row in shown)
-            ((SkElement)row).Measure(new SizeF(fillSize, 32f));
+            row.Measure(new SizeF(fillSize, 32f));
 
         // Rounds up so a partial last row still gets height; 5 rows in 2 columns take 3 rows, 96
         // px.
@@ -141,7 +141,7 @@ public sealed class SwitchGrid : SkElement
             var column = i % columns;
             // The first row of the first grid in a form draws no separator; every later row does.
             shown[i].Separator = rowIndex > 0 || !firstInForm;
-            ((SkElement)shown[i]).Arrange(new RectangleF(column * (width + columnGap), rowIndex * 32f, width, 32f));
+            shown[i].Arrange(new RectangleF(column * (width + columnGap), rowIndex * 32f, width, 32f));
         }
     }
 

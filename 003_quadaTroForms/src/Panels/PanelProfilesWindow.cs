@@ -235,7 +235,7 @@ namespace quadaTro.Forms.Panels
             // sources. The selected index refers to this filtered list, not to Panels.
             var panels = (settings.PanelHideEmptyPanels
                     ? Panels.Where(x => x.GpuMatched)
-                    : (IEnumerable<PanelInfo>)Panels).ToList();
+                    : Panels).ToList();
             var source = new SkSelect();
             source.SetOptions(panels.Select(x => UiText.Raw(x.Name)), panels.Count > 0 ? 0 : -1);
             var create = Ui.Primary("panel.settings.newFragment", "CropOutline");
@@ -760,7 +760,7 @@ namespace quadaTro.Forms.Panels
             // 配置イメージ
             var map = new DisplayMap(() => PanelLayouts.OpenWindows()
                 .Where(f => f.WindowState != FormWindowState.Minimized)
-                .Select(f => ((Rectangle, string))((f.WindowState == FormWindowState.Normal ? f.Bounds : f.RestoreBounds), WindowName(f)))
+                .Select(f => ((f.WindowState == FormWindowState.Normal ? f.Bounds : f.RestoreBounds), WindowName(f)))
                 .ToList());
             var mapCard = new Card { Title = "panel.profiles.displayMap" };
             mapCard.Body.Add(map, FlexSize.Px(150));

@@ -104,7 +104,7 @@ public sealed class StatsView : CareerView
         scoreChart.Refresh();
         incomeChart.Refresh();
 
-        mapPanel.TitleRight = UiText.Raw(Tr.F("career.stats.airportsValue", ("value", (object)stats.Airports.Count)));
+        mapPanel.TitleRight = UiText.Raw(Tr.F("career.stats.airportsValue", ("value", stats.Airports.Count)));
         records.SetRows(Records(stats).Select(r => new[] { SkCell.Of(r.left), SkCell.Of(r.main, r.note) }));
         DrawMap();
         InvalidateMeasure();
@@ -129,15 +129,15 @@ public sealed class StatsView : CareerView
         yield return (Tr.T("career.stats.bestLanding"), st.BestLanding.LandingScore.ToString(Inv), LegLabel(st.BestLanding));
         yield return (Tr.T("career.stats.longestLeg"), Nm(st.LongestLeg.DistanceNm), LegLabel(st.LongestLeg));
         yield return (Tr.T("career.stats.bestPay"), Money(st.BestPay.Net), LegLabel(st.BestPay));
-        yield return (Tr.T("career.stats.bestStreak"), Tr.F("career.stats.legsValue", ("value", (object)st.BestQualifiedStreak)), "");
+        yield return (Tr.T("career.stats.bestStreak"), Tr.F("career.stats.legsValue", ("value", st.BestQualifiedStreak)), "");
         // Top route and top airport rows appear only when they have a positive count.
         if (st.TopRouteCount > 0)
         {
-            yield return (Tr.T("career.stats.topRoute"), st.TopRoute, Tr.F("career.stats.times", ("value", (object)st.TopRouteCount)));
+            yield return (Tr.T("career.stats.topRoute"), st.TopRoute, Tr.F("career.stats.times", ("value", st.TopRouteCount)));
         }
         if (st.TopAirportCount > 0)
         {
-            yield return (Tr.T("career.stats.topAirport"), st.TopAirport, Tr.F("career.stats.times", ("value", (object)st.TopAirportCount)));
+            yield return (Tr.T("career.stats.topAirport"), st.TopAirport, Tr.F("career.stats.times", ("value", st.TopAirportCount)));
         }
         yield return (Tr.T("career.stats.continents"), st.Continents.Count == 0 ? "--" : string.Join(" · ", st.Continents.Select(c => Tr.T("career.continent." + c))), "");
         yield return (Tr.T("career.stats.countries"), st.Countries.Count == 0 ? "--" : string.Join(" · ", st.Countries.Select(TitleCase)), "");

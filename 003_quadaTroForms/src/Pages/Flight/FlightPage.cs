@@ -355,7 +355,7 @@ public sealed class FlightPage : PageBase
         if (a is null || b is null)
         {
             // Two nulls count as equal; one null and one report do not.
-            return (object)a == (object)b;
+            return a == b;
         }
 
         if (a.Total != b.Total || a.Positive != b.Positive || a.Bonus != b.Bonus ||

@@ -585,7 +585,7 @@ public sealed class MapPage : PageBase
                     if (loggedNearMiss.Add($"overlap|{s.ObjectId}|{a.Callsign}"))
                         log.Information("Map: sim aircraft {ObjectId} \"{Title}\" ({AtcId}, {Model}) drawn next to ATC {Callsign} ({Tail}, ATC object {AtcObject}, drawn from sim object {Drawn}): {Meters:0} m",
                             s.ObjectId, s.Title, s.AtcId, s.AtcModel, a.Callsign, a.TailNumber, a.SimObjectId,
-                            twin is not null ? twin.ObjectId.ToString(Inv) : (object)"engine position", spread);
+                            twin is not null ? twin.ObjectId.ToString(Inv) : "engine position", spread);
                 }
         // Every ATC aircraft is drawn, at its paired sim aircraft's position and heading when it
         // has one.

@@ -66,7 +66,7 @@ namespace quadaTro.Forms.Pages.Plan
             // Only digits and dots survive, so "61,500 KG" becomes 61500; a string with two dots
             // fails to parse and gives null.
             string digits=new string(s.Where(c=>char.IsDigit(c)||c=='.').ToArray());
-            return double.TryParse(digits,NumberStyles.Float,CultureInfo.InvariantCulture,out double value)?value:(double?)null;
+            return double.TryParse(digits,NumberStyles.Float,CultureInfo.InvariantCulture,out double value)?value:null;
         }
     }
 }

@@ -222,7 +222,7 @@ public sealed class RaasDisplayWindow : ToolWindow
             // If no live panel matches, the stored panel name is shown with the "off" wording.
             var name = panel != null ? Short(panel.DisplayName) : item.PanelName;
             return Tr.F(panel != null ? "settings.raasDisplay.displayN" : "settings.raasDisplay.displayNOff",
-                ("n", (object)(index + 1).ToString()), ("name", (object)name));
+                ("n", (index + 1).ToString()), ("name", name));
         }
         return string.IsNullOrEmpty(item.PanelName)
             ? Tr.T("settings.raasDisplay.unbound")
@@ -289,7 +289,7 @@ public sealed class RaasDisplayWindow : ToolWindow
         aircraftLabel.Text = UiText.Raw(Tr.T("settings.raasDisplay.aircraft") + "  " + (attached ? Aircraft : "--"));
         var panels = raas.DisplayServer.Panels.Count;
         previewLabel.Text = UiText.Raw(Tr.F("settings.raasDisplay.previewInfo",
-            ("n", (object)items.Count), ("m", (object)panels)));
+            ("n", items.Count), ("m", panels)));
         // Only warnings are cleared when an aircraft is attached. Success, error and muted
         // messages stay visible.
         if (!attached) SetStatus(Kind.Warning, Tr.T("settings.raasDisplay.noAircraft"));
@@ -308,7 +308,7 @@ public sealed class RaasDisplayWindow : ToolWindow
     {
         var panels = raas.DisplayServer.Panels.Count;
         previewLabel.Text = UiText.Raw(Tr.F("settings.raasDisplay.previewInfo",
-            ("n", (object)items.Count), ("m", (object)panels)));
+            ("n", items.Count), ("m", panels)));
         // Comparing name=key pairs also detects a panel whose stable key changed, not just a
         // change in panel count.
         if (PanelSignature() != panelSignature) // A popup that appeared after the window opened
@@ -434,7 +434,7 @@ public sealed class RaasDisplayWindow : ToolWindow
         geometry.Add("settings.raasDisplay.posY", Nudge(() => item.PosY, v => item.PosY = v, "ArrowUpOutline", "ArrowDownOutline", 0.1m));
         var size = new SkNumberBox { Minimum = 1, Maximum = 300, Increment = 1, Decimals = 0, Unit = UiText.Raw("px") };
         size.FontPx = 12;
-        size.Value = (decimal)item.FontSize;
+        size.Value = item.FontSize;
         // The box already limits values to 1–300 with no decimals. TryBuild clamps again when
         // saving.
         size.ValueChanged += (_, v) => { item.FontSize = (int)v; Changed(); RebuildList(); };
@@ -470,7 +470,7 @@ public sealed class RaasDisplayWindow : ToolWindow
         Changed();
         RebuildList();
         RebuildEditor();
-        SetStatus(Kind.Success, Tr.F("settings.raasDisplay.keyBound", ("key", (object)key)));
+        SetStatus(Kind.Success, Tr.F("settings.raasDisplay.keyBound", ("key", key)));
     }
 
     /// <summary>
@@ -697,7 +697,7 @@ public sealed class RaasDisplayWindow : ToolWindow
     {
         // On failure, the status names the item and its first unparsable condition field.
         if (item.TryBuild(out var display, out var badField)) return display;
-        SetStatus(Kind.Error, Tr.F("settings.raasDisplay.invalid", ("id", (object)item.Id), ("field", Tr.T(badField!))));
+        SetStatus(Kind.Error, Tr.F("settings.raasDisplay.invalid", ("id", item.Id), ("field", Tr.T(badField!))));
         return null;
     }
 
@@ -744,7 +744,7 @@ public sealed class RaasDisplayWindow : ToolWindow
         if (withPosition) { item.PosX = x; item.PosY = y; }
         Changed();
         RebuildList();
-        SetStatus(Kind.Success, Tr.F("settings.raasDisplay.picked", ("pos", (object)(withPosition ? "X " + x + "  Y " + y : Short(panel.DisplayName)))));
+        SetStatus(Kind.Success, Tr.F("settings.raasDisplay.picked", ("pos", withPosition ? "X " + x + "  Y " + y : Short(panel.DisplayName))));
         RebuildEditor();
     }
 
@@ -862,7 +862,7 @@ public sealed class RaasDisplayWindow : ToolWindow
             if (display == null) return;
             if (!ValidRegex(display.PanelRegex, out _, out var badPattern))
             {
-                SetStatus(Kind.Error, Tr.F("settings.raasDisplay.regexInvalid", ("id", (object)item.Id)));
+                SetStatus(Kind.Error, Tr.F("settings.raasDisplay.regexInvalid", ("id", item.Id)));
                 return;
             }
             // Two rows sharing an id would shadow each other in every id-keyed map; a blank id is replaced, a

@@ -144,7 +144,7 @@ internal sealed class SeatsView : Flex, ILiveView, IPaxHeader
                     cell.Look = seated ? PaxLooks.For(p!) : null;
                     // Satisfaction is flagged for ToneFor, which suggests it is read with the
                     // opposite sense from the need metrics.
-                    cell.Tone = seated ? PaxView.ToneFor(Value(p!, metricKey), metricKey == "satisfaction") : (Tone?)null;
+                    cell.Tone = seated ? PaxView.ToneFor(Value(p!, metricKey), metricKey == "satisfaction") : null;
                     cell.Tip = cell.Label + "  ·  " + Tr.T("pax.cabin." + cabin)
                         + (p != null ? "  ·  " + p.Name + "  ·  " + Tr.T("pax.status." + p.Status) : "  ·  " + Tr.T("pax.map.empty"))
                         + (cell.Smoke ? "  ·  " + Tr.T("pax.map.batteryFire") : "")
@@ -571,7 +571,7 @@ internal sealed class SeatsView : Flex, ILiveView, IPaxHeader
         if (p.Ill) notes.Add(Tr.T("pax.card.ill"));
         if (p.Injured) notes.Add(Tr.T("pax.card.injured"));
         if (p.Connecting) notes.Add(Tr.T("pax.card.connecting"));
-        if (p.FrequentFlyer > 0) notes.Add(Tr.F("pax.card.frequent", ("n", (object)p.FrequentFlyer)));
+        if (p.FrequentFlyer > 0) notes.Add(Tr.F("pax.card.frequent", ("n", p.FrequentFlyer)));
         if (p.FirstFlight) notes.Add(Tr.T("pax.card.firstFlight"));
         if (p.Intoxication >= 40) notes.Add(Tr.T("pax.card.tipsy"));
         if (p.Airsick) notes.Add(Tr.T("pax.card.airsick"));

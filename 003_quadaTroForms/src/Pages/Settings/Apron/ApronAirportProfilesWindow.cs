@@ -426,7 +426,7 @@ namespace quadaTro.Forms.Pages.Settings.Apron
                     // 3.6e7 is 6000² m², the 6 km radius, compared squared so no square root is
                     // needed. For example, dx = 3000 and dz = 5000 give 3.4e7, which is kept.
                     if (dx * dx + dz * dz <= 3.6e7) {
-                        yield return new ApronStandMapView.Occupant { Stand = a.ParkingIndex, Type = a.TypeCode, X = (float)dx, Z = (float)dz, Heading = (float)a.Heading };
+                        yield return new ApronStandMapView.Occupant { Stand = a.ParkingIndex, Type = a.TypeCode, X = (float)dx, Z = (float)dz, Heading = a.Heading };
                     }
                 }
             }
@@ -442,7 +442,7 @@ namespace quadaTro.Forms.Pages.Settings.Apron
             countryCodes = profiles.Airports().Select(a => ApronCountries.Of(a.Icao)).Where(c => c.Length > 0).Distinct()
                 .OrderBy(ApronCountries.Name, StringComparer.CurrentCulture).ToList();
             List<UiText> labels = new List<UiText> { UiText.Key("apron.profile.allCountries") };
-            labels.AddRange(countryCodes.Select(c => (UiText)UiText.Raw(ApronCountries.Name(c))));
+            labels.AddRange(countryCodes.Select(c => UiText.Raw(ApronCountries.Name(c))));
             country.SetOptions(labels);
         }
         // 国家 + 关键词 + 筛选：ATC 机场、有配置的优先，再按代码排序

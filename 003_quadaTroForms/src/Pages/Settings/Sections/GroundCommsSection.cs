@@ -444,7 +444,7 @@ internal sealed class GroundCommsSection: SettingsSection
         // Argument values prefixed "key:" are translation keys and are translated before
         // formatting, so "key:x" becomes Tr.T("x"). All other values are passed through unchanged.
         var args = row.Args.Select(a => ((string, object?))(a.Key,
-            a.Value.StartsWith("key:", System.StringComparison.Ordinal) ? Tr.T(a.Value.Substring(4)) : (object)a.Value)).ToArray();
+            a.Value.StartsWith("key:", System.StringComparison.Ordinal) ? Tr.T(a.Value.Substring(4)) : a.Value)).ToArray();
         var text = Tr.F(row.DetailKey, args);
         return row.OffHintKey is null ? text : text + " " + Tr.T(row.OffHintKey);
     }

@@ -79,10 +79,10 @@ internal sealed class PanelSection : SettingsSection
 
         var tools = AddCard("panel.settings.tools");
         var discover = Ui.Button("panel.settings.openWindow", "SearchOutline");
-        ((SkElement)discover).Click += (s, e) => WindowManager.Show("panel-discover");
+        discover.Click += (s, e) => WindowManager.Show("panel-discover");
         Hint(tools.AddAction("panel.settings.discover", discover), "panel.settings.discoverHint");
         var profiles = Ui.Button("panel.settings.openWindow", "LayersOutline");
-        ((SkElement)profiles).Click += (s, e) => WindowManager.Show("panel-profiles");
+        profiles.Click += (s, e) => WindowManager.Show("panel-profiles");
         Hint(tools.AddAction("panel.settings.profiles", profiles), "panel.settings.profilesHint");
 
         // Quick-run a saved window layout; only shown when at least one saved
@@ -106,15 +106,15 @@ internal sealed class PanelSection : SettingsSection
                 var chosen = Math.Max(0, withLayout.IndexOf(match));
                 var labels = withLayout.Select(x => UiText.Raw(x.Name + "  ·  " + x.Layout.Placements.Count + " "
                     + Tr.T("panel.profiles.windowsUnit")
-                    + (((Object)x == match || PanelLayouts.AircraftMatches(x, title))
+                    + ((x == match || PanelLayouts.AircraftMatches(x, title))
                         ? "  ·  " + Tr.T("panel.profiles.matchTag") : "")))
                     .ToList();
                 // The run handler reads chosen at click time, so the latest selection is used.
                 tools.AddSelect("panel.profiles.quickRun", labels, chosen, i => chosen = i);
                 var run = Ui.Primary("panel.settings.runLayout", "PlayOutline");
-                ((SkElement)run).Click += (s, e) => PanelLayouts.Run(withLayout[chosen], FindForm());
+                run.Click += (s, e) => PanelLayouts.Run(withLayout[chosen], FindForm());
                 var close = Ui.Button("panel.settings.closeAllWindows", "CloseCircleOutline");
-                ((SkElement)close).Click += (s, e) => PanelLayouts.CloseAll();
+                close.Click += (s, e) => PanelLayouts.CloseAll();
                 tools.AddAction("panel.settings.windowLayout", run, close);
             }
         }
@@ -165,7 +165,7 @@ internal sealed class PanelSection : SettingsSection
             UiText.From(() => PanelTexts.ConflictText() ?? ""));
         string avNames = "";
         var avText = UiText.From(() =>
-            Tr.F("panel.settings.antivirusNote", ("names", (object)avNames)));
+            Tr.F("panel.settings.antivirusNote", ("names", avNames)));
         var avAlert = Ui.Alert(Kind.Info, "panel.settings.antivirusTitle", avText);
         var avDismiss = Ui.Button("panel.settings.antivirusDismiss", "CheckmarkOutline");
         avAlert.Trailing = avDismiss;
@@ -192,7 +192,7 @@ internal sealed class PanelSection : SettingsSection
 
         // Runs once now so the alerts reflect the current status before any change event arrives.
         RefreshDiag();
-        ((SkElement)avDismiss).Click += (s, e) =>
+        avDismiss.Click += (s, e) =>
         {
             // Persisting the flag stops the scan result from showing the note on later builds of
             // this page.

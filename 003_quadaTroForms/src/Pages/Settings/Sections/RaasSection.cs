@@ -275,7 +275,7 @@ internal sealed class RaasSection : SettingsSection
         // which clears the value from this layer so it is inherited again.
         int idx = value == true ? 0 : value == false ? 2 : 1;
         aircraftForm.AddSegmented(title, Options("settings.raas.modeOn", "settings.raas.modeShort", "settings.raas.modeOff"), idx,
-            i => set(i == 2 ? false : (bool?)(i == 0 ? true : null)));
+            i => set(i == 2 ? false : i == 0 ? true : null));
     }
 
     // ----------------------------------------------------------------- displays
