@@ -220,7 +220,7 @@ namespace quadaTro.ReplayHost.Replay
             recovery = new FSConnEngine("", new List<string>(), Options.CustomV1, 0u, true);
             background = new FSConnEngine("", new List<string>(), Options.CustomV1, 0u, true);
             Hook(main);
-            main.DynamicTextDuration = (float)Options.DynamicTextDuration;
+            main.DynamicTextDuration = Options.DynamicTextDuration;
             main.DynamicTextType = Options.DynamicTextType ?? "";
             ApplyCustomLVars();
             main.ConnectToSim(true, true);
@@ -369,7 +369,7 @@ namespace quadaTro.ReplayHost.Replay
             ReplayOptionsFile.Save(Options);
             if (main != null)
             {
-                main.DynamicTextDuration = (float)Options.DynamicTextDuration;
+                main.DynamicTextDuration = Options.DynamicTextDuration;
                 main.DynamicTextType = Options.DynamicTextType ?? "";
                 if (connected)
                 {
@@ -710,7 +710,7 @@ namespace quadaTro.ReplayHost.Replay
                 {
                     // Each extra engine gets its own tag: 9901 for the second file, 9902 for the
                     // third and so on.
-                    var e = new FSConnEngine("", new List<string>(), Options.CustomV1, true, (Enum)(FSConnEngine.CreateSnapTag)(9900 + i));
+                    var e = new FSConnEngine("", new List<string>(), Options.CustomV1, true, (FSConnEngine.CreateSnapTag)(9900 + i));
                     Hook(e);
                     extra.Add(e);
                     e.LoadRecordFlightInfo(Dir(paths[i]), Path.GetFileNameWithoutExtension(paths[i]), out r, out f, true, Options.FrameRateAuto, true);
