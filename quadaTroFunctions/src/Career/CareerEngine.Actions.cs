@@ -47,7 +47,7 @@ public sealed partial class CareerEngine
             "incomeMultiplier" => (IncomeMultiplierPrice, s.IncomeMultiplier >= 1.9999 ? "maxed" : null),
             "vacation" => (VacationPrice, s.Fatigue <= 0 ? "rested" : null),
             "warningAppeal" => (WarningAppealPrice, s.Warnings <= 0 ? "noWarnings" : null),
-            "fineInsurance" => (FineInsurancePrice, s.FineInsuranceActive ? "insured" : (string?)null),
+            "fineInsurance" => (FineInsurancePrice, s.FineInsuranceActive ? "insured" : null),
             _ => (0d, "unknownItem"),
         };
         if (blocked != null) return CareerResult.Fail(blocked);

@@ -240,7 +240,7 @@ public sealed class PaTests
         Assert.Equal("paAudioImport.videoOnlySafety", PaBroadcastEditor.CheckBinding("Cruise", [], files.First(f => f.Name == "safety.mp4")));
         Assert.Equal("paAudioImport.alreadyBound", PaBroadcastEditor.CheckBinding("Cruise", bound["Cruise"], bound["Cruise"][0]));
         Assert.True(PaBroadcastEditor.NeedsConversion(bound["Cruise"][0]));
-        Assert.Equal(("TST", (string?)null), (PaBroadcastEditor.NormalizeAirline(" tst "), PaBroadcastEditor.NormalizeAirline("T1T")));
+        Assert.Equal(("TST", null), (PaBroadcastEditor.NormalizeAirline(" tst "), PaBroadcastEditor.NormalizeAirline("T1T")));
 
         bound.Remove("Cruise");
         var summary = await pa.ExportAsync("TST", bound, new Progress<PaExportProgress>(), CancellationToken.None);
