@@ -738,7 +738,7 @@ namespace SimEnvConnEngine
             {
                 // rgData arrives as object[] and dwArraySize gives how many entries of it are
                 // filled.
-                SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY item2 = (SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY)(((object[])vis.rgData)[i]);
+                SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY item2 = (SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY)(vis.rgData[i]);
                 TitleAndLiveries.Add(item2);
                 test = item2.AircraftTitle + " - " + item2.LiveryName;
                 TitleAndLiveriesString.Add(test);

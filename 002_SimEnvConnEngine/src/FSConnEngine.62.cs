@@ -25,7 +25,7 @@ public partial class FSConnEngine : SimEnvConnEngine
         protected override void simConnect_OnRecvSimobjectData(SimConnect sender, SIMCONNECT_RECV_SIMOBJECT_DATA data)
         {
             // Called when something happens to the Sim
-            if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStruct && registryTests != null)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStruct && registryTests != null)
             {
                 if (registryTests.IsInRecording == true)
                 {
@@ -39,7 +39,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                         // The timestamp is reset only when a frame is accepted, so a dropped frame
                         // does not push the next window back.
                         _WatcherTests = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
-                        RecordFlightInfo.RecordFlightInfoStruct tempStruct = (RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0];
+                        RecordFlightInfo.RecordFlightInfoStruct tempStruct = (RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0];
                         tempStruct.hiddenFPS = systemTests;
                         // testsSchema grows by the rate on each accepted frame. While not
                         // recording, the else branch at the end of this block resets it to the
@@ -224,25 +224,25 @@ public partial class FSConnEngine : SimEnvConnEngine
                                     // This mode passes the struct as received rather than
                                     // tempStruct. The hiddenFPS, camera and Fthr adjustments above
                                     // do not reach these records.
-                                    if ((((RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0]).altitude >= pageTests) && policyTests == true)
+                                    if ((((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude >= pageTests) && policyTests == true)
                                     {
                                         // Marks that altitude-gated recording has started.
                                         m_CreatorTests = true;
                                         if (procTests == true)
                                             return;
-                                        registryTests.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0]));
+                                        registryTests.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
 
                                     }
                                     else
                                         policyTests = true;
 
                                 }
-                                else if (((RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0]).altitude <= pageTests && _ConsumerTests == true)
+                                else if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude <= pageTests && _ConsumerTests == true)
                                 {
                                     m_CreatorTests = true;
                                     if (procTests == true)
                                         return;
-                                    registryTests.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0]));
+                                    registryTests.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
                                 }
                                 else
                                     _ConsumerTests = true;
@@ -265,22 +265,22 @@ public partial class FSConnEngine : SimEnvConnEngine
                                     // Records while above the threshold once armed by a frame that
                                     // failed the test. Like the first mode, it passes the received
                                     // struct, not tempStruct.
-                                    if (((RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0]).altitude > m_DicTests && m_ProxyTests == true)
+                                    if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude > m_DicTests && m_ProxyTests == true)
                                     {
                                         m_ValTests = true;
                                         if (procTests == true)
                                             return;
-                                        registryTests.RecordData((RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0]);
+                                        registryTests.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
                                     }
                                     else
                                         m_ProxyTests = true;
                                 }
-                                else if (((RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0]).altitude < m_DicTests && _AttributeTests == true)
+                                else if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude < m_DicTests && _AttributeTests == true)
                                 {
                                     m_ValTests = true;
                                     if (procTests == true)
                                         return;
-                                    registryTests.RecordData((RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0]);
+                                    registryTests.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
                                 }
                                 else
                                     _AttributeTests = true;
@@ -302,22 +302,22 @@ public partial class FSConnEngine : SimEnvConnEngine
                     testsSchema = systemTests;
             }
             // Keeps only the latest bridge struct, with no further processing.
-            if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructFBCBridge)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructFBCBridge)
             {
-                ActualFBCBridge = (RecordFlightInfo.RecordFlightInfoStructFBCBridge)((object[])data.dwData)[0];
+                ActualFBCBridge = (RecordFlightInfo.RecordFlightInfoStructFBCBridge)data.dwData[0];
             }
             // Latitude -1 serves as a marker for "no usable real-position data". It is set
             // whenever neither fly-by mode is active, including for every other payload type
             // through the else branch. Readers of ActualPlaneRecordFlightInfoStructFBCRealP must
             // check for it.
-            if ((((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructFBCRealP) && ((FBCMode == true) || (FBCFixedMode == true) || (PlayAI == true)))
+            if ((data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructFBCRealP) && ((FBCMode == true) || (FBCFixedMode == true) || (PlayAI == true)))
             {
                 // With only PlayAI active, the received data is discarded and just the marker is
                 // set.
                 if ((FBCMode != true) && (FBCFixedMode != true))
                     ActualPlaneRecordFlightInfoStructFBCRealP.latitude = -1;
                 else
-                    ActualPlaneRecordFlightInfoStructFBCRealP = (RecordFlightInfo.RecordFlightInfoStructFBCRealP)((object[])data.dwData)[0];
+                    ActualPlaneRecordFlightInfoStructFBCRealP = (RecordFlightInfo.RecordFlightInfoStructFBCRealP)data.dwData[0];
             }
             else
             {
@@ -325,7 +325,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                 // almost every reply.
                 ActualPlaneRecordFlightInfoStructFBCRealP = new RecordFlightInfo.RecordFlightInfoStructFBCRealP { latitude = -1 };
             }
-            if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructFakeRealP)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructFakeRealP)
             {
                 if (registryTests != null || ((registryTests == null) && (codeTests != null)))
                 {
@@ -351,15 +351,15 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
             }
             // Aircraft init data is kept only while the instant replay recorder exists. The title
             // it holds drives the Fthr clearing and the "orni" checks elsewhere in this handler.
-            if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructInit && instantReplayRecordFlightInfoClass != null)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructInit && instantReplayRecordFlightInfoClass != null)
             {
-                ActualPlaneRecordFlightInfoStructInit = (RecordFlightInfo.RecordFlightInfoStructInitEx)((object[])data.dwData)[0];
+                ActualPlaneRecordFlightInfoStructInit = (RecordFlightInfo.RecordFlightInfoStructInitEx)data.dwData[0];
             }
             if (IsGhostModeActivated == true)
             {
-                if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructGhost)
+                if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructGhost)
                 {
-                    ActualPlaneRecordFlightInfoStructInitGhost = (RecordFlightInfo.RecordFlightInfoStructGhost)((object[])data.dwData)[0];
+                    ActualPlaneRecordFlightInfoStructInitGhost = (RecordFlightInfo.RecordFlightInfoStructGhost)data.dwData[0];
                     if (IsGhostModeActivated == true)
                     {
                         // A nonzero IDGHOST means the ghost object already exists, so it is moved.
@@ -443,20 +443,20 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
             else
             {
                 // Without ghost mode, ghost payloads are only stored for AI playback use.
-                if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructGhost)
+                if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructGhost)
                 {
-                    ActualPlaneRecordFlightInfoStructInitPlayASAI = (RecordFlightInfo.RecordFlightInfoStructGhost)((object[])data.dwData)[0];
+                    ActualPlaneRecordFlightInfoStructInitPlayASAI = (RecordFlightInfo.RecordFlightInfoStructGhost)data.dwData[0];
                 }
             }
             // Instant replay buffer. Frames here are not throttled, but _WatcherTests is still
             // reset, which delays the next accepted recording frame.
-            if ((((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStruct) && instantReplayRecordFlightInfoClass != null)
+            if ((data.dwData[0] is RecordFlightInfo.RecordFlightInfoStruct) && instantReplayRecordFlightInfoClass != null)
             {
                 // The freeze flag also stops the instant replay buffer.
                 if (procTests == true)
                     return;
                 _WatcherTests = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
-                RecordFlightInfo.RecordFlightInfoStruct tempStruct = (RecordFlightInfo.RecordFlightInfoStruct)((object[])data.dwData)[0];
+                RecordFlightInfo.RecordFlightInfoStruct tempStruct = (RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0];
                 tempStruct.hiddenFPS = systemTests;
                 testsSchema += systemTests;
                 // Same camera rule as in recording: copied in context "1" or "2", zero otherwise.
@@ -610,18 +610,18 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                     }
                 instantReplayRecordFlightInfoClass.RecordData(tempStruct);
             }
-            if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructCameraForFBC)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructCameraForFBC)
             {
                 // Any camera state other than 7 raises CHANGECAMERA on every such reply. It is not
                 // raised only once per change.
-                if (((double)((RecordFlightInfo.RecordFlightInfoStructCameraForFBC)((object[])data.dwData)[0]).CAMERASTATE != 7 && m_DecoratorTests != null))
+                if ((((RecordFlightInfo.RecordFlightInfoStructCameraForFBC)data.dwData[0]).CAMERASTATE != 7 && m_DecoratorTests != null))
                 {
                     m_DecoratorTests(this, new SimEnvEventArgs("CHANGECAMERA", SYSTEMEVENTS.SIXHERTZ));
                 }
             }
-            if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC)
             {
-                RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC tempCamera = (RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC)((object[])data.dwData)[0];
+                RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC tempCamera = (RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC)data.dwData[0];
                 // The camera snapshot is taken only when FBCMode turns from false to true.
                 // _SpecificationSchema holds the mode seen on the previous reply.
                 if ((_SpecificationSchema == false) && (FBCMode == true))
@@ -637,9 +637,9 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                     FBCPreparationEx(tempCamera.title, m_EventSchema, tempCamera.altitude, serviceSchema, tempCamera.latitude, tempCamera.longitude, tempCamera.heading, m_HelperSchema, tempCamera);
                 }
             }
-            if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInternalSDK)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInternalSDK)
             {
-                RecordFlightInfo.RecordFlightInternalSDK dataReceived = (RecordFlightInfo.RecordFlightInternalSDK)((object[])data.dwData)[0];
+                RecordFlightInfo.RecordFlightInternalSDK dataReceived = (RecordFlightInfo.RecordFlightInternalSDK)data.dwData[0];
                 // One event per field whose value differs from m_ServerSchema. m_ServerSchema is
                 // not updated here, so a field that stays different raises its event on every
                 // reply.
@@ -691,7 +691,7 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
             // reach it.
             if (this._RoleTests != null)
                 this._RoleTests(this, new
-                SimEnvRecvSimobjectDataEventArgs(string.Empty, ((object[])data.dwData)[0]));
+                SimEnvRecvSimobjectDataEventArgs(string.Empty, data.dwData[0]));
         }
         #endregion
     }

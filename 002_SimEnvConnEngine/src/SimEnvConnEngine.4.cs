@@ -520,20 +520,20 @@ namespace SimEnvConnEngine
         {
             // Only the first element of dwData is inspected, and both init struct types end up in
             // the same field.
-            if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructInit)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructInit)
             {
-                ActualPlaneRecordFlightInfoStructInit = (RecordFlightInfo.RecordFlightInfoStructInitEx)((object[])data.dwData)[0];
+                ActualPlaneRecordFlightInfoStructInit = (RecordFlightInfo.RecordFlightInfoStructInitEx)data.dwData[0];
             }
 
-            if (((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructInitEx)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructInitEx)
             {
-                ActualPlaneRecordFlightInfoStructInit =  (RecordFlightInfo.RecordFlightInfoStructInitEx)((object[])data.dwData)[0];
+                ActualPlaneRecordFlightInfoStructInit =  (RecordFlightInfo.RecordFlightInfoStructInitEx)data.dwData[0];
             }
 
             // Object ID 0 is skipped, and only AI-aircraft records produce list entries.
-            if (data.dwObjectID != 0 && ((object[])data.dwData)[0] != null && ((object[])data.dwData)[0] is RecordFlightInfo.RecordFlightInfoStructAIAircraft)
+            if (data.dwObjectID != 0 && data.dwData[0] != null && data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructAIAircraft)
             {
-                RecordFlightInfo.RecordFlightInfoStructAIAircraft result = (RecordFlightInfo.RecordFlightInfoStructAIAircraft)((object[])data.dwData)[0];
+                RecordFlightInfo.RecordFlightInfoStructAIAircraft result = (RecordFlightInfo.RecordFlightInfoStructAIAircraft)data.dwData[0];
                 SimEnvAIObject simEnvAIObject = new SimEnvAIObject();
                 simEnvAIObject.Description = result.model;
                 simEnvAIObject.ID = data.dwObjectID;
