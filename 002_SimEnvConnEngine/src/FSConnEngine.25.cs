@@ -536,7 +536,7 @@ namespace SimEnvConnEngine
                 simConnect
                     .RegisterDataDefineStruct<
                     RecordFlightInfo.RecordFlightInfoStructDefaultAircraftPerfMode
-                    >((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftPerfMode);
+                    >(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftPerfMode);
             }
         }
     }

@@ -42,7 +42,7 @@ namespace SimEnvConnEngine
                     if (key.Length != 0)
                     {
                         this.simConnect.AICreateNonATCAircraft(key, "I-FBC", this.m_ValSchema,
-                            (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
+                            RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
                     }
                     // IDFBC moves to 99998 even when key is empty and no create call was made. The
                     // next call therefore skips creation either way.
@@ -132,8 +132,8 @@ namespace SimEnvConnEngine
 
                         data2.pitch = num6 / 2.0;
                         data2.heading = this.m_ValSchema.Heading + x;
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                            SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)data2);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
+                            SIMCONNECT_DATA_SET_FLAG.DEFAULT, data2);
                         // Writes back the same position that was just sent, so the cached schema
                         // stays equal to what the simulator holds.
                         this.m_ValSchema.Latitude = data2.latitude;
@@ -162,8 +162,8 @@ namespace SimEnvConnEngine
                         // this new point.
                         this.m_ValSchema.Latitude = latitude;
                         this.m_ValSchema.Longitude = longitude;
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, dataStruct);
                     }
                 }
                 else if (numBearingEnd <= -1)
@@ -192,7 +192,7 @@ namespace SimEnvConnEngine
 
                         if (this.m_ValSchema.Longitude != longitude || this.m_ValSchema.Latitude != latitude1)
                         {
-                            flightInfoStructFBC1.altitude = (double)altitude_val;
+                            flightInfoStructFBC1.altitude = altitude_val;
                             flightInfoStructFBC1.latitude = latitude1;
                             flightInfoStructFBC1.longitude = longitude;
                             flightInfoStructFBC1.pitch = 0.0;
@@ -227,8 +227,8 @@ namespace SimEnvConnEngine
                             {
                                 simConnect.CameraSetRelative6DOF(30.0f, 5.0f, 8.0f, 0.0f, 0.0f, 0.0f);
                             }
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                                       SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFBC1);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
+                                       SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFBC1);
 
                             // The cache is reset to the resting pose: heading angle + 90 and zero
                             // pitch and bank. The next x is then measured from this heading, not
@@ -276,8 +276,8 @@ namespace SimEnvConnEngine
                                 simConnect.CameraSetRelative6DOF(8.0f, 5.0f, 8.0f, 0.0f, 0.0f, 0.0f);
                             }
 
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                                SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
+                                SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
 
                             this.m_ValSchema.Pitch = 0.0;
                             this.m_ValSchema.Bank = 0.0;
@@ -327,8 +327,8 @@ namespace SimEnvConnEngine
                             dataStruct2.heading = this.m_ValSchema.Heading + x;
                             dataStruct2.bank = this.m_ValSchema.Bank;
 
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                                SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
+                                SIMCONNECT_DATA_SET_FLAG.DEFAULT, dataStruct2);
                         }
                         else
                         {
@@ -351,8 +351,8 @@ namespace SimEnvConnEngine
                             dataStruct2.heading = this.m_ValSchema.Heading + x;
                             dataStruct2.bank = this.m_ValSchema.Bank;
 
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                                SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
+                                SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, dataStruct2);
                         }
                     }
                 }
@@ -416,8 +416,8 @@ namespace SimEnvConnEngine
                             simConnect.CameraSetRelative6DOF(30.0f, 5.0f, 8.0f, 0.0f, 0.0f, 0.0f);
                         }
 
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
                         this.m_ValSchema.Pitch = 0.0;
                         this.m_ValSchema.Bank = 0.0;
                         this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
@@ -426,7 +426,7 @@ namespace SimEnvConnEngine
                     }
                     else
                     {
-                        flightInfoStructFBC1.altitude = (double)altitude_val;
+                        flightInfoStructFBC1.altitude = altitude_val;
                         flightInfoStructFBC1.latitude = latitude;
                         flightInfoStructFBC1.longitude = longitude;
                         flightInfoStructFBC1.pitch = 0.0;
@@ -464,8 +464,8 @@ namespace SimEnvConnEngine
                             simConnect.CameraSetRelative6DOF(30.0f, 5.0f, 8.0f, 0.0f, 0.0f, 0.0f);
                         }
 
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                            SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFBC1);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
+                            SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFBC1);
                         this.m_ValSchema.Altitude = flightInfoStructFBC1.altitude;
                         this.m_ValSchema.Latitude = flightInfoStructFBC1.latitude;
                         this.m_ValSchema.Longitude = flightInfoStructFBC1.longitude;
@@ -509,8 +509,8 @@ namespace SimEnvConnEngine
                         dataStruct2.pitch = num7 / 2.0;
                         dataStruct2.heading = this.m_ValSchema.Heading + x;
                         dataStruct2.bank = this.m_ValSchema.Bank;
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                            SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
+                            SIMCONNECT_DATA_SET_FLAG.DEFAULT, dataStruct2);
                     }
                     else
                     {
@@ -521,8 +521,8 @@ namespace SimEnvConnEngine
                             bank = this.m_ValSchema.Bank,
                         };
 
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)dataStruct2);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, dataStruct2);
                     }
                 }
             }
@@ -549,7 +549,7 @@ namespace SimEnvConnEngine
                     if (key.Length != 0)
                     {
                         this.simConnect.AICreateNonATCAircraft(key, "I-FBC", this.m_ValSchema,
-                            (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
+                            RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
                     }
                     this.IDFBC = 99998U;
                     return;
@@ -624,8 +624,8 @@ namespace SimEnvConnEngine
                         // once, then the flag is cleared until set elsewhere.
                         if (this.proxySchema)
                         {
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                                SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER,
+                                SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
                             this.proxySchema = false;
                         }
                     }
@@ -650,7 +650,7 @@ namespace SimEnvConnEngine
 
                         if (this.m_ValSchema.Longitude != longitude2 || this.m_ValSchema.Latitude != latitude2)
                         {
-                            flightInfoStructFbc.altitude = (double)altitude_val;
+                            flightInfoStructFbc.altitude = altitude_val;
                             flightInfoStructFbc.latitude = latitude2;
                             flightInfoStructFbc.longitude = longitude2;
                             flightInfoStructFbc.pitch = 0.0;
@@ -692,8 +692,8 @@ namespace SimEnvConnEngine
                             this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                                SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbc);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
+                                SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbc);
 
                             this.m_ValSchema.Altitude = flightInfoStructFbc.altitude;
                             this.m_ValSchema.Latitude = flightInfoStructFbc.latitude;
@@ -745,8 +745,8 @@ namespace SimEnvConnEngine
                             this.SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                            this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                                SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER,
+                                SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
                             this.m_ValSchema.Pitch = 0.0;
                             this.m_ValSchema.Bank = 0.0;
                             this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
@@ -774,7 +774,7 @@ namespace SimEnvConnEngine
                     num6 = RecordFlightInfo.ToDegrees(num6);
                     if (m_ValSchema.Longitude != longitude || m_ValSchema.Latitude != latitude)
                     {
-                        flightInfoStructFbc.altitude = (double)altitude_val;
+                        flightInfoStructFbc.altitude = altitude_val;
                         flightInfoStructFbc.latitude = latitude;
                         flightInfoStructFbc.longitude = longitude;
                         flightInfoStructFbc.pitch = 0.0;
@@ -805,8 +805,8 @@ namespace SimEnvConnEngine
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                            SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbc);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
+                            SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbc);
 
                         this.m_ValSchema.Altitude = flightInfoStructFbc.altitude;
                         this.m_ValSchema.Latitude = flightInfoStructFbc.latitude;
@@ -850,8 +850,8 @@ namespace SimEnvConnEngine
                         this.SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
                         this.m_ValSchema.Pitch = 0.0;
                         this.m_ValSchema.Bank = 0.0;
                         this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
@@ -901,8 +901,8 @@ namespace SimEnvConnEngine
 
                     if (this.proxySchema)
                     {
-                        this.simConnect.SetDataOnSimObject((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
-                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, (object)flightInfoStructFbcLight);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
+                            SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
                         this.proxySchema = false;
                     }
                 }

@@ -62,37 +62,37 @@ namespace SimEnvConnEngine
                             // AIObjectID and 10 goes to AIObjectID10. A recording at index 11 or
                             // later still raises the play event, but no data is sent for it.
                             if (count == 0)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID, true);
                             if (count == 1)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID1, true);
                             if (count == 2)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID2, true);
                             if (count == 3)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID3, true);
                             if (count == 4)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID4, true);
                             if (count == 5)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID5, true);
                             if (count == 6)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID6, true);
                             if (count == 7)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID7, true);
                             if (count == 8)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID8, true);
                             if (count == 9)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID9, true);
                             if (count == 10)
-                                SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+                                SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                    (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID10, true);
 
                             // Listeners receive the frame index and its recorded timestamp once
@@ -115,7 +115,7 @@ namespace SimEnvConnEngine
                                 // DateTime.MinValue. With looping, the recording in registryTests
                                 // is restarted at position 0.
                                 if (!IsLoopPlayEnabled)
-                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs((float)0, System.DateTime.MinValue));
+                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
                                 else
                                     registryTests.Play(0);
                             }
@@ -179,7 +179,7 @@ namespace SimEnvConnEngine
                         }
                         // The user's aircraft gets the full recorded struct, not the position
                         // struct built for the AI path.
-                        SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, item, true);
+                        SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, item, true);
                         if (readerTests != null)
                         {
                             readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
@@ -197,7 +197,7 @@ namespace SimEnvConnEngine
                                 m_CodeSchema = 0;
                                 AwakeMapper(true);
                                 if (!IsLoopPlayEnabled)
-                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs((float)0, System.DateTime.MinValue));
+                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
                                 else
                                     registryTests.Play(0);
                             }
@@ -304,7 +304,7 @@ namespace SimEnvConnEngine
                         // and never loops.
                         if (readerTests != null)
                         {
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs((float)0, System.DateTime.MinValue));
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
                         }
                     }
                     ++count;
@@ -330,7 +330,7 @@ namespace SimEnvConnEngine
                     }
                     // The data is sent before the attached text, so the text appears with the new
                     // position already applied.
-                    SetDataToSimulator((Enum)RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, templateTests.Value, false);
+                    SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, templateTests.Value, false);
                     if (attachedEvents != null)
                     {
                         if (this.definitionTests != null && this.definitionTests.Count > 0 && attachedEvents.Count > 0 && this.definitionTests[0].Key == attachedEvents[0].Key)
@@ -371,7 +371,7 @@ namespace SimEnvConnEngine
                 {
                     if (readerTests != null)
                     {
-                        readerTests(this, new SimEnvInfoPlayFrameEventArgs((float)0, System.DateTime.MinValue));
+                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
                     }
                 }
             }

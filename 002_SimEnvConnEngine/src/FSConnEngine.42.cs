@@ -185,13 +185,13 @@ namespace SimEnvConnEngine
                             codeTestsInit.OnGround = (uint)(registry.IsSimOnGround ? 1 : 0);
                             // Aircraft are spawned with zero airspeed and the ground flag from the
                             // recording.
-                            codeTestsInit.Airspeed = (uint)0;
+                            codeTestsInit.Airspeed = 0;
                             // A recording without a title falls back to the title of the user's
                             // aircraft.
                             if (registry.title == null)
                                 registry.title = ActualPlaneRecordFlightInfoStructInit.title;
                             /// MSFS 20xx
-                            if ((uint)SimVer == 12)
+                            if (SimVer == 12)
                             {
                                 // Each recording index 0 to 10 gets its own request ID, so the
                                 // creation replies can be matched back to the right recording.
@@ -199,94 +199,94 @@ namespace SimEnvConnEngine
                                 // never spawned. They still count toward i.
                                 if (i == 0 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                 }
                                 if (i == 1 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                 }
                                 if (i == 2 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                 }
                                 if (i == 3 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                 }
                                 if (i == 4 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                 }
                                 if (i == 5 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                 }
                                 if (i == 6 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                 }
                                 if (i == 7 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                 }
                                 if (i == 8 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                 }
                                 if (i == 9 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                 }
                                 if (i == 10 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
+                                    simConnect.AICreateNonATCAircraft_EX1(registryBack.AITitle != String.Empty ? registryBack.AITitle : registry.title, registryBack.AILivery != String.Empty ? registryBack.AILivery : "", registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                 }
                             }
                             else
                             {
                                 if (i == 0 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                 }
                                 if (i == 1 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                 }
                                 if (i == 2 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                 }
                                 if (i == 3 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                 }
                                 if (i == 4 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                 }
                                 if (i == 5 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                 }
                                 if (i == 6 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                 }
                                 if (i == 7 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                 }
                                 if (i == 8 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                 }
                                 if (i == 9 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                 }
                                 if (i == 10 && registry.title.Length > 0)
                                 {
-                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, (Enum)RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
+                                    simConnect.AICreateNonATCAircraft(registry.title, registryBack.TailNumber, codeTestsInit, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                 }
                             }
                             ++i;

@@ -35,7 +35,7 @@ namespace SimEnvConnEngine
                 // is false. This keeps CameraSet from firing on every frame. The explicit cast to
                 // bool means processSchema is a nullable or object-typed flag, and a null value
                 // throws here.
-                if (this.m_TokenSchema != this.FlyByFOV && (bool)!this.processSchema)
+                if (this.m_TokenSchema != this.FlyByFOV && !this.processSchema)
                 {
                     // Only Fov is filled in on the camera struct. All the other fields stay at
                     // their default of zero.
@@ -158,7 +158,7 @@ namespace SimEnvConnEngine
                 {
                     // The event is sent with GROUPID_IS_PRIORITY, so the group argument is read as
                     // a priority.
-                    this.simConnect.TransmitClientEvent(this.ruleSchema, EVENTS.GEAR_UP,1,(Enum)NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                    this.simConnect.TransmitClientEvent(this.ruleSchema, EVENTS.GEAR_UP,1,NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                     this._HelperTests = 0;
                     recordFlightInfo.GearCenter = 0d;
                     recordFlightInfo.GearLeft = 0d;
@@ -168,7 +168,7 @@ namespace SimEnvConnEngine
                 {
                     if(recordFlightInfo.landGear && this._HelperTests != 1)
                     {
-                        this.simConnect.TransmitClientEvent(this.ruleSchema, EVENTS.GEAR_DOWN, 1, (Enum)NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                        this.simConnect.TransmitClientEvent(this.ruleSchema, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                         this._HelperTests = 1;
                         recordFlightInfo.GearCenter = 1d;
                         recordFlightInfo.GearLeft = 1d;
