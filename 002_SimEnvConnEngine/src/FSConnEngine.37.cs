@@ -775,7 +775,7 @@ namespace SimEnvConnEngine
                         m_ValSchema.Pitch = _ImporterSchema.pitch;
                         m_ValSchema.Bank = _ImporterSchema.bank;
                         m_ValSchema.Heading = _ImporterSchema.heading;
-                        m_ValSchema.OnGround = (uint)(_ImporterSchema.IsSimOnGround ? 1U : 0U);
+                        m_ValSchema.OnGround = _ImporterSchema.IsSimOnGround ? 1U : 0U;
                         m_ValSchema.Airspeed = 0;
 
                         // An empty title skips the creation, but IDFBC is still set to 99998

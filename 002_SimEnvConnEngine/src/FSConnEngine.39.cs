@@ -32,7 +32,7 @@ namespace SimEnvConnEngine
         // outside those modes the else branch below sends 1 instead.
         if (this.bAIIsCreated)
         {
-          this.simConnect.TransmitClientEvent(AIObjectID, EVENTS.SLEW_SET, (uint) 0, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+          this.simConnect.TransmitClientEvent(AIObjectID, EVENTS.SLEW_SET, 0, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
         }
 
 
@@ -67,8 +67,8 @@ namespace SimEnvConnEngine
               data.Heading = result.heading;
               // Aircraft are always created airborne with zero airspeed; later frames set their
               // real state.
-              data.OnGround = (uint)0;
-              data.Airspeed = (uint)0;
+              data.OnGround = 0;
+              data.Airspeed = 0;
 
               // A frame without a title falls back to ActualPlaneRecordFlightInfoStructInit.title;
               // an empty title then skips creation for that track while num still advances.
@@ -150,7 +150,7 @@ namespace SimEnvConnEngine
       }
       else if (this.bAIIsCreated)
       {
-        this.simConnect.TransmitClientEvent(AIObjectID, EVENTS.SLEW_SET, (uint) 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+        this.simConnect.TransmitClientEvent(AIObjectID, EVENTS.SLEW_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
       }
     }
 
@@ -278,11 +278,11 @@ namespace SimEnvConnEngine
 
                         if (readerTests != null)
                         {
-                            readerTests.Invoke(this, new SimEnvInfoPlayFrameEventArgs((int)frame, (DateTime)kvp.Key));
+                            readerTests.Invoke(this, new SimEnvInfoPlayFrameEventArgs(frame, (DateTime)kvp.Key));
                         }
                         if (readerTests != null)
                         {
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs((int)frame, (DateTime)kvp.Key));
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(frame, (DateTime)kvp.Key));
                         }
                     }
                     // i counts every track, including ones that returned no frame, so the index
@@ -397,7 +397,7 @@ namespace SimEnvConnEngine
                         {
                             // Listeners receive the frame index and the recorded timestamp of the
                             // frame just applied.
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs((int)singletonTests, (DateTime)templateTests.Key));
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
                         }
                     }
                 }
@@ -453,7 +453,7 @@ namespace SimEnvConnEngine
                     {
                         if (readerTests != null)
                         {
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs((int)singletonTests, (DateTime)templateTests.Key));
+                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
                         }
                     }
 

@@ -142,11 +142,11 @@ namespace SimEnvConnEngine
                 // frame's FrameForSecond.
                 if ( def.FrameForSecond < this.systemTests - 30.0)
                 {
-                    this.systemTests = (double)def.FrameForSecond;
+                    this.systemTests = def.FrameForSecond;
                 }
                 else
                 {
-                    this.systemTests = (double)def.FrameForSecond;
+                    this.systemTests = def.FrameForSecond;
                 }
 
                 if(instantReplayRecordFlightInfoClass != null)

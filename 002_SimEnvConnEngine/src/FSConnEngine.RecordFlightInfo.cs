@@ -716,7 +716,7 @@ namespace SimEnvConnEngine
                                 SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
                                 if (DEFINITION.Value.Value.Length > 0)
                                 {
-                                    if (!((SIMCONNECT_TEXT_TYPE)messageType).ToString().Contains("SCROLL"))
+                                    if (!messageType.ToString().Contains("SCROLL"))
                                         simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
                                             m_CallbackTests, null, DEFINITION.Value.Value);
                                     else
@@ -768,7 +768,7 @@ namespace SimEnvConnEngine
                             SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
                             if (DEFINITION.Value.Value.Length > 0)
                             {
-                                if (!((SIMCONNECT_TEXT_TYPE)messageType).ToString().Contains("SCROLL"))
+                                if (!messageType.ToString().Contains("SCROLL"))
                                     simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
                                        m_CallbackTests, null, DEFINITION.Value.Value);
                                 else

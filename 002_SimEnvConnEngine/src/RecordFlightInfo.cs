@@ -961,7 +961,7 @@ namespace SimEnvConnEngine
                 // This is important to get the most recent date (time) at the last iteration. 
                 // In Replay() we read from the END to START (start to end date)
                 //
-                sortedHash        = new SortedList((IDictionary)flightinfoHash.tableFlightInfo._hashTable, reverseComparer);
+                sortedHash        = new SortedList(flightinfoHash.tableFlightInfo._hashTable, reverseComparer);
                 // Stack pushes the sorted entries in enumeration order, so the last entry
                 // enumerated ends up on top and is popped first.
                 tableFlightInfoClone      = new Stack(sortedHash);
@@ -994,7 +994,7 @@ namespace SimEnvConnEngine
                 // This is important to get the most recent date (time) at the last iteration. 
                 // In Replay() we read from the END to START (start to end date)
                 //
-                sortedHash = new SortedList((IDictionary)flightinfoHash.tableFlightInfo._hashTable, reverseComparer);
+                sortedHash = new SortedList(flightinfoHash.tableFlightInfo._hashTable, reverseComparer);
                 tableFlightInfoClone = new Stack(sortedHash);
                 tableFlightInfoClonePerf = new ArrayList(tableFlightInfoClone.ToArray());
                 tableFlightInfoLocalClone = null;
@@ -1022,7 +1022,7 @@ namespace SimEnvConnEngine
                 // This is important to get the most recent date (time) at the last iteration. 
                 // In Replay() we read from the END to START (start to end date)
                 //
-                sortedHash = new SortedList((IDictionary)flightinfoHash.tableFlightInfo._hashTable, reverseComparer);
+                sortedHash = new SortedList(flightinfoHash.tableFlightInfo._hashTable, reverseComparer);
                 tableFlightInfoClone = new Stack(sortedHash);
                 tableFlightInfoClonePerf = new ArrayList(tableFlightInfoClone.ToArray());
                 tableFlightInitCount = flightinfoHash.tableFlightInfo._hashTable.Count;
@@ -1064,7 +1064,7 @@ namespace SimEnvConnEngine
                     // This is important to get the most recent date (time) at the last iteration. 
                     // In Replay() we read from the END to START (start to end date)
                     //
-                    sortedHash = new SortedList((IDictionary)flightinfoHash.tableFlightInfo._hashTable, reverseComparer);
+                    sortedHash = new SortedList(flightinfoHash.tableFlightInfo._hashTable, reverseComparer);
                     tableFlightInfoClone = new Stack(sortedHash);
                     tableFlightInfoClonePerf = new ArrayList(tableFlightInfoClone.ToArray());
                     tableFlightInitCount = flightinfoHash.tableFlightInfo._hashTable.Count;

@@ -33,7 +33,7 @@ namespace SimEnvConnEngine
 				DateTime t1 = (DateTime)a1.Key;
 				DateTime t2 = (DateTime)b1.Key;
 
-				double timeDiff = ((TimeSpan)(t2 - t1)).TotalMilliseconds;
+				double timeDiff = (t2 - t1).TotalMilliseconds;
 				double Pitch_original_diff = ((RecordFlightInfoStruct)b1.Value).pitch - ((RecordFlightInfoStruct)a1.Value).pitch;
 				double Heading_original_diff = ((RecordFlightInfoStruct)b1.Value).heading - ((RecordFlightInfoStruct)a1.Value).heading;
 				double Bank_original_diff = ((RecordFlightInfoStruct)b1.Value).bank - ((RecordFlightInfoStruct)a1.Value).bank;
