@@ -323,9 +323,9 @@ public sealed class AirportBoardView
             else c.DrawText(f.AirlineIcao, SkFonts.Ui(11 * k, true), Color.FromArgb(alpha, PlateText), logo, ContentAlignment.MiddleCenter);
             // Five cells for "HH:MM"; only this call passes timeColumn, so the colon gets a
             // half-width cell.
-            var x = Flaps(c, Hm(f.ScheduledLocalSeconds), 5, BaseCell * k, cols[1], flapTop, totalH, k, alpha, true);
-            x = Flaps(c, Place(f), placeCells, placeCell * k, cols[2], flapTop, totalH, k, alpha);
-            x = Flaps(c, f.Callsign.ToUpperInvariant(), flightCells, flightCell * k, cols[3], flapTop, totalH, k, alpha);
+            Flaps(c, Hm(f.ScheduledLocalSeconds), 5, BaseCell * k, cols[1], flapTop, totalH, k, alpha, true);
+            Flaps(c, Place(f), placeCells, placeCell * k, cols[2], flapTop, totalH, k, alpha);
+            var x = Flaps(c, f.Callsign.ToUpperInvariant(), flightCells, flightCell * k, cols[3], flapTop, totalH, k, alpha);
 
             // The tag sits right after the flight cells, inside the CargoWidth reserved in the
             // column layout.
