@@ -22,7 +22,7 @@ namespace SimEnvConnEngine
                 // ID is set to the aircraft's id before any SetOperation call, so the freeze calls
                 // below act on that aircraft.
                 ID = IDFBC;
-                double result = 0;
+                double result;
                 // This is the bearing from the aircraft's last known position (m_ValSchema) to the
                 // target. Its sign picks the branch below, which only checks the range; values
                 // below -1 go to the first branch.
@@ -43,9 +43,9 @@ namespace SimEnvConnEngine
                     {
                         // Motion is frozen before anything else, so the simulator's physics cannot
                         // move the aircraft between updates.
-                        var freezeAlt = SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
-                        var freezeAti = SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
-                        var freezeLatLong = SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         // This is the camera heading, derived from the bearing. For example, a
                         // bearing of 30 gives -(90-30) = -60, and a bearing of 120 gives 120-90 =
                         // 30.
@@ -156,9 +156,9 @@ namespace SimEnvConnEngine
                     // adapterSchema instead of parserSchema.
                     if (result >= 0 && result <= 180  && adapterSchema ==false)
                     {
-                        var freezeAlt = SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
-                        var freezeAti = SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
-                        var freezeLatLong = SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         double newHeading = result < 90 ? RecordFlightInfo.NormalizeAngle(90 - (result)) * -1 : RecordFlightInfo.NormalizeAngle(result - 90);
                         
                         // search FBC position and heading
@@ -192,7 +192,7 @@ namespace SimEnvConnEngine
                     }
                     else
                     {
-                        double latitude = 0;
+                        double latitude;
                         parserSchema = false;
                         adapterSchema = false;
                         double latitudeNew, longitudeNew;
@@ -224,9 +224,9 @@ namespace SimEnvConnEngine
 
                         }
                         this._AttributeSchema = newHeading;
-                        var freezeAlt = SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
-                        var freezeAti = SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
-                        var freezeLatLong = SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
                         m_ValSchema.Altitude = structFBC.altitude;
                         m_ValSchema.Latitude = structFBC.latitude;
@@ -244,7 +244,7 @@ namespace SimEnvConnEngine
             else
             {
                 // There is no aircraft yet, so one is spawned at the requested offset.
-                double latitude = 0;
+                double latitude;
 
                 // The 99998 check makes creation happen once. Repeated calls while the request is
                 // pending do nothing.
@@ -290,7 +290,7 @@ namespace SimEnvConnEngine
                 if (IDFBC != 99999)
                 {
                     ID = IDFBC;
-                    double result = 0;
+                    double result;
                     result = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, v3, var14);
                     System.Console.WriteLine(result.ToString());
                     // reverse bearing
@@ -302,10 +302,10 @@ namespace SimEnvConnEngine
                     {
                         if (result >= 0 && result <= 180 && adapterSchema == false)
                         {
-                            var freezeAlt = SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
-                            var freezeAti = SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
-                            var freezeLatLong = SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                            double newHeading = 0;
+                            SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
+                            SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
+                            SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
+                            double newHeading;
                             // This is the target bearing relative to the aircraft heading. For a
                             // heading of 300 and a bearing of 30 it gives 360+30-300 = 90. For a
                             // heading of 100 and a bearing of 30 it gives -(100-30) = -70. For a
@@ -367,7 +367,7 @@ namespace SimEnvConnEngine
                             structFBC.bank = 0;
                             structFBC.heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
                             System.Console.WriteLine(structFBC.heading.ToString());
-                            double newHeading = 0;
+                            double newHeading;
                             // Both arms of value2 > 0 give the same result for the same inputs.
                             // Bearings under 90 measure against the heading, with wrap-around when
                             // the heading is between 180 and 360.
@@ -400,7 +400,6 @@ namespace SimEnvConnEngine
                         // reposition. Otherwise the aircraft holds.
                         if (result2 > 180 || result2 < 0 || parserSchema == true)
                         {
-                            longitude = 0;
                             parserSchema = false;
                             adapterSchema = false;
                             RecordFlightInfo.CalculateCoordsFromBearingAndDistance(v3, var14, cust, result5 + value2, out latitude, out longitude);
@@ -447,10 +446,10 @@ namespace SimEnvConnEngine
                         }
                         else
                         {
-                            var freezeAlt = SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
-                            var freezeAti = SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
-                            var freezeLatLong = SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                            double newHeading = 0;
+                            SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
+                            SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
+                            SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
+                            double newHeading;
 
                             newHeading = 360 + result < 270 ? (m_ValSchema.Heading - (360 + result)) * -1 : 360 + result - m_ValSchema.Heading;
                             structFBC.latitude = this.m_ValSchema.Latitude;
@@ -520,7 +519,7 @@ namespace SimEnvConnEngine
                 if (IDFBC != 99999)
                 {
                     ID = IDFBC;
-                    double result3 = 0;
+                    double result3;
                     result3 = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, v3, var14);
                     System.Console.WriteLine(result3.ToString());
                     // reverse bearing
@@ -532,10 +531,10 @@ namespace SimEnvConnEngine
                     // only while parserSchema is clear.
                     if (result3 < 0 && RecordFlightInfo.NormalizeAngle(result5) < 360 && RecordFlightInfo.NormalizeAngle(result5) > 180 && parserSchema == false)
                     {
-                        var freezeAlt = SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
-                        var freezeAti = SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
-                        var freezeLatLong = SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                        double newHeading = 0;
+                        SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
+                        SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
+                        double newHeading;
                         newHeading = m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && result3 < 90 ? 360 + result3 - m_ValSchema.Heading : result3 < 90 ? (m_ValSchema.Heading - result3) * -1 : result3 - m_ValSchema.Heading;
                         // search FBC position and heading
                         structFBC.latitude = m_ValSchema.Latitude;
@@ -580,10 +579,10 @@ namespace SimEnvConnEngine
                             double latitudeNew;
                             if (result3 >= 0 && result3 <= 180 && adapterSchema == false)
                             {
-                                var freezeAlt = SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
-                                var freezeAti = SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
-                                var freezeLatLong = SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                                double newHeading = 0;
+                                SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
+                                SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
+                                SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
+                                double newHeading;
                                 newHeading = m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && result3 < 90 ? 360 + result3 - m_ValSchema.Heading : (result3 >= 90 ? result3 - m_ValSchema.Heading : (m_ValSchema.Heading - result3) * -1);
                                 // search FBC position and heading
                                 structFBC.latitude = this.m_ValSchema.Latitude;
@@ -621,7 +620,6 @@ namespace SimEnvConnEngine
                             }
                             else
                             {
-                                longitude = 0;
                                 parserSchema = false;
                                 adapterSchema = false;
 
@@ -641,7 +639,7 @@ namespace SimEnvConnEngine
                                 structFBC.bank = 0;
                                 structFBC.heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
                                 System.Console.WriteLine(structFBC.heading.ToString());
-                                double newHeading = 0;
+                                double newHeading;
                                 newHeading = value2 > 0 ? (structFBC.heading > 180 && structFBC.heading < 360 && result3 < 90 ? (360 + result3 - structFBC.heading) : (result3 >= 90 ? result3 - structFBC.heading : (structFBC.heading - result3) * -1)) : (structFBC.heading > 180 && structFBC.heading < 360 && result3 < 90 ? (360 + result3 - structFBC.heading) : (result3 < 90 ? (structFBC.heading - result3) * -1 : result3 - structFBC.heading));
                                 if (this._AttributeSchema != newHeading)
                                 {
@@ -672,9 +670,9 @@ namespace SimEnvConnEngine
                             if ((360 + result3 >= 180 || 360 + result3 <= 0) && parserSchema == false)
                             {
 
-                                var freezeAlt = SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
-                                var freezeAti = SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
-                                var freezeLatLong = SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
+                                SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
+                                SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
+                                SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                                 double newHeading = 360 + result3 < 270 ? (m_ValSchema.Heading - (360 + result3)) * -1 : 360 + result3 - m_ValSchema.Heading;
                                 // search FBC position and heading
                                 structFBC.latitude = m_ValSchema.Latitude;

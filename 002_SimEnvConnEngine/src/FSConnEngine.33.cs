@@ -58,7 +58,7 @@ namespace SimEnvConnEngine
 					// From here on, the rest of this mode acts on the chase aircraft that was
 					// already requested.
 					ID = IDFBC;
-					double bearingToTarget = 0.0;
+					double bearingToTarget;
 					bearingToTarget = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
 					Console.WriteLine(bearingToTarget.ToString());
 					double bearingFromTarget = RecordFlightInfo.CalculateBearing(targetLatitude, targetLongitude, m_ValSchema.Latitude, m_ValSchema.Longitude);
@@ -260,7 +260,7 @@ namespace SimEnvConnEngine
 							flightInfo.bank = 0.0;
 							flightInfo.heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
 							Console.WriteLine(flightInfo.heading.ToString());
-							double headingOffset = 0.0;
+							double headingOffset;
 							// Headings between 180 and 360 combined with a bearing under 90 wrap
 							// through 360. For example, a heading of 300 and a bearing of 30 give
 							// 360 + 30 - 300 = 90.
@@ -299,7 +299,7 @@ namespace SimEnvConnEngine
 								heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0)
 							};
 							Console.WriteLine(flightInfo.heading.ToString());
-							double headingOffset = 0.0;
+							double headingOffset;
 							headingOffset = ((!(bearingOffset > 0.0)) ? ((!(lightInfo.heading > 180.0) || !(lightInfo.heading < 360.0) || !(bearingToTarget < 90.0)) ? ((bearingToTarget < 90.0) ? ((lightInfo.heading - bearingToTarget) * -1.0) : (bearingToTarget - lightInfo.heading)) : (360.0 + bearingToTarget - lightInfo.heading)) : ((lightInfo.heading > 180.0 && lightInfo.heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - lightInfo.heading) : ((bearingToTarget < 90.0) ? ((lightInfo.heading - bearingToTarget) * -1.0) : (bearingToTarget - lightInfo.heading))));
 							if (_AttributeSchema != headingOffset)
 							{
@@ -329,7 +329,7 @@ namespace SimEnvConnEngine
 						SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0u);
 						SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0u);
 						SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
-						double headingOffset = 0.0;
+						double headingOffset;
 						headingOffset = ((m_ValSchema.Heading > 180.0 && m_ValSchema.Heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - m_ValSchema.Heading) : ((bearingToTarget >= 90.0) ? ((m_ValSchema.Heading - bearingToTarget) * -1.0) : (bearingToTarget - m_ValSchema.Heading)));
 						RecordFlightInfo.RecordFlightInfoStructFBCLight lightInfo = new RecordFlightInfo.RecordFlightInfoStructFBCLight
 						{
@@ -381,7 +381,7 @@ namespace SimEnvConnEngine
 					}
 					// In this mode the camera is driven directly, not through a spawned object.
 					ID = 0u;
-					double bearingToTarget = 0.0;
+					double bearingToTarget;
 					bearingToTarget = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
 					Console.WriteLine(bearingToTarget.ToString());
 					RecordFlightInfo.RecordFlightInfoStructFBC flightInfo = default(RecordFlightInfo.RecordFlightInfoStructFBC);
@@ -413,7 +413,7 @@ namespace SimEnvConnEngine
 								flightInfo.bank = 0.0;
 								flightInfo.heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
 								Console.WriteLine(flightInfo.heading.ToString());
-								double headingOffset = 0.0;
+								double headingOffset;
 								headingOffset = ((!(bearingOffset > 0.0)) ? ((!(flightInfo.heading > 180.0) || !(flightInfo.heading < 360.0) || !(bearingToTarget < 90.0)) ? ((bearingToTarget < 90.0) ? ((flightInfo.heading - bearingToTarget) * -1.0) : (bearingToTarget - flightInfo.heading)) : (360.0 + bearingToTarget - flightInfo.heading)) : ((!(flightInfo.heading > 180.0) || !(flightInfo.heading < 360.0) || !(bearingToTarget < 90.0)) ? ((bearingToTarget < 90.0) ? ((flightInfo.heading - bearingToTarget) * -1.0) : (bearingToTarget - flightInfo.heading)) : (360.0 + bearingToTarget - flightInfo.heading)));
 								// The camera heading is the stored observer heading plus the turn
 								// toward the target. Pitch is halved in the same way as for the
@@ -484,7 +484,7 @@ namespace SimEnvConnEngine
 						}
 						else
 						{
-							double headingOffset = 0.0;
+							double headingOffset;
 							headingOffset = ((m_ValSchema.Heading > 180.0 && m_ValSchema.Heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - m_ValSchema.Heading) : ((bearingToTarget >= 90.0) ? ((m_ValSchema.Heading - bearingToTarget) * -1.0) : (bearingToTarget - m_ValSchema.Heading)));
 							double distance = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
 							// In this branch only the far limit marks the camera for placement.

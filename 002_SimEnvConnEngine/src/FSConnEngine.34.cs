@@ -34,7 +34,7 @@ namespace SimEnvConnEngine
             // The camera height is field scaled by 0.3048 and raised by 10. For example, field
             // 1000 gives 304.8 + 10 = 314.8.
             double altitudeFinal = (field * 0.3048) + 10;
-            double otherAltitude = 0;
+            double otherAltitude;
             if (IDFBC == 99998)
                 return;
             double latitudeCalculated;
@@ -69,7 +69,7 @@ namespace SimEnvConnEngine
             }
 
             ID = 0;
-            double targetBearing = 0;
+            double targetBearing;
 
             // This is the bearing from the stored camera spot to the target. A value of -1 or
             // lower takes the negative-bearing branch below.
@@ -370,7 +370,7 @@ namespace SimEnvConnEngine
                 structBC2.heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
                 Console.WriteLine(structBC2.heading.ToString());
 
-                double heading5 = 0;
+                double heading5;
                 // Both origin signs use identical rules here. The wrap case adds 360 when the view
                 // heading is in the western half and the bearing is below 90. For example, a
                 // heading of 300 and a bearing of 30 give 90.
@@ -445,7 +445,7 @@ namespace SimEnvConnEngine
             
             // This is the heading offset for bearings from -1 to 180, with the same wrap rule as
             // above.
-            double headingg = 0;
+            double headingg;
             headingg = m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && targetBearing < 90
                 ? 360 + targetBearing - m_ValSchema.Heading
                 : targetBearing < 90 ? (

@@ -19,8 +19,8 @@ namespace SimEnvConnEngine
                 // creates it and returns, so no position or camera update happens on that call.
                 if (this.IDFBC == 99999U)
                 {
-                    double latitude = 0.0D;
-                    double longitude = 0.0D;
+                    double latitude;
+                    double longitude;
                     // The helper sits slant_str from the target along bearing angle + distance.
                     // Here distance is added to the angle itself, so changing how distance is
                     // scaled also moves the bearing.
@@ -60,7 +60,7 @@ namespace SimEnvConnEngine
                 this.writerSchema = this.IDFBC == 99998U;
                 this.ID = this.IDFBC;
 
-                double numBearingEnd = 0.0D;
+                double numBearingEnd;
                 numBearingEnd = RecordFlightInfo.CalculateBearing(this.m_ValSchema.Latitude,
                     this.m_ValSchema.Longitude,
                     lat,
@@ -77,10 +77,10 @@ namespace SimEnvConnEngine
                 // below zero.
                 if (numBearingEnd < 0 && RecordFlightInfo.NormalizeAngle(angle) < 360 && RecordFlightInfo.NormalizeAngle(angle) > 180 && !parserSchema)
                 {
-                    double longitude = 0.0D;
+                    double longitude;
                     adapterSchema = false;
                     parserSchema = false;
-                    double latitude = 0.0D;
+                    double latitude;
 
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                         RecordFlightInfo.NormalizeAngle(angle + distance), out latitude, out longitude);
@@ -89,7 +89,7 @@ namespace SimEnvConnEngine
                     this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                     this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                    double x = 0.0D;
+                    double x;
                     // x is the heading correction that turns the helper toward the target.
                     // Example: heading 270 and bearing 45 give 360 - (270 - 45) = 135. Heading 100
                     // and bearing 120 give 120 - 100 = 20.
@@ -173,10 +173,10 @@ namespace SimEnvConnEngine
                     // parserSchema is set.
                     if (360 + numBearingEnd < 180 && 360 + numBearingEnd > 0 || parserSchema)
                     {
-                        double longitude = 0.0D;
+                        double longitude;
                         adapterSchema = false;
                         parserSchema = false;
-                        double latitude1 = 0.0D;
+                        double latitude1;
 
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                             RecordFlightInfo.NormalizeAngle(angle + distance), out latitude1, out longitude);
@@ -358,10 +358,10 @@ namespace SimEnvConnEngine
                 }
                 else if (numBearingEnd > 180 || adapterSchema)
                 {
-                    double latitude = 0.0D;
+                    double latitude;
                     parserSchema = false;
                     adapterSchema = false;
-                    double longitude = 0.0D;
+                    double longitude;
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                         angle + distance, out latitude, out longitude);
                     double num5 = RecordFlightInfo.CalculateDistance(latitude, longitude, lat, lon);
@@ -384,7 +384,7 @@ namespace SimEnvConnEngine
                             heading = RecordFlightInfo.NormalizeAngle(angle + 90.0)
                         };
                         Console.WriteLine(flightInfoStructFbcLight.heading.ToString());
-                        double val2 = 0.0D;
+                        double val2;
                         // Both arms of the distance test are the same expression, so the sign of
                         // distance does not change val2 in this branch.
                         val2 = distance > 0
@@ -434,7 +434,7 @@ namespace SimEnvConnEngine
                         flightInfoStructFBC1.heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
 
                         Console.WriteLine(flightInfoStructFBC1.heading.ToString());
-                        double val2 = 0.0D;
+                        double val2;
                         val2 = distance > 0
                             ? (flightInfoStructFBC1.heading > 180 &&
                                flightInfoStructFBC1.heading < 360 && numBearingEnd < 90
@@ -481,7 +481,7 @@ namespace SimEnvConnEngine
                     this.SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                     this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                     this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                    double x = 0.0D;
+                    double x;
                     x = this.m_ValSchema.Heading > 180 &&
                       this.m_ValSchema.Heading < 360 && numBearingEnd < 90
                           ? 360 - (this.m_ValSchema.Heading - numBearingEnd)
@@ -533,8 +533,8 @@ namespace SimEnvConnEngine
                 // call left.
                 if (this.IDFBC == 99999U)
                 {
-                    double latitude = 0.0D;
-                    double longitude = 0.0D;
+                    double latitude;
+                    double longitude;
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                         angle + distance, out latitude, out longitude);
 
@@ -556,7 +556,7 @@ namespace SimEnvConnEngine
                 }
 
                 this.ID = this.IDFBC;
-                double numBearingEnd = 0.0D;
+                double numBearingEnd;
                 numBearingEnd = RecordFlightInfo.CalculateBearing(this.m_ValSchema.Latitude,
                     this.m_ValSchema.Longitude,
                     lat,
@@ -576,7 +576,7 @@ namespace SimEnvConnEngine
                         this.SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                        double x = 0.0D;
+                        double x;
                         x = this.m_ValSchema.Heading > 180 &&
                             this.m_ValSchema.Heading < 360 && numBearingEnd < 90
                                 ? 360 - (this.m_ValSchema.Heading - numBearingEnd)
@@ -631,10 +631,10 @@ namespace SimEnvConnEngine
                     }
                     else
                     {
-                        double longitude2 = 0.0D;
+                        double longitude2;
                         parserSchema = false;
                         adapterSchema = false;
-                        double latitude2 = 0.0D;
+                        double latitude2;
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                             angle + distance, out latitude2, out longitude2);
                         double num2 = RecordFlightInfo.CalculateDistance(latitude2, longitude2, lat, lon);
@@ -658,7 +658,7 @@ namespace SimEnvConnEngine
                             flightInfoStructFbc.heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
                             Console.WriteLine(flightInfoStructFbc.heading.ToString());
 
-                            double x = 0.0D;
+                            double x;
                             x = distance > 0
                                 ? (flightInfoStructFbc.heading > 180 &&
                                    flightInfoStructFbc.heading < 360 && numBearingEnd < 90
@@ -714,7 +714,7 @@ namespace SimEnvConnEngine
                             };
                             Console.WriteLine(flightInfoStructFbc.heading.ToString());
 
-                            double x = 0.0D;
+                            double x;
                             x = distance > 0
                                 ? (flightInfoStructFbcLight.heading > 180 &&
                                    flightInfoStructFbcLight.heading < 360 && numBearingEnd < 90
@@ -757,10 +757,10 @@ namespace SimEnvConnEngine
                 }
                 else if (numBearing > 180 || numBearing < 0 || parserSchema)
                 {
-                    double longitude = 0.0D;
+                    double longitude;
                     parserSchema = false;
                     adapterSchema = false;
-                    double latitude = 0.0D;
+                    double latitude;
 
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                         angle + distance, out latitude, out longitude);

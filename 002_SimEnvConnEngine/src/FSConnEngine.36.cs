@@ -23,7 +23,7 @@ namespace SimEnvConnEngine
                 // nothing changed.
                 if (IDFBC == 99999)
                 {
-                    double longitudeCalc = 0;
+                    double longitudeCalc;
                     // Inside this block IDFBC is 99999, so this test always passes.
                     if (IDFBC != 99998)
                     {
@@ -120,7 +120,7 @@ namespace SimEnvConnEngine
             {
                 ID = IDFBC;
 
-                double bearing = 0;
+                double bearing;
                 // bearing is taken from the current schema position to the target. bearing2 is
                 // taken the other way and is only read in the negative-bearing branch.
                 bearing = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
@@ -138,7 +138,7 @@ namespace SimEnvConnEngine
                     // one reposition.
                     if (bearing > 180 || bearing < 0 || adapterSchema)
                     {
-                        double longitudeCalc = 0;
+                        double longitudeCalc;
                         parserSchema = false;
                         adapterSchema = false;
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, distance, targetHeading + angleOffset, out double latitudeCalc, out longitudeCalc);
@@ -168,7 +168,7 @@ namespace SimEnvConnEngine
 
                             System.Console.WriteLine(requestFBCData.heading.ToString());
 
-                            double attitudeIndicator = 0;
+                            double attitudeIndicator;
                             // Both angleOffset branches use the same three formulas. Heading
                             // between 180 and 360 with bearing under 90 gives 360 + bearing -
                             // heading; for example, heading 270 and bearing 30 give 120. Bearing
@@ -269,7 +269,7 @@ namespace SimEnvConnEngine
 
                             System.Console.WriteLine(requestFBCData.heading.ToString());
 
-                            double attitudeIndicator = 0;
+                            double attitudeIndicator;
                             if (angleOffset <= 0)
                             {
                                 if (requestFBCData2.heading > 180 && requestFBCData2.heading < 360 && bearing < 90)
@@ -331,7 +331,7 @@ namespace SimEnvConnEngine
                     requestFBCData3.heading = m_ValSchema.Heading;
                     requestFBCData3.bank = m_ValSchema.Bank;
 
-                    double attitudeIndicator2 = 0;
+                    double attitudeIndicator2;
                     // These are the same three formulas as above, but they use the schema's
                     // current heading rather than target heading plus 90.
                     if (requestFBCData3.heading > 180 && requestFBCData3.heading < 360 && bearing < 90)
@@ -375,7 +375,7 @@ namespace SimEnvConnEngine
                     // formula shifts the bearing by 360.
                     if (bearing2 > 180 || bearing2 < 0 || parserSchema)
                     {
-                        double longitudeCalc = 0;
+                        double longitudeCalc;
                         parserSchema = false;
                         adapterSchema = false;
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, distance, targetHeading + angleOffset, out double latitudeCalc, out longitudeCalc);
@@ -527,7 +527,7 @@ namespace SimEnvConnEngine
                 // to 99998, so the spawn happens once until something resets IDFBC.
                 if (IDFBC != 99998)
                 {
-                    double latitudeCalc, longitudeCalc = 0;
+                    double latitudeCalc, longitudeCalc;
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, distance, targetHeading + angleOffset, out latitudeCalc, out longitudeCalc);
                     m_ValSchema.Altitude = altitude;
                     m_ValSchema.Latitude = latitudeCalc;

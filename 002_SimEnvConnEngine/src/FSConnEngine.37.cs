@@ -58,7 +58,6 @@ namespace SimEnvConnEngine
                         writerSchema = true;
                     else
                         writerSchema = false;
-                    bearingTest = 0.0;
                     // Bearing from the tracked aircraft to the target. The branches below treat
                     // negative values as the western half, so this is expected in the -180..180
                     // form and not 0..360.
@@ -72,7 +71,6 @@ namespace SimEnvConnEngine
                     // compared against 180..360, so a raw bearing such as -90 counts as 270.
                     if (bearingTest < 0 && NormalizeAngle(bearing) < 360 && NormalizeAngle(bearing) > 180 && !parserSchema)
                     {
-                        newLon = 0;
                         // Both flags are cleared before moving, so the next call starts a fresh
                         // range check from the new spot.
                         parserSchema = false;
@@ -88,7 +86,6 @@ namespace SimEnvConnEngine
                         SetOperation("FREEZE_ATTITUDE_SET", "0", "double", 0);
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "0", "double", 0);
 
-                        val = 0.0;
                         // Heading correction that turns the aircraft toward the target. If heading
                         // is 300 and bearingTest is 30, val = 360 + 30 - 300 = 90. If heading is
                         // 45 and bearingTest is 30, val = -(45 - 30) = -15. If bearingTest is 120
@@ -247,7 +244,6 @@ namespace SimEnvConnEngine
                         }
                         else
                         {
-                            newLon = 0.0;
                             parserSchema = false;
                             adapterSchema = false;
 
@@ -423,7 +419,6 @@ namespace SimEnvConnEngine
                         SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                        val = 0.0;
 
                         if (m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && bearingTest < 90)
                             val = 360.0 + bearingTest - m_ValSchema.Heading;
@@ -453,7 +448,6 @@ namespace SimEnvConnEngine
                     }
                     else
                     {
-                        newLon = 0.0;
                         parserSchema = false;
                         adapterSchema = false;
 
@@ -482,7 +476,6 @@ namespace SimEnvConnEngine
 
                             // Calcolo la deviazione del puntamento
                             Console.WriteLine(fbcposition.heading.ToString());
-                            val = 0.0;
                             // Both sides of this test hold the same formula, so the sign of
                             // bearingOffset does not change val here.
                             if (bearingOffset > 0)
@@ -582,7 +575,6 @@ namespace SimEnvConnEngine
 
                             // Calcolo la deviazione del puntamento
                             Console.WriteLine(humanAircraftFB.heading.ToString());
-                            val = 0.0;
                             if (bearingOffset > 0)
                             {
                                 if (humanAircraftFB.heading > 180 && humanAircraftFB.heading < 360 && bearingTest < 90)
@@ -621,7 +613,6 @@ namespace SimEnvConnEngine
                 {
                     // First placement when nothing is tracked: compute the spot, freeze, switch
                     // the camera, restore the user's aircraft, unfreeze, and hand control back.
-                    newLon = 0.0;
                     // This test can only pass if IDFBC changes between the check above and here.
                     if (IDFBC == 99998)
                         return;
@@ -709,7 +700,6 @@ namespace SimEnvConnEngine
                 // always passes here.
                 if (IDFBC == 99999)
                 {
-                    newLon = 0.0;
                     if (IDFBC != 99998)
                     {
                         CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, fbcDistance, bearing + bearingOffset, out rndLat, out newLon);
@@ -795,7 +785,6 @@ namespace SimEnvConnEngine
                     // Makes the tracked AI aircraft the current ID before the checks.
                     ID = IDFBC;
 
-                    bearing2 = 0.0;
                     bearing2 = CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
                     Console.WriteLine(bearing2.ToString());
 
@@ -840,7 +829,6 @@ namespace SimEnvConnEngine
                             return;
                         }
 
-                        newLon = 0.0;
                         parserSchema = false;
                         adapterSchema = false;
 
@@ -956,7 +944,6 @@ namespace SimEnvConnEngine
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
                         //Correzione per mantenere la direzione della camera
-                        val = 0.0;
 
                         if (m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && bearing2 < 90)
                             val = 360.0 + bearing2 - m_ValSchema.Heading;
@@ -983,7 +970,6 @@ namespace SimEnvConnEngine
                     }
                     else
                     {
-                        newLon = 0.0;
                         parserSchema = false;
                         adapterSchema = false;
 
@@ -1009,7 +995,6 @@ namespace SimEnvConnEngine
 
                             // Calcolo la deviazione del puntamento
                             Console.WriteLine(fbcposition.heading.ToString());
-                            val = 0.0;
                             if (bearingOffset > 0)
                             {
                                 if (humanAircraftFB.heading > 180 && humanAircraftFB.heading < 360 && bearing2 < 90)
@@ -1053,7 +1038,6 @@ namespace SimEnvConnEngine
 
                             // Calcolo la deviazione del puntamento
                             Console.WriteLine(fbcposition.heading.ToString());
-                            val = 0.0;
                             if (bearingOffset > 0)
                             {
                                 if (fbcposition.heading > 180 && fbcposition.heading < 360 && bearing2 < 90)
