@@ -87,7 +87,6 @@ namespace SimEnvConnEngine
                 var ELEVATORPOSITIONToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).ELEVATORPOSITION - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).ELEVATORPOSITION;
                 var AILERONPOSITIONToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).AILERONPOSITION - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).AILERONPOSITION;
                 var ELEVTRIMPOSITIONToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).ELEVTRIMPOSITION - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).ELEVTRIMPOSITION;
-                var spoilerLevPercentToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).spoilerLevPercent - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).spoilerLevPercent;
                 var throttleLevPos1ToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).throttleLevPos1 - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).throttleLevPos1;
                 var throttleLevPos2ToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).throttleLevPos2 - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).throttleLevPos2;
                 var throttleLevPos3ToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).throttleLevPos3 - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).throttleLevPos3;
@@ -96,9 +95,6 @@ namespace SimEnvConnEngine
                 var velocityBodyZToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).velocityBodyZ - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).velocityBodyZ;
                 var velocityBodyXToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).velocityBodyX - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).velocityBodyX;
                 var velocityBodyYToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).velocityBodyY - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).velocityBodyY;
-                var velocityWorldZToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).velocityWorldZ - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).velocityWorldZ;
-                var velocityWorldXToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).velocityWorldX - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).velocityWorldX;
-                var velocityWorldYToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).velocityWorldY - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).velocityWorldY;
                 var accelerationWorldZToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).accelerationWorldZ - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).accelerationWorldZ;
                 var accelerationWorldXToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).accelerationWorldX - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).accelerationWorldX;
                 var accelerationWorldYToAdd = ((RecordFlightInfo.RecordFlightInfoStruct)b1.Value).accelerationWorldY - ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).accelerationWorldY;
@@ -121,9 +117,7 @@ namespace SimEnvConnEngine
                 // 0.1. The rounding is to one decimal before doubling.
                 var addedSlice = (1.0 / (2 * Math.Round(addedSamples, 1)));
 
-                var divider = diff.Milliseconds / addedSamples;
 
-                var diffOrg = ((DateTime)b1.Key) - ((DateTime)a1.Key);
                 var totalTime = diff.TotalSeconds;
                 // For spans longer than one second, the sample count is recomputed from the target
                 // rate and the per-step fraction becomes 1/addedSamples. For example, a span of 2
@@ -132,7 +126,6 @@ namespace SimEnvConnEngine
                 {
                     addedSamples = totalTime * targetFrameRateValue;
                     diff = ((DateTime)b1.Key) - ((DateTime)a1.Key);
-                    divider = diff.TotalMilliseconds / addedSamples;
                     addedSlice = 1.0 / addedSamples;
                 }
                 //upsample temp
@@ -208,14 +201,13 @@ namespace SimEnvConnEngine
                         var rotatioaccbodyxTemp = ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).rotAccBodyX + (addedSlice * rotatioaccbodyxToAdd);
                         var rotatioaccbodyyTemp = ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).rotAccBodyY + (addedSlice * rotatioaccbodyyToAdd);
                         var flapsPercTemp = ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).flapsPerc + (addedSlice * flapsPercToAdd);
-                        var newAdded = new DictionaryEntry(timeTemp, a1.Value);
                         if (timeTemp.Millisecond == 411 || timeTemp.Millisecond == 395)
                         {
                             Console.Write("");
                         }
                         // The new record starts as a copy of a1's record, so every field not
                         // assigned below keeps a1's value.
-                        var currentStructDataS = new RecordFlightInfoStruct();
+                        RecordFlightInfoStruct currentStructDataS;
                         if (!a1FoundA2S)
                         {
                             currentStructDataS = (RecordFlightInfoStruct)a1.Value;
@@ -345,12 +337,11 @@ namespace SimEnvConnEngine
                             var rotatioaccbodyxTemp = ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).rotAccBodyX + (addedSlice * rotatioaccbodyxToAdd);
                             var rotatioaccbodyyTemp = ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).rotAccBodyY + (addedSlice * rotatioaccbodyyToAdd);
                             var flapsPercTemp = ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).flapsPerc + (addedSlice * flapsPercToAdd);
-                            var newAdded = new DictionaryEntry(timeTemp, b1.Value);
                             if (timeTemp.Millisecond == 411 || timeTemp.Millisecond == 395)
                             {
                                 Console.Write("");
                             }
-                            var currentStructDataE = new RecordFlightInfoStruct();
+                            RecordFlightInfoStruct currentStructDataE;
                             // The base is the record stored at endTimeS, so fields not assigned
                             // below keep b1's values.
                             currentStructDataE = (RecordFlightInfoStruct)a2Match.Value;
@@ -478,12 +469,11 @@ namespace SimEnvConnEngine
                     var rotatioaccbodyxTemp = ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).rotAccBodyX + (addedSlice * rotatioaccbodyxToAdd);
                     var rotatioaccbodyyTemp = ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).rotAccBodyY + (addedSlice * rotatioaccbodyyToAdd);
                     var flapsPercTemp = ((RecordFlightInfo.RecordFlightInfoStruct)a1.Value).flapsPerc + (addedSlice * flapsPercToAdd);
-                    var newAdded = new DictionaryEntry(timeTemp, a1.Value);
                     if (timeTemp.Millisecond == 411 || timeTemp.Millisecond == 395)
                     {
                         Console.Write("");
                     }
-                    var currentStructDataE = new RecordFlightInfoStruct();
+                    RecordFlightInfoStruct currentStructDataE;
                     // This record is built from the stored b1 record with the final step's
                     // interpolated values applied.
                     currentStructDataE = (RecordFlightInfoStruct)b1temp.Value;

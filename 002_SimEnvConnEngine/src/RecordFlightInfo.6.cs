@@ -12,8 +12,8 @@ namespace SimEnvConnEngine
         /// </summary>
         public bool AMPEx2(DictionaryEntry a1, DictionaryEntry b1, Hashtable hashClone, double iresample, double targetFrameRateValue, double targettimeSlice, bool isNormalS, string FCRType)
         {
-            Func<double, double, double, double> Lerp = null;
-            Func<double, double, double, double> LerpHeading = null;
+            Func<double, double, double, double> Lerp;
+            Func<double, double, double, double> LerpHeading;
             DateTime time2 = (DateTime)a1.Key;
             DateTime time3 = (DateTime)b1.Key;
 

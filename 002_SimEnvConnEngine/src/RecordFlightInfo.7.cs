@@ -80,7 +80,6 @@ namespace SimEnvConnEngine
             double AILERONPOSITIONDiff = ((RecordFlightInfoStruct)b1.Value).AILERONPOSITION - ((RecordFlightInfoStruct)a1.Value).AILERONPOSITION;
 
             double ELEVTRIMPOSITIONDiff = ((RecordFlightInfoStruct)b1.Value).ELEVTRIMPOSITION - ((RecordFlightInfoStruct)a1.Value).ELEVTRIMPOSITION;
-            double spoilerLevPercentDiff = ((RecordFlightInfoStruct)b1.Value).spoilerLevPercent - ((RecordFlightInfoStruct)a1.Value).spoilerLevPercent;
 
             double throttleLevPos1Diff = ((RecordFlightInfoStruct)b1.Value).throttleLevPos1 - ((RecordFlightInfoStruct)a1.Value).throttleLevPos1;
             double throttleLevPos2Diff = ((RecordFlightInfoStruct)b1.Value).throttleLevPos2 - ((RecordFlightInfoStruct)a1.Value).throttleLevPos2;
@@ -286,7 +285,7 @@ namespace SimEnvConnEngine
                         {   System.Console.Write("");
                         }
 
-                        RecordFlightInfoStruct rfis = default(RecordFlightInfoStruct);
+                        RecordFlightInfoStruct rfis;
                         // The new sample starts from the stored end sample, so any field not
                         // assigned below keeps the end sample's value.
                         rfis = (RecordFlightInfoStruct)hashClonetoUpd.Value;
@@ -467,7 +466,7 @@ namespace SimEnvConnEngine
                 }
 
                 // The sample is written only when no boundary step has happened in this call.
-                RecordFlightInfoStruct rfis1 = default(RecordFlightInfoStruct);
+                RecordFlightInfoStruct rfis1;
 
                 if (!ifMatched)
                 { rfis1 = (RecordFlightInfoStruct)a1.Value;
@@ -567,7 +566,6 @@ namespace SimEnvConnEngine
                 // The resume point is set one time slice past the last written sample, so the next
                 // call resumes there if that key is in the table.
                 a1ToFind = ((DateTime)a1.Key).AddMilliseconds(targettimeSlice);
-                DateTime dt3 = a1ToFind;
 
                 double alt2 = ((RecordFlightInfoStruct)a1.Value).altitude + (i_increments * altDiff2);
                 double alt3 = ((RecordFlightInfoStruct)a1.Value).groundAltitude + (i_increments * altDiff);
@@ -637,7 +635,7 @@ namespace SimEnvConnEngine
                 double wingflex12 = ((RecordFlightInfoStruct)a1.Value).wingflex1 + (i_increments * wingflex1Diff);
                 double wingflex22 = ((RecordFlightInfoStruct)a1.Value).wingflex2 + (i_increments * wingflex2Diff);
 
-                RecordFlightInfoStruct rfis2 = default(RecordFlightInfoStruct);
+                RecordFlightInfoStruct rfis2;
                 // The step starts from toUpdRec's record, so fields not assigned below keep that
                 // record's values.
                 rfis2 = (RecordFlightInfoStruct)toUpdRec.Value;

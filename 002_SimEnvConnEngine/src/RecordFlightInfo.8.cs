@@ -167,7 +167,7 @@ namespace SimEnvConnEngine
                     double sflapsPerc = ((RecordFlightInfoStruct)a1.Value).flapsPerc + stepFraction * deltaflapsPerc;
 
                     // Fields not assigned below keep the values taken from a1.Value.
-                    var l = new RecordFlightInfoStruct();
+                    RecordFlightInfoStruct l;
                     if (correctVar == false)
                     {
                         // The new sample starts from the current a1, so any field not listed here

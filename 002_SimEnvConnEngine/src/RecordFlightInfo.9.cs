@@ -346,7 +346,7 @@ namespace SimEnvConnEngine
             tableFlightInfoInterpolate = new Stack(sortedHash);
             double frameValue = 1000 / FrameValue;
             double frameValue2 = 1000 / targetFrameRateValue;
-            var value_Ip = frameValue / frameValue2;
+            double value_Ip;
 
             // The number of extra frames per recorded gap, relative to the recorded rate. For
             // example, a recording at 10 fps targeted to 30 fps gives (30 - 10) / 10 = 2.
@@ -446,7 +446,7 @@ namespace SimEnvConnEngine
             var b = (RecordFlightInfoStruct)nextPoint.Value;
 
             var aveAlt = (a.altitude + b.altitude) / 2;
-            var dAndV = new KeyValuePair<double, double>(0, 0);
+            KeyValuePair<double, double> dAndV;
             dAndV = DAndV(aRecordFlightInfoStruct, nextPoint, aveAlt);
             a.velocityBodyX = 0;
             a.velocityBodyY = 0;
@@ -461,7 +461,7 @@ namespace SimEnvConnEngine
             // The sign is flipped so that a climb produces a negative pitch value.
             a.pitch = -approximatePitch(dAndV.Key, altChange);
 
-            double result = 0;
+            double result;
 
             result = bearing(a, b);
 
@@ -589,7 +589,7 @@ namespace SimEnvConnEngine
             var num2 = 0;
             var dtemp = (Hashtable)flightinfoHash.tableFlightInfo._hashTable.Clone();
             var tempStack = tableFlightInfoInterpolate.ToArray();
-            var num3 = 0;
+            int num3;
 
             var oneSecondAfterItem = new DictionaryEntry(null, null);
             var state = true;

@@ -845,7 +845,7 @@ namespace SimEnvConnEngine
             if (aIsAutoExportEnabled && this.IsInstantReplayModeInUse == false)
             {
                 //Let's save a KML file also
-                KMLFile kmlFile = new KMLFile(flightinfoHash.tableFlightInfo, filePath, fileName);
+                new KMLFile(flightinfoHash.tableFlightInfo, filePath, fileName);
             }
         }
 
@@ -853,7 +853,7 @@ namespace SimEnvConnEngine
         public void ExportDataToKML(string filePath, string fileName)
         {          
             //Let's save a KML file also
-            KMLFile kmlFile = new KMLFile(flightinfoHash.tableFlightInfo, filePath, fileName);
+            new KMLFile(flightinfoHash.tableFlightInfo, filePath, fileName);
         }
 
         //Import external KML --> IAR
@@ -1044,8 +1044,8 @@ namespace SimEnvConnEngine
                 // raised by altitude.
                 for (int i = 0; i < flightinfoHash.tableFlightInfo._hashTable.Count; i++)
                 {
-                    double lat1 = 0.0;
-                    double lon1 = 0.0;
+                    double lat1;
+                    double lon1;
                     // The index goes through sortedHash's key list. That list must match the
                     // table, so it must be rebuilt after any change in the number of samples.
                     RecordFlightInfoStruct rfStruct = (RecordFlightInfoStruct)flightinfoHash.tableFlightInfo._hashTable[sortedHash.GetKeyList()[i]];

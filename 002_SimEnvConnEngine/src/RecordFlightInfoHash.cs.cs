@@ -126,7 +126,7 @@ namespace SimEnvConnEngine
         }
         public static void SerializeToXML(RecordFlightInfoHash inst, string filePath, string fileName)
         {
-            string writePath = String.Empty;
+            string writePath;
             if (inst.FCRVersion == null)
             {
                 inst.FCRVersion = new FCRVersion("3", "5", "1707");
@@ -170,7 +170,7 @@ namespace SimEnvConnEngine
 
         public static RecordFlightInfoHash DeSerializeToXML(string filePath, string fileName)
         {
-            string writePath = String.Empty;
+            string writePath;
             if (filePath.Length == 0)
             {
                 writePath = fileName + ".iarp";
@@ -212,7 +212,7 @@ namespace SimEnvConnEngine
 
         public static void CSerializeToXML(RecordFlightInfoHash inst, string filePath, string fileName)
         {
-            string writePath = String.Empty;
+            string writePath;
             if (inst.FCRVersion == null)
             {
                 inst.FCRVersion = new FCRVersion("3", "5", "1707");
@@ -263,7 +263,7 @@ namespace SimEnvConnEngine
 
         public static RecordFlightInfoHash CDeSerializeToXML(string filePath, string fileName)
         {
-            string writePath = String.Empty;
+            string writePath;
             if (filePath.Length == 0)
             {
                 writePath = fileName + ".iarp";
@@ -273,7 +273,7 @@ namespace SimEnvConnEngine
                 writePath = filePath + fileName + ".iarp";
             }
             Stream reader = null;
-            GZipStream decompressor = null;
+            GZipStream decompressor;
             try
             {
                 reader = new FileStream(writePath, FileMode.Open);

@@ -84,7 +84,6 @@ namespace SimEnvConnEngine
 				// difference of 8, the increment is 0.25 and the four points get +2, +4, +6 and
 				// +8.
 				double increment = 1.0 / addedSamples;
-				double timeSegment = Time_to_Travel.Milliseconds / addedSamples;
 
 				// The loop runs ceil(addedSamples) times, because i is compared to a double.
 				// addedSamples of zero gives an infinite increment and no loop passes.
@@ -153,8 +152,7 @@ namespace SimEnvConnEngine
 					double flapsPerc_new = ((RecordFlightInfoStruct)a1.Value).flapsPerc + (increment * flapsPerc_original_diff);
 
 
-					DictionaryEntry distdan2 = new DictionaryEntry(time2, a1.Value);
-					RecordFlightInfoStruct zzz = new RecordFlightInfoStruct();
+					RecordFlightInfoStruct zzz;
 					// zzz starts from a1's values, so any field not set below keeps a1's value in
 					// the new point.
 					zzz = ((RecordFlightInfoStruct)a1.Value);
@@ -284,8 +282,7 @@ namespace SimEnvConnEngine
 					double flapsPerc_new = ((RecordFlightInfoStruct)a1.Value).flapsPerc + (increment * flapsPerc_original_diff);
 
 
-					DictionaryEntry ddd = new DictionaryEntry(time2, b1.Value);
-					RecordFlightInfoStruct zzz = new RecordFlightInfoStruct();
+					RecordFlightInfoStruct zzz;
 					// Here the base is b1, not a1. Fields that are not interpolated take b1's
 					// values, and the result replaces b1's own entry.
 					zzz = ((RecordFlightInfoStruct)b1.Value);
@@ -341,7 +338,6 @@ namespace SimEnvConnEngine
 					// key, Add throws before the removal.
 					hashClone.Add(time2, zzz);
 					hashClone.Remove(d_old.Key);
-					a1 = new DictionaryEntry(time2, zzz);
 					return true;
 				}
 				else
