@@ -267,7 +267,7 @@ namespace SimEnvConnEngine
                 rulesTests = new HelperCameraList();
                 // These two locals are only placeholders for the out arguments. The call below
                 // overwrites both.
-                int frame = -2;
+                int frame;
                 // This round-trips the enum through its name, so the value equals sampleRate.
                 SimEnvConnEngine.SYSTEMEVENTS loadedSampleRate = (SimEnvConnEngine.SYSTEMEVENTS)Enum.Parse(typeof(SimEnvConnEngine.SYSTEMEVENTS), sampleRate.ToString());
 

@@ -276,7 +276,7 @@ namespace SimEnvConnEngine
         /// </summary>
         private void InstantiateMapper()
         {
-            int irecord = -1;
+            int irecord;
             // PeekItemToPlay leaves the play position unchanged, so calling this repeatedly
             // resends the same frame.
             DictionaryEntry item = registryTests.PeekItemToPlay(out irecord);
@@ -302,7 +302,7 @@ namespace SimEnvConnEngine
             {
                 return;
             }
-            int irecord = -1;
+            int irecord;
             // registryTests is already known to be non-null here. Re-checking only guards against
             // that changing between the two reads.
             if (registryTests != null && (registryTests.IsInRecording || registryTests.IsPlaying))

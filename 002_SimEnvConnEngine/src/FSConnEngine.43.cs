@@ -471,7 +471,7 @@ namespace SimEnvConnEngine
                 }
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }

@@ -375,8 +375,8 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                                 SetOperation("FREEZE_ALTITUDE_SET", "0", "double", IDGHOST);
                                 SetOperation("FREEZE_ATTITUDE_SET", "1", "double", IDGHOST);
                                 SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "0", "double", IDGHOST);
-                                double tempLa = 0;
-                                double tempLo = 0;
+                                double tempLa;
+                                double tempLo;
                                 // The ghost is drawn at a point offset from the received position
                                 // by _AnnotationSchema and _ConfigSchema, passed to
                                 // CalculateCoordsFromBearingAndDistance.
@@ -406,8 +406,8 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                                 return;
 
                             RecordFlightInfo.RecordFlightInfoStructGhost tempGhostRec = this.ActualPlaneRecordFlightInfoStructInitGhost;
-                            double tempLa = 0;
-                            double tempLo = 0;
+                            double tempLa;
+                            double tempLo;
                             RecordFlightInfo.CalculateCoordsFromBearingAndDistance(ActualPlaneRecordFlightInfoStructInitGhost.latitude,
                             ActualPlaneRecordFlightInfoStructInitGhost.longitude, this._AnnotationSchema, this._ConfigSchema, out tempLa, out tempLo);
                             // Spawn position of the ghost. Airspeed 0 and OnGround 0 make it

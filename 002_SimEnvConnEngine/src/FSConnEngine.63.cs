@@ -160,7 +160,7 @@ namespace SimEnvConnEngine
                         _RefSchema.ReceiveMessage();
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                 }
             }
@@ -284,7 +284,7 @@ namespace SimEnvConnEngine
                 _StrategyTests = _ValueTests.tableIDsReco;
                 iteratorTests = _ValueTests.tableIDsTTS;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {

@@ -740,7 +740,7 @@ namespace SimEnvConnEngine
                 if (registryTests == null)
                     return;
 
-                int indexOf = -1;
+                int indexOf;
                 // Play-by-one is switched off while the frame is sent and restored afterwards.
                 bool save = IsRecordFlightInfoPlayByOneEnabled;
                 IsRecordFlightInfoPlayByOneEnabled = false;
@@ -799,7 +799,7 @@ namespace SimEnvConnEngine
             if (instantReplayRecordFlightInfoClass == null)
                 return;
 
-            int indexOf = -1;
+            int indexOf;
             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> definition;
             DictionaryEntry myItem = instantReplayRecordFlightInfoClass.GetItemToPlay(item, out indexOf, out definition);
             if (myItem.Value != null)

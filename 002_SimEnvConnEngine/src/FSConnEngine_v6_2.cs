@@ -228,7 +228,6 @@ namespace SimEnvConnEngine
             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> attachedEvents;
 
             int itemIndex;
-            itemIndex = 0;
 
             // Takes the item at index 0 to obtain the starting position for the spawned aircraft.
             var itemToPlay = recordFlightInfo.GetItemToPlay(out itemIndex, 0, out attachedEvents, 60);
@@ -565,7 +564,7 @@ private void VerifyMapper()
     // Interpolated snapshots; spacing comes from PathMarkerSpacingFt.
     double spacingMeters = Math.Max(1.0, this.PathMarkerSpacingFt * 0.3048);
     double totalDistance = 0.0;
-    double nextMarkerDistance = 0.0;
+    double nextMarkerDistance;
 
     DictionaryEntry prev = (DictionaryEntry)records[0];
     DateTime startSnap = (DateTime)prev.Key;

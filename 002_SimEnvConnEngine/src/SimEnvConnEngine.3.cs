@@ -267,8 +267,8 @@ namespace SimEnvConnEngine
         /// </summary>
         private static uint StartBase(uint position_key, uint ivk_offset, uint fieldPtr)
         {
-            uint R = 0;
-            uint Q = 0;
+            uint R;
+            uint Q;
             uint result = 0;
             R = position_key % ivk_offset;
             Q = position_key / ivk_offset;
