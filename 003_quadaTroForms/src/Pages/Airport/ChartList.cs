@@ -11,7 +11,7 @@ namespace quadaTro.Forms.Pages.Airport;
 
 /// <summary>Grouped, virtualised chart index: group-header rows interleaved
 /// over charts. Per-chart heights are fixed by design token, so the build is
-/// a single linear offset pass (design elements.md §4.15).</summary>
+/// a single linear offset pass.</summary>
 public sealed class ChartList : SkElement {
     /// <summary>
     /// Row heights are fixed, so SetGroups can place every row in one pass by adding up offsets.

@@ -76,7 +76,7 @@ public sealed class ChartPipWindow : ToolWindow, IWindowArgs {
 
     /// <summary>Opens one chart: day/night per settings, window sized to the
     /// parent and the chart's own aspect, image loaded or the native shell
-    /// opened (chart-images.md §5-§6).</summary>
+    /// opened.</summary>
     public void ApplyArgs(object? value) {
         var next = value as Args;
         args = next;
@@ -111,7 +111,7 @@ public sealed class ChartPipWindow : ToolWindow, IWindowArgs {
         var fallback = night ? chart.ImageDay : chart.ImageNight;
         var (png, status) = await functions.ChartImageAsync(current.Icao, preferred);
         // Anticipatory fallback: a chart whose scope has no image for one
-        // scheme serves the other (chart-images.md §5.3).
+        // scheme serves the other.
         if (png is null && status != ChartListStatus.Limit
             && fallback.Length > 0 && fallback != preferred)
             (png, status) = await functions.ChartImageAsync(current.Icao, fallback);
@@ -138,7 +138,7 @@ public sealed class ChartPipWindow : ToolWindow, IWindowArgs {
 
     /// <summary>First show: overlap the parent row when a valid anchor was
     /// captured, otherwise centre on the primary screen at half its
-    /// height (chart-images.md §6).</summary>
+    /// height.</summary>
     private void Place() {
         placed = true;
         var anchor = args!.Anchor;
@@ -185,7 +185,7 @@ public sealed class ChartPipWindow : ToolWindow, IWindowArgs {
     }
 
     /// <summary>Opens one chart on its anchor. <see cref="Anchor"/> is the
-    /// parent row's screen bounds, captured at close time (§6.1); Empty
+    /// parent row's screen bounds, captured at close time; Empty
     /// falls back to centring.</summary>
     public sealed class Args {
         public Args(string icao, AirportChart chart, bool night, Rectangle anchor) {

@@ -8,8 +8,7 @@ using ContentAlignment = System.Drawing.ContentAlignment;
 
 namespace quadaTro.Forms.Pages.Airport;
 
-/// <summary>Pan/zoom chart canvas plus the project-plane marker
-/// (chart-images.md §6.5, design elements §4.16).</summary>
+/// <summary>Pan/zoom chart canvas plus the project-plane marker.</summary>
 public sealed class ChartViewer : SkElement {
     private const float MaxScale = 8;
     private const float MarkerSize = 26;
@@ -44,7 +43,7 @@ public sealed class ChartViewer : SkElement {
 
     /// <summary>Show one chart's image — or none while loading/after a
     /// failure. Resets to Cover when the image's size changes (day/night
-    /// swap keeps the view, §6.5).</summary>
+    /// swap keeps the view).</summary>
     public void Show(AirportChart? next, byte[]? png) {
         // Same chart only counts when an image is already shown. The first load after Clear always
         // refits.
@@ -69,7 +68,7 @@ public sealed class ChartViewer : SkElement {
     public void Clear() => Show(null, null);
 
     /// <summary>Decode once into an owned bitmap: the PNG stream is then
-    /// freed and the decoded copy is what stays resident (§4).</summary>
+    /// freed and the decoded copy is what stays resident.</summary>
     private static Bitmap? Decode(byte[]? png) {
         if (png is null || png.Length == 0) return null;
         try {
@@ -97,7 +96,7 @@ public sealed class ChartViewer : SkElement {
     }
 
     /// <summary>First layout: Cover, centred horizontally, anchored at the
-    /// top; afterwards the offset is just clamped (§6.5).</summary>
+    /// top; afterwards the offset is just clamped.</summary>
     private void Fit() {
         // A zero-size view would give a scale of 0. OnSizeChanged calls Fit again once there is
         // real size.
@@ -126,7 +125,7 @@ public sealed class ChartViewer : SkElement {
         => size <= view ? (view - size) / 2 : Math.Max(view - size, Math.Min(0, offset));
 
     /// <summary>Zoom toward a point (wheel position, or view centre):
-    /// content under the point stays put (§6.5).</summary>
+    /// content under the point stays put.</summary>
     public void ZoomAt(PointF p, float factor) {
         if (image is null) return;
         var target = Math.Max(ContainScale, Math.Min(MaxScale, scale * factor));
@@ -203,7 +202,7 @@ public sealed class ChartViewer : SkElement {
         c.PopClip();
     }
 
-    /// <summary>Project the live fix (design elements.md §4.16): nose
+    /// <summary>Project the live fix: nose
     /// rotated heading − 90° about its own centre, drawn only when it
     /// resolves inside the visible chart.</summary>
     private void DrawAircraft(SkCanvas c) {

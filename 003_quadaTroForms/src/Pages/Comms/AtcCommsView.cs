@@ -224,7 +224,7 @@ public sealed partial class AtcCommsView
 
     /// <summary>
     /// One of the actions on offer, straight through <see cref="AtcFunctions.SubmitAsync"/>. Nothing the
-    /// user can reach is described here (ARCH.md P11): the button is an index into the snapshot.
+    /// user can reach is described here: the button is an index into the snapshot.
     /// </summary>
     private async Task Submit(int row)
     {
@@ -597,7 +597,7 @@ public sealed partial class AtcCommsView
 
         menuState.Text = UiText.Raw(state ?? "");
         menuState.Visible = state != null;
-        // Not spoken and not a route's ORIGIN/DEPART note — a state of the browser itself (ATC-INFO.md).
+        // Not spoken and not a route's ORIGIN/DEPART note — a state of the browser itself.
         sideBusy = busyNote ?? "";
         ShowSideBusy();
         chips.SetItems(s.Chips.Select(c => (Title: ChipTitle(c.Title), Value: ChipValue(c.Info))));
