@@ -108,10 +108,10 @@ namespace SimEnvConnEngine
                 isConnectedToSimEngine = false;
                 RestartBase("Not Connected to FSX");
 
-                if (methodMapper != null)
+                if (disconnectedHandlers != null)
                 {
                     // Invoke the event on behalf of our unit
-                    methodMapper(this, new SimEnvEventArgs("Disconnected"));
+                    disconnectedHandlers(this, new SimEnvEventArgs("Disconnected"));
                 }
             }
         }
@@ -179,10 +179,10 @@ namespace SimEnvConnEngine
                 isConnectedToSimEngine = false;
                 RestartBase("Not Connected to FSX");
 
-                if (methodMapper != null)
+                if (disconnectedHandlers != null)
                 {
                     // Invoke the event on behalf of our unit
-                    methodMapper(this, new SimEnvEventArgs("Disconnected"));
+                    disconnectedHandlers(this, new SimEnvEventArgs("Disconnected"));
                 }
             }
         }
@@ -244,10 +244,10 @@ namespace SimEnvConnEngine
                     {
                         // This runs whether or not the abort succeeded, so listeners always get
                         // exactly one Disconnected from this branch.
-                        if (methodMapper != null)
+                        if (disconnectedHandlers != null)
                         {
                             // Invoke the disconnected event on behalf of our unit
-                            methodMapper(this, new SimEnvEventArgs("Disconnected"));
+                            disconnectedHandlers(this, new SimEnvEventArgs("Disconnected"));
                         }
                     }
                 }
@@ -266,10 +266,10 @@ namespace SimEnvConnEngine
             {
                 // Even with no session ever opened, listeners still get Disconnected, so callers
                 // see the same outcome on every path.
-                if (methodMapper != null)
+                if (disconnectedHandlers != null)
                 {
                     // Invoke the disconnected event on behalf of our unit
-                    methodMapper(this, new SimEnvEventArgs("Disconnected"));
+                    disconnectedHandlers(this, new SimEnvEventArgs("Disconnected"));
                 }
             }
         }
@@ -488,11 +488,11 @@ namespace SimEnvConnEngine
             if (data.uEventID == 77861u)
             {
                 OnFlightLoaded(new SimEnvEventArgs("FLIGHTLOADEDEX", SYSTEMEVENTS.FLIGHTLOADEDEX));
-                if (expressionMapper != null)
+                if (recvFLIGHTLOADEDEventHandlers != null)
                 {
                     // Listeners get the loaded file name from the simulator, while OnFlightLoaded
                     // gets only the event tag.
-                    expressionMapper(this, new SimEnvEventArgs(data.szFileName, SYSTEMEVENTS.FLIGHTLOADEDEX));
+                    recvFLIGHTLOADEDEventHandlers(this, new SimEnvEventArgs(data.szFileName, SYSTEMEVENTS.FLIGHTLOADEDEX));
                 }
             }
         }

@@ -7,38 +7,38 @@ namespace SimEnvConnEngine
     public abstract partial class SimEnvConnEngine
     {
         /// <summary>
-        /// Raises _ConfigInfo with an EVENTS value. With no subscriber the call does nothing, so
+        /// Raises receiveEventLogHandlers with an EVENTS value. With no subscriber the call does nothing, so
         /// callers need no null check of their own.
         /// </summary>
         private void SearchBase(string item, EVENTS map)
         {
-            if (_ConfigInfo != null)
+            if (receiveEventLogHandlers != null)
             {
-                _ConfigInfo(this, new SimEnvEventArgs(item, map));
+                receiveEventLogHandlers(this, new SimEnvEventArgs(item, map));
             }
         }
 
         /// <summary>
-        /// Raises _ConfigInfo with a SYSTEMEVENTS token. Every key and menu case in RevertBase goes
+        /// Raises receiveEventLogHandlers with a SYSTEMEVENTS token. Every key and menu case in RevertBase goes
         /// through here first, before its own dedicated event.
         /// </summary>
         private void InsertBase(string item, SYSTEMEVENTS token)
         {
-            if (_ConfigInfo != null)
+            if (receiveEventLogHandlers != null)
             {
-                _ConfigInfo(this, new SimEnvEventArgs(item, token));
+                receiveEventLogHandlers(this, new SimEnvEventArgs(item, token));
             }
         }
 
         /// <summary>
-        /// Raises _ConfigInfo with only a text message. CountBase uses it to report SimConnect
+        /// Raises receiveEventLogHandlers with only a text message. CountBase uses it to report SimConnect
         /// exceptions.
         /// </summary>
         private void RestartBase(string info)
         {
-            if (_ConfigInfo != null)
+            if (receiveEventLogHandlers != null)
             {
-                _ConfigInfo(this, new SimEnvEventArgs(info));
+                receiveEventLogHandlers(this, new SimEnvEventArgs(info));
             }
         }
 
@@ -76,14 +76,14 @@ namespace SimEnvConnEngine
 
         /// <summary>
         /// Handles SIMCONNECT_RECV_EXCEPTION. It logs the numeric dwException code as text first,
-        /// then raises _FacadeMapper with the fixed label "Exception".
+        /// then raises exceptionHandlers with the fixed label "Exception".
         /// </summary>
         private void CountBase(SimConnect task, SIMCONNECT_RECV_EXCEPTION col)
         {
             RestartBase("Exception received: " + col.dwException);
-            if (_FacadeMapper != null)
+            if (exceptionHandlers != null)
             {
-                _FacadeMapper(this, new SimEnvEventArgs("Exception"));
+                exceptionHandlers(this, new SimEnvEventArgs("Exception"));
             }
         }
 
@@ -152,15 +152,15 @@ namespace SimEnvConnEngine
                         Console.WriteLine("");
                         break;
                     }
-                // RECORD_KEY raises the shared _ConfigInfo first and then its own event, both with
+                // RECORD_KEY raises the shared receiveEventLogHandlers first and then its own event, both with
                 // RECORD_KEY_DOWN.
                 case EVENTS.RECORD_KEY:
                     if (col.dwData != 0)
                     {
                         InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.RECORD_KEY_DOWN);
-                        if (m_DatabaseInfo != null)
+                        if (recordKeyPressedHandlers != null)
                         {
-                            m_DatabaseInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.RECORD_KEY_DOWN.ToString(), SYSTEMEVENTS.RECORD_KEY_DOWN));
+                            recordKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.RECORD_KEY_DOWN.ToString(), SYSTEMEVENTS.RECORD_KEY_DOWN));
                         }
                     }
                     break;
@@ -169,9 +169,9 @@ namespace SimEnvConnEngine
                     {
                         Console.WriteLine("PLAY_KEY_DOWN Key Pressed Down with recEvent = 0");
                         InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PLAY_KEY_DOWN);
-                        if (m_InitializerInfo != null)
+                        if (playKeyPressedHandlers != null)
                         {
-                            m_InitializerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PLAY_KEY_DOWN.ToString(), SYSTEMEVENTS.PLAY_KEY_DOWN));
+                            playKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PLAY_KEY_DOWN.ToString(), SYSTEMEVENTS.PLAY_KEY_DOWN));
                         }
                     }
                     break;
@@ -179,9 +179,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("Backward Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
-                        if (_PageInfo != null)
+                        if (backwardKeyPressedHandlers != null)
                         {
-                            _PageInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.BKW_KEY_DOWN));
+                            backwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.BKW_KEY_DOWN));
                         }
                     }
                     break;
@@ -189,9 +189,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("Forward Key Pressed Down", SYSTEMEVENTS.FWD_KEY_DOWN);
-                        if (m_ContextInfo != null)
+                        if (forwardKeyPressedHandlers != null)
                         {
-                            m_ContextInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.FWD_KEY_DOWN));
+                            forwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.FWD_KEY_DOWN));
                         }
                     }
                     break;
@@ -202,9 +202,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
-                        if (m_ProducerInfo != null)
+                        if (sliderForwardKeyPressedHandlers != null)
                         {
-                            m_ProducerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
+                            sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
                         }
                         m_DescriptorMapper = false;
                     }
@@ -218,9 +218,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
-                        if (m_ProducerInfo != null)
+                        if (sliderForwardKeyPressedHandlers != null)
                         {
-                            m_ProducerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
+                            sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
                         }
                         // Each pass starts a new thread rather than looping on one. Only the
                         // newest Thread object is kept in valueMapper.
@@ -249,9 +249,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
-                        if (m_ProxyInfo != null)
+                        if (sliderBackwardKeyPressedHandlers != null)
                         {
-                            m_ProxyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
+                            sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
                         }
                         // Cleared here for the same reason as the forward slider:
                         // SHIFT_SLIDER_BKW_KEY stops the CTRL_SLIDER_BKW_KEY repeat.
@@ -262,9 +262,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
-                        if (m_ProxyInfo != null)
+                        if (sliderBackwardKeyPressedHandlers != null)
                         {
-                            m_ProxyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
+                            sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
                         }
                         if (_ContextMapper && (objectMapper == null || (objectMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == objectMapper))
                         {
@@ -286,67 +286,67 @@ namespace SimEnvConnEngine
                 // once, with no dwData check and no repeat.
                 case EVENTS._MENU_LOAD:
                     InsertBase("EVENT_MENU_LOAD", SYSTEMEVENTS.EVENT_MENU_LOAD);
-                    if (m_RulesInfo != null)
+                    if (loadMenuPressedHandlers != null)
                     {
-                        m_RulesInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_LOAD.ToString(), SYSTEMEVENTS.EVENT_MENU_LOAD));
+                        loadMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_LOAD.ToString(), SYSTEMEVENTS.EVENT_MENU_LOAD));
                     }
                     break;
                 case EVENTS._MENU_RESUME:
                     InsertBase("EVENT_MENU_RESUME", SYSTEMEVENTS.EVENT_MENU_RESUME);
-                    if (m_InterpreterInfo != null)
+                    if (resumeFlightMenuPressedHandlers != null)
                     {
-                        m_InterpreterInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_RESUME.ToString(), SYSTEMEVENTS.EVENT_MENU_RESUME));
+                        resumeFlightMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_RESUME.ToString(), SYSTEMEVENTS.EVENT_MENU_RESUME));
                     }
                     break;
                 case EVENTS._MENU_PLAY:
                     InsertBase("EVENT_MENU_PLAY", SYSTEMEVENTS.EVENT_MENU_PLAY);
-                    if (globalInfo != null)
+                    if (startPausePlayMenuPressedHandlers != null)
                     {
-                        globalInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_PLAY.ToString(), SYSTEMEVENTS.EVENT_MENU_PLAY));
+                        startPausePlayMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_PLAY.ToString(), SYSTEMEVENTS.EVENT_MENU_PLAY));
                     }
                     break;
                 case EVENTS._MENU_REC:
                     InsertBase("EVENT_MENU_REC", SYSTEMEVENTS.EVENT_MENU_REC);
-                    if (m_ClientInfo != null)
+                    if (startStopRecordingMenuPressedHandlers != null)
                     {
-                        m_ClientInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_REC.ToString(), SYSTEMEVENTS.EVENT_MENU_REC));
+                        startStopRecordingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_REC.ToString(), SYSTEMEVENTS.EVENT_MENU_REC));
                     }
                     break;
                 case EVENTS._MENU_STOP:
                     InsertBase("EVENT_MENU_STOP", SYSTEMEVENTS.EVENT_MENU_STOP);
-                    if (m_PublisherInfo != null)
+                    if (stopPlayMenuPressedHandlers != null)
                     {
-                        m_PublisherInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOP.ToString(), SYSTEMEVENTS.EVENT_MENU_STOP));
+                        stopPlayMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOP.ToString(), SYSTEMEVENTS.EVENT_MENU_STOP));
                     }
                     break;
                 case EVENTS._MENU_STARTCAPTUREVIDEO:
                     InsertBase("EVENT_MENU_STARTCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO);
-                    if (procInfo != null)
+                    if (startVideoRenderingMenuPressedHandlers != null)
                     {
-                        procInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO));
+                        startVideoRenderingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO));
                     }
                     break;
                 case EVENTS._MENU_STOPCAPTUREVIDEO:
                     InsertBase("EVENT_MENU_STOPCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO);
-                    if (m_TestsMapper != null)
+                    if (stopVideoRenderingMenuPressedHandlers != null)
                     {
-                        m_TestsMapper(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO));
+                        stopVideoRenderingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO));
                     }
                     break;
                 // Pause and unpause call their On… method first and then raise their dedicated
                 // event. Both receive a new SimEnvEventArgs instance of their own.
                 case EVENTS._MENU_PAUSED:
                     OnPaused(new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
-                    if (parameterMapper != null)
+                    if (recvPAUSEDEventHandlers != null)
                     {
-                        parameterMapper(this, new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
+                        recvPAUSEDEventHandlers(this, new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
                     }
                     break;
                 case EVENTS._MENU_UNPAUSED:
                     OnUnpaused(new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
-                    if (accountMapper != null)
+                    if (recvUNPAUSEDEventHandlers != null)
                     {
-                        accountMapper(this, new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
+                        recvUNPAUSEDEventHandlers(this, new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
                     }
                     break;
                 // The camera settings are reapplied before the camera structure is replaced. Any
@@ -355,17 +355,17 @@ namespace SimEnvConnEngine
                 case EVENTS.CHANGECAMERA:
                     SetInternalCMSFSSettings();
                     recordflightinfoStructureCamera = new RecordFlightInfo.RecordFlightCamera();
-                    if (m_RegMapper != null)
+                    if (recvChangeCameraHandlers != null)
                     {
-                        m_RegMapper(this, new SimEnvEventArgs("CHANGECAMERA", SYSTEMEVENTS.SIXHERTZ));
+                        recvChangeCameraHandlers(this, new SimEnvEventArgs("CHANGECAMERA", SYSTEMEVENTS.SIXHERTZ));
                     }
                     break;
                 case EVENTS.EyeLeft_KeyDown:
                     if (col.dwData != 0)
                     {
-                        if (dispatcherInfo != null)
+                        if (eyeLeftPressedHandlers != null)
                         {
-                            dispatcherInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeLeft_KEY_DOWN));
+                            eyeLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeLeft_KEY_DOWN));
                         }
                         // The eye-left, eye-right and eye-down repeat threads sleep 4 ms and never
                         // set IsBackground. While a repeat is running, those threads keep the
@@ -394,9 +394,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         Console.WriteLine("EyeRight_KeyDown");
-                        if (m_FilterInfo != null)
+                        if (eyeRightPressedHandlers != null)
                         {
-                            m_FilterInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeRight_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeRight_KEY_DOWN));
+                            eyeRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeRight_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeRight_KEY_DOWN));
                         }
                         if (!IsEyeRightPressed)
                         {
@@ -424,9 +424,9 @@ namespace SimEnvConnEngine
                 case EVENTS.EyeDown_KeyDown:
                     if (col.dwData != 0)
                     {
-                        if (m_PoolInfo != null)
+                        if (eyeDownPressedHandlers != null)
                         {
-                            m_PoolInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
+                            eyeDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
                         }
                         if (m_IteratorMapper && (m_IndexerMapper == null || (m_IndexerMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_IndexerMapper))
                         {
@@ -452,9 +452,9 @@ namespace SimEnvConnEngine
                 case EVENTS.EyeUp_KeyDown:
                     if (col.dwData != 0)
                     {
-                        if (m_ProcessInfo != null)
+                        if (eyeUpPressedHandlers != null)
                         {
-                            m_ProcessInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
+                            eyeUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
                         }
                         if (_DatabaseMapper)
                         {
@@ -472,15 +472,15 @@ namespace SimEnvConnEngine
                     }
                     break;
                 // Heading, bank and pitch keys follow the same pattern. Each key-down raises
-                // _ConfigInfo and the key's own event. Its repeat flag is cleared only by the
+                // receiveEventLogHandlers and the key's own event. Its repeat flag is cleared only by the
                 // matching _KeyUp case.
                 case EVENTS.HDGLeft_KeyDown:
                     if (col.dwData != 0)
                     {
                         InsertBase("HDGLeft_KEY_DOWN", SYSTEMEVENTS.HDGLeft_KEY_DOWN);
-                        if (_AuthenticationInfo != null)
+                        if (hdgLeftPressedHandlers != null)
                         {
-                            _AuthenticationInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
+                            hdgLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
                         }
                         if (!advisorMapper)
                         {
@@ -509,9 +509,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("HDGRight_KEY_DOWN", SYSTEMEVENTS.HDGRight_KEY_DOWN);
-                        if (m_FieldInfo != null)
+                        if (hdgRightPressedHandlers != null)
                         {
-                            m_FieldInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGRight_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGRight_KEY_DOWN));
+                            hdgRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGRight_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGRight_KEY_DOWN));
                         }
                         if (!recordMapper)
                         {
@@ -536,9 +536,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("BankLeft_KEY_DOWN", SYSTEMEVENTS.BankLeft_KEY_DOWN);
-                        if (statusInfo != null)
+                        if (bankLeftPressedHandlers != null)
                         {
-                            statusInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
+                            bankLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
                         }
                         if (!_SystemMapper)
                         {
@@ -564,9 +564,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("BankRight_KEY_DOWN", SYSTEMEVENTS.BankRight_KEY_DOWN);
-                        if (_QueueInfo != null)
+                        if (bankRightPressedHandlers != null)
                         {
-                            _QueueInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
+                            bankRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
                         }
                         if (_RuleMapper && (_RefMapper == null || (_RefMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _RefMapper))
                         {
@@ -592,9 +592,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("PitchDown_KEY_DOWN", SYSTEMEVENTS.PitchDown_KEY_DOWN);
-                        if (paramsInfo != null)
+                        if (pitchDownPressedHandlers != null)
                         {
-                            paramsInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
+                            pitchDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
                         }
                         if (_CodeMapper && (_ComparatorMapper == null || (_ComparatorMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _ComparatorMapper))
                         {
@@ -620,9 +620,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("PitchUp_KEY_DOWN", SYSTEMEVENTS.PitchUp_KEY_DOWN);
-                        if (issuerInfo != null)
+                        if (pitchUpPressedHandlers != null)
                         {
-                            issuerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
+                            pitchUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
                         }
                         if (!m_RegistryMapper)
                         {
@@ -656,9 +656,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("EyeForward_KEY_DOWN", SYSTEMEVENTS.EyeForward_KEY_DOWN);
-                        if (_ParamInfo != null)
+                        if (eyeForwardPressedHandlers != null)
                         {
-                            _ParamInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
+                            eyeForwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
                         }
                         if (!_WrapperMapper)
                         {
@@ -684,9 +684,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("EyeBackward_KEY_DOWN", SYSTEMEVENTS.EyeBackward_KEY_DOWN);
-                        if (tokenInfo != null)
+                        if (eyeBackwardPressedHandlers != null)
                         {
-                            tokenInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
+                            eyeBackwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
                         }
                         if (_InitializerMapper && (m_AnnotationMapper == null || (m_AnnotationMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_AnnotationMapper))
                         {
@@ -713,9 +713,9 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("GoToEnd Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
-                        if (_ConsumerInfo != null)
+                        if (goToEndKeyPressedHandlers != null)
                         {
-                            _ConsumerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.GoToEnd_KEY_DOWN.ToString(), SYSTEMEVENTS.GoToEnd_KEY_DOWN));
+                            goToEndKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.GoToEnd_KEY_DOWN.ToString(), SYSTEMEVENTS.GoToEnd_KEY_DOWN));
                         }
                     }
                     break;
@@ -723,99 +723,99 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         InsertBase("GoToStart Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
-                        if (m_ValInfo != null)
+                        if (goToStartKeyPressedHandlers != null)
                         {
-                            m_ValInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.GoToStart_KEY_DOWN.ToString(), SYSTEMEVENTS.GoToStart_KEY_DOWN));
+                            goToStartKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.GoToStart_KEY_DOWN.ToString(), SYSTEMEVENTS.GoToStart_KEY_DOWN));
                         }
                     }
                     break;
-                // LOAD raises _ConfigInfo and _AttributeInfo with LOAD_KEY_DOWN, and only when
+                // LOAD raises receiveEventLogHandlers and loadKeyPressedHandlers with LOAD_KEY_DOWN, and only when
                 // dwData is nonzero.
                 case EVENTS.LOAD:
                     if (col.dwData != 0)
                     {
                         InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.LOAD_KEY_DOWN);
-                        if (_AttributeInfo != null)
+                        if (loadKeyPressedHandlers != null)
                         {
-                            _AttributeInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.LOAD_KEY_DOWN.ToString(), SYSTEMEVENTS.LOAD_KEY_DOWN));
+                            loadKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.LOAD_KEY_DOWN.ToString(), SYSTEMEVENTS.LOAD_KEY_DOWN));
                         }
                     }
                     break;
                 // PUSH_TO_TALK does not check dwData. Every occurrence of the event is forwarded.
                 case EVENTS.PUSH_TO_TALK:
                     InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PUSH_TO_TALK_DOWN);
-                    if (_StrategyInfo != null)
+                    if (pttPressedHandlers != null)
                     {
-                        _StrategyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PUSH_TO_TALK_DOWN.ToString(), SYSTEMEVENTS.PUSH_TO_TALK_DOWN));
+                        pttPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PUSH_TO_TALK_DOWN.ToString(), SYSTEMEVENTS.PUSH_TO_TALK_DOWN));
                     }
                     break;
                 // Timer events call their On… method first and then raise their dedicated event.
                 // They carry no key state.
                 case EVENTS.FOURSECS:
                     OnFourSeconds(new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
-                    if (_IdentifierMapper != null)
+                    if (recvFOURSECSEventHandlers != null)
                     {
-                        _IdentifierMapper(this, new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
+                        recvFOURSECSEventHandlers(this, new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
                     }
                     break;
                 case EVENTS.SIXHERTZ:
                     OnOneHertz(new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
-                    if (baseMapper != null)
+                    if (recvSIXHERTZEventHandlers != null)
                     {
-                        baseMapper(this, new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
+                        recvSIXHERTZEventHandlers(this, new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
                     }
                     break;
                 case EVENTS.ONESEC:
                     OnOneSecond(new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
-                    if (_FactoryMapper != null)
+                    if (recvONESECEventHandlers != null)
                     {
-                        _FactoryMapper(this, new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
+                        recvONESECEventHandlers(this, new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
                     }
                     break;
-                // DEFAULT and ONESEC both raise _FactoryMapper. A subscriber has to look at the
+                // DEFAULT and ONESEC both raise recvONESECEventHandlers. A subscriber has to look at the
                 // event token to tell them apart.
                 case EVENTS.DEFAULT:
                     OnDefaultRate(new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
-                    if (_FactoryMapper != null)
+                    if (recvONESECEventHandlers != null)
                     {
-                        _FactoryMapper(this, new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
+                        recvONESECEventHandlers(this, new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
                     }
                     break;
                 case EVENTS.FLIGHTSAVED:
                     OnFlightSaved(new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
-                    if (errorMapper != null)
+                    if (recvFLIGHTSAVEDEventHandlers != null)
                     {
-                        errorMapper(this, new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
+                        recvFLIGHTSAVEDEventHandlers(this, new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
                     }
                     break;
                 // Flight, aircraft and simulator state changes are forwarded once per occurrence,
                 // with the same two-step raise as the timer events.
                 case EVENTS.FLIGHTLOADED:
                     OnFlightLoaded(new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
-                    if (expressionMapper != null)
+                    if (recvFLIGHTLOADEDEventHandlers != null)
                     {
-                        expressionMapper(this, new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
+                        recvFLIGHTLOADEDEventHandlers(this, new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
                     }
                     break;
                 case EVENTS.AIRLOADED:
                     OnAircraftLoaded(new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
-                    if (m_ReponseMapper != null)
+                    if (recvAIRLOADEDEventHandlers != null)
                     {
-                        m_ReponseMapper(this, new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
+                        recvAIRLOADEDEventHandlers(this, new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
                     }
                     break;
                 case EVENTS.SIMSTART:
                     OnSimStart(new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
-                    if (infoMapper != null)
+                    if (recvSIMSTARTEventHandlers != null)
                     {
-                        infoMapper(this, new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
+                        recvSIMSTARTEventHandlers(this, new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
                     }
                     break;
                 case EVENTS.SIMSTOP:
                     OnSimStop(new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
-                    if (configurationMapper != null)
+                    if (recvSIMSTOPEventHandlers != null)
                     {
-                        configurationMapper(this, new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
+                        recvSIMSTOPEventHandlers(this, new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
                     }
                     break;
             }

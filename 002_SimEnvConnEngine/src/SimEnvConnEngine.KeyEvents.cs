@@ -16,129 +16,129 @@ namespace SimEnvConnEngine
 		/// </summary>
 		public event EventHandler<SimEnvEventArgs> SliderBackwardKeyPressed
 		{
-			add { AddHandler(ref m_ProxyInfo, value); }
-			remove { RemoveHandler(ref m_ProxyInfo, value); }
+			add { AddHandler(ref sliderBackwardKeyPressedHandlers, value); }
+			remove { RemoveHandler(ref sliderBackwardKeyPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> SliderBackwardKeyReleased
 		{
-			add { AddHandler(ref m_ThreadInfo, value); }
-			remove { RemoveHandler(ref m_ThreadInfo, value); }
+			add { AddHandler(ref sliderBackwardKeyReleasedHandlers, value); }
+			remove { RemoveHandler(ref sliderBackwardKeyReleasedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> SliderForwardKeyPressed
 		{
-			add { AddHandler(ref m_ProducerInfo, value); }
-			remove { RemoveHandler(ref m_ProducerInfo, value); }
+			add { AddHandler(ref sliderForwardKeyPressedHandlers, value); }
+			remove { RemoveHandler(ref sliderForwardKeyPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> SliderForwardKeyReleased
 		{
-			add { AddHandler(ref _SpecificationInfo, value); }
-			remove { RemoveHandler(ref _SpecificationInfo, value); }
+			add { AddHandler(ref sliderForwardKeyReleasedHandlers, value); }
+			remove { RemoveHandler(ref sliderForwardKeyReleasedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> HDGRightPressed
 		{
-			add { AddHandler(ref m_FieldInfo, value); }
-			remove { RemoveHandler(ref m_FieldInfo, value); }
+			add { AddHandler(ref hdgRightPressedHandlers, value); }
+			remove { RemoveHandler(ref hdgRightPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> HDGLeftPressed
 		{
-			add { AddHandler(ref _AuthenticationInfo, value); }
-			remove { RemoveHandler(ref _AuthenticationInfo, value); }
+			add { AddHandler(ref hdgLeftPressedHandlers, value); }
+			remove { RemoveHandler(ref hdgLeftPressedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> EyeUpPressed
 		{
-			add { AddHandler(ref m_ProcessInfo, value); }
-			remove { RemoveHandler(ref m_ProcessInfo, value); }
+			add { AddHandler(ref eyeUpPressedHandlers, value); }
+			remove { RemoveHandler(ref eyeUpPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> EyeDownPressed
 		{
-			add { AddHandler(ref m_PoolInfo, value); }
-			remove { RemoveHandler(ref m_PoolInfo, value); }
+			add { AddHandler(ref eyeDownPressedHandlers, value); }
+			remove { RemoveHandler(ref eyeDownPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> EyeBackwardPressed
 		{
-			add { AddHandler(ref tokenInfo, value); }
-			remove { RemoveHandler(ref tokenInfo, value); }
+			add { AddHandler(ref eyeBackwardPressedHandlers, value); }
+			remove { RemoveHandler(ref eyeBackwardPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> EyeForwardPressed
 		{
-			add { AddHandler(ref _ParamInfo, value); }
-			remove { RemoveHandler(ref _ParamInfo, value); }
+			add { AddHandler(ref eyeForwardPressedHandlers, value); }
+			remove { RemoveHandler(ref eyeForwardPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> EyeRightPressed
 		{
-			add { AddHandler(ref m_FilterInfo, value); }
-			remove { RemoveHandler(ref m_FilterInfo, value); }
+			add { AddHandler(ref eyeRightPressedHandlers, value); }
+			remove { RemoveHandler(ref eyeRightPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> EyeLeftPressed
 		{
-			add { AddHandler(ref dispatcherInfo, value); }
-			remove { RemoveHandler(ref dispatcherInfo, value); }
+			add { AddHandler(ref eyeLeftPressedHandlers, value); }
+			remove { RemoveHandler(ref eyeLeftPressedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> BankLeftPressed
 		{
-			add { AddHandler(ref statusInfo, value); }
-			remove { RemoveHandler(ref statusInfo, value); }
+			add { AddHandler(ref bankLeftPressedHandlers, value); }
+			remove { RemoveHandler(ref bankLeftPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> BankRightPressed
 		{
-			add { AddHandler(ref _QueueInfo, value); }
-			remove { RemoveHandler(ref _QueueInfo, value); }
+			add { AddHandler(ref bankRightPressedHandlers, value); }
+			remove { RemoveHandler(ref bankRightPressedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> PitchUpPressed
 		{
-			add { AddHandler(ref issuerInfo, value); }
-			remove { RemoveHandler(ref issuerInfo, value); }
+			add { AddHandler(ref pitchUpPressedHandlers, value); }
+			remove { RemoveHandler(ref pitchUpPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> PitchDownPressed
 		{
-			add { AddHandler(ref paramsInfo, value); }
-			remove { RemoveHandler(ref paramsInfo, value); }
+			add { AddHandler(ref pitchDownPressedHandlers, value); }
+			remove { RemoveHandler(ref pitchDownPressedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> LoadMenuPressed
 		{
-			add { AddHandler(ref m_RulesInfo, value); }
-			remove { RemoveHandler(ref m_RulesInfo, value); }
+			add { AddHandler(ref loadMenuPressedHandlers, value); }
+			remove { RemoveHandler(ref loadMenuPressedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> StartStopRecordingMenuPressed
 		{
-			add { AddHandler(ref m_ClientInfo, value); }
-			remove { RemoveHandler(ref m_ClientInfo, value); }
+			add { AddHandler(ref startStopRecordingMenuPressedHandlers, value); }
+			remove { RemoveHandler(ref startStopRecordingMenuPressedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> StartPausePlayMenuPressed
 		{
-			add { AddHandler(ref globalInfo, value); }
-			remove { RemoveHandler(ref globalInfo, value); }
+			add { AddHandler(ref startPausePlayMenuPressedHandlers, value); }
+			remove { RemoveHandler(ref startPausePlayMenuPressedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> StopPlayMenuPressed
 		{
-			add { AddHandler(ref m_PublisherInfo, value); }
-			remove { RemoveHandler(ref m_PublisherInfo, value); }
+			add { AddHandler(ref stopPlayMenuPressedHandlers, value); }
+			remove { RemoveHandler(ref stopPlayMenuPressedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> ResumeFlightMenuPressed
 		{
-			add { AddHandler(ref m_InterpreterInfo, value); }
-			remove { RemoveHandler(ref m_InterpreterInfo, value); }
+			add { AddHandler(ref resumeFlightMenuPressedHandlers, value); }
+			remove { RemoveHandler(ref resumeFlightMenuPressedHandlers, value); }
 		}
 
 		public event EventHandler<SimEnvEventArgs> StartVideoRenderingMenuPressed
 		{
-			add { AddHandler(ref procInfo, value); }
-			remove { RemoveHandler(ref procInfo, value); }
+			add { AddHandler(ref startVideoRenderingMenuPressedHandlers, value); }
+			remove { RemoveHandler(ref startVideoRenderingMenuPressedHandlers, value); }
 		}
 		public event EventHandler<SimEnvEventArgs> StopVideoRenderingMenuPressed
 		{
-			add { AddHandler(ref m_TestsMapper, value); }
-			remove { RemoveHandler(ref m_TestsMapper, value); }
+			add { AddHandler(ref stopVideoRenderingMenuPressedHandlers, value); }
+			remove { RemoveHandler(ref stopVideoRenderingMenuPressedHandlers, value); }
 		}
 
 		/// <summary>
@@ -146,8 +146,8 @@ namespace SimEnvConnEngine
 		/// </summary>
 		public event EventHandler<SimEnvEventArgs> Connected
 		{
-			add { AddHandler(ref schemaMapper, value); }
-			remove { RemoveHandler(ref schemaMapper, value); }
+			add { AddHandler(ref connectedHandlers, value); }
+			remove { RemoveHandler(ref connectedHandlers, value); }
 		}
 		#region Private Members
 

@@ -21,9 +21,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.RECORD_KEY_DOWN);
-                        if (m_DatabaseInfo != null)
+                        if (recordKeyPressedHandlers != null)
                         {
-                            m_DatabaseInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.RECORD_KEY_DOWN.ToString(), SYSTEMEVENTS.RECORD_KEY_DOWN));
+                            recordKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.RECORD_KEY_DOWN.ToString(), SYSTEMEVENTS.RECORD_KEY_DOWN));
                         }
                     }
                     break;
@@ -33,9 +33,9 @@ namespace SimEnvConnEngine
                     {
                         System.Console.WriteLine("PLAY_KEY_DOWN Key Pressed Down with recEvent = 0");
                         InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PLAY_KEY_DOWN);
-                        if (m_InitializerInfo != null)
+                        if (playKeyPressedHandlers != null)
                         {
-                            m_InitializerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PLAY_KEY_DOWN.ToString(), SYSTEMEVENTS.PLAY_KEY_DOWN));
+                            playKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PLAY_KEY_DOWN.ToString(), SYSTEMEVENTS.PLAY_KEY_DOWN));
                         }
                     }
                     break;
@@ -44,9 +44,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("Backward Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
-                        if (_PageInfo != null)
+                        if (backwardKeyPressedHandlers != null)
                         {
-                            _PageInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.BKW_KEY_DOWN));
+                            backwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.BKW_KEY_DOWN));
                         }
                     }
                     break;
@@ -55,9 +55,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("Forward Key Pressed Down", SYSTEMEVENTS.FWD_KEY_DOWN);
-                        if (m_ContextInfo != null)
+                        if (forwardKeyPressedHandlers != null)
                         {
-                            m_ContextInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.FWD_KEY_DOWN));
+                            forwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.FWD_KEY_DOWN));
                         }
                     }
                     break;
@@ -66,9 +66,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
-                        if (m_ProducerInfo != null)
+                        if (sliderForwardKeyPressedHandlers != null)
                         {
-                            m_ProducerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
+                            sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
                         }
                         m_DescriptorMapper = false;
                     }
@@ -80,9 +80,9 @@ namespace SimEnvConnEngine
                         // The release is logged and raised under the SLIDER_FWD_KEY_DOWN value, so
                         // subscribers cannot tell it apart from the press.
                         InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
-                        if (m_ProducerInfo != null)
+                        if (sliderForwardKeyPressedHandlers != null)
                         {
-                            m_ProducerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
+                            sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
                         }
 
                         // The first slider-forward release only arms m_DescriptorMapper. A second
@@ -116,9 +116,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
-                        if (m_ProxyInfo != null)
+                        if (sliderBackwardKeyPressedHandlers != null)
                         {
-                            m_ProxyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
+                            sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
                         }
                         // Clears the arm flag that the slider-backward press case checks. This
                         // case and the next mirror the forward pair, but here the release clears
@@ -132,9 +132,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
-                        if (m_ProxyInfo != null)
+                        if (sliderBackwardKeyPressedHandlers != null)
                         {
-                            m_ProxyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
+                            sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
                         }
 
                         // The first slider-backward press only arms _ContextMapper. A second press
@@ -159,67 +159,67 @@ namespace SimEnvConnEngine
                     break;
                 case (UInt32)EventSim.EVENT_MENU_LOAD:
                     InsertBase("EVENT_MENU_LOAD", SYSTEMEVENTS.EVENT_MENU_LOAD);
-                    if (m_RulesInfo != null)
+                    if (loadMenuPressedHandlers != null)
                     {
-                        m_RulesInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_LOAD.ToString(), SYSTEMEVENTS.EVENT_MENU_LOAD));
+                        loadMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_LOAD.ToString(), SYSTEMEVENTS.EVENT_MENU_LOAD));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_RESUME:
                     InsertBase("EVENT_MENU_RESUME", SYSTEMEVENTS.EVENT_MENU_RESUME);
-                    if (m_InterpreterInfo != null)
+                    if (resumeFlightMenuPressedHandlers != null)
                     {
-                        m_InterpreterInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_RESUME.ToString(), SYSTEMEVENTS.EVENT_MENU_RESUME));
+                        resumeFlightMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_RESUME.ToString(), SYSTEMEVENTS.EVENT_MENU_RESUME));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_PLAY:
                     InsertBase("EVENT_MENU_PLAY", SYSTEMEVENTS.EVENT_MENU_PLAY);
-                    if (globalInfo != null)
+                    if (startPausePlayMenuPressedHandlers != null)
                     {
-                        globalInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_PLAY.ToString(), SYSTEMEVENTS.EVENT_MENU_PLAY));
+                        startPausePlayMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_PLAY.ToString(), SYSTEMEVENTS.EVENT_MENU_PLAY));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_REC:
                     InsertBase("EVENT_MENU_REC", SYSTEMEVENTS.EVENT_MENU_REC);
-                    if (m_ClientInfo != null)
+                    if (startStopRecordingMenuPressedHandlers != null)
                     {
-                        m_ClientInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_REC.ToString(), SYSTEMEVENTS.EVENT_MENU_REC));
+                        startStopRecordingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_REC.ToString(), SYSTEMEVENTS.EVENT_MENU_REC));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_STOP:
                     InsertBase("EVENT_MENU_STOP", SYSTEMEVENTS.EVENT_MENU_STOP);
-                    if (m_PublisherInfo != null)
+                    if (stopPlayMenuPressedHandlers != null)
                     {
-                        m_PublisherInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOP.ToString(), SYSTEMEVENTS.EVENT_MENU_STOP));
+                        stopPlayMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOP.ToString(), SYSTEMEVENTS.EVENT_MENU_STOP));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_STARTCAPTUREVIDEO:
                     InsertBase("EVENT_MENU_STARTCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO);
-                    if (procInfo != null)
+                    if (startVideoRenderingMenuPressedHandlers != null)
                     {
-                        procInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO));
+                        startVideoRenderingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_STOPCAPTUREVIDEO:
                     InsertBase("EVENT_MENU_STOPCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO);
-                    if (m_TestsMapper != null)
+                    if (stopVideoRenderingMenuPressedHandlers != null)
                     {
-                        m_TestsMapper(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO));
+                        stopVideoRenderingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO));
                     }
                     break;
                 case (UInt32)EventSim.EV_PAUSED:
                     // The virtual OnPaused hook runs before the separate pause subscriber is
                     // raised.
                     OnPaused(new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
-                    if (parameterMapper != null)
+                    if (recvPAUSEDEventHandlers != null)
                     {
-                        parameterMapper(this, new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
+                        recvPAUSEDEventHandlers(this, new SimEnvEventArgs("PAUSED", SYSTEMEVENTS.PAUSED));
                     }
                     break;
                 case (UInt32)EventSim.EV_UNPAUSED:
                     OnUnpaused(new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
-                    if (accountMapper != null)
+                    if (recvUNPAUSEDEventHandlers != null)
                     {
-                        accountMapper(this, new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
+                        recvUNPAUSEDEventHandlers(this, new SimEnvEventArgs("UNPAUSED", SYSTEMEVENTS.UNPAUSED));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_TRACK_WORLD:
@@ -231,9 +231,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("EyeLeft_KEY_DOWN", SYSTEMEVENTS.EyeLeft_KEY_DOWN);
-                        if (dispatcherInfo != null)
+                        if (eyeLeftPressedHandlers != null)
                         {
-                            dispatcherInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeLeft_KEY_DOWN));
+                            eyeLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeLeft_KEY_DOWN));
                         }
                         // The revert runs only while IsEyeLeftPressed is set. EVENT_SET_CAMERA_OFF
                         // clears it. Each camera case below follows the same pattern: a companion
@@ -260,9 +260,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("EyeRight_KEY_DOWN", SYSTEMEVENTS.EyeRight_KEY_DOWN);
-                        if (m_FilterInfo != null)
+                        if (eyeRightPressedHandlers != null)
                         {
-                            m_FilterInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeRight_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeRight_KEY_DOWN));
+                            eyeRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeRight_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeRight_KEY_DOWN));
                         }
 
                         // IsEyeRightPressed is cleared by EVENT_SET_CAMERA_UP.
@@ -288,9 +288,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("EyeDown_KEY_DOWN", SYSTEMEVENTS.EyeDown_KEY_DOWN);
-                        if (m_PoolInfo != null)
+                        if (eyeDownPressedHandlers != null)
                         {
-                            m_PoolInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
+                            eyeDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
                         }
 
                         // m_IteratorMapper is cleared by EVENT_SET_CAMERA_OPEN.
@@ -313,9 +313,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("EyeUp_KEY_DOWN", SYSTEMEVENTS.EyeUp_KEY_DOWN);
-                        if (m_ProcessInfo != null)
+                        if (eyeUpPressedHandlers != null)
                         {
-                            m_ProcessInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
+                            eyeUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
                         }
 
                         // This case calls RevertBase on the calling thread, not on a new one. The
@@ -332,9 +332,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("HDGLeft_KEY_DOWN", SYSTEMEVENTS.HDGLeft_KEY_DOWN);
-                        if (_AuthenticationInfo != null)
+                        if (hdgLeftPressedHandlers != null)
                         {
-                            _AuthenticationInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
+                            hdgLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
                         }
 
                         // advisorMapper is cleared by EVENT_SET_CAMERA_TRACK.
@@ -360,9 +360,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("HDGRight_KEY_DOWN", SYSTEMEVENTS.HDGRight_KEY_DOWN);
-                        if (m_FieldInfo != null)
+                        if (hdgRightPressedHandlers != null)
                         {
-                            m_FieldInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGRight_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGRight_KEY_DOWN));
+                            hdgRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGRight_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGRight_KEY_DOWN));
                         }
 
                         // This case works like the slider toggles, not like the other camera
@@ -391,9 +391,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("BankLeft_KEY_DOWN", SYSTEMEVENTS.BankLeft_KEY_DOWN);
-                        if (statusInfo != null)
+                        if (bankLeftPressedHandlers != null)
                         {
-                            statusInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
+                            bankLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
                         }
 
                         // _SystemMapper is cleared by EVENT_SET_CAMERA_KL.
@@ -418,9 +418,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("BankRight_KEY_DOWN", SYSTEMEVENTS.BankRight_KEY_DOWN);
-                        if (_QueueInfo != null)
+                        if (bankRightPressedHandlers != null)
                         {
-                            _QueueInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
+                            bankRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
                         }
 
                         // _RuleMapper is cleared by EVENT_SET_CAMERA_VIEW_FORWARD.
@@ -443,9 +443,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("PitchDown_KEY_DOWN", SYSTEMEVENTS.PitchDown_KEY_DOWN);
-                        if (paramsInfo != null)
+                        if (pitchDownPressedHandlers != null)
                         {
-                            paramsInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
+                            pitchDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
                         }
 
                         // _CodeMapper is cleared by EVENT_SET_CAMERA_VIEW_LEFT.
@@ -465,9 +465,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("PitchUp_KEY_DOWN", SYSTEMEVENTS.PitchUp_KEY_DOWN);
-                        if (issuerInfo != null)
+                        if (pitchUpPressedHandlers != null)
                         {
-                            issuerInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
+                            pitchUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
                         }
 
                         // m_RegistryMapper is cleared by EVENT_SET_CAMERA_VIEW_EXTERNAL.
@@ -501,9 +501,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("EyeForward_KEY_DOWN", SYSTEMEVENTS.EyeForward_KEY_DOWN);
-                        if (_ParamInfo != null)
+                        if (eyeForwardPressedHandlers != null)
                         {
-                            _ParamInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
+                            eyeForwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
                         }
 
                         // _WrapperMapper is cleared by EVENT_QW_CAMERA_OFF.
@@ -526,9 +526,9 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("EyeBackward_KEY_DOWN", SYSTEMEVENTS.EyeBackward_KEY_DOWN);
-                        if (tokenInfo != null)
+                        if (eyeBackwardPressedHandlers != null)
                         {
-                            tokenInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
+                            eyeBackwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
                         }
 
                         // _InitializerMapper is cleared by EVENT_QW_CAMERA_UP.
@@ -554,17 +554,17 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.LOAD_KEY_DOWN);
-                        if (_AttributeInfo != null)
+                        if (loadKeyPressedHandlers != null)
                         {
-                            _AttributeInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.LOAD_KEY_DOWN.ToString(), SYSTEMEVENTS.LOAD_KEY_DOWN));
+                            loadKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.LOAD_KEY_DOWN.ToString(), SYSTEMEVENTS.LOAD_KEY_DOWN));
                         }
                     }
                     break;
                 case (UInt32)EventSim.EVENT_PUSH_TO_TALK_DOWN:
                     InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PUSH_TO_TALK_DOWN);
-                    if (_StrategyInfo != null)
+                    if (pttPressedHandlers != null)
                     {
-                        _StrategyInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.PUSH_TO_TALK_DOWN.ToString(), SYSTEMEVENTS.PUSH_TO_TALK_DOWN));
+                        pttPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PUSH_TO_TALK_DOWN.ToString(), SYSTEMEVENTS.PUSH_TO_TALK_DOWN));
                     }
                     break;
 
@@ -577,73 +577,73 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_FOUR_SECS:
                     // The hook runs first, then the handler, with the same kind value in both.
                     OnFourSeconds(new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
-                    if (_IdentifierMapper != null)
+                    if (recvFOURSECSEventHandlers != null)
                     {
-                        _IdentifierMapper(this, new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
+                        recvFOURSECSEventHandlers(this, new SimEnvEventArgs("FOURSECS", SYSTEMEVENTS.FOURSECS));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_CUSTOM_SIXHZ:
                     // The six-hertz event goes through OnOneHertz, with SIXHERTZ as the reported
                     // kind.
                     OnOneHertz(new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
-                    if (baseMapper != null)
+                    if (recvSIXHERTZEventHandlers != null)
                     {
-                        baseMapper(this, new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
+                        recvSIXHERTZEventHandlers(this, new SimEnvEventArgs("SIXHERTZ", SYSTEMEVENTS.SIXHERTZ));
                     }
                     break;
 
                 case (UInt32)EventSim.EVENT_CUSTOM_1SEC:
                     OnOneSecond(new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
-                    if (_FactoryMapper != null)
+                    if (recvONESECEventHandlers != null)
                     {
-                        _FactoryMapper(this, new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
+                        recvONESECEventHandlers(this, new SimEnvEventArgs("ONESEC", SYSTEMEVENTS.ONESEC));
                     }
                     break;
 
                 case (UInt32)EventSim.EVENT_SIM_AIRLOADED:
                     // The hook runs first, then the handler, with the same kind value in both.
                     OnAircraftLoaded(new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
-                    if (m_ReponseMapper != null)
+                    if (recvAIRLOADEDEventHandlers != null)
                     {
-                        m_ReponseMapper(this, new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
+                        recvAIRLOADEDEventHandlers(this, new SimEnvEventArgs("AIRLOADED", SYSTEMEVENTS.AIRLOADED));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_SIM_START:
                     OnSimStart(new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
-                    if (infoMapper != null)
+                    if (recvSIMSTARTEventHandlers != null)
                     {
-                        infoMapper(this, new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
+                        recvSIMSTARTEventHandlers(this, new SimEnvEventArgs("SIMSTART", SYSTEMEVENTS.SIMSTART));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_SIM_STOP:
                     OnSimStop(new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
-                    if (configurationMapper != null)
+                    if (recvSIMSTOPEventHandlers != null)
                     {
-                        configurationMapper(this, new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
+                        recvSIMSTOPEventHandlers(this, new SimEnvEventArgs("SIMSTOP", SYSTEMEVENTS.SIMSTOP));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_CUSTOM_DEFAULTRATE:
                     OnDefaultRate(new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
-                    // The default-rate event raises the same _FactoryMapper handler as the
+                    // The default-rate event raises the same recvONESECEventHandlers handler as the
                     // one-second timer. Subscribers have to read the event kind to tell the two
                     // apart.
-                    if (_FactoryMapper != null)
+                    if (recvONESECEventHandlers != null)
                     {
-                        _FactoryMapper(this, new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
+                        recvONESECEventHandlers(this, new SimEnvEventArgs("DEFAULT", SYSTEMEVENTS.DEFAULT));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_FLIGHT_SAVED:
                     OnFlightSaved(new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
-                    if (errorMapper != null)
+                    if (recvFLIGHTSAVEDEventHandlers != null)
                     {
-                        errorMapper(this, new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
+                        recvFLIGHTSAVEDEventHandlers(this, new SimEnvEventArgs("FLIGHTSAVED", SYSTEMEVENTS.FLIGHTSAVED));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_SIM_LOADED:
                     OnFlightLoaded(new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
-                    if (expressionMapper != null)
+                    if (recvFLIGHTLOADEDEventHandlers != null)
                     {
-                        expressionMapper(this, new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
+                        recvFLIGHTLOADEDEventHandlers(this, new SimEnvEventArgs("FLIGHTLOADED", SYSTEMEVENTS.FLIGHTLOADED));
                     }
                     break;
             }
@@ -655,9 +655,9 @@ namespace SimEnvConnEngine
         /// </summary>
         protected virtual void simconnect_OnRecvOpen(SimConnect reference, SIMCONNECT_RECV_OPEN ord)
         {
-            if (schemaMapper != null)
+            if (connectedHandlers != null)
             {
-                schemaMapper(this, new SimEnvEventArgs("Connected"));
+                connectedHandlers(this, new SimEnvEventArgs("Connected"));
             }
 
             // Keeps only the major application version reported by the simulator.
@@ -672,9 +672,9 @@ namespace SimEnvConnEngine
             RestartBase("FSX has exited");
             isConnectedToSimEngine = false;
 
-            if (methodMapper != null)
+            if (disconnectedHandlers != null)
             {
-                methodMapper(this,new SimEnvEventArgs("Disconnected"));
+                disconnectedHandlers(this,new SimEnvEventArgs("Disconnected"));
             }
 
             // This handler runs on the worker thread itself (ReceiveMessage dispatches on the
@@ -704,9 +704,9 @@ namespace SimEnvConnEngine
             try
             {
                 OnFrame(new SimEnvEventArgs("FRAME", SYSTEMEVENTS.FRAME, cust.fFrameRate, cust.fSimSpeed));
-                if (m_MapperMapper != null)
+                if (recvFRAMEEventHandlers != null)
                 {
-                    m_MapperMapper(this, new SimEnvEventArgs("FRAME", SYSTEMEVENTS.FRAME, cust.fFrameRate, cust.fSimSpeed));
+                    recvFRAMEEventHandlers(this, new SimEnvEventArgs("FRAME", SYSTEMEVENTS.FRAME, cust.fFrameRate, cust.fSimSpeed));
                 }
             }
 

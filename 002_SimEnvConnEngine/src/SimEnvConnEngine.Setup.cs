@@ -57,78 +57,78 @@ namespace SimEnvConnEngine
         /// </summary>
         public event EventHandler<SimEnvEventArgs> Disconnected
         {
-            add { methodMapper += value; }
-            remove { methodMapper -= value; }
+            add { disconnectedHandlers += value; }
+            remove { disconnectedHandlers -= value; }
         }
         public event EventHandler<SimEnvEventArgs> Exception
         {
-            add { _FacadeMapper += value; }
-            remove { _FacadeMapper -= value; }
+            add { exceptionHandlers += value; }
+            remove { exceptionHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvSIMSTARTEvent
         {
-            add { infoMapper += value; }
-            remove { infoMapper -= value; }
+            add { recvSIMSTARTEventHandlers += value; }
+            remove { recvSIMSTARTEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvSIMSTOPEvent
         {
-            add { configurationMapper += value; }
-            remove { configurationMapper -= value; }
+            add { recvSIMSTOPEventHandlers += value; }
+            remove { recvSIMSTOPEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvDEFAULTEvent
         {
-            add { modelMapper += value; }
-            remove { modelMapper -= value; }
+            add { recvDEFAULTEventHandlers += value; }
+            remove { recvDEFAULTEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvFRAMEEvent
         {
-            add { m_MapperMapper += value; }
-            remove { m_MapperMapper -= value; }
+            add { recvFRAMEEventHandlers += value; }
+            remove { recvFRAMEEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvONESECEvent
         {
-            add { _FactoryMapper += value; }
-            remove { _FactoryMapper -= value; }
+            add { recvONESECEventHandlers += value; }
+            remove { recvONESECEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvSIXHERTZEvent
         {
-            add { baseMapper += value; }
-            remove { baseMapper -= value; }
+            add { recvSIXHERTZEventHandlers += value; }
+            remove { recvSIXHERTZEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvFOURSECSEvent
         {
-            add { _IdentifierMapper += value; }
-            remove { _IdentifierMapper -= value; }
+            add { recvFOURSECSEventHandlers += value; }
+            remove { recvFOURSECSEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvAIRLOADEDEvent
         {
-            add { m_ReponseMapper += value; }
-            remove { m_ReponseMapper -= value; }
+            add { recvAIRLOADEDEventHandlers += value; }
+            remove { recvAIRLOADEDEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvFLIGHTLOADEDEvent
         {
-            add { expressionMapper += value; }
-            remove { expressionMapper -= value; }
+            add { recvFLIGHTLOADEDEventHandlers += value; }
+            remove { recvFLIGHTLOADEDEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvFLIGHTSAVEDEvent
         {
-            add { errorMapper += value; }
-            remove { errorMapper -= value; }
+            add { recvFLIGHTSAVEDEventHandlers += value; }
+            remove { recvFLIGHTSAVEDEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvPAUSEDEvent
         {
-            add { parameterMapper += value; }
-            remove { parameterMapper -= value; }
+            add { recvPAUSEDEventHandlers += value; }
+            remove { recvPAUSEDEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvUNPAUSEDEvent
         {
-            add { accountMapper += value; }
-            remove { accountMapper -= value; }
+            add { recvUNPAUSEDEventHandlers += value; }
+            remove { recvUNPAUSEDEventHandlers -= value; }
         }
         public virtual event EventHandler<SimEnvEventArgs> RecvChangeCamera
         {
-            add { m_RegMapper += value; }
-            remove { m_RegMapper -= value; }
+            add { recvChangeCameraHandlers += value; }
+            remove { recvChangeCameraHandlers -= value; }
         }
 
         //  Instantiate instance with key assignments
@@ -189,8 +189,8 @@ namespace SimEnvConnEngine
         public void CheckStatus(object config)
         {
             AutoResetEvent signalExit = (AutoResetEvent)config;
-            if (this.m_ProcessInfo != null)
-                this.m_ProcessInfo(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
+            if (this.eyeUpPressedHandlers != null)
+                this.eyeUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
             if (signalExit != null)
                 signalExit.Set();
         }

@@ -70,63 +70,63 @@ namespace SimEnvConnEngine
         /// so Windows Forms listeners must marshal to the UI thread themselves.
         /// </summary>
         public event EventHandler<SimEnvEventArgs> OperationCompletedSuccessfully;
-        public event EventHandler<SimEnvEventArgs> ReceiveEventLog { add { AddHandler(ref _ConfigInfo, value); } remove { RemoveHandler(ref _ConfigInfo, value); } }
-        public event EventHandler<SimEnvEventArgs> PTTPressed { add { AddHandler(ref _StrategyInfo, value); } remove { RemoveHandler(ref _StrategyInfo, value); } }
+        public event EventHandler<SimEnvEventArgs> ReceiveEventLog { add { AddHandler(ref receiveEventLogHandlers, value); } remove { RemoveHandler(ref receiveEventLogHandlers, value); } }
+        public event EventHandler<SimEnvEventArgs> PTTPressed { add { AddHandler(ref pttPressedHandlers, value); } remove { RemoveHandler(ref pttPressedHandlers, value); } }
         public event EventHandler<SimEnvEventArgs> PTTReleased;
-        public event EventHandler<SimEnvEventArgs> RecordKeyPressed { add { AddHandler(ref m_DatabaseInfo, value); } remove { RemoveHandler(ref m_DatabaseInfo, value); } }
+        public event EventHandler<SimEnvEventArgs> RecordKeyPressed { add { AddHandler(ref recordKeyPressedHandlers, value); } remove { RemoveHandler(ref recordKeyPressedHandlers, value); } }
         public event EventHandler<SimEnvEventArgs> RecordKeyReleased;
-        public event EventHandler<SimEnvEventArgs> PlayKeyPressed { add { AddHandler(ref m_InitializerInfo, value); } remove { RemoveHandler(ref m_InitializerInfo, value); } }
+        public event EventHandler<SimEnvEventArgs> PlayKeyPressed { add { AddHandler(ref playKeyPressedHandlers, value); } remove { RemoveHandler(ref playKeyPressedHandlers, value); } }
         public event EventHandler<SimEnvEventArgs> PlayKeyReleased;
-        public event EventHandler<SimEnvEventArgs> ForwardKeyPressed { add { AddHandler(ref m_ContextInfo, value); } remove { RemoveHandler(ref m_ContextInfo, value); } }
+        public event EventHandler<SimEnvEventArgs> ForwardKeyPressed { add { AddHandler(ref forwardKeyPressedHandlers, value); } remove { RemoveHandler(ref forwardKeyPressedHandlers, value); } }
         public event EventHandler<SimEnvEventArgs> ForwardKeyReleased;
-        public event EventHandler<SimEnvEventArgs> BackwardKeyPressed { add { AddHandler(ref _PageInfo, value); } remove { RemoveHandler(ref _PageInfo, value); } }
+        public event EventHandler<SimEnvEventArgs> BackwardKeyPressed { add { AddHandler(ref backwardKeyPressedHandlers, value); } remove { RemoveHandler(ref backwardKeyPressedHandlers, value); } }
         public event EventHandler<SimEnvEventArgs> BackwardKeyReleased;
-        public event EventHandler<SimEnvEventArgs> GoToEndKeyPressed { add { AddHandler(ref _ConsumerInfo, value); } remove { RemoveHandler(ref _ConsumerInfo, value); } }
-        public event EventHandler<SimEnvEventArgs> GoToStartKeyPressed { add { AddHandler(ref m_ValInfo, value); } remove { RemoveHandler(ref m_ValInfo, value); } }
-        public event EventHandler<SimEnvEventArgs> LoadKeyPressed { add { AddHandler(ref _AttributeInfo, value); } remove { RemoveHandler(ref _AttributeInfo, value); } }
+        public event EventHandler<SimEnvEventArgs> GoToEndKeyPressed { add { AddHandler(ref goToEndKeyPressedHandlers, value); } remove { RemoveHandler(ref goToEndKeyPressedHandlers, value); } }
+        public event EventHandler<SimEnvEventArgs> GoToStartKeyPressed { add { AddHandler(ref goToStartKeyPressedHandlers, value); } remove { RemoveHandler(ref goToStartKeyPressedHandlers, value); } }
+        public event EventHandler<SimEnvEventArgs> LoadKeyPressed { add { AddHandler(ref loadKeyPressedHandlers, value); } remove { RemoveHandler(ref loadKeyPressedHandlers, value); } }
         /// <summary>
         /// Private delegate fields like these are not exposed as events; they hold handlers only
         /// when code in this class assigns them.
         /// </summary>
-        private EventHandler<SimEnvEventArgs> m_ProxyInfo;
-        private EventHandler<SimEnvEventArgs> m_ThreadInfo;
-        private EventHandler<SimEnvEventArgs> m_ProducerInfo;
-        private EventHandler<SimEnvEventArgs> _SpecificationInfo;
-        private EventHandler<SimEnvEventArgs> m_FieldInfo;
-        private EventHandler<SimEnvEventArgs> _AuthenticationInfo;
-        private EventHandler<SimEnvEventArgs> m_ProcessInfo;
-        private EventHandler<SimEnvEventArgs> m_PoolInfo;
-        private EventHandler<SimEnvEventArgs> tokenInfo;
-        private EventHandler<SimEnvEventArgs> _ParamInfo;
-        private EventHandler<SimEnvEventArgs> m_FilterInfo;
-        private EventHandler<SimEnvEventArgs> dispatcherInfo;
-        private EventHandler<SimEnvEventArgs> statusInfo;
-        private EventHandler<SimEnvEventArgs> _QueueInfo;
-        private EventHandler<SimEnvEventArgs> issuerInfo;
-        private EventHandler<SimEnvEventArgs> paramsInfo;
-        private EventHandler<SimEnvEventArgs> m_RulesInfo;
-        private EventHandler<SimEnvEventArgs> m_ClientInfo;
-        private EventHandler<SimEnvEventArgs> globalInfo;
-        private EventHandler<SimEnvEventArgs> m_PublisherInfo;
-        private EventHandler<SimEnvEventArgs> m_InterpreterInfo;
-        private EventHandler<SimEnvEventArgs> procInfo;
-        private EventHandler<SimEnvEventArgs> m_TestsMapper;
-        private EventHandler<SimEnvEventArgs> schemaMapper;
-        private EventHandler<SimEnvEventArgs> methodMapper;
-        private EventHandler<SimEnvEventArgs> _FacadeMapper;
-        private EventHandler<SimEnvEventArgs> infoMapper;
-        private EventHandler<SimEnvEventArgs> configurationMapper;
-        private EventHandler<SimEnvEventArgs> modelMapper;
-        private EventHandler<SimEnvEventArgs> m_MapperMapper;
-        private EventHandler<SimEnvEventArgs> _FactoryMapper;
-        private EventHandler<SimEnvEventArgs> baseMapper;
-        private EventHandler<SimEnvEventArgs> _IdentifierMapper;
-        private EventHandler<SimEnvEventArgs> m_ReponseMapper;
-        private EventHandler<SimEnvEventArgs> expressionMapper;
-        private EventHandler<SimEnvEventArgs> errorMapper;
-        private EventHandler<SimEnvEventArgs> parameterMapper;
-        private EventHandler<SimEnvEventArgs> accountMapper;
-        private EventHandler<SimEnvEventArgs> m_RegMapper;
+        private EventHandler<SimEnvEventArgs> sliderBackwardKeyPressedHandlers;
+        private EventHandler<SimEnvEventArgs> sliderBackwardKeyReleasedHandlers;
+        private EventHandler<SimEnvEventArgs> sliderForwardKeyPressedHandlers;
+        private EventHandler<SimEnvEventArgs> sliderForwardKeyReleasedHandlers;
+        private EventHandler<SimEnvEventArgs> hdgRightPressedHandlers;
+        private EventHandler<SimEnvEventArgs> hdgLeftPressedHandlers;
+        private EventHandler<SimEnvEventArgs> eyeUpPressedHandlers;
+        private EventHandler<SimEnvEventArgs> eyeDownPressedHandlers;
+        private EventHandler<SimEnvEventArgs> eyeBackwardPressedHandlers;
+        private EventHandler<SimEnvEventArgs> eyeForwardPressedHandlers;
+        private EventHandler<SimEnvEventArgs> eyeRightPressedHandlers;
+        private EventHandler<SimEnvEventArgs> eyeLeftPressedHandlers;
+        private EventHandler<SimEnvEventArgs> bankLeftPressedHandlers;
+        private EventHandler<SimEnvEventArgs> bankRightPressedHandlers;
+        private EventHandler<SimEnvEventArgs> pitchUpPressedHandlers;
+        private EventHandler<SimEnvEventArgs> pitchDownPressedHandlers;
+        private EventHandler<SimEnvEventArgs> loadMenuPressedHandlers;
+        private EventHandler<SimEnvEventArgs> startStopRecordingMenuPressedHandlers;
+        private EventHandler<SimEnvEventArgs> startPausePlayMenuPressedHandlers;
+        private EventHandler<SimEnvEventArgs> stopPlayMenuPressedHandlers;
+        private EventHandler<SimEnvEventArgs> resumeFlightMenuPressedHandlers;
+        private EventHandler<SimEnvEventArgs> startVideoRenderingMenuPressedHandlers;
+        private EventHandler<SimEnvEventArgs> stopVideoRenderingMenuPressedHandlers;
+        private EventHandler<SimEnvEventArgs> connectedHandlers;
+        private EventHandler<SimEnvEventArgs> disconnectedHandlers;
+        private EventHandler<SimEnvEventArgs> exceptionHandlers;
+        private EventHandler<SimEnvEventArgs> recvSIMSTARTEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvSIMSTOPEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvDEFAULTEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvFRAMEEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvONESECEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvSIXHERTZEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvFOURSECSEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvAIRLOADEDEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvFLIGHTLOADEDEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvFLIGHTSAVEDEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvPAUSEDEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvUNPAUSEDEventHandlers;
+        private EventHandler<SimEnvEventArgs> recvChangeCameraHandlers;
 
         /// <summary>
         /// Backing store for ID; as a uint it never holds a negative value and wraps on overflow in

@@ -8,15 +8,15 @@ namespace SimEnvConnEngine
     /// <summary>The handler fields and helpers the SimEnvConnEngine fragments use but none declares.</summary>
     public abstract partial class SimEnvConnEngine
     {
-        private EventHandler<SimEnvEventArgs> _ConfigInfo;
-        private EventHandler<SimEnvEventArgs> m_DatabaseInfo;
-        private EventHandler<SimEnvEventArgs> m_InitializerInfo;
-        private EventHandler<SimEnvEventArgs> _PageInfo;
-        private EventHandler<SimEnvEventArgs> m_ContextInfo;
-        private EventHandler<SimEnvEventArgs> _AttributeInfo;
-        private EventHandler<SimEnvEventArgs> _StrategyInfo;
-        private EventHandler<SimEnvEventArgs> _ConsumerInfo;
-        private EventHandler<SimEnvEventArgs> m_ValInfo;
+        private EventHandler<SimEnvEventArgs> receiveEventLogHandlers;
+        private EventHandler<SimEnvEventArgs> recordKeyPressedHandlers;
+        private EventHandler<SimEnvEventArgs> playKeyPressedHandlers;
+        private EventHandler<SimEnvEventArgs> backwardKeyPressedHandlers;
+        private EventHandler<SimEnvEventArgs> forwardKeyPressedHandlers;
+        private EventHandler<SimEnvEventArgs> loadKeyPressedHandlers;
+        private EventHandler<SimEnvEventArgs> pttPressedHandlers;
+        private EventHandler<SimEnvEventArgs> goToEndKeyPressedHandlers;
+        private EventHandler<SimEnvEventArgs> goToStartKeyPressedHandlers;
 
         /// <summary>Switches one system event of the connection on or off.</summary>
         protected void setSystemEvent(SYSTEMEVENTS systemEvent, SIMCONNECT_STATE state)
