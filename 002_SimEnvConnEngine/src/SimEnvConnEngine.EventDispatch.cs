@@ -206,7 +206,7 @@ namespace SimEnvConnEngine
                         {
                             sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
                         }
-                        m_DescriptorMapper = false;
+                        sliderForwardRepeating = false;
                     }
                     break;
                 // Auto-repeat pattern, also used for the slider, heading, bank, pitch and eye
@@ -223,10 +223,10 @@ namespace SimEnvConnEngine
                             sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
                         }
                         // Each pass starts a new thread rather than looping on one. Only the
-                        // newest Thread object is kept in valueMapper.
-                        if (m_DescriptorMapper && (valueMapper == null || (valueMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == valueMapper))
+                        // newest Thread object is kept in sliderForwardRepeatThread.
+                        if (sliderForwardRepeating && (sliderForwardRepeatThread == null || (sliderForwardRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == sliderForwardRepeatThread))
                         {
-                            valueMapper = new Thread(delegate ()
+                            sliderForwardRepeatThread = new Thread(delegate ()
                             {
                                 // The requested 1 ms is a minimum. The real gap between repeats
                                 // follows the Windows timer resolution, so the repeat rate is not
@@ -236,12 +236,12 @@ namespace SimEnvConnEngine
                             });
                             // As a background thread, the repeat loop does not keep the process
                             // alive after the main thread exits.
-                            valueMapper.IsBackground = true;
-                            valueMapper.Start();
+                            sliderForwardRepeatThread.IsBackground = true;
+                            sliderForwardRepeatThread.Start();
                         }
                         else
                         {
-                            m_DescriptorMapper = true;
+                            sliderForwardRepeating = true;
                         }
                     }
                     break;
@@ -255,7 +255,7 @@ namespace SimEnvConnEngine
                         }
                         // Cleared here for the same reason as the forward slider:
                         // SHIFT_SLIDER_BKW_KEY stops the CTRL_SLIDER_BKW_KEY repeat.
-                        this._ContextMapper = false;
+                        this.sliderBackwardRepeating = false;
                     }
                     break;
                 case EVENTS.CTRL_SLIDER_BKW_KEY:
@@ -266,19 +266,19 @@ namespace SimEnvConnEngine
                         {
                             sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
                         }
-                        if (_ContextMapper && (objectMapper == null || (objectMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == objectMapper))
+                        if (sliderBackwardRepeating && (sliderBackwardRepeatThread == null || (sliderBackwardRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == sliderBackwardRepeatThread))
                         {
-                            objectMapper = new Thread(delegate ()
+                            sliderBackwardRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
                                 RevertBase(reference, col);
                             });
-                            objectMapper.IsBackground = true;
-                            objectMapper.Start();
+                            sliderBackwardRepeatThread.IsBackground = true;
+                            sliderBackwardRepeatThread.Start();
                         }
                         else
                         {
-                            _ContextMapper = true;
+                            sliderBackwardRepeating = true;
                         }
                     }
                     break;
@@ -374,14 +374,14 @@ namespace SimEnvConnEngine
                         {
                             IsEyeLeftPressed = true;
                         }
-                        else if (_TaskMapper == null || (_TaskMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _TaskMapper)
+                        else if (eyeLeftRepeatThread == null || (eyeLeftRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeLeftRepeatThread)
                         {
-                            _TaskMapper = new Thread(delegate ()
+                            eyeLeftRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(4);
                                 RevertBase(reference, col);
                             });
-                            _TaskMapper.Start();
+                            eyeLeftRepeatThread.Start();
                         }
                     }
                     break;
@@ -402,24 +402,24 @@ namespace SimEnvConnEngine
                         {
                             IsEyeRightPressed = true;
                         }
-                        else if (m_TagMapper == null || (m_TagMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_TagMapper)
+                        else if (eyeRightRepeatThread == null || (eyeRightRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeRightRepeatThread)
                         {
-                            m_TagMapper = new Thread(delegate ()
+                            eyeRightRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(4);
                                 RevertBase(reference, col);
                             });
-                            m_TagMapper.Start();
+                            eyeRightRepeatThread.Start();
                         }
                     }
                     break;
                 case EVENTS.EyeRight_KeyUp:
                     IsEyeRightPressed = false;
                     break;
-                // Clears m_IteratorMapper, the flag that EyeDown_KeyDown checks. This ends its
+                // Clears eyeDownRepeating, the flag that EyeDown_KeyDown checks. This ends its
                 // repeat loop.
                 case EVENTS.EyeDown_KeyUp:
-                    m_IteratorMapper = false;
+                    eyeDownRepeating = false;
                     break;
                 case EVENTS.EyeDown_KeyDown:
                     if (col.dwData != 0)
@@ -428,23 +428,23 @@ namespace SimEnvConnEngine
                         {
                             eyeDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
                         }
-                        if (m_IteratorMapper && (m_IndexerMapper == null || (m_IndexerMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_IndexerMapper))
+                        if (eyeDownRepeating && (eyeDownRepeatThread == null || (eyeDownRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeDownRepeatThread))
                         {
-                            m_IndexerMapper = new Thread(delegate ()
+                            eyeDownRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(4);
                                 RevertBase(reference, col);
                             });
-                            m_IndexerMapper.Start();
+                            eyeDownRepeatThread.Start();
                         }
                         else
                         {
-                            m_IteratorMapper = true;
+                            eyeDownRepeating = true;
                         }
                     }
                     break;
                 case EVENTS.EyeUp_KeyUp:
-                    _DatabaseMapper = false;
+                    eyeUpRepeating = false;
                     break;
                 // Unlike the other repeating keys, the repeat thread here calls RunExpression with
                 // true instead of re-entering RevertBase. Whether the key keeps repeating
@@ -456,18 +456,18 @@ namespace SimEnvConnEngine
                         {
                             eyeUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
                         }
-                        if (_DatabaseMapper)
+                        if (eyeUpRepeating)
                         {
-                            _StateMapper = new Thread(delegate ()
+                            eyeUpRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(4);
                                 RunExpression(reference, col, true);
                             });
-                            _StateMapper.Start();
+                            eyeUpRepeatThread.Start();
                         }
                         else
                         {
-                            _DatabaseMapper = true;
+                            eyeUpRepeating = true;
                         }
                     }
                     break;
@@ -482,28 +482,28 @@ namespace SimEnvConnEngine
                         {
                             hdgLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
                         }
-                        if (!advisorMapper)
+                        if (!hdgLeftRepeating)
                         {
-                            advisorMapper = true;
+                            hdgLeftRepeating = true;
                         }
-                        else if (_MappingMapper == null || (_MappingMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _MappingMapper)
+                        else if (hdgLeftRepeatThread == null || (hdgLeftRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == hdgLeftRepeatThread)
                         {
-                            _MappingMapper = new Thread(delegate ()
+                            hdgLeftRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
                                 RevertBase(reference, col);
 
                             });
-                            _MappingMapper.IsBackground = true;
-                            _MappingMapper.Start();
+                            hdgLeftRepeatThread.IsBackground = true;
+                            hdgLeftRepeatThread.Start();
                         }
                     }
                     break;
                 case EVENTS.HDGLeft_KeyUp:
-                    advisorMapper = false;
+                    hdgLeftRepeating = false;
                     break;
                 case EVENTS.HDGRight_KeyUp:
-                    recordMapper = false;
+                    hdgRightRepeating = false;
                     break;
                 case EVENTS.HDGRight_KeyDown:
                     if (col.dwData != 0)
@@ -513,24 +513,24 @@ namespace SimEnvConnEngine
                         {
                             hdgRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGRight_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGRight_KEY_DOWN));
                         }
-                        if (!recordMapper)
+                        if (!hdgRightRepeating)
                         {
-                            recordMapper = true;
+                            hdgRightRepeating = true;
                         }
-                        else if (getterMapper == null || (getterMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == getterMapper)
+                        else if (hdgRightRepeatThread == null || (hdgRightRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == hdgRightRepeatThread)
                         {
-                            getterMapper = new Thread(delegate ()
+                            hdgRightRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
                                 RevertBase(reference, col);
                             });
-                            getterMapper.IsBackground = true;
-                            getterMapper.Start();
+                            hdgRightRepeatThread.IsBackground = true;
+                            hdgRightRepeatThread.Start();
                         }
                     }
                     break;
                 case EVENTS.BankLeft_KeyUp:
-                    _SystemMapper = false;
+                    bankLeftRepeating = false;
                     break;
                 case EVENTS.BankLeft_KeyDown:
                     if (col.dwData != 0)
@@ -540,25 +540,25 @@ namespace SimEnvConnEngine
                         {
                             bankLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
                         }
-                        if (!_SystemMapper)
+                        if (!bankLeftRepeating)
                         {
-                            _SystemMapper = true;
+                            bankLeftRepeating = true;
                         }
-                        else if (m_MerchantMapper == null || (m_MerchantMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_MerchantMapper)
+                        else if (bankLeftRepeatThread == null || (bankLeftRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == bankLeftRepeatThread)
                         {
-                            m_MerchantMapper = new Thread(delegate ()
+                            bankLeftRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
                                 RevertBase(reference, col);
 
                             });
-                            m_MerchantMapper.IsBackground = true;
-                            m_MerchantMapper.Start();
+                            bankLeftRepeatThread.IsBackground = true;
+                            bankLeftRepeatThread.Start();
                         }
                     }
                     break;
                 case EVENTS.BankRight_KeyUp:
-                    _RuleMapper = false;
+                    bankRightRepeating = false;
                     break;
                 case EVENTS.BankRight_KeyDown:
                     if (col.dwData != 0)
@@ -568,25 +568,25 @@ namespace SimEnvConnEngine
                         {
                             bankRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
                         }
-                        if (_RuleMapper && (_RefMapper == null || (_RefMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _RefMapper))
+                        if (bankRightRepeating && (bankRightRepeatThread == null || (bankRightRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == bankRightRepeatThread))
                         {
-                            _RefMapper = new Thread(delegate ()
+                            bankRightRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
                                 RevertBase(reference, col);
 
                             });
-                            _RefMapper.IsBackground = true;
-                            _RefMapper.Start();
+                            bankRightRepeatThread.IsBackground = true;
+                            bankRightRepeatThread.Start();
                         }
                         else
                         {
-                            _RuleMapper = true;
+                            bankRightRepeating = true;
                         }
                     }
                     break;
                 case EVENTS.PitchDown_KeyUp:
-                    _CodeMapper = false;
+                    pitchDownRepeating = false;
                     break;
                 case EVENTS.PitchDown_KeyDown:
                     if (col.dwData != 0)
@@ -596,25 +596,25 @@ namespace SimEnvConnEngine
                         {
                             pitchDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
                         }
-                        if (_CodeMapper && (_ComparatorMapper == null || (_ComparatorMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _ComparatorMapper))
+                        if (pitchDownRepeating && (pitchDownRepeatThread == null || (pitchDownRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == pitchDownRepeatThread))
                         {
-                            _ComparatorMapper = new Thread(delegate ()
+                            pitchDownRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
                                 RevertBase(reference, col);
 
                             });
-                            _ComparatorMapper.IsBackground = true;
-                            _ComparatorMapper.Start();
+                            pitchDownRepeatThread.IsBackground = true;
+                            pitchDownRepeatThread.Start();
                         }
                         else
                         {
-                            _CodeMapper = true;
+                            pitchDownRepeating = true;
                         }
                     }
                     break;
                 case EVENTS.PitchUp_KeyUp:
-                    m_RegistryMapper = false;
+                    pitchUpRepeating = false;
                     break;
                 case EVENTS.PitchUp_KeyDown:
                     if (col.dwData != 0)
@@ -624,20 +624,20 @@ namespace SimEnvConnEngine
                         {
                             pitchUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
                         }
-                        if (!m_RegistryMapper)
+                        if (!pitchUpRepeating)
                         {
-                            m_RegistryMapper = true;
+                            pitchUpRepeating = true;
                         }
-                        else if (_WorkerMapper == null || (_WorkerMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == _WorkerMapper)
+                        else if (pitchUpRepeatThread == null || (pitchUpRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == pitchUpRepeatThread)
                         {
-                            _WorkerMapper = new Thread(delegate ()
+                            pitchUpRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
                                 RevertBase(reference, col);
 
                             });
-                            _WorkerMapper.IsBackground = true;
-                            _WorkerMapper.Start();
+                            pitchUpRepeatThread.IsBackground = true;
+                            pitchUpRepeatThread.Start();
                         }
                     }
                     break;
@@ -660,25 +660,25 @@ namespace SimEnvConnEngine
                         {
                             eyeForwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
                         }
-                        if (!_WrapperMapper)
+                        if (!eyeForwardRepeating)
                         {
-                            _WrapperMapper = true;
+                            eyeForwardRepeating = true;
                         }
-                        else if (m_ResolverMapper == null || (m_ResolverMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_ResolverMapper)
+                        else if (eyeForwardRepeatThread == null || (eyeForwardRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeForwardRepeatThread)
                         {
-                            m_ResolverMapper = new Thread(delegate ()
+                            eyeForwardRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
                                 RevertBase(reference, col);
 
                             });
-                            m_ResolverMapper.IsBackground = true;
-                            m_ResolverMapper.Start();
+                            eyeForwardRepeatThread.IsBackground = true;
+                            eyeForwardRepeatThread.Start();
                         }
                     }
                     break;
                 case EVENTS.EyeForward_KeyUp:
-                    _WrapperMapper = false;
+                    eyeForwardRepeating = false;
                     break;
                 case EVENTS.EyeBackward_KeyDown:
                     if (col.dwData != 0)
@@ -688,25 +688,25 @@ namespace SimEnvConnEngine
                         {
                             eyeBackwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
                         }
-                        if (_InitializerMapper && (m_AnnotationMapper == null || (m_AnnotationMapper.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == m_AnnotationMapper))
+                        if (eyeBackwardRepeating && (eyeBackwardRepeatThread == null || (eyeBackwardRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeBackwardRepeatThread))
                         {
-                            m_AnnotationMapper = new Thread(delegate ()
+                            eyeBackwardRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
                                 RevertBase(reference, col);
 
                             });
-                            m_AnnotationMapper.IsBackground = true;
-                            m_AnnotationMapper.Start();
+                            eyeBackwardRepeatThread.IsBackground = true;
+                            eyeBackwardRepeatThread.Start();
                         }
                         else
                         {
-                            _InitializerMapper = true;
+                            eyeBackwardRepeating = true;
                         }
                     }
                     break;
                 case EVENTS.EyeBackward_KeyUp:
-                    _InitializerMapper = false;
+                    eyeBackwardRepeating = false;
                     break;
                 // GoToEnd and GoToStart fire once per key-down and have no repeat flag.
                 case EVENTS.GoToEnd_KeyDown:

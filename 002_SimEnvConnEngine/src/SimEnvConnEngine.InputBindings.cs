@@ -34,17 +34,17 @@ namespace SimEnvConnEngine
             #region Joystick Settings:  
             // Push-to-talk is the only binding that turns on its group inside its own block.
             // GROUP5 therefore starts receiving input before the remaining mappings are added.
-            if (this.interpreterSchema.CompareTo(input) != 0)
+            if (this.pushToTalkKey.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.PUSH_TO_TALK_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.PUSH_TO_TALK_DOWN, false);
                 // Here the client event sits in the down slot with value 1, and eventId fills the
                 // up slot. Only the press is reported. The release is sent nowhere.
-                this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, interpreterSchema, SimEnvConnEngine.SYSTEMEVENTS.PUSH_TO_TALK_DOWN, 1U, null, eventId, false);
+                this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, pushToTalkKey, SimEnvConnEngine.SYSTEMEVENTS.PUSH_TO_TALK_DOWN, 1U, null, eventId, false);
                 this.simConnect.SetNotificationGroupPriority(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, 1U);
                 this.simConnect.SetInputGroupState(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, 1U);
             }
-            if (this.m_TestsInfo.CompareTo(input) != 0)
+            if (this.playKey.CompareTo(input) != 0)
             {
                 // PLAY_KEY_UP is mapped and added to GROUP2, but no input mapping below refers to
                 // it. Both branches raise only PLAY_KEY_DOWN.
@@ -56,17 +56,17 @@ namespace SimEnvConnEngine
                 // upValue, maskable). A binding that contains "joy" is treated as a joystick
                 // button and gets the opposite slot layout from a keyboard key. Here a keyboard
                 // key puts PLAY_KEY_DOWN on the release edge.
-                if (!m_TestsInfo.Contains("joy"))
+                if (!playKey.Contains("joy"))
                 {                   
                     // Keyboard case: nothing is sent on press, and PLAY_KEY_DOWN with value 5 is
                     // sent on release.
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP2, this.m_TestsInfo, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.PLAY_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP2, this.playKey, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.PLAY_KEY_DOWN, 5U, false);
                 }
                 else
                 {                    
                     // Joystick case: PLAY_KEY_DOWN with value 5 is sent on press, and nothing is
                     // sent on release.
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP2, this.m_TestsInfo, SimEnvConnEngine.SYSTEMEVENTS.PLAY_KEY_DOWN, 5U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP2, this.playKey, SimEnvConnEngine.SYSTEMEVENTS.PLAY_KEY_DOWN, 5U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
                 }
             }
             // Priorities are set for every group whether or not any binding was added to it. The
@@ -75,7 +75,7 @@ namespace SimEnvConnEngine
             this.simConnect.SetNotificationGroupPriority(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, 1U);
             this.simConnect.SetNotificationGroupPriority(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, 1U);
             this.simConnect.SetNotificationGroupPriority(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, 1U);
-            if (this.m_ExceptionInfo.CompareTo(input) != 0)
+            if (this.loadKey.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.LOAD_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP2, SimEnvConnEngine.SYSTEMEVENTS.LOAD_KEY_DOWN, false);
@@ -84,16 +84,16 @@ namespace SimEnvConnEngine
                 // The test has the opposite sense from the play block. Here a binding that
                 // contains "joy" gets the event on press, and any other binding gets it on
                 // release.
-                if (this.m_ExceptionInfo.Contains("joy"))
+                if (this.loadKey.Contains("joy"))
                 {                    
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP2, this.m_ExceptionInfo, SimEnvConnEngine.SYSTEMEVENTS.LOAD_KEY_DOWN, 5U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP2, this.loadKey, SimEnvConnEngine.SYSTEMEVENTS.LOAD_KEY_DOWN, 5U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
                 }
                 else
                 {                    
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP2, this.m_ExceptionInfo, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.LOAD_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP2, this.loadKey, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.LOAD_KEY_DOWN, 5U, false);
                 }
             }
-            if (this._FactoryInfo.CompareTo(input) != 0)
+            if (this.forwardKey.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.FWD_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, SimEnvConnEngine.SYSTEMEVENTS.FWD_KEY_DOWN, false);
@@ -103,16 +103,16 @@ namespace SimEnvConnEngine
                 // keyboard binding fires it on press with value 3. The value differs from the 5
                 // used by most other blocks, so any handler that reads the data will see 3 for
                 // keyboard forward.
-                if (this._FactoryInfo.Contains("joy"))
+                if (this.forwardKey.Contains("joy"))
                 {
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, _FactoryInfo, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.FWD_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, forwardKey, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.FWD_KEY_DOWN, 5U, false);
                 }
                 else
                 {
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, _FactoryInfo, SimEnvConnEngine.SYSTEMEVENTS.FWD_KEY_DOWN, 3U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, forwardKey, SimEnvConnEngine.SYSTEMEVENTS.FWD_KEY_DOWN, 3U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
                 }
             }
-            if (this.m_BaseInfo.CompareTo(input) != 0)
+            if (this.backwardKey.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.BKW_KEY_DOWN, String.Empty);
                 // Back uses GROUP5, while forward, go-to-end and go-to-start use GROUP3. Moving a
@@ -123,16 +123,16 @@ namespace SimEnvConnEngine
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.BKW_KEY_UP, false);
                 // A "joy" binding fires BKW_KEY_DOWN on release, and other bindings fire it on
                 // press.
-                if (this.m_BaseInfo.Contains("joy"))
+                if (this.backwardKey.Contains("joy"))
                 {
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, this.m_BaseInfo, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.BKW_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, this.backwardKey, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.BKW_KEY_DOWN, 5U, false);
                 }
                 else
                 {
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, this.m_BaseInfo, SimEnvConnEngine.SYSTEMEVENTS.BKW_KEY_DOWN, 5U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, this.backwardKey, SimEnvConnEngine.SYSTEMEVENTS.BKW_KEY_DOWN, 5U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
                 }
             }
-            if (this._VisitorInfo.CompareTo(input) != 0)
+            if (this.goToEndKey.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.GoToEnd_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, SimEnvConnEngine.SYSTEMEVENTS.GoToEnd_KEY_DOWN, false);
@@ -141,31 +141,31 @@ namespace SimEnvConnEngine
                 // Go-to-end and go-to-start have the same layout. A keyboard binding fires the
                 // event on press with value 3, and a "joy" binding fires it on release with value
                 // 5.
-                if (!this._VisitorInfo.Contains("joy"))
+                if (!this.goToEndKey.Contains("joy"))
                 {                    
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, _VisitorInfo, SimEnvConnEngine.SYSTEMEVENTS.GoToEnd_KEY_DOWN, 3U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);                    
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, goToEndKey, SimEnvConnEngine.SYSTEMEVENTS.GoToEnd_KEY_DOWN, 3U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);                    
                 }
                 else
                 {                    
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, _VisitorInfo, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.GoToEnd_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, goToEndKey, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.GoToEnd_KEY_DOWN, 5U, false);
                 }
             }
-            if (this.structInfo.CompareTo(input) != 0)
+            if (this.goToStartKey.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.GoToStart_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, SimEnvConnEngine.SYSTEMEVENTS.GoToStart_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.GoToStart_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, SimEnvConnEngine.SYSTEMEVENTS.GoToStart_KEY_UP, false);
-                if (!this.structInfo.Contains("joy"))
+                if (!this.goToStartKey.Contains("joy"))
                 {                    
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, structInfo, SimEnvConnEngine.SYSTEMEVENTS.GoToStart_KEY_DOWN, 3U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, goToStartKey, SimEnvConnEngine.SYSTEMEVENTS.GoToStart_KEY_DOWN, 3U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, false);
                 }
                 else
                 {               
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, structInfo, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.GoToStart_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP3, goToStartKey, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.GoToStart_KEY_DOWN, 5U, false);
                 }
             }
-            if (this._ExpressionInfo.CompareTo(input) != 0)
+            if (this.sliderBack.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN, false);
@@ -174,18 +174,18 @@ namespace SimEnvConnEngine
                 // Both branches make the same call, so the "joy" test does not change the result.
                 // The press sends SLIDER_BKW_KEY_UP, and the release sends SLIDER_BKW_KEY_DOWN.
                 // Both carry value 5.
-                if (!this._ExpressionInfo.Contains("joy"))
+                if (!this.sliderBack.Contains("joy"))
                 {
                     // A handler that means "held" therefore sees the _UP event while the input is
                     // down.
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, _ExpressionInfo, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, sliderBack, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN, 5U, false);
                 }
                 else
                 {
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, _ExpressionInfo, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, sliderBack, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN, 5U, false);
                 }
             }
-            if (this.m_ErrorInfo.CompareTo(input) != 0)
+            if (this.sliderFwd.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN, false);
@@ -193,33 +193,33 @@ namespace SimEnvConnEngine
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_UP, false);
                 // Like the backward slider, both branches make the same call. The press sends
                 // SLIDER_FWD_KEY_UP, and the release sends SLIDER_FWD_KEY_DOWN.
-                if (this.m_ErrorInfo.Contains("joy"))
+                if (this.sliderFwd.Contains("joy"))
                 {
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, m_ErrorInfo, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, sliderFwd, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN, 5U, false);
                 }
                 else
                 {
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, m_ErrorInfo, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP5, sliderFwd, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_UP, 5U, SimEnvConnEngine.SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN, 5U, false);
                 }
             }
-            // The record block is entered when procSchema is non-empty, and its branch tests
-            // procSchema too, so the slot layout for record follows its own binding.
-            if (this.procSchema.CompareTo(input) != 0)
+            // The record block is entered when recordKey is non-empty, and its branch tests
+            // recordKey too, so the slot layout for record follows its own binding.
+            if (this.recordKey.CompareTo(input) != 0)
             {
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, false);
                 this.simConnect.MapClientEventToSimEvent(SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_UP, String.Empty);
                 this.simConnect.AddClientEventToNotificationGroup(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_UP, false);
-                if (this.procSchema.Contains("joy"))
+                if (this.recordKey.Contains("joy"))
                 {
                     // In this branch RECORD_KEY_DOWN fires on release, with no event on press.
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, procSchema, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, 5U, false);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, recordKey, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, 5U, false);
                 }
                 else
                 {
                     // In this branch RECORD_KEY_DOWN fires on press. This is the only mapping in
                     // the method that passes maskable as true.
-                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, procSchema, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, 5U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, true);
+                    this.simConnect.MapInputEventToClientEvent(SimEnvConnEngine.NOTIFICATION_GROUPS_INPUT.GROUP4, recordKey, SimEnvConnEngine.SYSTEMEVENTS.RECORD_KEY_DOWN, 5U, (SimEnvConnEngine.SYSTEMEVENTS)(eventId), 0U, true);
                 }
             }
             // The pitch, bank and heading blocks each choose their slot layout from their own

@@ -70,7 +70,7 @@ namespace SimEnvConnEngine
                         {
                             sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
                         }
-                        m_DescriptorMapper = false;
+                        sliderForwardRepeating = false;
                     }
                     break;
 
@@ -85,13 +85,13 @@ namespace SimEnvConnEngine
                             sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
                         }
 
-                        // The first slider-forward release only arms m_DescriptorMapper. A second
+                        // The first slider-forward release only arms sliderForwardRepeating. A second
                         // release while it is still armed schedules RevertBase. A slider-forward
                         // press clears the flag again, so the revert needs two releases with no
                         // press between them.
-                        if (m_DescriptorMapper == false)
+                        if (sliderForwardRepeating == false)
                         {
-                            m_DescriptorMapper = true;
+                            sliderForwardRepeating = true;
                         }
                         else
                         {
@@ -99,14 +99,14 @@ namespace SimEnvConnEngine
                             // handler returns first. The closure holds the same spec and pol that
                             // reached this call. IsBackground keeps a pending revert from holding
                             // the process open at exit.
-                            valueMapper = new System.Threading.Thread(delegate ()
+                            sliderForwardRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(1);
                                 RevertBase(spec, pol);
                             });
 
-                            valueMapper.IsBackground = true;
-                            valueMapper.Start();
+                            sliderForwardRepeatThread.IsBackground = true;
+                            sliderForwardRepeatThread.Start();
 
                         }
                     }
@@ -123,7 +123,7 @@ namespace SimEnvConnEngine
                         // Clears the arm flag that the slider-backward press case checks. This
                         // case and the next mirror the forward pair, but here the release clears
                         // the flag and the press arms it.
-                        _ContextMapper = false;
+                        sliderBackwardRepeating = false;
 
                     }
                     break;
@@ -137,22 +137,22 @@ namespace SimEnvConnEngine
                             sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
                         }
 
-                        // The first slider-backward press only arms _ContextMapper. A second press
+                        // The first slider-backward press only arms sliderBackwardRepeating. A second press
                         // with no release in between schedules RevertBase.
-                        if (!_ContextMapper)
+                        if (!sliderBackwardRepeating)
                         {
-                            _ContextMapper = true;
+                            sliderBackwardRepeating = true;
                         }
                         else
                         {
-                            objectMapper = new System.Threading.Thread(delegate ()
+                            sliderBackwardRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(1);
                                 RevertBase(spec, pol);
                             });
 
-                            objectMapper.IsBackground = true;
-                            objectMapper.Start();
+                            sliderBackwardRepeatThread.IsBackground = true;
+                            sliderBackwardRepeatThread.Start();
                         }
 
                     }
@@ -241,15 +241,15 @@ namespace SimEnvConnEngine
                         // true.
                         if (IsEyeLeftPressed)
                         {
-                            _TaskMapper = new System.Threading.Thread(delegate ()
+                            eyeLeftRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 // These camera cases wait 2 ms before RevertBase, while the slider
                                 // cases wait 1 ms.
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            _TaskMapper.IsBackground = true;
-                            _TaskMapper.Start();
+                            eyeLeftRepeatThread.IsBackground = true;
+                            eyeLeftRepeatThread.Start();
                         }
                     }
                     break;
@@ -268,13 +268,13 @@ namespace SimEnvConnEngine
                         // IsEyeRightPressed is cleared by EVENT_SET_CAMERA_UP.
                         if (IsEyeRightPressed)
                         {
-                            m_TagMapper = new System.Threading.Thread(delegate ()
+                            eyeRightRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            m_TagMapper.IsBackground = true;
-                            m_TagMapper.Start();
+                            eyeRightRepeatThread.IsBackground = true;
+                            eyeRightRepeatThread.Start();
                         }
                     }
                     break;
@@ -282,7 +282,7 @@ namespace SimEnvConnEngine
                     IsEyeRightPressed = false;
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_OPEN:
-                    m_IteratorMapper = false;
+                    eyeDownRepeating = false;
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_DOWN_DIAG:
                     if (pol.dwData != 0x0)
@@ -293,21 +293,21 @@ namespace SimEnvConnEngine
                             eyeDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
                         }
 
-                        // m_IteratorMapper is cleared by EVENT_SET_CAMERA_OPEN.
-                        if (m_IteratorMapper)
+                        // eyeDownRepeating is cleared by EVENT_SET_CAMERA_OPEN.
+                        if (eyeDownRepeating)
                         {
-                            m_IndexerMapper = new System.Threading.Thread(delegate ()
+                            eyeDownRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            m_IndexerMapper.IsBackground = true;
-                            m_IndexerMapper.Start();
+                            eyeDownRepeatThread.IsBackground = true;
+                            eyeDownRepeatThread.Start();
                         }
                     }
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_UP_DIAG:
-                    _DatabaseMapper = false;
+                    eyeUpRepeating = false;
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_PAN:
                     if (pol.dwData != 0x0)
@@ -320,7 +320,7 @@ namespace SimEnvConnEngine
 
                         // This case calls RevertBase on the calling thread, not on a new one. The
                         // 1 ms sleep therefore blocks event dispatch while it runs.
-                        if (_DatabaseMapper)
+                        if (eyeUpRepeating)
                         {
                             System.Threading.Thread.Sleep(1);
                             RevertBase(spec, pol);
@@ -337,24 +337,24 @@ namespace SimEnvConnEngine
                             hdgLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
                         }
 
-                        // advisorMapper is cleared by EVENT_SET_CAMERA_TRACK.
-                        if (advisorMapper)
+                        // hdgLeftRepeating is cleared by EVENT_SET_CAMERA_TRACK.
+                        if (hdgLeftRepeating)
                         {
-                            _MappingMapper = new System.Threading.Thread(delegate ()
+                            hdgLeftRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            _MappingMapper.IsBackground = true;
-                            _MappingMapper.Start();
+                            hdgLeftRepeatThread.IsBackground = true;
+                            hdgLeftRepeatThread.Start();
                         }
                     }
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_TRACK:
-                    advisorMapper = false;
+                    hdgLeftRepeating = false;
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_8x:
-                    recordMapper = false;
+                    hdgRightRepeating = false;
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_STOPMODE:
                     if (pol.dwData != 0x0)
@@ -366,26 +366,26 @@ namespace SimEnvConnEngine
                         }
 
                         // This case works like the slider toggles, not like the other camera
-                        // cases. The first press arms recordMapper, and a later press schedules
+                        // cases. The first press arms hdgRightRepeating, and a later press schedules
                         // the revert. EVENT_SET_CAMERA_8x clears the flag.
-                        if (recordMapper == false)
+                        if (hdgRightRepeating == false)
                         {
-                            recordMapper = true;
+                            hdgRightRepeating = true;
                         }
                         else
                         {
-                            getterMapper = new System.Threading.Thread(delegate ()
+                            hdgRightRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            getterMapper.IsBackground = true;
-                            getterMapper.Start();
+                            hdgRightRepeatThread.IsBackground = true;
+                            hdgRightRepeatThread.Start();
                         }
                     }
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_KL:
-                    _SystemMapper = false;
+                    bankLeftRepeating = false;
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_POS:
                     if (pol.dwData != 0x0)
@@ -396,23 +396,23 @@ namespace SimEnvConnEngine
                             bankLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
                         }
 
-                        // _SystemMapper is cleared by EVENT_SET_CAMERA_KL.
-                        if (_SystemMapper)
+                        // bankLeftRepeating is cleared by EVENT_SET_CAMERA_KL.
+                        if (bankLeftRepeating)
                         {
-                            m_MerchantMapper = new System.Threading.Thread(delegate ()
+                            bankLeftRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
 
-                            m_MerchantMapper.IsBackground = true;
-                            m_MerchantMapper.Start();
+                            bankLeftRepeatThread.IsBackground = true;
+                            bankLeftRepeatThread.Start();
 
                         }
                     }
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_FORWARD:
-                    _RuleMapper = false;
+                    bankRightRepeating = false;
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_RIGHT:
                     if (pol.dwData != 0x0)
@@ -423,21 +423,21 @@ namespace SimEnvConnEngine
                             bankRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
                         }
 
-                        // _RuleMapper is cleared by EVENT_SET_CAMERA_VIEW_FORWARD.
-                        if (_RuleMapper)
+                        // bankRightRepeating is cleared by EVENT_SET_CAMERA_VIEW_FORWARD.
+                        if (bankRightRepeating)
                         {
-                            _RefMapper = new System.Threading.Thread(delegate ()
+                            bankRightRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            _RefMapper.IsBackground = true;
-                            _RefMapper.Start();
+                            bankRightRepeatThread.IsBackground = true;
+                            bankRightRepeatThread.Start();
                         }
                     }
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_LEFT:
-                    _CodeMapper = false;
+                    pitchDownRepeating = false;
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_DOWN:
                     if (pol.dwData != 0x0)
@@ -448,16 +448,16 @@ namespace SimEnvConnEngine
                             pitchDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
                         }
 
-                        // _CodeMapper is cleared by EVENT_SET_CAMERA_VIEW_LEFT.
-                        if (_CodeMapper)
+                        // pitchDownRepeating is cleared by EVENT_SET_CAMERA_VIEW_LEFT.
+                        if (pitchDownRepeating)
                         {
-                            _ComparatorMapper = new System.Threading.Thread(delegate ()
+                            pitchDownRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            _ComparatorMapper.IsBackground = true;
-                            _ComparatorMapper.Start();
+                            pitchDownRepeatThread.IsBackground = true;
+                            pitchDownRepeatThread.Start();
                         }
                     }
                     break;
@@ -470,21 +470,21 @@ namespace SimEnvConnEngine
                             pitchUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
                         }
 
-                        // m_RegistryMapper is cleared by EVENT_SET_CAMERA_VIEW_EXTERNAL.
-                        if (m_RegistryMapper)
+                        // pitchUpRepeating is cleared by EVENT_SET_CAMERA_VIEW_EXTERNAL.
+                        if (pitchUpRepeating)
                         {
-                            _WorkerMapper = new System.Threading.Thread(delegate ()
+                            pitchUpRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            _WorkerMapper.IsBackground = true;
-                            _WorkerMapper.Start();
+                            pitchUpRepeatThread.IsBackground = true;
+                            pitchUpRepeatThread.Start();
                         }
                     }
                     break;
                 case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_EXTERNAL:
-                    m_RegistryMapper = false;
+                    pitchUpRepeating = false;
                     break;
 
                 case (UInt32)EventSim.EVENT_QW_3DCAM_RESET:
@@ -506,21 +506,21 @@ namespace SimEnvConnEngine
                             eyeForwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
                         }
 
-                        // _WrapperMapper is cleared by EVENT_QW_CAMERA_OFF.
-                        if ( _WrapperMapper)
+                        // eyeForwardRepeating is cleared by EVENT_QW_CAMERA_OFF.
+                        if ( eyeForwardRepeating)
                         {
-                            configMapper = new System.Threading.Thread(delegate ()
+                            qwCameraRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            configMapper.IsBackground = true;
-                            configMapper.Start();
+                            qwCameraRepeatThread.IsBackground = true;
+                            qwCameraRepeatThread.Start();
                         }
                     }
                     break;
                 case (UInt32)EventSim.EVENT_QW_CAMERA_OFF:
-                    _WrapperMapper = false;
+                    eyeForwardRepeating = false;
                     break;
                 case (UInt32)EventSim.EVENT_QW_CAMERA_DOWN:
                     if (pol.dwData != 0x0)
@@ -531,23 +531,23 @@ namespace SimEnvConnEngine
                             eyeBackwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
                         }
 
-                        // _InitializerMapper is cleared by EVENT_QW_CAMERA_UP.
-                        if (_InitializerMapper)
+                        // eyeBackwardRepeating is cleared by EVENT_QW_CAMERA_UP.
+                        if (eyeBackwardRepeating)
                         {
-                            // configMapper is also used by the EyeForward case, so the field keeps
+                            // qwCameraRepeatThread is also used by the EyeForward case, so the field keeps
                             // only the most recently started thread of the two.
-                            configMapper = new System.Threading.Thread(delegate ()
+                            qwCameraRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
                                 RevertBase(spec, pol);
                             });
-                            configMapper.IsBackground = true;
-                            configMapper.Start();
+                            qwCameraRepeatThread.IsBackground = true;
+                            qwCameraRepeatThread.Start();
                         }
                     }
                     break;
                 case (UInt32)EventSim.EVENT_QW_CAMERA_UP:
-                    _InitializerMapper = false;
+                    eyeBackwardRepeating = false;
                     break;
 
                 case (UInt32)EventSim.EVENT_SET_GLANCE_CAMERA_VIEW_DOWN:

@@ -9,16 +9,16 @@ namespace SimEnvConnEngine
     //  Abstract class for connectivity with simulator engine
     public abstract partial class SimEnvConnEngine
     {
-        private string interpreterSchema = string.Empty;
-        private string procSchema = string.Empty;
-        private string m_TestsInfo = String.Empty;
-        private string _FactoryInfo = String.Empty;
-        private string m_BaseInfo = String.Empty;
-        private string _ExpressionInfo = String.Empty;
-        private string m_ErrorInfo = String.Empty;
-        private string structInfo = String.Empty;
-        private string _VisitorInfo = String.Empty;
-        private string m_ExceptionInfo = String.Empty;
+        private string pushToTalkKey = string.Empty;
+        private string recordKey = string.Empty;
+        private string playKey = String.Empty;
+        private string forwardKey = String.Empty;
+        private string backwardKey = String.Empty;
+        private string sliderBack = String.Empty;
+        private string sliderFwd = String.Empty;
+        private string goToStartKey = String.Empty;
+        private string goToEndKey = String.Empty;
+        private string loadKey = String.Empty;
         public string PitchUp = string.Empty;
         public string PitchDown = string.Empty;
         public string BankRight = string.Empty;
@@ -38,18 +38,18 @@ namespace SimEnvConnEngine
         public bool IsEyeLeftPressed = true;
         public bool IsEyeRightPressed = true;
 
-        private bool m_IteratorMapper = true;
-        private bool _DatabaseMapper = true;
-        private bool m_RegistryMapper = true;
-        private bool _CodeMapper = true;
-        private bool _WrapperMapper = true;
-        private bool _InitializerMapper = true;
-        private bool _SystemMapper = true;
-        private bool _RuleMapper = true;
-        private bool advisorMapper = true;
-        private bool recordMapper = true;
-        private bool _ContextMapper = true;
-        private bool m_DescriptorMapper = true;
+        private bool eyeDownRepeating = true;
+        private bool eyeUpRepeating = true;
+        private bool pitchUpRepeating = true;
+        private bool pitchDownRepeating = true;
+        private bool eyeForwardRepeating = true;
+        private bool eyeBackwardRepeating = true;
+        private bool bankLeftRepeating = true;
+        private bool bankRightRepeating = true;
+        private bool hdgLeftRepeating = true;
+        private bool hdgRightRepeating = true;
+        private bool sliderBackwardRepeating = true;
+        private bool sliderForwardRepeating = true;
 
         /// <summary>
         /// Each event stores its handlers in a separate delegate field, and the code that raises
@@ -163,7 +163,7 @@ namespace SimEnvConnEngine
                 this.EyeBackward = second[17];
                 this.GoToStartKey = second[18];
                 this.GoToEndKey = second[19];
-                this.m_ExceptionInfo = second[20];
+                this.loadKey = second[20];
                 // Only lists longer than 21 entries reach this block. Here entries 21 onward
                 // fill the second set of fields.
                 if (second.Count > 21)

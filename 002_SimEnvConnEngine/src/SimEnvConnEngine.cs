@@ -138,57 +138,57 @@ namespace SimEnvConnEngine
         /// The hotkey properties only pass values through to backing fields and do no validation,
         /// so null or empty strings are stored as given.
         /// </summary>
-        public string PushToTalkKey { get { return interpreterSchema; } set { interpreterSchema = value; } }
-        public string RecordKey { get { return procSchema; } set { procSchema = value; } }
-        public string PlayKey { get { return m_TestsInfo; } set { m_TestsInfo = value; } }
-        public string ForwardKey { get { return _FactoryInfo; } set { _FactoryInfo = value; } }
+        public string PushToTalkKey { get { return pushToTalkKey; } set { pushToTalkKey = value; } }
+        public string RecordKey { get { return recordKey; } set { recordKey = value; } }
+        public string PlayKey { get { return playKey; } set { playKey = value; } }
+        public string ForwardKey { get { return forwardKey; } set { forwardKey = value; } }
         public string BackwardKey { 
             get 
             { 
-                return m_BaseInfo; 
+                return backwardKey; 
             } 
             set 
             {
-            m_BaseInfo = value;
+            backwardKey = value;
             }
         }
         public string GoToEndKey { 
             get { 
                 
-                return _VisitorInfo; 
+                return goToEndKey; 
             } 
             set
             {
-                _VisitorInfo = value;
+                goToEndKey = value;
             } 
         }
         public string GoToStartKey { 
             get 
             { 
-                return structInfo; 
+                return goToStartKey; 
             } set 
             { 
-                structInfo = value;         
+                goToStartKey = value;         
             } 
         }
         public string SliderBack { 
             get { 
                 
-                return _ExpressionInfo; 
+                return sliderBack; 
             } set 
             { 
-                _ExpressionInfo = value; 
+                sliderBack = value; 
             } 
         }
         public string SliderFwd {
 
             get
             {
-                return m_ErrorInfo;
+                return sliderFwd;
             }
             set
             {
-                m_ErrorInfo = value;
+                sliderFwd = value;
 
             }
         }
@@ -206,22 +206,22 @@ namespace SimEnvConnEngine
         public uint SimVer;
 
         private Thread m_ExceptionMapper;
-        private Thread _TaskMapper;
-        private Thread m_TagMapper;
-        private Thread _WorkerMapper;
-        private Thread _ComparatorMapper;
-        private Thread m_MerchantMapper;
-        private Thread _RefMapper;
-        private Thread _MappingMapper;
-        private Thread getterMapper;
+        private Thread eyeLeftRepeatThread;
+        private Thread eyeRightRepeatThread;
+        private Thread pitchUpRepeatThread;
+        private Thread pitchDownRepeatThread;
+        private Thread bankLeftRepeatThread;
+        private Thread bankRightRepeatThread;
+        private Thread hdgLeftRepeatThread;
+        private Thread hdgRightRepeatThread;
         private Thread utilsMapper;
-        private Thread m_IndexerMapper;
-        private Thread m_ResolverMapper;
-        private Thread m_AnnotationMapper;
-        private Thread _StateMapper;
-        private Thread configMapper;
-        private Thread objectMapper;
-        private Thread valueMapper;
+        private Thread eyeDownRepeatThread;
+        private Thread eyeForwardRepeatThread;
+        private Thread eyeBackwardRepeatThread;
+        private Thread eyeUpRepeatThread;
+        private Thread qwCameraRepeatThread;
+        private Thread sliderBackwardRepeatThread;
+        private Thread sliderForwardRepeatThread;
         /// <summary>
         /// This is System.Threading.Timer because of the alias above, so its callback runs on a
         /// thread-pool thread and never on the UI thread.
