@@ -24,9 +24,9 @@ namespace SimEnvConnEngine
         {
             // A new message thread is started on the existing session and replaces the stored
             // thread reference; the previous thread is neither stopped nor joined.
-            prototypeSchema = new Thread(ConnectBase);
-            prototypeSchema.IsBackground = true;
-            prototypeSchema.Start();
+            messageThread = new Thread(MessagePump);
+            messageThread.IsBackground = true;
+            messageThread.Start();
         }
 
 
@@ -48,7 +48,7 @@ namespace SimEnvConnEngine
                     "VE_SC_WPF" + DateTime.Now.Millisecond.ToString(),
                     IntPtr.Zero,
                     0,
-                    m_GlobalSchema,
+                    messageSignal,
                     0);
                 }
                 else
@@ -58,7 +58,7 @@ namespace SimEnvConnEngine
                     "VE_SC_WPF" + DateTime.Now.Millisecond.ToString(),
                     IntPtr.Zero,
                     0,
-                    m_GlobalSchema,
+                    messageSignal,
                     UInt32.MaxValue);
                 }
 
@@ -67,14 +67,14 @@ namespace SimEnvConnEngine
                 // dispatching, so no early message arrives without a handler.
                 initSimConnectEvent();
 
-                prototypeSchema = new Thread(ConnectBase);
-                prototypeSchema.IsBackground = true;
+                messageThread = new Thread(MessagePump);
+                messageThread.IsBackground = true;
 
                 
 
                 // The thread is a background thread, so it does not keep the process alive after
                 // the application exits.
-                prototypeSchema.Start();
+                messageThread.Start();
 
                 // The flag is set before the remaining calls; if any of them throws, the catch
                 // resets it to false.
@@ -90,7 +90,7 @@ namespace SimEnvConnEngine
                 // handlers.
                 simConnect.SubscribeToCameraStatusUpdate();
 
-                RestartBase("Connected to FSX");
+                RaiseEventLog("Connected to FSX");
 
                 // When isord is true, no connected banner is shown in the simulator.
                 if(!isord)
@@ -106,7 +106,7 @@ namespace SimEnvConnEngine
                 // Any failure, including one after the session object was created, is reported as
                 // Disconnected; the simConnect field still holds whatever was assigned.
                 isConnectedToSimEngine = false;
-                RestartBase("Not Connected to FSX");
+                RaiseEventLog("Not Connected to FSX");
 
                 if (disconnectedHandlers != null)
                 {
@@ -134,7 +134,7 @@ namespace SimEnvConnEngine
                     "VE_SC_WPF" + DateTime.Now.Millisecond.ToString(),
                     IntPtr.Zero,
                     0,
-                    m_GlobalSchema,
+                    messageSignal,
                     UInt32.MaxValue);
                 }
                 else
@@ -143,16 +143,16 @@ namespace SimEnvConnEngine
                     "VE_SC_WPF" + DateTime.Now.Millisecond.ToString(),
                     IntPtr.Zero,
                     0,
-                    m_GlobalSchema,0);
+                    messageSignal,0);
                 }
             
 
                 initSimConnectEvent();
 
-                prototypeSchema = new Thread(ConnectBase);
-                prototypeSchema.IsBackground = true;
+                messageThread = new Thread(MessagePump);
+                messageThread.IsBackground = true;
 
-                prototypeSchema.Start();
+                messageThread.Start();
 
                 isConnectedToSimEngine = true;
                 setSystemEvent(SIMCONNECT_STATE.ON,true);
@@ -164,7 +164,7 @@ namespace SimEnvConnEngine
                 // through the file-name handler.
                 simConnect.SubscribeToSystemEvent(SYSTEMEVENTS.FLIGHTLOADEDEX, "FlightLoaded");
                 simConnect.SetSystemEventState(SYSTEMEVENTS.FLIGHTLOADEDEX, SIMCONNECT_STATE.ON);
-                RestartBase("Connected to FSX");
+                RaiseEventLog("Connected to FSX");
 
 
                 // When ispol is true, no connected banner is shown in the simulator.
@@ -177,7 +177,7 @@ namespace SimEnvConnEngine
             catch (System.Exception)
             {
                 isConnectedToSimEngine = false;
-                RestartBase("Not Connected to FSX");
+                RaiseEventLog("Not Connected to FSX");
 
                 if (disconnectedHandlers != null)
                 {
@@ -214,7 +214,7 @@ namespace SimEnvConnEngine
                         // The message thread is paused and given 500 ms to settle before it is
                         // aborted; a COMException from the frame switch skips the remaining steps
                         // of this block.
-                        prototypeSchema.Suspend();
+                        messageThread.Suspend();
                         Thread.Sleep(500);
                     }
                     catch (COMException)
@@ -230,14 +230,14 @@ namespace SimEnvConnEngine
                             // ThreadStateException. The catch then resumes the thread so the
                             // pending abort can run, and the field keeps its reference on that
                             // path.
-                            prototypeSchema.Abort();
-                            prototypeSchema = null;
+                            messageThread.Abort();
+                            messageThread = null;
                         }
                         catch (ThreadStateException e)
                         {
                              
-                            prototypeSchema.Resume();
-                            RestartBase(e.Message);
+                            messageThread.Resume();
+                            RaiseEventLog(e.Message);
                         }
                     }
                     finally
@@ -258,8 +258,8 @@ namespace SimEnvConnEngine
 
                 // Both status messages are always reported at the end, including after an abort
                 // failure was reported above.
-                RestartBase("Connection closing...");
-                RestartBase("Disconnected to FSX");
+                RaiseEventLog("Connection closing...");
+                RaiseEventLog("Disconnected to FSX");
 
             }
             else
@@ -379,23 +379,23 @@ namespace SimEnvConnEngine
                 // listen to connect and quit msgs
                 simConnect.OnRecvOpen -= new SimConnect.RecvOpenEventHandler(simconnect_OnRecvOpen);
                 simConnect.OnRecvQuit -= new SimConnect.RecvQuitEventHandler(simconnect_OnRecvQuit);
-                simConnect.OnRecvException -= new SimConnect.RecvExceptionEventHandler(CountBase);
+                simConnect.OnRecvException -= new SimConnect.RecvExceptionEventHandler(ReportRecvException);
                 simConnect.OnRecvCustomAction -= new SimConnect.RecvCustomActionEventHandler(simConnect_OnRecvCustomAction);// All flight event 
-                simConnect.OnRecvEvent -= new SimConnect.RecvEventEventHandler(RevertBase); // remote events sent by events
+                simConnect.OnRecvEvent -= new SimConnect.RecvEventEventHandler(simconnect_OnRecvEvent); // remote events sent by events
                 simConnect.OnRecvEventFrame -= new SimConnect.RecvEventFrameEventHandler(simConnect_OnRecvEventFrame);
 
                 // listen to connect and quit msgs
                 simConnect.OnRecvOpen += new SimConnect.RecvOpenEventHandler(simconnect_OnRecvOpen);
                 simConnect.OnRecvQuit += new SimConnect.RecvQuitEventHandler(simconnect_OnRecvQuit);
-                simConnect.OnRecvException += new SimConnect.RecvExceptionEventHandler(CountBase);
+                simConnect.OnRecvException += new SimConnect.RecvExceptionEventHandler(ReportRecvException);
                 simConnect.OnRecvCustomAction += new SimConnect.RecvCustomActionEventHandler(simConnect_OnRecvCustomAction);// All flight event 
-                simConnect.OnRecvEvent += new SimConnect.RecvEventEventHandler(RevertBase); // remote events sent by events
+                simConnect.OnRecvEvent += new SimConnect.RecvEventEventHandler(simconnect_OnRecvEvent); // remote events sent by events
                 simConnect.OnRecvEventFrame += new SimConnect.RecvEventFrameEventHandler(simConnect_OnRecvEventFrame);
                 // The handlers from here on are added without a prior removal.
                 simConnect.OnRecvEventFilename += new SimConnect.RecvEventFilenameEventHandler(simConnect_OnRecvEventFilename);
                 simConnect.OnRecvAssignedObjectId += new SimConnect.RecvAssignedObjectIdEventHandler(simConnect_OnRecvAssignedObjectId);
 
-                FillBase();
+                MapInputBindings();
 
 
                 // Every EVENTS member is mapped to the simulator event with the same name and
@@ -433,7 +433,7 @@ namespace SimEnvConnEngine
             }
             catch (COMException e)
             {
-                RestartBase(e.Message);
+                RaiseEventLog(e.Message);
             }
         }
 
@@ -565,7 +565,7 @@ namespace SimEnvConnEngine
         void simconnect_OnRecvException(SimConnect sender, SIMCONNECT_RECV_EXCEPTION data)
         {
             // The exception is reported only as its numeric code text.
-            RestartBase(data.dwException.ToString());
+            RaiseEventLog(data.dwException.ToString());
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace SimEnvConnEngine
         {
             // SimConnect packs the fields in the order they are added, so these five calls must
             // stay in the same order as the fields of FailureTriggerCondStruct.
-            publisherSchema = new Hashtable();
+            failureTriggers = new Hashtable();
             //Plane speed and position (Lat/Lon/Alt)
             simConnect.AddToDataDefinition(DEFINITIONS.FailureTriggerCondStruct, "AIRSPEED INDICATED", "Knots", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
             simConnect.AddToDataDefinition(DEFINITIONS.FailureTriggerCondStruct, "AIRSPEED MACH", "Mach", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);

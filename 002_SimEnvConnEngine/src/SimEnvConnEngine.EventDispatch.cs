@@ -10,7 +10,7 @@ namespace SimEnvConnEngine
         /// Raises receiveEventLogHandlers with an EVENTS value. With no subscriber the call does nothing, so
         /// callers need no null check of their own.
         /// </summary>
-        private void SearchBase(string item, EVENTS map)
+        private void RaiseEventLogForEvent(string item, EVENTS map)
         {
             if (receiveEventLogHandlers != null)
             {
@@ -19,10 +19,10 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Raises receiveEventLogHandlers with a SYSTEMEVENTS token. Every key and menu case in RevertBase goes
+        /// Raises receiveEventLogHandlers with a SYSTEMEVENTS token. Every key and menu case in simconnect_OnRecvEvent goes
         /// through here first, before its own dedicated event.
         /// </summary>
-        private void InsertBase(string item, SYSTEMEVENTS token)
+        private void RaiseEventLogForSystemEvent(string item, SYSTEMEVENTS token)
         {
             if (receiveEventLogHandlers != null)
             {
@@ -31,10 +31,10 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Raises receiveEventLogHandlers with only a text message. CountBase uses it to report SimConnect
+        /// Raises receiveEventLogHandlers with only a text message. ReportRecvException uses it to report SimConnect
         /// exceptions.
         /// </summary>
-        private void RestartBase(string info)
+        private void RaiseEventLog(string info)
         {
             if (receiveEventLogHandlers != null)
             {
@@ -43,24 +43,24 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Message pump for the SimConnect connection. Each pass blocks on m_GlobalSchema and then
+        /// Message pump for the SimConnect connection. Each pass blocks on messageSignal and then
         /// drains one round of messages, so nothing is dispatched until that handle is signalled.
         /// The loop runs until the engine lets go of its worker thread (the quit handler does), so
         /// it must run on its own thread.
         /// </summary>
-        private void ConnectBase()
+        private void MessagePump()
         {
-            while (prototypeSchema != null)
+            while (messageThread != null)
             {
                 try
                 {
-                    m_GlobalSchema.WaitOne();
+                    messageSignal.WaitOne();
                     // simConnect can be null between the handle being signalled and a connection
                     // existing. The check lets the loop keep waiting instead of throwing on every
                     // pass.
                     if (simConnect != null)
                     {
-                        // Handlers such as RevertBase and CountBase run on this thread from inside
+                        // Handlers such as simconnect_OnRecvEvent and ReportRecvException run on this thread from inside
                         // ReceiveMessage. Any exception they throw is swallowed below, so one
                         // failing handler cannot stop the pump.
                         simConnect.ReceiveMessage();
@@ -78,9 +78,9 @@ namespace SimEnvConnEngine
         /// Handles SIMCONNECT_RECV_EXCEPTION. It logs the numeric dwException code as text first,
         /// then raises exceptionHandlers with the fixed label "Exception".
         /// </summary>
-        private void CountBase(SimConnect task, SIMCONNECT_RECV_EXCEPTION col)
+        private void ReportRecvException(SimConnect task, SIMCONNECT_RECV_EXCEPTION col)
         {
-            RestartBase("Exception received: " + col.dwException);
+            RaiseEventLog("Exception received: " + col.dwException);
             if (exceptionHandlers != null)
             {
                 exceptionHandlers(this, new SimEnvEventArgs("Exception"));
@@ -134,7 +134,7 @@ namespace SimEnvConnEngine
         /// Dispatches simulator events to application events. Key-down cases act only when dwData
         /// is nonzero. Key-up, menu and timer cases ignore dwData.
         /// </summary>
-        private void RevertBase(SimConnect reference, SIMCONNECT_RECV_EVENT col)
+        private void simconnect_OnRecvEvent(SimConnect reference, SIMCONNECT_RECV_EVENT col)
         {
             // Several key cases run this method again from a worker thread with the same reference
             // and col. That is how a held key repeats, so the method must stay safe to enter from
@@ -157,7 +157,7 @@ namespace SimEnvConnEngine
                 case EVENTS.RECORD_KEY:
                     if (col.dwData != 0)
                     {
-                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.RECORD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Push To Talk Key Pressed Down", SYSTEMEVENTS.RECORD_KEY_DOWN);
                         if (recordKeyPressedHandlers != null)
                         {
                             recordKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.RECORD_KEY_DOWN.ToString(), SYSTEMEVENTS.RECORD_KEY_DOWN));
@@ -168,7 +168,7 @@ namespace SimEnvConnEngine
                     if (col.dwData != 0)
                     {
                         Console.WriteLine("PLAY_KEY_DOWN Key Pressed Down with recEvent = 0");
-                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PLAY_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Push To Talk Key Pressed Down", SYSTEMEVENTS.PLAY_KEY_DOWN);
                         if (playKeyPressedHandlers != null)
                         {
                             playKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PLAY_KEY_DOWN.ToString(), SYSTEMEVENTS.PLAY_KEY_DOWN));
@@ -178,7 +178,7 @@ namespace SimEnvConnEngine
                 case EVENTS.SHIFT_BKW_KEY:
                     if (col.dwData != 0)
                     {
-                        InsertBase("Backward Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Backward Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
                         if (backwardKeyPressedHandlers != null)
                         {
                             backwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.BKW_KEY_DOWN));
@@ -188,7 +188,7 @@ namespace SimEnvConnEngine
                 case EVENTS.SHIFT_FWD_KEY:
                     if (col.dwData != 0)
                     {
-                        InsertBase("Forward Key Pressed Down", SYSTEMEVENTS.FWD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Forward Key Pressed Down", SYSTEMEVENTS.FWD_KEY_DOWN);
                         if (forwardKeyPressedHandlers != null)
                         {
                             forwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.FWD_KEY_DOWN));
@@ -201,7 +201,7 @@ namespace SimEnvConnEngine
                 case EVENTS.SHIFT_SLIDER_FWD_KEY:
                     if (col.dwData != 0)
                     {
-                        InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
                         if (sliderForwardKeyPressedHandlers != null)
                         {
                             sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
@@ -211,13 +211,13 @@ namespace SimEnvConnEngine
                     break;
                 // Auto-repeat pattern, also used for the slider, heading, bank, pitch and eye
                 // keys. The first key-down only sets the flag. A key-down that arrives while the
-                // flag is set starts a thread. That thread re-enters RevertBase with the same
+                // flag is set starts a thread. That thread re-enters simconnect_OnRecvEvent with the same
                 // event, which raises the event again and, with the flag still set, starts the
                 // next thread. The repeat continues until the flag is cleared.
                 case EVENTS.CTRL_SLIDER_FWD_KEY:
                     if (col.dwData != 0)
                     {
-                        InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
                         if (sliderForwardKeyPressedHandlers != null)
                         {
                             sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
@@ -232,7 +232,7 @@ namespace SimEnvConnEngine
                                 // follows the Windows timer resolution, so the repeat rate is not
                                 // 1000 per second.
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
                             });
                             // As a background thread, the repeat loop does not keep the process
                             // alive after the main thread exits.
@@ -248,7 +248,7 @@ namespace SimEnvConnEngine
                 case EVENTS.SHIFT_SLIDER_BKW_KEY:
                     if (col.dwData != 0)
                     {
-                        InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
                         if (sliderBackwardKeyPressedHandlers != null)
                         {
                             sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
@@ -261,7 +261,7 @@ namespace SimEnvConnEngine
                 case EVENTS.CTRL_SLIDER_BKW_KEY:
                     if (col.dwData != 0)
                     {
-                        InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
                         if (sliderBackwardKeyPressedHandlers != null)
                         {
                             sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
@@ -271,7 +271,7 @@ namespace SimEnvConnEngine
                             sliderBackwardRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
                             });
                             sliderBackwardRepeatThread.IsBackground = true;
                             sliderBackwardRepeatThread.Start();
@@ -285,49 +285,49 @@ namespace SimEnvConnEngine
                 // Menu events carry no pressed or released state. Each occurrence is forwarded
                 // once, with no dwData check and no repeat.
                 case EVENTS._MENU_LOAD:
-                    InsertBase("EVENT_MENU_LOAD", SYSTEMEVENTS.EVENT_MENU_LOAD);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_LOAD", SYSTEMEVENTS.EVENT_MENU_LOAD);
                     if (loadMenuPressedHandlers != null)
                     {
                         loadMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_LOAD.ToString(), SYSTEMEVENTS.EVENT_MENU_LOAD));
                     }
                     break;
                 case EVENTS._MENU_RESUME:
-                    InsertBase("EVENT_MENU_RESUME", SYSTEMEVENTS.EVENT_MENU_RESUME);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_RESUME", SYSTEMEVENTS.EVENT_MENU_RESUME);
                     if (resumeFlightMenuPressedHandlers != null)
                     {
                         resumeFlightMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_RESUME.ToString(), SYSTEMEVENTS.EVENT_MENU_RESUME));
                     }
                     break;
                 case EVENTS._MENU_PLAY:
-                    InsertBase("EVENT_MENU_PLAY", SYSTEMEVENTS.EVENT_MENU_PLAY);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_PLAY", SYSTEMEVENTS.EVENT_MENU_PLAY);
                     if (startPausePlayMenuPressedHandlers != null)
                     {
                         startPausePlayMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_PLAY.ToString(), SYSTEMEVENTS.EVENT_MENU_PLAY));
                     }
                     break;
                 case EVENTS._MENU_REC:
-                    InsertBase("EVENT_MENU_REC", SYSTEMEVENTS.EVENT_MENU_REC);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_REC", SYSTEMEVENTS.EVENT_MENU_REC);
                     if (startStopRecordingMenuPressedHandlers != null)
                     {
                         startStopRecordingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_REC.ToString(), SYSTEMEVENTS.EVENT_MENU_REC));
                     }
                     break;
                 case EVENTS._MENU_STOP:
-                    InsertBase("EVENT_MENU_STOP", SYSTEMEVENTS.EVENT_MENU_STOP);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_STOP", SYSTEMEVENTS.EVENT_MENU_STOP);
                     if (stopPlayMenuPressedHandlers != null)
                     {
                         stopPlayMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOP.ToString(), SYSTEMEVENTS.EVENT_MENU_STOP));
                     }
                     break;
                 case EVENTS._MENU_STARTCAPTUREVIDEO:
-                    InsertBase("EVENT_MENU_STARTCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_STARTCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO);
                     if (startVideoRenderingMenuPressedHandlers != null)
                     {
                         startVideoRenderingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO));
                     }
                     break;
                 case EVENTS._MENU_STOPCAPTUREVIDEO:
-                    InsertBase("EVENT_MENU_STOPCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_STOPCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO);
                     if (stopVideoRenderingMenuPressedHandlers != null)
                     {
                         stopVideoRenderingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO));
@@ -379,7 +379,7 @@ namespace SimEnvConnEngine
                             eyeLeftRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(4);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
                             });
                             eyeLeftRepeatThread.Start();
                         }
@@ -407,7 +407,7 @@ namespace SimEnvConnEngine
                             eyeRightRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(4);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
                             });
                             eyeRightRepeatThread.Start();
                         }
@@ -433,7 +433,7 @@ namespace SimEnvConnEngine
                             eyeDownRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(4);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
                             });
                             eyeDownRepeatThread.Start();
                         }
@@ -447,7 +447,7 @@ namespace SimEnvConnEngine
                     eyeUpRepeating = false;
                     break;
                 // Unlike the other repeating keys, the repeat thread here calls RunExpression with
-                // true instead of re-entering RevertBase. Whether the key keeps repeating
+                // true instead of re-entering simconnect_OnRecvEvent. Whether the key keeps repeating
                 // therefore depends on RunExpression.
                 case EVENTS.EyeUp_KeyDown:
                     if (col.dwData != 0)
@@ -477,7 +477,7 @@ namespace SimEnvConnEngine
                 case EVENTS.HDGLeft_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("HDGLeft_KEY_DOWN", SYSTEMEVENTS.HDGLeft_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("HDGLeft_KEY_DOWN", SYSTEMEVENTS.HDGLeft_KEY_DOWN);
                         if (hdgLeftPressedHandlers != null)
                         {
                             hdgLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
@@ -491,7 +491,7 @@ namespace SimEnvConnEngine
                             hdgLeftRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
 
                             });
                             hdgLeftRepeatThread.IsBackground = true;
@@ -508,7 +508,7 @@ namespace SimEnvConnEngine
                 case EVENTS.HDGRight_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("HDGRight_KEY_DOWN", SYSTEMEVENTS.HDGRight_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("HDGRight_KEY_DOWN", SYSTEMEVENTS.HDGRight_KEY_DOWN);
                         if (hdgRightPressedHandlers != null)
                         {
                             hdgRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGRight_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGRight_KEY_DOWN));
@@ -522,7 +522,7 @@ namespace SimEnvConnEngine
                             hdgRightRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
                             });
                             hdgRightRepeatThread.IsBackground = true;
                             hdgRightRepeatThread.Start();
@@ -535,7 +535,7 @@ namespace SimEnvConnEngine
                 case EVENTS.BankLeft_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("BankLeft_KEY_DOWN", SYSTEMEVENTS.BankLeft_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("BankLeft_KEY_DOWN", SYSTEMEVENTS.BankLeft_KEY_DOWN);
                         if (bankLeftPressedHandlers != null)
                         {
                             bankLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
@@ -549,7 +549,7 @@ namespace SimEnvConnEngine
                             bankLeftRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
 
                             });
                             bankLeftRepeatThread.IsBackground = true;
@@ -563,7 +563,7 @@ namespace SimEnvConnEngine
                 case EVENTS.BankRight_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("BankRight_KEY_DOWN", SYSTEMEVENTS.BankRight_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("BankRight_KEY_DOWN", SYSTEMEVENTS.BankRight_KEY_DOWN);
                         if (bankRightPressedHandlers != null)
                         {
                             bankRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
@@ -573,7 +573,7 @@ namespace SimEnvConnEngine
                             bankRightRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
 
                             });
                             bankRightRepeatThread.IsBackground = true;
@@ -591,7 +591,7 @@ namespace SimEnvConnEngine
                 case EVENTS.PitchDown_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("PitchDown_KEY_DOWN", SYSTEMEVENTS.PitchDown_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("PitchDown_KEY_DOWN", SYSTEMEVENTS.PitchDown_KEY_DOWN);
                         if (pitchDownPressedHandlers != null)
                         {
                             pitchDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
@@ -601,7 +601,7 @@ namespace SimEnvConnEngine
                             pitchDownRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
 
                             });
                             pitchDownRepeatThread.IsBackground = true;
@@ -619,7 +619,7 @@ namespace SimEnvConnEngine
                 case EVENTS.PitchUp_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("PitchUp_KEY_DOWN", SYSTEMEVENTS.PitchUp_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("PitchUp_KEY_DOWN", SYSTEMEVENTS.PitchUp_KEY_DOWN);
                         if (pitchUpPressedHandlers != null)
                         {
                             pitchUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
@@ -633,7 +633,7 @@ namespace SimEnvConnEngine
                             pitchUpRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
 
                             });
                             pitchUpRepeatThread.IsBackground = true;
@@ -655,7 +655,7 @@ namespace SimEnvConnEngine
                 case EVENTS.EyeForward_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("EyeForward_KEY_DOWN", SYSTEMEVENTS.EyeForward_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("EyeForward_KEY_DOWN", SYSTEMEVENTS.EyeForward_KEY_DOWN);
                         if (eyeForwardPressedHandlers != null)
                         {
                             eyeForwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
@@ -669,7 +669,7 @@ namespace SimEnvConnEngine
                             eyeForwardRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
 
                             });
                             eyeForwardRepeatThread.IsBackground = true;
@@ -683,7 +683,7 @@ namespace SimEnvConnEngine
                 case EVENTS.EyeBackward_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("EyeBackward_KEY_DOWN", SYSTEMEVENTS.EyeBackward_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("EyeBackward_KEY_DOWN", SYSTEMEVENTS.EyeBackward_KEY_DOWN);
                         if (eyeBackwardPressedHandlers != null)
                         {
                             eyeBackwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
@@ -693,7 +693,7 @@ namespace SimEnvConnEngine
                             eyeBackwardRepeatThread = new Thread(delegate ()
                             {
                                 Thread.Sleep(1);
-                                RevertBase(reference, col);
+                                simconnect_OnRecvEvent(reference, col);
 
                             });
                             eyeBackwardRepeatThread.IsBackground = true;
@@ -712,7 +712,7 @@ namespace SimEnvConnEngine
                 case EVENTS.GoToEnd_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("GoToEnd Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("GoToEnd Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
                         if (goToEndKeyPressedHandlers != null)
                         {
                             goToEndKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.GoToEnd_KEY_DOWN.ToString(), SYSTEMEVENTS.GoToEnd_KEY_DOWN));
@@ -722,7 +722,7 @@ namespace SimEnvConnEngine
                 case EVENTS.GoToStart_KeyDown:
                     if (col.dwData != 0)
                     {
-                        InsertBase("GoToStart Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("GoToStart Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
                         if (goToStartKeyPressedHandlers != null)
                         {
                             goToStartKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.GoToStart_KEY_DOWN.ToString(), SYSTEMEVENTS.GoToStart_KEY_DOWN));
@@ -734,7 +734,7 @@ namespace SimEnvConnEngine
                 case EVENTS.LOAD:
                     if (col.dwData != 0)
                     {
-                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.LOAD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Push To Talk Key Pressed Down", SYSTEMEVENTS.LOAD_KEY_DOWN);
                         if (loadKeyPressedHandlers != null)
                         {
                             loadKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.LOAD_KEY_DOWN.ToString(), SYSTEMEVENTS.LOAD_KEY_DOWN));
@@ -743,7 +743,7 @@ namespace SimEnvConnEngine
                     break;
                 // PUSH_TO_TALK does not check dwData. Every occurrence of the event is forwarded.
                 case EVENTS.PUSH_TO_TALK:
-                    InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PUSH_TO_TALK_DOWN);
+                    RaiseEventLogForSystemEvent("Push To Talk Key Pressed Down", SYSTEMEVENTS.PUSH_TO_TALK_DOWN);
                     if (pttPressedHandlers != null)
                     {
                         pttPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PUSH_TO_TALK_DOWN.ToString(), SYSTEMEVENTS.PUSH_TO_TALK_DOWN));

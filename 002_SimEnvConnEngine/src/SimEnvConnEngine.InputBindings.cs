@@ -13,7 +13,7 @@ namespace SimEnvConnEngine
         /// input mapping. Calling this again adds the same mappings a second time. Nothing here
         /// removes earlier ones.
         /// </summary>
-        private void FillBase()
+        private void MapInputBindings()
         {
             // This is uint.MaxValue, the value SimConnect reads as "unused". Cast to SYSTEMEVENTS,
             // it fills the down or up slot of MapInputEventToClientEvent so that no client event

@@ -9,7 +9,7 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Dispatches one SimConnect client event by uEventID. Key events act only when dwData is
         /// non-zero, so a zero-valued event of the same ID is ignored. Each handled case logs
-        /// through InsertBase first and then raises its own handler if one is subscribed. IDs with
+        /// through RaiseEventLogForSystemEvent first and then raises its own handler if one is subscribed. IDs with
         /// no case fall through and do nothing.
         /// </summary>
         private void RunExpression(SimConnect spec, SIMCONNECT_RECV_EVENT pol, bool consumerstop)
@@ -20,7 +20,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_RECORD_KEY_DOWN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.RECORD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Push To Talk Key Pressed Down", SYSTEMEVENTS.RECORD_KEY_DOWN);
                         if (recordKeyPressedHandlers != null)
                         {
                             recordKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.RECORD_KEY_DOWN.ToString(), SYSTEMEVENTS.RECORD_KEY_DOWN));
@@ -32,7 +32,7 @@ namespace SimEnvConnEngine
                     if (pol.dwData != 0x0)
                     {
                         System.Console.WriteLine("PLAY_KEY_DOWN Key Pressed Down with recEvent = 0");
-                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PLAY_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Push To Talk Key Pressed Down", SYSTEMEVENTS.PLAY_KEY_DOWN);
                         if (playKeyPressedHandlers != null)
                         {
                             playKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PLAY_KEY_DOWN.ToString(), SYSTEMEVENTS.PLAY_KEY_DOWN));
@@ -43,7 +43,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_BKW_KEY_DOWN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("Backward Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Backward Key Pressed Down", SYSTEMEVENTS.BKW_KEY_DOWN);
                         if (backwardKeyPressedHandlers != null)
                         {
                             backwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.BKW_KEY_DOWN));
@@ -54,7 +54,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_FWD_KEY_DOWN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("Forward Key Pressed Down", SYSTEMEVENTS.FWD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Forward Key Pressed Down", SYSTEMEVENTS.FWD_KEY_DOWN);
                         if (forwardKeyPressedHandlers != null)
                         {
                             forwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.FWD_KEY_DOWN));
@@ -65,7 +65,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SLIDER_FWD_KEY_DOWN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
                         if (sliderForwardKeyPressedHandlers != null)
                         {
                             sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
@@ -79,14 +79,14 @@ namespace SimEnvConnEngine
                     {
                         // The release is logged and raised under the SLIDER_FWD_KEY_DOWN value, so
                         // subscribers cannot tell it apart from the press.
-                        InsertBase("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Slider Forward Key Pressed Down", SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN);
                         if (sliderForwardKeyPressedHandlers != null)
                         {
                             sliderForwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_FWD_KEY_DOWN));
                         }
 
                         // The first slider-forward release only arms sliderForwardRepeating. A second
-                        // release while it is still armed schedules RevertBase. A slider-forward
+                        // release while it is still armed schedules simconnect_OnRecvEvent. A slider-forward
                         // press clears the flag again, so the revert needs two releases with no
                         // press between them.
                         if (sliderForwardRepeating == false)
@@ -95,14 +95,14 @@ namespace SimEnvConnEngine
                         }
                         else
                         {
-                            // RevertBase runs on a background thread after a 1 ms sleep, so this
+                            // simconnect_OnRecvEvent runs on a background thread after a 1 ms sleep, so this
                             // handler returns first. The closure holds the same spec and pol that
                             // reached this call. IsBackground keeps a pending revert from holding
                             // the process open at exit.
                             sliderForwardRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(1);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
 
                             sliderForwardRepeatThread.IsBackground = true;
@@ -115,7 +115,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SLIDER_BKW_KEY_UP:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
                         if (sliderBackwardKeyPressedHandlers != null)
                         {
                             sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
@@ -131,14 +131,14 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SLIDER_BKW_KEY_DOWN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Slider Backward Key Pressed Down", SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN);
                         if (sliderBackwardKeyPressedHandlers != null)
                         {
                             sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
                         }
 
                         // The first slider-backward press only arms sliderBackwardRepeating. A second press
-                        // with no release in between schedules RevertBase.
+                        // with no release in between schedules simconnect_OnRecvEvent.
                         if (!sliderBackwardRepeating)
                         {
                             sliderBackwardRepeating = true;
@@ -148,7 +148,7 @@ namespace SimEnvConnEngine
                             sliderBackwardRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(1);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
 
                             sliderBackwardRepeatThread.IsBackground = true;
@@ -158,49 +158,49 @@ namespace SimEnvConnEngine
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_LOAD:
-                    InsertBase("EVENT_MENU_LOAD", SYSTEMEVENTS.EVENT_MENU_LOAD);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_LOAD", SYSTEMEVENTS.EVENT_MENU_LOAD);
                     if (loadMenuPressedHandlers != null)
                     {
                         loadMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_LOAD.ToString(), SYSTEMEVENTS.EVENT_MENU_LOAD));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_RESUME:
-                    InsertBase("EVENT_MENU_RESUME", SYSTEMEVENTS.EVENT_MENU_RESUME);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_RESUME", SYSTEMEVENTS.EVENT_MENU_RESUME);
                     if (resumeFlightMenuPressedHandlers != null)
                     {
                         resumeFlightMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_RESUME.ToString(), SYSTEMEVENTS.EVENT_MENU_RESUME));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_PLAY:
-                    InsertBase("EVENT_MENU_PLAY", SYSTEMEVENTS.EVENT_MENU_PLAY);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_PLAY", SYSTEMEVENTS.EVENT_MENU_PLAY);
                     if (startPausePlayMenuPressedHandlers != null)
                     {
                         startPausePlayMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_PLAY.ToString(), SYSTEMEVENTS.EVENT_MENU_PLAY));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_REC:
-                    InsertBase("EVENT_MENU_REC", SYSTEMEVENTS.EVENT_MENU_REC);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_REC", SYSTEMEVENTS.EVENT_MENU_REC);
                     if (startStopRecordingMenuPressedHandlers != null)
                     {
                         startStopRecordingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_REC.ToString(), SYSTEMEVENTS.EVENT_MENU_REC));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_STOP:
-                    InsertBase("EVENT_MENU_STOP", SYSTEMEVENTS.EVENT_MENU_STOP);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_STOP", SYSTEMEVENTS.EVENT_MENU_STOP);
                     if (stopPlayMenuPressedHandlers != null)
                     {
                         stopPlayMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOP.ToString(), SYSTEMEVENTS.EVENT_MENU_STOP));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_STARTCAPTUREVIDEO:
-                    InsertBase("EVENT_MENU_STARTCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_STARTCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO);
                     if (startVideoRenderingMenuPressedHandlers != null)
                     {
                         startVideoRenderingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STARTCAPTUREVIDEO));
                     }
                     break;
                 case (UInt32)EventSim.EVENT_MENU_STOPCAPTUREVIDEO:
-                    InsertBase("EVENT_MENU_STOPCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO);
+                    RaiseEventLogForSystemEvent("EVENT_MENU_STOPCAPTUREVIDEO", SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO);
                     if (stopVideoRenderingMenuPressedHandlers != null)
                     {
                         stopVideoRenderingMenuPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO.ToString(), SYSTEMEVENTS.EVENT_MENU_STOPCAPTUREVIDEO));
@@ -230,7 +230,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_ON:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("EyeLeft_KEY_DOWN", SYSTEMEVENTS.EyeLeft_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("EyeLeft_KEY_DOWN", SYSTEMEVENTS.EyeLeft_KEY_DOWN);
                         if (eyeLeftPressedHandlers != null)
                         {
                             eyeLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeLeft_KEY_DOWN));
@@ -243,10 +243,10 @@ namespace SimEnvConnEngine
                         {
                             eyeLeftRepeatThread = new System.Threading.Thread(delegate ()
                             {
-                                // These camera cases wait 2 ms before RevertBase, while the slider
+                                // These camera cases wait 2 ms before simconnect_OnRecvEvent, while the slider
                                 // cases wait 1 ms.
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             eyeLeftRepeatThread.IsBackground = true;
                             eyeLeftRepeatThread.Start();
@@ -259,7 +259,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_DOWN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("EyeRight_KEY_DOWN", SYSTEMEVENTS.EyeRight_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("EyeRight_KEY_DOWN", SYSTEMEVENTS.EyeRight_KEY_DOWN);
                         if (eyeRightPressedHandlers != null)
                         {
                             eyeRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeRight_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeRight_KEY_DOWN));
@@ -271,7 +271,7 @@ namespace SimEnvConnEngine
                             eyeRightRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             eyeRightRepeatThread.IsBackground = true;
                             eyeRightRepeatThread.Start();
@@ -287,7 +287,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_DOWN_DIAG:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("EyeDown_KEY_DOWN", SYSTEMEVENTS.EyeDown_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("EyeDown_KEY_DOWN", SYSTEMEVENTS.EyeDown_KEY_DOWN);
                         if (eyeDownPressedHandlers != null)
                         {
                             eyeDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
@@ -299,7 +299,7 @@ namespace SimEnvConnEngine
                             eyeDownRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             eyeDownRepeatThread.IsBackground = true;
                             eyeDownRepeatThread.Start();
@@ -312,18 +312,18 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_PAN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("EyeUp_KEY_DOWN", SYSTEMEVENTS.EyeUp_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("EyeUp_KEY_DOWN", SYSTEMEVENTS.EyeUp_KEY_DOWN);
                         if (eyeUpPressedHandlers != null)
                         {
                             eyeUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeUp_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeUp_KEY_DOWN));
                         }
 
-                        // This case calls RevertBase on the calling thread, not on a new one. The
+                        // This case calls simconnect_OnRecvEvent on the calling thread, not on a new one. The
                         // 1 ms sleep therefore blocks event dispatch while it runs.
                         if (eyeUpRepeating)
                         {
                             System.Threading.Thread.Sleep(1);
-                            RevertBase(spec, pol);
+                            simconnect_OnRecvEvent(spec, pol);
                         }
 
                     }
@@ -331,7 +331,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_WIDE:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("HDGLeft_KEY_DOWN", SYSTEMEVENTS.HDGLeft_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("HDGLeft_KEY_DOWN", SYSTEMEVENTS.HDGLeft_KEY_DOWN);
                         if (hdgLeftPressedHandlers != null)
                         {
                             hdgLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGLeft_KEY_DOWN));
@@ -343,7 +343,7 @@ namespace SimEnvConnEngine
                             hdgLeftRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             hdgLeftRepeatThread.IsBackground = true;
                             hdgLeftRepeatThread.Start();
@@ -359,7 +359,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_STOPMODE:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("HDGRight_KEY_DOWN", SYSTEMEVENTS.HDGRight_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("HDGRight_KEY_DOWN", SYSTEMEVENTS.HDGRight_KEY_DOWN);
                         if (hdgRightPressedHandlers != null)
                         {
                             hdgRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.HDGRight_KEY_DOWN.ToString(), SYSTEMEVENTS.HDGRight_KEY_DOWN));
@@ -377,7 +377,7 @@ namespace SimEnvConnEngine
                             hdgRightRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             hdgRightRepeatThread.IsBackground = true;
                             hdgRightRepeatThread.Start();
@@ -390,7 +390,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_POS:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("BankLeft_KEY_DOWN", SYSTEMEVENTS.BankLeft_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("BankLeft_KEY_DOWN", SYSTEMEVENTS.BankLeft_KEY_DOWN);
                         if (bankLeftPressedHandlers != null)
                         {
                             bankLeftPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankLeft_KEY_DOWN.ToString(), SYSTEMEVENTS.BankLeft_KEY_DOWN));
@@ -402,7 +402,7 @@ namespace SimEnvConnEngine
                             bankLeftRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
 
                             bankLeftRepeatThread.IsBackground = true;
@@ -417,7 +417,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_RIGHT:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("BankRight_KEY_DOWN", SYSTEMEVENTS.BankRight_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("BankRight_KEY_DOWN", SYSTEMEVENTS.BankRight_KEY_DOWN);
                         if (bankRightPressedHandlers != null)
                         {
                             bankRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
@@ -429,7 +429,7 @@ namespace SimEnvConnEngine
                             bankRightRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             bankRightRepeatThread.IsBackground = true;
                             bankRightRepeatThread.Start();
@@ -442,7 +442,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_DOWN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("PitchDown_KEY_DOWN", SYSTEMEVENTS.PitchDown_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("PitchDown_KEY_DOWN", SYSTEMEVENTS.PitchDown_KEY_DOWN);
                         if (pitchDownPressedHandlers != null)
                         {
                             pitchDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
@@ -454,7 +454,7 @@ namespace SimEnvConnEngine
                             pitchDownRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             pitchDownRepeatThread.IsBackground = true;
                             pitchDownRepeatThread.Start();
@@ -464,7 +464,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_CAMERA_VIEW_REAR:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("PitchUp_KEY_DOWN", SYSTEMEVENTS.PitchUp_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("PitchUp_KEY_DOWN", SYSTEMEVENTS.PitchUp_KEY_DOWN);
                         if (pitchUpPressedHandlers != null)
                         {
                             pitchUpPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchUp_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchUp_KEY_DOWN));
@@ -476,7 +476,7 @@ namespace SimEnvConnEngine
                             pitchUpRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             pitchUpRepeatThread.IsBackground = true;
                             pitchUpRepeatThread.Start();
@@ -500,7 +500,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_QW_CAMERA_ON:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("EyeForward_KEY_DOWN", SYSTEMEVENTS.EyeForward_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("EyeForward_KEY_DOWN", SYSTEMEVENTS.EyeForward_KEY_DOWN);
                         if (eyeForwardPressedHandlers != null)
                         {
                             eyeForwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeForward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeForward_KEY_DOWN));
@@ -512,7 +512,7 @@ namespace SimEnvConnEngine
                             qwCameraRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             qwCameraRepeatThread.IsBackground = true;
                             qwCameraRepeatThread.Start();
@@ -525,7 +525,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_QW_CAMERA_DOWN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("EyeBackward_KEY_DOWN", SYSTEMEVENTS.EyeBackward_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("EyeBackward_KEY_DOWN", SYSTEMEVENTS.EyeBackward_KEY_DOWN);
                         if (eyeBackwardPressedHandlers != null)
                         {
                             eyeBackwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
@@ -539,7 +539,7 @@ namespace SimEnvConnEngine
                             qwCameraRepeatThread = new System.Threading.Thread(delegate ()
                             {
                                 System.Threading.Thread.Sleep(2);
-                                RevertBase(spec, pol);
+                                simconnect_OnRecvEvent(spec, pol);
                             });
                             qwCameraRepeatThread.IsBackground = true;
                             qwCameraRepeatThread.Start();
@@ -553,7 +553,7 @@ namespace SimEnvConnEngine
                 case (UInt32)EventSim.EVENT_SET_GLANCE_CAMERA_VIEW_DOWN:
                     if (pol.dwData != 0x0)
                     {
-                        InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.LOAD_KEY_DOWN);
+                        RaiseEventLogForSystemEvent("Push To Talk Key Pressed Down", SYSTEMEVENTS.LOAD_KEY_DOWN);
                         if (loadKeyPressedHandlers != null)
                         {
                             loadKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.LOAD_KEY_DOWN.ToString(), SYSTEMEVENTS.LOAD_KEY_DOWN));
@@ -561,7 +561,7 @@ namespace SimEnvConnEngine
                     }
                     break;
                 case (UInt32)EventSim.EVENT_PUSH_TO_TALK_DOWN:
-                    InsertBase("Push To Talk Key Pressed Down", SYSTEMEVENTS.PUSH_TO_TALK_DOWN);
+                    RaiseEventLogForSystemEvent("Push To Talk Key Pressed Down", SYSTEMEVENTS.PUSH_TO_TALK_DOWN);
                     if (pttPressedHandlers != null)
                     {
                         pttPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PUSH_TO_TALK_DOWN.ToString(), SYSTEMEVENTS.PUSH_TO_TALK_DOWN));
@@ -669,7 +669,7 @@ namespace SimEnvConnEngine
         /// </summary>
         protected virtual void simconnect_OnRecvQuit(SimConnect asset, SIMCONNECT_RECV attr)
         {
-            RestartBase("FSX has exited");
+            RaiseEventLog("FSX has exited");
             isConnectedToSimEngine = false;
 
             if (disconnectedHandlers != null)
@@ -679,14 +679,14 @@ namespace SimEnvConnEngine
 
             // This handler runs on the worker thread itself (ReceiveMessage dispatches on the
             // thread that pumps), which cannot suspend and then abort itself: letting go of it
-            // ends its loop in ConnectBase once the handler returns.
-            prototypeSchema = null;
+            // ends its loop in MessagePump once the handler returns.
+            messageThread = null;
 
             // These status lines are logged once the worker thread has been let go.
-            RestartBase("Connection closing...");
+            RaiseEventLog("Connection closing...");
 
 
-            RestartBase("Disconnected to FSX");
+            RaiseEventLog("Disconnected to FSX");
         }
         /// <summary>
         /// Empty virtual hook. Derived classes override it to receive assigned object IDs.
@@ -722,7 +722,7 @@ namespace SimEnvConnEngine
         {
             if (pred.dwRequestID != (UInt32)DATA_REQUESTS.FAILURE_CONSTRAINT)
             {
-                RestartBase("Unknown request ID: " + pred.dwRequestID);
+                RaiseEventLog("Unknown request ID: " + pred.dwRequestID);
             }
 
             else
@@ -731,10 +731,10 @@ namespace SimEnvConnEngine
                 // assumes the request was registered with that struct's layout.
                 FailureTriggerCondStruct precond = (FailureTriggerCondStruct)pred.dwData[0];
 
-                RestartBase(" Actual Speed: " + precond.speed);
-                RestartBase(" Actual Lat:   " + precond.latitude);
-                RestartBase(" Actual Lon:   " + precond.longitude);
-                RestartBase(" Actual Alt:   " + precond.altitude);
+                RaiseEventLog(" Actual Speed: " + precond.speed);
+                RaiseEventLog(" Actual Lat:   " + precond.latitude);
+                RaiseEventLog(" Actual Lon:   " + precond.longitude);
+                RaiseEventLog(" Actual Alt:   " + precond.altitude);
                 // The four values are logged before trigger evaluation, so they are on record even
                 // if evaluation fails.
                 EvaluateTriggerDataFromSim(precond);

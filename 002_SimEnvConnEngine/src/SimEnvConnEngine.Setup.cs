@@ -134,8 +134,8 @@ namespace SimEnvConnEngine
         //  Instantiate instance with key assignments
         public SimEnvConnEngine(string info, List<string> second, uint tag_count)
         {
-            printerMapper = tag_count;
-            m_GlobalSchema = new EventWaitHandle(false, EventResetMode.AutoReset);
+            engineObjectId = tag_count;
+            messageSignal = new EventWaitHandle(false, EventResetMode.AutoReset);
             this.PushToTalkKey = info;
             if (second.Count == 0) return;
             // Indices are read in a fixed order. A list shorter than 21 entries throws at the
@@ -199,7 +199,7 @@ namespace SimEnvConnEngine
         public SimEnvConnEngine()
         {
             // Auto-reset means each Set releases only one waiting thread.
-            this.m_GlobalSchema = new EventWaitHandle(false, EventResetMode.AutoReset);
+            this.messageSignal = new EventWaitHandle(false, EventResetMode.AutoReset);
         }
 
         public virtual void SetSimVariables()
@@ -243,7 +243,7 @@ namespace SimEnvConnEngine
                 ArrayList aList = new ArrayList();
                 aList.Add(B);
                 aList.Add(attr);
-                publisherSchema.Add(aList, dir);
+                failureTriggers.Add(aList, dir);
                 this.StartRetreiveDataFromSimulator(null);
                 return true;
             }
@@ -257,7 +257,7 @@ namespace SimEnvConnEngine
         /// </summary>
         public static uint Dec2Bcd(uint nexttask)
         {
-            return SimEnvConnEngine.StartBase(nexttask, 10U, 0x10U);
+            return SimEnvConnEngine.RebaseDigits(nexttask, 10U, 0x10U);
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace SimEnvConnEngine
         /// fieldPtr, most significant digit first. An input of zero stops the recursion and returns
         /// 0.
         /// </summary>
-        private static uint StartBase(uint position_key, uint ivk_offset, uint fieldPtr)
+        private static uint RebaseDigits(uint position_key, uint ivk_offset, uint fieldPtr)
         {
             uint R;
             uint Q;
@@ -275,7 +275,7 @@ namespace SimEnvConnEngine
             // Both parts are zero only when the value is zero, and this ends the recursion.
             if (Q != 0 || R != 0)
             {
-                result += (StartBase(Q, ivk_offset, fieldPtr) * fieldPtr) + R;
+                result += (RebaseDigits(Q, ivk_offset, fieldPtr) * fieldPtr) + R;
             }
             return result;
         }
@@ -369,7 +369,7 @@ namespace SimEnvConnEngine
                 }
                 // A logged description is recorded only after a successful transmit.
                 var signature = string.Format("Set " + B.ToString());
-                this.SearchBase(signature, B);
+                this.RaiseEventLogForEvent(signature, B);
                 return true;
             }
             return false;
@@ -456,7 +456,7 @@ namespace SimEnvConnEngine
                     return false;
                 }
                 var signature = string.Format("Set " + B.ToString());
-                this.SearchBase(signature, B);
+                this.RaiseEventLogForEvent(signature, B);
                 return true;
             }
             else

@@ -15,8 +15,8 @@ namespace SimEnvConnEngine
         /// </summary>
         public SimConnect simConnect = null;
        
-        private EventWaitHandle m_GlobalSchema = null;
-        private Thread prototypeSchema = null;
+        private EventWaitHandle messageSignal = null;
+        private Thread messageThread = null;
         /// <summary>
         /// Shared by every engine instance because it is static, so a lock taken on it serialises
         /// work across all instances in the process, not just one engine.
@@ -35,7 +35,7 @@ namespace SimEnvConnEngine
         /// Hashtable is not generic, so values read back must be cast by the caller; it allows many
         /// readers alongside a single writer, but concurrent writers need outside locking.
         /// </summary>
-        private Hashtable publisherSchema = new Hashtable();
+        private Hashtable failureTriggers = new Hashtable();
         private Hashtable callbackSchema = new Hashtable();
 
 
@@ -132,7 +132,7 @@ namespace SimEnvConnEngine
         /// Backing store for ID; as a uint it never holds a negative value and wraps on overflow in
         /// unchecked arithmetic.
         /// </summary>
-        private uint printerMapper;
+        private uint engineObjectId;
 
         /// <summary>
         /// The hotkey properties only pass values through to backing fields and do no validation,
@@ -198,7 +198,7 @@ namespace SimEnvConnEngine
         /// disconnect taking place; the flag is only a recorded state.
         /// </summary>
         public bool IsConnectedToSimEngine { get { return isConnectedToSimEngine; } set { isConnectedToSimEngine = value; } }
-        public uint ID { get { return printerMapper; } set { printerMapper = value; } }
+        public uint ID { get { return engineObjectId; } set { engineObjectId = value; } }
         
         /// <summary>
         /// Public field with no accessor logic; it starts at 0 until something assigns it.
@@ -230,7 +230,7 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Only this class can set it, and it reads 0 until a value is assigned.
         /// </summary>
-        public double GeoidAltOffset { get { return propertyMapper; } private set { propertyMapper = value; } }
+        public double GeoidAltOffset { get { return geoidAltOffset; } private set { geoidAltOffset = value; } }
 
         /// <summary>
         /// Starts out as CAMERA_CONFIG.inactive, and only code inside this class can change it.
@@ -239,12 +239,12 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Starts as false and can be set only from inside this class.
         /// </summary>
-        public bool IsCameraAcquired { get { return m_VisitorMapper; } private set { m_VisitorMapper = value; } }
+        public bool IsCameraAcquired { get { return isCameraAcquired; } private set { isCameraAcquired = value; } }
 
         private double m_BroadcasterMapper;
         private double structMapper;
-        private double propertyMapper;
-        private bool m_VisitorMapper;
+        private double geoidAltOffset;
+        private bool isCameraAcquired;
        private bool m_ContainerMapper;
     }
 }

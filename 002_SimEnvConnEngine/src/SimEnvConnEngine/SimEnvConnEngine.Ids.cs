@@ -81,7 +81,7 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// The same client event ids as RevertBase reads them, followed by the simulator events the
+        /// The same client event ids as simconnect_OnRecvEvent reads them, followed by the simulator events the
         /// engine maps and sends (freezes, slew, gear, axes, throttles) and those SetOperation sends
         /// by name.
         /// </summary>

@@ -37,7 +37,7 @@ namespace SimEnvConnEngine
         /// </summary>
         private void EvaluateTriggerDataFromSim(FailureTriggerCondStruct actual)
         {
-            foreach (DictionaryEntry trigger in publisherSchema.Cast<DictionaryEntry>().ToList())
+            foreach (DictionaryEntry trigger in failureTriggers.Cast<DictionaryEntry>().ToList())
             {
                 var limit = (FailureTriggerCondStruct)trigger.Value;
                 bool reached = (limit.speed == 0 || actual.speed >= limit.speed)
@@ -47,7 +47,7 @@ namespace SimEnvConnEngine
                     && (limit.longitude == 0 || Math.Abs(actual.longitude - limit.longitude) <= 0.01);
                 if (!reached) continue;
                 var key = (ArrayList)trigger.Key;
-                publisherSchema.Remove(trigger.Key);
+                failureTriggers.Remove(trigger.Key);
                 SetOperation(key[0].ToString(), (string)key[1], "double");
             }
         }
