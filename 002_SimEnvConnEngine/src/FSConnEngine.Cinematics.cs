@@ -226,14 +226,14 @@ namespace SimEnvConnEngine
         /// </summary>
         public void CutReplay()
         {
-            if (registryTests != null)
+            if (recordFlightInfoClass != null)
             {
-                registryTests.CuteReplay(_ProductSchema, m_ThreadSchema, candidateSchema, m_ProducerSchema);
+                recordFlightInfoClass.CuteReplay(cutStartIndex, cutEndIndex, cutStartDateTime, cutEndDateTime);
 
                 // in case we save ...
-                if (registryTests != null)
+                if (recordFlightInfoClass != null)
                 {
-                    registryTests.ReLoad();
+                    recordFlightInfoClass.ReLoad();
                 }
 
 
@@ -246,7 +246,7 @@ namespace SimEnvConnEngine
                 }
 
                 // MODIFIABLE SLIDERS
-                this.IFR(registryTests.FrameValue);
+                this.IFR(recordFlightInfoClass.FrameValue);
 
             }
 
@@ -257,12 +257,12 @@ namespace SimEnvConnEngine
         /// </summary>
         public void CutReplayUndo()
         {
-            if (registryTests != null)
+            if (recordFlightInfoClass != null)
             {
                 // in case we save ...
-                if (registryTests != null)
+                if (recordFlightInfoClass != null)
                 {
-                    registryTests.Load();
+                    recordFlightInfoClass.Load();
                 }
 
 
@@ -273,7 +273,7 @@ namespace SimEnvConnEngine
                 }
 
                 // MODIFIABLE SLIDERS
-                this.IFR(registryTests.FrameValue);
+                this.IFR(recordFlightInfoClass.FrameValue);
 
                 // Unset begin end flags
                 this.CutReplayStartIndex = -1;
@@ -286,14 +286,14 @@ namespace SimEnvConnEngine
 
 
         /// <summary>
-        /// Saves only when the end marker and _ProductSchema are both set, that is, neither is -1.
+        /// Saves only when the end marker and cutStartIndex are both set, that is, neither is -1.
         /// </summary>
         public void CutReplaySave()
         {
 
-            if ((this.CutReplayEndIndex != -1) && (this._ProductSchema != -1))
+            if ((this.CutReplayEndIndex != -1) && (this.cutStartIndex != -1))
             {
-                registryTests.CutReplaySaveAll(false);
+                recordFlightInfoClass.CutReplaySaveAll(false);
 
             }
 
@@ -487,9 +487,9 @@ namespace SimEnvConnEngine
         /// </summary>
         public void LoadHighlights()
         {
-            registryTests.BuildHighlightsFromLoadedReplay();
+            recordFlightInfoClass.BuildHighlightsFromLoadedReplay();
 
-            registryTests.TrySaveHighlightOnlyReplayOnLoad();
+            recordFlightInfoClass.TrySaveHighlightOnlyReplayOnLoad();
 
 
         }
@@ -498,7 +498,7 @@ namespace SimEnvConnEngine
         /// </summary>
         public void ResetHighlights()
         {
-            registryTests.ReLoad();
+            recordFlightInfoClass.ReLoad();
         }
 
 

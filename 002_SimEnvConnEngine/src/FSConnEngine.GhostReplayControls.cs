@@ -531,14 +531,14 @@ namespace SimEnvConnEngine
 		/// </summary>
 		protected override void simconnect_OnRecvQuit(SimConnect item, SIMCONNECT_RECV cont)
 		{
-			if (registryTests != null)
+			if (recordFlightInfoClass != null)
 			{
-				registryTests.StopRecord(0, false, CLVList, IsCLVEnabled);
+				recordFlightInfoClass.StopRecord(0, false, CLVList, IsCLVEnabled);
 			}
 			controlSimPhysics(false);
 			// Clearing the recorder means a later quit notification will not stop it a second
 			// time.
-			registryTests = null;
+			recordFlightInfoClass = null;
 			base.simconnect_OnRecvQuit(item, cont);
 		}
 	}

@@ -229,7 +229,7 @@ namespace SimEnvConnEngine
                 // An empty path skips the export without error.
                 if (path.Length != 0)
                 {
-                    registryTests.ExportDataToKML(path, fileName);
+                    recordFlightInfoClass.ExportDataToKML(path, fileName);
                 }
             }
 
@@ -391,7 +391,7 @@ namespace SimEnvConnEngine
 
                     // The same four values are reset in DisableRecordFlightInfoInstantReplay and
                     // LoadRecordFlightInfo. Keep all three places in step.
-                    writerTests = 1;
+                    speedPlay = 1;
                     m_ProcessorTests = false;
                     serverTests = false;
                     specificationTests = 4;
@@ -420,7 +420,7 @@ namespace SimEnvConnEngine
                     // This drops every subscriber of this object's RecordedFlightInfo event.
                     RecordedFlightInfo = null;
 
-                    writerTests = 1;
+                    speedPlay = 1;
                     m_ProcessorTests = false;
                     serverTests = false;
                     specificationTests = 4;
@@ -436,10 +436,10 @@ namespace SimEnvConnEngine
             private void CalculateMapper(object sender, RecordedFlightInfoEventArgs e)
             {
                 // The frame count is forwarded only while replay is active and someone listens on
-                // fieldTests.
-                if (fieldTests != null && instantReplayRecordFlightInfoClass != null && instantReplayRecordFlightInfoClass.IsInstantReplayModeActive)
+                // instantReplayRecordedFrameInfoHandlers.
+                if (instantReplayRecordedFrameInfoHandlers != null && instantReplayRecordFlightInfoClass != null && instantReplayRecordFlightInfoClass.IsInstantReplayModeActive)
                 {
-                    this.fieldTests(this,
+                    this.instantReplayRecordedFrameInfoHandlers(this,
                         new InstantReplayRecordedFrameInfo(e.NumberOfRecordedFrames));
                 }
             }
@@ -468,24 +468,24 @@ namespace SimEnvConnEngine
 
                 this.setSystemEvent(sampleRate, SIMCONNECT_STATE.ON);
                 // The sample rate enum is passed as its integer value.
-                registryTests = new RecordFlightInfo(System.Convert.ToInt32(sampleRate), endFrame);
+                recordFlightInfoClass = new RecordFlightInfo(System.Convert.ToInt32(sampleRate), endFrame);
                 // This handler is not removed in this method.
-                registryTests.RecordedFlightInfo += new EventHandler<RecordedFlightInfoEventArgs>(this.CalculateMapper);
+                recordFlightInfoClass.RecordedFlightInfo += new EventHandler<RecordedFlightInfoEventArgs>(this.CalculateMapper);
                 this.controlSimPhysics(false);
 
                 // The name is cut at the first dot, for example "flight.v2.kml" becomes "flight".
-                registryTests.FileName = fileName.Split('.')[0];
-                registryTests.FilePath = path;
+                recordFlightInfoClass.FileName = fileName.Split('.')[0];
+                recordFlightInfoClass.FilePath = path;
 
-                // The KML data fills registryTests before it is saved up to endFrame.
-                this.ImportDataToKML(path, fileName, registryTests);
-                registryTests.SaveFlightFromExtSource(endFrame, false);
+                // The KML data fills recordFlightInfoClass before it is saved up to endFrame.
+                this.ImportDataToKML(path, fileName, recordFlightInfoClass);
+                recordFlightInfoClass.SaveFlightFromExtSource(endFrame, false);
 
                 // The saved record is reloaded, then saved again at frameOfInterest. The order
                 // matters because Load may replace FrameValue.
-                registryTests.Load();
-                registryTests.FrameValue = frameOfInterest;
-                registryTests.SaveFlightFromExtSource(frameOfInterest, false);
+                recordFlightInfoClass.Load();
+                recordFlightInfoClass.FrameValue = frameOfInterest;
+                recordFlightInfoClass.SaveFlightFromExtSource(frameOfInterest, false);
             }
 
             /// <summary>
@@ -535,14 +535,14 @@ namespace SimEnvConnEngine
             private void UpdateMapper(object sender, ElapsedEventArgs e)
             {
                 // This is a one-shot tick. It requests again, reports the list collected so far to
-                // authenticationTests, clears it, and then stops and unsubscribes itself.
+                // receiveAIObjectsListHandlers, clears it, and then stops and unsubscribes itself.
                 simConnect.RequestDataOnSimObjectType(RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoAI,
                     RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructAI,
                     AIObjectsRange, SIMCONNECT_SIMOBJECT_TYPE.AIRCRAFT);
 
-                if (this.authenticationTests != null)
+                if (this.receiveAIObjectsListHandlers != null)
                 {
-                    this.authenticationTests(this, ReceivedAIObjectsList);
+                    this.receiveAIObjectsListHandlers(this, ReceivedAIObjectsList);
                 }
 
                 // The list is cleared after reporting, so replies to the request above start a new
@@ -597,23 +597,23 @@ namespace SimEnvConnEngine
 
                 string fltPath = String.Empty;
                 string fxmlPath = String.Empty;
-                registryTests = new RecordFlightInfo();
-                registryTests.FileName = fileName;
-                registryTests.FilePath = path;
+                recordFlightInfoClass = new RecordFlightInfo();
+                recordFlightInfoClass.FileName = fileName;
+                recordFlightInfoClass.FilePath = path;
 
                 // With an empty FilePath, both paths stay empty. File.Exists then returns false
                 // and no flight file is loaded.
-                if (registryTests.FilePath.Length != 0)
+                if (recordFlightInfoClass.FilePath.Length != 0)
                 {
 
                     // For example, path "C:\F" and name "x" give "C:\F\x.FLT".
-                    fltPath = registryTests.FilePath + "\\" + registryTests.FileName + ".FLT";
+                    fltPath = recordFlightInfoClass.FilePath + "\\" + recordFlightInfoClass.FileName + ".FLT";
                 }
 
-                if (registryTests.FilePath.Length != 0)
+                if (recordFlightInfoClass.FilePath.Length != 0)
                 {
 
-                    fxmlPath = registryTests.FilePath + "\\" + registryTests.FileName + ".FXML";
+                    fxmlPath = recordFlightInfoClass.FilePath + "\\" + recordFlightInfoClass.FileName + ".FXML";
                 }
 
                 // ManageMapper runs only when playing the user aircraft and not the main AI.
@@ -629,21 +629,21 @@ namespace SimEnvConnEngine
                     this.simConnect.AIReleaseControl(this.ID, RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct);
                 }
 
-                registryTests.Load();
+                recordFlightInfoClass.Load();
 
                 // Both out values come from the loaded record and replace the defaults set above.
-                frameValue = registryTests.FrameValue;
-                sampleRate = (SimEnvConnEngine.SYSTEMEVENTS)Enum.Parse(typeof(SimEnvConnEngine.SYSTEMEVENTS), registryTests.SampleRate.ToString());
+                frameValue = recordFlightInfoClass.FrameValue;
+                sampleRate = (SimEnvConnEngine.SYSTEMEVENTS)Enum.Parse(typeof(SimEnvConnEngine.SYSTEMEVENTS), recordFlightInfoClass.SampleRate.ToString());
 
                 // These values match the resets in AddMapper and
                 // DisableRecordFlightInfoInstantReplay.
-                writerTests = 1;
+                speedPlay = 1;
                 m_ProcessorTests = false;
                 serverTests = false;
                 specificationTests = 4;
 
-                CLVList = registryTests.flightinfoHash.CLVList;
-                IsCLVEnabled = registryTests.flightinfoHash.IsCLVEnabled;
+                CLVList = recordFlightInfoClass.flightinfoHash.CLVList;
+                IsCLVEnabled = recordFlightInfoClass.flightinfoHash.IsCLVEnabled;
 
 
                 // The CLV definition is registered only when the saved flight recorded CLV data.
@@ -654,9 +654,9 @@ namespace SimEnvConnEngine
                   
                 if (PlayAI == true)
                 {
-                    // In AI playback, the record is kept in codeTests instead of loading the
+                    // In AI playback, the record is kept in recordFlightInfoClassesForAI instead of loading the
                     // flight files.
-                    codeTests.Add(registryTests);
+                    recordFlightInfoClassesForAI.Add(recordFlightInfoClass);
                 }
                 else if (!skipFlightLoad)
                 {
@@ -687,7 +687,7 @@ namespace SimEnvConnEngine
                 }
 
                 // The loaded end frame is passed on to IFR.
-                this.IFR(registryTests.FrameValue);
+                this.IFR(recordFlightInfoClass.FrameValue);
 
                 if (IsPathMarkerEnabled == true)
                 {

@@ -38,10 +38,10 @@ namespace SimEnvConnEngine
                     // receiver can tell an on update from an off update by this field alone.
                     ActualFBCBridge.FBCAck = 1002;
                     //FBC Angle DEG
-                    ActualFBCBridge.FBCAngle = serviceSchema;
+                    ActualFBCBridge.FBCAngle = replayFlyByAngle;
                     //FBC Distance
-                    ActualFBCBridge.FBCDistance = m_EventSchema;
-                    ActualFBCBridge.FBCMaxDist = m_HelperSchema;
+                    ActualFBCBridge.FBCDistance = replayFlyByDistance;
+                    ActualFBCBridge.FBCMaxDist = replayFlyByMaxDistance;
                     // FBC Zoom
                     ActualFBCBridge.FBCZoom = FlyByFOV;
                     // Zero means no AI target, and that zero is passed on unchanged. Both arms
@@ -67,10 +67,10 @@ namespace SimEnvConnEngine
                     ActualFBCBridge.FBCOn = 0;
                     ActualFBCBridge.FBCAck = 1002;
                     //FBC Angle DEG
-                    ActualFBCBridge.FBCAngle = serviceSchema;
+                    ActualFBCBridge.FBCAngle = replayFlyByAngle;
                     //FBC Distance
-                    ActualFBCBridge.FBCDistance = m_EventSchema;
-                    ActualFBCBridge.FBCMaxDist = m_HelperSchema;
+                    ActualFBCBridge.FBCDistance = replayFlyByDistance;
+                    ActualFBCBridge.FBCMaxDist = replayFlyByMaxDistance;
                     // FBC Zoom
                     ActualFBCBridge.FBCZoom = FlyByFOV;
                     ActualFBCBridge.FBCFixedOn = 1;
@@ -99,10 +99,10 @@ namespace SimEnvConnEngine
                     // Every field is reset and sent, so a later switch back on starts from no
                     // target and no fixed mode.
                     ActualFBCBridge.FBCOn = 0;
-                    ActualFBCBridge.FBCAngle = serviceSchema;
+                    ActualFBCBridge.FBCAngle = replayFlyByAngle;
                     //FBC Distance
-                    ActualFBCBridge.FBCDistance = m_EventSchema;
-                    ActualFBCBridge.FBCMaxDist = m_HelperSchema;
+                    ActualFBCBridge.FBCDistance = replayFlyByDistance;
+                    ActualFBCBridge.FBCMaxDist = replayFlyByMaxDistance;
                     //FBC Zoom
                     ActualFBCBridge.FBCZoom = FlyByFOV;
                     ActualFBCBridge.FBCId = 0;
@@ -174,14 +174,14 @@ namespace SimEnvConnEngine
                 }
 
                 // Recording Mode Part
-                if (registryTests == null || this.procTests || !registryTests.SampleRate.Equals(Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.FRAME)))
+                if (recordFlightInfoClass == null || this.procTests || !recordFlightInfoClass.SampleRate.Equals(Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.FRAME)))
                 {
                     return;
                 }
 
                 // Without AI playback, recording, playback or instant replay there is nothing to
                 // do this frame.
-                if (!PlayAI && !registryTests.IsInRecording && !registryTests.IsPlaying && instantReplayRecordFlightInfoClass == null )
+                if (!PlayAI && !recordFlightInfoClass.IsInRecording && !recordFlightInfoClass.IsPlaying && instantReplayRecordFlightInfoClass == null )
                 {
                     return;
                 }
@@ -201,30 +201,30 @@ namespace SimEnvConnEngine
                 // A frame is stepped on every call in auto mode, on the first call (_RuleTests is
                 // 0), or once the interval has passed. For example, a FrameValue of 25 gives a
                 // step every 1000/25 = 40 ms. Any other call goes to the smoothing branch.
-                if (this.IsFrameAutoMode || this._RuleTests == 0.0 || totalM > this._RuleTests + (1000.0 / (!this.IsFrameAutoMode ? this.registryTests.FrameValue : this._PrototypeTests)))
+                if (this.IsFrameAutoMode || this._RuleTests == 0.0 || totalM > this._RuleTests + (1000.0 / (!this.IsFrameAutoMode ? this.recordFlightInfoClass.FrameValue : this._PrototypeTests)))
                 {
                     FSConnEngine fsconnEngine = this;
                     DateTime nn2 = DateTime.Now;
                     // The step time is taken after the decision, so the next interval is measured
                     // from now.
                     fsconnEngine._RuleTests = new TimeSpan(nn2.Ticks).TotalMilliseconds;
-                    if (!registryTests.IsInRecording || registryTests.IsPlaying)
+                    if (!recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
                     {
 
                         // AI aircraft are created only once, from each recording's first point.
                         // Only the first 11 recordings (indices 0–10) get an aircraft, each with
                         // its own request id so its creation reply can be matched. Any further
                         // recordings are read but not spawned.
-                        if (PlayAI && !bAIIsCreated && codeTests != null)
+                        if (PlayAI && !bAIIsCreated && recordFlightInfoClassesForAI != null)
                         {
                             //first point 
                             int i = 0;
                             SIMCONNECT_DATA_INITPOSITION p = new SIMCONNECT_DATA_INITPOSITION { };
 
-                            for (i = 0; i < codeTests.Count; i++)
+                            for (i = 0; i < recordFlightInfoClassesForAI.Count; i++)
                             {
                                 int ind = 0;
-                                DictionaryEntry item = codeTests[i].GetItemToPlay(out ind, 0, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> itemEvents, 60.0);
+                                DictionaryEntry item = recordFlightInfoClassesForAI[i].GetItemToPlay(out ind, 0, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> itemEvents, 60.0);
                                 RecordFlightInfo.RecordFlightInfoStruct data = (RecordFlightInfo.RecordFlightInfoStruct)item.Value;
                                 p.Altitude = data.altitude;
                                 p.Latitude = data.latitude;
@@ -253,94 +253,94 @@ namespace SimEnvConnEngine
                                 {
                                     if (i == 0 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                     }
                                     if (i == 1 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                     }
                                     if (i == 2 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                     }
                                     if (i == 3 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                     }
                                     if (i == 4 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                     }
                                     if (i == 5 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                     }
                                     if (i == 6 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                     }
                                     if (i == 7 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                     }
                                     if (i == 8 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                     }
                                     if (i == 9 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                     }
                                     if (i == 10 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[i].AITitle != String.Empty) ? codeTests[i].AITitle : data.title, (codeTests[i].AILivery != String.Empty) ? codeTests[i].AILivery : "", codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[i].AITitle != String.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data.title, (recordFlightInfoClassesForAI[i].AILivery != String.Empty) ? recordFlightInfoClassesForAI[i].AILivery : "", recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                     }
                                 }
                                 else
                                 {
                                     if (i == 0 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                     }
                                     if (i == 1 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                     }
                                     if (i == 2 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                     }
                                     if (i == 3 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                     }
                                     if (i == 4 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                     }
                                     if (i == 5 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                     }
                                     if (i == 6 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                     }
                                     if (i == 7 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                     }
                                     if (i == 8 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                     }
                                     if (i == 9 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                     }
                                     if (i == 10 && data.title.Length != 0)
                                     {
-                                        simConnect.AICreateNonATCAircraft(data.title, codeTests[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
+                                        simConnect.AICreateNonATCAircraft(data.title, recordFlightInfoClassesForAI[i].TailNumber, p, DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                     }
                                 }
                             }
@@ -350,7 +350,7 @@ namespace SimEnvConnEngine
                         }
                         else if (IsMainAI && !bMainAIIsCreated)
                         {
-                            CreateAIAirplane(registryTests);
+                            CreateAIAirplane(recordFlightInfoClass);
                             bMainAIIsCreated = true;
                         }
 
@@ -366,14 +366,14 @@ namespace SimEnvConnEngine
                         {
                             if (instantReplayRecordFlightInfoClass == null)
                             {
-                                if (codeTests == null)
+                                if (recordFlightInfoClassesForAI == null)
                                 {
                                     return;
                                 }
                                 // AI playback only advances while at least one recording is still
                                 // playing.
                                 bool anyPlaying = false;
-                                foreach (RecordFlightInfo rubi in codeTests)
+                                foreach (RecordFlightInfo rubi in recordFlightInfoClassesForAI)
                                 {
                                     if (rubi.IsPlaying)
                                     {
@@ -383,17 +383,17 @@ namespace SimEnvConnEngine
                                 }
                                 if (anyPlaying)
                                 {
-                                    QueryMapper(0, registryTests.FrameValue);
+                                    QueryMapper(0, recordFlightInfoClass.FrameValue);
                                 }
                             }
                             else
                             {
-                                CallMapper(0, registryTests.FrameValue);
+                                CallMapper(0, recordFlightInfoClass.FrameValue);
                             }
                         }
                         else
                         {
-                            QueryMapper(0, registryTests.FrameValue);
+                            QueryMapper(0, recordFlightInfoClass.FrameValue);
                         }
                         
                     }
@@ -436,7 +436,7 @@ namespace SimEnvConnEngine
                     // matches.
                     while (!isFind)
                     {
-                        NewMapper(ref iid, registryTests, ref item, out events);
+                        NewMapper(ref iid, recordFlightInfoClass, ref item, out events);
 
                         //check if a frame data was found
                         if (((RecordFlightInfoStruct)item.Value).latitude != first.latitude || ((RecordFlightInfoStruct)item.Value).longitude != first.longitude || ((RecordFlightInfoStruct)item.Value).altitude != first.altitude || ((RecordFlightInfoStruct)item.Value).pitch != first.pitch ||
@@ -466,7 +466,7 @@ namespace SimEnvConnEngine
                     // averages from it. Each step halves the remaining gap.
                     templateTests.Value = data;
 
-                    readerTests?.Invoke(this, new SimEnvInfoPlayFrameEventArgs(this.singletonTests, (DateTime)templateTests.Key));
+                    infoPlayFrameHandlers?.Invoke(this, new SimEnvInfoPlayFrameEventArgs(this.singletonTests, (DateTime)templateTests.Key));
 
                 }
 

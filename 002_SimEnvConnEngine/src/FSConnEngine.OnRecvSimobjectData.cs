@@ -25,9 +25,9 @@ public partial class FSConnEngine : SimEnvConnEngine
         protected override void simConnect_OnRecvSimobjectData(SimConnect sender, SIMCONNECT_RECV_SIMOBJECT_DATA data)
         {
             // Called when something happens to the Sim
-            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStruct && registryTests != null)
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStruct && recordFlightInfoClass != null)
             {
-                if (registryTests.IsInRecording == true)
+                if (recordFlightInfoClass.IsInRecording == true)
                 {
                     // Frame throttle. A frame passes when auto mode is on or the rate is 0.
                     // Otherwise it passes once the elapsed milliseconds reach 1000 / rate minus
@@ -48,7 +48,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                         // Camera fields are copied only in context "1" or "2". In any other
                         // context they are forced to 0, so a stored frame never carries camera
                         // values left over from the sim reply.
-                        if (((_ContextTests) == "1" || (_ContextTests) == "2"))
+                        if (((recordMode) == "1" || (recordMode) == "2"))
                         {
                             tempStruct.EyeBckw = recordflightinfoStructureCamera.EyeBckw;
                             tempStruct.EyeFwd = recordflightinfoStructureCamera.EyeFwd;
@@ -207,7 +207,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                         // With neither altitude mode enabled, every accepted frame is recorded.
                         if (m_DescriptorTests == false && attrTests == false)
                         {
-                            registryTests.RecordData(tempStruct);
+                            recordFlightInfoClass.RecordData(tempStruct);
                         }
                         if (m_DescriptorTests == true)
                         {
@@ -230,7 +230,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                                         m_CreatorTests = true;
                                         if (procTests == true)
                                             return;
-                                        registryTests.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
+                                        recordFlightInfoClass.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
 
                                     }
                                     else
@@ -242,7 +242,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                                     m_CreatorTests = true;
                                     if (procTests == true)
                                         return;
-                                    registryTests.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
+                                    recordFlightInfoClass.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
                                 }
                                 else
                                     _ConsumerTests = true;
@@ -250,7 +250,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                             }
                             else
                             {
-                                registryTests.RecordData(tempStruct);
+                                recordFlightInfoClass.RecordData(tempStruct);
                             }
                         }
                         if (attrTests == true)
@@ -270,7 +270,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                                         m_ValTests = true;
                                         if (procTests == true)
                                             return;
-                                        registryTests.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
+                                        recordFlightInfoClass.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
                                     }
                                     else
                                         m_ProxyTests = true;
@@ -280,7 +280,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                                     m_ValTests = true;
                                     if (procTests == true)
                                         return;
-                                    registryTests.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
+                                    recordFlightInfoClass.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
                                 }
                                 else
                                     _AttributeTests = true;
@@ -288,7 +288,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                             }
                             else
                             {
-                                registryTests.RecordData(tempStruct);
+                                recordFlightInfoClass.RecordData(tempStruct);
                             }
 
                         }
@@ -327,12 +327,12 @@ public partial class FSConnEngine : SimEnvConnEngine
             }
             if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructFakeRealP)
             {
-                if (registryTests != null || ((registryTests == null) && (codeTests != null)))
+                if (recordFlightInfoClass != null || ((recordFlightInfoClass == null) && (recordFlightInfoClassesForAI != null)))
                 {
                     // In AI playback, each reply either stops the request or advances the mapper.
-                    if (PlayAI == true && codeTests != null && registryTests != null)
+                    if (PlayAI == true && recordFlightInfoClassesForAI != null && recordFlightInfoClass != null)
                     {
-                        if (registryTests.IsPlaying == false)
+                        if (recordFlightInfoClass.IsPlaying == false)
                         {
                             // PERIOD.NEVER cancels this periodic request once playback has
                             // stopped, so no further FakeRealP replies arrive.
@@ -344,7 +344,7 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                         {
                             // While playing, the mapper is queried at the recorder's current
                             // frame.
-                            QueryMapper(0, registryTests.FrameValue);
+                            QueryMapper(0, recordFlightInfoClass.FrameValue);
                         }
                     }
                 }
@@ -460,7 +460,7 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                 tempStruct.hiddenFPS = systemTests;
                 testsSchema += systemTests;
                 // Same camera rule as in recording: copied in context "1" or "2", zero otherwise.
-                if ((_ContextTests) == "1" || (_ContextTests) == "2")
+                if ((recordMode) == "1" || (recordMode) == "2")
                 {
                     tempStruct.EyeBckw = recordflightinfoStructureCamera.EyeBckw;
                     tempStruct.EyeFwd = recordflightinfoStructureCamera.EyeFwd;
@@ -634,7 +634,7 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                 // live title, position and heading.
                 if (FBCMode == true)
                 {
-                    FBCPreparationEx(tempCamera.title, m_EventSchema, tempCamera.altitude, serviceSchema, tempCamera.latitude, tempCamera.longitude, tempCamera.heading, m_HelperSchema, tempCamera);
+                    FBCPreparationEx(tempCamera.title, replayFlyByDistance, tempCamera.altitude, replayFlyByAngle, tempCamera.latitude, tempCamera.longitude, tempCamera.heading, replayFlyByMaxDistance, tempCamera);
                 }
             }
             if (data.dwData[0] is RecordFlightInfo.RecordFlightInternalSDK)
@@ -644,47 +644,47 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                 // not updated here, so a field that stays different raises its event on every
                 // reply.
                 if (dataReceived.backw != m_ServerSchema.backw)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("backw", dataReceived.backw));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("backw", dataReceived.backw));
                 if (dataReceived.cameraCycle != m_ServerSchema.cameraCycle)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("cameraCycle", dataReceived.cameraCycle));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("cameraCycle", dataReceived.cameraCycle));
                 if (dataReceived.forw != m_ServerSchema.forw)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("forw", dataReceived.forw));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("forw", dataReceived.forw));
                 if (dataReceived.ghost != m_ServerSchema.ghost)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("ghost", dataReceived.ghost));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("ghost", dataReceived.ghost));
                 if (dataReceived.goEnd != m_ServerSchema.goEnd)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("goEnd", dataReceived.goEnd));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("goEnd", dataReceived.goEnd));
                 if (dataReceived.goStart != m_ServerSchema.goStart)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("goStart", dataReceived.goStart));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("goStart", dataReceived.goStart));
                 if (dataReceived.loadR != m_ServerSchema.loadR)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("loadR", dataReceived.loadR));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("loadR", dataReceived.loadR));
                 if (dataReceived.pause != m_ServerSchema.pause)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("pause", dataReceived.pause));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("pause", dataReceived.pause));
                 if (dataReceived.play != m_ServerSchema.play)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("play", dataReceived.play));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("play", dataReceived.play));
                 if (dataReceived.relive != m_ServerSchema.relive)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("relive", dataReceived.relive));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("relive", dataReceived.relive));
                 if (dataReceived.startrecord != m_ServerSchema.startrecord)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("startrecord", dataReceived.startrecord));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("startrecord", dataReceived.startrecord));
                 if (dataReceived.stop != m_ServerSchema.stop)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("stop", dataReceived.stop));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("stop", dataReceived.stop));
                 if (dataReceived.stoprecord != m_ServerSchema.stoprecord)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("stoprecord", dataReceived.stoprecord));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("stoprecord", dataReceived.stoprecord));
                 if (dataReceived.takeControl != m_ServerSchema.takeControl)
-                    if (_ProcessTests != null)
-                        _ProcessTests(this, new SimEnvSDK("takeControl", dataReceived.takeControl));
+                    if (sdkValueChangedHandlers != null)
+                        sdkValueChangedHandlers(this, new SimEnvSDK("takeControl", dataReceived.takeControl));
 
             }
             // Generic notification with the raw payload. Branches that returned earlier never

@@ -17,15 +17,15 @@ namespace SimEnvConnEngine
     {
       base.OnOneHertz(v);
 
-      // Nothing happens without a registryTests object, or while procTests is set.
-      if (registryTests == null || procTests)
+      // Nothing happens without a recordFlightInfoClass object, or while procTests is set.
+      if (recordFlightInfoClass == null || procTests)
         return;
-      if (!registryTests.SampleRate.Equals(Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.SIXHERTZ)))
+      if (!recordFlightInfoClass.SampleRate.Equals(Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.SIXHERTZ)))
             {
                 return;
             }
 
-      if (registryTests.IsInRecording || registryTests.IsPlaying)
+      if (recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
       {
 
         // While recording or playing, an existing AI aircraft gets SLEW_SET with 0 each tick;
@@ -36,21 +36,21 @@ namespace SimEnvConnEngine
         }
 
 
-        if (!registryTests.IsInRecording)
+        if (!recordFlightInfoClass.IsInRecording)
         {
-          if (!registryTests.IsPlaying)
+          if (!recordFlightInfoClass.IsPlaying)
             return;
 
           // AI aircraft are created once per playback: bAIIsCreated stays true afterwards, so
           // later ticks only update their position.
-          if (this.PlayAI && !this.bAIIsCreated && this.codeTests != null)
+          if (this.PlayAI && !this.bAIIsCreated && this.recordFlightInfoClassesForAI != null)
           {
-            // num follows the position in codeTests and picks the matching CreateSnapTag request,
+            // num follows the position in recordFlightInfoClassesForAI and picks the matching CreateSnapTag request,
             // so each creation reply can be matched to its track.
             int num = 0;
             SIMCONNECT_DATA_INITPOSITION data;
             data = default(SIMCONNECT_DATA_INITPOSITION);
-            foreach (RecordFlightInfo test in this.codeTests)
+            foreach (RecordFlightInfo test in this.recordFlightInfoClassesForAI)
             {
               int frame = 0;
               List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame;
@@ -82,54 +82,54 @@ namespace SimEnvConnEngine
                 // Only indices 0 to 10 create an aircraft, so at most eleven AI aircraft exist and
                 // any further tracks are ignored.
                 if (num == 0 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag));
                 if (num == 1 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1));
                 if (num == 2 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2));
                 if (num == 3 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3));
                 if (num == 4 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4));
                 if (num == 5 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5));
                 if (num == 6 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6));
                 if (num == 7 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7));
                 if (num == 8 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8));
                 if (num == 9 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9));
                 if (num == 10 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft(result.title, this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10));
+                  this.simConnect.AICreateNonATCAircraft(result.title, this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10));
               }
               else
               {
                 // A non-empty AITitle on the track overrides the recorded title, and a non-empty
                 // AILivery is passed as the livery.
                 if (num == 0 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag));
                 if (num == 1 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1));
                 if (num == 2 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2));
                 if (num == 3 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3));
                 if (num == 4 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4));
                 if (num == 5 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5));
                 if (num == 6 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6));
                 if (num == 7 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7));
                 if (num == 8 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8));
                 if (num == 9 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9));
                 if (num == 10 && result.title.Length != 0)
-                  this.simConnect.AICreateNonATCAircraft_EX1((this.codeTests[num].AITitle != string.Empty ? this.codeTests[num].AITitle : result.title), (this.codeTests[num].AILivery != string.Empty ? this.codeTests[num].AILivery : ""), this.codeTests[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10));
+                  this.simConnect.AICreateNonATCAircraft_EX1((this.recordFlightInfoClassesForAI[num].AITitle != string.Empty ? this.recordFlightInfoClassesForAI[num].AITitle : result.title), (this.recordFlightInfoClassesForAI[num].AILivery != string.Empty ? this.recordFlightInfoClassesForAI[num].AILivery : ""), this.recordFlightInfoClassesForAI[num].TailNumber, data, (RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10));
               }
 
               num++;
@@ -139,7 +139,7 @@ namespace SimEnvConnEngine
 
           // Playback advances one step per call; the argument passed as the frame value is not
           // read by QueryMapper, which keeps its own position in singletonTests.
-          this.QueryMapper(0, registryTests.FrameValue);
+          this.QueryMapper(0, recordFlightInfoClass.FrameValue);
         }
         else
         {
@@ -165,20 +165,20 @@ namespace SimEnvConnEngine
             if (!PlayAI)
             {
                 DictionaryEntry kvp = default;
-                TestMapper(ref frame, registryTests, ref kvp, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                TestMapper(ref frame, recordFlightInfoClass, ref kvp, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                 if (kvp.Key == null)
                 {
-                    if (readerTests != null && writerTests == 1)
+                    if (infoPlayFrameHandlers != null && speedPlay == 1)
                     {
                         AwakeMapper(true);
                       
                         if (!IsLoopPlayEnabled)
                         {
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
                         }
                         else
                         {
-                            registryTests.Play(0);
+                            recordFlightInfoClass.Play(0);
                         }
                     }
                 }
@@ -204,20 +204,20 @@ namespace SimEnvConnEngine
                             if (r.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
                             {
 
-                                // Enum.Parse throws when m_PublisherTests is not a valid text type
+                                // Enum.Parse throws when dynamicTextType is not a valid text type
                                 // name.
-                                SIMCONNECT_TEXT_TYPE txt = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.m_PublisherTests);
+                                SIMCONNECT_TEXT_TYPE txt = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.dynamicTextType);
                                 if (r.Value.Value.Length > 0)
-                                    this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.m_PublisherTests), (!txt.ToString().Contains("SCROLL") ? this.m_CallbackTests : 0), null, r.Value.Value);
+                                    this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.dynamicTextType), (!txt.ToString().Contains("SCROLL") ? this.dynamicTextDuration : 0), null, r.Value.Value);
                             }
                         }
                         // The events of the played frame are stored so later ticks can compare
                         // against them.
                         definitionTests = optional_frame;
                     }
-                    if (readerTests != null)
+                    if (infoPlayFrameHandlers != null)
                     {
-                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(frame, (DateTime)kvp.Key));
+                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(frame, (DateTime)kvp.Key));
                     }
                 }
             }
@@ -225,7 +225,7 @@ namespace SimEnvConnEngine
             {
                 int i = 0;
                 DictionaryEntry kvp = default;
-                foreach (RecordFlightInfo t in codeTests)
+                foreach (RecordFlightInfo t in recordFlightInfoClassesForAI)
                 {
                     // Every track starts its lookup from -1 rather than from the previous track's
                     // result.
@@ -233,7 +233,7 @@ namespace SimEnvConnEngine
                     TestMapper(ref frame, t, ref kvp, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                     if (kvp.Key == null)
                     {
-                        if (readerTests != null && writerTests == 1)
+                        if (infoPlayFrameHandlers != null && speedPlay == 1)
                         {
                             AwakeMapper(true);
                             m_WrapperSchema = -1;
@@ -241,11 +241,11 @@ namespace SimEnvConnEngine
                             if (!IsLoopPlayEnabled)
                             {
 
-                                readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
+                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
                             }
                             else
                             {
-                                registryTests.Play(0);
+                                recordFlightInfoClass.Play(0);
                             }
                         }
                     }
@@ -276,17 +276,17 @@ namespace SimEnvConnEngine
                         if (i == 10)
                             this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID10, SIMCONNECT_DATA_SET_FLAG.DEFAULT, kvp.Value);
 
-                        if (readerTests != null)
+                        if (infoPlayFrameHandlers != null)
                         {
-                            readerTests.Invoke(this, new SimEnvInfoPlayFrameEventArgs(frame, (DateTime)kvp.Key));
+                            infoPlayFrameHandlers.Invoke(this, new SimEnvInfoPlayFrameEventArgs(frame, (DateTime)kvp.Key));
                         }
-                        if (readerTests != null)
+                        if (infoPlayFrameHandlers != null)
                         {
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(frame, (DateTime)kvp.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(frame, (DateTime)kvp.Key));
                         }
                     }
                     // i counts every track, including ones that returned no frame, so the index
-                    // stays tied to the track's position in codeTests.
+                    // stays tied to the track's position in recordFlightInfoClassesForAI.
                     i++;
                 }
             }
@@ -304,14 +304,14 @@ namespace SimEnvConnEngine
                     // singletonTests and templateTests are passed by reference so the frame
                     // position and current entry persist between calls; a null key on return marks
                     // the end of the recording.
-                    TestMapper(ref singletonTests, registryTests, ref templateTests, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                    TestMapper(ref singletonTests, recordFlightInfoClass, ref templateTests, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                     if (templateTests.Key == null)
                     {
-                        // End-of-playback work only runs when a listener exists and writerTests is
+                        // End-of-playback work only runs when a listener exists and speedPlay is
                         // 1; otherwise playback stops silently on the last frame.
-                        if (readerTests != null && writerTests == 1)
+                        if (infoPlayFrameHandlers != null && speedPlay == 1)
                         {
-                            if (readerTests != null && writerTests == 1)
+                            if (infoPlayFrameHandlers != null && speedPlay == 1)
                             {
                                 // Resetting these two fields before AwakeMapper restores the
                                 // starting state, so a looped replay begins from frame zero.
@@ -323,11 +323,11 @@ namespace SimEnvConnEngine
                                 // instead.
                                 if (!IsLoopPlayEnabled)
                                 {
-                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
+                                    infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
                                 }
                                 else
                                 {
-                                    registryTests.Play(0);
+                                    recordFlightInfoClass.Play(0);
                                 }
                             }
                         }
@@ -369,15 +369,15 @@ namespace SimEnvConnEngine
                             {
                                 if (r.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
                                 {
-                                    // Enum.Parse throws if m_PublisherTests does not name a
+                                    // Enum.Parse throws if dynamicTextType does not name a
                                     // SIMCONNECT_TEXT_TYPE member, which would stop the frame
                                     // before its data is sent to the simulator.
-                                    SIMCONNECT_TEXT_TYPE txt = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.m_PublisherTests);
+                                    SIMCONNECT_TEXT_TYPE txt = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.dynamicTextType);
                                     // Scrolling text types get a duration of zero and the others
-                                    // use m_CallbackTests, so changing m_PublisherTests also
+                                    // use dynamicTextDuration, so changing dynamicTextType also
                                     // changes which duration is applied.
                                     if (r.Value.Value.Length > 0)
-                                        this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.m_PublisherTests), (txt.ToString().Contains("SCROLL") ? 0 : this.m_CallbackTests), null, r.Value.Value);
+                                        this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), this.dynamicTextType), (txt.ToString().Contains("SCROLL") ? 0 : this.dynamicTextDuration), null, r.Value.Value);
                                 }
                             }
                             sk:
@@ -393,11 +393,11 @@ namespace SimEnvConnEngine
                         // The frame is sent after the messages, so on-screen text appears in the
                         // same tick as the matching position.
                         SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, templateTests.Value, false);
-                        if (readerTests != null)
+                        if (infoPlayFrameHandlers != null)
                         {
                             // Listeners receive the frame index and the recorded timestamp of the
                             // frame just applied.
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
                         }
                     }
                 }
@@ -405,13 +405,13 @@ namespace SimEnvConnEngine
                 {
                     // Index i selects the AI object: track 0 drives AIObjectID and track 10 drives
                     // AIObjectID10; tracks beyond the eleventh are read but not sent anywhere.
-                    for (int i = 0; i < codeTests.Count; i++)
+                    for (int i = 0; i < recordFlightInfoClassesForAI.Count; i++)
                     {
                         // The position is reset to -1 before each track, so every AI aircraft is
                         // looked up from the same starting value rather than from the previous
                         // track's frame.
                         singletonTests = -1;
-                        TestMapper(ref singletonTests, codeTests[i], ref templateTests, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                        TestMapper(ref singletonTests, recordFlightInfoClassesForAI[i], ref templateTests, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                         if (templateTests.Key != null)
                         {
                             // _PrototypeTests is overwritten per track, so after the loop it holds
@@ -435,25 +435,25 @@ namespace SimEnvConnEngine
                     // templateTests is overwritten on every pass of the loop above.
                     if (templateTests.Key == null)
                     {
-                        if (readerTests != null && writerTests == 1)
+                        if (infoPlayFrameHandlers != null && speedPlay == 1)
                         {
                             AwakeMapper(true);
                           
                             if (!IsLoopPlayEnabled)
                             {
-                                readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
+                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, DateTime.MinValue));
                             }
                             else
                             {
-                                registryTests.Play(0);
+                                recordFlightInfoClass.Play(0);
                             }
                         }
                     }
                     else
                     {
-                        if (readerTests != null)
+                        if (infoPlayFrameHandlers != null)
                         {
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
                         }
                     }
 

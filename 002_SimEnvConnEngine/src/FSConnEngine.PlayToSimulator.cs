@@ -20,7 +20,7 @@ namespace SimEnvConnEngine
                 if (PlayAI)
                 {
                     int count = 0;
-                    foreach (RecordFlightInfo item in codeTests)
+                    foreach (RecordFlightInfo item in recordFlightInfoClassesForAI)
                     {
                         // Reset to -1 before each recording so TestMapper fills in a fresh frame
                         // index for this aircraft rather than reusing the previous aircraft's
@@ -58,7 +58,7 @@ namespace SimEnvConnEngine
                                 ELEVATORPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).ELEVATORPOSITION * 2,
                                 ELEVTRIMPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).ELEVTRIMPOSITION
                             };
-                            // The position in codeTests chooses the AI object: 0 goes to
+                            // The position in recordFlightInfoClassesForAI chooses the AI object: 0 goes to
                             // AIObjectID and 10 goes to AIObjectID10. A recording at index 11 or
                             // later still raises the play event, but no data is sent for it.
                             if (count == 0)
@@ -98,26 +98,26 @@ namespace SimEnvConnEngine
                             // Listeners receive the frame index and its recorded timestamp once
                             // for every aircraft that played a frame, so one tick can raise up to
                             // eleven events.
-                            if (readerTests != null)
+                            if (infoPlayFrameHandlers != null)
                             {
-                                readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
                             }
                         }
                         else
                         {
                             // End-of-recording handling runs only when a listener is attached and
-                            // writerTests is 1. Otherwise a finished recording is silently skipped
+                            // speedPlay is 1. Otherwise a finished recording is silently skipped
                             // on every tick.
-                            if (readerTests != null && writerTests == 1)
+                            if (infoPlayFrameHandlers != null && speedPlay == 1)
                             {
                                 AwakeMapper(true);
                                 // Without looping, the end is signalled by a frame of 0 with
-                                // DateTime.MinValue. With looping, the recording in registryTests
+                                // DateTime.MinValue. With looping, the recording in recordFlightInfoClass
                                 // is restarted at position 0.
                                 if (!IsLoopPlayEnabled)
-                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
+                                    infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
                                 else
-                                    registryTests.Play(0);
+                                    recordFlightInfoClass.Play(0);
                             }
                         }
                         // Incremented for finished recordings as well, so each recording keeps the
@@ -157,18 +157,18 @@ namespace SimEnvConnEngine
                                     // kinds are passed over here.
                                     if (eventItem.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
                                     {
-                                        // m_PublisherTests must be the exact name of a
+                                        // dynamicTextType must be the exact name of a
                                         // SIMCONNECT_TEXT_TYPE member, or Enum.Parse throws inside
                                         // the lock.
-                                        SIMCONNECT_TEXT_TYPE simConnectTextType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
+                                        SIMCONNECT_TEXT_TYPE simConnectTextType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType);
                                         // Empty text is not sent, so a blank event does not clear
                                         // or replace the text already on screen.
                                         if (eventItem.Value.Value.Length > 0)
                                         {
                                             // Scrolling text types are sent with a duration of 0,
-                                            // and all other types use m_CallbackTests.
-                                            this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
-                                                 simConnectTextType.ToString().Contains("SCROLL") ? 0 : m_CallbackTests, null, eventItem.Value.Value);
+                                            // and all other types use dynamicTextDuration.
+                                            this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType),
+                                                 simConnectTextType.ToString().Contains("SCROLL") ? 0 : dynamicTextDuration, null, eventItem.Value.Value);
                                         }
                                     }
                                 }
@@ -180,16 +180,16 @@ namespace SimEnvConnEngine
                         // The user's aircraft gets the full recorded struct, not the position
                         // struct built for the AI path.
                         SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, item, true);
-                        if (readerTests != null)
+                        if (infoPlayFrameHandlers != null)
                         {
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
                         }
                     }
                     else
                     {
-                        if (readerTests != null && writerTests == 1)
+                        if (infoPlayFrameHandlers != null && speedPlay == 1)
                         {
-                            if (readerTests != null && writerTests == 1)
+                            if (infoPlayFrameHandlers != null && speedPlay == 1)
                             {
                                 // These two values are reset before playback starts over, so a
                                 // restart begins from a clean position.
@@ -197,9 +197,9 @@ namespace SimEnvConnEngine
                                 m_CodeSchema = 0;
                                 AwakeMapper(true);
                                 if (!IsLoopPlayEnabled)
-                                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
+                                    infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
                                 else
-                                    registryTests.Play(0);
+                                    recordFlightInfoClass.Play(0);
                             }
                         }
                     }
@@ -221,7 +221,7 @@ namespace SimEnvConnEngine
                 // This local hides the field of the same name, so positioning here leaves the
                 // frame remembered by CallMapper unchanged.
                 DictionaryEntry templateTests = new DictionaryEntry();
-                foreach (RecordFlightInfo item in codeTests)
+                foreach (RecordFlightInfo item in recordFlightInfoClassesForAI)
                 {
                     destination = -1;
                     TestMapper(ref destination, item, ref templateTests, out _);
@@ -293,18 +293,18 @@ namespace SimEnvConnEngine
                         {
                             simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID10, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
                         }
-                        if (readerTests != null)
+                        if (infoPlayFrameHandlers != null)
                         {
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)templateTests.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)templateTests.Key));
                         }
                     }
                     else
                     {
-                        // Unlike CallMapper, this path signals the end with no writerTests check
+                        // Unlike CallMapper, this path signals the end with no speedPlay check
                         // and never loops.
-                        if (readerTests != null)
+                        if (infoPlayFrameHandlers != null)
                         {
-                            readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
                         }
                     }
                     ++count;
@@ -313,9 +313,9 @@ namespace SimEnvConnEngine
             else
             {
                 DictionaryEntry templateTests = new DictionaryEntry();
-                // Positions the user's aircraft from registryTests, not from
+                // Positions the user's aircraft from recordFlightInfoClass, not from
                 // instantReplayRecordFlightInfoClass.
-                TestMapper(ref destination, registryTests, ref templateTests, out var attachedEvents);
+                TestMapper(ref destination, recordFlightInfoClass, ref templateTests, out var attachedEvents);
                 if (templateTests.Key != null)
                 {
                     // In frame-by-frame mode the simulator is unpaused for about 60 ms so it can
@@ -345,10 +345,10 @@ namespace SimEnvConnEngine
                             {
                                 if (eventItem.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
                                 {
-                                    SIMCONNECT_TEXT_TYPE simConnectTextType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
+                                    SIMCONNECT_TEXT_TYPE simConnectTextType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType);
                                     if (eventItem.Value.Value.Length > 0)
                                     {
-                                        this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests), simConnectTextType.ToString().Contains("SCROLL") ? 0 : m_CallbackTests,
+                                        this.simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType), simConnectTextType.ToString().Contains("SCROLL") ? 0 : dynamicTextDuration,
                                              null, eventItem.Value.Value);
                                     }
 
@@ -362,16 +362,16 @@ namespace SimEnvConnEngine
                     {
                         this.definitionTests = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
                     }
-                    if (readerTests != null)
+                    if (infoPlayFrameHandlers != null)
                     {
-                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)templateTests.Key));
+                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)templateTests.Key));
                     }
                 }
                 else
                 {
-                    if (readerTests != null)
+                    if (infoPlayFrameHandlers != null)
                     {
-                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
+                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
                     }
                 }
             }
@@ -380,9 +380,9 @@ namespace SimEnvConnEngine
         /// <summary>
         /// The recording that is restarted at position 0 when looping is on.
         /// </summary>
-        private RecordFlightInfo registryTests;
+        private RecordFlightInfo recordFlightInfoClass;
         public RecordFlightInfo instantReplayRecordFlightInfoClass;
-        private List<RecordFlightInfo> codeTests;
+        private List<RecordFlightInfo> recordFlightInfoClassesForAI;
         /// <summary>
         /// The frame found most recently. Its Key is the DateTime of the frame, or null when none
         /// was found. Its Value is a RecordFlightInfoStruct.
@@ -392,7 +392,7 @@ namespace SimEnvConnEngine
         /// The play-frame event. A frame of 0 with DateTime.MinValue means playback reached the
         /// end.
         /// </summary>
-        private EventHandler<SimEnvInfoPlayFrameEventArgs> readerTests;
+        private EventHandler<SimEnvInfoPlayFrameEventArgs> infoPlayFrameHandlers;
       
         /// <summary>
         /// The attached events shown most recently. Its first timestamp is what decides whether a
@@ -404,11 +404,11 @@ namespace SimEnvConnEngine
         /// Must name a SIMCONNECT_TEXT_TYPE member, because it is parsed with Enum.Parse each time
         /// text is shown.
         /// </summary>
-        private string m_PublisherTests;
+        private string dynamicTextType;
         /// <summary>
         /// The display duration for text types that do not scroll.
         /// </summary>
-        private float m_CallbackTests;
+        private float dynamicTextDuration;
         private double m_CodeSchema;
         public bool IsVideoRenderingFrameByFrameEnabled { get; set; }
     }

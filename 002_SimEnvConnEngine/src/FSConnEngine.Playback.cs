@@ -11,7 +11,7 @@ namespace SimEnvConnEngine
     {
         /// <summary>
         /// Loads a recording and prepares it for playback, either on the user's aircraft or as one
-        /// more AI aircraft in codeTests. The out values are always written, even on the early
+        /// more AI aircraft in recordFlightInfoClassesForAI. The out values are always written, even on the early
         /// return when not connected: eventsEnumerator falls back to FRAME and operation to -1, so
         /// callers can test operation for -1.
         /// </summary>
@@ -34,20 +34,20 @@ namespace SimEnvConnEngine
 
             string fltFile = string.Empty;
             string fxmlFile = string.Empty;
-            registryTests = new RecordFlightInfo();
-            registryTests.FileName = proc;
-            registryTests.FilePath = reg;
+            recordFlightInfoClass = new RecordFlightInfo();
+            recordFlightInfoClass.FileName = proc;
+            recordFlightInfoClass.FilePath = reg;
 
             // An empty tail number is stored as string.Empty and passed as is to the AI creation
             // calls later.
-            if (tailNumber.Length > 0) registryTests.TailNumber = tailNumber; else registryTests.TailNumber = string.Empty;
+            if (tailNumber.Length > 0) recordFlightInfoClass.TailNumber = tailNumber; else recordFlightInfoClass.TailNumber = string.Empty;
 
             // With an empty FilePath both paths stay empty, so the File.Exists checks below fail
             // and no flight file is loaded.
-            if (registryTests.FilePath.Length > 0) fltFile = registryTests.FilePath + "\\" + registryTests.FileName + ".FLT";
-            if (registryTests.FilePath.Length > 0) fxmlFile = registryTests.FilePath + "\\" + registryTests.FileName + ".FXML";
+            if (recordFlightInfoClass.FilePath.Length > 0) fltFile = recordFlightInfoClass.FilePath + "\\" + recordFlightInfoClass.FileName + ".FLT";
+            if (recordFlightInfoClass.FilePath.Length > 0) fxmlFile = recordFlightInfoClass.FilePath + "\\" + recordFlightInfoClass.FileName + ".FXML";
 
-            // The current flight situation is saved before registryTests.Load so that a later rewind
+            // The current flight situation is saved before recordFlightInfoClass.Load so that a later rewind
             // can go back to the state the user was in before playback.
             if (PlayAI == false)
                 ManageMapper();
@@ -55,34 +55,34 @@ namespace SimEnvConnEngine
             if (PlayAI == false)
                 simConnect.AIReleaseControl(ID, RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct);
 
-            registryTests.Load();
+            recordFlightInfoClass.Load();
 
             // Positions the recording at its current FrameValue right after loading, so the first
             // played frame matches the starting point.
-            IFR(registryTests.FrameValue);
+            IFR(recordFlightInfoClass.FrameValue);
 
             if (PlayAI)
             {
                 // When stop is set, the recorded frames are moved to the given altitude, latitude
                 // and longitude before this recording joins the AI list.
-                if (stop) registryTests.ChangePositionInRecordedFrames(altitudeValue, latitudeValue, longitudeValue);
+                if (stop) recordFlightInfoClass.ChangePositionInRecordedFrames(altitudeValue, latitudeValue, longitudeValue);
 
                 // Index 0 means no title and livery were chosen; the AI is then created with the
                 // recorded title and an empty livery.
                 if (indexTitleAndliveries == 0)
                 {
-                    registryTests.AITitle = string.Empty;
-                    registryTests.AILivery = string.Empty;
+                    recordFlightInfoClass.AITitle = string.Empty;
+                    recordFlightInfoClass.AILivery = string.Empty;
                 }
                 else
                 {
                     // The double index is truncated by the cast, so 2.7 selects entry 2.
-                    registryTests.AITitle = TitleAndLiveries[(int)indexTitleAndliveries].AircraftTitle;
-                    registryTests.AILivery = TitleAndLiveries[(int)indexTitleAndliveries].LiveryName;
+                    recordFlightInfoClass.AITitle = TitleAndLiveries[(int)indexTitleAndliveries].AircraftTitle;
+                    recordFlightInfoClass.AILivery = TitleAndLiveries[(int)indexTitleAndliveries].LiveryName;
                 }
                 // Each call adds one more recording; PlayRecordFlightInfoOneStep creates and
                 // drives at most eleven of them (indexes 0 to 10).
-                codeTests.Add(registryTests);
+                recordFlightInfoClassesForAI.Add(recordFlightInfoClass);
             }
             else
             {
@@ -94,12 +94,12 @@ namespace SimEnvConnEngine
                 if (File.Exists(fxmlFile) & restart)
                     simConnect.FlightLoad(fxmlFile);
             }
-            operation = registryTests.FrameValue;
+            operation = recordFlightInfoClass.FrameValue;
             // SampleRate must be the numeric value of a SYSTEMEVENTS member; any other value makes
             // Enum.Parse throw.
-            eventsEnumerator = (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), registryTests.SampleRate.ToString());
+            eventsEnumerator = (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), recordFlightInfoClass.SampleRate.ToString());
 
-            writerTests = 1;
+            speedPlay = 1;
             m_ProcessorTests = false;
 
             serverTests = false;
@@ -124,8 +124,8 @@ namespace SimEnvConnEngine
 
             m_SystemSchema = false;
 
-            CLVList = registryTests.flightinfoHash.CLVList;
-            IsCLVEnabled = registryTests.flightinfoHash.IsCLVEnabled;
+            CLVList = recordFlightInfoClass.flightinfoHash.CLVList;
+            IsCLVEnabled = recordFlightInfoClass.flightinfoHash.IsCLVEnabled;
             // Data definitions for CLV are registered only when the loaded recording has CLV
             // enabled.
             if (IsCLVEnabled)
@@ -143,9 +143,9 @@ namespace SimEnvConnEngine
         /// </summary>
         public void IFR(int first)
         {
-            if (registryTests != null)
+            if (recordFlightInfoClass != null)
             {
-                registryTests.IPs(first, true);
+                recordFlightInfoClass.IPs(first, true);
             }
         }
 
@@ -164,9 +164,9 @@ namespace SimEnvConnEngine
             }
             else
             {
-                if (registryTests != null)
+                if (recordFlightInfoClass != null)
                 {
-                    registryTests.IPs(startinstance, tokenstop);
+                    recordFlightInfoClass.IPs(startinstance, tokenstop);
                 }
             }
         }
@@ -174,21 +174,21 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Saves each AI recording's frame table before moving it to indexspec, so
         /// ResumePreInterpolatedAI can put the tables back. m_WrapperTests is cleared first, so
-        /// its indexes match codeTests one to one.
+        /// its indexes match recordFlightInfoClassesForAI one to one.
         /// </summary>
         public void IFRSlowMotion(int indexspec, bool rejecttoken)
         {
             int i = 0;
             m_WrapperTests.Clear();
 
-            foreach (RecordFlightInfo registration in codeTests)
+            foreach (RecordFlightInfo registration in recordFlightInfoClassesForAI)
             {
-                if (codeTests != null)
+                if (recordFlightInfoClassesForAI != null)
                 {
                     //Save AI data first
-                    m_WrapperTests.Add(codeTests[i].flightinfoHash.tableFlightInfo._hashTable.Clone() as Hashtable);
+                    m_WrapperTests.Add(recordFlightInfoClassesForAI[i].flightinfoHash.tableFlightInfo._hashTable.Clone() as Hashtable);
                     //Load at the given position
-                    codeTests[i].IPs(indexspec, rejecttoken);
+                    recordFlightInfoClassesForAI[i].IPs(indexspec, rejecttoken);
                 }
                 i += 1;
             }
@@ -202,9 +202,9 @@ namespace SimEnvConnEngine
         {
             if (!IsInstantReplayModeActive || !IsInstantReplayModeInUse)
             {
-                if (registryTests != null)
+                if (recordFlightInfoClass != null)
                 {
-                    registryTests.Load();
+                    recordFlightInfoClass.Load();
                 }
 
                 if (PlayAI)
@@ -218,9 +218,9 @@ namespace SimEnvConnEngine
         {
             if (!IsInstantReplayModeActive || !IsInstantReplayModeInUse)
             {
-                if (registryTests != null)
+                if (recordFlightInfoClass != null)
                 {
-                    registryTests.Load();
+                    recordFlightInfoClass.Load();
                 }
 
                 if (PlayAI)
@@ -228,27 +228,27 @@ namespace SimEnvConnEngine
                     ResumePreInterpolatedAI();
                 }
 
-                if (registryTests != null)
-                    IFR(registryTests.FrameValue);
+                if (recordFlightInfoClass != null)
+                    IFR(recordFlightInfoClass.FrameValue);
             }
         }
 
         /// <summary>
         /// Restores each AI recording from the tables saved by IFRSlowMotion. m_WrapperTests
-        /// must hold at least as many entries as codeTests, or the indexer throws.
+        /// must hold at least as many entries as recordFlightInfoClassesForAI, or the indexer throws.
         /// </summary>
         public void ResumePreInterpolatedAI()
         {
             int i = 0;
 
-            foreach (RecordFlightInfo registration in codeTests)
+            foreach (RecordFlightInfo registration in recordFlightInfoClassesForAI)
             {
-                if (codeTests != null)
+                if (recordFlightInfoClassesForAI != null)
                 {
                     //Restore AI recorded data
-                    codeTests[i].flightinfoHash.tableFlightInfo._hashTable = m_WrapperTests[i];
+                    recordFlightInfoClassesForAI[i].flightinfoHash.tableFlightInfo._hashTable = m_WrapperTests[i];
 
-                    codeTests[i].LoadForInstantReplay();
+                    recordFlightInfoClassesForAI[i].LoadForInstantReplay();
                 }
                 i += 1;
             }
@@ -256,21 +256,21 @@ namespace SimEnvConnEngine
 
         /// <summary>
         /// Releases the loaded recording. The recording is unloaded only when stopping succeeds,
-        /// but path markers are removed and registryTests is cleared in either case.
+        /// but path markers are removed and recordFlightInfoClass is cleared in either case.
         /// </summary>
         public void UnLoadRecordFlightInfo()
         {
             InterruptMapper();
-            if (isConnectedToSimEngine && registryTests != null)
+            if (isConnectedToSimEngine && recordFlightInfoClass != null)
             {
                 if (StopPlayRecordFlightInfo())
                 {
-                    registryTests.UnLoad();
+                    recordFlightInfoClass.UnLoad();
                 }
                 DisablePathMarkersAndDeleteObjects();
                 CompareMapper();
                 m_SimVar = false;
-                registryTests = null;
+                recordFlightInfoClass = null;
             }
         }
 
@@ -283,7 +283,7 @@ namespace SimEnvConnEngine
             if (!IsRecoverySystemActivated)
             {
                 //''Save Initial Flight Situation to File To be Utilised to Restore After Rewind
-                if (registryTests.FilePath.Length > 0) tmpFlt = registryTests.FilePath + "\\" + registryTests.FileName + "Initial" + ".FLT";
+                if (recordFlightInfoClass.FilePath.Length > 0) tmpFlt = recordFlightInfoClass.FilePath + "\\" + recordFlightInfoClass.FileName + "Initial" + ".FLT";
                 simConnect.FlightSave(tmpFlt, null, "quadaTro Replay Initial Flight Situation File." , 0);
             }
         }
@@ -302,11 +302,11 @@ namespace SimEnvConnEngine
             string fltFile = string.Empty;
             string fxmlFile = string.Empty;
 
-            if (registryTests != null)
+            if (recordFlightInfoClass != null)
             {
                 //Load the saved Initial Flight Situation before Rewind 
-                if (registryTests.FilePath.Length > 0) fltFile = registryTests.FilePath + "\\" + registryTests.FileName + "Initial" + ".FLT";
-                if (registryTests.FilePath.Length > 0) fxmlFile = registryTests.FilePath + "\\" + registryTests.FileName + "Initial" + ".FXML";
+                if (recordFlightInfoClass.FilePath.Length > 0) fltFile = recordFlightInfoClass.FilePath + "\\" + recordFlightInfoClass.FileName + "Initial" + ".FLT";
+                if (recordFlightInfoClass.FilePath.Length > 0) fxmlFile = recordFlightInfoClass.FilePath + "\\" + recordFlightInfoClass.FileName + "Initial" + ".FXML";
 
                 if (File.Exists(fltFile))
                     simConnect.FlightLoad(fltFile);
@@ -342,19 +342,19 @@ namespace SimEnvConnEngine
 
             if (PlayAI)
             {
-                foreach (RecordFlightInfo registration in codeTests)
+                foreach (RecordFlightInfo registration in recordFlightInfoClassesForAI)
                 {
                     if (registration != null)
                     {
-                        // In AI mode the main registryTests is also given the same rate and frame as
+                        // In AI mode the main recordFlightInfoClass is also given the same rate and frame as
                         // each AI, so both stay in step.
                         setSystemEvent(enumTmp, SIMCONNECT_STATE.ON);
 
                         registration.SampleRate = Convert.ToInt32(enumTmp);
                         registration.FrameValue = startcust;
 
-                        registryTests.SampleRate = Convert.ToInt32(enumTmp);
-                        registryTests.FrameValue = startcust;
+                        recordFlightInfoClass.SampleRate = Convert.ToInt32(enumTmp);
+                        recordFlightInfoClass.FrameValue = startcust;
 
                         controlSimPhysics(true);
                         registration.Play();
@@ -364,12 +364,12 @@ namespace SimEnvConnEngine
                 return;
             }
 
-            if (registryTests != null)
+            if (recordFlightInfoClass != null)
             {
                 setSystemEvent(enumTmp, SIMCONNECT_STATE.ON);
 
-                registryTests.SampleRate = Convert.ToInt32(enumTmp);
-                registryTests.FrameValue = startcust;
+                recordFlightInfoClass.SampleRate = Convert.ToInt32(enumTmp);
+                recordFlightInfoClass.FrameValue = startcust;
 
                 // Unpauses the sim that LoadRecordFlightInfoPlayAsAI paused.
                 SetOperation("PAUSE_OFF", "1", "double");
@@ -378,7 +378,7 @@ namespace SimEnvConnEngine
                 // Sim physics is left alone while the user has taken control of the aircraft.
                 if (IsTakeControlUserPlaneActive == false)
                     controlSimPhysics(true);
-                registryTests.Play(); 
+                recordFlightInfoClass.Play(); 
             }
         }
 
@@ -407,12 +407,12 @@ namespace SimEnvConnEngine
 
             if (!PlayAI)
             {
-                if (registryTests != null)
+                if (recordFlightInfoClass != null)
                 {
                     setSystemEvent(enumTmp, SIMCONNECT_STATE.ON);
 
-                    registryTests.SampleRate = Convert.ToInt32(enumTmp);
-                    registryTests.FrameValue = indexOf_dic;
+                    recordFlightInfoClass.SampleRate = Convert.ToInt32(enumTmp);
+                    recordFlightInfoClass.FrameValue = indexOf_dic;
 
                     SetOperation("PAUSE_OFF", "1", "double");
 
@@ -421,12 +421,12 @@ namespace SimEnvConnEngine
                     if (IsTakeControlUserPlaneActive == false)
                         controlSimPhysics(true);
 
-                    registryTests.Play(IDpred);
+                    recordFlightInfoClass.Play(IDpred);
                 }
                 return;
             }
             //For AI
-            foreach (RecordFlightInfo registration in codeTests)
+            foreach (RecordFlightInfo registration in recordFlightInfoClassesForAI)
             {
                 if (registration != null)
                 {
@@ -435,8 +435,8 @@ namespace SimEnvConnEngine
                     registration.SampleRate = Convert.ToInt32(enumTmp);
                     registration.FrameValue = indexOf_dic;
  
-                    registryTests.SampleRate = Convert.ToInt32(enumTmp);
-                    registryTests.FrameValue = indexOf_dic;
+                    recordFlightInfoClass.SampleRate = Convert.ToInt32(enumTmp);
+                    recordFlightInfoClass.FrameValue = indexOf_dic;
 
                     controlSimPhysics(true);
                     registration.Play(IDpred);
@@ -449,9 +449,9 @@ namespace SimEnvConnEngine
         /// </summary>
         private void ResetMapper(object sender, ElapsedEventArgs e)
         {
-            if (registryTests != null)
+            if (recordFlightInfoClass != null)
             {
-                if (registryTests.IsInRecording || registryTests.IsPlaying)
+                if (recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
                 {
                     LoginMapper();
                 }
@@ -472,7 +472,7 @@ namespace SimEnvConnEngine
             {
                 if (bAIIsCreated == false)
                 {
-                    if (codeTests != null)
+                    if (recordFlightInfoClassesForAI != null)
                     {
                         // compute data request initial position         
                         int index = 0;
@@ -486,7 +486,7 @@ namespace SimEnvConnEngine
                         posInit_message.OnGround = 0;
                         posInit_message.Airspeed = 0;
 
-                        foreach (RecordFlightInfo registration in codeTests)
+                        foreach (RecordFlightInfo registration in recordFlightInfoClassesForAI)
                         {
                             int indexOf_ = -1;
                             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> definition = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
@@ -524,68 +524,68 @@ namespace SimEnvConnEngine
                                 if (index == 0)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                 }
                                 if (index == 1)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                 }
                                 if (index == 2)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                 }
                                 if (index == 3)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                 }
                                 if (index == 4)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                 }
                                 if (index == 5)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                 }
                                 if (index == 6)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                 }
                                 if (index == 7)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                 }
                                 if (index == 8)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                 }
                                 if (index == 9)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                 }
                                 if (index == 10)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft_EX1((codeTests[index].AITitle != string.Empty) ? codeTests[index].AITitle : recordedFrame.title, (codeTests[index].AILivery != string.Empty) ? codeTests[index].AILivery : "",
-                                            codeTests[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
+                                        simConnect.AICreateNonATCAircraft_EX1((recordFlightInfoClassesForAI[index].AITitle != string.Empty) ? recordFlightInfoClassesForAI[index].AITitle : recordedFrame.title, (recordFlightInfoClassesForAI[index].AILivery != string.Empty) ? recordFlightInfoClassesForAI[index].AILivery : "",
+                                            recordFlightInfoClassesForAI[index].TailNumber, posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                 }
                             }
                             else
@@ -593,67 +593,67 @@ namespace SimEnvConnEngine
                                 if (index == 0)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                 }
                                 if (index == 1)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                 }
                                 if (index == 2)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                 }
                                 if (index == 3)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                 }
                                 if (index == 4)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                 }
                                 if (index == 5)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                 }
                                 if (index == 6)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                 }
                                 if (index == 7)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                 }
                                 if (index == 8)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                 }
                                 if (index == 9)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                 }
                                 if (index == 10)
                                 {
                                     if (recordedFrame.title.Length > 0)
-                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, codeTests[index].TailNumber,
+                                        simConnect.AICreateNonATCAircraft(recordedFrame.title, recordFlightInfoClassesForAI[index].TailNumber,
                                                     posInit_message, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                 }
                             }
@@ -665,7 +665,7 @@ namespace SimEnvConnEngine
                     }
                 }
                 int N = 0;
-                foreach (RecordFlightInfo registration in codeTests)
+                foreach (RecordFlightInfo registration in recordFlightInfoClassesForAI)
                 {
                     // The first null recording or missing frame stops the loop, so later AIs get
                     // no frame this step.
@@ -710,17 +710,17 @@ namespace SimEnvConnEngine
                         {
                             if (DEFINITION.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
                             {
-                                // m_PublisherTests must name a SIMCONNECT_TEXT_TYPE member, or Enum.Parse
+                                // dynamicTextType must name a SIMCONNECT_TEXT_TYPE member, or Enum.Parse
                                 // throws. Scrolling text is sent with 0 as the duration argument;
-                                // other types use m_CallbackTests.
-                                SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
+                                // other types use dynamicTextDuration.
+                                SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType);
                                 if (DEFINITION.Value.Value.Length > 0)
                                 {
                                     if (!messageType.ToString().Contains("SCROLL"))
-                                        simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
-                                            m_CallbackTests, null, DEFINITION.Value.Value);
+                                        simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType),
+                                            dynamicTextDuration, null, DEFINITION.Value.Value);
                                     else
-                                        simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
+                                        simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType),
                                             0, null, DEFINITION.Value.Value);
                                 }
                             }
@@ -730,14 +730,14 @@ namespace SimEnvConnEngine
                     // wins.
                     definitionTests = definition;
 
-                    if (readerTests != null)
-                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(indexOf_, (DateTime)myEntry.Key));
+                    if (infoPlayFrameHandlers != null)
+                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(indexOf_, (DateTime)myEntry.Key));
                     N += 1;
                 }
             }
             else
             {
-                if (registryTests == null)
+                if (recordFlightInfoClass == null)
                     return;
 
                 int indexOf;
@@ -748,12 +748,12 @@ namespace SimEnvConnEngine
                 DictionaryEntry myItem;
                 List<KeyValuePair<DateTime, KeyValuePair<string, string>>> definition;
                 if (IsVideoRenderingFrameByFrameEnabled == false)
-                    myItem = registryTests.GetItemToPlay(item, out indexOf, out definition);
+                    myItem = recordFlightInfoClass.GetItemToPlay(item, out indexOf, out definition);
                 else
-                    myItem = registryTests.GetItemToPlayInterpolated(item, out indexOf, out definition);
+                    myItem = recordFlightInfoClass.GetItemToPlayInterpolated(item, out indexOf, out definition);
                 // A frame with no exact match at item falls back to the interpolated frame.
                 if (myItem.Value == null)
-                    myItem = registryTests.GetItemToPlayInterpolated(item, out indexOf, out definition);
+                    myItem = recordFlightInfoClass.GetItemToPlayInterpolated(item, out indexOf, out definition);
 
                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, myItem.Value, true);
                 ConcatMapper(item);
@@ -765,22 +765,22 @@ namespace SimEnvConnEngine
                     {
                         if (DEFINITION.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
                         {
-                            SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests);
+                            SIMCONNECT_TEXT_TYPE messageType = (SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType);
                             if (DEFINITION.Value.Value.Length > 0)
                             {
                                 if (!messageType.ToString().Contains("SCROLL"))
-                                    simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
-                                       m_CallbackTests, null, DEFINITION.Value.Value);
+                                    simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType),
+                                       dynamicTextDuration, null, DEFINITION.Value.Value);
                                 else
-                                    simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), m_PublisherTests),
+                                    simConnect.Text((SIMCONNECT_TEXT_TYPE)Enum.Parse(typeof(SIMCONNECT_TEXT_TYPE), dynamicTextType),
                                        0, null, DEFINITION.Value.Value);
                             }
                         }
                     }
                 }
                 definitionTests = definition;
-                if (readerTests != null)
-                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));
+                if (infoPlayFrameHandlers != null)
+                    infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));
                 IsRecordFlightInfoPlayByOneEnabled = save;
                 controlSimPhysics(true);
             }
@@ -806,8 +806,8 @@ namespace SimEnvConnEngine
             {
                 InterruptMapper();
                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, myItem.Value, false);
-                if (readerTests != null)
-                    readerTests(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));
+                if (infoPlayFrameHandlers != null)
+                    infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));
                 controlSimPhysics(true);
             }
         }

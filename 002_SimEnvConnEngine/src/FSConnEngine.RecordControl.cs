@@ -15,25 +15,25 @@ namespace SimEnvConnEngine
         {
             if (!isConnectedToSimEngine) return;
 
-            // Resets these playback fields before any check on registryTests, so they are cleared
+            // Resets these playback fields before any check on recordFlightInfoClass, so they are cleared
             // even when no recorder exists.
             eventTests = -1;
             _HelperTests = -1;
             m_ServiceTests = 0;
             _ProductTests = false;
 
-            if (registryTests == null) return;
+            if (recordFlightInfoClass == null) return;
 
             // Only one player is toggled. With AI playback on, all AI tracks are toggled together,
             // and the instant replay and main recorder are left alone.
             if (PlayAI)
             {
-                foreach (var TP in codeTests) TP.PausePlay();
+                foreach (var TP in recordFlightInfoClassesForAI) TP.PausePlay();
             }
             else if (instantReplayRecordFlightInfoClass != null && instantReplayRecordFlightInfoClass.IsInstantReplayModeActive)
                 instantReplayRecordFlightInfoClass.PausePlay();
             else
-                registryTests.PausePlay();
+                recordFlightInfoClass.PausePlay();
 
             // The sim pause event is sent only when AI playback is off. The event sends "PAUSE_ON"
             // even when the call is resuming.
@@ -44,7 +44,7 @@ namespace SimEnvConnEngine
         {
             if (!isConnectedToSimEngine) return false;
 
-            if (registryTests != null)
+            if (recordFlightInfoClass != null)
             {
                 // Releases _InvocationTests and clears messageTests together, before the mapper is
                 // stopped.
@@ -59,19 +59,19 @@ namespace SimEnvConnEngine
 
                 // Switches off the event whose numeric value equals SampleRate. It fails if
                 // SampleRate matches no SYSTEMEVENTS value.
-                setSystemEvent((SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), registryTests.SampleRate.ToString()),
+                setSystemEvent((SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), recordFlightInfoClass.SampleRate.ToString()),
                     SIMCONNECT_STATE.OFF);
 
                 if (!PlayAI)
                 {
-                    registryTests.StopPlay();
+                    recordFlightInfoClass.StopPlay();
                 }
                 else
                 {
                     // Track i owns the AI object and CreateSnapTag with the same index. Tracks
                     // beyond index 10 are stopped but no AI object is removed for them.
                     int i = 0;
-                    foreach (var TP in codeTests)
+                    foreach (var TP in recordFlightInfoClassesForAI)
                     {
                         TP.StopPlay();
                         if (i == 0)
@@ -272,7 +272,7 @@ namespace SimEnvConnEngine
 
                 // Recovery recording always uses the fixed arguments 550 and 60, not a
                 // caller-chosen rate, and is driven by the FRAME event switched on above.
-                registryTests = new RecordFlightInfo(550, 60);
+                recordFlightInfoClass = new RecordFlightInfo(550, 60);
 
                 // Physics control and unpausing are skipped when procTests is set, so a recovery
                 // started in that state leaves the sim's pause state as it was.
@@ -290,10 +290,10 @@ namespace SimEnvConnEngine
                 m_DescriptorTests = false;
                 _ContainerTests = false;
 
-                registryTests.FileName = FileName;
-                registryTests.FilePath = FilePath;
+                recordFlightInfoClass.FileName = FileName;
+                recordFlightInfoClass.FilePath = FilePath;
 
-                registryTests.Record();
+                recordFlightInfoClass.Record();
 
                 ComputeMapper(SYSTEMEVENTS.FRAME);
 
@@ -324,7 +324,7 @@ namespace SimEnvConnEngine
 
             setSystemEvent(SampleRate, SIMCONNECT_STATE.ON);
 
-            registryTests = new RecordFlightInfo(Convert.ToInt32(SampleRate), FrameValue);
+            recordFlightInfoClass = new RecordFlightInfo(Convert.ToInt32(SampleRate), FrameValue);
 
             // The helicopter definition is registered here only if the title has already arrived.
             // Unlike the instant-replay path, it is not repeated once the thread has the title.
@@ -354,8 +354,8 @@ namespace SimEnvConnEngine
 
             m_DicTests = _AIFrequencyValue;
 
-            registryTests.FileName = FileName;
-            registryTests.FilePath = FilePath;
+            recordFlightInfoClass.FileName = FileName;
+            recordFlightInfoClass.FilePath = FilePath;
 
             // Registration and Record() run off the caller's thread, so this method returns before
             // recording has started.
@@ -397,7 +397,7 @@ namespace SimEnvConnEngine
                         RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct,
                         RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, typeof(RecordFlightInfo));
 
-                registryTests.Record();
+                recordFlightInfoClass.Record();
 
                 // Starts the timing mapper only after Record(), for the chosen sample rate.
                 ComputeMapper(SampleRate);
@@ -416,14 +416,14 @@ namespace SimEnvConnEngine
 
                 // A recorder is created only if none exists. An existing one keeps its data and
                 // takes on the new rate and frame value.
-                if (registryTests == null)
-                    registryTests = new RecordFlightInfo(Convert.ToInt32(systemEvent), frameValue);
+                if (recordFlightInfoClass == null)
+                    recordFlightInfoClass = new RecordFlightInfo(Convert.ToInt32(systemEvent), frameValue);
 
                 setSystemEvent(systemEvent, SIMCONNECT_STATE.ON);
 
-                registryTests.SampleRate = Convert.ToInt32(systemEvent);
+                recordFlightInfoClass.SampleRate = Convert.ToInt32(systemEvent);
 
-                registryTests.FrameValue = frameValue;
+                recordFlightInfoClass.FrameValue = frameValue;
 
                 ComputeMapper(systemEvent);
             }
@@ -473,11 +473,11 @@ namespace SimEnvConnEngine
             {
                 if (!isConnectedToSimEngine) return false;
 
-                if (registryTests == null) return false;
+                if (recordFlightInfoClass == null) return false;
 
                 setSystemEvent(SYSTEMEVENTS.FRAME, SIMCONNECT_STATE.ON);
 
-                if (!registryTests.IsInRecording && !registryTests.IsPlaying)
+                if (!recordFlightInfoClass.IsInRecording && !recordFlightInfoClass.IsPlaying)
                 {
                     controlSimPhysics(false);
 
@@ -487,21 +487,21 @@ namespace SimEnvConnEngine
                 PopMapper();
 
                 setSystemEvent(
-                    (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), registryTests.SampleRate.ToString()),
+                    (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), recordFlightInfoClass.SampleRate.ToString()),
                     SIMCONNECT_STATE.OFF);
 
                 // An empty recording returns false and leaves m_CreatorSchema set.
-                if (registryTests.flightinfoHash.tableFlightInfo.Count == 0) return false;
+                if (recordFlightInfoClass.flightinfoHash.tableFlightInfo.Count == 0) return false;
 
-                if (registryTests.FrameValue != -1)
+                if (recordFlightInfoClass.FrameValue != -1)
                 {
-                    registryTests.StopRecord(0, false, CLVList, IsCLVEnabled);
+                    recordFlightInfoClass.StopRecord(0, false, CLVList, IsCLVEnabled);
                 }
                 else
                 {
                     var res = SetupMapper();
 
-                    registryTests.StopRecord((int)res, false, CLVList, IsCLVEnabled);
+                    recordFlightInfoClass.StopRecord((int)res, false, CLVList, IsCLVEnabled);
                 }
 
                 m_CreatorSchema = false;
@@ -518,30 +518,30 @@ namespace SimEnvConnEngine
         {
             if (!isConnectedToSimEngine) return false;
 
-            if (registryTests == null) return false;
+            if (recordFlightInfoClass == null) return false;
 
             setSystemEvent(SYSTEMEVENTS.FRAME, SIMCONNECT_STATE.ON);
 
-            if (registryTests.IsInRecording || registryTests.IsPlaying)
+            if (recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
             {
                 PopMapper();
 
                 setSystemEvent(
-                    (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), registryTests.SampleRate.ToString()),
+                    (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), recordFlightInfoClass.SampleRate.ToString()),
                     SIMCONNECT_STATE.OFF);
 
                 // An empty recording returns false without saving; the sample event is already
                 // off.
-                if (registryTests.flightinfoHash.tableFlightInfo.Count == 0) return false;
+                if (recordFlightInfoClass.flightinfoHash.tableFlightInfo.Count == 0) return false;
 
-                if (registryTests.FrameValue == -1)
+                if (recordFlightInfoClass.FrameValue == -1)
                 {
                     var res = SetupMapper();
-                    registryTests.StopRecord((int)res, _IsFirst, CLVList, IsCLVEnabled);
+                    recordFlightInfoClass.StopRecord((int)res, _IsFirst, CLVList, IsCLVEnabled);
                 }
                 else
                 {
-                    registryTests.StopRecord(0, _IsFirst, CLVList, IsCLVEnabled);
+                    recordFlightInfoClass.StopRecord(0, _IsFirst, CLVList, IsCLVEnabled);
                 }
 
                 return true;
@@ -556,10 +556,10 @@ namespace SimEnvConnEngine
             // A null table falls back to systemTests. A table with no entries makes count zero, so
             // the double division gives infinity or NaN; the stop methods return before calling
             // this in that case.
-            if (registryTests.flightinfoHash.tableFlightInfo == null)
+            if (recordFlightInfoClass.flightinfoHash.tableFlightInfo == null)
                 return systemTests;
 
-            var count = registryTests.flightinfoHash.tableFlightInfo.Count;
+            var count = recordFlightInfoClass.flightinfoHash.tableFlightInfo.Count;
             // Average per recorded sample, e.g. testsSchema 1200 over 400 entries gives 3.
             return testsSchema / count;
         }
@@ -584,13 +584,13 @@ namespace SimEnvConnEngine
             base.OnFourSeconds(e);
 
             // Nothing runs when there is no recorder, or when procTests is set.
-            if (registryTests == null || procTests) return;
+            if (recordFlightInfoClass == null || procTests) return;
 
             // This handler acts only for recordings sampled on the four-second event; other rates
             // do their work elsewhere.
-            if (registryTests.SampleRate.Equals(Convert.ToInt32(SYSTEMEVENTS.FOURSECS)))
+            if (recordFlightInfoClass.SampleRate.Equals(Convert.ToInt32(SYSTEMEVENTS.FOURSECS)))
             {
-                if (registryTests.IsInRecording || registryTests.IsPlaying)
+                if (recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
                 {
                     // Only the first AI object, AIObjectID, gets the slew event: 0 while recording
                     // or playing, 1 otherwise.
@@ -601,20 +601,20 @@ namespace SimEnvConnEngine
                             SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                     }
 
-                    if (registryTests.IsInRecording)
+                    if (recordFlightInfoClass.IsInRecording)
                     {
                         StartRetreiveDataFromSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct,
                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, false);
                     }
-                    else if (registryTests.IsPlaying)
+                    else if (recordFlightInfoClass.IsPlaying)
                     {
                         // AI aircraft are spawned once per playback. bAIIsCreated is set after the
                         // loop even if a title was empty and nothing was created.
-                        if (PlayAI && !bAIIsCreated && codeTests != null)
+                        if (PlayAI && !bAIIsCreated && recordFlightInfoClassesForAI != null)
                         {
                             var i = 0;
 
-                            foreach (var TP in codeTests)
+                            foreach (var TP in recordFlightInfoClassesForAI)
                             {
                                 var resultMapper = 0;
 
@@ -657,101 +657,101 @@ namespace SimEnvConnEngine
                                     // spawned.
                                     if (i == 0 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
 
                                     if (i == 1 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
 
                                     if (i == 2 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
 
                                     if (i == 3 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
 
                                     if (i == 4 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
 
                                     if (i == 5 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
 
                                     if (i == 6 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
 
                                     if (i == 7 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
 
                                     if (i == 8 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
 
                                     if (i == 9 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
 
                                     if (i == 10 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft_EX1(
-                                            codeTests[i].AITitle != string.Empty
-                                                ? codeTests[i].AITitle
+                                            recordFlightInfoClassesForAI[i].AITitle != string.Empty
+                                                ? recordFlightInfoClassesForAI[i].AITitle
                                                 : RecordFlightInfoStruct.title,
-                                            codeTests[i].AILivery != string.Empty ? codeTests[i].AILivery : "",
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].AILivery != string.Empty ? recordFlightInfoClassesForAI[i].AILivery : "",
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                 }
                                 else
@@ -760,57 +760,57 @@ namespace SimEnvConnEngine
                                     // AITitle and AILivery overrides are ignored.
                                     if (i == 0 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
 
                                     if (i == 1 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
 
                                     if (i == 2 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
 
                                     if (i == 3 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
 
                                     if (i == 4 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
 
                                     if (i == 5 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
 
                                     if (i == 6 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
 
                                     if (i == 7 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
 
                                     if (i == 8 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
 
                                     if (i == 9 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
 
                                     if (i == 10 && RecordFlightInfoStruct.title.Length != 0)
                                         simConnect.AICreateNonATCAircraft(RecordFlightInfoStruct.title,
-                                            codeTests[i].TailNumber, initpos,
+                                            recordFlightInfoClassesForAI[i].TailNumber, initpos,
                                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                 }
                                 i++;

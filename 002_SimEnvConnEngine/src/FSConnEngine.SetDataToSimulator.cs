@@ -47,7 +47,7 @@ namespace SimEnvConnEngine
                     this.simConnect.CameraSet(simconnect_DATA_CAMERA, 8U);
                 }
 
-                this.FBCPreparation(recordFlightInfo.title, m_EventSchema, recordFlightInfo.groundAltitude, this.serviceSchema, recordFlightInfo.latitude, recordFlightInfo.longitude, recordFlightInfo.heading, this.m_HelperSchema);
+                this.FBCPreparation(recordFlightInfo.title, replayFlyByDistance, recordFlightInfo.groundAltitude, this.replayFlyByAngle, recordFlightInfo.latitude, recordFlightInfo.longitude, recordFlightInfo.heading, this.replayFlyByMaxDistance);
 
                 // Asks for the FBC camera definition with a SECOND period on object 0. The request
                 // is repeated on every FBC frame.

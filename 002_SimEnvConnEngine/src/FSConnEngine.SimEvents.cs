@@ -21,7 +21,7 @@ namespace SimEnvConnEngine
                 {
                     if (!procTests)
                     {
-                        if (registryTests == null || !registryTests.IsPlaying)
+                        if (recordFlightInfoClass == null || !recordFlightInfoClass.IsPlaying)
                         {
                             if (IDAIObjectsForFlyBy == 0)
                             {
@@ -55,9 +55,9 @@ namespace SimEnvConnEngine
                             // bridgeSchema.
                             bridgeSchema = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
 
-                            FBCPreparation(ActualPlaneRecordFlightInfoStructFBCRealP.title, m_EventSchema, ActualPlaneRecordFlightInfoStructFBCRealP.altitude,
-                            serviceSchema, ActualPlaneRecordFlightInfoStructFBCRealP.latitude, ActualPlaneRecordFlightInfoStructFBCRealP.longitude,
-                            ActualPlaneRecordFlightInfoStructFBCRealP.heading, m_HelperSchema);
+                            FBCPreparation(ActualPlaneRecordFlightInfoStructFBCRealP.title, replayFlyByDistance, ActualPlaneRecordFlightInfoStructFBCRealP.altitude,
+                            replayFlyByAngle, ActualPlaneRecordFlightInfoStructFBCRealP.latitude, ActualPlaneRecordFlightInfoStructFBCRealP.longitude,
+                            ActualPlaneRecordFlightInfoStructFBCRealP.heading, replayFlyByMaxDistance);
                         }
                         if (!FBCMode)
                         {
@@ -125,9 +125,9 @@ namespace SimEnvConnEngine
                             if (FBCFixedMode)
                             {
                                 bridgeSchema = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
-                                FBCPreparationFixed(ActualPlaneRecordFlightInfoStructFBCRealP.title, m_EventSchema, ActualPlaneRecordFlightInfoStructFBCRealP.altitude,
-                                serviceSchema, ActualPlaneRecordFlightInfoStructFBCRealP.latitude, ActualPlaneRecordFlightInfoStructFBCRealP.longitude,
-                                ActualPlaneRecordFlightInfoStructFBCRealP.heading, m_HelperSchema);
+                                FBCPreparationFixed(ActualPlaneRecordFlightInfoStructFBCRealP.title, replayFlyByDistance, ActualPlaneRecordFlightInfoStructFBCRealP.altitude,
+                                replayFlyByAngle, ActualPlaneRecordFlightInfoStructFBCRealP.latitude, ActualPlaneRecordFlightInfoStructFBCRealP.longitude,
+                                ActualPlaneRecordFlightInfoStructFBCRealP.heading, replayFlyByMaxDistance);
                                 // A fixed shot is prepared once. Clearing the flag sends the next
                                 // frame into the reset branch.
                                 FBCFixedMode = false;
@@ -184,9 +184,9 @@ namespace SimEnvConnEngine
                     }
                     // Per-frame recording and playback only runs when the session samples on FRAME
                     // and the simulator is not paused. procTests is set by OnPaused.
-                    if (!(registryTests is null || procTests) && ((System.Convert.ToInt32(registryTests.SampleRate)) == (System.Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.FRAME))))
+                    if (!(recordFlightInfoClass is null || procTests) && ((System.Convert.ToInt32(recordFlightInfoClass.SampleRate)) == (System.Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.FRAME))))
                     {
-                        if (PlayAI || registryTests.IsInRecording || registryTests.IsPlaying
+                        if (PlayAI || recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying
                         || instantReplayRecordFlightInfoClass != null)
                         {
                             // When an instant replay exists but is not playing, nothing is
@@ -200,7 +200,7 @@ namespace SimEnvConnEngine
                                 // Frame pacing: the next frame is due 1000 / FrameValue ms after
                                 // _RuleTests. For example, FrameValue 25 gives one frame every 40
                                 // ms, and earlier calls leave this block.
-                                if (!(new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds > _RuleTests + 1000d / (!IsFrameAutoMode ? registryTests.FrameValue : _PrototypeTests)))
+                                if (!(new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds > _RuleTests + 1000d / (!IsFrameAutoMode ? recordFlightInfoClass.FrameValue : _PrototypeTests)))
                                 {
                                     if (IsVideoRenderingFrameByFrameEnabled || !IsFrameAutoMode)
                                     {
@@ -218,7 +218,7 @@ namespace SimEnvConnEngine
                                     List<KeyValuePair<DateTime, KeyValuePair<string, string>>> dataInMessage;
                                     while ((bFrameWasFound == false))
                                     {
-                                        NewMapper(ref iCount, registryTests, ref newRecord, out dataInMessage);
+                                        NewMapper(ref iCount, recordFlightInfoClass, ref newRecord, out dataInMessage);
                                         if ((((RecordFlightInfoStruct)(newRecord.Value)).latitude != data.latitude) || (((RecordFlightInfoStruct)(newRecord.Value)).longitude != data.longitude) || (((RecordFlightInfoStruct)(newRecord.Value)).altitude != data.altitude) || (((RecordFlightInfoStruct)(newRecord.Value)).pitch != data.pitch) || (((RecordFlightInfoStruct)(newRecord.Value)).bank != data.bank) || (((RecordFlightInfoStruct)(newRecord.Value)).heading != data.heading))
                                         {
                                             bFrameWasFound = true;
@@ -235,25 +235,25 @@ namespace SimEnvConnEngine
                                     DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                     dataToPush, false);
                                     templateTests.Value = dataToPush;
-                                    if (readerTests != null)
+                                    if (infoPlayFrameHandlers != null)
                                     {
-                                        readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)(templateTests.Key)));
+                                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)(templateTests.Key)));
                                     }
                                     return;
                                 }
                             }
                             // This pass becomes the reference time for the pacing check above.
                             _RuleTests = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
-                            if (!registryTests.IsInRecording || registryTests.IsPlaying)
+                            if (!recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
                             {
                                 // AI traffic is spawned once per session. Only the first eleven
                                 // records get a request tag, from CreateSnapTag to
                                 // CreateSnapTag10; any later records are not spawned.
-                                if (PlayAI && !bAIIsCreated && codeTests != null)
+                                if (PlayAI && !bAIIsCreated && recordFlightInfoClassesForAI != null)
                                 {
                                     int j = 0;
                                     SIMCONNECT_DATA_INITPOSITION setInitPosition = new SIMCONNECT_DATA_INITPOSITION();
-                                    foreach (RecordFlightInfo record in codeTests)
+                                    foreach (RecordFlightInfo record in recordFlightInfoClassesForAI)
                                     {
                                         int iFrameValue = 0;
                                         // Each aircraft is placed at the pose of its record's
@@ -328,7 +328,7 @@ namespace SimEnvConnEngine
                                 {
                                     // Without multi-AI playback, the main recording may still be
                                     // flown by a single AI aircraft, created once.
-                                    CreateAIAirplane(registryTests);
+                                    CreateAIAirplane(recordFlightInfoClass);
                                     bMainAIIsCreated = true;
                                 }
                                 if (IsVideoRenderingFrameByFrameEnabled)
@@ -341,22 +341,22 @@ namespace SimEnvConnEngine
                                 // nor an instant replay; an instant replay uses its own mapper.
                                 if (!PlayAI && instantReplayRecordFlightInfoClass is null)
                                 {
-                                    QueryMapper(0, registryTests.FrameValue);
+                                    QueryMapper(0, recordFlightInfoClass.FrameValue);
                                 }
                                 else if (instantReplayRecordFlightInfoClass != null)
                                 {
-                                    CallMapper(0, registryTests.FrameValue);
+                                    CallMapper(0, recordFlightInfoClass.FrameValue);
                                 }
                                 else
                                 {
-                                    if (codeTests != null)
+                                    if (recordFlightInfoClassesForAI != null)
                                     {
                                         // While any AI record is still playing, playback keeps
                                         // advancing. Once all have finished, the two AI objects
                                         // are frozen in altitude, attitude and position so they
                                         // stay where the replay left them.
                                         bool weNeedToDeleteFirstAIpart = false;
-                                        foreach (RecordFlightInfo kvp in codeTests)
+                                        foreach (RecordFlightInfo kvp in recordFlightInfoClassesForAI)
                                         {
                                             if (kvp.IsPlaying == true)
                                             {
@@ -365,7 +365,7 @@ namespace SimEnvConnEngine
                                         }
                                         if (weNeedToDeleteFirstAIpart)
                                         {
-                                            QueryMapper(0, registryTests.FrameValue);
+                                            QueryMapper(0, recordFlightInfoClass.FrameValue);
                                         }
                                         else
                                         {
@@ -431,9 +431,9 @@ namespace SimEnvConnEngine
             FSConnEngine _this = key as FSConnEngine;
             if (key == null)
                 return;
-            if (_this.registryTests != null)
+            if (_this.recordFlightInfoClass != null)
             {
-                if ((_this.registryTests.IsInRecording) || (_this.registryTests.IsPlaying))
+                if ((_this.recordFlightInfoClass.IsInRecording) || (_this.recordFlightInfoClass.IsPlaying))
                 {
                     _this.LoginMapper();
                 }
@@ -449,19 +449,19 @@ namespace SimEnvConnEngine
         public override void OnDefaultRate(SimEnvEventArgs e)
         {
             base.OnDefaultRate(e);
-            if (registryTests != null)
+            if (recordFlightInfoClass != null)
             {
                 // GetHashCode on an enum returns its underlying value, so this compares the sample
                 // rate with the numeric value of DEFAULT.
-                if (registryTests.SampleRate.Equals(SimEnvConnEngine.SYSTEMEVENTS.DEFAULT.GetHashCode()))
+                if (recordFlightInfoClass.SampleRate.Equals(SimEnvConnEngine.SYSTEMEVENTS.DEFAULT.GetHashCode()))
                 {
-                    if (registryTests.IsInRecording)
+                    if (recordFlightInfoClass.IsInRecording)
                     {
                         // With DEFAULT sampling, recording pulls data from the simulator and
                         // playback starts the mapper at index 0.
                         StartRetreiveDataFromSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, false);
                     }
-                    else if (registryTests.IsPlaying)
+                    else if (recordFlightInfoClass.IsPlaying)
                     {
                         StartMapper(0);
                     }
@@ -474,10 +474,10 @@ namespace SimEnvConnEngine
             // The flight is saved under an empty name when no path is set or the recovery system
             // is on.
             string fltFile = String.Empty;
-            if ((registryTests.FilePath.Length != 0) && (IsRecoverySystemActivated == false))
+            if ((recordFlightInfoClass.FilePath.Length != 0) && (IsRecoverySystemActivated == false))
             {
                 // For example, path "Flights" and name "Run1" give "Flights\Run1.FLT".
-                fltFile = registryTests.FilePath + "\\" + registryTests.FileName + ".FLT";
+                fltFile = recordFlightInfoClass.FilePath + "\\" + recordFlightInfoClass.FileName + ".FLT";
             }
             // The flight is saved before any data is streamed, so the file holds the starting
             // state of the recording.

@@ -50,17 +50,17 @@ namespace SimEnvConnEngine
                     }
                 }
 
-                if (registryTests == null)
+                if (recordFlightInfoClass == null)
                     return;
 
                 // Only the frame-driven sample rate is handled here. Any other sample rate, or the
                 // procTests flag being set, leaves the tick with nothing to do.
-                if (procTests || (System.Convert.ToInt32(registryTests.SampleRate) != (int)SYSTEMEVENTS.FRAME))
+                if (procTests || (System.Convert.ToInt32(recordFlightInfoClass.SampleRate) != (int)SYSTEMEVENTS.FRAME))
                     return;
 
                 // Nothing to do unless AI playback is wanted, a recording or playback is running,
                 // or an instant replay exists.
-                if (!PlayAI && !registryTests.IsInRecording && !registryTests.IsPlaying && instantReplayRecordFlightInfoClass == null)
+                if (!PlayAI && !recordFlightInfoClass.IsInRecording && !recordFlightInfoClass.IsPlaying && instantReplayRecordFlightInfoClass == null)
                     return;
 
                 if (instantReplayRecordFlightInfoClass != null)
@@ -87,7 +87,7 @@ namespace SimEnvConnEngine
                     // zero makes the interval infinite and every later tick returns here. The
                     // outer condition already requires IsFrameAutoMode to be false, so the branch
                     // after the else cannot be reached from this test.
-                    if (ticks >= _RuleTests && ticks <= (_RuleTests + (1000 / (IsFrameAutoMode == false ? registryTests.FrameValue : _PrototypeTests))))
+                    if (ticks >= _RuleTests && ticks <= (_RuleTests + (1000 / (IsFrameAutoMode == false ? recordFlightInfoClass.FrameValue : _PrototypeTests))))
                     {
                         if (IsFrameAutoMode == false)
                             return;
@@ -108,7 +108,7 @@ namespace SimEnvConnEngine
                             // does not end.
                             while (!procSquashTests)
                             {
-                                NewMapper(ref playFrameLocal, registryTests, ref nextTemplateEntry, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> performanceInfoAchievements);
+                                NewMapper(ref playFrameLocal, recordFlightInfoClass, ref nextTemplateEntry, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> performanceInfoAchievements);
 
                                 if (((RecordFlightInfo.RecordFlightInfoStruct)nextTemplateEntry.Value).latitude != tempRecordFlightInfoStructBack.latitude ||
                                     ((RecordFlightInfo.RecordFlightInfoStruct)nextTemplateEntry.Value).longitude != tempRecordFlightInfoStructBack.longitude ||
@@ -142,9 +142,9 @@ namespace SimEnvConnEngine
                             // midpoint is taken from it.
                             templateTests.Value = tempRecordFlightInfoStruct;
 
-                            if (readerTests != null)
+                            if (infoPlayFrameHandlers != null)
                             {
-                                readerTests(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
                             }
 
                             return;
@@ -158,17 +158,17 @@ namespace SimEnvConnEngine
 
                 // This path handles playback and AI. Recording that is not playing goes to the
                 // else branch and asks the simulator for a new frame.
-                if (!registryTests.IsInRecording || registryTests.IsPlaying)
+                if (!recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
                 {
 
                     // AI aircraft from the loaded recordings are created once. bAIIsCreated stops
                     // a second round of creation on later ticks.
-                    if (PlayAI && !bAIIsCreated && codeTests != null)
+                    if (PlayAI && !bAIIsCreated && recordFlightInfoClassesForAI != null)
                     {
                         int i = 0;
                         SIMCONNECT_DATA_INITPOSITION codeTestsInit = new SIMCONNECT_DATA_INITPOSITION();
 
-                        foreach (RecordFlightInfo registryBack in codeTests)
+                        foreach (RecordFlightInfo registryBack in recordFlightInfoClassesForAI)
                         {
 
                             int PlayFrameLocal = 0;
@@ -302,7 +302,7 @@ namespace SimEnvConnEngine
                         // The aircraft is created once per bMainAIIsCreated reset.
                         if (IsMainAI && !bMainAIIsCreated)
                         {
-                            CreateAIAirplane(registryTests);
+                            CreateAIAirplane(recordFlightInfoClass);
                             bMainAIIsCreated = true;
                         }
                     }
@@ -312,11 +312,11 @@ namespace SimEnvConnEngine
                         if (instantReplayRecordFlightInfoClass == null)
                         {
                             // No recordings are loaded, so there is no AI to drive.
-                            if (codeTests == null)
+                            if (recordFlightInfoClassesForAI == null)
                                 return;
 
                             bool gotOneActive = false;
-                            foreach (RecordFlightInfo register in codeTests)
+                            foreach (RecordFlightInfo register in recordFlightInfoClassesForAI)
                             {
                                 if (register.IsPlaying)
                                     gotOneActive = true;
@@ -325,18 +325,18 @@ namespace SimEnvConnEngine
                             // AI frames advance only while at least one recording is still
                             // playing.
                             if (gotOneActive)
-                                QueryMapper(0, registryTests.FrameValue);
+                                QueryMapper(0, recordFlightInfoClass.FrameValue);
                         }
                         else
                         {
                             // An existing instant replay is driven by CallMapper instead of the AI
                             // path.
-                            CallMapper(0, registryTests.FrameValue);
+                            CallMapper(0, recordFlightInfoClass.FrameValue);
                         }
                     }
                     else
                     {
-                        QueryMapper(0, registryTests.FrameValue);
+                        QueryMapper(0, recordFlightInfoClass.FrameValue);
                     }
                 }
                 else

@@ -10,27 +10,27 @@ namespace SimEnvConnEngine
     public partial class FSConnEngine: SimEnvConnEngine
     {
         /// <summary>
-        /// Advances a playback track by the step size in writerTests and, unless either the
+        /// Advances a playback track by the step size in speedPlay and, unless either the
         /// recorded or the user's aircraft title contains "airbus", nudges the simulation rate with
-        /// a burst of SIM_RATE_DECR/INCR events. The net change depends on writerTests: 2 gives 8
+        /// a burst of SIM_RATE_DECR/INCR events. The net change depends on speedPlay: 2 gives 8
         /// down and 3 up (net -5), above 2 gives net -4, 1 gives net -6, -2 gives net -7 and -4
         /// gives net -8. Any other value sends no rate events.
         /// </summary>
         private void TestMapper(ref int irecord, RecordFlightInfo thedataInfoToRecordSimVars, ref DictionaryEntry item, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI2)
         {
-            // Filled by the last GetItemToPlay call. If no call runs (for example writerTests is 0
+            // Filled by the last GetItemToPlay call. If no call runs (for example speedPlay is 0
             // or -1 outside frame-by-frame mode), the caller gets an empty list.
             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
             event_S_State_CAPI2 = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
             // A step of N ≥ 2 consumes N recorded items in one tick. Only the last one survives in
             // item, so the frames in between are skipped rather than played.
-            if (writerTests >= 2)
+            if (speedPlay >= 2)
             {
                 // In frame-by-frame rendering the track never jumps ahead. Exactly one item is
-                // taken at the end of the method, whatever writerTests is.
+                // taken at the end of the method, whatever speedPlay is.
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
-                    for (int i2 = 0; i2 < writerTests; i2++)
+                    for (int i2 = 0; i2 < speedPlay; i2++)
                     {
                         item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
                     }
@@ -47,7 +47,7 @@ namespace SimEnvConnEngine
                         // The events are sent one at a time, so the net rate change comes from how
                         // many of each are sent. Changing the count of either event shifts the
                         // resulting rate.
-                        if (writerTests == 2)
+                        if (speedPlay == 2)
                         {
                             SetOperation("SIM_RATE_DECR", "1", "Double");
                             SetOperation("SIM_RATE_DECR", "1", "Double");
@@ -61,7 +61,7 @@ namespace SimEnvConnEngine
                             SetOperation("SIM_RATE_INCR", "1", "Double");
                             SetOperation("SIM_RATE_INCR", "1", "Double");
                         }
-                        else if (writerTests > 2)
+                        else if (speedPlay > 2)
                         {
                             SetOperation("SIM_RATE_DECR", "1", "Double");
                             SetOperation("SIM_RATE_DECR", "1", "Double");
@@ -82,7 +82,7 @@ namespace SimEnvConnEngine
 
             // Negative step values take a single item per tick, the same as a step of 1. They
             // differ only in how far the rate is pulled down.
-            if (writerTests == -2)
+            if (speedPlay == -2)
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
@@ -107,7 +107,7 @@ namespace SimEnvConnEngine
             }
             // Only decrements are sent here, so this is the largest downward nudge of all the step
             // values.
-            if (writerTests == -4)
+            if (speedPlay == -4)
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
@@ -133,7 +133,7 @@ namespace SimEnvConnEngine
 
             // A step of 1 still lowers the rate, by a net 6 steps. Playback is therefore not left
             // at the current rate.
-            if (writerTests == 1)
+            if (speedPlay == 1)
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
@@ -176,11 +176,11 @@ namespace SimEnvConnEngine
         {
             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
             event_S_State_CAPI2 = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
-            if (writerTests >= 2)
+            if (speedPlay >= 2)
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
-                    for (int i2 = 0; i2 < writerTests; i2++)
+                    for (int i2 = 0; i2 < speedPlay; i2++)
                     {
                         item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
                     }
@@ -191,7 +191,7 @@ namespace SimEnvConnEngine
                 }
             }
 
-            if (writerTests == -2)
+            if (speedPlay == -2)
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
@@ -202,7 +202,7 @@ namespace SimEnvConnEngine
                     RecordFlightInfo.RecordFlightInfoStruct Misc_Stat_Box_Message1_MultyMobile_Ground = (RecordFlightInfo.RecordFlightInfoStruct)item.Value;
                 }
             }
-            if (writerTests == -4)
+            if (speedPlay == -4)
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
@@ -214,7 +214,7 @@ namespace SimEnvConnEngine
                 }
             }
 
-            if (writerTests == 1)
+            if (speedPlay == 1)
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
@@ -227,7 +227,7 @@ namespace SimEnvConnEngine
             }
 
 
-            // Frame-by-frame mode always advances exactly one item, whatever writerTests is.
+            // Frame-by-frame mode always advances exactly one item, whatever speedPlay is.
             if (IsVideoRenderingFrameByFrameEnabled)
             {
                 item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
@@ -243,9 +243,9 @@ namespace SimEnvConnEngine
         {
             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
             event_S_State_CAPI2 = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
-            if (writerTests >= 2)
+            if (speedPlay >= 2)
             {
-                for (int i2 = 0; i2 < writerTests; i2++)
+                for (int i2 = 0; i2 < speedPlay; i2++)
                 {
                     // For steps ≥ 2 the item is overwritten N times, so only the N-th fetched item
                     // is returned.
@@ -253,18 +253,18 @@ namespace SimEnvConnEngine
                 }
             }
 
-            if (writerTests == -2)
+            if (speedPlay == -2)
             {
                 item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.RETRIEVE_DATA_FROM_PLANE, out event_S_State_CAPI, 60);
             }
-            if (writerTests == -4)
+            if (speedPlay == -4)
             {
                 item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.RETRIEVE_DATA_FROM_PLANE, out event_S_State_CAPI, 60);
             }
 
             // A step of 1 peeks without consuming, so repeated calls return the same item and the
             // position does not move. Other values (0, -1, -3 and so on) leave item unchanged.
-            if (writerTests == 1)
+            if (speedPlay == 1)
             {
                 item = thedataInfoToRecordSimVars.PeekItemToPlay(out irecord);
             }
@@ -279,7 +279,7 @@ namespace SimEnvConnEngine
             int irecord;
             // PeekItemToPlay leaves the play position unchanged, so calling this repeatedly
             // resends the same frame.
-            DictionaryEntry item = registryTests.PeekItemToPlay(out irecord);
+            DictionaryEntry item = recordFlightInfoClass.PeekItemToPlay(out irecord);
             // A null Key means there is no item to play, and nothing is sent to the simulator.
             if (item.Key != null)
             {
@@ -298,14 +298,14 @@ namespace SimEnvConnEngine
             // processing is flagged outside frame-by-frame mode, or when the track's sample rate
             // is not the one-second rate outside frame-by-frame mode. In frame-by-frame mode only
             // the null check applies.
-            if (registryTests == null || (!IsVideoRenderingFrameByFrameEnabled && procTests == true) || (!((this.registryTests.SampleRate).Equals(Convert.ToInt32(SYSTEMEVENTS.ONESEC)))) && !IsVideoRenderingFrameByFrameEnabled)
+            if (recordFlightInfoClass == null || (!IsVideoRenderingFrameByFrameEnabled && procTests == true) || (!((this.recordFlightInfoClass.SampleRate).Equals(Convert.ToInt32(SYSTEMEVENTS.ONESEC)))) && !IsVideoRenderingFrameByFrameEnabled)
             {
                 return;
             }
             int irecord;
-            // registryTests is already known to be non-null here. Re-checking only guards against
+            // recordFlightInfoClass is already known to be non-null here. Re-checking only guards against
             // that changing between the two reads.
-            if (registryTests != null && (registryTests.IsInRecording || registryTests.IsPlaying))
+            if (recordFlightInfoClass != null && (recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying))
             {
                 // Companion aircraft are taken out of slew on every tick while recording or
                 // playing. This undoes the slew-on sent below when both states are false.
@@ -313,25 +313,25 @@ namespace SimEnvConnEngine
                 {
                         simConnect.TransmitClientEvent(AIObjectID, EVENTS.SLEW_SET, (UInt32)SLEWACTION.OFF, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                 }
-                if (registryTests.IsInRecording)
+                if (recordFlightInfoClass.IsInRecording)
                 {
                     // Recording and playing are exclusive in this branch, and recording takes
                     // priority when both flags are set.
                     StartRetreiveDataFromSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, false);
                 }
-                else if (registryTests.IsPlaying)
+                else if (recordFlightInfoClass.IsPlaying)
                 {
 
                     // Companion aircraft are spawned only once per session. bAIIsCreated is set
                     // after the loop even if no aircraft was actually created, so a failed or
                     // skipped spawn is not retried.
-                    if (this.PlayAI == true && bAIIsCreated == false && codeTests != null)
+                    if (this.PlayAI == true && bAIIsCreated == false && recordFlightInfoClassesForAI != null)
                     {
                         int i = 0;
                         // One init structure is reused. Each pass overwrites every field before
                         // the create call, so no value carries over between aircraft.
                         SIMCONNECT_DATA_INITPOSITION init = new SIMCONNECT_DATA_INITPOSITION();
-                        foreach (RecordFlightInfo recordFlightInfo in codeTests)
+                        foreach (RecordFlightInfo recordFlightInfo in recordFlightInfoClassesForAI)
                         {
                             irecord = 0;
                             // Takes each companion track's first item as the spawn pose. The fetch
@@ -373,77 +373,77 @@ namespace SimEnvConnEngine
                                         // loop still moves on to the next index.
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                         }
                                     }
                                     if (i == 1)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                         }
                                     }
                                     if (i == 2)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                         }
                                     }
                                     if (i == 3)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                         }
                                     }
                                     if (i == 4)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                         }
                                     }
                                     if (i == 5)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                         }
                                     }
                                     if (i == 6)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                         }
                                     }
                                     if (i == 7)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                         }
                                     }
                                     if (i == 8)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                         }
                                     }
                                     if (i == 9)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                         }
                                     }
                                     if (i == 10)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft_EX1(((codeTests[i].AITitle != string.Empty) ? codeTests[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((codeTests[i].AILivery != string.Empty) ? codeTests[i].AILivery : ""), codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
+                                            simConnect.AICreateNonATCAircraft_EX1(((recordFlightInfoClassesForAI[i].AITitle != string.Empty) ? recordFlightInfoClassesForAI[i].AITitle : data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title), ((recordFlightInfoClassesForAI[i].AILivery != string.Empty) ? recordFlightInfoClassesForAI[i].AILivery : ""), recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                         }
                                     }
                                 }
@@ -456,83 +456,83 @@ namespace SimEnvConnEngine
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag);
                                         }
                                     }
                                     if (i == 1)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1);
                                         }
                                     }
                                     if (i == 2)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2);
                                         }
                                     }
                                     if (i == 3)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3);
                                         }
                                     }
                                     if (i == 4)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4);
                                         }
                                     }
                                     if (i == 5)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5);
                                         }
                                     }
                                     if (i == 6)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag6);
                                         }
                                     }
                                     if (i == 7)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag7);
                                         }
                                     }
                                     if (i == 8)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag8);
                                         }
                                     }
                                     if (i == 9)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag9);
                                         }
                                     }
                                     if (i == 10)
                                     {
                                         if (data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title.Length > 0)
                                         {
-                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, codeTests[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
+                                            simConnect.AICreateNonATCAircraft(data_format_Misc_Stat_Box_Message_MultyMobile_AC730lZulu_UI.title, recordFlightInfoClassesForAI[i].TailNumber, init, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag10);
                                         }
                                     }
                                 }
                             }
                             // The increment sits outside the title checks, so i stays aligned with
-                            // the codeTests index even when a spawn is skipped.
+                            // the recordFlightInfoClassesForAI index even when a spawn is skipped.
                             i++;
                         }
                         bAIIsCreated = true;
@@ -544,14 +544,14 @@ namespace SimEnvConnEngine
                     {
                         // PlayAI without companion tracks ends the tick here. Only the one-time
                         // spawn block above checks for null before this point.
-                        if (codeTests == null)
+                        if (recordFlightInfoClassesForAI == null)
                         {
                             return;
                         }
                         else
                         {
                             bool bAITracksStillPlaying = false;
-                            foreach (RecordFlightInfo recordFlightInfo in codeTests)
+                            foreach (RecordFlightInfo recordFlightInfo in recordFlightInfoClassesForAI)
                             {
                                 // The continue does not stop the loop early. One playing track is
                                 // enough to set the flag.

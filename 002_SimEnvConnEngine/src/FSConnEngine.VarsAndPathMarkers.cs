@@ -22,14 +22,14 @@ namespace SimEnvConnEngine
         #region Vars
         private List<Hashtable> m_WrapperTests = new List<Hashtable>();        
 
-        private string _ContextTests="0";
+        private string recordMode="0";
 
         private bool adapterTests = true;
 
         private int _HelperTests = -1;
         private int producerTests = -1;
 
-        private int writerTests = 1;
+        private int speedPlay = 1;
 
         private double specificationTests= 4;
 
@@ -62,12 +62,12 @@ namespace SimEnvConnEngine
 
         private HelperCameraList rulesTests = new HelperCameraList();
         
-        private double configurationSchema = 200;
-        private double m_ModelSchema = 500000;
-        private int baseSchema = 10;
+        private double pathMarkerSpacingFt = 200;
+        private double pathMarkerWindowAheadMeters = 500000;
+        private int pathMarkerCreateDelayMs = 10;
         
         private double identifierSchema = 200;
-        private int reponseSchema = 5000;
+        private int maxPathMarkers = 5000;
 
         public uint MainAIObjectID = 9911;
         public uint AIObjectID = 991;
@@ -112,16 +112,16 @@ namespace SimEnvConnEngine
         private DateTime _IteratorSchema = DateTime.MinValue;
         public bool IsLoopPlayEnabled = true;
         private double m_WrapperSchema = -1;
-        private uint _RecordSchema = 99999;
+        private uint iDFBC = 99999;
         public uint AIObjectsRange = 1000;
         private bool proxySchema = true;
         private bool parserSchema = true;
         private bool adapterSchema = true;
-        private double _ProductSchema = -1;
-        private double m_ThreadSchema = -1;
-        private DateTime m_ProducerSchema = DateTime.Now;
-        private DateTime candidateSchema = DateTime.Now;
-        private double readerSchema = 0.9;
+        private double cutStartIndex = -1;
+        private double cutEndIndex = -1;
+        private DateTime cutEndDateTime = DateTime.Now;
+        private DateTime cutStartDateTime = DateTime.Now;
+        private double flyByFOV = 0.9;
 
         public List<KeyValuePair<string, string>> CLVList = new List<KeyValuePair<string, string>>();
 
@@ -150,7 +150,7 @@ namespace SimEnvConnEngine
             ValidateBase();
 
 
-            codeTests = new List<RecordFlightInfo>();
+            recordFlightInfoClassesForAI = new List<RecordFlightInfo>();
 
             try
             {
@@ -174,7 +174,7 @@ namespace SimEnvConnEngine
             ValidateBase();
 
 
-            codeTests = new List<RecordFlightInfo>();
+            recordFlightInfoClassesForAI = new List<RecordFlightInfo>();
         }
 
         public FSConnEngine(string connectionName, List<string> names, bool isCustomV1, bool isMainAI, Enum request)
@@ -189,7 +189,7 @@ namespace SimEnvConnEngine
             ValidateBase();
 
 
-            codeTests = new List<RecordFlightInfo>();
+            recordFlightInfoClassesForAI = new List<RecordFlightInfo>();
 
             try
             {
@@ -212,7 +212,7 @@ namespace SimEnvConnEngine
             ValidateBase();
 
 
-            codeTests = new List<RecordFlightInfo>();
+            recordFlightInfoClassesForAI = new List<RecordFlightInfo>();
         }
 
         public FSConnEngine(bool isCustomV1) : base()
@@ -321,19 +321,19 @@ namespace SimEnvConnEngine
         public bool SaveReplayWithOptionalFrameAttachedEvents()
         {
             // With nothing recorded there is nothing to save, so false is returned.
-            if (this.registryTests.flightinfoHash.tableFlightInfo.Count == 0)
+            if (this.recordFlightInfoClass.flightinfoHash.tableFlightInfo.Count == 0)
                 return false;
 
 
             // FrameValue -1 selects a fixed frame taken from systemTests; any other value passes 0
             // for a varying frame.
-            if (registryTests.FrameValue == -1)
+            if (recordFlightInfoClass.FrameValue == -1)
             { //set a fixed frame
-                registryTests.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false, this.CLVList, this.IsCLVEnabled);
+                recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false, this.CLVList, this.IsCLVEnabled);
             }
             else
             { //sets a varying frame
-                registryTests.SaveReplayWithOptionalFrameAttachedEvents(0, false, this.CLVList, this.IsCLVEnabled);
+                recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents(0, false, this.CLVList, this.IsCLVEnabled);
             }
 
             return true;
@@ -554,10 +554,10 @@ private void VerifyMapper()
 {
     this.CompareMapper();
 
-    if (!this.IsPathMarkerEnabled || this.registryTests == null)
+    if (!this.IsPathMarkerEnabled || this.recordFlightInfoClass == null)
         return;
 
-    ArrayList records = this.registryTests.tableFlightInfoClonePerf;
+    ArrayList records = this.recordFlightInfoClass.tableFlightInfoClonePerf;
     if (records == null || records.Count < 1)
         return;
 
@@ -972,21 +972,21 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
         {
             if (speed <= 0.51)
             {
-                this.writerTests = -2; 
+                this.speedPlay = -2; 
                 return;
             }
             if (speed <= 1.01)
             {
-                this.writerTests = 1;
+                this.speedPlay = 1;
                 return;
             }
             if (speed <= 2.01)
             {
-                this.writerTests = 2;
+                this.speedPlay = 2;
                 return;
             }
 
-            this.writerTests = 4;
+            this.speedPlay = 4;
         }
 
     }//end class

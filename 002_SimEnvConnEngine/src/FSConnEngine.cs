@@ -9,9 +9,9 @@ namespace SimEnvConnEngine
 	{
 		public bool SaveReplayWithDynamicTextAttached(DateTime dynamicStartTime, string dynamicText, string cameraNo, double dynamicAltitude, string activateOADactivateGears)
 		{
-			if (registryTests != null)
+			if (recordFlightInfoClass != null)
 			{
-				if (registryTests.flightinfoHash.tableFlightInfo.Count == 0)
+				if (recordFlightInfoClass.flightinfoHash.tableFlightInfo.Count == 0)
 					return false;
 				DateTime tempDateTime = new DateTime(dynamicStartTime.Year, dynamicStartTime.Month, dynamicStartTime.Day, dynamicStartTime.Hour, dynamicStartTime.Minute, dynamicStartTime.Second, 0);
 				int k = 0;
@@ -21,60 +21,60 @@ namespace SimEnvConnEngine
 				List<int> indexesToDeleteOA = new List<int>();
 				List<int> indexesToDeleteLG = new List<int>();
 
-				foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> kv in registryTests.OptionalFrameAttachedEvents)
+				foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> kv in recordFlightInfoClass.OptionalFrameAttachedEvents)
 				{
 					if (kv.Key == tempDateTime)
 					{
 						//Finding and adding to list the indexesToDelete for them to be deleted from the list
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
 							indexesToDelete.Add(k);
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString())
 							indexesToDeleteCC.Add(k);
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString() && dynamicAltitude != 0)
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString() && dynamicAltitude != 0)
 							indexesToDeleteOA.Add(k);
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
 							indexesToDeleteLG.Add(k);
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key != RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key != RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
 							found = true;
 					}
-					if (kv.Key == DateTime.MaxValue && registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString() && dynamicAltitude != 0)
+					if (kv.Key == DateTime.MaxValue && recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString() && dynamicAltitude != 0)
 						indexesToDeleteOA.Add(k);
 					k++;
 				}
 				if (!found)
 				{
-					registryTests.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString(), dynamicText)));
-					registryTests.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString(), cameraNo)));
+					recordFlightInfoClass.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString(), dynamicText)));
+					recordFlightInfoClass.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString(), cameraNo)));
 					DateTime maxDateTime = System.DateTime.MaxValue;
-					registryTests.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(maxDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString(), dynamicAltitude.ToString())));
-					registryTests.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString(), activateOADactivateGears.ToString())));
+					recordFlightInfoClass.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(maxDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString(), dynamicAltitude.ToString())));
+					recordFlightInfoClass.OptionalFrameAttachedEvents.Add(new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString(), activateOADactivateGears.ToString())));
 				}
 				else
 				{
 					foreach (int kvp in indexesToDelete)
 					{
-						registryTests.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString(), dynamicText));
+						recordFlightInfoClass.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString(), dynamicText));
 					}
 					foreach (int kvp in indexesToDeleteCC)
 					{
-						registryTests.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString(), cameraNo));
+						recordFlightInfoClass.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString(), cameraNo));
 					}
 					foreach (int kvp in indexesToDeleteOA)
 					{
-						registryTests.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(DateTime.MaxValue, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString(), dynamicAltitude.ToString()));
+						recordFlightInfoClass.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(DateTime.MaxValue, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString(), dynamicAltitude.ToString()));
 					}
 					foreach (int kvp in indexesToDeleteLG)
 					{
-						registryTests.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString(), activateOADactivateGears.ToString()));
+						recordFlightInfoClass.OptionalFrameAttachedEvents[kvp] = new KeyValuePair<DateTime, KeyValuePair<string, string>>(tempDateTime, new KeyValuePair<string, string>(RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString(), activateOADactivateGears.ToString()));
 					}
 				}
-				if (registryTests.FrameValue != -1)
+				if (recordFlightInfoClass.FrameValue != -1)
 				{
-					registryTests.SaveReplayWithOptionalFrameAttachedEvents(0, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+					recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents(0, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
 				}
 				else
 				{
-					registryTests.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+					recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
 				}
 				return true;
 			}
@@ -84,9 +84,9 @@ namespace SimEnvConnEngine
 
 		public bool DeleteReplayWithDynamicTextAttached(DateTime dynamicStartTime)
 		{
-			if (registryTests == null)
+			if (recordFlightInfoClass == null)
 				return false;
-			if (registryTests.flightinfoHash.tableFlightInfo.Count != 0)
+			if (recordFlightInfoClass.flightinfoHash.tableFlightInfo.Count != 0)
 			{
 				DateTime tempDateTime = new DateTime(dynamicStartTime.Year, dynamicStartTime.Month, dynamicStartTime.Day, dynamicStartTime.Hour, dynamicStartTime.Minute, dynamicStartTime.Second, 0);
 				int k = 0;
@@ -96,30 +96,30 @@ namespace SimEnvConnEngine
 				List<int> indexesToDeleteOA = new List<int>();
 				List<int> indexesToDeleteLG = new List<int>();
 
-				foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> kv in registryTests.OptionalFrameAttachedEvents)
+				foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> kv in recordFlightInfoClass.OptionalFrameAttachedEvents)
 				{
 					if (kv.Key == tempDateTime)
 					{
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
 							indexesToDelete.Add(k);
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString())
 							indexesToDeleteCC.Add(k);
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
 						{
 							this.m_CodeSchema = 0;
 							indexesToDeleteOA.Add(k);
 						}
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
 						{
 							this.m_WrapperSchema = -1;
 							indexesToDeleteLG.Add(k);
 						}
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key != RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key != RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
 							removed = true;
 					}
 					if (kv.Key == DateTime.MaxValue)
 					{
-						if (registryTests.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
+						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
 						{
 							this.m_CodeSchema = 0;
 							indexesToDeleteOA.Add(k);
@@ -132,46 +132,46 @@ namespace SimEnvConnEngine
 				{
 					int i = 0;
 					List<KeyValuePair<DateTime, KeyValuePair<string, string>>> tempKvList = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
-					foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> kv in registryTests.OptionalFrameAttachedEvents)
+					foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> kv in recordFlightInfoClass.OptionalFrameAttachedEvents)
 					{
 						if (!indexesToDelete.Contains(i))
 						{
-							if (registryTests.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
-								tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
+							if (recordFlightInfoClass.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString())
+								tempKvList.Add(recordFlightInfoClass.OptionalFrameAttachedEvents[i]);
 						}
 						if (!indexesToDeleteCC.Contains(i))
 						{
-							if (registryTests.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString())
-								tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
+							if (recordFlightInfoClass.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString())
+								tempKvList.Add(recordFlightInfoClass.OptionalFrameAttachedEvents[i]);
 						}
 						if (!indexesToDeleteOA.Contains(i))
 						{
-							if (registryTests.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
-								tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
+							if (recordFlightInfoClass.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
+								tempKvList.Add(recordFlightInfoClass.OptionalFrameAttachedEvents[i]);
 						}
 						if (!indexesToDeleteLG.Contains(i))
 						{
-							if (registryTests.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
-								tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
+							if (recordFlightInfoClass.OptionalFrameAttachedEvents[i].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
+								tempKvList.Add(recordFlightInfoClass.OptionalFrameAttachedEvents[i]);
 						}
-						string eventKey = registryTests.OptionalFrameAttachedEvents[i].Value.Key;
+						string eventKey = recordFlightInfoClass.OptionalFrameAttachedEvents[i].Value.Key;
 						if (eventKey != RecordFlightInfo.Optional_Frame_AttachedEvent.DYNAMICTEXT.ToString()
 							&& eventKey != RecordFlightInfo.Optional_Frame_AttachedEvent.CHANGECAMERA.ToString()
 							&& eventKey != RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString()
 							&& eventKey != RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
-							tempKvList.Add(registryTests.OptionalFrameAttachedEvents[i]);
+							tempKvList.Add(recordFlightInfoClass.OptionalFrameAttachedEvents[i]);
 						i++;
 					}
-					registryTests.OptionalFrameAttachedEvents = tempKvList;
+					recordFlightInfoClass.OptionalFrameAttachedEvents = tempKvList;
 					definitionTests = tempKvList;
 				}
-				if (registryTests.FrameValue != -1)
+				if (recordFlightInfoClass.FrameValue != -1)
 				{
-					registryTests.SaveReplayWithOptionalFrameAttachedEvents(0, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+					recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents(0, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
 				}
 				else
 				{
-					registryTests.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+					recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
 				}
 				return true;
 			}

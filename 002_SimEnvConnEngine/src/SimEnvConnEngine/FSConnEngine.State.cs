@@ -16,22 +16,22 @@ namespace SimEnvConnEngine
         #region Public state
 
         /// <summary>The loaded (or recording) replay.</summary>
-        public RecordFlightInfo RecordFlightInfoClass => registryTests;
+        public RecordFlightInfo RecordFlightInfoClass => recordFlightInfoClass;
 
         /// <summary>The replays played as AI aircraft.</summary>
-        public List<RecordFlightInfo> RecordFlightInfoClassesForAI => codeTests;
+        public List<RecordFlightInfo> RecordFlightInfoClassesForAI => recordFlightInfoClassesForAI;
 
-        public bool HasLoadedData => registryTests != null && registryTests.HasLoadedData;
+        public bool HasLoadedData => recordFlightInfoClass != null && recordFlightInfoClass.HasLoadedData;
 
         /// <summary>The camera definitions of the loaded replay's saved flight.</summary>
         public List<CameraDefinition> FlightLoadedCameraDefinitions => rulesTests?.Cameras;
 
         /// <summary>The loaded replay's attached events (dynamic text, highlights), keyed by second.</summary>
-        public List<KeyValuePair<DateTime, KeyValuePair<string, string>>> OptionalFrameAttachedEvents => registryTests?.OptionalFrameAttachedEvents;
+        public List<KeyValuePair<DateTime, KeyValuePair<string, string>>> OptionalFrameAttachedEvents => recordFlightInfoClass?.OptionalFrameAttachedEvents;
 
-        public string FlightRecordedFileName => registryTests?.FileName ?? string.Empty;
+        public string FlightRecordedFileName => recordFlightInfoClass?.FileName ?? string.Empty;
 
-        public string FlightRecordedFilePath => registryTests?.FilePath ?? string.Empty;
+        public string FlightRecordedFilePath => recordFlightInfoClass?.FilePath ?? string.Empty;
 
         private Stack recordedFlightInfo;
 
@@ -41,7 +41,7 @@ namespace SimEnvConnEngine
         /// </summary>
         public Stack RecordedFlightInfo
         {
-            get => recordedFlightInfo ?? registryTests?.tableFlightInfoClone;
+            get => recordedFlightInfo ?? recordFlightInfoClass?.tableFlightInfoClone;
             set => recordedFlightInfo = value;
         }
 
@@ -54,57 +54,57 @@ namespace SimEnvConnEngine
         /// <summary>Play step: 1 normal, 2 or 4 faster, negative for slow motion.</summary>
         public int SpeedPlay
         {
-            get => writerTests;
-            set => writerTests = value;
+            get => speedPlay;
+            set => speedPlay = value;
         }
 
         /// <summary>"0" sends each frame as recorded, "1" moves the camera and sends it, "2" moves the camera only.</summary>
         public string RecordMode
         {
-            get => _ContextTests;
-            set => _ContextTests = value;
+            get => recordMode;
+            set => recordMode = value;
         }
 
         /// <summary>How long non-scrolling dynamic text stays on screen, in seconds.</summary>
         public float DynamicTextDuration
         {
-            get => m_CallbackTests;
-            set => m_CallbackTests = value;
+            get => dynamicTextDuration;
+            set => dynamicTextDuration = value;
         }
 
         /// <summary>The SIMCONNECT_TEXT_TYPE name dynamic text is shown with.</summary>
         public string DynamicTextType
         {
-            get => m_PublisherTests;
-            set => m_PublisherTests = value;
+            get => dynamicTextType;
+            set => dynamicTextType = value;
         }
 
         /// <summary>Dynamic text is shown once a text type is chosen.</summary>
-        private string strategySchema => m_PublisherTests;
+        private string strategySchema => dynamicTextType;
 
         /// <summary>The cut marks: first and last frame (-1 when unset) and their times.</summary>
         public int CutReplayStartIndex
         {
-            get => (int)_ProductSchema;
-            set => _ProductSchema = value;
+            get => (int)cutStartIndex;
+            set => cutStartIndex = value;
         }
 
         public int CutReplayEndIndex
         {
-            get => (int)m_ThreadSchema;
-            set => m_ThreadSchema = value;
+            get => (int)cutEndIndex;
+            set => cutEndIndex = value;
         }
 
         public DateTime CutReplayStartDateTime
         {
-            get => candidateSchema;
-            set => candidateSchema = value;
+            get => cutStartDateTime;
+            set => cutStartDateTime = value;
         }
 
         public DateTime CutReplayEndDateTime
         {
-            get => m_ProducerSchema;
-            set => m_ProducerSchema = value;
+            get => cutEndDateTime;
+            set => cutEndDateTime = value;
         }
 
         public bool IsCLVEnabled { get; set; }
@@ -117,8 +117,8 @@ namespace SimEnvConnEngine
         public bool FBCFixedMode { get; set; }
         public double FlyByFOV
         {
-            get => readerSchema;
-            set => readerSchema = value;
+            get => flyByFOV;
+            set => flyByFOV = value;
         }
 
         public uint IDAIObjectsForFlyBy { get; set; }
@@ -126,52 +126,52 @@ namespace SimEnvConnEngine
         /// <summary>The fly-by camera object (99999 when there is none).</summary>
         public uint IDFBC
         {
-            get => _RecordSchema;
-            set => _RecordSchema = value;
+            get => iDFBC;
+            set => iDFBC = value;
         }
 
         /// <summary>Fly-by camera angle (degrees), distance and farthest distance.</summary>
         public double ReplayFlyByAngle
         {
-            get => serviceSchema;
-            set => serviceSchema = value;
+            get => replayFlyByAngle;
+            set => replayFlyByAngle = value;
         }
 
         public double ReplayFlyByDistance
         {
-            get => m_EventSchema;
-            set => m_EventSchema = value;
+            get => replayFlyByDistance;
+            set => replayFlyByDistance = value;
         }
 
         public double ReplayFlyByMaxDistance
         {
-            get => m_HelperSchema;
-            set => m_HelperSchema = value;
+            get => replayFlyByMaxDistance;
+            set => replayFlyByMaxDistance = value;
         }
 
         public bool IsPathMarkerEnabled { get; set; }
         public double PathMarkerSpacingFt
         {
-            get => configurationSchema;
-            set => configurationSchema = value;
+            get => pathMarkerSpacingFt;
+            set => pathMarkerSpacingFt = value;
         }
 
         public int MaxPathMarkers
         {
-            get => reponseSchema;
-            set => reponseSchema = value;
+            get => maxPathMarkers;
+            set => maxPathMarkers = value;
         }
 
         public double PathMarkerWindowAheadMeters
         {
-            get => m_ModelSchema;
-            set => m_ModelSchema = value;
+            get => pathMarkerWindowAheadMeters;
+            set => pathMarkerWindowAheadMeters = value;
         }
 
         public int PathMarkerCreateDelayMs
         {
-            get => baseSchema;
-            set => baseSchema = value;
+            get => pathMarkerCreateDelayMs;
+            set => pathMarkerCreateDelayMs = value;
         }
 
         public bool IsOrbitEnabled { get; set; }
@@ -188,31 +188,31 @@ namespace SimEnvConnEngine
         /// <summary>Raised for each frame played; a frame of 0 at DateTime.MinValue marks the end.</summary>
         public event EventHandler<SimEnvInfoPlayFrameEventArgs> InfoPlayFrame
         {
-            add => readerTests += value;
-            remove => readerTests -= value;
+            add => infoPlayFrameHandlers += value;
+            remove => infoPlayFrameHandlers -= value;
         }
 
         /// <summary>Raised when the instant-replay buffer took a frame.</summary>
         public event EventHandler<InstantReplayRecordedFrameInfo> InstantReplayRecordedFrameInfo
         {
-            add => fieldTests += value;
-            remove => fieldTests -= value;
+            add => instantReplayRecordedFrameInfoHandlers += value;
+            remove => instantReplayRecordedFrameInfoHandlers -= value;
         }
 
         /// <summary>Raised with the simulator objects StartRequestAIObjects found.</summary>
         public event EventHandler<List<SimEnvAIObject>> ReceiveAIObjectsList
         {
-            add => authenticationTests += value;
-            remove => authenticationTests -= value;
+            add => receiveAIObjectsListHandlers += value;
+            remove => receiveAIObjectsListHandlers -= value;
         }
 
         #endregion
 
         #region Private state
 
-        private EventHandler<InstantReplayRecordedFrameInfo> fieldTests;
-        private EventHandler<List<SimEnvAIObject>> authenticationTests;
-        private EventHandler<SimEnvSDK> _ProcessTests;
+        private EventHandler<InstantReplayRecordedFrameInfo> instantReplayRecordedFrameInfoHandlers;
+        private EventHandler<List<SimEnvAIObject>> receiveAIObjectsListHandlers;
+        private EventHandler<SimEnvSDK> sdkValueChangedHandlers;
         private EventHandler<SimEnvRecvSimobjectDataEventArgs> _RoleTests;
         private EventHandler<SimEnvEventArgs> m_DecoratorTests;
 
@@ -235,9 +235,9 @@ namespace SimEnvConnEngine
         private double m_DicTests;
         private double bridgeSchema;
         private double m_TokenSchema;
-        private double m_EventSchema;
-        private double serviceSchema;
-        private double m_HelperSchema;
+        private double replayFlyByDistance;
+        private double replayFlyByAngle;
+        private double replayFlyByMaxDistance;
         private double _AttributeSchema;
         private double decoratorSchema;
         private double m_FieldSchema;
