@@ -17,7 +17,7 @@ namespace SimEnvConnEngine
 
 
         /// <summary>
-        /// Moves one step along the camera cycle for the current contextSchema. Each mode keeps its
+        /// Moves one step along the camera cycle for the current cameraCycleMode. Each mode keeps its
         /// own stack, so switching modes and back resumes where that mode stopped. A value that
         /// matches no mode does nothing.
         /// </summary>
@@ -29,20 +29,20 @@ namespace SimEnvConnEngine
             #region CYCLE AUTO Builder
 
 
-            if (contextSchema == RecordFlightInfo.CAMERACYCLE.AUTO)
+            if (cameraCycleMode == RecordFlightInfo.CAMERACYCLE.AUTO)
             {
                 // Builder the camera cycle for AUTO
 
-                if (m_ContainerSchema.Count == 0)
+                if (cycleStackAuto.Count == 0)
                 {
                     // Re init pile 
                     // we want a new list instance not a reference.
-                    m_ContainerSchema = new Stack(dicSchema.CycleOrderAuto);
+                    cycleStackAuto = new Stack(cameraCycleOrder.CycleOrderAuto);
 
                 }
 
 
-                String[] strings2 = ((String)m_ContainerSchema.Pop()).Split('-');
+                String[] strings2 = ((String)cycleStackAuto.Pop()).Split('-');
 
                 data.CAMERASTATE = Convert.ToDouble(strings2.GetValue(0));
                 data.TYPE1 = Convert.ToDouble(strings2.GetValue(1));
@@ -63,17 +63,17 @@ namespace SimEnvConnEngine
 
             #region CYCLE EXT
             // Same step as AUTO but uses the external order and its own stack.
-            if (contextSchema == RecordFlightInfo.CAMERACYCLE.EXT)
+            if (cameraCycleMode == RecordFlightInfo.CAMERACYCLE.EXT)
             {
                 // Builder the camera cycle for EXT
-                if (attrSchema.Count == 0)
+                if (cycleStackExternal.Count == 0)
                 {
                     // Re init pile 
-                    attrSchema = new Stack(dicSchema.CycleOrderExternal);
+                    cycleStackExternal = new Stack(cameraCycleOrder.CycleOrderExternal);
 
                 }
 
-                String[] strings3 = ((String)attrSchema.Pop()).Split('-');
+                String[] strings3 = ((String)cycleStackExternal.Pop()).Split('-');
                 data.CAMERASTATE = Convert.ToDouble(strings3.GetValue(0));
                 data.TYPE1 = Convert.ToDouble(strings3.GetValue(1));
                 data.TYPE2 = Convert.ToDouble(strings3.GetValue(2));
@@ -89,17 +89,17 @@ namespace SimEnvConnEngine
 
             #region CYCLE INT
             // Same step as AUTO but uses the internal order and its own stack.
-            if (contextSchema == RecordFlightInfo.CAMERACYCLE.INT)
+            if (cameraCycleMode == RecordFlightInfo.CAMERACYCLE.INT)
             {
                 // Builder the camera cycle for INT
-                if (_PageSchema.Count == 0)
+                if (cycleStackInternal.Count == 0)
                 {
                     // Re init pile 
-                    _PageSchema = new Stack(dicSchema.CycleOrderInternal);
+                    cycleStackInternal = new Stack(cameraCycleOrder.CycleOrderInternal);
 
                 }
 
-                String[] strings4 = ((String)_PageSchema.Pop()).Split('-');
+                String[] strings4 = ((String)cycleStackInternal.Pop()).Split('-');
                 data.CAMERASTATE = Convert.ToDouble(strings4.GetValue(0));
                 data.TYPE1 = Convert.ToDouble(strings4.GetValue(1));
                 data.TYPE2 = Convert.ToDouble(strings4.GetValue(2));
@@ -116,16 +116,16 @@ namespace SimEnvConnEngine
 
 
             // Same step as AUTO but uses the custom order and its own stack.
-            if (contextSchema == RecordFlightInfo.CAMERACYCLE.CUSTOM)
+            if (cameraCycleMode == RecordFlightInfo.CAMERACYCLE.CUSTOM)
             {
-                if (_DescriptorSchema.Count == 0)
+                if (cycleStackCustom.Count == 0)
                 {
                     // Re init pile
-                    _DescriptorSchema = new Stack(dicSchema.CycleOrderCustom);
+                    cycleStackCustom = new Stack(cameraCycleOrder.CycleOrderCustom);
 
                 }
 
-                String[] strings5 = ((String)_DescriptorSchema.Pop()).Split('-');
+                String[] strings5 = ((String)cycleStackCustom.Pop()).Split('-');
                 data.CAMERASTATE = Convert.ToDouble(strings5.GetValue(0));
                 data.TYPE1 = Convert.ToDouble(strings5.GetValue(1));
                 data.TYPE2 = Convert.ToDouble(strings5.GetValue(2));
@@ -319,7 +319,7 @@ namespace SimEnvConnEngine
             if ((this._autoMix == null) || (this._autoMix.IsRunning == false))
             {
 
-                this._autoMix = new Orbit360Camera.AutoCinematicMixer(_RefSchema, _DefinitionSchema, setterSchema);
+                this._autoMix = new Orbit360Camera.AutoCinematicMixer(cinematicSimConnect, directorShotIds, directorScale);
                 this._autoMix.Toggle();   // toggles state (false -> true)
 
             }
@@ -333,23 +333,23 @@ namespace SimEnvConnEngine
         /// </summary>
         public void StartStopDirector(List<String> ident, String second)
         {
-            this._DefinitionSchema = ident;
-            this.setterSchema = second;
+            this.directorShotIds = ident;
+            this.directorScale = second;
 
 
             if ((this._autoMix == null) || (this._autoMix.IsRunning == false))
             {
                 // A separate SimConnect client named "Cinematic", so the director's traffic stays
                 // apart from the main link in simConnect.
-                _RefSchema = new SimConnect("Cinematic", IntPtr.Zero, 0, _MappingSchema, SimConnect.SIMCONNECT_OPEN_CONFIGINDEX_LOCAL);
-                _RefSchema.OnRecvOpen += new SimConnect.RecvOpenEventHandler(OnCinematicOpen);
-                _RefSchema.OnRecvQuit += new SimConnect.RecvQuitEventHandler(OnCinematicQuit);
+                cinematicSimConnect = new SimConnect("Cinematic", IntPtr.Zero, 0, cinematicSignal, SimConnect.SIMCONNECT_OPEN_CONFIGINDEX_LOCAL);
+                cinematicSimConnect.OnRecvOpen += new SimConnect.RecvOpenEventHandler(OnCinematicOpen);
+                cinematicSimConnect.OnRecvQuit += new SimConnect.RecvQuitEventHandler(OnCinematicQuit);
 
 
                 // thread
-                m_GetterSchema = new Thread(new ThreadStart(IGhostSimConnectIteration));
-                m_GetterSchema.IsBackground = true;
-                m_GetterSchema.Start();
+                cinematicThread = new Thread(new ThreadStart(IGhostSimConnectIteration));
+                cinematicThread.IsBackground = true;
+                cinematicThread.Start();
 
 
 
@@ -362,11 +362,11 @@ namespace SimEnvConnEngine
                 this._autoMix.Toggle();   // toggles state (true -> false)
                 // Thread.Suspend and Thread.Abort are obsolete in .NET Framework and throw
                 // ThreadStateException when the thread is in the wrong state.
-                m_GetterSchema.Suspend();
+                cinematicThread.Suspend();
                 try
                 {
-                    m_GetterSchema.Abort();
-                    m_GetterSchema = null;
+                    cinematicThread.Abort();
+                    cinematicThread = null;
 
 
                 }
@@ -374,16 +374,16 @@ namespace SimEnvConnEngine
                 catch (ThreadStateException)
                 {
                     // Let the pending abort run and release the thread.
-                    m_GetterSchema.Resume();
-                    m_GetterSchema = null;
+                    cinematicThread.Resume();
+                    cinematicThread = null;
 
                     // The handlers are unhooked and the cinematic link is disposed only on the
                     // ThreadStateException path.
-                    _RefSchema.OnRecvOpen -= new SimConnect.RecvOpenEventHandler(OnCinematicOpen);
-                    _RefSchema.OnRecvQuit -= new SimConnect.RecvQuitEventHandler(OnCinematicQuit);
+                    cinematicSimConnect.OnRecvOpen -= new SimConnect.RecvOpenEventHandler(OnCinematicOpen);
+                    cinematicSimConnect.OnRecvQuit -= new SimConnect.RecvQuitEventHandler(OnCinematicQuit);
                     // Dispose serves the same purpose as SimConnect_Close()
-                    _RefSchema.Dispose();
-                    _RefSchema = null;
+                    cinematicSimConnect.Dispose();
+                    cinematicSimConnect = null;
                 }
 
 
@@ -517,15 +517,15 @@ namespace SimEnvConnEngine
         public void InitOrbit()
         {
             // Create the camera
-            this.repositorySchema = new Orbit360Camera(simConnect);
+            this.orbitCamera = new Orbit360Camera(simConnect);
 
-            this.repositorySchema.RadiusMeters = 35f;
-            this.repositorySchema.HeightMeters = 7f;
-            this.repositorySchema.DegPerSecond = 10f;
-            this.repositorySchema.Smooth = 12f;
-            this.repositorySchema.TargetYOffset = 0.5f;
+            this.orbitCamera.RadiusMeters = 35f;
+            this.orbitCamera.HeightMeters = 7f;
+            this.orbitCamera.DegPerSecond = 10f;
+            this.orbitCamera.Smooth = 12f;
+            this.orbitCamera.TargetYOffset = 0.5f;
 
-            this.repositorySchema.Reset(0f);
+            this.orbitCamera.Reset(0f);
 
             this.IsOrbitEnabled = true;
 
@@ -537,14 +537,14 @@ namespace SimEnvConnEngine
         /// </summary>
         public void StartSpiral()
         {
-            this.templateSchema = new Orbit360Camera.SpiralOrbitCamera(simConnect);
-            this.templateSchema.StartRadius = 45f;
-            this.templateSchema.EndRadius = 25f;
-            this.templateSchema.StartHeight = 5f;
-            this.templateSchema.EndHeight = 30f;
-            this.templateSchema.DegPerSecond = 8f;
-            this.templateSchema.DurationSec = 15f;
-            this.templateSchema.Start();
+            this.spiralOrbitCamera = new Orbit360Camera.SpiralOrbitCamera(simConnect);
+            this.spiralOrbitCamera.StartRadius = 45f;
+            this.spiralOrbitCamera.EndRadius = 25f;
+            this.spiralOrbitCamera.StartHeight = 5f;
+            this.spiralOrbitCamera.EndHeight = 30f;
+            this.spiralOrbitCamera.DegPerSecond = 8f;
+            this.spiralOrbitCamera.DurationSec = 15f;
+            this.spiralOrbitCamera.Start();
 
             this.IsSpiralOrbitEnabled = true;
 
@@ -557,14 +557,14 @@ namespace SimEnvConnEngine
         public void StartReveal()
         {
 
-            this._SingletonSchema = new Orbit360Camera.SpiralRiseReveal(simConnect);
-            _SingletonSchema.StartRadius = 70f;
-            _SingletonSchema.MinRadius = 25f;
-            _SingletonSchema.StartHeight = 5f;
-            _SingletonSchema.PeakHeight = 30f;
-            _SingletonSchema.DurationSec = 14f;
-            _SingletonSchema.Smooth = 12f;
-            _SingletonSchema.Start(0f);
+            this.spiralRiseReveal = new Orbit360Camera.SpiralRiseReveal(simConnect);
+            spiralRiseReveal.StartRadius = 70f;
+            spiralRiseReveal.MinRadius = 25f;
+            spiralRiseReveal.StartHeight = 5f;
+            spiralRiseReveal.PeakHeight = 30f;
+            spiralRiseReveal.DurationSec = 14f;
+            spiralRiseReveal.Smooth = 12f;
+            spiralRiseReveal.Start(0f);
 
 
             IsFlyByRevealEnabled = true;
@@ -579,7 +579,7 @@ namespace SimEnvConnEngine
         /// </summary>
         public void StartWingSweep()
         {
-            this._MessageSchema = new Orbit360Camera.WingSweepCamera(simConnect)
+            this.wingSweepCamera = new Orbit360Camera.WingSweepCamera(simConnect)
             {
                 DurationSec = 6.5f,
                 Smooth = 12f,
@@ -596,7 +596,7 @@ namespace SimEnvConnEngine
                 RightToLeft = true, // Set to false to reverse direction
             };
 
-            _MessageSchema.Start();
+            wingSweepCamera.Start();
 
             this.IsSweepEnabled = true;
 

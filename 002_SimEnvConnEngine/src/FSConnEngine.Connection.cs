@@ -21,7 +21,7 @@ namespace SimEnvConnEngine
             // Both flags are set before base.ConnectToSim runs, so the base call sees the new
             // primary flag and a fresh auto-reset handle.
             databaseSchema = isfirst;
-            _MappingSchema = new EventWaitHandle(false, EventResetMode.AutoReset);
+            cinematicSignal = new EventWaitHandle(false, EventResetMode.AutoReset);
             base.ConnectToSim(isfirst, doselection);
 
             // policySchema keeps the data definitions from being registered more than once, since
@@ -120,32 +120,32 @@ namespace SimEnvConnEngine
         /// <summary>
         /// On quit, the receive thread is suspended and aborted. If Abort throws
         /// ThreadStateException, the thread is resumed and the handlers are detached from
-        /// _RefSchema before it is released.
+        /// cinematicSimConnect before it is released.
         /// </summary>
         void simConnect_QuitIGhost(SimConnect simconnect, SIMCONNECT_RECV data)
         {
-            m_GetterSchema.Suspend();
+            cinematicThread.Suspend();
             try
             {
-                m_GetterSchema.Abort();
-                m_GetterSchema = null;
+                cinematicThread.Abort();
+                cinematicThread = null;
             }
             catch (System.Threading.ThreadStateException ex)
             {
-                m_GetterSchema.Resume();
-                _RefSchema.OnRecvOpen -= new SimConnect.RecvOpenEventHandler(simConnect_OpenIGhost);
-                _RefSchema.OnRecvQuit -= new SimConnect.RecvQuitEventHandler(simConnect_QuitIGhost);
-                _RefSchema = null;
+                cinematicThread.Resume();
+                cinematicSimConnect.OnRecvOpen -= new SimConnect.RecvOpenEventHandler(simConnect_OpenIGhost);
+                cinematicSimConnect.OnRecvQuit -= new SimConnect.RecvQuitEventHandler(simConnect_QuitIGhost);
+                cinematicSimConnect = null;
             }
         }
         void simConnect_OpenIGhost(SimConnect sender, SIMCONNECT_RECV_OPEN data)
         {
-            _autoMix = new Orbit360Camera.AutoCinematicMixer(_RefSchema, new List<string>(), "");
+            _autoMix = new Orbit360Camera.AutoCinematicMixer(cinematicSimConnect, new List<string>(), "");
         }
 
         /// <summary>
-        /// Message pump for _RefSchema. Each pass waits for one signal on the auto-reset
-        /// _MappingSchema, so exactly one ReceiveMessage runs per Set. Any exception is swallowed
+        /// Message pump for cinematicSimConnect. Each pass waits for one signal on the auto-reset
+        /// cinematicSignal, so exactly one ReceiveMessage runs per Set. Any exception is swallowed
         /// and the loop continues indefinitely.
         /// </summary>
         private void IGhostSimConnectIteration()
@@ -154,10 +154,10 @@ namespace SimEnvConnEngine
             {
                 try
                 {
-                    _MappingSchema.WaitOne();
-                    if (this._RefSchema != null)
+                    cinematicSignal.WaitOne();
+                    if (this.cinematicSimConnect != null)
                     {
-                        _RefSchema.ReceiveMessage();
+                        cinematicSimConnect.ReceiveMessage();
                     }
                 }
                 catch (Exception)
@@ -404,11 +404,11 @@ namespace SimEnvConnEngine
         /// </summary>
         public void StopCameraCycle()
         {
-            if (algoTests != null)
+            if (cameraCycleTimer != null)
             {
                 IsCameraCycleEnabled = false;
-                algoTests.Elapsed -= ResolveBase;
-                algoTests.Stop();
+                cameraCycleTimer.Elapsed -= ResolveBase;
+                cameraCycleTimer.Stop();
             }
         }
         /// <summary>
@@ -417,27 +417,27 @@ namespace SimEnvConnEngine
         /// </summary>
         public void StartCameraCycle(int interval, CAMERACYCLE c, List<string> l)
         {
-            if (algoTests != null)
+            if (cameraCycleTimer != null)
             {
                 IsCameraCycleEnabled = true;
-                dicSchema = new CAMERACYCLETYPE();
-                dicSchema.CycleOrderCustom = l;
-                algoTests.Stop();
+                cameraCycleOrder = new CAMERACYCLETYPE();
+                cameraCycleOrder.CycleOrderCustom = l;
+                cameraCycleTimer.Stop();
                 // Removing the handler before adding it again keeps repeated starts from calling
                 // ResolveBase more than once per tick.
-                algoTests.Elapsed -= ResolveBase;
-                algoTests.Elapsed += ResolveBase;
+                cameraCycleTimer.Elapsed -= ResolveBase;
+                cameraCycleTimer.Elapsed += ResolveBase;
                 // The interval is in milliseconds; for example, 5000 moves the cycle on every 5
                 // seconds.
-                algoTests.Interval = interval;
-                algoTests.Start();
-                contextSchema = c;
+                cameraCycleTimer.Interval = interval;
+                cameraCycleTimer.Start();
+                cameraCycleMode = c;
                 // A Stack built from a list pops the last element first, so these stacks yield
                 // their camera names in reverse list order.
-                _DescriptorSchema = new Stack(dicSchema.CycleOrderCustom);
-                m_ContainerSchema = new Stack(dicSchema.CycleOrderAuto);
-                _PageSchema = new Stack(dicSchema.CycleOrderInternal);
-                attrSchema = new Stack(dicSchema.CycleOrderExternal);
+                cycleStackCustom = new Stack(cameraCycleOrder.CycleOrderCustom);
+                cycleStackAuto = new Stack(cameraCycleOrder.CycleOrderAuto);
+                cycleStackInternal = new Stack(cameraCycleOrder.CycleOrderInternal);
+                cycleStackExternal = new Stack(cameraCycleOrder.CycleOrderExternal);
             }
         }
     }

@@ -10,7 +10,7 @@ namespace SimEnvConnEngine
             RecordFlightInfo.RecordFlightInfoStructFBC flightInfoStructFBC1 = new RecordFlightInfo.RecordFlightInfoStructFBC();
 
             // Targets within 10000 (in the units of distance) take this branch. Here the helper's
-            // position is rebuilt, and the thresholds that set parserSchema compare against
+            // position is rebuilt, and the thresholds that set fbcDriftPendingNegativeBearing compare against
             // slant_str / 2. Farther targets take the else branch, which mostly re-aims the camera
             // and sends attitude only once per proxySchema request.
             if (distance <= 10000)
@@ -27,21 +27,21 @@ namespace SimEnvConnEngine
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                         angle + distance, out latitude, out longitude);
 
-                    this.m_ValSchema.Altitude = altitude_val;
-                    this.m_ValSchema.Latitude = latitude;
-                    this.m_ValSchema.Longitude = longitude;
-                    this.m_ValSchema.Pitch = 0.0;
-                    this.m_ValSchema.Bank = 0.0;
+                    this.fbcPosition.Altitude = altitude_val;
+                    this.fbcPosition.Latitude = latitude;
+                    this.fbcPosition.Longitude = longitude;
+                    this.fbcPosition.Pitch = 0.0;
+                    this.fbcPosition.Bank = 0.0;
                     // The helper faces 90 degrees to the right of angle. For example, angle 300
                     // gives NormalizeAngle(390) = 30.
-                    this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                    this.m_ValSchema.OnGround = 0U;
-                    this.m_ValSchema.Airspeed = 0U;
+                    this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                    this.fbcPosition.OnGround = 0U;
+                    this.fbcPosition.Airspeed = 0U;
                     // An empty key skips the create call, but the cached schema is still filled.
                     // Later updates then work from this stored position.
                     if (key.Length != 0)
                     {
-                        this.simConnect.AICreateNonATCAircraft(key, "I-FBC", this.m_ValSchema,
+                        this.simConnect.AICreateNonATCAircraft(key, "I-FBC", this.fbcPosition,
                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
                     }
                     // IDFBC moves to 99998 even when key is empty and no create call was made. The
@@ -49,37 +49,37 @@ namespace SimEnvConnEngine
                     this.IDFBC = 99998U;
                     // Both flags are set so that the next close-range call takes a branch that
                     // recomputes the placement point instead of only re-aiming.
-                    adapterSchema = true;
-                    parserSchema = true;
+                    fbcDriftPendingPositiveBearing = true;
+                    fbcDriftPendingNegativeBearing = true;
                     return;
                 }
 
-                // writerSchema is true only while IDFBC still holds 99998, the value written right
+                // chaseAircraftRequested is true only while IDFBC still holds 99998, the value written right
                 // after the create request. Later branches use it to send the full struct, with
                 // position, instead of the light attitude-only struct.
-                this.writerSchema = this.IDFBC == 99998U;
+                this.chaseAircraftRequested = this.IDFBC == 99998U;
                 this.ID = this.IDFBC;
 
                 double numBearingEnd;
-                numBearingEnd = RecordFlightInfo.CalculateBearing(this.m_ValSchema.Latitude,
-                    this.m_ValSchema.Longitude,
+                numBearingEnd = RecordFlightInfo.CalculateBearing(this.fbcPosition.Latitude,
+                    this.fbcPosition.Longitude,
                     lat,
                     lon);
 
                 Console.WriteLine(numBearingEnd.ToString());
 
                 double numBearing = RecordFlightInfo.CalculateBearing(lat, lon,
-                    this.m_ValSchema.Latitude, this.m_ValSchema.Longitude);
+                    this.fbcPosition.Latitude, this.fbcPosition.Longitude);
 
                 // This branch needs a negative bearing from helper to target, an angle in the open
-                // range 180..360 after normalising, and parserSchema false. The checks against the
+                // range 180..360 after normalising, and fbcDriftPendingNegativeBearing false. The checks against the
                 // raw bearing elsewhere depend on CalculateBearing being able to return values
                 // below zero.
-                if (numBearingEnd < 0 && RecordFlightInfo.NormalizeAngle(angle) < 360 && RecordFlightInfo.NormalizeAngle(angle) > 180 && !parserSchema)
+                if (numBearingEnd < 0 && RecordFlightInfo.NormalizeAngle(angle) < 360 && RecordFlightInfo.NormalizeAngle(angle) > 180 && !fbcDriftPendingNegativeBearing)
                 {
                     double longitude;
-                    adapterSchema = false;
-                    parserSchema = false;
+                    fbcDriftPendingPositiveBearing = false;
+                    fbcDriftPendingNegativeBearing = false;
                     double latitude;
 
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
@@ -93,33 +93,33 @@ namespace SimEnvConnEngine
                     // x is the heading correction that turns the helper toward the target.
                     // Example: heading 270 and bearing 45 give 360 - (270 - 45) = 135. Heading 100
                     // and bearing 120 give 120 - 100 = 20.
-                    x = this.m_ValSchema.Heading > 180 &&
-                      this.m_ValSchema.Heading < 360 && numBearingEnd < 90
-                          ? 360 - (this.m_ValSchema.Heading - numBearingEnd)
+                    x = this.fbcPosition.Heading > 180 &&
+                      this.fbcPosition.Heading < 360 && numBearingEnd < 90
+                          ? 360 - (this.fbcPosition.Heading - numBearingEnd)
                           : (numBearingEnd >= 90
-                              ? -(this.m_ValSchema.Heading - numBearingEnd)
-                              : numBearingEnd - this.m_ValSchema.Heading);
+                              ? -(this.fbcPosition.Heading - numBearingEnd)
+                              : numBearingEnd - this.fbcPosition.Heading);
 
                     // Exact double comparison: any change in the computed placement point counts
                     // as a move. When the point moved, the full struct is sent, and it still
                     // carries the cached position.
-                    if (this.m_ValSchema.Longitude != longitude || this.m_ValSchema.Latitude != latitude)
+                    if (this.fbcPosition.Longitude != longitude || this.fbcPosition.Latitude != latitude)
                     {
                         RecordFlightInfo.RecordFlightInfoStructFBC data2 = new RecordFlightInfo.RecordFlightInfoStructFBC();
 
-                        data2.latitude = this.m_ValSchema.Latitude;
-                        data2.longitude = this.m_ValSchema.Longitude;
-                        data2.altitude = this.m_ValSchema.Altitude;
-                        data2.pitch = this.m_ValSchema.Pitch;
-                        data2.heading = this.m_ValSchema.Heading;
-                        data2.bank = this.m_ValSchema.Bank;
+                        data2.latitude = this.fbcPosition.Latitude;
+                        data2.longitude = this.fbcPosition.Longitude;
+                        data2.altitude = this.fbcPosition.Altitude;
+                        data2.pitch = this.fbcPosition.Pitch;
+                        data2.heading = this.fbcPosition.Heading;
+                        data2.bank = this.fbcPosition.Bank;
 
                         double num7 = RecordFlightInfo.CalculateDistance(data2.latitude, data2.longitude, lat, lon);
                         // The helper drifting beyond maxDistance, or closer than half of
-                        // slant_str, sets parserSchema. This forces a re-placement on a later
+                        // slant_str, sets fbcDriftPendingNegativeBearing. This forces a re-placement on a later
                         // call.
                         if (num7 > maxDistance || num7 < slant_str / 2)
-                            parserSchema = true;
+                            fbcDriftPendingNegativeBearing = true;
                         // The distance is multiplied by 1000 before it is divided into the
                         // altitude difference. Both inputs to Atan must be in the same unit.
                         num7 *= 1000.0;
@@ -131,37 +131,37 @@ namespace SimEnvConnEngine
                         num6 = RecordFlightInfo.ToDegrees(num6);
 
                         data2.pitch = num6 / 2.0;
-                        data2.heading = this.m_ValSchema.Heading + x;
+                        data2.heading = this.fbcPosition.Heading + x;
                         this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                             SIMCONNECT_DATA_SET_FLAG.DEFAULT, data2);
                         // Writes back the same position that was just sent, so the cached schema
                         // stays equal to what the simulator holds.
-                        this.m_ValSchema.Latitude = data2.latitude;
-                        this.m_ValSchema.Longitude = data2.longitude;
+                        this.fbcPosition.Latitude = data2.latitude;
+                        this.fbcPosition.Longitude = data2.longitude;
                     }
                     else
                     {
                         RecordFlightInfo.RecordFlightInfoStructFBCLight dataStruct = new RecordFlightInfo.RecordFlightInfoStructFBCLight();
-                        dataStruct.pitch = this.m_ValSchema.Pitch;
-                        dataStruct.heading = this.m_ValSchema.Heading;
-                        dataStruct.bank = this.m_ValSchema.Bank;
+                        dataStruct.pitch = this.fbcPosition.Pitch;
+                        dataStruct.heading = this.fbcPosition.Heading;
+                        dataStruct.bank = this.fbcPosition.Bank;
 
-                        double num9 = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude,
+                        double num9 = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude,
                             lat, lon);
 
                         if (num9 > maxDistance || num9 < slant_str / 2)
-                            parserSchema = true;
+                            fbcDriftPendingNegativeBearing = true;
                         num9 *= 1000.0;
-                        double num8 = Math.Atan((this.m_ValSchema.Altitude - (double)altitude_val) / num9);
+                        double num8 = Math.Atan((this.fbcPosition.Altitude - (double)altitude_val) / num9);
                         num8 = RecordFlightInfo.ToDegrees(num8);
 
                         dataStruct.pitch = num8 / 2.0;
-                        dataStruct.heading = this.m_ValSchema.Heading + x;
+                        dataStruct.heading = this.fbcPosition.Heading + x;
                         // In the light path the cache takes the newly computed point, even though
                         // the light struct carries no position. The next call compares against
                         // this new point.
-                        this.m_ValSchema.Latitude = latitude;
-                        this.m_ValSchema.Longitude = longitude;
+                        this.fbcPosition.Latitude = latitude;
+                        this.fbcPosition.Longitude = longitude;
                         this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
                             SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, dataStruct);
                     }
@@ -170,12 +170,12 @@ namespace SimEnvConnEngine
                 {
                     // 360 + numBearingEnd maps a negative bearing into 0..360. Example: -30
                     // becomes 330, which is not below 180. That value only passes through when
-                    // parserSchema is set.
-                    if (360 + numBearingEnd < 180 && 360 + numBearingEnd > 0 || parserSchema)
+                    // fbcDriftPendingNegativeBearing is set.
+                    if (360 + numBearingEnd < 180 && 360 + numBearingEnd > 0 || fbcDriftPendingNegativeBearing)
                     {
                         double longitude;
-                        adapterSchema = false;
-                        parserSchema = false;
+                        fbcDriftPendingPositiveBearing = false;
+                        fbcDriftPendingNegativeBearing = false;
                         double latitude1;
 
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
@@ -190,7 +190,7 @@ namespace SimEnvConnEngine
                         }
                         num7 = RecordFlightInfo.ToDegrees(num7);
 
-                        if (this.m_ValSchema.Longitude != longitude || this.m_ValSchema.Latitude != latitude1)
+                        if (this.fbcPosition.Longitude != longitude || this.fbcPosition.Latitude != latitude1)
                         {
                             flightInfoStructFBC1.altitude = altitude_val;
                             flightInfoStructFBC1.latitude = latitude1;
@@ -214,7 +214,7 @@ namespace SimEnvConnEngine
                             this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                             flightInfoStructFBC1.pitch = num7 / 2.0;
-                            flightInfoStructFBC1.heading = this.m_ValSchema.Heading + x;
+                            flightInfoStructFBC1.heading = this.fbcPosition.Heading + x;
 
                             // The camera offset depends on the tracked aircraft's title. Titles
                             // containing "787", compared in lower case, get a lateral offset of 30
@@ -233,14 +233,14 @@ namespace SimEnvConnEngine
                             // The cache is reset to the resting pose: heading angle + 90 and zero
                             // pitch and bank. The next x is then measured from this heading, not
                             // from the sent one.
-                            this.m_ValSchema.Altitude = flightInfoStructFBC1.altitude;
-                            this.m_ValSchema.Latitude = flightInfoStructFBC1.latitude;
-                            this.m_ValSchema.Longitude = flightInfoStructFBC1.longitude;
-                            this.m_ValSchema.Pitch = 0.0;
-                            this.m_ValSchema.Bank = 0.0;
-                            this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                            this.m_ValSchema.OnGround = 0U;
-                            this.m_ValSchema.Airspeed = 0U;
+                            this.fbcPosition.Altitude = flightInfoStructFBC1.altitude;
+                            this.fbcPosition.Latitude = flightInfoStructFBC1.latitude;
+                            this.fbcPosition.Longitude = flightInfoStructFBC1.longitude;
+                            this.fbcPosition.Pitch = 0.0;
+                            this.fbcPosition.Bank = 0.0;
+                            this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                            this.fbcPosition.OnGround = 0U;
+                            this.fbcPosition.Airspeed = 0U;
                         }
                         else
                         {
@@ -265,7 +265,7 @@ namespace SimEnvConnEngine
                             this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                             flightInfoStructFbcLight.pitch = num7 / 2.0;
-                            flightInfoStructFbcLight.heading = this.m_ValSchema.Heading + val2;
+                            flightInfoStructFbcLight.heading = this.fbcPosition.Heading + val2;
 
                             if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
                             {
@@ -279,13 +279,13 @@ namespace SimEnvConnEngine
                             this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
                                 SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
 
-                            this.m_ValSchema.Pitch = 0.0;
-                            this.m_ValSchema.Bank = 0.0;
-                            this.m_ValSchema.Latitude = latitude1;
-                            this.m_ValSchema.Longitude = longitude;
-                            this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                            this.m_ValSchema.OnGround = 0U;
-                            this.m_ValSchema.Airspeed = 0U;
+                            this.fbcPosition.Pitch = 0.0;
+                            this.fbcPosition.Bank = 0.0;
+                            this.fbcPosition.Latitude = latitude1;
+                            this.fbcPosition.Longitude = longitude;
+                            this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                            this.fbcPosition.OnGround = 0U;
+                            this.fbcPosition.Airspeed = 0U;
                         }
                     }
                     else
@@ -296,36 +296,36 @@ namespace SimEnvConnEngine
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         double x = 360 + numBearingEnd < 270
-                            ? -(this.m_ValSchema.Heading - (360 + numBearingEnd))
-                            : 360 + numBearingEnd - this.m_ValSchema.Heading;
+                            ? -(this.fbcPosition.Heading - (360 + numBearingEnd))
+                            : 360 + numBearingEnd - this.fbcPosition.Heading;
 
-                        if (this.writerSchema)
+                        if (this.chaseAircraftRequested)
                         {
                             RecordFlightInfo.RecordFlightInfoStructFBC dataStruct2 = new RecordFlightInfo.RecordFlightInfoStructFBC();
-                            dataStruct2.latitude = this.m_ValSchema.Latitude;
-                            dataStruct2.longitude = this.m_ValSchema.Longitude;
-                            dataStruct2.altitude = this.m_ValSchema.Altitude;
-                            dataStruct2.pitch = this.m_ValSchema.Pitch;
-                            dataStruct2.heading = this.m_ValSchema.Heading;
-                            dataStruct2.bank = this.m_ValSchema.Bank;
+                            dataStruct2.latitude = this.fbcPosition.Latitude;
+                            dataStruct2.longitude = this.fbcPosition.Longitude;
+                            dataStruct2.altitude = this.fbcPosition.Altitude;
+                            dataStruct2.pitch = this.fbcPosition.Pitch;
+                            dataStruct2.heading = this.fbcPosition.Heading;
+                            dataStruct2.bank = this.fbcPosition.Bank;
 
                             double num7 = RecordFlightInfo.CalculateDistance(dataStruct2.latitude, dataStruct2.longitude, lat, lon);
                             // These thresholds carry a 0.5 margin on both sides, unlike the
                             // close-range checks that use slant_str / 2.
                             if (num7 > maxDistance + 0.5 || num7 + 0.5 < slant_str)
-                                parserSchema = true;
+                                fbcDriftPendingNegativeBearing = true;
                             num7 *= 1000.0;
                             double num6 = Math.Atan((dataStruct2.altitude - (double)altitude_val) / num7);
                             num6 = RecordFlightInfo.ToDegrees(num6);
 
                             // The position fields are copied again from the cache. Only pitch and
                             // heading differ from the stored pose.
-                            dataStruct2.latitude = this.m_ValSchema.Latitude;
-                            dataStruct2.longitude = this.m_ValSchema.Longitude;
-                            dataStruct2.altitude = this.m_ValSchema.Altitude;
+                            dataStruct2.latitude = this.fbcPosition.Latitude;
+                            dataStruct2.longitude = this.fbcPosition.Longitude;
+                            dataStruct2.altitude = this.fbcPosition.Altitude;
                             dataStruct2.pitch = num6 / 2.0;
-                            dataStruct2.heading = this.m_ValSchema.Heading + x;
-                            dataStruct2.bank = this.m_ValSchema.Bank;
+                            dataStruct2.heading = this.fbcPosition.Heading + x;
+                            dataStruct2.bank = this.fbcPosition.Bank;
 
                             this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                 SIMCONNECT_DATA_SET_FLAG.DEFAULT, dataStruct2);
@@ -334,33 +334,33 @@ namespace SimEnvConnEngine
                         {
                             RecordFlightInfo.RecordFlightInfoStructFBCLight dataStruct2 = new RecordFlightInfo.RecordFlightInfoStructFBCLight()
                             {
-                                pitch = this.m_ValSchema.Pitch,
-                                heading = this.m_ValSchema.Heading,
-                                bank = this.m_ValSchema.Bank,
+                                pitch = this.fbcPosition.Pitch,
+                                heading = this.fbcPosition.Heading,
+                                bank = this.fbcPosition.Bank,
                             };
 
-                            double num9 = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude,
+                            double num9 = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude,
                                 lat, lon);
                             if (num9 > maxDistance + 0.5 || num9 + 0.5 < slant_str)
-                                parserSchema = true;
+                                fbcDriftPendingNegativeBearing = true;
                             num9 *= 1000.0;
-                            double num8 = Math.Atan((m_ValSchema.Altitude - (double)altitude_val) / num9);
+                            double num8 = Math.Atan((fbcPosition.Altitude - (double)altitude_val) / num9);
                             num8 = RecordFlightInfo.ToDegrees(num8);
 
                             dataStruct2.pitch = num8 / 2.0;
-                            dataStruct2.heading = this.m_ValSchema.Heading + x;
-                            dataStruct2.bank = this.m_ValSchema.Bank;
+                            dataStruct2.heading = this.fbcPosition.Heading + x;
+                            dataStruct2.bank = this.fbcPosition.Bank;
 
                             this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
                                 SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, dataStruct2);
                         }
                     }
                 }
-                else if (numBearingEnd > 180 || adapterSchema)
+                else if (numBearingEnd > 180 || fbcDriftPendingPositiveBearing)
                 {
                     double latitude;
-                    parserSchema = false;
-                    adapterSchema = false;
+                    fbcDriftPendingNegativeBearing = false;
+                    fbcDriftPendingPositiveBearing = false;
                     double longitude;
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                         angle + distance, out latitude, out longitude);
@@ -375,7 +375,7 @@ namespace SimEnvConnEngine
 
                     // The helper is already at the computed point, so only attitude is sent
                     // through the light struct, and the cached position is kept.
-                    if (m_ValSchema.Longitude == longitude && m_ValSchema.Latitude == latitude)
+                    if (fbcPosition.Longitude == longitude && fbcPosition.Latitude == latitude)
                     {
                         RecordFlightInfo.RecordFlightInfoStructFBCLight flightInfoStructFbcLight = new RecordFlightInfo.RecordFlightInfoStructFBCLight()
                         {
@@ -405,7 +405,7 @@ namespace SimEnvConnEngine
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         flightInfoStructFbcLight.pitch = num6 / 2.0;
-                        flightInfoStructFbcLight.heading = this.m_ValSchema.Heading + val2;
+                        flightInfoStructFbcLight.heading = this.fbcPosition.Heading + val2;
 
                         if (!ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
                         {
@@ -418,11 +418,11 @@ namespace SimEnvConnEngine
 
                         this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
                             SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
-                        this.m_ValSchema.Pitch = 0.0;
-                        this.m_ValSchema.Bank = 0.0;
-                        this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                        this.m_ValSchema.OnGround = 0U;
-                        this.m_ValSchema.Airspeed = 0U;
+                        this.fbcPosition.Pitch = 0.0;
+                        this.fbcPosition.Bank = 0.0;
+                        this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                        this.fbcPosition.OnGround = 0U;
+                        this.fbcPosition.Airspeed = 0U;
                     }
                     else
                     {
@@ -453,7 +453,7 @@ namespace SimEnvConnEngine
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         flightInfoStructFBC1.pitch = num6 / 2.0;
-                        flightInfoStructFBC1.heading = this.m_ValSchema.Heading + val2;
+                        flightInfoStructFBC1.heading = this.fbcPosition.Heading + val2;
 
                         if (!ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
                         {
@@ -466,14 +466,14 @@ namespace SimEnvConnEngine
 
                         this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                             SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFBC1);
-                        this.m_ValSchema.Altitude = flightInfoStructFBC1.altitude;
-                        this.m_ValSchema.Latitude = flightInfoStructFBC1.latitude;
-                        this.m_ValSchema.Longitude = flightInfoStructFBC1.longitude;
-                        this.m_ValSchema.Pitch = 0.0;
-                        this.m_ValSchema.Bank = 0.0;
-                        this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                        this.m_ValSchema.OnGround = 0U;
-                        this.m_ValSchema.Airspeed = 0U;
+                        this.fbcPosition.Altitude = flightInfoStructFBC1.altitude;
+                        this.fbcPosition.Latitude = flightInfoStructFBC1.latitude;
+                        this.fbcPosition.Longitude = flightInfoStructFBC1.longitude;
+                        this.fbcPosition.Pitch = 0.0;
+                        this.fbcPosition.Bank = 0.0;
+                        this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                        this.fbcPosition.OnGround = 0U;
+                        this.fbcPosition.Airspeed = 0U;
                     }
                 }
                 else
@@ -482,33 +482,33 @@ namespace SimEnvConnEngine
                     this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                     this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                     double x;
-                    x = this.m_ValSchema.Heading > 180 &&
-                      this.m_ValSchema.Heading < 360 && numBearingEnd < 90
-                          ? 360 - (this.m_ValSchema.Heading - numBearingEnd)
+                    x = this.fbcPosition.Heading > 180 &&
+                      this.fbcPosition.Heading < 360 && numBearingEnd < 90
+                          ? 360 - (this.fbcPosition.Heading - numBearingEnd)
                           : (numBearingEnd < 90
-                              ? -(this.m_ValSchema.Heading - numBearingEnd)
-                              : numBearingEnd - this.m_ValSchema.Heading);
-                    double num6 = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude,
+                              ? -(this.fbcPosition.Heading - numBearingEnd)
+                              : numBearingEnd - this.fbcPosition.Heading);
+                    double num6 = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude,
                         lat, lon);
-                    // Drifting out of range here sets adapterSchema rather than parserSchema,
+                    // Drifting out of range here sets fbcDriftPendingPositiveBearing rather than fbcDriftPendingNegativeBearing,
                     // which routes the next call into the re-placement branch above.
                     if (num6 > maxDistance || num6 < slant_str / 2)
-                        adapterSchema = true;
+                        fbcDriftPendingPositiveBearing = true;
                     num6 *= 1000.0;
                     // altitude_val can be any numeric type that converts to double. The cached
                     // altitude stays fixed until a re-placement writes it.
-                    double num7 = Math.Atan((this.m_ValSchema.Altitude - altitude_val) / num6);
+                    double num7 = Math.Atan((this.fbcPosition.Altitude - altitude_val) / num6);
                     num7 = RecordFlightInfo.ToDegrees(num7);
 
-                    if (this.writerSchema)
+                    if (this.chaseAircraftRequested)
                     {
                         RecordFlightInfo.RecordFlightInfoStructFBC dataStruct2 = new RecordFlightInfo.RecordFlightInfoStructFBC();
-                        dataStruct2.latitude = this.m_ValSchema.Latitude;
-                        dataStruct2.longitude = this.m_ValSchema.Longitude;
-                        dataStruct2.altitude = this.m_ValSchema.Altitude;
+                        dataStruct2.latitude = this.fbcPosition.Latitude;
+                        dataStruct2.longitude = this.fbcPosition.Longitude;
+                        dataStruct2.altitude = this.fbcPosition.Altitude;
                         dataStruct2.pitch = num7 / 2.0;
-                        dataStruct2.heading = this.m_ValSchema.Heading + x;
-                        dataStruct2.bank = this.m_ValSchema.Bank;
+                        dataStruct2.heading = this.fbcPosition.Heading + x;
+                        dataStruct2.bank = this.fbcPosition.Bank;
                         this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                             SIMCONNECT_DATA_SET_FLAG.DEFAULT, dataStruct2);
                     }
@@ -517,8 +517,8 @@ namespace SimEnvConnEngine
                         RecordFlightInfo.RecordFlightInfoStructFBCLight dataStruct2 = new RecordFlightInfo.RecordFlightInfoStructFBCLight()
                         {
                             pitch = num7 / 2.0,
-                            heading = this.m_ValSchema.Heading + x,
-                            bank = this.m_ValSchema.Bank,
+                            heading = this.fbcPosition.Heading + x,
+                            bank = this.fbcPosition.Bank,
                         };
 
                         this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
@@ -528,8 +528,8 @@ namespace SimEnvConnEngine
             }
             else
             {
-                // Far-range creation works like the close branch but leaves adapterSchema and
-                // parserSchema untouched. The flags then keep whatever state the last close-range
+                // Far-range creation works like the close branch but leaves fbcDriftPendingPositiveBearing and
+                // fbcDriftPendingNegativeBearing untouched. The flags then keep whatever state the last close-range
                 // call left.
                 if (this.IDFBC == 99999U)
                 {
@@ -538,17 +538,17 @@ namespace SimEnvConnEngine
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                         angle + distance, out latitude, out longitude);
 
-                    this.m_ValSchema.Altitude = altitude_val;
-                    this.m_ValSchema.Latitude = latitude;
-                    this.m_ValSchema.Longitude = longitude;
-                    this.m_ValSchema.Pitch = 0.0;
-                    this.m_ValSchema.Bank = 0.0;
-                    this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                    this.m_ValSchema.OnGround = 0U;
-                    this.m_ValSchema.Airspeed = 0U;
+                    this.fbcPosition.Altitude = altitude_val;
+                    this.fbcPosition.Latitude = latitude;
+                    this.fbcPosition.Longitude = longitude;
+                    this.fbcPosition.Pitch = 0.0;
+                    this.fbcPosition.Bank = 0.0;
+                    this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                    this.fbcPosition.OnGround = 0U;
+                    this.fbcPosition.Airspeed = 0U;
                     if (key.Length != 0)
                     {
-                        this.simConnect.AICreateNonATCAircraft(key, "I-FBC", this.m_ValSchema,
+                        this.simConnect.AICreateNonATCAircraft(key, "I-FBC", this.fbcPosition,
                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
                     }
                     this.IDFBC = 99998U;
@@ -557,53 +557,53 @@ namespace SimEnvConnEngine
 
                 this.ID = this.IDFBC;
                 double numBearingEnd;
-                numBearingEnd = RecordFlightInfo.CalculateBearing(this.m_ValSchema.Latitude,
-                    this.m_ValSchema.Longitude,
+                numBearingEnd = RecordFlightInfo.CalculateBearing(this.fbcPosition.Latitude,
+                    this.fbcPosition.Longitude,
                     lat,
                     lon);
 
                 Console.WriteLine(numBearingEnd.ToString());
 
                 double numBearing = RecordFlightInfo.CalculateBearing(lat, lon,
-                    this.m_ValSchema.Latitude, this.m_ValSchema.Longitude);
+                    this.fbcPosition.Latitude, this.fbcPosition.Longitude);
                 RecordFlightInfo.RecordFlightInfoStructFBC flightInfoStructFbc = new RecordFlightInfo.RecordFlightInfoStructFBC();
                 // Bearings above -1, including slightly negative ones down to -1, go here. Only
-                // values of 0..180 with adapterSchema clear take the camera-only path.
+                // values of 0..180 with fbcDriftPendingPositiveBearing clear take the camera-only path.
                 if (numBearingEnd > -1)
                 {
-                    if (numBearingEnd >= 0 && numBearingEnd <= 180 && !adapterSchema)
+                    if (numBearingEnd >= 0 && numBearingEnd <= 180 && !fbcDriftPendingPositiveBearing)
                     {
                         this.SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         double x;
-                        x = this.m_ValSchema.Heading > 180 &&
-                            this.m_ValSchema.Heading < 360 && numBearingEnd < 90
-                                ? 360 - (this.m_ValSchema.Heading - numBearingEnd)
+                        x = this.fbcPosition.Heading > 180 &&
+                            this.fbcPosition.Heading < 360 && numBearingEnd < 90
+                                ? 360 - (this.fbcPosition.Heading - numBearingEnd)
                                 : (numBearingEnd < 90
-                                    ? -(this.m_ValSchema.Heading - numBearingEnd)
-                                    : numBearingEnd - this.m_ValSchema.Heading);
+                                    ? -(this.fbcPosition.Heading - numBearingEnd)
+                                    : numBearingEnd - this.fbcPosition.Heading);
                         RecordFlightInfo.RecordFlightInfoStructFBCLight flightInfoStructFbcLight = new RecordFlightInfo.RecordFlightInfoStructFBCLight()
                         {
-                            pitch = this.m_ValSchema.Pitch,
-                            heading = this.m_ValSchema.Heading,
-                            bank = this.m_ValSchema.Bank,
+                            pitch = this.fbcPosition.Pitch,
+                            heading = this.fbcPosition.Heading,
+                            bank = this.fbcPosition.Bank,
                         };
-                        double num4 = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude,
+                        double num4 = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude,
                             lat, lon);
 
                         // The far-range limit uses the full slant_str, not half. A helper closer
                         // than slant_str requests re-placement.
                         if (num4 > maxDistance || num4 < slant_str)
-                            adapterSchema = true;
+                            fbcDriftPendingPositiveBearing = true;
 
                         num4 *= 1000.0;
-                        double num5 = Math.Atan((this.m_ValSchema.Altitude - altitude_val) / num4);
+                        double num5 = Math.Atan((this.fbcPosition.Altitude - altitude_val) / num4);
                         num5 = RecordFlightInfo.ToDegrees(num5);
-                        // _AttributeSchema holds the last heading correction sent to the camera.
+                        // lastFbcHeading holds the last heading correction sent to the camera.
                         // The camera is moved only when the correction changes, which avoids
                         // repeating identical calls each update.
-                        if (_AttributeSchema != x)
+                        if (lastFbcHeading != x)
                         {
                             if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
                             {
@@ -618,7 +618,7 @@ namespace SimEnvConnEngine
                             }
                         }
 
-                        _AttributeSchema = x;
+                        lastFbcHeading = x;
 
                         // proxySchema acts as a one-shot request. The attitude struct is sent
                         // once, then the flag is cleared until set elsewhere.
@@ -632,8 +632,8 @@ namespace SimEnvConnEngine
                     else
                     {
                         double longitude2;
-                        parserSchema = false;
-                        adapterSchema = false;
+                        fbcDriftPendingNegativeBearing = false;
+                        fbcDriftPendingPositiveBearing = false;
                         double latitude2;
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
                             angle + distance, out latitude2, out longitude2);
@@ -648,7 +648,7 @@ namespace SimEnvConnEngine
                         }
                         num3 = RecordFlightInfo.ToDegrees(num3);
 
-                        if (this.m_ValSchema.Longitude != longitude2 || this.m_ValSchema.Latitude != latitude2)
+                        if (this.fbcPosition.Longitude != longitude2 || this.fbcPosition.Latitude != latitude2)
                         {
                             flightInfoStructFbc.altitude = altitude_val;
                             flightInfoStructFbc.latitude = latitude2;
@@ -673,7 +673,7 @@ namespace SimEnvConnEngine
                                         ? -(flightInfoStructFbc.heading - numBearingEnd)
                                         : numBearingEnd - flightInfoStructFbc.heading));
 
-                            if (_AttributeSchema != x)
+                            if (lastFbcHeading != x)
                             {
                                 if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
                                 {
@@ -684,7 +684,7 @@ namespace SimEnvConnEngine
                                     simConnect.CameraSetRelative6DOF(8.0f, 5.0f, 8.0f, (float)(num3 / 2.0f), float.MaxValue, (float)x);
                                 }
                             }
-                            _AttributeSchema = x;
+                            lastFbcHeading = x;
 
                             // Freeze is requested here after the camera update and before the
                             // position write, as in the other far-range re-placements.
@@ -695,14 +695,14 @@ namespace SimEnvConnEngine
                             this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                 SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbc);
 
-                            this.m_ValSchema.Altitude = flightInfoStructFbc.altitude;
-                            this.m_ValSchema.Latitude = flightInfoStructFbc.latitude;
-                            this.m_ValSchema.Longitude = flightInfoStructFbc.longitude;
-                            this.m_ValSchema.Pitch = 0.0;
-                            this.m_ValSchema.Bank = 0.0;
-                            this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                            this.m_ValSchema.OnGround = 0U;
-                            this.m_ValSchema.Airspeed = 0U;
+                            this.fbcPosition.Altitude = flightInfoStructFbc.altitude;
+                            this.fbcPosition.Latitude = flightInfoStructFbc.latitude;
+                            this.fbcPosition.Longitude = flightInfoStructFbc.longitude;
+                            this.fbcPosition.Pitch = 0.0;
+                            this.fbcPosition.Bank = 0.0;
+                            this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                            this.fbcPosition.OnGround = 0U;
+                            this.fbcPosition.Airspeed = 0U;
                         }
                         else
                         {
@@ -729,7 +729,7 @@ namespace SimEnvConnEngine
                                         ? -(flightInfoStructFbcLight.heading - numBearingEnd)
                                         : numBearingEnd - flightInfoStructFbcLight.heading));
 
-                            if (_AttributeSchema != x)
+                            if (lastFbcHeading != x)
                             {
                                 if (!ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
                                 {
@@ -740,26 +740,26 @@ namespace SimEnvConnEngine
                                     simConnect.CameraSetRelative6DOF(30.0f, 5.0f, 8.0f, (float)(num3 / 2.0f), float.MaxValue, (float)x);
                                 }
                             }
-                            _AttributeSchema = x;
+                            lastFbcHeading = x;
 
                             this.SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                             this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                 SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
-                            this.m_ValSchema.Pitch = 0.0;
-                            this.m_ValSchema.Bank = 0.0;
-                            this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                            this.m_ValSchema.OnGround = 0U;
-                            this.m_ValSchema.Airspeed = 0U;
+                            this.fbcPosition.Pitch = 0.0;
+                            this.fbcPosition.Bank = 0.0;
+                            this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                            this.fbcPosition.OnGround = 0U;
+                            this.fbcPosition.Airspeed = 0U;
                         }
                     }
                 }
-                else if (numBearing > 180 || numBearing < 0 || parserSchema)
+                else if (numBearing > 180 || numBearing < 0 || fbcDriftPendingNegativeBearing)
                 {
                     double longitude;
-                    parserSchema = false;
-                    adapterSchema = false;
+                    fbcDriftPendingNegativeBearing = false;
+                    fbcDriftPendingPositiveBearing = false;
                     double latitude;
 
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(lat, lon, slant_str,
@@ -772,7 +772,7 @@ namespace SimEnvConnEngine
                         num6 = Math.Atan((flightInfoStructFbc.altitude - (double)altitude_val) / num5);
                     }
                     num6 = RecordFlightInfo.ToDegrees(num6);
-                    if (m_ValSchema.Longitude != longitude || m_ValSchema.Latitude != latitude)
+                    if (fbcPosition.Longitude != longitude || fbcPosition.Latitude != latitude)
                     {
                         flightInfoStructFbc.altitude = altitude_val;
                         flightInfoStructFbc.latitude = latitude;
@@ -788,7 +788,7 @@ namespace SimEnvConnEngine
                         if (distance > 0)
                             x *= -1;
 
-                        if (_AttributeSchema != x)
+                        if (lastFbcHeading != x)
                         {
                             if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
                             {
@@ -799,7 +799,7 @@ namespace SimEnvConnEngine
                                 simConnect.CameraSetRelative6DOF(8.0f, 5.0f, 8.0f, (float)(num6 / 2.0f), float.MaxValue, (float)x);
                             }
                         }
-                        _AttributeSchema = x;
+                        lastFbcHeading = x;
 
                         this.SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
@@ -808,14 +808,14 @@ namespace SimEnvConnEngine
                         this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                             SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbc);
 
-                        this.m_ValSchema.Altitude = flightInfoStructFbc.altitude;
-                        this.m_ValSchema.Latitude = flightInfoStructFbc.latitude;
-                        this.m_ValSchema.Longitude = flightInfoStructFbc.longitude;
-                        this.m_ValSchema.Pitch = 0.0;
-                        this.m_ValSchema.Bank = 0.0;
-                        this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                        this.m_ValSchema.OnGround = 0U;
-                        this.m_ValSchema.Airspeed = 0U;
+                        this.fbcPosition.Altitude = flightInfoStructFbc.altitude;
+                        this.fbcPosition.Latitude = flightInfoStructFbc.latitude;
+                        this.fbcPosition.Longitude = flightInfoStructFbc.longitude;
+                        this.fbcPosition.Pitch = 0.0;
+                        this.fbcPosition.Bank = 0.0;
+                        this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                        this.fbcPosition.OnGround = 0U;
+                        this.fbcPosition.Airspeed = 0U;
                     }
                     else
                     {
@@ -834,7 +834,7 @@ namespace SimEnvConnEngine
                         if (distance > 0)
                             val2 *= -1;
 
-                        if (_AttributeSchema != val2)
+                        if (lastFbcHeading != val2)
                         {
                             if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
                             {
@@ -845,18 +845,18 @@ namespace SimEnvConnEngine
                                 simConnect.CameraSetRelative6DOF(8.0f, 5.0f, 8.0f, (float)(num6 / 2.0f), float.MaxValue, (float)val2);
                             }
                         }
-                        _AttributeSchema = val2;
+                        lastFbcHeading = val2;
 
                         this.SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         this.SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
                             SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
-                        this.m_ValSchema.Pitch = 0.0;
-                        this.m_ValSchema.Bank = 0.0;
-                        this.m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
-                        this.m_ValSchema.OnGround = 0U;
-                        this.m_ValSchema.Airspeed = 0U;
+                        this.fbcPosition.Pitch = 0.0;
+                        this.fbcPosition.Bank = 0.0;
+                        this.fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(angle + 90.0);
+                        this.fbcPosition.OnGround = 0U;
+                        this.fbcPosition.Airspeed = 0U;
                     }
                 }
                 else
@@ -868,25 +868,25 @@ namespace SimEnvConnEngine
                     // With a bearing of -1 or lower, 360 + numBearingEnd is in 0..359. Example:
                     // -45 gives 315, which is not below 270, so num7 = 315 - heading.
                     double num7 = 360 + numBearingEnd < 270
-                        ? -(this.m_ValSchema.Heading - (360 + numBearingEnd))
-                        : 360 + numBearingEnd - this.m_ValSchema.Heading;
+                        ? -(this.fbcPosition.Heading - (360 + numBearingEnd))
+                        : 360 + numBearingEnd - this.fbcPosition.Heading;
                     RecordFlightInfo.RecordFlightInfoStructFBCLight flightInfoStructFbcLight = new RecordFlightInfo.RecordFlightInfoStructFBCLight()
                     {
-                        pitch = this.m_ValSchema.Pitch,
-                        heading = this.m_ValSchema.Heading,
-                        bank = this.m_ValSchema.Bank,
+                        pitch = this.fbcPosition.Pitch,
+                        heading = this.fbcPosition.Heading,
+                        bank = this.fbcPosition.Bank,
                     };
-                    double num4 = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude,
+                    double num4 = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude,
                         lat, lon);
 
-                    // Falling outside maxDistance, or within slant_str, sets parserSchema, so the
+                    // Falling outside maxDistance, or within slant_str, sets fbcDriftPendingNegativeBearing, so the
                     // branch above re-places the helper on the next call.
                     if (num4 > maxDistance || num4 < slant_str)
-                        parserSchema = true;
+                        fbcDriftPendingNegativeBearing = true;
                     num4 *= 1000.0;
-                    double num5 = Math.Atan((this.m_ValSchema.Altitude - altitude_val) / num4);
+                    double num5 = Math.Atan((this.fbcPosition.Altitude - altitude_val) / num4);
                     num5 = RecordFlightInfo.ToDegrees(num5);
-                    if (_AttributeSchema != num7)
+                    if (lastFbcHeading != num7)
                     {
                         if (!ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
                         {
@@ -897,7 +897,7 @@ namespace SimEnvConnEngine
                             simConnect.CameraSetRelative6DOF(30.0f, 5.0f, 8.0f, (float)(num5 / 2.0f), float.MaxValue, (float)num7);
                         }
                     }
-                    _AttributeSchema = num7;
+                    lastFbcHeading = num7;
 
                     if (this.proxySchema)
                     {

@@ -23,23 +23,23 @@ namespace SimEnvConnEngine
                 // below act on that aircraft.
                 ID = IDFBC;
                 double result;
-                // This is the bearing from the aircraft's last known position (m_ValSchema) to the
+                // This is the bearing from the aircraft's last known position (fbcPosition) to the
                 // target. Its sign picks the branch below, which only checks the range; values
                 // below -1 go to the first branch.
-                result = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, x3, reg4);
+                result = RecordFlightInfo.CalculateBearing(fbcPosition.Latitude, fbcPosition.Longitude, x3, reg4);
                 // reverse bearing
-                double result2 = RecordFlightInfo.CalculateBearing(x3, reg4, m_ValSchema.Latitude, m_ValSchema.Longitude);
+                double result2 = RecordFlightInfo.CalculateBearing(x3, reg4, fbcPosition.Latitude, fbcPosition.Longitude);
                 // This starts all zero. The reposition branches read structFBC.altitude before
                 // assigning it, so their pitch stays 0 there.
                 RecordFlightInfo.RecordFlightInfoStructFBC structFBC = default(RecordFlightInfo.RecordFlightInfoStructFBC);
                 // If the bearing is at or below -1, the aircraft lies on one side of the target;
                 // otherwise it lies on the other side. Each side has its own drift flag:
-                // parserSchema here, adapterSchema in the else.
+                // fbcDriftPendingNegativeBearing here, fbcDriftPendingPositiveBearing in the else.
                 if (result <= -1) 
                 {
-                    // This branch holds position. When parserSchema is set, the code falls through
+                    // This branch holds position. When fbcDriftPendingNegativeBearing is set, the code falls through
                     // to a forced reposition, which then clears both flags.
-                    if ((result * -1) <= 180 && (result * -1) >= 0  && parserSchema == false )
+                    if ((result * -1) <= 180 && (result * -1) >= 0  && fbcDriftPendingNegativeBearing == false )
                     {
                         // Motion is frozen before anything else, so the simulator's physics cannot
                         // move the aircraft between updates.
@@ -51,12 +51,12 @@ namespace SimEnvConnEngine
                         // 30.
                         double newHeading = result < 90 ? RecordFlightInfo.NormalizeAngle(90 - (result)) * -1 : RecordFlightInfo.NormalizeAngle(result - 90);
                         // search FBC position and heading
-                        structFBC.latitude = this.m_ValSchema.Latitude;
-                        structFBC.longitude = this.m_ValSchema.Longitude;
-                        structFBC.altitude = this.m_ValSchema.Altitude;
-                        structFBC.pitch = this.m_ValSchema.Pitch;
-                        structFBC.heading = this.m_ValSchema.Heading;
-                        structFBC.bank = this.m_ValSchema.Bank;
+                        structFBC.latitude = this.fbcPosition.Latitude;
+                        structFBC.longitude = this.fbcPosition.Longitude;
+                        structFBC.altitude = this.fbcPosition.Altitude;
+                        structFBC.pitch = this.fbcPosition.Pitch;
+                        structFBC.heading = this.fbcPosition.Heading;
+                        structFBC.bank = this.fbcPosition.Bank;
                         
                         // Calculate pitch angle
                         double distanceToProc = RecordFlightInfo.CalculateDistance(structFBC.latitude, structFBC.longitude, x3, reg4);
@@ -70,7 +70,7 @@ namespace SimEnvConnEngine
                         double pitch = RecordFlightInfo.ToDegrees(pitchRad);
                         
                         // set new heading and pitch
-                        if (this._AttributeSchema != newHeading)
+                        if (this.lastFbcHeading != newHeading)
                         {
                             // The camera is sent half the pitch and a fixed 45. It is only moved
                             // when the heading changes, so a steady state does not re-send camera
@@ -80,7 +80,7 @@ namespace SimEnvConnEngine
                         }
                         // The last heading is stored even when the camera was not moved, so the
                         // next comparison uses this call's value.
-                        this._AttributeSchema = newHeading;
+                        this.lastFbcHeading = newHeading;
 
                         // proxySchema is a one-shot request to push the current position back to
                         // the aircraft unchanged. It is cleared right after, so the position is
@@ -95,8 +95,8 @@ namespace SimEnvConnEngine
                     {
                         // Both drift flags are cleared, so the next call starts in hold mode
                         // again. This holds unless distance checks elsewhere set a flag again.
-                        parserSchema = false;
-                        adapterSchema = false;
+                        fbcDriftPendingNegativeBearing = false;
+                        fbcDriftPendingPositiveBearing = false;
                         double latitudeNew;
                         double longitudeNew;
                         // The new spot is visitor away from the target, along bearing setup2 +
@@ -121,12 +121,12 @@ namespace SimEnvConnEngine
                         structFBC.heading = RecordFlightInfo.NormalizeAngle(pred5 + 90);
                         System.Console.WriteLine(structFBC.heading.ToString());
                         double newHeading = result < 90 ? RecordFlightInfo.NormalizeAngle(90 - (result)) * -1 : RecordFlightInfo.NormalizeAngle(result - 90);
-                        if (this._AttributeSchema != newHeading)
+                        if (this.lastFbcHeading != newHeading)
                         {
                             simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, 45);
 
                         }
-                        this._AttributeSchema = newHeading;
+                        this.lastFbcHeading = newHeading;
                         // The aircraft is frozen again before it is placed, so the written
                         // position is not overtaken by simulated motion.
                         SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
@@ -136,25 +136,25 @@ namespace SimEnvConnEngine
                         // user's aircraft. The struct layout must match the
                         // RecordFlightInfoStructFBC data definition.
                         simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                        // The placed position is mirrored into m_ValSchema. Later bearings and
+                        // The placed position is mirrored into fbcPosition. Later bearings and
                         // distances are measured from it, and it is the state sent on the next
                         // creation.
-                        m_ValSchema.Altitude = structFBC.altitude;
-                        m_ValSchema.Latitude = structFBC.latitude;
-                        m_ValSchema.Longitude = structFBC.longitude;
-                        m_ValSchema.Pitch = 0;
-                        m_ValSchema.Bank = 0;
-                        m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(pred5 + 90);
-                        m_ValSchema.OnGround = 0;
-                        m_ValSchema.Airspeed = 0;
+                        fbcPosition.Altitude = structFBC.altitude;
+                        fbcPosition.Latitude = structFBC.latitude;
+                        fbcPosition.Longitude = structFBC.longitude;
+                        fbcPosition.Pitch = 0;
+                        fbcPosition.Bank = 0;
+                        fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(pred5 + 90);
+                        fbcPosition.OnGround = 0;
+                        fbcPosition.Airspeed = 0;
                     }
                 }
                 else
                 {
                     
                     // This is the mirror of the branch above for bearings from 0 to 180, gated by
-                    // adapterSchema instead of parserSchema.
-                    if (result >= 0 && result <= 180  && adapterSchema ==false)
+                    // fbcDriftPendingPositiveBearing instead of fbcDriftPendingNegativeBearing.
+                    if (result >= 0 && result <= 180  && fbcDriftPendingPositiveBearing ==false)
                     {
                         SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                         SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
@@ -162,12 +162,12 @@ namespace SimEnvConnEngine
                         double newHeading = result < 90 ? RecordFlightInfo.NormalizeAngle(90 - (result)) * -1 : RecordFlightInfo.NormalizeAngle(result - 90);
                         
                         // search FBC position and heading
-                        structFBC.latitude = this.m_ValSchema.Latitude;
-                        structFBC.longitude = this.m_ValSchema.Longitude;
-                        structFBC.altitude = this.m_ValSchema.Altitude;
-                        structFBC.pitch = this.m_ValSchema.Pitch;
-                        structFBC.heading = this.m_ValSchema.Heading;
-                        structFBC.bank = this.m_ValSchema.Bank;
+                        structFBC.latitude = this.fbcPosition.Latitude;
+                        structFBC.longitude = this.fbcPosition.Longitude;
+                        structFBC.altitude = this.fbcPosition.Altitude;
+                        structFBC.pitch = this.fbcPosition.Pitch;
+                        structFBC.heading = this.fbcPosition.Heading;
+                        structFBC.bank = this.fbcPosition.Bank;
 
                         // Calculate pitch angle
                         double distanceToProc = RecordFlightInfo.CalculateDistance(structFBC.latitude, structFBC.longitude, x3, reg4);
@@ -177,12 +177,12 @@ namespace SimEnvConnEngine
 
 
                         // set new heading and pitch
-                        if (this._AttributeSchema != newHeading)
+                        if (this.lastFbcHeading != newHeading)
                         {
                             simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, 45);
 
                         }
-                        this._AttributeSchema = newHeading;
+                        this.lastFbcHeading = newHeading;
 
                         if (proxySchema == true)
                         {
@@ -193,8 +193,8 @@ namespace SimEnvConnEngine
                     else
                     {
                         double latitude;
-                        parserSchema = false;
-                        adapterSchema = false;
+                        fbcDriftPendingNegativeBearing = false;
+                        fbcDriftPendingPositiveBearing = false;
                         double latitudeNew, longitudeNew;
                         // The out order here writes the first coordinate into latitudeNew and the
                         // second into latitude. The assignments below keep that order when they
@@ -218,24 +218,24 @@ namespace SimEnvConnEngine
                         structFBC.heading = RecordFlightInfo.NormalizeAngle(pred5 + 90);
                         System.Console.WriteLine(structFBC.heading.ToString());
                         double newHeading = result < 90 ? RecordFlightInfo.NormalizeAngle(90 - (result)) * -1 : RecordFlightInfo.NormalizeAngle(result - 90);
-                        if (this._AttributeSchema != newHeading)
+                        if (this.lastFbcHeading != newHeading)
                         {
                             simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, 45);
 
                         }
-                        this._AttributeSchema = newHeading;
+                        this.lastFbcHeading = newHeading;
                         SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                         SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                        m_ValSchema.Altitude = structFBC.altitude;
-                        m_ValSchema.Latitude = structFBC.latitude;
-                        m_ValSchema.Longitude = structFBC.longitude;
-                        m_ValSchema.Pitch = 0;
-                        m_ValSchema.Bank = 0;
-                        m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(pred5 + 90);
-                        m_ValSchema.OnGround = 0;
-                        m_ValSchema.Airspeed = 0;
+                        fbcPosition.Altitude = structFBC.altitude;
+                        fbcPosition.Latitude = structFBC.latitude;
+                        fbcPosition.Longitude = structFBC.longitude;
+                        fbcPosition.Pitch = 0;
+                        fbcPosition.Bank = 0;
+                        fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(pred5 + 90);
+                        fbcPosition.OnGround = 0;
+                        fbcPosition.Airspeed = 0;
                     }
                     
                 }
@@ -251,24 +251,24 @@ namespace SimEnvConnEngine
                 if (IDFBC != 99998)
                 {
                     double longitudeNew;
-                    // The computed spawn state is written to m_ValSchema and passed to
+                    // The computed spawn state is written to fbcPosition and passed to
                     // AICreateNonATCAircraft. It has zero pitch, bank and airspeed, and is
                     // airborne (OnGround 0).
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(x3, reg4, visitor, pred5 + setup2, out longitudeNew, out latitude);
-                    m_ValSchema.Altitude = proc;
-                    m_ValSchema.Latitude = longitudeNew;
-                    m_ValSchema.Longitude = latitude;
-                    m_ValSchema.Pitch = 0;
-                    m_ValSchema.Bank = 0;
-                    m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(pred5 + 90);
-                    m_ValSchema.OnGround = 0;
-                    m_ValSchema.Airspeed = 0;
+                    fbcPosition.Altitude = proc;
+                    fbcPosition.Latitude = longitudeNew;
+                    fbcPosition.Longitude = latitude;
+                    fbcPosition.Pitch = 0;
+                    fbcPosition.Bank = 0;
+                    fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(pred5 + 90);
+                    fbcPosition.OnGround = 0;
+                    fbcPosition.Airspeed = 0;
                     // An empty init skips the request, but IDFBC is still set to 99998, so later
                     // calls do not retry creation.
                     if (init.Length != 0)
                     {
                         
-                        simConnect.AICreateNonATCAircraft(init, "I-FBC", this.m_ValSchema, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
+                        simConnect.AICreateNonATCAircraft(init, "I-FBC", this.fbcPosition, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
                     }
                     IDFBC = 99998;
                 }
@@ -291,16 +291,16 @@ namespace SimEnvConnEngine
                 {
                     ID = IDFBC;
                     double result;
-                    result = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, v3, var14);
+                    result = RecordFlightInfo.CalculateBearing(fbcPosition.Latitude, fbcPosition.Longitude, v3, var14);
                     System.Console.WriteLine(result.ToString());
                     // reverse bearing
-                    double result2 = RecordFlightInfo.CalculateBearing(v3, var14, m_ValSchema.Latitude, m_ValSchema.Longitude);
+                    double result2 = RecordFlightInfo.CalculateBearing(v3, var14, fbcPosition.Latitude, fbcPosition.Longitude);
                     RecordFlightInfo.RecordFlightInfoStructFBC structFBC = default(RecordFlightInfo.RecordFlightInfoStructFBC);
                     // Bearings above -1 count as one side. In the else branch, the reverse bearing
                     // result2 decides whether to hold or to reposition.
                     if (result > -1)
                     {
-                        if (result >= 0 && result <= 180 && adapterSchema == false)
+                        if (result >= 0 && result <= 180 && fbcDriftPendingPositiveBearing == false)
                         {
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
@@ -310,34 +310,34 @@ namespace SimEnvConnEngine
                             // heading of 300 and a bearing of 30 it gives 360+30-300 = 90. For a
                             // heading of 100 and a bearing of 30 it gives -(100-30) = -70. For a
                             // heading of 100 and a bearing of 120 it gives 20.
-                            newHeading = m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && result < 90 ? 360 + result - m_ValSchema.Heading : result < 90 ? (m_ValSchema.Heading - result) * -1 : result - m_ValSchema.Heading;
-                            structFBC.latitude = this.m_ValSchema.Latitude;
-                            structFBC.longitude = this.m_ValSchema.Longitude;
-                            structFBC.altitude = this.m_ValSchema.Altitude;
-                            structFBC.pitch = this.m_ValSchema.Pitch;
-                            structFBC.heading = this.m_ValSchema.Heading;
-                            structFBC.bank = this.m_ValSchema.Bank;
+                            newHeading = fbcPosition.Heading > 180 && fbcPosition.Heading < 360 && result < 90 ? 360 + result - fbcPosition.Heading : result < 90 ? (fbcPosition.Heading - result) * -1 : result - fbcPosition.Heading;
+                            structFBC.latitude = this.fbcPosition.Latitude;
+                            structFBC.longitude = this.fbcPosition.Longitude;
+                            structFBC.altitude = this.fbcPosition.Altitude;
+                            structFBC.pitch = this.fbcPosition.Pitch;
+                            structFBC.heading = this.fbcPosition.Heading;
+                            structFBC.bank = this.fbcPosition.Bank;
 
                             // Calculate pitch angle
                             double distanceToProc = RecordFlightInfo.CalculateDistance(structFBC.latitude, structFBC.longitude, v3, var14);
                             // The hold window is cust to 2*cust. For example, with cust = 5, a
-                            // distance of 4 or 11 sets adapterSchema, and the next call
+                            // distance of 4 or 11 sets fbcDriftPendingPositiveBearing, and the next call
                             // repositions the aircraft. The check uses the distance before it is
                             // scaled by 1000.
                             if (distanceToProc > cust * 2 || distanceToProc < cust)
                             {
-                                adapterSchema = true;
+                                fbcDriftPendingPositiveBearing = true;
                             }
                             distanceToProc = distanceToProc * 1000.0;
                             double pitchRad = Math.Atan((structFBC.altitude - tag) / distanceToProc);
                             double pitch = RecordFlightInfo.ToDegrees(pitchRad);
                             // set new heading and pitch
-                            if (this._AttributeSchema != newHeading)
+                            if (this.lastFbcHeading != newHeading)
                             {
                                 simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, (float)newHeading);
 
                             }
-                            this._AttributeSchema = newHeading;
+                            this.lastFbcHeading = newHeading;
 
                             if (proxySchema == true)
                             {
@@ -347,8 +347,8 @@ namespace SimEnvConnEngine
                         }
                         else
                         {
-                            parserSchema = false;
-                            adapterSchema = false;
+                            fbcDriftPendingNegativeBearing = false;
+                            fbcDriftPendingPositiveBearing = false;
                             double latitudeNew;
                             double longitudeNew;
                             RecordFlightInfo.CalculateCoordsFromBearingAndDistance(v3, var14, cust, result5 + value2, out latitudeNew, out longitudeNew);
@@ -372,23 +372,23 @@ namespace SimEnvConnEngine
                             // Bearings under 90 measure against the heading, with wrap-around when
                             // the heading is between 180 and 360.
                             newHeading = value2 > 0 ? (structFBC.heading > 180 && structFBC.heading < 360 && result < 90 ? (360 + result - structFBC.heading) : (result >= 90 ? result - structFBC.heading : (structFBC.heading - result) * -1)) : (structFBC.heading > 180 && structFBC.heading < 360 && result < 90 ? (360 + result - structFBC.heading) : (result < 90 ? (structFBC.heading - result) * -1 : result - structFBC.heading));
-                            if (this._AttributeSchema != newHeading)
+                            if (this.lastFbcHeading != newHeading)
                             {
                                 simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, (float)newHeading);
                             }
-                            this._AttributeSchema = newHeading;
+                            this.lastFbcHeading = newHeading;
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                             simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                            m_ValSchema.Altitude = structFBC.altitude;
-                            m_ValSchema.Latitude = structFBC.latitude;
-                            m_ValSchema.Longitude = structFBC.longitude;
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Altitude = structFBC.altitude;
+                            fbcPosition.Latitude = structFBC.latitude;
+                            fbcPosition.Longitude = structFBC.longitude;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                     }
                     else
@@ -398,10 +398,10 @@ namespace SimEnvConnEngine
 
                         // A reverse bearing outside 0 to 180, or a pending drift flag, forces a
                         // reposition. Otherwise the aircraft holds.
-                        if (result2 > 180 || result2 < 0 || parserSchema == true)
+                        if (result2 > 180 || result2 < 0 || fbcDriftPendingNegativeBearing == true)
                         {
-                            parserSchema = false;
-                            adapterSchema = false;
+                            fbcDriftPendingNegativeBearing = false;
+                            fbcDriftPendingPositiveBearing = false;
                             RecordFlightInfo.CalculateCoordsFromBearingAndDistance(v3, var14, cust, result5 + value2, out latitude, out longitude);
                             double distanceToProc = RecordFlightInfo.CalculateDistance(latitude, longitude, v3, var14);
                             distanceToProc = distanceToProc * 1000.0;
@@ -425,24 +425,24 @@ namespace SimEnvConnEngine
                             // A positive value2 flips the sign of the camera turn.
                             if (value2 > 0)
                             { newHeading = newHeading * -1; }
-                            if (this._AttributeSchema != newHeading)
+                            if (this.lastFbcHeading != newHeading)
                             {
                                 simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, (float)newHeading);
 
                             }
-                            this._AttributeSchema = newHeading;
+                            this.lastFbcHeading = newHeading;
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                             simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                            m_ValSchema.Altitude = structFBC.altitude;
-                            m_ValSchema.Latitude = structFBC.latitude;
-                            m_ValSchema.Longitude = structFBC.longitude;
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Altitude = structFBC.altitude;
+                            fbcPosition.Latitude = structFBC.latitude;
+                            fbcPosition.Longitude = structFBC.longitude;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                         else
                         {
@@ -451,31 +451,31 @@ namespace SimEnvConnEngine
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                             double newHeading;
 
-                            newHeading = 360 + result < 270 ? (m_ValSchema.Heading - (360 + result)) * -1 : 360 + result - m_ValSchema.Heading;
-                            structFBC.latitude = this.m_ValSchema.Latitude;
-                            structFBC.longitude = this.m_ValSchema.Longitude;
-                            structFBC.altitude = this.m_ValSchema.Altitude;
-                            structFBC.pitch = this.m_ValSchema.Pitch;
-                            structFBC.heading = this.m_ValSchema.Heading;
-                            structFBC.bank = this.m_ValSchema.Bank;
+                            newHeading = 360 + result < 270 ? (fbcPosition.Heading - (360 + result)) * -1 : 360 + result - fbcPosition.Heading;
+                            structFBC.latitude = this.fbcPosition.Latitude;
+                            structFBC.longitude = this.fbcPosition.Longitude;
+                            structFBC.altitude = this.fbcPosition.Altitude;
+                            structFBC.pitch = this.fbcPosition.Pitch;
+                            structFBC.heading = this.fbcPosition.Heading;
+                            structFBC.bank = this.fbcPosition.Bank;
                             double distanceToProc = RecordFlightInfo.CalculateDistance(structFBC.latitude, structFBC.longitude, v3, var14);
-                            // In this hold branch, drift sets parserSchema rather than
-                            // adapterSchema. The reposition is then triggered through the
-                            // parserSchema test above.
+                            // In this hold branch, drift sets fbcDriftPendingNegativeBearing rather than
+                            // fbcDriftPendingPositiveBearing. The reposition is then triggered through the
+                            // fbcDriftPendingNegativeBearing test above.
                             if (distanceToProc > cust * 2 || distanceToProc < cust)
                             {
-                                parserSchema = true;
+                                fbcDriftPendingNegativeBearing = true;
                             }
                             distanceToProc = distanceToProc * 1000.0;
                             double pitchRad = Math.Atan((structFBC.altitude - tag) / distanceToProc);
                             double pitch = RecordFlightInfo.ToDegrees(pitchRad);
 
-                            if (this._AttributeSchema != newHeading)
+                            if (this.lastFbcHeading != newHeading)
                             {
                                 simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, (float)newHeading);
 
                             }
-                            this._AttributeSchema = newHeading;
+                            this.lastFbcHeading = newHeading;
                             if (proxySchema == true)
                             {
                                 simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
@@ -494,18 +494,18 @@ namespace SimEnvConnEngine
                     {
                         double latitude, longitude;
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(v3, var14, cust, result5 + value2, out latitude, out longitude);
-                        m_ValSchema.Altitude = tag;
-                        m_ValSchema.Latitude = latitude;
-                        m_ValSchema.Longitude = longitude;
-                        m_ValSchema.Pitch = 0;
-                        m_ValSchema.Bank = 0;
-                        m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
-                        m_ValSchema.OnGround = 0;
-                        m_ValSchema.Airspeed = 0;
+                        fbcPosition.Altitude = tag;
+                        fbcPosition.Latitude = latitude;
+                        fbcPosition.Longitude = longitude;
+                        fbcPosition.Pitch = 0;
+                        fbcPosition.Bank = 0;
+                        fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
+                        fbcPosition.OnGround = 0;
+                        fbcPosition.Airspeed = 0;
                         if (first.Length != 0)
                         {
 
-                            simConnect.AICreateNonATCAircraft(first, "I-FBC", this.m_ValSchema, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
+                            simConnect.AICreateNonATCAircraft(first, "I-FBC", this.fbcPosition, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
                         }
                         IDFBC = 99998;
                     }
@@ -520,29 +520,29 @@ namespace SimEnvConnEngine
                 {
                     ID = IDFBC;
                     double result3;
-                    result3 = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, v3, var14);
+                    result3 = RecordFlightInfo.CalculateBearing(fbcPosition.Latitude, fbcPosition.Longitude, v3, var14);
                     System.Console.WriteLine(result3.ToString());
                     // reverse bearing
-                    double result4 = RecordFlightInfo.CalculateBearing(v3, var14, m_ValSchema.Latitude, m_ValSchema.Longitude);
+                    double result4 = RecordFlightInfo.CalculateBearing(v3, var14, fbcPosition.Latitude, fbcPosition.Longitude);
                     RecordFlightInfo.RecordFlightInfoStructFBC structFBC = default(RecordFlightInfo.RecordFlightInfoStructFBC);
 
                     // For value2 at or below 10000, this first check holds the aircraft only for a
                     // negative bearing with a normalized offset strictly between 180 and 360, and
-                    // only while parserSchema is clear.
-                    if (result3 < 0 && RecordFlightInfo.NormalizeAngle(result5) < 360 && RecordFlightInfo.NormalizeAngle(result5) > 180 && parserSchema == false)
+                    // only while fbcDriftPendingNegativeBearing is clear.
+                    if (result3 < 0 && RecordFlightInfo.NormalizeAngle(result5) < 360 && RecordFlightInfo.NormalizeAngle(result5) > 180 && fbcDriftPendingNegativeBearing == false)
                     {
                         SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                         SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                         double newHeading;
-                        newHeading = m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && result3 < 90 ? 360 + result3 - m_ValSchema.Heading : result3 < 90 ? (m_ValSchema.Heading - result3) * -1 : result3 - m_ValSchema.Heading;
+                        newHeading = fbcPosition.Heading > 180 && fbcPosition.Heading < 360 && result3 < 90 ? 360 + result3 - fbcPosition.Heading : result3 < 90 ? (fbcPosition.Heading - result3) * -1 : result3 - fbcPosition.Heading;
                         // search FBC position and heading
-                        structFBC.latitude = m_ValSchema.Latitude;
-                        structFBC.longitude = m_ValSchema.Longitude;
-                        structFBC.altitude = m_ValSchema.Altitude;
-                        structFBC.pitch = m_ValSchema.Pitch;
-                        structFBC.heading = m_ValSchema.Heading;
-                        structFBC.bank = m_ValSchema.Bank;
+                        structFBC.latitude = fbcPosition.Latitude;
+                        structFBC.longitude = fbcPosition.Longitude;
+                        structFBC.altitude = fbcPosition.Altitude;
+                        structFBC.pitch = fbcPosition.Pitch;
+                        structFBC.heading = fbcPosition.Heading;
+                        structFBC.bank = fbcPosition.Bank;
 
                         // Calculate pitch angle
                         double distanceToProc = RecordFlightInfo.CalculateDistance(structFBC.latitude, structFBC.longitude, v3, var14);
@@ -551,19 +551,19 @@ namespace SimEnvConnEngine
                         // set the flag.
                         if (distanceToProc > cust * 2 || distanceToProc < cust / 2)
                         {
-                            parserSchema = true;
+                            fbcDriftPendingNegativeBearing = true;
                         }
                         distanceToProc = distanceToProc * 1000.0;
                         double pitchRad = Math.Atan((structFBC.altitude - tag) / distanceToProc);
                         double pitch = RecordFlightInfo.ToDegrees(pitchRad);
 
                         // set new heading and pitch
-                        if (this._AttributeSchema != newHeading)
+                        if (this.lastFbcHeading != newHeading)
                         {
                             simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, (float)newHeading);
 
                         }
-                        this._AttributeSchema = newHeading;
+                        this.lastFbcHeading = newHeading;
 
                         if (proxySchema == true)
                         {
@@ -577,26 +577,26 @@ namespace SimEnvConnEngine
                         if (result3 > -1)
                         {
                             double latitudeNew;
-                            if (result3 >= 0 && result3 <= 180 && adapterSchema == false)
+                            if (result3 >= 0 && result3 <= 180 && fbcDriftPendingPositiveBearing == false)
                             {
                                 SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                                 double newHeading;
-                                newHeading = m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && result3 < 90 ? 360 + result3 - m_ValSchema.Heading : (result3 >= 90 ? result3 - m_ValSchema.Heading : (m_ValSchema.Heading - result3) * -1);
+                                newHeading = fbcPosition.Heading > 180 && fbcPosition.Heading < 360 && result3 < 90 ? 360 + result3 - fbcPosition.Heading : (result3 >= 90 ? result3 - fbcPosition.Heading : (fbcPosition.Heading - result3) * -1);
                                 // search FBC position and heading
-                                structFBC.latitude = this.m_ValSchema.Latitude;
-                                structFBC.longitude = this.m_ValSchema.Longitude;
-                                structFBC.altitude = this.m_ValSchema.Altitude;
-                                structFBC.pitch = this.m_ValSchema.Pitch;
-                                structFBC.heading = this.m_ValSchema.Heading;
-                                structFBC.bank = this.m_ValSchema.Bank;
+                                structFBC.latitude = this.fbcPosition.Latitude;
+                                structFBC.longitude = this.fbcPosition.Longitude;
+                                structFBC.altitude = this.fbcPosition.Altitude;
+                                structFBC.pitch = this.fbcPosition.Pitch;
+                                structFBC.heading = this.fbcPosition.Heading;
+                                structFBC.bank = this.fbcPosition.Bank;
 
                                 // Calculate pitch angle
                                 double distanceToProc = RecordFlightInfo.CalculateDistance(structFBC.latitude, structFBC.longitude, v3, var14);
                                 if (distanceToProc > cust * 2 || distanceToProc < cust / 2)
                                 {
-                                    adapterSchema = true;
+                                    fbcDriftPendingPositiveBearing = true;
                                 }
                                 distanceToProc = distanceToProc * 1000.0;
                                 double pitchRad = Math.Atan((structFBC.altitude - tag) / distanceToProc);
@@ -605,12 +605,12 @@ namespace SimEnvConnEngine
 
 
                                 // set new heading and pitch
-                                if (this._AttributeSchema != newHeading)
+                                if (this.lastFbcHeading != newHeading)
                                 {
                                     simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, (float)newHeading);
 
                                 }
-                                this._AttributeSchema = newHeading;
+                                this.lastFbcHeading = newHeading;
 
                                 if (proxySchema == true)
                                 {
@@ -620,8 +620,8 @@ namespace SimEnvConnEngine
                             }
                             else
                             {
-                                parserSchema = false;
-                                adapterSchema = false;
+                                fbcDriftPendingNegativeBearing = false;
+                                fbcDriftPendingPositiveBearing = false;
 
                                 RecordFlightInfo.CalculateCoordsFromBearingAndDistance(v3, var14, cust, result5 + value2, out latitudeNew, out longitude);
                                 double distanceToProc = RecordFlightInfo.CalculateDistance(latitudeNew, longitude, v3, var14);
@@ -641,24 +641,24 @@ namespace SimEnvConnEngine
                                 System.Console.WriteLine(structFBC.heading.ToString());
                                 double newHeading;
                                 newHeading = value2 > 0 ? (structFBC.heading > 180 && structFBC.heading < 360 && result3 < 90 ? (360 + result3 - structFBC.heading) : (result3 >= 90 ? result3 - structFBC.heading : (structFBC.heading - result3) * -1)) : (structFBC.heading > 180 && structFBC.heading < 360 && result3 < 90 ? (360 + result3 - structFBC.heading) : (result3 < 90 ? (structFBC.heading - result3) * -1 : result3 - structFBC.heading));
-                                if (this._AttributeSchema != newHeading)
+                                if (this.lastFbcHeading != newHeading)
                                 {
                                     simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, (float)newHeading);
 
                                 }
-                                this._AttributeSchema = newHeading;
+                                this.lastFbcHeading = newHeading;
                                 SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                                 simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                                m_ValSchema.Altitude = structFBC.altitude;
-                                m_ValSchema.Latitude = structFBC.latitude;
-                                m_ValSchema.Longitude = structFBC.longitude;
-                                m_ValSchema.Pitch = 0;
-                                m_ValSchema.Bank = 0;
-                                m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
-                                m_ValSchema.OnGround = 0;
-                                m_ValSchema.Airspeed = 0;
+                                fbcPosition.Altitude = structFBC.altitude;
+                                fbcPosition.Latitude = structFBC.latitude;
+                                fbcPosition.Longitude = structFBC.longitude;
+                                fbcPosition.Pitch = 0;
+                                fbcPosition.Bank = 0;
+                                fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
+                                fbcPosition.OnGround = 0;
+                                fbcPosition.Airspeed = 0;
 
 
                             }
@@ -667,37 +667,37 @@ namespace SimEnvConnEngine
                         {
                             // 360 + result3 is the bearing shifted into the positive range. The
                             // hold applies when that shifted value is at least 180.
-                            if ((360 + result3 >= 180 || 360 + result3 <= 0) && parserSchema == false)
+                            if ((360 + result3 >= 180 || 360 + result3 <= 0) && fbcDriftPendingNegativeBearing == false)
                             {
 
                                 SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
-                                double newHeading = 360 + result3 < 270 ? (m_ValSchema.Heading - (360 + result3)) * -1 : 360 + result3 - m_ValSchema.Heading;
+                                double newHeading = 360 + result3 < 270 ? (fbcPosition.Heading - (360 + result3)) * -1 : 360 + result3 - fbcPosition.Heading;
                                 // search FBC position and heading
-                                structFBC.latitude = m_ValSchema.Latitude;
-                                structFBC.longitude = m_ValSchema.Longitude;
-                                structFBC.altitude = m_ValSchema.Altitude;
-                                structFBC.pitch = m_ValSchema.Pitch;
-                                structFBC.heading = m_ValSchema.Heading;
-                                structFBC.bank = m_ValSchema.Bank;
+                                structFBC.latitude = fbcPosition.Latitude;
+                                structFBC.longitude = fbcPosition.Longitude;
+                                structFBC.altitude = fbcPosition.Altitude;
+                                structFBC.pitch = fbcPosition.Pitch;
+                                structFBC.heading = fbcPosition.Heading;
+                                structFBC.bank = fbcPosition.Bank;
 
                                 // Calculate pitch angle
                                 double distanceToProc = RecordFlightInfo.CalculateDistance(structFBC.latitude, structFBC.longitude, v3, var14);
                                 if (distanceToProc > cust * 2 || distanceToProc < cust / 2)
                                 {
-                                    parserSchema = true;
+                                    fbcDriftPendingNegativeBearing = true;
                                 }
                                 distanceToProc = distanceToProc * 1000.0;
                                 double pitchRad = Math.Atan((structFBC.altitude - tag) / distanceToProc);
                                 double pitch = RecordFlightInfo.ToDegrees(pitchRad);
                                 // set new heading and pitch
-                                if (this._AttributeSchema != newHeading)
+                                if (this.lastFbcHeading != newHeading)
                                 {
                                     simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, (float)newHeading);
 
                                 }
-                                this._AttributeSchema = newHeading;
+                                this.lastFbcHeading = newHeading;
 
                                 if (proxySchema == true)
                                 {
@@ -709,8 +709,8 @@ namespace SimEnvConnEngine
                             }
                             else
                             {
-                                parserSchema = false;
-                                adapterSchema = false;
+                                fbcDriftPendingNegativeBearing = false;
+                                fbcDriftPendingPositiveBearing = false;
                                 double latitudeNew;
                                 double longitudeNew2;
                                 // Only this path normalizes the bearing sum before computing the
@@ -735,23 +735,23 @@ namespace SimEnvConnEngine
                                 double newHeading = 360 + result3 < 270 ? (structFBC.heading - (360 + result3)) * -1 : 360 + result3 - structFBC.heading;
                                 if (value2 > 0)
                                 { newHeading = newHeading * -1; }
-                                if (this._AttributeSchema != newHeading)
+                                if (this.lastFbcHeading != newHeading)
                                 {
                                     simConnect.CameraSetRelative6DOF(8, 5, 8, (float)pitch / 2, float.MaxValue, (float)newHeading);
                                 }
-                                this._AttributeSchema = newHeading;
+                                this.lastFbcHeading = newHeading;
                                 SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                                 SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
                                 simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                                m_ValSchema.Altitude = structFBC.altitude;
-                                m_ValSchema.Latitude = structFBC.latitude;
-                                m_ValSchema.Longitude = structFBC.longitude;
-                                m_ValSchema.Pitch = 0;
-                                m_ValSchema.Bank = 0;
-                                m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
-                                m_ValSchema.OnGround = 0;
-                                m_ValSchema.Airspeed = 0;
+                                fbcPosition.Altitude = structFBC.altitude;
+                                fbcPosition.Latitude = structFBC.latitude;
+                                fbcPosition.Longitude = structFBC.longitude;
+                                fbcPosition.Pitch = 0;
+                                fbcPosition.Bank = 0;
+                                fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
+                                fbcPosition.OnGround = 0;
+                                fbcPosition.Airspeed = 0;
                             }
                         }
                     }
@@ -764,18 +764,18 @@ namespace SimEnvConnEngine
                     {
                         double latitude, longitude2;
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(v3, var14, cust, result5 + value2, out latitude, out longitude2);
-                        m_ValSchema.Altitude = tag;
-                        m_ValSchema.Latitude = latitude;
-                        m_ValSchema.Longitude = longitude2;
-                        m_ValSchema.Pitch = 0;
-                        m_ValSchema.Bank = 0;
-                        m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
-                        m_ValSchema.OnGround = 0;
-                        m_ValSchema.Airspeed = 0;
+                        fbcPosition.Altitude = tag;
+                        fbcPosition.Latitude = latitude;
+                        fbcPosition.Longitude = longitude2;
+                        fbcPosition.Pitch = 0;
+                        fbcPosition.Bank = 0;
+                        fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(result5 + 90);
+                        fbcPosition.OnGround = 0;
+                        fbcPosition.Airspeed = 0;
                         if (first.Length != 0)
                         {
 
-                            simConnect.AICreateNonATCAircraft(first, "I-FBC", this.m_ValSchema, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
+                            simConnect.AICreateNonATCAircraft(first, "I-FBC", this.fbcPosition, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
                         }
                         IDFBC = 99998;
                     }

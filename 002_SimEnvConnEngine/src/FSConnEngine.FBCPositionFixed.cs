@@ -11,7 +11,7 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Places the fly-by camera val away from the point (otherLat, otherLon), along
         /// aircraftHeading + origin, and turns it toward that point. A full placement (position and
-        /// orientation) goes to the camera when the spot moves or processSchema is set. Otherwise
+        /// orientation) goes to the camera when the spot moves or forcePlacement is set. Otherwise
         /// only pitch, bank and heading are sent, and only when they differ from the last values
         /// sent.
         /// </summary>
@@ -41,31 +41,31 @@ namespace SimEnvConnEngine
             // The second out value is the longitude, even though the variable is named
             // otherAltitude. Lines 39-40 store it as Longitude.
             RecordFlightInfo.CalculateCoordsFromBearingAndDistance(otherLat, otherLon, val, aircraftHeading + origin, out latitudeCalculated, out otherAltitude);
-            m_ValSchema.Altitude = field;
-            m_ValSchema.Latitude = latitudeCalculated;
-            m_ValSchema.Longitude = otherAltitude;
-            m_ValSchema.Pitch = 0;
-            m_ValSchema.Bank = 0;
+            fbcPosition.Altitude = field;
+            fbcPosition.Latitude = latitudeCalculated;
+            fbcPosition.Longitude = otherAltitude;
+            fbcPosition.Pitch = 0;
+            fbcPosition.Bank = 0;
             // The stored view heading is always square to the aircraft: heading + 90 passed
             // through NormalizeAngle. For example, 350 + 90 = 440 becomes 80.
-            m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
-            m_ValSchema.OnGround = 0;
-            m_ValSchema.Airspeed = 0;
+            fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
+            fbcPosition.OnGround = 0;
+            fbcPosition.Airspeed = 0;
             // After this pair of assignments IDFBC holds 79, and that value decides the branch
             // below.
             IDFBC = 99998;
             IDFBC = 79;
             // Both flags are raised so that the next branch taken does a full placement first.
             // Each full-placement path lowers them again.
-            parserSchema = true;
-            adapterSchema = true;
+            fbcDriftPendingNegativeBearing = true;
+            fbcDriftPendingPositiveBearing = true;
             if (IDFBC != 99998)
             {
-                writerSchema = false;
+                chaseAircraftRequested = false;
             }
             else
             {
-                writerSchema = true;
+                chaseAircraftRequested = true;
             }
 
             ID = 0;
@@ -73,9 +73,9 @@ namespace SimEnvConnEngine
 
             // This is the bearing from the stored camera spot to the target. A value of -1 or
             // lower takes the negative-bearing branch below.
-            targetBearing = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, otherLat, otherLon);
+            targetBearing = RecordFlightInfo.CalculateBearing(fbcPosition.Latitude, fbcPosition.Longitude, otherLat, otherLon);
             // This is the reverse bearing, from the target back to the camera spot.
-            double targetBearing2 = RecordFlightInfo.CalculateBearing(otherLat, otherLon, m_ValSchema.Latitude, m_ValSchema.Longitude);
+            double targetBearing2 = RecordFlightInfo.CalculateBearing(otherLat, otherLon, fbcPosition.Latitude, fbcPosition.Longitude);
 
             RecordFlightInfo.RecordFlightInfoStructFBC structBC2 = new RecordFlightInfo.RecordFlightInfoStructFBC();
             if (targetBearing <= -1)
@@ -85,11 +85,11 @@ namespace SimEnvConnEngine
                 double inverseTargetBearing = 360 + targetBearing;
 
                 // A full recompute happens when the bearing falls in the eastern half or when
-                // parserSchema asks for it.
-                if ((inverseTargetBearing < 180 && inverseTargetBearing > 0) || parserSchema)
+                // fbcDriftPendingNegativeBearing asks for it.
+                if ((inverseTargetBearing < 180 && inverseTargetBearing > 0) || fbcDriftPendingNegativeBearing)
                 {
-                    parserSchema = false;
-                    adapterSchema = false;
+                    fbcDriftPendingNegativeBearing = false;
+                    fbcDriftPendingPositiveBearing = false;
 
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(otherLat, otherLon, val, RecordFlightInfo.NormalizeAngle(aircraftHeading + origin), out latitudeCalculated,
                         out otherAltitude);
@@ -110,9 +110,9 @@ namespace SimEnvConnEngine
 
                     atan = RecordFlightInfo.ToDegrees(atan);
 
-                    // A changed spot, or a pending processSchema, needs a full CameraSet that
+                    // A changed spot, or a pending forcePlacement, needs a full CameraSet that
                     // includes position. An unchanged spot only needs orientation.
-                    if (m_ValSchema.Longitude != otherAltitude || m_ValSchema.Latitude != latitudeCalculated || processSchema)
+                    if (fbcPosition.Longitude != otherAltitude || fbcPosition.Latitude != latitudeCalculated || forcePlacement)
                     {
                         structBC2.altitude = field;
                         structBC2.latitude = latitudeCalculated;
@@ -133,7 +133,7 @@ namespace SimEnvConnEngine
                         // Only half the slope angle is used. A 5.71 degree slope gives a pitch of
                         // about 2.86.
                         structBC2.pitch = atan / 2;
-                        structBC2.heading = m_ValSchema.Heading + heading;
+                        structBC2.heading = fbcPosition.Heading + heading;
 
                         SIMCONNECT_DATA_CAMERA dataCamera;
                         dataCamera = new SIMCONNECT_DATA_CAMERA();
@@ -151,21 +151,21 @@ namespace SimEnvConnEngine
 
                         // This spot is stored so that the next call can tell whether the camera
                         // has to move.
-                        m_ValSchema.Altitude = structBC2.altitude;
-                        m_ValSchema.Latitude = structBC2.latitude;
-                        m_ValSchema.Longitude = structBC2.longitude;
-                        m_ValSchema.Pitch = 0;
-                        m_ValSchema.Bank = 0;
-                        m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
-                        m_ValSchema.OnGround = 0;
-                        m_ValSchema.Airspeed = 0;
+                        fbcPosition.Altitude = structBC2.altitude;
+                        fbcPosition.Latitude = structBC2.latitude;
+                        fbcPosition.Longitude = structBC2.longitude;
+                        fbcPosition.Pitch = 0;
+                        fbcPosition.Bank = 0;
+                        fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
+                        fbcPosition.OnGround = 0;
+                        fbcPosition.Airspeed = 0;
                         // The -1 values can never equal the 0 bank used here. This forces the next
                         // orientation-only pass to send once.
-                        m_FieldSchema = -1;
-                        _AuthenticationSchema = -1;
-                        decoratorSchema = -1;
-                        if (processSchema)
-                            processSchema = false;
+                        lastSentBank = -1;
+                        lastSentHeading = -1;
+                        lastSentPitch = -1;
+                        if (forcePlacement)
+                            forcePlacement = false;
 
                     }
                     else
@@ -180,36 +180,36 @@ namespace SimEnvConnEngine
                         if (origin > 0)
                             heading = heading * -1;
                         structBC3.pitch = atan / 2;
-                        structBC3.heading = m_ValSchema.Heading + heading;
+                        structBC3.heading = fbcPosition.Heading + heading;
                         SIMCONNECT_DATA_CAMERA dataCamera;
                         dataCamera = new SIMCONNECT_DATA_CAMERA();
                         // Orientation is sent only when bank, heading or pitch differ from the
                         // last sent floats. The comparison is done after the cast to float, so a
                         // change smaller than float precision sends nothing.
-                        if (m_FieldSchema != (float)structBC3.bank ||
-                            _AuthenticationSchema != (float)structBC3.heading ||
-                            decoratorSchema != (float)structBC3.pitch)
+                        if (lastSentBank != (float)structBC3.bank ||
+                            lastSentHeading != (float)structBC3.heading ||
+                            lastSentPitch != (float)structBC3.pitch)
                         {
                             dataCamera.Pbh.Pitch = (float)structBC3.pitch;
-                            decoratorSchema = (float)structBC3.pitch;
+                            lastSentPitch = (float)structBC3.pitch;
                             dataCamera.Pbh.Bank = (float)structBC3.bank;
-                            m_FieldSchema = (float)structBC3.bank;
+                            lastSentBank = (float)structBC3.bank;
                             dataCamera.Pbh.Heading = (float)structBC3.heading;
-                            _AuthenticationSchema = (float)structBC3.heading;
+                            lastSentHeading = (float)structBC3.heading;
                             dataCamera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.AXIS_ORIGIN;
                             dataCamera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.AXIS_ORIGIN;
                             dataCamera.Fov = fov;
                             // The free camera gets only Pbh, and its position is left as it is.
                             simConnect.CameraSet(dataCamera, (uint)TypeCam.DYNAMIC_FREE);
                         }
-                        m_ValSchema.Pitch = 0;
-                        m_ValSchema.Bank = 0;
+                        fbcPosition.Pitch = 0;
+                        fbcPosition.Bank = 0;
 
-                        m_ValSchema.Latitude = latitudeCalculated;
-                        m_ValSchema.Longitude = otherAltitude;
-                        m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
-                        m_ValSchema.OnGround = 0;
-                        m_ValSchema.Airspeed = 0;
+                        fbcPosition.Latitude = latitudeCalculated;
+                        fbcPosition.Longitude = otherAltitude;
+                        fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
+                        fbcPosition.OnGround = 0;
+                        fbcPosition.Airspeed = 0;
 
                     }
 
@@ -218,32 +218,32 @@ namespace SimEnvConnEngine
 
                 // This is the same heading-offset rule, taken from the stored heading instead of a
                 // recomputed one.
-                double ss = 360 + targetBearing < 270 ? ((m_ValSchema.Heading - (360 + targetBearing)) * -1) : (360 + targetBearing - m_ValSchema.Heading);
-                if (writerSchema)
+                double ss = 360 + targetBearing < 270 ? ((fbcPosition.Heading - (360 + targetBearing)) * -1) : (360 + targetBearing - fbcPosition.Heading);
+                if (chaseAircraftRequested)
                 {
-                    structBC2.latitude = m_ValSchema.Latitude;
-                    structBC2.longitude = m_ValSchema.Longitude;
-                    structBC2.altitude = m_ValSchema.Altitude;
-                    structBC2.pitch = m_ValSchema.Pitch;
-                    structBC2.heading = m_ValSchema.Heading;
-                    structBC2.bank = m_ValSchema.Bank;
+                    structBC2.latitude = fbcPosition.Latitude;
+                    structBC2.longitude = fbcPosition.Longitude;
+                    structBC2.altitude = fbcPosition.Altitude;
+                    structBC2.pitch = fbcPosition.Pitch;
+                    structBC2.heading = fbcPosition.Heading;
+                    structBC2.bank = fbcPosition.Bank;
 
                     double distance = RecordFlightInfo.CalculateDistance(structBC2.latitude, structBC2.longitude, otherLat, otherLon);
                     distance = (distance * 1000);
                     // Leaving the band from val to maxDistance, with 0.5 of slack on each side,
-                    // sets parserSchema. The next call then does a full recompute.
+                    // sets fbcDriftPendingNegativeBearing. The next call then does a full recompute.
                     if (distance > maxDistance + 0.5 || distance + 0.5 < val)
-                        parserSchema = true;
+                        fbcDriftPendingNegativeBearing = true;
                     // The distance is scaled a second time here before the slope is taken.
                     distance = (distance * 1000);
-                    double atan = System.Math.Atan((m_ValSchema.Altitude - field) / distance);
+                    double atan = System.Math.Atan((fbcPosition.Altitude - field) / distance);
                     atan = RecordFlightInfo.ToDegrees(atan);
-                    structBC2.latitude = m_ValSchema.Latitude;
-                    structBC2.longitude = m_ValSchema.Longitude;
+                    structBC2.latitude = fbcPosition.Latitude;
+                    structBC2.longitude = fbcPosition.Longitude;
                     structBC2.altitude = altitudeFinal;
                     structBC2.pitch = atan / 2;
-                    structBC2.heading = m_ValSchema.Heading + ss;
-                    structBC2.bank = m_ValSchema.Bank;
+                    structBC2.heading = fbcPosition.Heading + ss;
+                    structBC2.bank = fbcPosition.Bank;
 
                     SIMCONNECT_DATA_CAMERA dataCamera;
                     dataCamera = new SIMCONNECT_DATA_CAMERA();
@@ -259,42 +259,42 @@ namespace SimEnvConnEngine
                     simConnect.CameraSet(dataCamera, (uint)TypeCam.DYNAMIC_PODIUM);
                     // The sent-orientation cache is reset so that the next light update is always
                     // sent.
-                    m_FieldSchema = -1;
-                    _AuthenticationSchema = -1;
-                    decoratorSchema = -1;
+                    lastSentBank = -1;
+                    lastSentHeading = -1;
+                    lastSentPitch = -1;
                 }
 
                 else
                 {
                     RecordFlightInfo.RecordFlightInfoStructFBCLight structBC = new RecordFlightInfo.RecordFlightInfoStructFBCLight();
-                    structBC.pitch = m_ValSchema.Pitch;
-                    structBC.heading = m_ValSchema.Heading;
-                    structBC.bank = m_ValSchema.Bank;
+                    structBC.pitch = fbcPosition.Pitch;
+                    structBC.heading = fbcPosition.Heading;
+                    structBC.bank = fbcPosition.Bank;
 
-                    double distance = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, otherLat, otherLon);
+                    double distance = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, otherLat, otherLon);
                     // The band is checked on the unscaled distance, before the multiply by 1000
                     // below.
                     if (distance > maxDistance + 0.5 || distance + 0.5 < val)
-                        parserSchema = true;
+                        fbcDriftPendingNegativeBearing = true;
                     distance = (distance * 1000);
-                    double atan = System.Math.Atan((m_ValSchema.Altitude - field) / distance);
+                    double atan = System.Math.Atan((fbcPosition.Altitude - field) / distance);
                     atan = RecordFlightInfo.ToDegrees(atan);
                     structBC.pitch = atan / 2;
-                    structBC.heading = m_ValSchema.Heading + ss;
-                    structBC.bank = m_ValSchema.Bank;
+                    structBC.heading = fbcPosition.Heading + ss;
+                    structBC.bank = fbcPosition.Bank;
 
                     SIMCONNECT_DATA_CAMERA dataCamera;
                     dataCamera = new SIMCONNECT_DATA_CAMERA();
-                    if (m_FieldSchema != (float)structBC.bank
-                        || _AuthenticationSchema != (float)structBC.heading
-                        || decoratorSchema != (float)structBC.pitch)
+                    if (lastSentBank != (float)structBC.bank
+                        || lastSentHeading != (float)structBC.heading
+                        || lastSentPitch != (float)structBC.pitch)
                     {
                         dataCamera.Pbh.Pitch = (float)structBC.pitch;
-                        decoratorSchema = (float)structBC.pitch;
+                        lastSentPitch = (float)structBC.pitch;
                         dataCamera.Pbh.Bank = (float)structBC.bank;
-                        m_FieldSchema = (float)structBC.bank;
+                        lastSentBank = (float)structBC.bank;
                         dataCamera.Pbh.Heading = (float)structBC.heading;
-                        _AuthenticationSchema = (float)structBC.heading;
+                        lastSentHeading = (float)structBC.heading;
                         dataCamera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.AXIS_ORIGIN;
                         dataCamera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.AXIS_ORIGIN;
                         dataCamera.Fov = fov;
@@ -305,12 +305,12 @@ namespace SimEnvConnEngine
                 return;
 
             }
-            // Bearings below -1 or above 180, or a pending adapterSchema, get a full recompute of
+            // Bearings below -1 or above 180, or a pending fbcDriftPendingPositiveBearing, get a full recompute of
             // the camera spot.
-            if (targetBearing < -1 || targetBearing > 180 || adapterSchema)
+            if (targetBearing < -1 || targetBearing > 180 || fbcDriftPendingPositiveBearing)
             {
-                parserSchema = false;
-                adapterSchema = false;
+                fbcDriftPendingNegativeBearing = false;
+                fbcDriftPendingPositiveBearing = false;
 
                 RecordFlightInfo.CalculateCoordsFromBearingAndDistance(otherLat, otherLon, val, aircraftHeading + origin, out latitudeCalculated,
                     out otherAltitude);
@@ -326,7 +326,7 @@ namespace SimEnvConnEngine
                 atan = RecordFlightInfo.ToDegrees(atan);
                 // If the spot is unchanged and no full placement is pending, only the default
                 // level view is resent. That view has pitch 0, bank 0 and heading + 90.
-                if (m_ValSchema.Longitude == otherAltitude && m_ValSchema.Latitude == latitudeCalculated && !processSchema)
+                if (fbcPosition.Longitude == otherAltitude && fbcPosition.Latitude == latitudeCalculated && !forcePlacement)
                 {
                     RecordFlightInfo.RecordFlightInfoStructFBCLight structBC4 = new
                         RecordFlightInfo.RecordFlightInfoStructFBCLight();
@@ -337,26 +337,26 @@ namespace SimEnvConnEngine
                     SIMCONNECT_DATA_CAMERA dataCamera;
                     dataCamera = new SIMCONNECT_DATA_CAMERA();
 
-                    if (m_FieldSchema != (float)structBC4.bank
-                        || _AuthenticationSchema != (float)structBC4.heading
-                        || decoratorSchema != (float)structBC4.pitch)
+                    if (lastSentBank != (float)structBC4.bank
+                        || lastSentHeading != (float)structBC4.heading
+                        || lastSentPitch != (float)structBC4.pitch)
                     {
                         dataCamera.Pbh.Pitch = (float)structBC4.pitch;
-                        decoratorSchema = (float)structBC4.pitch;
+                        lastSentPitch = (float)structBC4.pitch;
                         dataCamera.Pbh.Bank = (float)structBC4.bank;
-                        m_FieldSchema = (float)structBC4.bank;
+                        lastSentBank = (float)structBC4.bank;
                         dataCamera.Pbh.Heading = (float)structBC4.heading;
-                        _AuthenticationSchema = (float)structBC4.heading;
+                        lastSentHeading = (float)structBC4.heading;
                         dataCamera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.AXIS_ORIGIN;
                         dataCamera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.AXIS_ORIGIN;
                         dataCamera.Fov = fov;
                         simConnect.CameraSet(dataCamera, (uint)TypeCam.DYNAMIC_FREE);
                     }
-                    m_ValSchema.Pitch = 0;
-                    m_ValSchema.Bank = 0;
-                    m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
-                    m_ValSchema.OnGround = 0;
-                    m_ValSchema.Airspeed = 0;
+                    fbcPosition.Pitch = 0;
+                    fbcPosition.Bank = 0;
+                    fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
+                    fbcPosition.OnGround = 0;
+                    fbcPosition.Airspeed = 0;
                     // The cached position is kept as it is, so the next call compares against the
                     // same spot.
                     return;
@@ -407,7 +407,7 @@ namespace SimEnvConnEngine
 
 
                 structBC2.pitch = atan / 2;
-                structBC2.heading = m_ValSchema.Heading + heading5;
+                structBC2.heading = fbcPosition.Heading + heading5;
 
                 SIMCONNECT_DATA_CAMERA dataCamera5;
                 dataCamera5 = new SIMCONNECT_DATA_CAMERA();
@@ -425,52 +425,52 @@ namespace SimEnvConnEngine
                 simConnect.CameraSet(dataCamera5, (uint)TypeCam.DYNAMIC_PODIUM);
 
 
-                m_ValSchema.Altitude = structBC2.altitude;
-                m_ValSchema.Latitude = structBC2.latitude;
-                m_ValSchema.Longitude = structBC2.longitude;
-                m_ValSchema.Pitch = 0;
-                m_ValSchema.Bank = 0;
-                m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
-                m_ValSchema.OnGround = 0;
-                m_ValSchema.Airspeed = 0;
+                fbcPosition.Altitude = structBC2.altitude;
+                fbcPosition.Latitude = structBC2.latitude;
+                fbcPosition.Longitude = structBC2.longitude;
+                fbcPosition.Pitch = 0;
+                fbcPosition.Bank = 0;
+                fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(aircraftHeading + 90);
+                fbcPosition.OnGround = 0;
+                fbcPosition.Airspeed = 0;
                 // The cache is reset after a full placement so that the next orientation-only
                 // update is sent.
-                m_FieldSchema = -1;
-                _AuthenticationSchema = -1;
-                decoratorSchema = -1;
-                if (processSchema)
-                    processSchema = false;
+                lastSentBank = -1;
+                lastSentHeading = -1;
+                lastSentPitch = -1;
+                if (forcePlacement)
+                    forcePlacement = false;
                 return;
             }
             
             // This is the heading offset for bearings from -1 to 180, with the same wrap rule as
             // above.
             double headingg;
-            headingg = m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && targetBearing < 90
-                ? 360 + targetBearing - m_ValSchema.Heading
+            headingg = fbcPosition.Heading > 180 && fbcPosition.Heading < 360 && targetBearing < 90
+                ? 360 + targetBearing - fbcPosition.Heading
                 : targetBearing < 90 ? (
-                    (m_ValSchema.Heading - targetBearing) * -1)
-                : targetBearing - m_ValSchema.Heading;
+                    (fbcPosition.Heading - targetBearing) * -1)
+                : targetBearing - fbcPosition.Heading;
 
             double distance55;
-            distance55 = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, otherLat, otherLon);
-            // Going past maxDistance sets adapterSchema. No slack is added here, and the next call
+            distance55 = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, otherLat, otherLon);
+            // Going past maxDistance sets fbcDriftPendingPositiveBearing. No slack is added here, and the next call
             // then repositions.
             if (distance55 > maxDistance)
-                adapterSchema = true;
+                fbcDriftPendingPositiveBearing = true;
             distance55 = (distance55 * 1000);
             // If the stored spot sits on the target, the distance is 0. The division then gives an
             // infinity, and Atan turns that into plus or minus 90 degrees.
-            double atan2 = System.Math.Atan((m_ValSchema.Altitude - field) / distance55);
+            double atan2 = System.Math.Atan((fbcPosition.Altitude - field) / distance55);
             atan2 = RecordFlightInfo.ToDegrees(atan2);
-            if (writerSchema)
+            if (chaseAircraftRequested)
             {
-                structBC2.latitude = m_ValSchema.Latitude;
-                structBC2.longitude = m_ValSchema.Longitude;
-                structBC2.altitude = m_ValSchema.Altitude;
+                structBC2.latitude = fbcPosition.Latitude;
+                structBC2.longitude = fbcPosition.Longitude;
+                structBC2.altitude = fbcPosition.Altitude;
                 structBC2.pitch = atan2 / 2;
-                structBC2.heading = m_ValSchema.Heading + headingg;
-                structBC2.bank = m_ValSchema.Bank;
+                structBC2.heading = fbcPosition.Heading + headingg;
+                structBC2.bank = fbcPosition.Bank;
                 SIMCONNECT_DATA_CAMERA dataCamera;
                 dataCamera = new SIMCONNECT_DATA_CAMERA();
                 dataCamera.Position.x = structBC2.latitude;
@@ -483,9 +483,9 @@ namespace SimEnvConnEngine
                 dataCamera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.AXIS_ORIGIN;
                 dataCamera.Fov = fov;
                 simConnect.CameraSet(dataCamera, (uint)TypeCam.DYNAMIC_PODIUM);
-                m_FieldSchema = -1;
-                _AuthenticationSchema = -1;
-                decoratorSchema = -1;
+                lastSentBank = -1;
+                lastSentHeading = -1;
+                lastSentPitch = -1;
             }
 
             else
@@ -493,23 +493,23 @@ namespace SimEnvConnEngine
                 RecordFlightInfo.RecordFlightInfoStructFBCLight structBC3 = new
                     RecordFlightInfo.RecordFlightInfoStructFBCLight();
                 structBC3.pitch = atan2 / 2;
-                structBC3.heading = m_ValSchema.Heading + headingg;
-                structBC3.bank = m_ValSchema.Bank;
+                structBC3.heading = fbcPosition.Heading + headingg;
+                structBC3.bank = fbcPosition.Bank;
 
                 SIMCONNECT_DATA_CAMERA dataCamera2;
                 dataCamera2 = new SIMCONNECT_DATA_CAMERA();
                 // As in the other light paths, CameraSet is skipped unless at least one of the
                 // three floats changed.
-                if (m_FieldSchema != (float)structBC3.bank
-                    || _AuthenticationSchema != (float)structBC3.heading
-                    || decoratorSchema != (float)structBC3.pitch)
+                if (lastSentBank != (float)structBC3.bank
+                    || lastSentHeading != (float)structBC3.heading
+                    || lastSentPitch != (float)structBC3.pitch)
                 {
                     dataCamera2.Pbh.Pitch = (float)structBC3.pitch;
-                    decoratorSchema = (float)structBC3.pitch;
+                    lastSentPitch = (float)structBC3.pitch;
                     dataCamera2.Pbh.Bank = (float)structBC3.bank;
-                    m_FieldSchema = (float)structBC3.bank;
+                    lastSentBank = (float)structBC3.bank;
                     dataCamera2.Pbh.Heading = (float)structBC3.heading;
-                    _AuthenticationSchema = (float)structBC3.heading;
+                    lastSentHeading = (float)structBC3.heading;
 
                     dataCamera2.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.AXIS_ORIGIN;
                     dataCamera2.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.AXIS_ORIGIN;

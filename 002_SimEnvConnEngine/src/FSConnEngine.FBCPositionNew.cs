@@ -36,20 +36,20 @@ namespace SimEnvConnEngine
 							double newLatitude;
 							double newLongitude;
 							RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, minDistance, targetHeading + bearingOffset, out newLatitude, out newLongitude);
-							m_ValSchema.Altitude = altitudeFeet;
-							m_ValSchema.Latitude = newLatitude;
-							m_ValSchema.Longitude = newLongitude;
-							m_ValSchema.Pitch = 0.0;
-							m_ValSchema.Bank = 0.0;
-							m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-							m_ValSchema.OnGround = 0u;
-							m_ValSchema.Airspeed = 0u;
+							fbcPosition.Altitude = altitudeFeet;
+							fbcPosition.Latitude = newLatitude;
+							fbcPosition.Longitude = newLongitude;
+							fbcPosition.Pitch = 0.0;
+							fbcPosition.Bank = 0.0;
+							fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+							fbcPosition.OnGround = 0u;
+							fbcPosition.Airspeed = 0u;
 							if (aircraftTitle.Length != 0)
 							{
 								// The chase aircraft is only requested when a title is given.
 								// IDFBC moves to 99998 even with an empty title, so the spawn is
 								// not retried on every call.
-								simConnect.AICreateNonATCAircraft(aircraftTitle, "I-FBC", m_ValSchema, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
+								simConnect.AICreateNonATCAircraft(aircraftTitle, "I-FBC", fbcPosition, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 							}
 							IDFBC = 99998u;
 						}
@@ -59,23 +59,23 @@ namespace SimEnvConnEngine
 					// already requested.
 					ID = IDFBC;
 					double bearingToTarget;
-					bearingToTarget = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+					bearingToTarget = RecordFlightInfo.CalculateBearing(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
 					Console.WriteLine(bearingToTarget.ToString());
-					double bearingFromTarget = RecordFlightInfo.CalculateBearing(targetLatitude, targetLongitude, m_ValSchema.Latitude, m_ValSchema.Longitude);
+					double bearingFromTarget = RecordFlightInfo.CalculateBearing(targetLatitude, targetLongitude, fbcPosition.Latitude, fbcPosition.Longitude);
 					RecordFlightInfo.RecordFlightInfoStructFBC flightInfo = default(RecordFlightInfo.RecordFlightInfoStructFBC);
 					// A bearing of -1 or less sends this call down the branch that adds 360 to
 					// bring the bearing into range. For example, -45 is handled as 315.
 					if (bearingToTarget <= -1.0)
 					{
-						// parserSchema is set when the observer drifted outside the allowed
+						// fbcDriftPendingNegativeBearing is set when the observer drifted outside the allowed
 						// distance band. It forces the next call to place the observer again, even
 						// if the bearing alone would not.
-						if (bearingFromTarget > 180.0 || bearingFromTarget < 0.0 || parserSchema)
+						if (bearingFromTarget > 180.0 || bearingFromTarget < 0.0 || fbcDriftPendingNegativeBearing)
 						{
 							// Both drift flags are cleared here because the observer is about to
 							// be placed back at minDistance on the target's bearing.
-							parserSchema = false;
-							adapterSchema = false;
+							fbcDriftPendingNegativeBearing = false;
+							fbcDriftPendingPositiveBearing = false;
 							double newLatitude;
 							double newLongitude;
 							RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, minDistance, targetHeading + bearingOffset, out newLatitude, out newLongitude);
@@ -96,7 +96,7 @@ namespace SimEnvConnEngine
 							// computed spot differs from the last placed one. Otherwise only
 							// attitude is written, which keeps the object from being snapped back
 							// each call.
-							if (m_ValSchema.Longitude != newLongitude || m_ValSchema.Latitude != newLatitude)
+							if (fbcPosition.Longitude != newLongitude || fbcPosition.Latitude != newLatitude)
 							{
 								flightInfo.altitude = altitudeFeet;
 								flightInfo.latitude = newLatitude;
@@ -118,7 +118,7 @@ namespace SimEnvConnEngine
 								}
 								// The relative camera is only reissued when the offset changed,
 								// which avoids resending an identical view every update.
-								if (_AttributeSchema != headingOffset)
+								if (lastFbcHeading != headingOffset)
 								{
 									// Aircraft whose title contains "787" get a first offset of 30
 									// instead of 8. The rest of the arguments are the same. The
@@ -132,7 +132,7 @@ namespace SimEnvConnEngine
 										simConnect.CameraSetRelative6DOF(8f, 5f, 8f, (float)pitchAngle / 2f, 3.40282347E+38f, (float)headingOffset);
 									}
 								}
-								_AttributeSchema = headingOffset;
+								lastFbcHeading = headingOffset;
 								// The freezes are set before the object is written. This stops the
 								// sim from moving the observer away from the placed position.
 								SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0u);
@@ -142,14 +142,14 @@ namespace SimEnvConnEngine
 								simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfo);
 								// The placed position is remembered, and later calls compare
 								// against it to measure distance and bearing.
-								m_ValSchema.Altitude = flightInfo.altitude;
-								m_ValSchema.Latitude = flightInfo.latitude;
-								m_ValSchema.Longitude = flightInfo.longitude;
-								m_ValSchema.Pitch = 0.0;
-								m_ValSchema.Bank = 0.0;
-								m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-								m_ValSchema.OnGround = 0u;
-								m_ValSchema.Airspeed = 0u;
+								fbcPosition.Altitude = flightInfo.altitude;
+								fbcPosition.Latitude = flightInfo.latitude;
+								fbcPosition.Longitude = flightInfo.longitude;
+								fbcPosition.Pitch = 0.0;
+								fbcPosition.Bank = 0.0;
+								fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+								fbcPosition.OnGround = 0u;
+								fbcPosition.Airspeed = 0u;
 							}
 							else
 							{
@@ -165,7 +165,7 @@ namespace SimEnvConnEngine
 								{
 									headingOffset *= -1.0;
 								}
-								if (_AttributeSchema != headingOffset)
+								if (lastFbcHeading != headingOffset)
 								{
 									if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
 									{
@@ -176,16 +176,16 @@ namespace SimEnvConnEngine
 										simConnect.CameraSetRelative6DOF(8f, 5f, 8f, (float)pitchAngle / 2f, 3.40282347E+38f, (float)headingOffset);
 									}
 								}
-								_AttributeSchema = headingOffset;
+								lastFbcHeading = headingOffset;
 								SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0u);
 								SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0u);
 								SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
 								simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
-								m_ValSchema.Pitch = 0.0;
-								m_ValSchema.Bank = 0.0;
-								m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-								m_ValSchema.OnGround = 0u;
-								m_ValSchema.Airspeed = 0u;
+								fbcPosition.Pitch = 0.0;
+								fbcPosition.Bank = 0.0;
+								fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+								fbcPosition.OnGround = 0u;
+								fbcPosition.Airspeed = 0u;
 							}
 						}
 						else
@@ -195,24 +195,24 @@ namespace SimEnvConnEngine
 							SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
 							// The observer is inside the band, so only the view is turned toward
 							// the target from the stored heading. The position is left as it is.
-							double headingOffset = ((360.0 + bearingToTarget < 270.0) ? ((m_ValSchema.Heading - (360.0 + bearingToTarget)) * -1.0) : (360.0 + bearingToTarget - m_ValSchema.Heading));
+							double headingOffset = ((360.0 + bearingToTarget < 270.0) ? ((fbcPosition.Heading - (360.0 + bearingToTarget)) * -1.0) : (360.0 + bearingToTarget - fbcPosition.Heading));
 							RecordFlightInfo.RecordFlightInfoStructFBCLight lightInfo = new RecordFlightInfo.RecordFlightInfoStructFBCLight
 							{
-								pitch = m_ValSchema.Pitch,
-								heading = m_ValSchema.Heading,
-								bank = m_ValSchema.Bank
+								pitch = fbcPosition.Pitch,
+								heading = fbcPosition.Heading,
+								bank = fbcPosition.Bank
 							};
-							double distance = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+							double distance = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
 							// Leaving the band in either direction marks the observer for
 							// placement on the next call.
 							if (distance > maxDistance || distance < minDistance)
 							{
-								parserSchema = true;
+								fbcDriftPendingNegativeBearing = true;
 							}
 							distance *= 1000.0;
-							double pitchAngle = Math.Atan((m_ValSchema.Altitude - altitudeFeet) / distance);
+							double pitchAngle = Math.Atan((fbcPosition.Altitude - altitudeFeet) / distance);
 							pitchAngle = RecordFlightInfo.ToDegrees(pitchAngle);
-							if (_AttributeSchema != headingOffset)
+							if (lastFbcHeading != headingOffset)
 							{
 								if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
 								{
@@ -223,7 +223,7 @@ namespace SimEnvConnEngine
 									simConnect.CameraSetRelative6DOF(8f, 5f, 8f, (float)pitchAngle / 2f, 3.40282347E+38f, (float)headingOffset);
 								}
 							}
-							_AttributeSchema = headingOffset;
+							lastFbcHeading = headingOffset;
 							// The attitude write in this branch is sent once each time proxySchema
 							// is set, and then the flag is cleared.
 							if (proxySchema)
@@ -235,11 +235,11 @@ namespace SimEnvConnEngine
 						return;
 					}
 					// The same logic applies for bearings that are not negative. Bearings outside
-					// 0 to 180, or a pending adapterSchema, trigger placement.
-					if (bearingToTarget < 0.0 || bearingToTarget > 180.0 || adapterSchema)
+					// 0 to 180, or a pending fbcDriftPendingPositiveBearing, trigger placement.
+					if (bearingToTarget < 0.0 || bearingToTarget > 180.0 || fbcDriftPendingPositiveBearing)
 					{
-						parserSchema = false;
-						adapterSchema = false;
+						fbcDriftPendingNegativeBearing = false;
+						fbcDriftPendingPositiveBearing = false;
 						double newLatitude;
 						double newLongitude;
 						RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, minDistance, targetHeading + bearingOffset, out newLatitude, out newLongitude);
@@ -251,7 +251,7 @@ namespace SimEnvConnEngine
 							pitchAngle = Math.Atan((flightInfo.altitude - altitudeFeet) / distance);
 						}
 						pitchAngle = RecordFlightInfo.ToDegrees(pitchAngle);
-						if (m_ValSchema.Longitude != newLongitude || m_ValSchema.Latitude != newLatitude)
+						if (fbcPosition.Longitude != newLongitude || fbcPosition.Latitude != newLatitude)
 						{
 							flightInfo.altitude = altitudeFeet;
 							flightInfo.latitude = newLatitude;
@@ -265,7 +265,7 @@ namespace SimEnvConnEngine
 							// through 360. For example, a heading of 300 and a bearing of 30 give
 							// 360 + 30 - 300 = 90.
 							headingOffset = ((bearingOffset > 0.0) ? ((flightInfo.heading > 180.0 && flightInfo.heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - flightInfo.heading) : ((bearingToTarget >= 90.0) ? ((flightInfo.heading - bearingToTarget) * -1.0) : (bearingToTarget - flightInfo.heading))) : ((flightInfo.heading > 180.0 && flightInfo.heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - flightInfo.heading) : ((bearingToTarget >= 90.0) ? ((flightInfo.heading - bearingToTarget) * -1.0) : (bearingToTarget - flightInfo.heading))));
-							if (_AttributeSchema != headingOffset)
+							if (lastFbcHeading != headingOffset)
 							{
 								if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
 								{
@@ -276,19 +276,19 @@ namespace SimEnvConnEngine
 									simConnect.CameraSetRelative6DOF(8f, 5f, 8f, (float)pitchAngle / 2f, 3.40282347E+38f, (float)headingOffset);
 								}
 							}
-							_AttributeSchema = headingOffset;
+							lastFbcHeading = headingOffset;
 							SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0u);
 							SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0u);
 							SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
 							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfo);
-							m_ValSchema.Altitude = flightInfo.altitude;
-							m_ValSchema.Latitude = flightInfo.latitude;
-							m_ValSchema.Longitude = flightInfo.longitude;
-							m_ValSchema.Pitch = 0.0;
-							m_ValSchema.Bank = 0.0;
-							m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-							m_ValSchema.OnGround = 0u;
-							m_ValSchema.Airspeed = 0u;
+							fbcPosition.Altitude = flightInfo.altitude;
+							fbcPosition.Latitude = flightInfo.latitude;
+							fbcPosition.Longitude = flightInfo.longitude;
+							fbcPosition.Pitch = 0.0;
+							fbcPosition.Bank = 0.0;
+							fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+							fbcPosition.OnGround = 0u;
+							fbcPosition.Airspeed = 0u;
 						}
 						else
 						{
@@ -301,7 +301,7 @@ namespace SimEnvConnEngine
 							Console.WriteLine(flightInfo.heading.ToString());
 							double headingOffset;
 							headingOffset = ((!(bearingOffset > 0.0)) ? ((!(lightInfo.heading > 180.0) || !(lightInfo.heading < 360.0) || !(bearingToTarget < 90.0)) ? ((bearingToTarget < 90.0) ? ((lightInfo.heading - bearingToTarget) * -1.0) : (bearingToTarget - lightInfo.heading)) : (360.0 + bearingToTarget - lightInfo.heading)) : ((lightInfo.heading > 180.0 && lightInfo.heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - lightInfo.heading) : ((bearingToTarget < 90.0) ? ((lightInfo.heading - bearingToTarget) * -1.0) : (bearingToTarget - lightInfo.heading))));
-							if (_AttributeSchema != headingOffset)
+							if (lastFbcHeading != headingOffset)
 							{
 								if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
 								{
@@ -312,16 +312,16 @@ namespace SimEnvConnEngine
 									simConnect.CameraSetRelative6DOF(8f, 5f, 8f, (float)pitchAngle / 2f, 3.40282347E+38f, (float)headingOffset);
 								}
 							}
-							_AttributeSchema = headingOffset;
+							lastFbcHeading = headingOffset;
 							SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0u);
 							SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0u);
 							SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
 							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
-							m_ValSchema.Pitch = 0.0;
-							m_ValSchema.Bank = 0.0;
-							m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-							m_ValSchema.OnGround = 0u;
-							m_ValSchema.Airspeed = 0u;
+							fbcPosition.Pitch = 0.0;
+							fbcPosition.Bank = 0.0;
+							fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+							fbcPosition.OnGround = 0u;
+							fbcPosition.Airspeed = 0u;
 						}
 					}
 					else
@@ -330,24 +330,24 @@ namespace SimEnvConnEngine
 						SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0u);
 						SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0u);
 						double headingOffset;
-						headingOffset = ((m_ValSchema.Heading > 180.0 && m_ValSchema.Heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - m_ValSchema.Heading) : ((bearingToTarget >= 90.0) ? ((m_ValSchema.Heading - bearingToTarget) * -1.0) : (bearingToTarget - m_ValSchema.Heading)));
+						headingOffset = ((fbcPosition.Heading > 180.0 && fbcPosition.Heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - fbcPosition.Heading) : ((bearingToTarget >= 90.0) ? ((fbcPosition.Heading - bearingToTarget) * -1.0) : (bearingToTarget - fbcPosition.Heading)));
 						RecordFlightInfo.RecordFlightInfoStructFBCLight lightInfo = new RecordFlightInfo.RecordFlightInfoStructFBCLight
 						{
-							pitch = m_ValSchema.Pitch,
-							heading = m_ValSchema.Heading,
-							bank = m_ValSchema.Bank
+							pitch = fbcPosition.Pitch,
+							heading = fbcPosition.Heading,
+							bank = fbcPosition.Bank
 						};
-						double distance = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
-						// Leaving the band here sets adapterSchema, the flag checked in the
+						double distance = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
+						// Leaving the band here sets fbcDriftPendingPositiveBearing, the flag checked in the
 						// non-negative bearing branch.
 						if (distance > maxDistance || distance < minDistance)
 						{
-							adapterSchema = true;
+							fbcDriftPendingPositiveBearing = true;
 						}
 						distance *= 1000.0;
-						double pitchAngle = Math.Atan((m_ValSchema.Altitude - altitudeFeet) / distance);
+						double pitchAngle = Math.Atan((fbcPosition.Altitude - altitudeFeet) / distance);
 						pitchAngle = RecordFlightInfo.ToDegrees(pitchAngle);
-						if (_AttributeSchema != headingOffset)
+						if (lastFbcHeading != headingOffset)
 						{
 							if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("787"))
 							{
@@ -358,7 +358,7 @@ namespace SimEnvConnEngine
 								simConnect.CameraSetRelative6DOF(8f, 5f, 8f, (float)pitchAngle / 2f, 3.40282347E+38f, (float)headingOffset);
 							}
 						}
-						_AttributeSchema = headingOffset;
+						lastFbcHeading = headingOffset;
 						if (proxySchema)
 						{
 							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
@@ -368,29 +368,29 @@ namespace SimEnvConnEngine
 				}
 				else if (IDFBC != 99999)
 				{
-					// writerSchema records whether a chase aircraft was requested. It chooses
+					// chaseAircraftRequested records whether a chase aircraft was requested. It chooses
 					// between the full camera set, which includes position, and the rotation-only
 					// set.
 					if (IDFBC == 99998)
 					{
-						writerSchema = true;
+						chaseAircraftRequested = true;
 					}
 					else
 					{
-						writerSchema = false;
+						chaseAircraftRequested = false;
 					}
 					// In this mode the camera is driven directly, not through a spawned object.
 					ID = 0u;
 					double bearingToTarget;
-					bearingToTarget = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+					bearingToTarget = RecordFlightInfo.CalculateBearing(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
 					Console.WriteLine(bearingToTarget.ToString());
 					RecordFlightInfo.RecordFlightInfoStructFBC flightInfo = default(RecordFlightInfo.RecordFlightInfoStructFBC);
 					if (!(bearingToTarget <= -1.0))
 					{
-						if (bearingToTarget < -1.0 || bearingToTarget > 180.0 || adapterSchema)
+						if (bearingToTarget < -1.0 || bearingToTarget > 180.0 || fbcDriftPendingPositiveBearing)
 						{
-							parserSchema = false;
-							adapterSchema = false;
+							fbcDriftPendingNegativeBearing = false;
+							fbcDriftPendingPositiveBearing = false;
 							double newLatitude;
 							double newLongitude;
 							RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, minDistance, targetHeading + bearingOffset, out newLatitude, out newLongitude);
@@ -402,9 +402,9 @@ namespace SimEnvConnEngine
 								pitchAngle = Math.Atan((flightInfo.altitude - altitudeFeet) / distance);
 							}
 							pitchAngle = RecordFlightInfo.ToDegrees(pitchAngle);
-							// processSchema forces one full placement even when the coordinates
+							// forcePlacement forces one full placement even when the coordinates
 							// did not change. It is cleared once that placement is done.
-							if (m_ValSchema.Longitude != newLongitude || m_ValSchema.Latitude != newLatitude || processSchema)
+							if (fbcPosition.Longitude != newLongitude || fbcPosition.Latitude != newLatitude || forcePlacement)
 							{
 								flightInfo.altitude = altitudeFeet;
 								flightInfo.latitude = newLatitude;
@@ -419,7 +419,7 @@ namespace SimEnvConnEngine
 								// toward the target. Pitch is halved in the same way as for the
 								// relative camera.
 								flightInfo.pitch = pitchAngle / 2.0;
-								flightInfo.heading = m_ValSchema.Heading + headingOffset;
+								flightInfo.heading = fbcPosition.Heading + headingOffset;
 								SIMCONNECT_DATA_CAMERA camera = default(SIMCONNECT_DATA_CAMERA);
 								camera.Position.x = flightInfo.latitude;
 								camera.Position.y = flightInfo.longitude;
@@ -431,23 +431,23 @@ namespace SimEnvConnEngine
 								camera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 								camera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 								simConnect.CameraSet(camera, 3u);
-								m_ValSchema.Altitude = flightInfo.altitude;
-								m_ValSchema.Latitude = flightInfo.latitude;
-								m_ValSchema.Longitude = flightInfo.longitude;
-								m_ValSchema.Pitch = 0.0;
-								m_ValSchema.Bank = 0.0;
-								m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-								m_ValSchema.OnGround = 0u;
-								m_ValSchema.Airspeed = 0u;
+								fbcPosition.Altitude = flightInfo.altitude;
+								fbcPosition.Latitude = flightInfo.latitude;
+								fbcPosition.Longitude = flightInfo.longitude;
+								fbcPosition.Pitch = 0.0;
+								fbcPosition.Bank = 0.0;
+								fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+								fbcPosition.OnGround = 0u;
+								fbcPosition.Airspeed = 0u;
 								// Setting -1 empties the cache of the last rotation that was sent.
 								// This makes the next rotation-only set go out even if its angles
 								// match the earlier ones.
-								m_FieldSchema = -1.0;
-								_AuthenticationSchema = -1.0;
-								decoratorSchema = -1.0;
-								if (processSchema)
+								lastSentBank = -1.0;
+								lastSentHeading = -1.0;
+								lastSentPitch = -1.0;
+								if (forcePlacement)
 								{
-									processSchema = false;
+									forcePlacement = false;
 								}
 							}
 							else
@@ -462,48 +462,48 @@ namespace SimEnvConnEngine
 								// The rotation-only set is skipped when pitch, bank and heading
 								// all equal the cached values. The comparison is made at float
 								// precision because the cache holds float values.
-								if (decoratorSchema != (float)lightInfo.pitch || m_FieldSchema != (float)lightInfo.bank || _AuthenticationSchema != (float)lightInfo.heading)
+								if (lastSentPitch != (float)lightInfo.pitch || lastSentBank != (float)lightInfo.bank || lastSentHeading != (float)lightInfo.heading)
 								{
 									camera.Pbh.Pitch = (float)lightInfo.pitch;
-									decoratorSchema = camera.Pbh.Pitch;
+									lastSentPitch = camera.Pbh.Pitch;
 									camera.Pbh.Bank = (float)lightInfo.bank;
-									m_FieldSchema = camera.Pbh.Bank;
+									lastSentBank = camera.Pbh.Bank;
 									camera.Pbh.Heading = (float)lightInfo.heading;
-									_AuthenticationSchema = camera.Pbh.Heading;
+									lastSentHeading = camera.Pbh.Heading;
 									camera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 									camera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 									camera.Fov = fov;
 									simConnect.CameraSet(camera, 2u);
 								}
-								m_ValSchema.Pitch = 0.0;
-								m_ValSchema.Bank = 0.0;
-								m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-								m_ValSchema.OnGround = 0u;
-								m_ValSchema.Airspeed = 0u;
+								fbcPosition.Pitch = 0.0;
+								fbcPosition.Bank = 0.0;
+								fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+								fbcPosition.OnGround = 0u;
+								fbcPosition.Airspeed = 0u;
 							}
 						}
 						else
 						{
 							double headingOffset;
-							headingOffset = ((m_ValSchema.Heading > 180.0 && m_ValSchema.Heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - m_ValSchema.Heading) : ((bearingToTarget >= 90.0) ? ((m_ValSchema.Heading - bearingToTarget) * -1.0) : (bearingToTarget - m_ValSchema.Heading)));
-							double distance = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+							headingOffset = ((fbcPosition.Heading > 180.0 && fbcPosition.Heading < 360.0 && bearingToTarget < 90.0) ? (360.0 + bearingToTarget - fbcPosition.Heading) : ((bearingToTarget >= 90.0) ? ((fbcPosition.Heading - bearingToTarget) * -1.0) : (bearingToTarget - fbcPosition.Heading)));
+							double distance = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
 							// In this branch only the far limit marks the camera for placement.
 							// Being too close does not trigger it.
 							if (distance > maxDistance)
 							{
-								adapterSchema = true;
+								fbcDriftPendingPositiveBearing = true;
 							}
 							distance *= 1000.0;
-							double pitchAngle = Math.Atan((m_ValSchema.Altitude - altitudeFeet) / distance);
+							double pitchAngle = Math.Atan((fbcPosition.Altitude - altitudeFeet) / distance);
 							pitchAngle = RecordFlightInfo.ToDegrees(pitchAngle);
-							if (writerSchema)
+							if (chaseAircraftRequested)
 							{
-								flightInfo.latitude = m_ValSchema.Latitude;
-								flightInfo.longitude = m_ValSchema.Longitude;
-								flightInfo.altitude = m_ValSchema.Altitude;
+								flightInfo.latitude = fbcPosition.Latitude;
+								flightInfo.longitude = fbcPosition.Longitude;
+								flightInfo.altitude = fbcPosition.Altitude;
 								flightInfo.pitch = pitchAngle / 2.0;
-								flightInfo.heading = m_ValSchema.Heading + headingOffset;
-								flightInfo.bank = m_ValSchema.Bank;
+								flightInfo.heading = fbcPosition.Heading + headingOffset;
+								flightInfo.bank = fbcPosition.Bank;
 								SIMCONNECT_DATA_CAMERA camera = default(SIMCONNECT_DATA_CAMERA);
 								camera.Position.x = flightInfo.latitude;
 								camera.Position.y = flightInfo.longitude;
@@ -515,27 +515,27 @@ namespace SimEnvConnEngine
 								camera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 								camera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 								simConnect.CameraSet(camera, 3u);
-								m_FieldSchema = -1.0;
-								_AuthenticationSchema = -1.0;
-								decoratorSchema = -1.0;
+								lastSentBank = -1.0;
+								lastSentHeading = -1.0;
+								lastSentPitch = -1.0;
 							}
 							else
 							{
 								RecordFlightInfo.RecordFlightInfoStructFBCLight lightInfo = new RecordFlightInfo.RecordFlightInfoStructFBCLight
 								{
 									pitch = pitchAngle / 2.0,
-									heading = m_ValSchema.Heading + headingOffset,
-									bank = m_ValSchema.Bank
+									heading = fbcPosition.Heading + headingOffset,
+									bank = fbcPosition.Bank
 								};
 								SIMCONNECT_DATA_CAMERA camera = default(SIMCONNECT_DATA_CAMERA);
-								if (decoratorSchema != (float)lightInfo.pitch || m_FieldSchema != (float)lightInfo.bank || _AuthenticationSchema != (float)lightInfo.heading)
+								if (lastSentPitch != (float)lightInfo.pitch || lastSentBank != (float)lightInfo.bank || lastSentHeading != (float)lightInfo.heading)
 								{
 									camera.Pbh.Pitch = (float)lightInfo.pitch;
-									decoratorSchema = camera.Pbh.Pitch;
+									lastSentPitch = camera.Pbh.Pitch;
 									camera.Pbh.Bank = (float)lightInfo.bank;
-									m_FieldSchema = camera.Pbh.Bank;
+									lastSentBank = camera.Pbh.Bank;
 									camera.Pbh.Heading = (float)lightInfo.heading;
-									_AuthenticationSchema = camera.Pbh.Heading;
+									lastSentHeading = camera.Pbh.Heading;
 									camera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 									camera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 									camera.Fov = fov;
@@ -544,40 +544,40 @@ namespace SimEnvConnEngine
 							}
 						}
 					}
-					else if ((360.0 + bearingToTarget >= 180.0 || 360.0 + bearingToTarget <= 0.0) && !parserSchema)
+					else if ((360.0 + bearingToTarget >= 180.0 || 360.0 + bearingToTarget <= 0.0) && !fbcDriftPendingNegativeBearing)
 					{
-						double headingOffset = ((360.0 + bearingToTarget < 270.0) ? ((m_ValSchema.Heading - (360.0 + bearingToTarget)) * -1.0) : (360.0 + bearingToTarget - m_ValSchema.Heading));
-						if (!writerSchema)
+						double headingOffset = ((360.0 + bearingToTarget < 270.0) ? ((fbcPosition.Heading - (360.0 + bearingToTarget)) * -1.0) : (360.0 + bearingToTarget - fbcPosition.Heading));
+						if (!chaseAircraftRequested)
 						{
 							RecordFlightInfo.RecordFlightInfoStructFBCLight lightInfo = new RecordFlightInfo.RecordFlightInfoStructFBCLight
 							{
-								pitch = m_ValSchema.Pitch,
-								heading = m_ValSchema.Heading,
-								bank = m_ValSchema.Bank
+								pitch = fbcPosition.Pitch,
+								heading = fbcPosition.Heading,
+								bank = fbcPosition.Bank
 							};
-							double distance = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+							double distance = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
 							// A 0.5 margin on each side stops placement from flickering at the
 							// edges. With min 2 and max 5, placement only happens above 5.5 or
 							// below 1.5.
 							if (distance > maxDistance + 0.5 || distance + 0.5 < minDistance)
 							{
-								parserSchema = true;
+								fbcDriftPendingNegativeBearing = true;
 							}
 							distance *= 1000.0;
-							double pitchAngle = Math.Atan((m_ValSchema.Altitude - altitudeFeet) / distance);
+							double pitchAngle = Math.Atan((fbcPosition.Altitude - altitudeFeet) / distance);
 							pitchAngle = RecordFlightInfo.ToDegrees(pitchAngle);
 							lightInfo.pitch = pitchAngle / 2.0;
-							lightInfo.heading = m_ValSchema.Heading + headingOffset;
-							lightInfo.bank = m_ValSchema.Bank;
+							lightInfo.heading = fbcPosition.Heading + headingOffset;
+							lightInfo.bank = fbcPosition.Bank;
 							SIMCONNECT_DATA_CAMERA camera = default(SIMCONNECT_DATA_CAMERA);
-							if (decoratorSchema != (float)lightInfo.pitch || m_FieldSchema != (float)lightInfo.bank || _AuthenticationSchema != (float)lightInfo.heading)
+							if (lastSentPitch != (float)lightInfo.pitch || lastSentBank != (float)lightInfo.bank || lastSentHeading != (float)lightInfo.heading)
 							{
 								camera.Pbh.Pitch = (float)lightInfo.pitch;
-								decoratorSchema = camera.Pbh.Pitch;
+								lastSentPitch = camera.Pbh.Pitch;
 								camera.Pbh.Bank = (float)lightInfo.bank;
-								m_FieldSchema = camera.Pbh.Bank;
+								lastSentBank = camera.Pbh.Bank;
 								camera.Pbh.Heading = (float)lightInfo.heading;
-								_AuthenticationSchema = camera.Pbh.Heading;
+								lastSentHeading = camera.Pbh.Heading;
 								camera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 								camera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 								camera.Fov = fov;
@@ -589,26 +589,26 @@ namespace SimEnvConnEngine
 							// Position and attitude are taken from the stored state before the
 							// pitch is computed. The altitude is then swapped for the metre value
 							// the camera expects.
-							flightInfo.latitude = m_ValSchema.Latitude;
-							flightInfo.longitude = m_ValSchema.Longitude;
-							flightInfo.altitude = m_ValSchema.Altitude;
-							flightInfo.pitch = m_ValSchema.Pitch;
-							flightInfo.heading = m_ValSchema.Heading;
-							flightInfo.bank = m_ValSchema.Bank;
+							flightInfo.latitude = fbcPosition.Latitude;
+							flightInfo.longitude = fbcPosition.Longitude;
+							flightInfo.altitude = fbcPosition.Altitude;
+							flightInfo.pitch = fbcPosition.Pitch;
+							flightInfo.heading = fbcPosition.Heading;
+							flightInfo.bank = fbcPosition.Bank;
 							double distance = RecordFlightInfo.CalculateDistance(flightInfo.latitude, flightInfo.longitude, targetLatitude, targetLongitude);
 							if (distance > maxDistance + 0.5 || distance + 0.5 < minDistance)
 							{
-								parserSchema = true;
+								fbcDriftPendingNegativeBearing = true;
 							}
 							distance *= 1000.0;
 							double pitchAngle = Math.Atan((flightInfo.altitude - altitudeFeet) / distance);
 							pitchAngle = RecordFlightInfo.ToDegrees(pitchAngle);
-							flightInfo.latitude = m_ValSchema.Latitude;
-							flightInfo.longitude = m_ValSchema.Longitude;
+							flightInfo.latitude = fbcPosition.Latitude;
+							flightInfo.longitude = fbcPosition.Longitude;
 							flightInfo.altitude = cameraAltitude;
 							flightInfo.pitch = pitchAngle / 2.0;
-							flightInfo.heading = m_ValSchema.Heading + headingOffset;
-							flightInfo.bank = m_ValSchema.Bank;
+							flightInfo.heading = fbcPosition.Heading + headingOffset;
+							flightInfo.bank = fbcPosition.Bank;
 							SIMCONNECT_DATA_CAMERA camera = default(SIMCONNECT_DATA_CAMERA);
 							camera.Position.x = flightInfo.latitude;
 							camera.Position.y = flightInfo.longitude;
@@ -620,15 +620,15 @@ namespace SimEnvConnEngine
 							camera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 							camera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 							simConnect.CameraSet(camera, 3u);
-							m_FieldSchema = -1.0;
-							_AuthenticationSchema = -1.0;
-							decoratorSchema = -1.0;
+							lastSentBank = -1.0;
+							lastSentHeading = -1.0;
+							lastSentPitch = -1.0;
 						}
 					}
 					else
 					{
-						parserSchema = false;
-						adapterSchema = false;
+						fbcDriftPendingNegativeBearing = false;
+						fbcDriftPendingPositiveBearing = false;
 						double newLatitude;
 						double newLongitude;
 						// The bearing is normalized before the observer spot is computed on this
@@ -642,7 +642,7 @@ namespace SimEnvConnEngine
 							pitchAngle = Math.Atan((flightInfo.altitude - altitudeFeet) / distance);
 						}
 						pitchAngle = RecordFlightInfo.ToDegrees(pitchAngle);
-						if (m_ValSchema.Longitude != newLongitude || m_ValSchema.Latitude != newLatitude || processSchema)
+						if (fbcPosition.Longitude != newLongitude || fbcPosition.Latitude != newLatitude || forcePlacement)
 						{
 							flightInfo.altitude = altitudeFeet;
 							flightInfo.latitude = newLatitude;
@@ -657,7 +657,7 @@ namespace SimEnvConnEngine
 								headingOffset *= -1.0;
 							}
 							flightInfo.pitch = pitchAngle / 2.0;
-							flightInfo.heading = m_ValSchema.Heading + headingOffset;
+							flightInfo.heading = fbcPosition.Heading + headingOffset;
 							SIMCONNECT_DATA_CAMERA camera = default(SIMCONNECT_DATA_CAMERA);
 							camera.Position.x = flightInfo.latitude;
 							camera.Position.y = flightInfo.longitude;
@@ -669,20 +669,20 @@ namespace SimEnvConnEngine
 							camera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 							camera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 							simConnect.CameraSet(camera, 3u);
-							m_ValSchema.Altitude = flightInfo.altitude;
-							m_ValSchema.Latitude = flightInfo.latitude;
-							m_ValSchema.Longitude = flightInfo.longitude;
-							m_ValSchema.Pitch = 0.0;
-							m_ValSchema.Bank = 0.0;
-							m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-							m_ValSchema.OnGround = 0u;
-							m_ValSchema.Airspeed = 0u;
-							m_FieldSchema = -1.0;
-							_AuthenticationSchema = -1.0;
-							decoratorSchema = -1.0;
-							if (processSchema)
+							fbcPosition.Altitude = flightInfo.altitude;
+							fbcPosition.Latitude = flightInfo.latitude;
+							fbcPosition.Longitude = flightInfo.longitude;
+							fbcPosition.Pitch = 0.0;
+							fbcPosition.Bank = 0.0;
+							fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+							fbcPosition.OnGround = 0u;
+							fbcPosition.Airspeed = 0u;
+							lastSentBank = -1.0;
+							lastSentHeading = -1.0;
+							lastSentPitch = -1.0;
+							if (forcePlacement)
 							{
-								processSchema = false;
+								forcePlacement = false;
 							}
 						}
 						else
@@ -700,30 +700,30 @@ namespace SimEnvConnEngine
 								headingOffset *= -1.0;
 							}
 							lightInfo.pitch = pitchAngle / 2.0;
-							lightInfo.heading = m_ValSchema.Heading + headingOffset;
+							lightInfo.heading = fbcPosition.Heading + headingOffset;
 							SIMCONNECT_DATA_CAMERA camera = default(SIMCONNECT_DATA_CAMERA);
-							if (decoratorSchema != (float)lightInfo.pitch || m_FieldSchema != (float)lightInfo.bank || _AuthenticationSchema != (float)lightInfo.heading)
+							if (lastSentPitch != (float)lightInfo.pitch || lastSentBank != (float)lightInfo.bank || lastSentHeading != (float)lightInfo.heading)
 							{
 								camera.Pbh.Pitch = (float)lightInfo.pitch;
-								decoratorSchema = camera.Pbh.Pitch;
+								lastSentPitch = camera.Pbh.Pitch;
 								camera.Pbh.Bank = (float)lightInfo.bank;
-								m_FieldSchema = camera.Pbh.Bank;
+								lastSentBank = camera.Pbh.Bank;
 								camera.Pbh.Heading = (float)lightInfo.heading;
-								_AuthenticationSchema = camera.Pbh.Heading;
+								lastSentHeading = camera.Pbh.Heading;
 								camera.PositionReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 								camera.RotationReferential = SIMCONNECT_POSITION_REFERENTIAL.POSITION_AND_SPEED;
 								camera.Fov = fov;
 								simConnect.CameraSet(camera, 2u);
 							}
-							m_ValSchema.Pitch = 0.0;
-							m_ValSchema.Bank = 0.0;
+							fbcPosition.Pitch = 0.0;
+							fbcPosition.Bank = 0.0;
 							// The computed spot is stored even though only rotation was sent.
 							// Later distance checks therefore measure from it.
-							m_ValSchema.Latitude = newLatitude;
-							m_ValSchema.Longitude = newLongitude;
-							m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-							m_ValSchema.OnGround = 0u;
-							m_ValSchema.Airspeed = 0u;
+							fbcPosition.Latitude = newLatitude;
+							fbcPosition.Longitude = newLongitude;
+							fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+							fbcPosition.OnGround = 0u;
+							fbcPosition.Airspeed = 0u;
 						}
 					}
 				}
@@ -737,18 +737,18 @@ namespace SimEnvConnEngine
 						// on the target's bearing. Setting both drift flags forces a full
 						// placement on the next call.
 						RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, minDistance, targetHeading + bearingOffset, out newLatitude, out newLongitude);
-						m_ValSchema.Altitude = altitudeFeet;
-						m_ValSchema.Latitude = newLatitude;
-						m_ValSchema.Longitude = newLongitude;
-						m_ValSchema.Pitch = 0.0;
-						m_ValSchema.Bank = 0.0;
-						m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
-						m_ValSchema.OnGround = 0u;
-						m_ValSchema.Airspeed = 0u;
+						fbcPosition.Altitude = altitudeFeet;
+						fbcPosition.Latitude = newLatitude;
+						fbcPosition.Longitude = newLongitude;
+						fbcPosition.Pitch = 0.0;
+						fbcPosition.Bank = 0.0;
+						fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90.0);
+						fbcPosition.OnGround = 0u;
+						fbcPosition.Airspeed = 0u;
 						IDFBC = 99998u;
 						IDFBC = 79u;
-						adapterSchema = true;
-						parserSchema = true;
+						fbcDriftPendingPositiveBearing = true;
+						fbcDriftPendingNegativeBearing = true;
 					}
 				}
 			}

@@ -30,19 +30,19 @@ namespace SimEnvConnEngine
                         // The computed coordinates are not used below, because the schema is
                         // filled with fixed values instead.
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, distance, targetHeading + angleOffset, out double latitudeCalc, out longitudeCalc);
-                        m_ValSchema.Altitude = 160.7065171299551;
-                        m_ValSchema.Latitude = 44.41487287504565;
-                        m_ValSchema.Longitude = 8.84301238458905;
-                        m_ValSchema.Pitch = 0;
-                        m_ValSchema.Bank = 0;
-                        m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
-                        m_ValSchema.OnGround = 0;
-                        m_ValSchema.Airspeed = 0;
+                        fbcPosition.Altitude = 160.7065171299551;
+                        fbcPosition.Latitude = 44.41487287504565;
+                        fbcPosition.Longitude = 8.84301238458905;
+                        fbcPosition.Pitch = 0;
+                        fbcPosition.Bank = 0;
+                        fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
+                        fbcPosition.OnGround = 0;
+                        fbcPosition.Airspeed = 0;
 
                         RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraFCS requestFCSData = new RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraFCS();
-                        requestFCSData.latitude = m_ValSchema.Latitude;
-                        requestFCSData.altitude = m_ValSchema.Altitude;
-                        requestFCSData.longitude = m_ValSchema.Longitude;
+                        requestFCSData.latitude = fbcPosition.Latitude;
+                        requestFCSData.altitude = fbcPosition.Altitude;
+                        requestFCSData.longitude = fbcPosition.Longitude;
 
                         // The camera state sequence is map, reset, spot, then map. The 5000 ms
                         // pause after the spot state is the longest wait in the method.
@@ -72,7 +72,7 @@ namespace SimEnvConnEngine
 
                         // Pause and both freezes are set before AIRemoveObject and cleared after
                         // it. Pause is released only after the position write from
-                        // _ImporterSchema.
+                        // savedCameraExFbcPosition.
                         SetOperation("PAUSE_ON", "1", "double");
                         SetOperation("FREEZE_ALTITUDE_SET", "1", "double");
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double");
@@ -93,7 +93,7 @@ namespace SimEnvConnEngine
 
                         SetOperation("FREEZE_ALTITUDE_SET", "0", "double");
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "0", "double");
-                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                        this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, savedCameraExFbcPosition);
 
                         SetOperation("PAUSE_OFF", "1", "double");
 
@@ -103,8 +103,8 @@ namespace SimEnvConnEngine
 
                         IDFBC = 99998;
 
-                        adapterSchema = true;
-                        parserSchema = true;
+                        fbcDriftPendingPositiveBearing = true;
+                        fbcDriftPendingNegativeBearing = true;
 
                         // Starts a per-frame data request for the ExFBC definition. It is issued
                         // only from this block.
@@ -123,10 +123,10 @@ namespace SimEnvConnEngine
                 double bearing;
                 // bearing is taken from the current schema position to the target. bearing2 is
                 // taken the other way and is only read in the negative-bearing branch.
-                bearing = RecordFlightInfo.CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+                bearing = RecordFlightInfo.CalculateBearing(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
 
                 System.Console.WriteLine(bearing.ToString());
-                double bearing2 = RecordFlightInfo.CalculateBearing(targetLatitude, targetLongitude, m_ValSchema.Latitude, m_ValSchema.Longitude);
+                double bearing2 = RecordFlightInfo.CalculateBearing(targetLatitude, targetLongitude, fbcPosition.Latitude, fbcPosition.Longitude);
 
                 RecordFlightInfo.RecordFlightInfoStructFBC requestFBCData = new RecordFlightInfo.RecordFlightInfoStructFBC();
                 // A bearing of -1 or more uses the 0 to 180 handling. A bearing below -1 uses the
@@ -134,13 +134,13 @@ namespace SimEnvConnEngine
                 if (!(bearing <= -1))
                 {
                     // A full reposition happens when the bearing leaves 0 to 180 or when
-                    // adapterSchema is set. Both flags are cleared first, so one trigger causes
+                    // fbcDriftPendingPositiveBearing is set. Both flags are cleared first, so one trigger causes
                     // one reposition.
-                    if (bearing > 180 || bearing < 0 || adapterSchema)
+                    if (bearing > 180 || bearing < 0 || fbcDriftPendingPositiveBearing)
                     {
                         double longitudeCalc;
-                        parserSchema = false;
-                        adapterSchema = false;
+                        fbcDriftPendingNegativeBearing = false;
+                        fbcDriftPendingPositiveBearing = false;
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, distance, targetHeading + angleOffset, out double latitudeCalc, out longitudeCalc);
                         var location = RecordFlightInfo.CalculateDistance(latitudeCalc, longitudeCalc, targetLatitude, targetLongitude);
                         // Scales the distance by 1000 before taking a ratio with the altitude
@@ -157,7 +157,7 @@ namespace SimEnvConnEngine
 
                         rad4 = RecordFlightInfo.ToDegrees(rad4);
 
-                        if (m_ValSchema.Latitude != latitudeCalc || m_ValSchema.Longitude != longitudeCalc)
+                        if (fbcPosition.Latitude != latitudeCalc || fbcPosition.Longitude != longitudeCalc)
                         {
                             requestFBCData.altitude = altitude;
                             requestFBCData.latitude = latitudeCalc;
@@ -209,7 +209,7 @@ namespace SimEnvConnEngine
                                 }
                             }
 
-                            _AttributeSchema = attitudeIndicator;
+                            lastFbcHeading = attitudeIndicator;
 
                             // Altitude, attitude and position are frozen before the camera writes,
                             // so the repositioned entity does not drift while the view changes.
@@ -237,9 +237,9 @@ namespace SimEnvConnEngine
 
                             Thread.Sleep(200);
 
-                            // The stored _ImporterSchema position is written back before the
+                            // The stored savedCameraExFbcPosition position is written back before the
                             // entity is removed. The 100 ms wait follows the removal.
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, savedCameraExFbcPosition);
 
                             // REMOVE ENTITY UFC
                             simConnect.AIRemoveObject(IDFBC, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
@@ -248,14 +248,14 @@ namespace SimEnvConnEngine
 
                             // The schema is updated only after removal, so the bearing on the next
                             // call is measured from the new point.
-                            m_ValSchema.Altitude = requestFBCData.altitude;
-                            m_ValSchema.Latitude = requestFBCData.latitude;
-                            m_ValSchema.Longitude = requestFBCData.longitude;
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Altitude = requestFBCData.altitude;
+                            fbcPosition.Latitude = requestFBCData.latitude;
+                            fbcPosition.Longitude = requestFBCData.longitude;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                         else
                         {
@@ -304,17 +304,17 @@ namespace SimEnvConnEngine
                                 }
                             }
 
-                            _AttributeSchema = attitudeIndicator;
+                            lastFbcHeading = attitudeIndicator;
 
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
 
                         return;
@@ -327,9 +327,9 @@ namespace SimEnvConnEngine
                     SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
                     RecordFlightInfo.RecordFlightInfoStructFBCLight requestFBCData3 = new RecordFlightInfo.RecordFlightInfoStructFBCLight();
-                    requestFBCData3.pitch = m_ValSchema.Pitch;
-                    requestFBCData3.heading = m_ValSchema.Heading;
-                    requestFBCData3.bank = m_ValSchema.Bank;
+                    requestFBCData3.pitch = fbcPosition.Pitch;
+                    requestFBCData3.heading = fbcPosition.Heading;
+                    requestFBCData3.bank = fbcPosition.Bank;
 
                     double attitudeIndicator2;
                     // These are the same three formulas as above, but they use the schema's
@@ -347,21 +347,21 @@ namespace SimEnvConnEngine
                         attitudeIndicator2 = bearing - requestFBCData3.heading;
                     }
 
-                    var location3 = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
-                    // Outside the band from distance to maxDistance, adapterSchema is set. The
+                    var location3 = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
+                    // Outside the band from distance to maxDistance, fbcDriftPendingPositiveBearing is set. The
                     // next call with a bearing of -1 or more then does a full reposition.
                     if ((location3 > maxDistance || location3 < distance))
                     {
-                        adapterSchema = true;
+                        fbcDriftPendingPositiveBearing = true;
                     }
 
                     location3 *= 1000;
                     // If location3 is zero the division gives plus or minus infinity, and Atan
                     // returns plus or minus 90 degrees. If the altitude difference is also zero
                     // the result is NaN.
-                    double rad = RecordFlightInfo.ToDegrees(Math.Atan((m_ValSchema.Altitude - altitude) / location3));
+                    double rad = RecordFlightInfo.ToDegrees(Math.Atan((fbcPosition.Altitude - altitude) / location3));
 
-                    _AttributeSchema = attitudeIndicator2;
+                    lastFbcHeading = attitudeIndicator2;
 
                     if (proxySchema)
                     {
@@ -371,13 +371,13 @@ namespace SimEnvConnEngine
                 else
                 {
 
-                    // This mirrors the block above but tests bearing2 and parserSchema. The angle
+                    // This mirrors the block above but tests bearing2 and fbcDriftPendingNegativeBearing. The angle
                     // formula shifts the bearing by 360.
-                    if (bearing2 > 180 || bearing2 < 0 || parserSchema)
+                    if (bearing2 > 180 || bearing2 < 0 || fbcDriftPendingNegativeBearing)
                     {
                         double longitudeCalc;
-                        parserSchema = false;
-                        adapterSchema = false;
+                        fbcDriftPendingNegativeBearing = false;
+                        fbcDriftPendingPositiveBearing = false;
                         RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, distance, targetHeading + angleOffset, out double latitudeCalc, out longitudeCalc);
                         var location = RecordFlightInfo.CalculateDistance(latitudeCalc, longitudeCalc, targetLatitude, targetLongitude);
                         location *= 1000;
@@ -389,7 +389,7 @@ namespace SimEnvConnEngine
 
                         rad4 = RecordFlightInfo.ToDegrees(rad4);
 
-                        if (m_ValSchema.Latitude != latitudeCalc || m_ValSchema.Longitude != longitudeCalc)
+                        if (fbcPosition.Latitude != latitudeCalc || fbcPosition.Longitude != longitudeCalc)
                         {
                             requestFBCData.altitude = altitude;
                             requestFBCData.latitude = latitudeCalc;
@@ -414,7 +414,7 @@ namespace SimEnvConnEngine
                                 attitudeIndicator *= -1;
                             }
 
-                            _AttributeSchema = attitudeIndicator;
+                            lastFbcHeading = attitudeIndicator;
 
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
@@ -440,21 +440,21 @@ namespace SimEnvConnEngine
 
                             Thread.Sleep(200);
 
-                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                            this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, savedCameraExFbcPosition);
 
                             // REMOVE ENTITY UFC
                             simConnect.AIRemoveObject(IDFBC, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
                             Thread.Sleep(100);
 
-                            m_ValSchema.Altitude = requestFBCData.altitude;
-                            m_ValSchema.Latitude = requestFBCData.latitude;
-                            m_ValSchema.Longitude = requestFBCData.longitude;
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Altitude = requestFBCData.altitude;
+                            fbcPosition.Latitude = requestFBCData.latitude;
+                            fbcPosition.Longitude = requestFBCData.longitude;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                         else
                         {
@@ -473,17 +473,17 @@ namespace SimEnvConnEngine
                                 attitudeIndicator *= -1;
                             }
 
-                            _AttributeSchema = attitudeIndicator;
+                            lastFbcHeading = attitudeIndicator;
 
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
 
                         return;
@@ -494,25 +494,25 @@ namespace SimEnvConnEngine
                     SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
                     RecordFlightInfo.RecordFlightInfoStructFBCLight requestFBCData3 = new RecordFlightInfo.RecordFlightInfoStructFBCLight();
-                    requestFBCData3.pitch = m_ValSchema.Pitch;
-                    requestFBCData3.heading = m_ValSchema.Heading;
-                    requestFBCData3.bank = m_ValSchema.Bank;
+                    requestFBCData3.pitch = fbcPosition.Pitch;
+                    requestFBCData3.heading = fbcPosition.Heading;
+                    requestFBCData3.bank = fbcPosition.Bank;
 
                     bool flag2 = 360 + bearing < 270;
                     double attitudeIndicator2 = flag2 ? (requestFBCData3.heading - (360 + bearing)) * -1 : 360 + bearing - requestFBCData3.heading;
 
-                    var location3 = RecordFlightInfo.CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
-                    // In this branch an out-of-band distance sets parserSchema, not adapterSchema.
+                    var location3 = RecordFlightInfo.CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
+                    // In this branch an out-of-band distance sets fbcDriftPendingNegativeBearing, not fbcDriftPendingPositiveBearing.
                     // Each branch's trigger only fires on its own path.
                     if (location3 > maxDistance || location3 < distance)
                     {
-                        parserSchema = true;
+                        fbcDriftPendingNegativeBearing = true;
                     }
 
                     location3 *= 1000;
-                    double rad = RecordFlightInfo.ToDegrees(Math.Atan((m_ValSchema.Altitude - altitude) / location3));
+                    double rad = RecordFlightInfo.ToDegrees(Math.Atan((fbcPosition.Altitude - altitude) / location3));
 
-                    _AttributeSchema = attitudeIndicator2;
+                    lastFbcHeading = attitudeIndicator2;
 
                     if (proxySchema)
                     {
@@ -529,18 +529,18 @@ namespace SimEnvConnEngine
                 {
                     double latitudeCalc, longitudeCalc;
                     RecordFlightInfo.CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, distance, targetHeading + angleOffset, out latitudeCalc, out longitudeCalc);
-                    m_ValSchema.Altitude = altitude;
-                    m_ValSchema.Latitude = latitudeCalc;
-                    m_ValSchema.Longitude = longitudeCalc;
-                    m_ValSchema.Pitch = 0;
-                    m_ValSchema.Bank = 0;
-                    m_ValSchema.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
-                    m_ValSchema.OnGround = 0;
-                    m_ValSchema.Airspeed = 0;
+                    fbcPosition.Altitude = altitude;
+                    fbcPosition.Latitude = latitudeCalc;
+                    fbcPosition.Longitude = longitudeCalc;
+                    fbcPosition.Pitch = 0;
+                    fbcPosition.Bank = 0;
+                    fbcPosition.Heading = RecordFlightInfo.NormalizeAngle(targetHeading + 90);
+                    fbcPosition.OnGround = 0;
+                    fbcPosition.Airspeed = 0;
 
                     // The new position is built from the schema just filled. It is written right
                     // after the tower camera state.
-                    RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC newRequestFBCData = new RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC() { latitude = m_ValSchema.Latitude, altitude = m_ValSchema.Altitude, longitude = m_ValSchema.Longitude, pitch = m_ValSchema.Pitch, bank = m_ValSchema.Bank, heading = m_ValSchema.Heading };
+                    RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC newRequestFBCData = new RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC() { latitude = fbcPosition.Latitude, altitude = fbcPosition.Altitude, longitude = fbcPosition.Longitude, pitch = fbcPosition.Pitch, bank = fbcPosition.Bank, heading = fbcPosition.Heading };
 
                     cameraStruct.CAMERASTATE = (double)RecordFlightInfo.CamerasStateEx.Spot_tower;
                     cameraStruct.CAMERASUBSTATE = 0;
@@ -570,31 +570,31 @@ namespace SimEnvConnEngine
                     this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, recordFlightInfoStructCameraForFBC);
                     Thread.Sleep(200);
 
-                    // _ImporterSchema is written back before the removal. The schema then copies
+                    // savedCameraExFbcPosition is written back before the removal. The schema then copies
                     // every field from it, so the new entity spawns there and not at the computed
                     // point.
-                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                    this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, savedCameraExFbcPosition);
 
                     // REMOVE ENTITY UFC
                     simConnect.AIRemoveObject(IDFBC, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
                     Thread.Sleep(100);
 
-                    m_ValSchema.Altitude = _ImporterSchema.altitude;
-                    m_ValSchema.Latitude = _ImporterSchema.latitude;
-                    m_ValSchema.Longitude = _ImporterSchema.longitude;
-                    m_ValSchema.Pitch = _ImporterSchema.pitch;
-                    m_ValSchema.Bank = _ImporterSchema.bank;
-                    m_ValSchema.Heading = _ImporterSchema.heading;
+                    fbcPosition.Altitude = savedCameraExFbcPosition.altitude;
+                    fbcPosition.Latitude = savedCameraExFbcPosition.latitude;
+                    fbcPosition.Longitude = savedCameraExFbcPosition.longitude;
+                    fbcPosition.Pitch = savedCameraExFbcPosition.pitch;
+                    fbcPosition.Bank = savedCameraExFbcPosition.bank;
+                    fbcPosition.Heading = savedCameraExFbcPosition.heading;
                     // IsSimOnGround is converted to UInt32 to fit the schema's OnGround field.
                     // Airspeed is forced to zero.
-                    m_ValSchema.OnGround = Convert.ToUInt32(_ImporterSchema.IsSimOnGround);
-                    m_ValSchema.Airspeed = 0;
+                    fbcPosition.OnGround = Convert.ToUInt32(savedCameraExFbcPosition.IsSimOnGround);
+                    fbcPosition.Airspeed = 0;
 
                     // CREATE ENTITY FBC
                     if (title.Length != 0)
                     {
-                        simConnect.AICreateNonATCAircraft(title, "I-FBC", m_ValSchema, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
+                        simConnect.AICreateNonATCAircraft(title, "I-FBC", fbcPosition, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
                     }
 
                     IDFBC = 99998;

@@ -11,7 +11,7 @@ namespace SimEnvConnEngine
         /// Repositions the camera aircraft so it stays fbcDistance from the target point, on
         /// bearing plus bearingOffset. bearingOffset above 10000 selects the second path, which
         /// creates the AI aircraft when IDFBC is 99999 and otherwise re-checks the position it
-        /// already has. The flags parserSchema and adapterSchema persist between calls and block
+        /// already has. The flags fbcDriftPendingNegativeBearing and fbcDriftPendingPositiveBearing persist between calls and block
         /// one branch until the distance check sets them again, which keeps the relocation from
         /// repeating every time.
         /// </summary>
@@ -51,30 +51,30 @@ namespace SimEnvConnEngine
                 // camera and then stores 99998, so later calls come back here.
                 if (IDFBC != 99999)
                 {
-                    // writerSchema records that the current IDFBC is the 99998 marker and not a
+                    // chaseAircraftRequested records that the current IDFBC is the 99998 marker and not a
                     // real object id. Later blocks read it to skip building the human-aircraft
                     // pose.
                     if (IDFBC == 99998)
-                        writerSchema = true;
+                        chaseAircraftRequested = true;
                     else
-                        writerSchema = false;
+                        chaseAircraftRequested = false;
                     // Bearing from the tracked aircraft to the target. The branches below treat
                     // negative values as the western half, so this is expected in the -180..180
                     // form and not 0..360.
-                    bearingTest = CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+                    bearingTest = CalculateBearing(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
                     Console.WriteLine(bearingTest.ToString());
 
                     fbcposition = new RecordFlightInfoStructFBC();
 
-                    // This branch runs only while parserSchema is false, i.e. before a distance
+                    // This branch runs only while fbcDriftPendingNegativeBearing is false, i.e. before a distance
                     // check has marked the aircraft out of range. NormalizeAngle(bearing) is
                     // compared against 180..360, so a raw bearing such as -90 counts as 270.
-                    if (bearingTest < 0 && NormalizeAngle(bearing) < 360 && NormalizeAngle(bearing) > 180 && !parserSchema)
+                    if (bearingTest < 0 && NormalizeAngle(bearing) < 360 && NormalizeAngle(bearing) > 180 && !fbcDriftPendingNegativeBearing)
                     {
                         // Both flags are cleared before moving, so the next call starts a fresh
                         // range check from the new spot.
-                        parserSchema = false;
-                        adapterSchema = false;
+                        fbcDriftPendingNegativeBearing = false;
+                        fbcDriftPendingPositiveBearing = false;
                         // New spot is fbcDistance from the target along the normalized bearing +
                         // bearingOffset. For example, bearing 300 with offset 90 gives 390, which
                         // normalizes to 30.
@@ -90,31 +90,31 @@ namespace SimEnvConnEngine
                         // is 300 and bearingTest is 30, val = 360 + 30 - 300 = 90. If heading is
                         // 45 and bearingTest is 30, val = -(45 - 30) = -15. If bearingTest is 120
                         // and heading is 100, val = 20.
-                        if (m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && bearingTest < 90)
-                            val = 360.0 + bearingTest - m_ValSchema.Heading;
+                        if (fbcPosition.Heading > 180 && fbcPosition.Heading < 360 && bearingTest < 90)
+                            val = 360.0 + bearingTest - fbcPosition.Heading;
                         else if (bearingTest < 90)
-                            val = (m_ValSchema.Heading - bearingTest) * -1;
+                            val = (fbcPosition.Heading - bearingTest) * -1;
                         else
-                            val = bearingTest - m_ValSchema.Heading;
+                            val = bearingTest - fbcPosition.Heading;
 
 
                         // Exact double comparison: any difference at all from the computed spot
                         // counts as "not there yet".
-                        if (m_ValSchema.Longitude != newLon || m_ValSchema.Latitude != rndLat)
+                        if (fbcPosition.Longitude != newLon || fbcPosition.Latitude != rndLat)
                         {
-                            fbcposition.latitude = m_ValSchema.Latitude;
-                            fbcposition.longitude = m_ValSchema.Longitude;
-                            fbcposition.altitude = m_ValSchema.Altitude;
-                            fbcposition.pitch = m_ValSchema.Pitch;
-                            fbcposition.heading = m_ValSchema.Heading;
-                            fbcposition.bank = m_ValSchema.Bank;
+                            fbcposition.latitude = fbcPosition.Latitude;
+                            fbcposition.longitude = fbcPosition.Longitude;
+                            fbcposition.altitude = fbcPosition.Altitude;
+                            fbcposition.pitch = fbcPosition.Pitch;
+                            fbcposition.heading = fbcPosition.Heading;
+                            fbcposition.bank = fbcPosition.Bank;
 
                             distance = CalculateDistance(fbcposition.latitude, fbcposition.longitude, targetLatitude, targetLongitude);
                             // Marks the aircraft out of range when it is farther than maxDistance
                             // or closer than half of fbcDistance. With fbcDistance 2 and
                             // maxDistance 5, anything outside 1..5 sets the flag.
                             if (distance > maxDistance || distance < (fbcDistance / 2))
-                                parserSchema = true;
+                                fbcDriftPendingNegativeBearing = true;
 
                             // The distance is multiplied by 1000 before it is divided into the
                             // altitude difference. For example, 2.0 becomes 2000.
@@ -128,31 +128,31 @@ namespace SimEnvConnEngine
                             pitch = ToDegrees(pitch);
 
                             fbcposition.pitch = pitch / 2.0;
-                            fbcposition.heading = m_ValSchema.Heading + val;
+                            fbcposition.heading = fbcPosition.Heading + val;
                         }
                         else
                         {
                             humanAircraft = new RecordFlightInfoStructFBCLight();
-                            humanAircraft.pitch = m_ValSchema.Pitch;
-                            humanAircraft.heading = m_ValSchema.Heading;
-                            humanAircraft.bank = m_ValSchema.Bank;
+                            humanAircraft.pitch = fbcPosition.Pitch;
+                            humanAircraft.heading = fbcPosition.Heading;
+                            humanAircraft.bank = fbcPosition.Bank;
 
-                            distanceHuman = CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+                            distanceHuman = CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
                             if (distanceHuman > maxDistance || distanceHuman < (fbcDistance / 2))
-                                parserSchema = true;
+                                fbcDriftPendingNegativeBearing = true;
 
                             distanceHuman = distanceHuman * 1000;
 
-                            angleHuman = Math.Atan((m_ValSchema.Altitude - targetAltitude) / distanceHuman);
+                            angleHuman = Math.Atan((fbcPosition.Altitude - targetAltitude) / distanceHuman);
                             angleHuman = ToDegrees(angleHuman);
 
                             humanAircraft.pitch = angleHuman / 2.0;
-                            humanAircraft.heading = m_ValSchema.Heading + val;
+                            humanAircraft.heading = fbcPosition.Heading + val;
 
                             // Stores the computed spot as the tracked position before the camera
                             // sequence, so the next comparison at the top matches it.
-                            m_ValSchema.Latitude = rndLat;
-                            m_ValSchema.Longitude = newLon;
+                            fbcPosition.Latitude = rndLat;
+                            fbcPosition.Longitude = newLon;
 
                             // The camera request, the two state-4 writes and the DF/DL write go
                             // out in a fixed order with short sleeps between them. Each write is
@@ -183,9 +183,9 @@ namespace SimEnvConnEngine
 
                             Thread.Sleep(200);
 
-                            // Puts the user's aircraft back at the pose saved in _ImporterSchema
+                            // Puts the user's aircraft back at the pose saved in savedCameraExFbcPosition
                             // before the AI object is removed.
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, savedCameraExFbcPosition);
 
                             // Removes the AI aircraft whose id is IDFBC. The response is tied to
                             // REQUEST_CreateFBC.
@@ -194,7 +194,7 @@ namespace SimEnvConnEngine
                             Thread.Sleep(100);
                         }
 
-                        // Restarts per-frame updates of the aircraft pose so m_ValSchema keeps
+                        // Restarts per-frame updates of the aircraft pose so fbcPosition keeps
                         // tracking it after this change.
                         simConnect.RequestDataOnSimObject(DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoDefaultAircraftCameraExFBC, DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, 0, SIMCONNECT_PERIOD.SIM_FRAME, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
 
@@ -206,8 +206,8 @@ namespace SimEnvConnEngine
                     if (bearingTest <= -1)
                     {
                         // 360 + bearingTest is at least 180 for any bearing down to -180, so this
-                        // test depends mostly on parserSchema.
-                        if ((360 + bearingTest >= 180 || 360 + bearingTest <= 0.0) && !parserSchema)
+                        // test depends mostly on fbcDriftPendingNegativeBearing.
+                        if ((360 + bearingTest >= 180 || 360 + bearingTest <= 0.0) && !fbcDriftPendingNegativeBearing)
                         {
                             //Freezo la posizione
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
@@ -215,37 +215,37 @@ namespace SimEnvConnEngine
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
                             //Correzione per mantenere la direzione della camera
-                            val = 360 + bearingTest < 270 ? (m_ValSchema.Heading - (360 + bearingTest)) * -1 : 360 + bearingTest - m_ValSchema.Heading;
+                            val = 360 + bearingTest < 270 ? (fbcPosition.Heading - (360 + bearingTest)) * -1 : 360 + bearingTest - fbcPosition.Heading;
 
-                            if (!writerSchema)
+                            if (!chaseAircraftRequested)
                             {
                                 humanAircraft = new RecordFlightInfoStructFBCLight();
-                                humanAircraft.pitch = m_ValSchema.Pitch;
-                                humanAircraft.heading = m_ValSchema.Heading;
-                                humanAircraft.bank = m_ValSchema.Bank;
+                                humanAircraft.pitch = fbcPosition.Pitch;
+                                humanAircraft.heading = fbcPosition.Heading;
+                                humanAircraft.bank = fbcPosition.Bank;
 
-                                distanceHuman = CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+                                distanceHuman = CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
                                 // This check allows a 0.5 margin on both ends. With fbcDistance 2
                                 // and maxDistance 5, the flag is set outside 1.5..5.5.
                                 if (distanceHuman > maxDistance + 0.500 || (distanceHuman + 0.500) < fbcDistance)
-                                    parserSchema = true;
+                                    fbcDriftPendingNegativeBearing = true;
 
                                 distanceHuman = distanceHuman * 1000;
 
-                                angleHuman = Math.Atan((m_ValSchema.Altitude - targetAltitude) / distanceHuman);
+                                angleHuman = Math.Atan((fbcPosition.Altitude - targetAltitude) / distanceHuman);
                                 angleHuman = ToDegrees(angleHuman);
 
                                 humanAircraft.pitch = angleHuman / 2.0;
-                                humanAircraft.heading = m_ValSchema.Heading + val;
-                                humanAircraft.bank = m_ValSchema.Bank;
+                                humanAircraft.heading = fbcPosition.Heading + val;
+                                humanAircraft.bank = fbcPosition.Bank;
                             }
                             else
                                 IDFBC = 99999;
                         }
                         else
                         {
-                            parserSchema = false;
-                            adapterSchema = false;
+                            fbcDriftPendingNegativeBearing = false;
+                            fbcDriftPendingPositiveBearing = false;
 
                             // Same target-relative spot as above: fbcDistance from the target
                             // along the normalized bearing + bearingOffset.
@@ -259,7 +259,7 @@ namespace SimEnvConnEngine
                                 angle = Math.Atan((fbcposition.altitude - targetAltitude) / distance);
                             angle = ToDegrees(angle);
 
-                            if (m_ValSchema.Longitude != newLon || m_ValSchema.Latitude != rndLat)
+                            if (fbcPosition.Longitude != newLon || fbcPosition.Latitude != rndLat)
                             {
                                 fbcposition.altitude = targetAltitude;
                                 fbcposition.latitude = rndLat;
@@ -284,9 +284,9 @@ namespace SimEnvConnEngine
                                     val = val * -1;
 
                                 fbcposition.pitch = angle / 2.0;
-                                fbcposition.heading = m_ValSchema.Heading + val;
+                                fbcposition.heading = fbcPosition.Heading + val;
 
-                                distance = CalculateDistance(rndLat, newLon, m_ValSchema.Latitude, m_ValSchema.Longitude);
+                                distance = CalculateDistance(rndLat, newLon, fbcPosition.Latitude, fbcPosition.Longitude);
                                 // The full repositioning runs only when the new spot is farther
                                 // than maxDistance from the current one, or more than 0.5 short of
                                 // fbcDistance. Otherwise the pose values are only prepared.
@@ -342,13 +342,13 @@ namespace SimEnvConnEngine
                                     internalCameraMSFSForFBCEx3.DL = 1.0;
                                     simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBCEx3, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, internalCameraMSFSForFBCEx3);
 
-                                    // processorSchema keeps the camera data passed in, so the same
+                                    // lastCameraFcs keeps the camera data passed in, so the same
                                     // snapshot is the one written back.
-                                    processorSchema = cameraFCS;
+                                    lastCameraFcs = cameraFCS;
 
                                     Thread.Sleep(10);
 
-                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
+                                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lastCameraFcs);
 
                                     SetOperation("PAUSE_OFF", "1", "double");
 
@@ -357,14 +357,14 @@ namespace SimEnvConnEngine
 
                                     // Stores the placed pose as the tracked state, with the
                                     // aircraft level, airborne and at zero airspeed.
-                                    m_ValSchema.Altitude = fbcposition.altitude;
-                                    m_ValSchema.Latitude = fbcposition.latitude;
-                                    m_ValSchema.Longitude = fbcposition.longitude;
-                                    m_ValSchema.Pitch = 0;
-                                    m_ValSchema.Bank = 0;
-                                    m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                                    m_ValSchema.OnGround = 0;
-                                    m_ValSchema.Airspeed = 0;
+                                    fbcPosition.Altitude = fbcposition.altitude;
+                                    fbcPosition.Latitude = fbcposition.latitude;
+                                    fbcPosition.Longitude = fbcposition.longitude;
+                                    fbcPosition.Pitch = 0;
+                                    fbcPosition.Bank = 0;
+                                    fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                                    fbcPosition.OnGround = 0;
+                                    fbcPosition.Airspeed = 0;
                                 }
                             }
                             else
@@ -392,15 +392,15 @@ namespace SimEnvConnEngine
                                 SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
                                 humanAircraftFB.pitch = angle / 2.0;
-                                humanAircraftFB.heading = m_ValSchema.Heading + val;
+                                humanAircraftFB.heading = fbcPosition.Heading + val;
 
-                                m_ValSchema.Pitch = 0;
-                                m_ValSchema.Bank = 0;
-                                m_ValSchema.Latitude = rndLat;
-                                m_ValSchema.Longitude = newLon;
-                                m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                                m_ValSchema.OnGround = 0;
-                                m_ValSchema.Airspeed = 0;
+                                fbcPosition.Pitch = 0;
+                                fbcPosition.Bank = 0;
+                                fbcPosition.Latitude = rndLat;
+                                fbcPosition.Longitude = newLon;
+                                fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                                fbcPosition.OnGround = 0;
+                                fbcPosition.Airspeed = 0;
                             }
                         }
 
@@ -409,10 +409,10 @@ namespace SimEnvConnEngine
                         return;
                     }
 
-                    // Eastern half, 0..180 (with -1 included). It runs until adapterSchema is set
-                    // by the range check below, and adapterSchema is separate from parserSchema so
+                    // Eastern half, 0..180 (with -1 included). It runs until fbcDriftPendingPositiveBearing is set
+                    // by the range check below, and fbcDriftPendingPositiveBearing is separate from fbcDriftPendingNegativeBearing so
                     // each half keeps its own state.
-                    if (bearingTest >= -1 && bearingTest <= 180 && !adapterSchema)
+                    if (bearingTest >= -1 && bearingTest <= 180 && !fbcDriftPendingPositiveBearing)
                     {
                         //Freezo la posizione
                         SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
@@ -420,36 +420,36 @@ namespace SimEnvConnEngine
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
 
-                        if (m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && bearingTest < 90)
-                            val = 360.0 + bearingTest - m_ValSchema.Heading;
+                        if (fbcPosition.Heading > 180 && fbcPosition.Heading < 360 && bearingTest < 90)
+                            val = 360.0 + bearingTest - fbcPosition.Heading;
                         else if (bearingTest < 90)
-                            val = (m_ValSchema.Heading - bearingTest) * -1;
+                            val = (fbcPosition.Heading - bearingTest) * -1;
                         else
-                            val = bearingTest - m_ValSchema.Heading;
+                            val = bearingTest - fbcPosition.Heading;
 
-                        distanceHuman = CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+                        distanceHuman = CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
                         // Same range rule as the first branch: outside half of fbcDistance to
                         // maxDistance.
                         if (distanceHuman > maxDistance || distanceHuman < (fbcDistance / 2))
-                            adapterSchema = true;
+                            fbcDriftPendingPositiveBearing = true;
 
                         distanceHuman = distanceHuman * 1000;
 
-                        angleHuman = Math.Atan((m_ValSchema.Altitude - targetAltitude) / distanceHuman);
+                        angleHuman = Math.Atan((fbcPosition.Altitude - targetAltitude) / distanceHuman);
                         angleHuman = ToDegrees(angleHuman);
 
-                        if (!writerSchema)
+                        if (!chaseAircraftRequested)
                         {
                             humanAircraft = new RecordFlightInfoStructFBCLight();
                             humanAircraft.pitch = angleHuman / 2.0;
-                            humanAircraft.heading = m_ValSchema.Heading + val;
-                            humanAircraft.bank = m_ValSchema.Bank;
+                            humanAircraft.heading = fbcPosition.Heading + val;
+                            humanAircraft.bank = fbcPosition.Bank;
                         }
                     }
                     else
                     {
-                        parserSchema = false;
-                        adapterSchema = false;
+                        fbcDriftPendingNegativeBearing = false;
+                        fbcDriftPendingPositiveBearing = false;
 
                         // The bearing is not normalized here, unlike the western branch.
                         // CalculateCoordsFromBearingAndDistance receives the raw sum.
@@ -465,7 +465,7 @@ namespace SimEnvConnEngine
                             angle = Math.Atan((fbcposition.altitude - targetAltitude) / distance);
                         angle = ToDegrees(angle);
 
-                        if (m_ValSchema.Longitude != newLon || m_ValSchema.Latitude != rndLat)
+                        if (fbcPosition.Longitude != newLon || fbcPosition.Latitude != rndLat)
                         {
                             fbcposition.altitude = targetAltitude;
                             fbcposition.latitude = rndLat;
@@ -503,7 +503,7 @@ namespace SimEnvConnEngine
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
                             fbcposition.pitch = angle / 2.0;
-                            fbcposition.heading = m_ValSchema.Heading + val;
+                            fbcposition.heading = fbcPosition.Heading + val;
 
                             createCameraPositionFBC = new RecordFlightInfoStructDefaultAircraftCameraExFBC();
                             createCameraPositionFBC.latitude = fbcposition.latitude;
@@ -549,22 +549,22 @@ namespace SimEnvConnEngine
 
                             // The camera snapshot passed in is written after the switch, then the
                             // user's aircraft is the one left once the AI object is removed.
-                            processorSchema = cameraFCS;
+                            lastCameraFcs = cameraFCS;
 
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, processorSchema);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraFCS, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lastCameraFcs);
 
                             simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
                             Thread.Sleep(100);
 
-                            m_ValSchema.Altitude = fbcposition.altitude;
-                            m_ValSchema.Latitude = fbcposition.latitude;
-                            m_ValSchema.Longitude = fbcposition.longitude;
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Altitude = fbcposition.altitude;
+                            fbcPosition.Latitude = fbcposition.latitude;
+                            fbcPosition.Longitude = fbcposition.longitude;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                         else
                         {
@@ -599,13 +599,13 @@ namespace SimEnvConnEngine
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
                             humanAircraftFB.pitch = angle / 2.0;
-                            humanAircraftFB.heading = m_ValSchema.Heading + val;
+                            humanAircraftFB.heading = fbcPosition.Heading + val;
 
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                     }
                 }
@@ -619,23 +619,23 @@ namespace SimEnvConnEngine
 
                     CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, fbcDistance, bearing + bearingOffset, out rndLat, out newLon);
 
-                    m_ValSchema.Altitude = targetAltitude;
-                    m_ValSchema.Latitude = rndLat;
-                    m_ValSchema.Longitude = newLon;
-                    m_ValSchema.Pitch = 0;
-                    m_ValSchema.Bank = 0;
-                    m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                    m_ValSchema.OnGround = 0;
-                    m_ValSchema.Airspeed = 0;
+                    fbcPosition.Altitude = targetAltitude;
+                    fbcPosition.Latitude = rndLat;
+                    fbcPosition.Longitude = newLon;
+                    fbcPosition.Pitch = 0;
+                    fbcPosition.Bank = 0;
+                    fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                    fbcPosition.OnGround = 0;
+                    fbcPosition.Airspeed = 0;
 
                     createCameraPositionFBC = new RecordFlightInfoStructDefaultAircraftCameraExFBC();
 
-                    createCameraPositionFBC.latitude = m_ValSchema.Latitude;
-                    createCameraPositionFBC.altitude = m_ValSchema.Altitude;
-                    createCameraPositionFBC.longitude = m_ValSchema.Longitude;
-                    createCameraPositionFBC.pitch = m_ValSchema.Pitch;
-                    createCameraPositionFBC.bank = m_ValSchema.Bank;
-                    createCameraPositionFBC.heading = m_ValSchema.Heading;
+                    createCameraPositionFBC.latitude = fbcPosition.Latitude;
+                    createCameraPositionFBC.altitude = fbcPosition.Altitude;
+                    createCameraPositionFBC.longitude = fbcPosition.Longitude;
+                    createCameraPositionFBC.pitch = fbcPosition.Pitch;
+                    createCameraPositionFBC.bank = fbcPosition.Bank;
+                    createCameraPositionFBC.heading = fbcPosition.Heading;
 
                     internalCameraMSFSForFBCEx.CAMERASTATE = 4.0;
                     internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
@@ -672,7 +672,7 @@ namespace SimEnvConnEngine
 
                     // The user's saved pose is written only after the AI object is removed and
                     // before the freezes are released.
-                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                    simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, savedCameraExFbcPosition);
 
                     SetOperation("FREEZE_ALTITUDE_SET", "0", "double");
                     SetOperation("FREEZE_ATTITUDE_SET", "0", "double");
@@ -686,8 +686,8 @@ namespace SimEnvConnEngine
                     // Sets the marker and both flags, so the next call takes neither free branch
                     // until a reset clears them.
                     IDFBC = 99998;
-                    adapterSchema = true;
-                    parserSchema = true;
+                    fbcDriftPendingPositiveBearing = true;
+                    fbcDriftPendingNegativeBearing = true;
                 }
 
                 // Per-frame pose updates resume at the end of every path of the first block that
@@ -704,23 +704,23 @@ namespace SimEnvConnEngine
                     {
                         CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, fbcDistance, bearing + bearingOffset, out rndLat, out newLon);
 
-                        m_ValSchema.Altitude = targetAltitude;
-                        m_ValSchema.Latitude = rndLat;
-                        m_ValSchema.Longitude = newLon;
-                        m_ValSchema.Pitch = 0;
-                        m_ValSchema.Bank = 0;
-                        m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                        m_ValSchema.OnGround = 0;
-                        m_ValSchema.Airspeed = 0;
+                        fbcPosition.Altitude = targetAltitude;
+                        fbcPosition.Latitude = rndLat;
+                        fbcPosition.Longitude = newLon;
+                        fbcPosition.Pitch = 0;
+                        fbcPosition.Bank = 0;
+                        fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                        fbcPosition.OnGround = 0;
+                        fbcPosition.Airspeed = 0;
 
                         createCameraPositionFBC = new RecordFlightInfoStructDefaultAircraftCameraExFBC();
 
-                        createCameraPositionFBC.latitude = m_ValSchema.Latitude;
-                        createCameraPositionFBC.altitude = m_ValSchema.Altitude;
-                        createCameraPositionFBC.longitude = m_ValSchema.Longitude;
-                        createCameraPositionFBC.pitch = m_ValSchema.Pitch;
-                        createCameraPositionFBC.bank = m_ValSchema.Bank;
-                        createCameraPositionFBC.heading = m_ValSchema.Heading;
+                        createCameraPositionFBC.latitude = fbcPosition.Latitude;
+                        createCameraPositionFBC.altitude = fbcPosition.Altitude;
+                        createCameraPositionFBC.longitude = fbcPosition.Longitude;
+                        createCameraPositionFBC.pitch = fbcPosition.Pitch;
+                        createCameraPositionFBC.bank = fbcPosition.Bank;
+                        createCameraPositionFBC.heading = fbcPosition.Heading;
 
                         internalCameraMSFSForFBCEx.CAMERASTATE = 7.0;
                         internalCameraMSFSForFBCEx.CAMERASUBSTATE = 0.0;
@@ -750,23 +750,23 @@ namespace SimEnvConnEngine
 
                         Thread.Sleep(200);
 
-                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                        simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, savedCameraExFbcPosition);
 
                         simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
                         Thread.Sleep(100);
 
-                        // m_ValSchema takes the user's saved pose and is used as the spawn
+                        // fbcPosition takes the user's saved pose and is used as the spawn
                         // position of the new AI aircraft. Airspeed is set to zero, and the ground
                         // flag is converted from bool to 1 or 0.
-                        m_ValSchema.Altitude = _ImporterSchema.altitude;
-                        m_ValSchema.Latitude = _ImporterSchema.latitude;
-                        m_ValSchema.Longitude = _ImporterSchema.longitude;
-                        m_ValSchema.Pitch = _ImporterSchema.pitch;
-                        m_ValSchema.Bank = _ImporterSchema.bank;
-                        m_ValSchema.Heading = _ImporterSchema.heading;
-                        m_ValSchema.OnGround = _ImporterSchema.IsSimOnGround ? 1U : 0U;
-                        m_ValSchema.Airspeed = 0;
+                        fbcPosition.Altitude = savedCameraExFbcPosition.altitude;
+                        fbcPosition.Latitude = savedCameraExFbcPosition.latitude;
+                        fbcPosition.Longitude = savedCameraExFbcPosition.longitude;
+                        fbcPosition.Pitch = savedCameraExFbcPosition.pitch;
+                        fbcPosition.Bank = savedCameraExFbcPosition.bank;
+                        fbcPosition.Heading = savedCameraExFbcPosition.heading;
+                        fbcPosition.OnGround = savedCameraExFbcPosition.IsSimOnGround ? 1U : 0U;
+                        fbcPosition.Airspeed = 0;
 
                         // An empty title skips the creation, but IDFBC is still set to 99998
                         // below.
@@ -774,7 +774,7 @@ namespace SimEnvConnEngine
                         {
                             // Creation is asynchronous. The new object id arrives later under
                             // REQUEST_CreateFBC, and until then IDFBC holds the marker.
-                            simConnect.AICreateNonATCAircraft(info, "I-FBC", m_ValSchema, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
+                            simConnect.AICreateNonATCAircraft(info, "I-FBC", fbcPosition, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
                         }
 
                         IDFBC = 99998;
@@ -785,18 +785,18 @@ namespace SimEnvConnEngine
                     // Makes the tracked AI aircraft the current ID before the checks.
                     ID = IDFBC;
 
-                    bearing2 = CalculateBearing(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+                    bearing2 = CalculateBearing(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
                     Console.WriteLine(bearing2.ToString());
 
                     // Reverse bearing, from the target to the aircraft. Here the branches use
                     // bearing2 for the side and bearingTest only for the early 0..180 check.
-                    bearingTest = CalculateBearing(targetLatitude, targetLongitude, m_ValSchema.Latitude, m_ValSchema.Longitude);
+                    bearingTest = CalculateBearing(targetLatitude, targetLongitude, fbcPosition.Latitude, fbcPosition.Longitude);
 
                     fbcposition = new RecordFlightInfoStructFBC();
 
                     if (bearing2 <= -1)
                     {
-                        if (bearingTest >= 0 && bearingTest <= 180 && !parserSchema)
+                        if (bearingTest >= 0 && bearingTest <= 180 && !fbcDriftPendingNegativeBearing)
                         {
                             //Freezo la posizione
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
@@ -804,22 +804,22 @@ namespace SimEnvConnEngine
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
                             //Correzione per mantenere la direzione della camera
-                            val = 360 + bearing2 < 270 ? (m_ValSchema.Heading - (360 + bearing2)) * -1 : 360 + bearing2 - m_ValSchema.Heading;
+                            val = 360 + bearing2 < 270 ? (fbcPosition.Heading - (360 + bearing2)) * -1 : 360 + bearing2 - fbcPosition.Heading;
 
                             humanAircraft = new RecordFlightInfoStructFBCLight();
-                            humanAircraft.pitch = m_ValSchema.Pitch;
-                            humanAircraft.heading = m_ValSchema.Heading;
-                            humanAircraft.bank = m_ValSchema.Bank;
+                            humanAircraft.pitch = fbcPosition.Pitch;
+                            humanAircraft.heading = fbcPosition.Heading;
+                            humanAircraft.bank = fbcPosition.Bank;
 
-                            distanceHuman = CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+                            distanceHuman = CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
                             // Unlike the first path, this uses fbcDistance itself as the lower
                             // limit, with no halving or margin.
                             if (distanceHuman > maxDistance || distanceHuman < fbcDistance)
-                                parserSchema = true;
+                                fbcDriftPendingNegativeBearing = true;
 
-                            // The heading correction is stored in _AttributeSchema rather than
+                            // The heading correction is stored in lastFbcHeading rather than
                             // applied to a pose in this method.
-                            _AttributeSchema = val;
+                            lastFbcHeading = val;
 
                             if (proxySchema)
                                 proxySchema = false;
@@ -829,8 +829,8 @@ namespace SimEnvConnEngine
                             return;
                         }
 
-                        parserSchema = false;
-                        adapterSchema = false;
+                        fbcDriftPendingNegativeBearing = false;
+                        fbcDriftPendingPositiveBearing = false;
 
                         CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, fbcDistance, bearing + bearingOffset, out rndLat, out newLon);
 
@@ -842,7 +842,7 @@ namespace SimEnvConnEngine
                             angle = Math.Atan((fbcposition.altitude - targetAltitude) / distance);
                         angle = ToDegrees(angle);
 
-                        if (m_ValSchema.Longitude != newLon || m_ValSchema.Latitude != rndLat)
+                        if (fbcPosition.Longitude != newLon || fbcPosition.Latitude != rndLat)
                         {
                             fbcposition.altitude = targetAltitude;
                             fbcposition.latitude = rndLat;
@@ -863,7 +863,7 @@ namespace SimEnvConnEngine
 
                             // The correction is stored before the sequence, so it survives even if
                             // a later call resets the pose.
-                            _AttributeSchema = val;
+                            lastFbcHeading = val;
 
                             //Freezo la posizione
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
@@ -890,20 +890,20 @@ namespace SimEnvConnEngine
 
                             Thread.Sleep(200);
 
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, savedCameraExFbcPosition);
 
                             simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
                             Thread.Sleep(100);
 
-                            m_ValSchema.Altitude = fbcposition.altitude;
-                            m_ValSchema.Latitude = fbcposition.latitude;
-                            m_ValSchema.Longitude = fbcposition.longitude;
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Altitude = fbcposition.altitude;
+                            fbcPosition.Latitude = fbcposition.latitude;
+                            fbcPosition.Longitude = fbcposition.longitude;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                         else
                         {
@@ -922,21 +922,21 @@ namespace SimEnvConnEngine
                             if (bearingOffset > 0)
                                 val = val * -1;
 
-                            _AttributeSchema = val;
+                            lastFbcHeading = val;
 
                             //Freezo la posizione
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                     }
-                    else if (bearing2 >= 0 && bearing2 <= 180 && !adapterSchema)
+                    else if (bearing2 >= 0 && bearing2 <= 180 && !fbcDriftPendingPositiveBearing)
                     {
                         //Freezo la posizione
                         SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
@@ -945,33 +945,33 @@ namespace SimEnvConnEngine
 
                         //Correzione per mantenere la direzione della camera
 
-                        if (m_ValSchema.Heading > 180 && m_ValSchema.Heading < 360 && bearing2 < 90)
-                            val = 360.0 + bearing2 - m_ValSchema.Heading;
+                        if (fbcPosition.Heading > 180 && fbcPosition.Heading < 360 && bearing2 < 90)
+                            val = 360.0 + bearing2 - fbcPosition.Heading;
                         else if (bearing2 < 90)
-                            val = (m_ValSchema.Heading - bearing2) * -1;
+                            val = (fbcPosition.Heading - bearing2) * -1;
                         else
-                            val = bearing2 - m_ValSchema.Heading;
+                            val = bearing2 - fbcPosition.Heading;
 
                         humanAircraft = new RecordFlightInfoStructFBCLight();
-                        humanAircraft.pitch = m_ValSchema.Pitch;
-                        humanAircraft.heading = m_ValSchema.Heading;
-                        humanAircraft.bank = m_ValSchema.Bank;
+                        humanAircraft.pitch = fbcPosition.Pitch;
+                        humanAircraft.heading = fbcPosition.Heading;
+                        humanAircraft.bank = fbcPosition.Bank;
 
-                        distanceHuman = CalculateDistance(m_ValSchema.Latitude, m_ValSchema.Longitude, targetLatitude, targetLongitude);
+                        distanceHuman = CalculateDistance(fbcPosition.Latitude, fbcPosition.Longitude, targetLatitude, targetLongitude);
                         // Same lower limit as the western check: closer than fbcDistance counts as
                         // out of range.
                         if (distanceHuman > maxDistance || distanceHuman < fbcDistance)
-                            adapterSchema = true;
+                            fbcDriftPendingPositiveBearing = true;
 
-                        _AttributeSchema = val;
+                        lastFbcHeading = val;
 
                         if (proxySchema)
                             proxySchema = false;
                     }
                     else
                     {
-                        parserSchema = false;
-                        adapterSchema = false;
+                        fbcDriftPendingNegativeBearing = false;
+                        fbcDriftPendingPositiveBearing = false;
 
                         CalculateCoordsFromBearingAndDistance(targetLatitude, targetLongitude, fbcDistance, bearing + bearingOffset, out rndLat, out newLon);
 
@@ -986,7 +986,7 @@ namespace SimEnvConnEngine
                         // This condition is the reverse of the other branches. The equal case only
                         // refreezes and resets the pose, and the unequal case runs the full camera
                         // sequence.
-                        if (m_ValSchema.Longitude == newLon && m_ValSchema.Latitude == rndLat)
+                        if (fbcPosition.Longitude == newLon && fbcPosition.Latitude == rndLat)
                         {
                             humanAircraftFB = new RecordFlightInfoStructFBCLight();
                             humanAircraftFB.pitch = 0;
@@ -1014,18 +1014,18 @@ namespace SimEnvConnEngine
                                     val = bearing2 - humanAircraftFB.heading;
                             }
 
-                            _AttributeSchema = val;
+                            lastFbcHeading = val;
 
                             //Freezo la posizione
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_ATTITUDE_SET", "1", "double", 0);
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "1", "double", 0);
 
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                         else
                         {
@@ -1057,7 +1057,7 @@ namespace SimEnvConnEngine
                                     val = bearing2 - fbcposition.heading;
                             }
 
-                            _AttributeSchema = val;
+                            lastFbcHeading = val;
 
                             //Freezo la posizione
                             SetOperation("FREEZE_ALTITUDE_SET", "1", "double", 0);
@@ -1084,20 +1084,20 @@ namespace SimEnvConnEngine
 
                             Thread.Sleep(200);
 
-                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, _ImporterSchema);
+                            simConnect.SetDataOnSimObject(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftCameraExFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, savedCameraExFbcPosition);
 
                             simConnect.AIRemoveObject(IDFBC, DATA_REQUESTS_CUSTOM.REQUEST_CreateFBC);
 
                             Thread.Sleep(100);
 
-                            m_ValSchema.Altitude = fbcposition.altitude;
-                            m_ValSchema.Latitude = fbcposition.latitude;
-                            m_ValSchema.Longitude = fbcposition.longitude;
-                            m_ValSchema.Pitch = 0;
-                            m_ValSchema.Bank = 0;
-                            m_ValSchema.Heading = NormalizeAngle(bearing + 90);
-                            m_ValSchema.OnGround = 0;
-                            m_ValSchema.Airspeed = 0;
+                            fbcPosition.Altitude = fbcposition.altitude;
+                            fbcPosition.Latitude = fbcposition.latitude;
+                            fbcPosition.Longitude = fbcposition.longitude;
+                            fbcPosition.Pitch = 0;
+                            fbcPosition.Bank = 0;
+                            fbcPosition.Heading = NormalizeAngle(bearing + 90);
+                            fbcPosition.OnGround = 0;
+                            fbcPosition.Airspeed = 0;
                         }
                     }
                 }

@@ -717,8 +717,8 @@ namespace SimEnvConnEngine
             {
                 FBCMode = true;
                 proxySchema = true;
-                adapterSchema = true;
-                parserSchema = true;
+                fbcDriftPendingPositiveBearing = true;
+                fbcDriftPendingNegativeBearing = true;
 
                 // Object 0 is the user aircraft. SIM_FRAME delivers camera data on every
                 // simulation frame.
@@ -738,8 +738,8 @@ namespace SimEnvConnEngine
                 simConnect.SubscribeToCameraStatusUpdate();
                 FBCMode = true;
                 proxySchema = true;
-                adapterSchema = true;
-                parserSchema = true;
+                fbcDriftPendingPositiveBearing = true;
+                fbcDriftPendingNegativeBearing = true;
             }
 
             /// <summary>
@@ -753,8 +753,8 @@ namespace SimEnvConnEngine
                 IDAIObjectsForFlyBy = 0;
                 simConnect.UnsubscribeToCameraStatusUpdate();
                 FBCMode = false;
-                adapterSchema = true;
-                parserSchema = true;
+                fbcDriftPendingPositiveBearing = true;
+                fbcDriftPendingNegativeBearing = true;
 
                 ID = 0;
                 // Period NEVER stops the camera request that was started for fly-by.

@@ -118,15 +118,15 @@ namespace SimEnvConnEngine
                     // time-zone changes. For example, two frames 16 ms apart give a delta of 0.016
                     // s.
                     DateTime nowAutoMix = DateTime.UtcNow;
-                    TimeSpan dtAutoMix = nowAutoMix - interceptorSchema;
+                    TimeSpan dtAutoMix = nowAutoMix - lastAutoMixTime;
                     float deltaTSecondsAutoMix = (float)dtAutoMix.TotalSeconds;
-                    interceptorSchema = nowAutoMix;
+                    lastAutoMixTime = nowAutoMix;
                     _autoMix.Update(deltaTSecondsAutoMix);
                 }
                 else
                 {
-                    // if not running, still keep interceptorSchema updated to avoid startup jumps
-                    interceptorSchema = DateTime.UtcNow;
+                    // if not running, still keep lastAutoMixTime updated to avoid startup jumps
+                    lastAutoMixTime = DateTime.UtcNow;
                 }
 
                 // The ghost request uses the CHANGED flag with a per-frame period, so data only

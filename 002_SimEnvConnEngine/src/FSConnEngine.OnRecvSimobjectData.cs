@@ -626,7 +626,7 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                 // _SpecificationSchema holds the mode seen on the previous reply.
                 if ((_SpecificationSchema == false) && (FBCMode == true))
                 {
-                    _ImporterSchema = tempCamera;
+                    savedCameraExFbcPosition = tempCamera;
                 }
                 _SpecificationSchema = FBCMode;
 
@@ -640,49 +640,49 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
             if (data.dwData[0] is RecordFlightInfo.RecordFlightInternalSDK)
             {
                 RecordFlightInfo.RecordFlightInternalSDK dataReceived = (RecordFlightInfo.RecordFlightInternalSDK)data.dwData[0];
-                // One event per field whose value differs from m_ServerSchema. m_ServerSchema is
+                // One event per field whose value differs from lastSdkValues. lastSdkValues is
                 // not updated here, so a field that stays different raises its event on every
                 // reply.
-                if (dataReceived.backw != m_ServerSchema.backw)
+                if (dataReceived.backw != lastSdkValues.backw)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("backw", dataReceived.backw));
-                if (dataReceived.cameraCycle != m_ServerSchema.cameraCycle)
+                if (dataReceived.cameraCycle != lastSdkValues.cameraCycle)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("cameraCycle", dataReceived.cameraCycle));
-                if (dataReceived.forw != m_ServerSchema.forw)
+                if (dataReceived.forw != lastSdkValues.forw)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("forw", dataReceived.forw));
-                if (dataReceived.ghost != m_ServerSchema.ghost)
+                if (dataReceived.ghost != lastSdkValues.ghost)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("ghost", dataReceived.ghost));
-                if (dataReceived.goEnd != m_ServerSchema.goEnd)
+                if (dataReceived.goEnd != lastSdkValues.goEnd)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("goEnd", dataReceived.goEnd));
-                if (dataReceived.goStart != m_ServerSchema.goStart)
+                if (dataReceived.goStart != lastSdkValues.goStart)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("goStart", dataReceived.goStart));
-                if (dataReceived.loadR != m_ServerSchema.loadR)
+                if (dataReceived.loadR != lastSdkValues.loadR)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("loadR", dataReceived.loadR));
-                if (dataReceived.pause != m_ServerSchema.pause)
+                if (dataReceived.pause != lastSdkValues.pause)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("pause", dataReceived.pause));
-                if (dataReceived.play != m_ServerSchema.play)
+                if (dataReceived.play != lastSdkValues.play)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("play", dataReceived.play));
-                if (dataReceived.relive != m_ServerSchema.relive)
+                if (dataReceived.relive != lastSdkValues.relive)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("relive", dataReceived.relive));
-                if (dataReceived.startrecord != m_ServerSchema.startrecord)
+                if (dataReceived.startrecord != lastSdkValues.startrecord)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("startrecord", dataReceived.startrecord));
-                if (dataReceived.stop != m_ServerSchema.stop)
+                if (dataReceived.stop != lastSdkValues.stop)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("stop", dataReceived.stop));
-                if (dataReceived.stoprecord != m_ServerSchema.stoprecord)
+                if (dataReceived.stoprecord != lastSdkValues.stoprecord)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("stoprecord", dataReceived.stoprecord));
-                if (dataReceived.takeControl != m_ServerSchema.takeControl)
+                if (dataReceived.takeControl != lastSdkValues.takeControl)
                     if (sdkValueChangedHandlers != null)
                         sdkValueChangedHandlers(this, new SimEnvSDK("takeControl", dataReceived.takeControl));
 

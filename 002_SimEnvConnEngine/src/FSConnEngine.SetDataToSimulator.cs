@@ -26,24 +26,24 @@ namespace SimEnvConnEngine
 
             if (this.FBCMode)
             {
-                // In FBC mode, bridgeSchema holds the current wall-clock time in milliseconds
+                // In FBC mode, shotStartMs holds the current wall-clock time in milliseconds
                 // since DateTime's epoch, taken from DateTime.Now. Outside FBC mode it is reset to
                 // zero below, so a nonzero value marks a frame sent in FBC mode.
-                this.bridgeSchema = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
+                this.shotStartMs = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
 
-                // The FOV is sent only when it differs from the last value sent and processSchema
+                // The FOV is sent only when it differs from the last value sent and forcePlacement
                 // is false. This keeps CameraSet from firing on every frame. The explicit cast to
-                // bool means processSchema is a nullable or object-typed flag, and a null value
+                // bool means forcePlacement is a nullable or object-typed flag, and a null value
                 // throws here.
-                if (this.m_TokenSchema != this.FlyByFOV && !this.processSchema)
+                if (this.lastFlyByFov != this.FlyByFOV && !this.forcePlacement)
                 {
                     // Only Fov is filled in on the camera struct. All the other fields stay at
                     // their default of zero.
                     SIMCONNECT_DATA_CAMERA simconnect_DATA_CAMERA = default(SIMCONNECT_DATA_CAMERA);
                     // The chained assignment writes FlyByFOV into the camera struct and records it
-                    // in m_TokenSchema in one step. Later frames with the same FOV therefore skip
+                    // in lastFlyByFov in one step. Later frames with the same FOV therefore skip
                     // the call.
-                    this.m_TokenSchema = (simconnect_DATA_CAMERA.Fov = this.FlyByFOV);
+                    this.lastFlyByFov = (simconnect_DATA_CAMERA.Fov = this.FlyByFOV);
                     this.simConnect.CameraSet(simconnect_DATA_CAMERA, 8U);
                 }
 
@@ -55,7 +55,7 @@ namespace SimEnvConnEngine
             }
             if (!this.FBCMode)
             {
-                this.bridgeSchema = 0d;
+                this.shotStartMs = 0d;
             }
 
             // A frame with no title inherits the title of the current user aircraft, in normal

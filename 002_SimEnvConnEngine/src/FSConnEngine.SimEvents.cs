@@ -37,14 +37,14 @@ namespace SimEnvConnEngine
                     // writes -1 back so the shot does not run on stale data.
                     if (ActualPlaneRecordFlightInfoStructFBCRealP.latitude != -1)
                     {
-                        // m_TokenSchema holds the last FOV sent to the camera, so CameraSet is
+                        // lastFlyByFov holds the last FOV sent to the camera, so CameraSet is
                         // only called when FlyByFOV changes and not on every frame.
-                        if (m_TokenSchema != FlyByFOV)
+                        if (lastFlyByFov != FlyByFOV)
                         {
-                            if (!processSchema)
+                            if (!forcePlacement)
                             {
                                 SIMCONNECT_DATA_CAMERA data = default;
-                                m_TokenSchema = data.Fov = FlyByFOV;
+                                lastFlyByFov = data.Fov = FlyByFOV;
                                 simConnect.CameraSet(data, 8u);
                             }
                         }
@@ -52,8 +52,8 @@ namespace SimEnvConnEngine
                         {
                             // The start time of this shot, in milliseconds since DateTime ticks
                             // began. It is set before the preparation call, which reads it via
-                            // bridgeSchema.
-                            bridgeSchema = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
+                            // shotStartMs.
+                            shotStartMs = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
 
                             FBCPreparation(ActualPlaneRecordFlightInfoStructFBCRealP.title, replayFlyByDistance, ActualPlaneRecordFlightInfoStructFBCRealP.altitude,
                             replayFlyByAngle, ActualPlaneRecordFlightInfoStructFBCRealP.latitude, ActualPlaneRecordFlightInfoStructFBCRealP.longitude,
@@ -61,7 +61,7 @@ namespace SimEnvConnEngine
                         }
                         if (!FBCMode)
                         {
-                            bridgeSchema = 0f;
+                            shotStartMs = 0f;
                         }
                     }
 
@@ -74,22 +74,22 @@ namespace SimEnvConnEngine
                     // -1.
                     if (!FBCFixedMode)
                     {
-                        processSchema = true;
-                        m_ValSchema.Altitude = 0;
-                        m_ValSchema.Latitude = 0;
-                        m_ValSchema.Longitude = 0;
-                        m_ValSchema.Pitch = 0;
-                        m_ValSchema.Bank = 0;
-                        m_ValSchema.Heading = 0;
-                        m_ValSchema.OnGround = 0;
-                        m_ValSchema.Airspeed = 0;
+                        forcePlacement = true;
+                        fbcPosition.Altitude = 0;
+                        fbcPosition.Latitude = 0;
+                        fbcPosition.Longitude = 0;
+                        fbcPosition.Pitch = 0;
+                        fbcPosition.Bank = 0;
+                        fbcPosition.Heading = 0;
+                        fbcPosition.OnGround = 0;
+                        fbcPosition.Airspeed = 0;
                         adapterTests = true;
-                        adapterSchema = true;
-                        parserSchema = true;
-                        writerSchema = true;
-                        m_FieldSchema = -1;
-                        _AuthenticationSchema = -1;
-                        decoratorSchema = -1;
+                        fbcDriftPendingPositiveBearing = true;
+                        fbcDriftPendingNegativeBearing = true;
+                        chaseAircraftRequested = true;
+                        lastSentBank = -1;
+                        lastSentHeading = -1;
+                        lastSentPitch = -1;
                         ActualPlaneRecordFlightInfoStructFBCRealP.latitude = -1;
                     }
                     else
@@ -113,18 +113,18 @@ namespace SimEnvConnEngine
                         // has replaced the -1 sentinel.
                         if (ActualPlaneRecordFlightInfoStructFBCRealP.latitude != -1)
                         {
-                            if (m_TokenSchema != FlyByFOV)
+                            if (lastFlyByFov != FlyByFOV)
                             {
-                                if (!processSchema)
+                                if (!forcePlacement)
                                 {
                                     SIMCONNECT_DATA_CAMERA data = default;
-                                    m_TokenSchema = data.Fov = FlyByFOV;
+                                    lastFlyByFov = data.Fov = FlyByFOV;
                                     simConnect.CameraSet(data, 8u);
                                 }
                             }
                             if (FBCFixedMode)
                             {
-                                bridgeSchema = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
+                                shotStartMs = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
                                 FBCPreparationFixed(ActualPlaneRecordFlightInfoStructFBCRealP.title, replayFlyByDistance, ActualPlaneRecordFlightInfoStructFBCRealP.altitude,
                                 replayFlyByAngle, ActualPlaneRecordFlightInfoStructFBCRealP.latitude, ActualPlaneRecordFlightInfoStructFBCRealP.longitude,
                                 ActualPlaneRecordFlightInfoStructFBCRealP.heading, replayFlyByMaxDistance);
@@ -134,7 +134,7 @@ namespace SimEnvConnEngine
                             }
                             if (!FBCMode)
                             {
-                                bridgeSchema = 0f;
+                                shotStartMs = 0f;
                             }
                         }
                     }
@@ -144,8 +144,8 @@ namespace SimEnvConnEngine
                 if (_autoMix.IsRunning)
                 {
                     DateTime now = DateTime.UtcNow;
-                    float dt = (float)(now - interceptorSchema).TotalSeconds;
-                    interceptorSchema = now;
+                    float dt = (float)(now - lastAutoMixTime).TotalSeconds;
+                    lastAutoMixTime = now;
 
                     _autoMix.Update(dt);
                 }
@@ -153,7 +153,7 @@ namespace SimEnvConnEngine
                 {
                     // The timestamp is kept current while the mixer is stopped, so its first
                     // Update after a restart does not receive the whole idle gap as one step.
-                    interceptorSchema = DateTime.UtcNow;
+                    lastAutoMixTime = DateTime.UtcNow;
                 }
                 // The user-aircraft recording and playback path runs only when no ghost is active.
                 // With a ghost, only ghost data is requested (see the else branch).

@@ -39,7 +39,7 @@ namespace SimEnvConnEngine
 
         private System.Timers.Timer tokenTests = new System.Timers.Timer(1000);
         private System.Timers.Timer m_ParamTests = new System.Timers.Timer(33);
-        private System.Timers.Timer algoTests = new System.Timers.Timer(3000);
+        private System.Timers.Timer cameraCycleTimer = new System.Timers.Timer(3000);
         private System.Timers.Timer filterTests = new System.Timers.Timer(5);
         private System.Timers.Timer _StubTests = new System.Timers.Timer(20000);
 
@@ -115,8 +115,8 @@ namespace SimEnvConnEngine
         private uint iDFBC = 99999;
         public uint AIObjectsRange = 1000;
         private bool proxySchema = true;
-        private bool parserSchema = true;
-        private bool adapterSchema = true;
+        private bool fbcDriftPendingNegativeBearing = true;
+        private bool fbcDriftPendingPositiveBearing = true;
         private double cutStartIndex = -1;
         private double cutEndIndex = -1;
         private DateTime cutEndDateTime = DateTime.Now;
@@ -125,8 +125,8 @@ namespace SimEnvConnEngine
 
         public List<KeyValuePair<string, string>> CLVList = new List<KeyValuePair<string, string>>();
 
-        private bool processSchema = true;
-        private DateTime interceptorSchema = DateTime.UtcNow;
+        private bool forcePlacement = true;
+        private DateTime lastAutoMixTime = DateTime.UtcNow;
         private Stopwatch _ParamSchema = new Stopwatch();
         private readonly Dictionary<string, ulong> algoSchema = new Dictionary<string, ulong>(StringComparer.OrdinalIgnoreCase);
 

@@ -217,10 +217,10 @@ namespace SimEnvConnEngine
         private EventHandler<SimEnvEventArgs> m_DecoratorTests;
 
         /// <summary>Position the fly-by camera and ghost aircraft are placed at.</summary>
-        private SIMCONNECT_DATA_INITPOSITION m_ValSchema;
-        private RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC _ImporterSchema;
-        private RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraFCS processorSchema;
-        private RecordFlightInfo.RecordFlightInternalSDK m_ServerSchema;
+        private SIMCONNECT_DATA_INITPOSITION fbcPosition;
+        private RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC savedCameraExFbcPosition;
+        private RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraFCS lastCameraFcs;
+        private RecordFlightInfo.RecordFlightInternalSDK lastSdkValues;
 
         /// <summary>Object events are sent to (the user aircraft id the engine was made with).</summary>
         private uint ruleSchema;
@@ -233,15 +233,15 @@ namespace SimEnvConnEngine
         private double _WatcherTests;
         private double pageTests;
         private double m_DicTests;
-        private double bridgeSchema;
-        private double m_TokenSchema;
+        private double shotStartMs;
+        private double lastFlyByFov;
         private double replayFlyByDistance;
         private double replayFlyByAngle;
         private double replayFlyByMaxDistance;
-        private double _AttributeSchema;
-        private double decoratorSchema;
-        private double m_FieldSchema;
-        private double _AuthenticationSchema;
+        private double lastFbcHeading;
+        private double lastSentPitch;
+        private double lastSentBank;
+        private double lastSentHeading;
         private double mockTests;
         private double _ObserverTests;
         private double collectionTests;
@@ -269,7 +269,7 @@ namespace SimEnvConnEngine
         private bool m_ProxyTests;
         private bool _AttributeTests;
         private bool m_ValTests;
-        private bool writerSchema;
+        private bool chaseAircraftRequested;
         private bool filterSchema;
         private bool stubSchema;
         private bool policySchema;
@@ -294,28 +294,28 @@ namespace SimEnvConnEngine
         private BackgroundWorker _InterceptorTests;
         private BackgroundWorker _PoolTests;
 
-        private RecordFlightInfo.CAMERACYCLE contextSchema;
-        private RecordFlightInfo.CAMERACYCLETYPE dicSchema = new RecordFlightInfo.CAMERACYCLETYPE();
-        private Stack m_ContainerSchema = new Stack();
-        private Stack attrSchema = new Stack();
-        private Stack _PageSchema = new Stack();
-        private Stack _DescriptorSchema = new Stack();
+        private RecordFlightInfo.CAMERACYCLE cameraCycleMode;
+        private RecordFlightInfo.CAMERACYCLETYPE cameraCycleOrder = new RecordFlightInfo.CAMERACYCLETYPE();
+        private Stack cycleStackAuto = new Stack();
+        private Stack cycleStackExternal = new Stack();
+        private Stack cycleStackInternal = new Stack();
+        private Stack cycleStackCustom = new Stack();
 
         private FSXEventIDString _ValueTests;
         private HashtableSerializationProxy _StrategyTests;
         private HashtableSerializationProxy iteratorTests;
 
         /// <summary>The second connection the cinematic camera shots run on, and its pump.</summary>
-        private SimConnect _RefSchema;
-        private EventWaitHandle _MappingSchema;
-        private Thread m_GetterSchema;
-        private List<string> _DefinitionSchema = new List<string>();
-        private string setterSchema = "";
+        private SimConnect cinematicSimConnect;
+        private EventWaitHandle cinematicSignal;
+        private Thread cinematicThread;
+        private List<string> directorShotIds = new List<string>();
+        private string directorScale = "";
         private Orbit360Camera.AutoCinematicMixer _autoMix;
-        private Orbit360Camera repositorySchema;
-        private Orbit360Camera.SpiralOrbitCamera templateSchema;
-        private Orbit360Camera.SpiralRiseReveal _SingletonSchema;
-        private Orbit360Camera.WingSweepCamera _MessageSchema;
+        private Orbit360Camera orbitCamera;
+        private Orbit360Camera.SpiralOrbitCamera spiralOrbitCamera;
+        private Orbit360Camera.SpiralRiseReveal spiralRiseReveal;
+        private Orbit360Camera.WingSweepCamera wingSweepCamera;
         private Orbit360Camera.WingCamReveal wing;
         private Orbit360Camera.SemiCircleBehindToFront shot1;
         private Orbit360Camera.SemiCircleFrontToBehindThenFar shot2;
