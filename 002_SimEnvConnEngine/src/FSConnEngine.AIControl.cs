@@ -25,20 +25,20 @@ namespace SimEnvConnEngine
         }
         public void AIChangeView()
         {
-            if (this.initializerSchema != 0)
+            if (this.aiControlledObjectId != 0)
             {
                 // Advance to the next tracked slot; 991 marks an empty slot, and any empty slot or
                 // the last slot returns the cycle to 0, the user aircraft.
-                if (this.initializerSchema == this.AIObjectID && this.AIObjectID1 != 991)
-                    this.initializerSchema = this.AIObjectID1;
-                else if (this.initializerSchema == this.AIObjectID1 && this.AIObjectID2 != 991)
-                    this.initializerSchema = this.AIObjectID2;
-                else if (this.initializerSchema == this.AIObjectID2 && this.AIObjectID3 != 991)
-                    this.initializerSchema = this.AIObjectID3;
-                else if (this.initializerSchema == this.AIObjectID3 && this.AIObjectID4 != 991)
-                    this.initializerSchema = this.AIObjectID4;
+                if (this.aiControlledObjectId == this.AIObjectID && this.AIObjectID1 != 991)
+                    this.aiControlledObjectId = this.AIObjectID1;
+                else if (this.aiControlledObjectId == this.AIObjectID1 && this.AIObjectID2 != 991)
+                    this.aiControlledObjectId = this.AIObjectID2;
+                else if (this.aiControlledObjectId == this.AIObjectID2 && this.AIObjectID3 != 991)
+                    this.aiControlledObjectId = this.AIObjectID3;
+                else if (this.aiControlledObjectId == this.AIObjectID3 && this.AIObjectID4 != 991)
+                    this.aiControlledObjectId = this.AIObjectID4;
                 else
-                    this.initializerSchema = 0;
+                    this.aiControlledObjectId = 0;
             }
             else
             {
@@ -46,7 +46,7 @@ namespace SimEnvConnEngine
                 // tracked slot.
                 this.simConnect.RequestDataOnSimObjectType(RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoInit, RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructInit, 0, SIMCONNECT_SIMOBJECT_TYPE.USER);
                 if (this.AIObjectID != 991)
-                    this.initializerSchema = this.AIObjectID;
+                    this.aiControlledObjectId = this.AIObjectID;
             }
         }
     }

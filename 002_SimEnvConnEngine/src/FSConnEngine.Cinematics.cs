@@ -147,15 +147,15 @@ namespace SimEnvConnEngine
 
             // Stopping first means the interval change and resubscription happen while no tick is
             // running.
-            _StubTests.Stop();
+            recoveryTimer.Stop();
             // Hook up the Elapsed event for the timer.
-            _StubTests.Elapsed -= new System.Timers.ElapsedEventHandler(OnRecoveryTimerElapsed);
-            _StubTests.Elapsed += new System.Timers.ElapsedEventHandler(OnRecoveryTimerElapsed);
+            recoveryTimer.Elapsed -= new System.Timers.ElapsedEventHandler(OnRecoveryTimerElapsed);
+            recoveryTimer.Elapsed += new System.Timers.ElapsedEventHandler(OnRecoveryTimerElapsed);
 
 
             // 20000 ms, so one recovery tick every 20 seconds.
-            _StubTests.Interval = 20000;//ms
-            _StubTests.Start();
+            recoveryTimer.Interval = 20000;//ms
+            recoveryTimer.Start();
 
 
         }
@@ -164,7 +164,7 @@ namespace SimEnvConnEngine
 
         /// <summary>
         /// Runs on a thread-pool thread of System.Timers.Timer, not on the UI thread. Each tick
-        /// starts or stops the recovery recording, depending on m_CreatorSchema.
+        /// starts or stops the recovery recording, depending on isRecoveryRecording.
         /// </summary>
         void OnRecoveryTimerElapsed(object instance, ElapsedEventArgs cust)
         {
@@ -173,7 +173,7 @@ namespace SimEnvConnEngine
             // has been turned off.
             if (!this.IsRecoverySystemActivated)
             {
-                _StubTests.Stop();
+                recoveryTimer.Stop();
             }
 
             // Nothing is recorded while the sim is not connected, but the timer keeps ticking.
@@ -181,7 +181,7 @@ namespace SimEnvConnEngine
             {
                 try
                 {
-                    if (m_CreatorSchema == false)
+                    if (isRecoveryRecording == false)
                     {
                         // The file name is fixed, so each recovery recording goes to the same name
                         // in the recovery directory.
@@ -213,8 +213,8 @@ namespace SimEnvConnEngine
 
             this.IsRecoverySystemActivated = false;
 
-            _StubTests.Stop();
-            _StubTests.Elapsed -= new System.Timers.ElapsedEventHandler(OnRecoveryTimerElapsed);
+            recoveryTimer.Stop();
+            recoveryTimer.Elapsed -= new System.Timers.ElapsedEventHandler(OnRecoveryTimerElapsed);
 
 
         }

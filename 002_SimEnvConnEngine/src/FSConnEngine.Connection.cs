@@ -213,9 +213,9 @@ namespace SimEnvConnEngine
             if (!PlayAI)
             {
                 m_AdvisorTests = l;
-                // Without m_InterpreterTests all three freezes follow l together, and the new
+                // Without isPerformanceMode all three freezes follow l together, and the new
                 // state is copied into _RecordTests.
-                if (!m_InterpreterTests)
+                if (!isPerformanceMode)
                 {
                     if (l)
                     {
@@ -244,7 +244,7 @@ namespace SimEnvConnEngine
                 }
                 else
                 {
-                    // With m_InterpreterTests set, the release path checks for "hpg" in the title
+                    // With isPerformanceMode set, the release path checks for "hpg" in the title
                     // instead, and _RecordTests is left unchanged.
                     if (!l)
                     {
@@ -260,9 +260,9 @@ namespace SimEnvConnEngine
                     {
                         SetOperation("FREEZE_ALTITUDE_SET", "1", "double");
                         SetOperation("FREEZE_ATTITUDE_SET", "1", "double");
-                        // m_InterpreterTests is always true in this branch, so latitude/longitude
+                        // isPerformanceMode is always true in this branch, so latitude/longitude
                         // is set to 0 and only altitude and attitude are frozen.
-                        if (m_InterpreterTests)
+                        if (isPerformanceMode)
                         {
                             SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "0", "double");
                         }
@@ -280,15 +280,15 @@ namespace SimEnvConnEngine
             {
                 // First tries to load the event ID tables from XML. If that throws, it builds them
                 // from the EVENTS enum and saves the result.
-                _ValueTests = FSXEventIDString.DeSerializeToXML();
-                _StrategyTests = _ValueTests.tableIDsReco;
-                iteratorTests = _ValueTests.tableIDsTTS;
+                eventIdStrings = FSXEventIDString.DeSerializeToXML();
+                recognitionIds = eventIdStrings.tableIDsReco;
+                ttsIds = eventIdStrings.tableIDsTTS;
             }
             catch (Exception)
             {
                 try
                 {
-                    _ValueTests = new FSXEventIDString();
+                    eventIdStrings = new FSXEventIDString();
                     List<string> names = Enum.GetNames(typeof(EVENTS)).ToList();
                     int i = 0;
                     // i follows the enum name's position and indexes SimVarDescriptionAttribute.
@@ -300,7 +300,7 @@ namespace SimEnvConnEngine
                         Console.WriteLine(s + " " + i);
                         try
                         {
-                            alts.Add(_ValueTests.SimVarDescriptionAttribute[i]);
+                            alts.Add(eventIdStrings.SimVarDescriptionAttribute[i]);
                         }
                         catch (System.Exception e1)
                         {
@@ -310,12 +310,12 @@ namespace SimEnvConnEngine
                         // name) followed by "ALTERNATE". For example, EVENT_X gives ["EVENT X",
                         // "ALTERNATE"] when no description is found.
                         alts.Add("ALTERNATE");
-                        _ValueTests.AddEventIDsReco(s, alts, s.Replace('_', ' '));
+                        eventIdStrings.AddEventIDsReco(s, alts, s.Replace('_', ' '));
                         i++;
                     }
-                    FSXEventIDString.SerializeToXML(_ValueTests);
-                    _StrategyTests = _ValueTests.tableIDsReco;
-                    iteratorTests = _ValueTests.tableIDsTTS;
+                    FSXEventIDString.SerializeToXML(eventIdStrings);
+                    recognitionIds = eventIdStrings.tableIDsReco;
+                    ttsIds = eventIdStrings.tableIDsTTS;
                 }
                 catch { }
             }

@@ -8,8 +8,8 @@ namespace SimEnvConnEngine
     {
         /// <summary>
         /// Builds one replay sample for this aircraft format from one recorded sample. The recorded
-        /// struct is only read. Besides filling the result, each call overwrites collectionTests,
-        /// mockTests and _ObserverTests, so the last converted sample leaves its coordinates and
+        /// struct is only read. Besides filling the result, each call overwrites lastConvertTicks,
+        /// lastLatitude and lastLongitude, so the last converted sample leaves its coordinates and
         /// counter value on the engine.
         /// </summary>
         public RecordFlightInfoStructFenixAircraft ConvertToFenixAircraftFormat(RecordFlightInfoStruct asset)
@@ -264,24 +264,24 @@ namespace SimEnvConnEngine
             qpc2 = Stopwatch.GetTimestamp();
             // Stored on every conversion, so this field always holds the value taken while the
             // most recent sample was converted.
-            collectionTests = qpc2;
+            lastConvertTicks = qpc2;
 
-            // The chained assignment also saves the coordinates in mockTests and _ObserverTests.
+            // The chained assignment also saves the coordinates in lastLatitude and lastLongitude.
             // Code reading those fields after a call sees the position of the last converted
             // sample, whichever format produced it.
-            aircraft.latitude = mockTests = asset.latitude;
-            aircraft.longitude = _ObserverTests = asset.longitude;
+            aircraft.latitude = lastLatitude = asset.latitude;
+            aircraft.longitude = lastLongitude = asset.longitude;
 
-            // The recorded altitude is shifted by m_CodeSchema on every sample. For example, a
+            // The recorded altitude is shifted by playAltitudeOffset on every sample. For example, a
             // recorded 1000 with an offset of 50 replays at 1050; a zero offset leaves it as
             // recorded.
-            aircraft.altitude = asset.altitude + m_CodeSchema;
+            aircraft.altitude = asset.altitude + playAltitudeOffset;
             aircraft.rotorGovSwitch= asset.rotorGovSwitch;
             aircraft.rotorClutchSwitch= asset.rotorClutchSwitch;
-            // Gear override. When m_WrapperSchema is -1, the recorded gear state passes through.
+            // Gear override. When gearOverride is -1, the recorded gear state passes through.
             // When it is 1, the gear is forced to true. Any other value, 0 included, forces it to
             // false.
-            aircraft.landGear = m_WrapperSchema == -1 ? asset.landGear : m_WrapperSchema == 1;
+            aircraft.landGear = gearOverride == -1 ? asset.landGear : gearOverride == 1;
             // The three recorded gear values are carried in the fuelRightTip2 to fuelRightTip4
             // fields of this format: center, then right, then left. No override is applied to
             // them, unlike in the default format.
@@ -358,7 +358,7 @@ namespace SimEnvConnEngine
 
         /// <summary>
         /// Minimal format containing body velocity and position only. The altitude is copied
-        /// without the m_CodeSchema shift, so this output sits at a different height from the other
+        /// without the playAltitudeOffset shift, so this output sits at a different height from the other
         /// two formats whenever the offset is not zero.
         /// </summary>
         public RecordFlightInfoStructTest ConvertToDefaultAircraftFormatTest(RecordFlightInfoStruct def)
@@ -368,8 +368,8 @@ namespace SimEnvConnEngine
                 velocityBodyZ = def.velocityBodyZ,
                 velocityBodyX = def.velocityBodyX,
                 velocityBodyY = def.velocityBodyY,
-                latitude = mockTests = def.latitude,
-                longitude = _ObserverTests = def.longitude,
+                latitude = lastLatitude = def.latitude,
+                longitude = lastLongitude = def.longitude,
                 altitude = def.altitude
             };
         }
@@ -634,32 +634,32 @@ namespace SimEnvConnEngine
             qpc3 = Stopwatch.Frequency;
             qpc2 = Stopwatch.GetTimestamp();
             // Overwritten on every sample, like the other formats.
-            collectionTests = qpc2;
+            lastConvertTicks = qpc2;
 
 
             // Keeps the last replayed position in the same fields the other converters write, so
             // those fields track whichever conversion ran last.
-            ds.latitude = mockTests = v.latitude;
-            ds.longitude = _ObserverTests = v.longitude;
+            ds.latitude = lastLatitude = v.latitude;
+            ds.longitude = lastLongitude = v.longitude;
             // Same altitude shift as the other converter, so both formats replay at the same
             // offset height.
-            ds.altitude = v.altitude + m_CodeSchema;
+            ds.altitude = v.altitude + playAltitudeOffset;
             ds.rotorGovSwitch = v.rotorGovSwitch;
             ds.rotorClutchSwitch = v.rotorClutchSwitch;
             // Same gear rule as the other converter: -1 keeps the recorded state, 1 gives true,
             // anything else gives false. The gear position block below must agree with the value
             // chosen here.
-            ds.landGear = m_WrapperSchema == -1 ? v.landGear : m_WrapperSchema == 1;
+            ds.landGear = gearOverride == -1 ? v.landGear : gearOverride == 1;
 
             // The per-gear positions follow the same override. When forced down, all three are set
-            // to 100; when m_WrapperSchema is 0, all three are set to 0.
-            if (m_WrapperSchema == 1)
+            // to 100; when gearOverride is 0, all three are set to 0.
+            if (gearOverride == 1)
 			{
                 ds.GearCenter = 100;
                 ds.GearRight = 100;
                 ds.GearLeft = 100;
             }
-            else if (m_WrapperSchema == 0)
+            else if (gearOverride == 0)
             {
                 ds.GearCenter = 0;
                 ds.GearRight = 0;

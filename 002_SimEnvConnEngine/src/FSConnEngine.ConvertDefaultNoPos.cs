@@ -10,8 +10,8 @@ namespace SimEnvConnEngine
         /// Builds the no-position replay record. Controls, fuel, lights, radios and engine values
         /// are copied from the recorded state. Wheel speed and the ground flag are set from
         /// IsSimOnGround, and the gear handle and gear positions may be replaced by the
-        /// m_WrapperSchema override. The method reads a timer and writes the counter to
-        /// collectionTests.
+        /// gearOverride override. The method reads a timer and writes the counter to
+        /// lastConvertTicks.
         /// </summary>
         public RecordFlightInfoStructDefaultAircraftNoPos ConvertToDefaultAircraftFormatNoPos(RecordFlightInfoStruct ident)
         {
@@ -255,30 +255,30 @@ namespace SimEnvConnEngine
             result.ELEVTRIMPOSITION = ident.ELEVTRIMPOSITION;
             result.RUDDERPEDALPOSITION = ident.RUDDERPEDALPOSITION;
             // The timer is sampled on every conversion and the counter is stored in
-            // collectionTests, which replaces the previous sample. The frequency read on the next
+            // lastConvertTicks, which replaces the previous sample. The frequency read on the next
             // line is not used afterwards in this method.
             long counter, frequency;
             frequency = Stopwatch.Frequency;
             counter = Stopwatch.GetTimestamp();
-            collectionTests = counter;
+            lastConvertTicks = counter;
             result.rotorGovSwitch = ident.rotorGovSwitch;
             result.rotorClutchSwitch = ident.rotorClutchSwitch;
-            // m_WrapperSchema acts as a three-state gear override: -1.0 keeps the recorded gear
+            // gearOverride acts as a three-state gear override: -1.0 keeps the recorded gear
             // handle, 1.0 forces it down (true) and any other value, 0.0 included, forces it up
             // (false). The test is an exact floating-point comparison, so the field must hold
             // exactly -1.0, 0.0 or 1.0 for the intended branch to be taken.
-            result.landGear = ((m_WrapperSchema == -1.0) ? ident.landGear : (m_WrapperSchema == 1.0));
+            result.landGear = ((gearOverride == -1.0) ? ident.landGear : (gearOverride == 1.0));
             // Gear extension follows the same override: 1.0 sets all three gears to 100, 0.0 sets
             // them to 0, and every other value, -1.0 included, copies the recorded positions. A
             // value such as 0.5 therefore forces the handle up on the line above but keeps the
             // recorded gear extension here, so the handle and the gear positions can disagree.
-            if (m_WrapperSchema == 1.0)
+            if (gearOverride == 1.0)
             {
                 result.GearCenter = 100.0;
                 result.GearRight = 100.0;
                 result.GearLeft = 100.0;
             }
-            else if (m_WrapperSchema == 0.0)
+            else if (gearOverride == 0.0)
             {
                 result.GearCenter = 0.0;
                 result.GearRight = 0.0;
@@ -297,8 +297,8 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Builds the position-carrying replay record. It copies the same groups as the no-position
         /// conversion and adds airspeed, world and body velocities, rotation rates and position,
-        /// with altitude shifted by m_CodeSchema. Only the gear handle is overridden here, and
-        /// calling this method updates mockTests, _ObserverTests and collectionTests.
+        /// with altitude shifted by playAltitudeOffset. Only the gear handle is overridden here, and
+        /// calling this method updates lastLatitude, lastLongitude and lastConvertTicks.
         /// </summary>
         public RecordFlightInfoStructDefaultAircraftWithoutGears
             ConvertToDefaultAircraftFormatWithoutGears(
@@ -552,28 +552,28 @@ namespace SimEnvConnEngine
             RecordingValues.ELEVATORPOSITION = value.ELEVATORPOSITION * 2.0;
             RecordingValues.ELEVTRIMPOSITION = value.ELEVTRIMPOSITION;
             RecordingValues.RUDDERPEDALPOSITION = value.RUDDERPEDALPOSITION;
-            // Same timer sample as in the no-position conversion; collectionTests always holds the
+            // Same timer sample as in the no-position conversion; lastConvertTicks always holds the
             // counter read by whichever conversion ran last.
             long counter, frequency;
             frequency = Stopwatch.Frequency;
             counter = Stopwatch.GetTimestamp();
-            collectionTests = counter;
-            // Latitude and longitude are also kept in mockTests and _ObserverTests, so each call
+            lastConvertTicks = counter;
+            // Latitude and longitude are also kept in lastLatitude and lastLongitude, so each call
             // replaces the last position held by this instance. Any code that reads those fields
             // sees the position from the most recent conversion.
-            RecordingValues.latitude = (mockTests = value.latitude);
-            RecordingValues.longitude = (_ObserverTests = value.longitude);
-            // The altitude is shifted by m_CodeSchema before it is stored; a recorded 1500 with an
+            RecordingValues.latitude = (lastLatitude = value.latitude);
+            RecordingValues.longitude = (lastLongitude = value.longitude);
+            // The altitude is shifted by playAltitudeOffset before it is stored; a recorded 1500 with an
             // offset of 20 is written as 1520. Latitude and longitude are stored unchanged, so
             // only the vertical position moves.
-            RecordingValues.altitude = value.altitude + m_CodeSchema;
+            RecordingValues.altitude = value.altitude + playAltitudeOffset;
             RecordingValues.rotorGovSwitch = value.rotorGovSwitch;
             RecordingValues.rotorClutchSwitch = value.rotorClutchSwitch;
             // Same three-state override as in the no-position conversion, but this record format
             // has no GearCenter, GearRight or GearLeft, so only the handle is overridden. For
-            // example, with m_WrapperSchema at 0.0 the handle is written as false whatever was
+            // example, with gearOverride at 0.0 the handle is written as false whatever was
             // recorded.
-            RecordingValues.landGear = (m_WrapperSchema == -1.0) ? value.landGear : (m_WrapperSchema == 1.0);
+            RecordingValues.landGear = (gearOverride == -1.0) ? value.landGear : (gearOverride == 1.0);
 
             return RecordingValues;
         }

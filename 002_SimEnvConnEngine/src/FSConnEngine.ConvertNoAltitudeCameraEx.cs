@@ -253,17 +253,17 @@ namespace SimEnvConnEngine
             // Both Stopwatch reads run on every conversion, before the position is stored. The
             // frequency value is not used afterward in this method.
             long frequency = Stopwatch.Frequency;
-            // The timestamp is widened to double in collectionTests. For example,
+            // The timestamp is widened to double in lastConvertTicks. For example,
             // 123456789 becomes 123456789.0. Values above 2^53 can lose their low digits in the
             // conversion.
             long v = Stopwatch.GetTimestamp();
-            collectionTests = v * 1.0;
+            lastConvertTicks = v * 1.0;
 
-            // latitude and longitude are copied into the result and into mockTests and
-            // _ObserverTests in one chained assignment. The instance fields always hold the
+            // latitude and longitude are copied into the result and into lastLatitude and
+            // lastLongitude in one chained assignment. The instance fields always hold the
             // position from the last conversion, whichever of the two methods ran.
-            RecordFlightInfoStructDefaultAircraftNoAltitude.latitude = mockTests = task.latitude;
-            RecordFlightInfoStructDefaultAircraftNoAltitude.longitude = _ObserverTests = task.longitude;
+            RecordFlightInfoStructDefaultAircraftNoAltitude.latitude = lastLatitude = task.latitude;
+            RecordFlightInfoStructDefaultAircraftNoAltitude.longitude = lastLongitude = task.longitude;
             RecordFlightInfoStructDefaultAircraftNoAltitude.rotorGovSwitch = task.rotorGovSwitch;
             RecordFlightInfoStructDefaultAircraftNoAltitude.rotorClutchSwitch = task.rotorClutchSwitch;
             RecordFlightInfoStructDefaultAircraftNoAltitude.landGear = task.landGear;
@@ -271,8 +271,8 @@ namespace SimEnvConnEngine
             RecordFlightInfoStructDefaultAircraftNoAltitude.GearRight = task.GearRight;
             RecordFlightInfoStructDefaultAircraftNoAltitude.GearLeft = task.GearLeft;
 
-            // The struct is returned by value. Later changes by the caller do not reach mockTests,
-            // _ObserverTests or collectionTests.
+            // The struct is returned by value. Later changes by the caller do not reach lastLatitude,
+            // lastLongitude or lastConvertTicks.
             return RecordFlightInfoStructDefaultAircraftNoAltitude;
         }
 
@@ -514,21 +514,21 @@ namespace SimEnvConnEngine
             // Both Stopwatch reads run on every conversion, before the position is stored. The
             // frequency value is not used afterward in this method.
             long frequency = Stopwatch.Frequency;
-            // The timestamp is widened to double in collectionTests, as in the
+            // The timestamp is widened to double in lastConvertTicks, as in the
             // no-altitude conversion. Values above 2^53 can lose their low digits in the
             // conversion.
             long v = Stopwatch.GetTimestamp();
-            collectionTests = v * 1.0;
+            lastConvertTicks = v * 1.0;
 
-            // latitude and longitude are copied into the result and into mockTests and
-            // _ObserverTests in one chained assignment. The instance fields always hold the
+            // latitude and longitude are copied into the result and into lastLatitude and
+            // lastLongitude in one chained assignment. The instance fields always hold the
             // position from the last conversion, whichever of the two methods ran.
-            RecordFlightInfoStructDefaultAircraftCameraEx.latitude = mockTests = instance.latitude;
-            RecordFlightInfoStructDefaultAircraftCameraEx.longitude = _ObserverTests = instance.longitude;
-            // The altitude written here is the recorded altitude plus m_CodeSchema, read at call
-            // time. For example, a recorded altitude of 1000.0 with m_CodeSchema at 50.0 is stored
+            RecordFlightInfoStructDefaultAircraftCameraEx.latitude = lastLatitude = instance.latitude;
+            RecordFlightInfoStructDefaultAircraftCameraEx.longitude = lastLongitude = instance.longitude;
+            // The altitude written here is the recorded altitude plus playAltitudeOffset, read at call
+            // time. For example, a recorded altitude of 1000.0 with playAltitudeOffset at 50.0 is stored
             // as 1050.0. The no-altitude conversion never sets altitude.
-            RecordFlightInfoStructDefaultAircraftCameraEx.altitude = instance.altitude + m_CodeSchema;
+            RecordFlightInfoStructDefaultAircraftCameraEx.altitude = instance.altitude + playAltitudeOffset;
             RecordFlightInfoStructDefaultAircraftCameraEx.rotorGovSwitch = instance.rotorGovSwitch;
             RecordFlightInfoStructDefaultAircraftCameraEx.rotorClutchSwitch = instance.rotorClutchSwitch;
             RecordFlightInfoStructDefaultAircraftCameraEx.landGear = instance.landGear;
@@ -536,8 +536,8 @@ namespace SimEnvConnEngine
             RecordFlightInfoStructDefaultAircraftCameraEx.GearRight = instance.GearRight;
             RecordFlightInfoStructDefaultAircraftCameraEx.GearLeft = instance.GearLeft;
 
-            // The struct is returned by value. Later changes by the caller do not reach mockTests,
-            // _ObserverTests or collectionTests.
+            // The struct is returned by value. Later changes by the caller do not reach lastLatitude,
+            // lastLongitude or lastConvertTicks.
             return RecordFlightInfoStructDefaultAircraftCameraEx;
         }
     }

@@ -310,29 +310,29 @@ namespace SimEnvConnEngine
 
             long rtSchema, smSchema;
             // Both values are read from Stopwatch. Only rtSchema is kept, stored in
-            // collectionTests. The latitude and longitude are also stored in fields, so after each
+            // lastConvertTicks. The latitude and longitude are also stored in fields, so after each
             // call these fields hold the values from the most recently converted sample, whichever
             // converter ran.
             smSchema = Stopwatch.Frequency;
             rtSchema = Stopwatch.GetTimestamp();
-            collectionTests = rtSchema;
-            // The assignment stores the latitude in mockTests and in the result at once. The
-            // longitude on the next line works the same way with _ObserverTests.
-            result.latitude = mockTests = i.latitude;
-            result.longitude = _ObserverTests = i.longitude;
-            // The altitude is shifted by m_CodeSchema, in whatever unit the recorded altitude
+            lastConvertTicks = rtSchema;
+            // The assignment stores the latitude in lastLatitude and in the result at once. The
+            // longitude on the next line works the same way with lastLongitude.
+            result.latitude = lastLatitude = i.latitude;
+            result.longitude = lastLongitude = i.longitude;
+            // The altitude is shifted by playAltitudeOffset, in whatever unit the recorded altitude
             // uses. For example, a recorded 1500 with an offset of 20 becomes 1520. A negative
             // offset lowers the replay, and nothing here stops the result from falling below the
             // ground.
-            result.altitude = i.altitude + m_CodeSchema;
+            result.altitude = i.altitude + playAltitudeOffset;
             result.rotorGovSwitch = i.rotorGovSwitch;
             result.rotorClutchSwitch = i.rotorClutchSwitch;
 
-            // When m_WrapperSchema is exactly -1.0 the recorded gear state passes through. Any
+            // When gearOverride is exactly -1.0 the recorded gear state passes through. Any
             // other value forces the gear, and only exactly 1.0 gives true. For example, 0.0 gives
             // false and 0.5 also gives false. The test is exact floating-point equality, so a
             // value such as 0.9999 does not count as 1.0.
-            result.landGear = m_WrapperSchema == (-1.0) ? i.landGear : m_WrapperSchema == 1.0;
+            result.landGear = gearOverride == (-1.0) ? i.landGear : gearOverride == 1.0;
 
             result.collPos = i.collPos;
             result.lightpanel = i.lightpanel;
@@ -365,7 +365,7 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Builds one default-helicopter replay sample from a recorded sample. It applies the same
         /// rules as the flapping-wing converter, and adds gear leg positions driven by
-        /// m_WrapperSchema and the tail pedal used as the rudder. It also maps the recorded Fthr
+        /// gearOverride and the tail pedal used as the rudder. It also maps the recorded Fthr
         /// channels onto the helicopter's named fields. Instance fields are updated as a side
         /// effect.
         /// </summary>
@@ -654,17 +654,17 @@ namespace SimEnvConnEngine
             result.RUDDERPEDALPOSITION = param.RUDDERPEDALPOSITION;
 
             long rtSchema, smSchema;
-            // Like the other converter, this updates collectionTests, mockTests and _ObserverTests
+            // Like the other converter, this updates lastConvertTicks, lastLatitude and lastLongitude
             // as a side effect. Converting one sample therefore changes state that the next
             // conversion from either method reads or overwrites.
             smSchema = Stopwatch.Frequency;
             rtSchema = Stopwatch.GetTimestamp();
-            collectionTests = rtSchema;
-            result.latitude = mockTests = param.latitude;
-            result.longitude = _ObserverTests = param.longitude;
-            // The same m_CodeSchema offset is added as in the other converter, so both formats
+            lastConvertTicks = rtSchema;
+            result.latitude = lastLatitude = param.latitude;
+            result.longitude = lastLongitude = param.longitude;
+            // The same playAltitudeOffset offset is added as in the other converter, so both formats
             // replay at the same shifted height.
-            result.altitude = param.altitude + m_CodeSchema;
+            result.altitude = param.altitude + playAltitudeOffset;
 
             result.rotorGovSwitch = param.rotorGovSwitch;
             result.rotorClutchSwitch = param.rotorClutchSwitch;
@@ -672,15 +672,15 @@ namespace SimEnvConnEngine
             // This applies the same gear-forcing rule as the other converter: -1.0 keeps the
             // recorded state, exactly 1.0 forces true, and every other value forces false. Keep
             // the two converters in step so both replay formats agree on the gear.
-            result.landGear = m_WrapperSchema == (-1.0) ? param.landGear : m_WrapperSchema == 1.0;
+            result.landGear = gearOverride == (-1.0) ? param.landGear : gearOverride == 1.0;
 
-            // Gear extension follows m_WrapperSchema as well. Exactly 1.0 sets all three legs to
+            // Gear extension follows gearOverride as well. Exactly 1.0 sets all three legs to
             // 100, exactly 0.0 sets them to 0, and any other value, -1.0 included, copies the
             // recorded leg positions. A value other than -1, 0 or 1 gives landGear false while the
             // leg positions still come from the recording.
-            if (m_WrapperSchema != 1.0)
+            if (gearOverride != 1.0)
             {
-                if (m_WrapperSchema != 0.0)
+                if (gearOverride != 0.0)
                 {
                     result.GearCenter = param.GearCenter;
                     result.GearRight = param.GearRight;

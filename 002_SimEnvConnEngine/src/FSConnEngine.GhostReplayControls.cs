@@ -29,127 +29,127 @@ namespace SimEnvConnEngine
 				{
 					return;
 				}
-				// _ProductTests mirrors the spoiler arm state last sent. An event goes out only
+				// lastSpoilerArmed mirrors the spoiler arm state last sent. An event goes out only
 				// when the recorded state differs from it.
-				if (init.spoilerArmed && !_ProductTests)
+				if (init.spoilerArmed && !lastSpoilerArmed)
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double", IDGHOST);
-					_ProductTests = true;
+					lastSpoilerArmed = true;
 				}
-				if (!init.spoilerArmed && _ProductTests)
+				if (!init.spoilerArmed && lastSpoilerArmed)
 				{
 					SetOperation("SPOILERS_ARM_OFF", "0", "double", IDGHOST);
-					_ProductTests = false;
+					lastSpoilerArmed = false;
 				}
-				// m_ServiceTests keeps the last spoiler percent acted on. An event is sent only
+				// lastSpoilerLeverPercent keeps the last spoiler percent acted on. An event is sent only
 				// when crossing to 0 or to 99 and above, so intermediate positions are never
 				// transmitted on this path.
 				if (init.spoilerLevPercent == 0.0)
 				{
-					if (m_ServiceTests != 0.0)
+					if (lastSpoilerLeverPercent != 0.0)
 					{
 						SetOperation("SPOILERS_SET", "0", "double", IDGHOST);
-						m_ServiceTests = init.spoilerLevPercent;
+						lastSpoilerLeverPercent = init.spoilerLevPercent;
 					}
 				}
-				else if (init.spoilerLevPercent >= 99.0 && m_ServiceTests < 100.0)
+				else if (init.spoilerLevPercent >= 99.0 && lastSpoilerLeverPercent < 100.0)
 				{
 					SetOperation("SPOILERS_SET", "1", "double", IDGHOST);
-					m_ServiceTests = init.spoilerLevPercent;
+					lastSpoilerLeverPercent = init.spoilerLevPercent;
 				}
 				return;
 			}
-			if (init.spoilerArmed && !_ProductTests)
+			if (init.spoilerArmed && !lastSpoilerArmed)
 			{
 				SetOperation("SPOILERS_ARM_ON", "0", "double", IDGHOST);
-				_ProductTests = true;
+				lastSpoilerArmed = true;
 			}
-			if (!init.spoilerArmed && _ProductTests)
+			if (!init.spoilerArmed && lastSpoilerArmed)
 			{
 				SetOperation("SPOILERS_ARM_OFF", "0", "double", IDGHOST);
-				_ProductTests = false;
+				lastSpoilerArmed = false;
 			}
 			// On this path a zero spoiler lever disarms and a high lever arms. Percent values are
 			// never sent as an axis here.
-			if (init.spoilerLevPercent == 0.0 && m_ServiceTests != 0.0)
+			if (init.spoilerLevPercent == 0.0 && lastSpoilerLeverPercent != 0.0)
 			{
 				SetOperation("SPOILERS_ARM_OFF", "0", "double", IDGHOST);
-				m_ServiceTests = init.spoilerLevPercent;
+				lastSpoilerLeverPercent = init.spoilerLevPercent;
 			}
-			else if (init.spoilerLevPercent > 100.0 && m_ServiceTests < 100.0)
+			else if (init.spoilerLevPercent > 100.0 && lastSpoilerLeverPercent < 100.0)
 			{
 				SetOperation("SPOILERS_ARM_ON", "0", "double", IDGHOST);
-				m_ServiceTests = init.spoilerLevPercent;
+				lastSpoilerLeverPercent = init.spoilerLevPercent;
 			}
-			else if (init.spoilerLevPercent > 69.0 && m_ServiceTests < 10.0)
+			else if (init.spoilerLevPercent > 69.0 && lastSpoilerLeverPercent < 10.0)
 			{
 				SetOperation("SPOILERS_ARM_ON", "0", "double", IDGHOST);
-				m_ServiceTests = init.spoilerLevPercent;
+				lastSpoilerLeverPercent = init.spoilerLevPercent;
 			}
 			if ((init.title.ToLowerInvariant().Contains("pmdg") || init.title.ToLowerInvariant().Contains("airbus") || init.title.ToLowerInvariant().Contains("a310")) && !init.title.ToLowerInvariant().Contains("777"))
 			{
-				if (init.flapsPerc == 0.0 && eventTests != 0.0)
+				if (init.flapsPerc == 0.0 && lastFlapsBand != 0.0)
 				{
-					eventTests = 0.0;
+					lastFlapsBand = 0.0;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 12.0 && init.flapsPerc < 13.0 && eventTests != 12.5)
+				if (init.flapsPerc >= 12.0 && init.flapsPerc < 13.0 && lastFlapsBand != 12.5)
 				{
-					eventTests = 12.5;
+					lastFlapsBand = 12.5;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
-				// eventTests holds the last flap detent sent. Every detent is reached by going
+				// lastFlapsBand holds the last flap detent sent. Every detent is reached by going
 				// fully up and then stepping down N times, so the result does not depend on where
 				// the flaps started.
-				if (init.flapsPerc >= 25.0 && init.flapsPerc < 26.0 && eventTests != 25.0)
+				if (init.flapsPerc >= 25.0 && init.flapsPerc < 26.0 && lastFlapsBand != 25.0)
 				{
-					eventTests = 25.0;
+					lastFlapsBand = 25.0;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 37.0 && init.flapsPerc < 38.0 && eventTests != 37.5)
+				if (init.flapsPerc >= 37.0 && init.flapsPerc < 38.0 && lastFlapsBand != 37.5)
 				{
-					eventTests = 37.5;
+					lastFlapsBand = 37.5;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 50.0 && init.flapsPerc < 51.0 && eventTests != 50.0)
+				if (init.flapsPerc >= 50.0 && init.flapsPerc < 51.0 && lastFlapsBand != 50.0)
 				{
-					eventTests = 50.0;
-					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
-					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
-					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
-					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
-					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
-				}
-				if (init.flapsPerc >= 62.0 && init.flapsPerc < 63.0 && eventTests != 62.5)
-				{
-					eventTests = 62.5;
+					lastFlapsBand = 50.0;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
-					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 75.0 && init.flapsPerc < 76.0 && eventTests != 75.0)
+				if (init.flapsPerc >= 62.0 && init.flapsPerc < 63.0 && lastFlapsBand != 62.5)
 				{
-					eventTests = 75.0;
+					lastFlapsBand = 62.5;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
+				}
+				if (init.flapsPerc >= 75.0 && init.flapsPerc < 76.0 && lastFlapsBand != 75.0)
+				{
+					lastFlapsBand = 75.0;
+					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
+					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
+					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
+					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
+					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
+					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 87.0 && init.flapsPerc < 87.6 && eventTests != 87.5)
+				if (init.flapsPerc >= 87.0 && init.flapsPerc < 87.6 && lastFlapsBand != 87.5)
 				{
-					eventTests = 87.5;
+					lastFlapsBand = 87.5;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
@@ -160,10 +160,10 @@ namespace SimEnvConnEngine
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
 				// Anything from 87.7 up counts as full flaps. The guard compares against 87.7
-				// instead of 100, so once eventTests is 100 this is not resent.
-				if (init.flapsPerc >= 87.7 && eventTests < 87.7)
+				// instead of 100, so once lastFlapsBand is 100 this is not resent.
+				if (init.flapsPerc >= 87.7 && lastFlapsBand < 87.7)
 				{
-					eventTests = 100.0;
+					lastFlapsBand = 100.0;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
@@ -179,54 +179,54 @@ namespace SimEnvConnEngine
 			{
 				// This table uses six steps of about 16.7 percent. Each detent's INCR count equals
 				// its step index, so 50 percent sends three INCR events.
-				if (init.flapsPerc == 0.0 && eventTests != 0.0)
+				if (init.flapsPerc == 0.0 && lastFlapsBand != 0.0)
 				{
-					eventTests = 0.0;
+					lastFlapsBand = 0.0;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 16.0 && init.flapsPerc < 17.0 && eventTests != 16.6)
+				if (init.flapsPerc >= 16.0 && init.flapsPerc < 17.0 && lastFlapsBand != 16.6)
 				{
-					eventTests = 16.6;
+					lastFlapsBand = 16.6;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 33.0 && init.flapsPerc < 34.0 && eventTests != 33.3)
+				if (init.flapsPerc >= 33.0 && init.flapsPerc < 34.0 && lastFlapsBand != 33.3)
 				{
-					eventTests = 33.3;
-					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
-					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
-					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
-				}
-				if (init.flapsPerc >= 50.0 && init.flapsPerc < 51.0 && eventTests != 50.0)
-				{
-					eventTests = 50.0;
+					lastFlapsBand = 33.3;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
-					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 66.0 && init.flapsPerc < 67.0 && eventTests != 66.6)
+				if (init.flapsPerc >= 50.0 && init.flapsPerc < 51.0 && lastFlapsBand != 50.0)
 				{
-					eventTests = 66.6;
+					lastFlapsBand = 50.0;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
-					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 83.0 && init.flapsPerc < 84.0 && eventTests != 83.3)
+				if (init.flapsPerc >= 66.0 && init.flapsPerc < 67.0 && lastFlapsBand != 66.6)
 				{
-					eventTests = 83.3;
+					lastFlapsBand = 66.6;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
+				}
+				if (init.flapsPerc >= 83.0 && init.flapsPerc < 84.0 && lastFlapsBand != 83.3)
+				{
+					lastFlapsBand = 83.3;
+					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
+					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
+					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
+					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
+					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 				}
-				if (init.flapsPerc >= 100.0 && eventTests != 100.0)
+				if (init.flapsPerc >= 100.0 && lastFlapsBand != 100.0)
 				{
-					eventTests = 100.0;
+					lastFlapsBand = 100.0;
 					SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
@@ -259,33 +259,33 @@ namespace SimEnvConnEngine
 			if (ident.title.ToLowerInvariant().Contains("fenix") || ident.title.ToLowerInvariant().Contains("pmdg"))
 			{
 				// In frame-by-frame rendering the cached states are reset, so gear, flaps and
-				// spoilers are re-evaluated and resent on the next frame. A _HelperTests value of
+				// spoilers are re-evaluated and resent on the next frame. A lastGearCommand value of
 				// -1 matches neither 0 (up) nor 1 (down).
 				if (IsVideoRenderingFrameByFrameEnabled)
 				{
-					eventTests = 0.0;
-					_HelperTests = -1;
-					m_ServiceTests = 0.0;
-					_ProductTests = false;
+					lastFlapsBand = 0.0;
+					lastGearCommand = -1;
+					lastSpoilerLeverPercent = 0.0;
+					lastSpoilerArmed = false;
 				}
 				if (ident.title.ToLowerInvariant().Contains("pmdg"))
 				{
-					// _HelperTests records the gear state last sent. GEAR_UP or GEAR_DOWN is
+					// lastGearCommand records the gear state last sent. GEAR_UP or GEAR_DOWN is
 					// transmitted only on a change.
-					if ((!ident.landGear) && _HelperTests != 0)
+					if ((!ident.landGear) && lastGearCommand != 0)
 					{
-						simConnect.TransmitClientEvent(ruleSchema, EVENTS.GEAR_UP, 1u, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-						_HelperTests = 0;
+						simConnect.TransmitClientEvent(userObjectId, EVENTS.GEAR_UP, 1u, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+						lastGearCommand = 0;
 						// These assignments change only this method's parameter copy and are not
 						// visible to the caller.
 						ident.GearCenter = -1;
 						ident.GearLeft = -1;
 						ident.GearRight = -1;
 					}
-					else if (ident.landGear && _HelperTests != 1)
+					else if (ident.landGear && lastGearCommand != 1)
 					{
 						simConnect.TransmitClientEvent(IDGHOST, EVENTS.GEAR_DOWN, 1u, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-						_HelperTests = 1;
+						lastGearCommand = 1;
 						ident.GearCenter = -1;
 						ident.GearLeft = -1;
 						ident.GearRight = -1;
@@ -293,18 +293,18 @@ namespace SimEnvConnEngine
 				}
 				if (ident.title.ToLowerInvariant().Contains("fenix"))
 				{
-					if ((!ident.landGear) && _HelperTests != 0)
+					if ((!ident.landGear) && lastGearCommand != 0)
 					{
 						simConnect.TransmitClientEvent(IDGHOST, EVENTS.GEAR_UP, 1u, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-						_HelperTests = 0;
+						lastGearCommand = 0;
 						ident.GearCenter = -1;
 						ident.GearLeft = -1;
 						ident.GearRight = -1;
 					}
-					else if (ident.landGear && _HelperTests != 1)
+					else if (ident.landGear && lastGearCommand != 1)
 					{
 						simConnect.TransmitClientEvent(IDGHOST, EVENTS.GEAR_DOWN, 1u, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-						_HelperTests = 1;
+						lastGearCommand = 1;
 						ident.GearCenter = -1;
 						ident.GearLeft = -1;
 						ident.GearRight = -1;
@@ -315,30 +315,30 @@ namespace SimEnvConnEngine
 				Console.WriteLine(ident.GearRight);
 				Console.WriteLine(ident.gearLeveler);
 				Console.WriteLine(ident.landGear);
-				if (ident.spoilerArmed && !_ProductTests)
+				if (ident.spoilerArmed && !lastSpoilerArmed)
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double", IDGHOST);
-					_ProductTests = true;
+					lastSpoilerArmed = true;
 				}
-				if (!ident.spoilerArmed && _ProductTests)
+				if (!ident.spoilerArmed && lastSpoilerArmed)
 				{
 					SetOperation("SPOILERS_ARM_OFF", "0", "double", IDGHOST);
-					_ProductTests = false;
+					lastSpoilerArmed = false;
 				}
-				if (ident.spoilerLevPercent == 0.0 && m_ServiceTests != 0.0)
+				if (ident.spoilerLevPercent == 0.0 && lastSpoilerLeverPercent != 0.0)
 				{
 					SetOperation("SPOILERS_ARM_OFF", "0", "double", IDGHOST);
-					m_ServiceTests = ident.spoilerLevPercent;
+					lastSpoilerLeverPercent = ident.spoilerLevPercent;
 				}
-				else if (ident.spoilerLevPercent > 100.0 && m_ServiceTests < 100.0)
+				else if (ident.spoilerLevPercent > 100.0 && lastSpoilerLeverPercent < 100.0)
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double", IDGHOST);
-					m_ServiceTests = ident.spoilerLevPercent;
+					lastSpoilerLeverPercent = ident.spoilerLevPercent;
 				}
-				else if (!(ident.spoilerLevPercent <= 69.0) && m_ServiceTests < 10.0)
+				else if (!(ident.spoilerLevPercent <= 69.0) && lastSpoilerLeverPercent < 10.0)
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double", IDGHOST);
-					m_ServiceTests = ident.spoilerLevPercent;
+					lastSpoilerLeverPercent = ident.spoilerLevPercent;
 				}
 				if (ident.title.ToLowerInvariant().Contains("fenix"))
 				{
@@ -346,25 +346,25 @@ namespace SimEnvConnEngine
 					// 39.9 matches no detent and sends nothing.
 					if (ident.flapsPerc == 0.0)
 					{
-						eventTests = 0.0;
+						lastFlapsBand = 0.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					}
 					if (ident.flapsPerc == 20.0)
 					{
-						eventTests = 20.0;
+						lastFlapsBand = 20.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					}
 					if (ident.flapsPerc == 40.0)
 					{
-						eventTests = 40.0;
+						lastFlapsBand = 40.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					}
 					if (ident.flapsPerc == 60.0)
 					{
-						eventTests = 60.0;
+						lastFlapsBand = 60.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
@@ -372,7 +372,7 @@ namespace SimEnvConnEngine
 					}
 					if (ident.flapsPerc == 80.0)
 					{
-						eventTests = 80.0;
+						lastFlapsBand = 80.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
@@ -381,7 +381,7 @@ namespace SimEnvConnEngine
 					}
 					if (ident.flapsPerc == 100.0)
 					{
-						eventTests = 100.0;
+						lastFlapsBand = 100.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
@@ -400,25 +400,25 @@ namespace SimEnvConnEngine
 				{
 					if (ident.flapsPerc == 0.0)
 					{
-						eventTests = 0.0;
+						lastFlapsBand = 0.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 					}
 					if (ident.flapsPerc == 20.0)
 					{
-						eventTests = 20.0;
+						lastFlapsBand = 20.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					}
 					if (ident.flapsPerc == 40.0)
 					{
-						eventTests = 40.0;
+						lastFlapsBand = 40.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 					}
 					if (ident.flapsPerc == 60.0)
 					{
-						eventTests = 60.0;
+						lastFlapsBand = 60.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
@@ -426,7 +426,7 @@ namespace SimEnvConnEngine
 					}
 					if (ident.flapsPerc == 80.0)
 					{
-						eventTests = 80.0;
+						lastFlapsBand = 80.0;
 						SetOperation("FLAPS_UP", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
 						SetOperation("FLAPS_INCR", "0", "double", IDGHOST);
@@ -454,9 +454,9 @@ namespace SimEnvConnEngine
 				SetOperation("SPOILERS_OFF", "1", "double", IDGHOST);
 				SetOperation("SPOILERS_ARM_OFF", "1", "double", IDGHOST);
 			}
-			// producerTests is 1 while reverse thrust has been engaged. The toggle is sent once on
+			// lastReverseCommand is 1 while reverse thrust has been engaged. The toggle is sent once on
 			// entering negative lever position and once on leaving it.
-			if ((ident.throttleLevPos1 < 0.0) && producerTests != 1)
+			if ((ident.throttleLevPos1 < 0.0) && lastReverseCommand != 1)
 			{
 				SetOperation("THROTTLE_REVERSE_THRUST_TOGGLE", "0", "double", IDGHOST);
 				SetOperation("THROTTLE_DECR", "0", "double", IDGHOST);
@@ -464,9 +464,9 @@ namespace SimEnvConnEngine
 				SetOperation("THROTTLE_DECR", "0", "double", IDGHOST);
 				SetOperation("THROTTLE_DECR", "0", "double", IDGHOST);
 				SetOperation("THROTTLE_DECR", "0", "double", IDGHOST);
-				producerTests = 1;
+				lastReverseCommand = 1;
 			}
-			else if ((ident.throttleLevPos1) >= 0.0 && producerTests == 1)
+			else if ((ident.throttleLevPos1) >= 0.0 && lastReverseCommand == 1)
 			{
 				// Leaving reverse toggles it off, steps the throttle back up through the same five
 				// steps and then sets THROTTLE_10.
@@ -477,7 +477,7 @@ namespace SimEnvConnEngine
 				SetOperation("THROTTLE_INCR", "0", "double", IDGHOST);
 				SetOperation("THROTTLE_INCR", "0", "double", IDGHOST);
 				SetOperation("THROTTLE_10", "0", "double", IDGHOST);
-				producerTests = -1;
+				lastReverseCommand = -1;
 			}
 			if (ident.spoilerLevPercent >= 50.0)
 			{

@@ -264,7 +264,7 @@ namespace SimEnvConnEngine
                 RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructInit,
                 0, SIMCONNECT_SIMOBJECT_TYPE.USER);
                 // A fresh camera list replaces any list left over from the previous flight.
-                rulesTests = new HelperCameraList();
+                cameraList = new HelperCameraList();
                 // These two locals are only placeholders for the out arguments. The call below
                 // overwrites both.
                 int frame;
@@ -379,7 +379,7 @@ namespace SimEnvConnEngine
 
                     if (instantReplayRecordFlightInfoClass.IsInstantReplayModeInUse == false && instantReplayRecordFlightInfoClass.IsInstantReplayModeActive)
                     {
-                        if (this._PoolTests != null)
+                        if (this.inputPollWorker != null)
                         {
                             this.m_BridgeTests.Stop();
                         }
@@ -464,7 +464,7 @@ namespace SimEnvConnEngine
                         0, SIMCONNECT_SIMOBJECT_TYPE.USER);
                 }
 
-                systemTests = 0;
+                simFrameRate = 0;
 
                 this.setSystemEvent(sampleRate, SIMCONNECT_STATE.ON);
                 // The sample rate enum is passed as its integer value.
@@ -505,8 +505,8 @@ namespace SimEnvConnEngine
                 // The list is cleared before the timer starts, so the first tick reports only
                 // replies to this round.
                 ReceivedAIObjectsList.Clear();
-                tokenTests.Elapsed += new ElapsedEventHandler(this.UpdateMapper);
-                tokenTests.Start();
+                aiObjectsTimer.Elapsed += new ElapsedEventHandler(this.UpdateMapper);
+                aiObjectsTimer.Start();
                 // The first request covers ALL object types within the range, while later ticks
                 // ask for AIRCRAFT only. AIObjectsType is stored but not passed here.
                 simConnect.RequestDataOnSimObjectType(RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoAI,
@@ -522,8 +522,8 @@ namespace SimEnvConnEngine
             {
                 // The handler detaches itself after one tick, so this only matters if called
                 // before the timer fires.
-                tokenTests.Stop();
-                tokenTests.Elapsed -= new ElapsedEventHandler(this.UpdateMapper);
+                aiObjectsTimer.Stop();
+                aiObjectsTimer.Elapsed -= new ElapsedEventHandler(this.UpdateMapper);
             }
 
             /// <summary>
@@ -549,8 +549,8 @@ namespace SimEnvConnEngine
                 // batch.
                 ReceivedAIObjectsList.Clear();
 
-                tokenTests.Stop();
-                tokenTests.Elapsed -= new ElapsedEventHandler(this.UpdateMapper);
+                aiObjectsTimer.Stop();
+                aiObjectsTimer.Elapsed -= new ElapsedEventHandler(this.UpdateMapper);
             }
 
             /// <summary>
@@ -581,7 +581,7 @@ namespace SimEnvConnEngine
                 {
 
                 }
-                rulesTests = new HelperCameraList();
+                cameraList = new HelperCameraList();
 
                 // These defaults are what the caller gets when the method returns early while
                 // disconnected.
@@ -676,7 +676,7 @@ namespace SimEnvConnEngine
 
                 // Camera titles are read from the FXML path even when the files were not loaded.
                 // That path is empty when FilePath is empty.
-                rulesTests.LoadCameraTitlesFromSavedFile(fxmlPath);
+                cameraList.LoadCameraTitlesFromSavedFile(fxmlPath);
 
                 if (this.PlayAI == false)
                 {
@@ -701,9 +701,9 @@ namespace SimEnvConnEngine
                 }
 
                 // Replay position counters are reset after every load.
-                m_WrapperSchema = -1;
-                m_CodeSchema = 0;
-                initializerSchema = 0;
+                gearOverride = -1;
+                playAltitudeOffset = 0;
+                aiControlledObjectId = 0;
                 m_SystemSchema = false;
             }
             #endregion

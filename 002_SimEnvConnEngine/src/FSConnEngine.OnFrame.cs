@@ -138,15 +138,15 @@ namespace SimEnvConnEngine
 
                 }
 
-                // Both arms store the same value, so systemTests always ends up holding this
+                // Both arms store the same value, so simFrameRate always ends up holding this
                 // frame's FrameForSecond.
-                if ( def.FrameForSecond < this.systemTests - 30.0)
+                if ( def.FrameForSecond < this.simFrameRate - 30.0)
                 {
-                    this.systemTests = def.FrameForSecond;
+                    this.simFrameRate = def.FrameForSecond;
                 }
                 else
                 {
-                    this.systemTests = def.FrameForSecond;
+                    this.simFrameRate = def.FrameForSecond;
                 }
 
                 if(instantReplayRecordFlightInfoClass != null)
@@ -174,7 +174,7 @@ namespace SimEnvConnEngine
                 }
 
                 // Recording Mode Part
-                if (recordFlightInfoClass == null || this.procTests || !recordFlightInfoClass.SampleRate.Equals(Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.FRAME)))
+                if (recordFlightInfoClass == null || this.isSimPaused || !recordFlightInfoClass.SampleRate.Equals(Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.FRAME)))
                 {
                     return;
                 }
@@ -194,20 +194,20 @@ namespace SimEnvConnEngine
                 }
 
                 // Local time ticks are used only as a monotonic-ish millisecond count to compare
-                // against the last step time in _RuleTests.
+                // against the last step time in lastFrameTickMs.
                 DateTime nn = DateTime.Now;
                 double totalM = new TimeSpan(nn.Ticks).TotalMilliseconds;
 
-                // A frame is stepped on every call in auto mode, on the first call (_RuleTests is
+                // A frame is stepped on every call in auto mode, on the first call (lastFrameTickMs is
                 // 0), or once the interval has passed. For example, a FrameValue of 25 gives a
                 // step every 1000/25 = 40 ms. Any other call goes to the smoothing branch.
-                if (this.IsFrameAutoMode || this._RuleTests == 0.0 || totalM > this._RuleTests + (1000.0 / (!this.IsFrameAutoMode ? this.recordFlightInfoClass.FrameValue : this._PrototypeTests)))
+                if (this.IsFrameAutoMode || this.lastFrameTickMs == 0.0 || totalM > this.lastFrameTickMs + (1000.0 / (!this.IsFrameAutoMode ? this.recordFlightInfoClass.FrameValue : this.hiddenFps)))
                 {
                     FSConnEngine fsconnEngine = this;
                     DateTime nn2 = DateTime.Now;
                     // The step time is taken after the decision, so the next interval is measured
                     // from now.
-                    fsconnEngine._RuleTests = new TimeSpan(nn2.Ticks).TotalMilliseconds;
+                    fsconnEngine.lastFrameTickMs = new TimeSpan(nn2.Ticks).TotalMilliseconds;
                     if (!recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
                     {
 
@@ -420,14 +420,14 @@ namespace SimEnvConnEngine
                     int iid = -1;
 
                     // With no current frame there is nothing to interpolate from.
-                    if (templateTests.Value == null)
+                    if (currentPlayItem.Value == null)
                     {
                         return;
                     }
                     bool isFind = false;
 
-                    RecordFlightInfoStruct first = (RecordFlightInfoStruct)templateTests.Value;
-                    RecordFlightInfoStruct data = (RecordFlightInfoStruct)templateTests.Value;
+                    RecordFlightInfoStruct first = (RecordFlightInfoStruct)currentPlayItem.Value;
+                    RecordFlightInfoStruct data = (RecordFlightInfoStruct)currentPlayItem.Value;
 
                     DictionaryEntry item = default;
 
@@ -459,14 +459,14 @@ namespace SimEnvConnEngine
 
                     // The recorded hiddenFPS becomes the interval used by the timing check in auto
                     // mode.
-                    _PrototypeTests = data.hiddenFPS;
+                    hiddenFps = data.hiddenFPS;
                     SetDataToSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, data, false);
 
                     // The midpoint is stored as the current frame, so the next smoothing step
                     // averages from it. Each step halves the remaining gap.
-                    templateTests.Value = data;
+                    currentPlayItem.Value = data;
 
-                    infoPlayFrameHandlers?.Invoke(this, new SimEnvInfoPlayFrameEventArgs(this.singletonTests, (DateTime)templateTests.Key));
+                    infoPlayFrameHandlers?.Invoke(this, new SimEnvInfoPlayFrameEventArgs(this.singletonTests, (DateTime)currentPlayItem.Key));
 
                 }
 

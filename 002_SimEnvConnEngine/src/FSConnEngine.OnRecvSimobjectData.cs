@@ -33,18 +33,18 @@ public partial class FSConnEngine : SimEnvConnEngine
                     // Otherwise it passes once the elapsed milliseconds reach 1000 / rate minus
                     // 11. At a rate of 30 the gap is 33.33 - 11 = 22.33 ms, so a reply 25 ms after
                     // the last accepted frame is kept and one 20 ms after is dropped.
-                    if (IsFrameAutoMode == true || systemTests == 0f
-                        || new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds - _WatcherTests >= 1000d / systemTests - 11d)
+                    if (IsFrameAutoMode == true || simFrameRate == 0f
+                        || new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds - _WatcherTests >= 1000d / simFrameRate - 11d)
                     {
                         // The timestamp is reset only when a frame is accepted, so a dropped frame
                         // does not push the next window back.
                         _WatcherTests = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
                         RecordFlightInfo.RecordFlightInfoStruct tempStruct = (RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0];
-                        tempStruct.hiddenFPS = systemTests;
-                        // testsSchema grows by the rate on each accepted frame. While not
+                        tempStruct.hiddenFPS = simFrameRate;
+                        // simRateSum grows by the rate on each accepted frame. While not
                         // recording, the else branch at the end of this block resets it to the
                         // bare rate.
-                        testsSchema += systemTests;
+                        simRateSum += simFrameRate;
                         // Camera fields are copied only in context "1" or "2". In any other
                         // context they are forced to 0, so a stored frame never carries camera
                         // values left over from the sim reply.
@@ -202,7 +202,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                             }
                         // While this flag is set, nothing is recorded. The return also skips every
                         // later branch of this handler for this reply.
-                        if (procTests == true)
+                        if (isSimPaused == true)
                             return;
                         // With neither altitude mode enabled, every accepted frame is recorded.
                         if (m_DescriptorTests == false && attrTests == false)
@@ -228,7 +228,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                                     {
                                         // Marks that altitude-gated recording has started.
                                         m_CreatorTests = true;
-                                        if (procTests == true)
+                                        if (isSimPaused == true)
                                             return;
                                         recordFlightInfoClass.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
 
@@ -240,7 +240,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                                 else if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude <= pageTests && _ConsumerTests == true)
                                 {
                                     m_CreatorTests = true;
-                                    if (procTests == true)
+                                    if (isSimPaused == true)
                                         return;
                                     recordFlightInfoClass.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
                                 }
@@ -268,7 +268,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                                     if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude > m_DicTests && m_ProxyTests == true)
                                     {
                                         m_ValTests = true;
-                                        if (procTests == true)
+                                        if (isSimPaused == true)
                                             return;
                                         recordFlightInfoClass.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
                                     }
@@ -278,7 +278,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                                 else if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude < m_DicTests && _AttributeTests == true)
                                 {
                                     m_ValTests = true;
-                                    if (procTests == true)
+                                    if (isSimPaused == true)
                                         return;
                                     recordFlightInfoClass.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
                                 }
@@ -299,7 +299,7 @@ public partial class FSConnEngine : SimEnvConnEngine
                     }
                 }
                 else
-                    testsSchema = systemTests;
+                    simRateSum = simFrameRate;
             }
             // Keeps only the latest bridge struct, with no further processing.
             if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructFBCBridge)
@@ -388,7 +388,7 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                                 simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultAircraftPerfMode, IDGHOST, SIMCONNECT_DATA_SET_FLAG.DEFAULT, convertedStruct);
                                 // Under the freeze flag, all three axes are frozen again right
                                 // after the position is written.
-                                if (procTests == true)
+                                if (isSimPaused == true)
                                 {
                                     SetOperation("FREEZE_ALTITUDE_SET", "1", "double", IDGHOST);
                                     SetOperation("FREEZE_ATTITUDE_SET", "1", "double", IDGHOST);
@@ -453,12 +453,12 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
             if ((data.dwData[0] is RecordFlightInfo.RecordFlightInfoStruct) && instantReplayRecordFlightInfoClass != null)
             {
                 // The freeze flag also stops the instant replay buffer.
-                if (procTests == true)
+                if (isSimPaused == true)
                     return;
                 _WatcherTests = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
                 RecordFlightInfo.RecordFlightInfoStruct tempStruct = (RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0];
-                tempStruct.hiddenFPS = systemTests;
-                testsSchema += systemTests;
+                tempStruct.hiddenFPS = simFrameRate;
+                simRateSum += simFrameRate;
                 // Same camera rule as in recording: copied in context "1" or "2", zero otherwise.
                 if ((recordMode) == "1" || (recordMode) == "2")
                 {

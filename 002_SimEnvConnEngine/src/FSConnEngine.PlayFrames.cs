@@ -11,14 +11,14 @@ namespace SimEnvConnEngine
   {
         /// <summary>
         /// Called once per second; it records or plays only when the sample rate is set to the
-        /// SIXHERTZ value and procTests is false.
+        /// SIXHERTZ value and isSimPaused is false.
         /// </summary>
         public override void OnOneHertz(SimEnvEventArgs v)
     {
       base.OnOneHertz(v);
 
-      // Nothing happens without a recordFlightInfoClass object, or while procTests is set.
-      if (recordFlightInfoClass == null || procTests)
+      // Nothing happens without a recordFlightInfoClass object, or while isSimPaused is set.
+      if (recordFlightInfoClass == null || isSimPaused)
         return;
       if (!recordFlightInfoClass.SampleRate.Equals(Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.SIXHERTZ)))
             {
@@ -195,7 +195,7 @@ namespace SimEnvConnEngine
                     SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, kvp.Value, false);
                     if (optional_frame == null)
                     {
-                        definitionTests = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
+                        lastShownFrameEvents = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
                     }
                     else
                     {
@@ -213,7 +213,7 @@ namespace SimEnvConnEngine
                         }
                         // The events of the played frame are stored so later ticks can compare
                         // against them.
-                        definitionTests = optional_frame;
+                        lastShownFrameEvents = optional_frame;
                     }
                     if (infoPlayFrameHandlers != null)
                     {
@@ -236,8 +236,8 @@ namespace SimEnvConnEngine
                         if (infoPlayFrameHandlers != null && speedPlay == 1)
                         {
                             AwakeMapper(true);
-                            m_WrapperSchema = -1;
-                            m_CodeSchema = 0;
+                            gearOverride = -1;
+                            playAltitudeOffset = 0;
                             if (!IsLoopPlayEnabled)
                             {
 
@@ -295,17 +295,17 @@ namespace SimEnvConnEngine
         private void QueryMapper(int value_min, double reg = 0)
         {
 
-            // The lock on ob serializes access to singletonTests, templateTests and
-            // definitionTests, which this method reads and writes across several steps.
+            // The lock on ob serializes access to singletonTests, currentPlayItem and
+            // lastShownFrameEvents, which this method reads and writes across several steps.
             lock (ob)
             {
                 if (!PlayAI)
                 {
-                    // singletonTests and templateTests are passed by reference so the frame
+                    // singletonTests and currentPlayItem are passed by reference so the frame
                     // position and current entry persist between calls; a null key on return marks
                     // the end of the recording.
-                    TestMapper(ref singletonTests, recordFlightInfoClass, ref templateTests, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
-                    if (templateTests.Key == null)
+                    TestMapper(ref singletonTests, recordFlightInfoClass, ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                    if (currentPlayItem.Key == null)
                     {
                         // End-of-playback work only runs when a listener exists and speedPlay is
                         // 1; otherwise playback stops silently on the last frame.
@@ -315,8 +315,8 @@ namespace SimEnvConnEngine
                             {
                                 // Resetting these two fields before AwakeMapper restores the
                                 // starting state, so a looped replay begins from frame zero.
-                                m_WrapperSchema = -1;
-                                m_CodeSchema = 0;
+                                gearOverride = -1;
+                                playAltitudeOffset = 0;
                                 AwakeMapper(true);
                                 // Without looping, listeners get frame 0 with DateTime.MinValue as
                                 // the end signal; with looping, playback restarts at frame zero
@@ -341,25 +341,25 @@ namespace SimEnvConnEngine
                             RateMapper(singletonTests);
                         }
                         catch { }
-                        RecordFlightInfo.RecordFlightInfoStruct value1 = (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value;
-                        // The hiddenFPS value of the current frame is kept in _PrototypeTests
+                        RecordFlightInfo.RecordFlightInfoStruct value1 = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
+                        // The hiddenFPS value of the current frame is kept in hiddenFps
                         // before the data is sent.
-                        _PrototypeTests = value1.hiddenFPS;
+                        hiddenFps = value1.hiddenFPS;
                         if (strategySchema != null)
                         {
                             // All three checks are needed before indexing element zero; an empty
                             // list on either side falls through and every DYNAMICTEXT entry is
                             // shown.
-                            if (definitionTests != null && definitionTests.Count > 0 && optional_frame.Count > 0)
+                            if (lastShownFrameEvents != null && lastShownFrameEvents.Count > 0 && optional_frame.Count > 0)
                             {
                                 // Matching first keys mean this frame's attached events were
                                 // already handled on an earlier tick, so the text messages are not
                                 // sent again and only the stored list is replaced.
-                                if (definitionTests[0].Key == optional_frame[0].Key)
+                                if (lastShownFrameEvents[0].Key == optional_frame[0].Key)
                                 {
-                                    definitionTests = optional_frame;
+                                    lastShownFrameEvents = optional_frame;
                                     // The jump skips the message loop but still stores
-                                    // optional_frame, so definitionTests always ends up holding
+                                    // optional_frame, so lastShownFrameEvents always ends up holding
                                     // the latest frame's events whenever strategySchema is set.
                                     goto sk;
                                 }
@@ -381,23 +381,23 @@ namespace SimEnvConnEngine
                                 }
                             }
                             sk:
-                            definitionTests = optional_frame;
+                            lastShownFrameEvents = optional_frame;
                         }
                         else
                         {
                             // With no strategySchema the attached events are dropped and an empty
                             // list is stored instead of null.
-                            definitionTests = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
+                            lastShownFrameEvents = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
                         }
 
                         // The frame is sent after the messages, so on-screen text appears in the
                         // same tick as the matching position.
-                        SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, templateTests.Value, false);
+                        SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, currentPlayItem.Value, false);
                         if (infoPlayFrameHandlers != null)
                         {
                             // Listeners receive the frame index and the recorded timestamp of the
                             // frame just applied.
-                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
                         }
                     }
                 }
@@ -411,29 +411,29 @@ namespace SimEnvConnEngine
                         // looked up from the same starting value rather than from the previous
                         // track's frame.
                         singletonTests = -1;
-                        TestMapper(ref singletonTests, recordFlightInfoClassesForAI[i], ref templateTests, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
-                        if (templateTests.Key != null)
+                        TestMapper(ref singletonTests, recordFlightInfoClassesForAI[i], ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                        if (currentPlayItem.Key != null)
                         {
-                            // _PrototypeTests is overwritten per track, so after the loop it holds
+                            // hiddenFps is overwritten per track, so after the loop it holds
                             // the value of the last track that returned a frame.
-                            _PrototypeTests = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).hiddenFPS;
-                            if (i == 0) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID, false);
-                            if (i == 1) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID1, false);
-                            if (i == 2) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID2, false);
-                            if (i == 3) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID3, false);
-                            if (i == 4) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID4, false);
-                            if (i == 5) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID5, false);
-                            if (i == 6) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID6, false);
-                            if (i == 7) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID7, false);
-                            if (i == 8) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID8, false);
-                            if (i == 9) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID9, false);
-                            if (i == 10) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID10, false);
+                            hiddenFps = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).hiddenFPS;
+                            if (i == 0) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID, false);
+                            if (i == 1) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID1, false);
+                            if (i == 2) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID2, false);
+                            if (i == 3) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID3, false);
+                            if (i == 4) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID4, false);
+                            if (i == 5) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID5, false);
+                            if (i == 6) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID6, false);
+                            if (i == 7) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID7, false);
+                            if (i == 8) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID8, false);
+                            if (i == 9) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID9, false);
+                            if (i == 10) SetDataToSimulator((RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct), RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID10, false);
 
                         }
                     }
                     // In AI mode only the last track's result decides the end of playback, because
-                    // templateTests is overwritten on every pass of the loop above.
-                    if (templateTests.Key == null)
+                    // currentPlayItem is overwritten on every pass of the loop above.
+                    if (currentPlayItem.Key == null)
                     {
                         if (infoPlayFrameHandlers != null && speedPlay == 1)
                         {
@@ -453,7 +453,7 @@ namespace SimEnvConnEngine
                     {
                         if (infoPlayFrameHandlers != null)
                         {
-                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
                         }
                     }
 

@@ -26,81 +26,81 @@ namespace SimEnvConnEngine
                         // index for this aircraft rather than reusing the previous aircraft's
                         // value.
                         singletonTests = -1;
-                        TestMapper(ref singletonTests, item, ref templateTests, out _);
+                        TestMapper(ref singletonTests, item, ref currentPlayItem, out _);
                         // A null key means TestMapper found no frame for this recording at the
                         // current play position, which is treated as the end of that recording.
-                        if (templateTests.Key != null)
+                        if (currentPlayItem.Key != null)
                         {
                             // Keeps the recorded hiddenFPS of the frame just played, so the value
                             // always belongs to the last aircraft that still had a frame.
-                            _PrototypeTests = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).hiddenFPS;
+                            hiddenFps = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).hiddenFPS;
                             RecordFlightInfo.RecordFlightInfoStructPos uiPosData = new RecordFlightInfo.RecordFlightInfoStructPos()
                             {
-                                bank = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).bank,
-                                heading = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).heading,
-                                altitude = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).altitude,
-                                latitude = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).latitude,
-                                longitude = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).longitude,
-                                pitch = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).pitch,
-                                landGear = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).landGear,
-                                IsSimOnGround = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).IsSimOnGround,
-                                velocityWorldX = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).velocityWorldX,
-                                velocityWorldY = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).velocityWorldY,
-                                velocityWorldZ = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).velocityWorldZ,
-                                accelerationWorldX = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).accelerationWorldX,
-                                accelerationWorldY = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).accelerationWorldY,
-                                accelerationWorldZ = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).accelerationWorldZ,
-                                YOKEXPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).YOKEXPOSITION,
-                                YOKEYPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).YOKEYPOSITION * 2,
-                                RUDDERPEDALPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).RUDDERPEDALPOSITION,
-                                RUDDERPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).RUDDERPOSITION,
-                                AILERONPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).AILERONPOSITION,
-                                ELEVATORPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).ELEVATORPOSITION * 2,
-                                ELEVTRIMPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value).ELEVTRIMPOSITION
+                                bank = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).bank,
+                                heading = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).heading,
+                                altitude = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).altitude,
+                                latitude = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).latitude,
+                                longitude = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).longitude,
+                                pitch = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).pitch,
+                                landGear = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).landGear,
+                                IsSimOnGround = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).IsSimOnGround,
+                                velocityWorldX = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).velocityWorldX,
+                                velocityWorldY = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).velocityWorldY,
+                                velocityWorldZ = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).velocityWorldZ,
+                                accelerationWorldX = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).accelerationWorldX,
+                                accelerationWorldY = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).accelerationWorldY,
+                                accelerationWorldZ = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).accelerationWorldZ,
+                                YOKEXPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).YOKEXPOSITION,
+                                YOKEYPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).YOKEYPOSITION * 2,
+                                RUDDERPEDALPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).RUDDERPEDALPOSITION,
+                                RUDDERPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).RUDDERPOSITION,
+                                AILERONPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).AILERONPOSITION,
+                                ELEVATORPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).ELEVATORPOSITION * 2,
+                                ELEVTRIMPOSITION = ((RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value).ELEVTRIMPOSITION
                             };
                             // The position in recordFlightInfoClassesForAI chooses the AI object: 0 goes to
                             // AIObjectID and 10 goes to AIObjectID10. A recording at index 11 or
                             // later still raises the play event, but no data is sent for it.
                             if (count == 0)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID, true);
                             if (count == 1)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID1, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID1, true);
                             if (count == 2)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID2, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID2, true);
                             if (count == 3)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID3, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID3, true);
                             if (count == 4)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID4, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID4, true);
                             if (count == 5)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID5, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID5, true);
                             if (count == 6)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID6, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID6, true);
                             if (count == 7)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID7, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID7, true);
                             if (count == 8)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID8, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID8, true);
                             if (count == 9)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID9, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID9, true);
                             if (count == 10)
                                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
-                                   (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value, AIObjectID10, true);
+                                   (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value, AIObjectID10, true);
 
                             // Listeners receive the frame index and its recorded timestamp once
                             // for every aircraft that played a frame, so one tick can raise up to
                             // eleven events.
                             if (infoPlayFrameHandlers != null)
                             {
-                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
                             }
                         }
                         else
@@ -129,24 +129,24 @@ namespace SimEnvConnEngine
                 {
                     // Single-aircraft replay reads from instantReplayRecordFlightInfoClass and
                     // also gets the events attached to the frame.
-                    ExcludeMapper(ref singletonTests, instantReplayRecordFlightInfoClass, ref templateTests, out var attachedEvents);
-                    if (templateTests.Key != null)
+                    ExcludeMapper(ref singletonTests, instantReplayRecordFlightInfoClass, ref currentPlayItem, out var attachedEvents);
+                    if (currentPlayItem.Key != null)
                     {
-                        RecordFlightInfo.RecordFlightInfoStruct item = (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value;
-                        _PrototypeTests = item.hiddenFPS;
+                        RecordFlightInfo.RecordFlightInfoStruct item = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
+                        hiddenFps = item.hiddenFPS;
                         // With no attached events the remembered list is emptied, so the next
                         // frame that carries events is always shown and never mistaken for a
                         // repeat.
                         if (attachedEvents == null)
                         {
-                            this.definitionTests = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
+                            this.lastShownFrameEvents = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
                         }
                         else
                         {
                             // If the first attached event has the same timestamp as the set shown
                             // last, this frame shares that set. The text is not sent again, so it
                             // is not redrawn on every frame.
-                            if (this.definitionTests != null && this.definitionTests.Count > 0 && attachedEvents.Count > 0 && this.definitionTests[0].Key == attachedEvents[0].Key)
+                            if (this.lastShownFrameEvents != null && this.lastShownFrameEvents.Count > 0 && attachedEvents.Count > 0 && this.lastShownFrameEvents[0].Key == attachedEvents[0].Key)
                             {
                             }
                             else
@@ -172,17 +172,17 @@ namespace SimEnvConnEngine
                                         }
                                     }
                                 }
-                                this.definitionTests = attachedEvents;
+                                this.lastShownFrameEvents = attachedEvents;
                             }
                            
-                            this.definitionTests = attachedEvents;
+                            this.lastShownFrameEvents = attachedEvents;
                         }
                         // The user's aircraft gets the full recorded struct, not the position
                         // struct built for the AI path.
                         SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, item, true);
                         if (infoPlayFrameHandlers != null)
                         {
-                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
                         }
                     }
                     else
@@ -193,8 +193,8 @@ namespace SimEnvConnEngine
                             {
                                 // These two values are reset before playback starts over, so a
                                 // restart begins from a clean position.
-                                m_WrapperSchema = -1;
-                                m_CodeSchema = 0;
+                                gearOverride = -1;
+                                playAltitudeOffset = 0;
                                 AwakeMapper(true);
                                 if (!IsLoopPlayEnabled)
                                     infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
@@ -220,12 +220,12 @@ namespace SimEnvConnEngine
                 int count = 0;
                 // This local hides the field of the same name, so positioning here leaves the
                 // frame remembered by CallMapper unchanged.
-                DictionaryEntry templateTests = new DictionaryEntry();
+                DictionaryEntry currentPlayItem = new DictionaryEntry();
                 foreach (RecordFlightInfo item in recordFlightInfoClassesForAI)
                 {
                     destination = -1;
-                    TestMapper(ref destination, item, ref templateTests, out _);
-                    if (templateTests.Key != null)
+                    TestMapper(ref destination, item, ref currentPlayItem, out _);
+                    if (currentPlayItem.Key != null)
                     {
                         if (count == 0)
                         {
@@ -234,68 +234,68 @@ namespace SimEnvConnEngine
                             simConnect.TransmitClientEvent(AIObjectID, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (count == 1)
                         {
                             simConnect.TransmitClientEvent(AIObjectID1, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID1, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID1, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID1, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID1, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (count == 2)
                         {
                             simConnect.TransmitClientEvent(AIObjectID2, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID2, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID2, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag2, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID2, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID2, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (count == 3)
                         {
                             simConnect.TransmitClientEvent(AIObjectID3, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID3, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID3, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag3, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID3, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID3, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (count == 4)
                         {
                             simConnect.TransmitClientEvent(AIObjectID4, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID4, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID4, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag4, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID4, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID4, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (count == 5)
                         {
                             simConnect.TransmitClientEvent(AIObjectID5, EVENTS.FREEZE_ALTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID5, EVENTS.FREEZE_ATTITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             simConnect.TransmitClientEvent(AIObjectID5, EVENTS.FREEZE_LATITUDE_LONGITUDE_SET, 1, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_CreateSnapTag5, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID5, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID5, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
 
 
                         if (count == 6)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID6, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID6, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (count == 7)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID7, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID7, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (count == 8)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID8, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID8, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (count == 9)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID9, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID9, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (count == 10)
                         {
-                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID10, SIMCONNECT_DATA_SET_FLAG.DEFAULT, templateTests.Value);
+                            simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, AIObjectID10, SIMCONNECT_DATA_SET_FLAG.DEFAULT, currentPlayItem.Value);
                         }
                         if (infoPlayFrameHandlers != null)
                         {
-                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)templateTests.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)currentPlayItem.Key));
                         }
                     }
                     else
@@ -312,11 +312,11 @@ namespace SimEnvConnEngine
             }
             else
             {
-                DictionaryEntry templateTests = new DictionaryEntry();
+                DictionaryEntry currentPlayItem = new DictionaryEntry();
                 // Positions the user's aircraft from recordFlightInfoClass, not from
                 // instantReplayRecordFlightInfoClass.
-                TestMapper(ref destination, recordFlightInfoClass, ref templateTests, out var attachedEvents);
-                if (templateTests.Key != null)
+                TestMapper(ref destination, recordFlightInfoClass, ref currentPlayItem, out var attachedEvents);
+                if (currentPlayItem.Key != null)
                 {
                     // In frame-by-frame mode the simulator is unpaused for about 60 ms so it can
                     // advance one step, then paused again. PlayAI was false on entry to this
@@ -330,10 +330,10 @@ namespace SimEnvConnEngine
                     }
                     // The data is sent before the attached text, so the text appears with the new
                     // position already applied.
-                    SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, templateTests.Value, false);
+                    SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, currentPlayItem.Value, false);
                     if (attachedEvents != null)
                     {
-                        if (this.definitionTests != null && this.definitionTests.Count > 0 && attachedEvents.Count > 0 && this.definitionTests[0].Key == attachedEvents[0].Key)
+                        if (this.lastShownFrameEvents != null && this.lastShownFrameEvents.Count > 0 && attachedEvents.Count > 0 && this.lastShownFrameEvents[0].Key == attachedEvents[0].Key)
                         {
                         }
                         else
@@ -354,17 +354,17 @@ namespace SimEnvConnEngine
 
                                 }
                             }
-                            this.definitionTests = attachedEvents;
+                            this.lastShownFrameEvents = attachedEvents;
                         }
-                        this.definitionTests = attachedEvents;
+                        this.lastShownFrameEvents = attachedEvents;
                     }
                     else
                     {
-                        this.definitionTests = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
+                        this.lastShownFrameEvents = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
                     }
                     if (infoPlayFrameHandlers != null)
                     {
-                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)templateTests.Key));
+                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(destination, (DateTime)currentPlayItem.Key));
                     }
                 }
                 else
@@ -387,7 +387,7 @@ namespace SimEnvConnEngine
         /// The frame found most recently. Its Key is the DateTime of the frame, or null when none
         /// was found. Its Value is a RecordFlightInfoStruct.
         /// </summary>
-        private DictionaryEntry templateTests;
+        private DictionaryEntry currentPlayItem;
         /// <summary>
         /// The play-frame event. A frame of 0 with DateTime.MinValue means playback reached the
         /// end.
@@ -398,7 +398,7 @@ namespace SimEnvConnEngine
         /// The attached events shown most recently. Its first timestamp is what decides whether a
         /// frame's text is a repeat.
         /// </summary>
-        private List<KeyValuePair<DateTime, KeyValuePair<string, string>>> definitionTests;
+        private List<KeyValuePair<DateTime, KeyValuePair<string, string>>> lastShownFrameEvents;
         public bool PlayAI { get; set; }
         /// <summary>
         /// Must name a SIMCONNECT_TEXT_TYPE member, because it is parsed with Enum.Parse each time
@@ -409,7 +409,7 @@ namespace SimEnvConnEngine
         /// The display duration for text types that do not scroll.
         /// </summary>
         private float dynamicTextDuration;
-        private double m_CodeSchema;
+        private double playAltitudeOffset;
         public bool IsVideoRenderingFrameByFrameEnabled { get; set; }
     }
 }

@@ -25,7 +25,7 @@ namespace SimEnvConnEngine
                 0,
                 SIMCONNECT_SIMOBJECT_TYPE.USER);
 
-            rulesTests = new HelperCameraList();
+            cameraList = new HelperCameraList();
             eventsEnumerator = SYSTEMEVENTS.FRAME;
             operation = -1;
             IsFrameAutoMode = exception;
@@ -106,7 +106,7 @@ namespace SimEnvConnEngine
             specificationTests = 4;
 
             // Must run after fxmlFile is built; with an empty path an empty name is passed in.
-            rulesTests.LoadCameraTitlesFromSavedFile(fxmlFile);
+            cameraList.LoadCameraTitlesFromSavedFile(fxmlFile);
 
             if (!PlayAI)
             {
@@ -117,10 +117,10 @@ namespace SimEnvConnEngine
             }
 
             // -1 marks that no altitude has been played yet for this recording.
-            m_WrapperSchema = -1;
-            m_CodeSchema = 0;
-            initializerSchema = 0; 
-            initializerSchema = 0;
+            gearOverride = -1;
+            playAltitudeOffset = 0;
+            aiControlledObjectId = 0; 
+            aiControlledObjectId = 0;
 
             m_SystemSchema = false;
 
@@ -728,7 +728,7 @@ namespace SimEnvConnEngine
                     }
                     // Holds the last frame's attached events; in AI mode, the last AI processed
                     // wins.
-                    definitionTests = definition;
+                    lastShownFrameEvents = definition;
 
                     if (infoPlayFrameHandlers != null)
                         infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(indexOf_, (DateTime)myEntry.Key));
@@ -778,7 +778,7 @@ namespace SimEnvConnEngine
                         }
                     }
                 }
-                definitionTests = definition;
+                lastShownFrameEvents = definition;
                 if (infoPlayFrameHandlers != null)
                     infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));
                 IsRecordFlightInfoPlayByOneEnabled = save;

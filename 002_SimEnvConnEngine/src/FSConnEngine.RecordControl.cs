@@ -17,10 +17,10 @@ namespace SimEnvConnEngine
 
             // Resets these playback fields before any check on recordFlightInfoClass, so they are cleared
             // even when no recorder exists.
-            eventTests = -1;
-            _HelperTests = -1;
-            m_ServiceTests = 0;
-            _ProductTests = false;
+            lastFlapsBand = -1;
+            lastGearCommand = -1;
+            lastSpoilerLeverPercent = 0;
+            lastSpoilerArmed = false;
 
             if (recordFlightInfoClass == null) return;
 
@@ -175,7 +175,7 @@ namespace SimEnvConnEngine
             // below still waits for it, so a shorter sleep only lengthens that wait.
             Thread.Sleep(1000);
 
-            systemTests = 0;
+            simFrameRate = 0;
 
             setSystemEvent(SampleRate, SIMCONNECT_STATE.ON);
 
@@ -265,8 +265,8 @@ namespace SimEnvConnEngine
             if (isConnectedToSimEngine)
             {
                 m_CreatorTests = false;
-                testsSchema = 0;
-                systemTests = 0;
+                simRateSum = 0;
+                simFrameRate = 0;
 
                 setSystemEvent(SYSTEMEVENTS.FRAME, SIMCONNECT_STATE.ON);
 
@@ -274,9 +274,9 @@ namespace SimEnvConnEngine
                 // caller-chosen rate, and is driven by the FRAME event switched on above.
                 recordFlightInfoClass = new RecordFlightInfo(550, 60);
 
-                // Physics control and unpausing are skipped when procTests is set, so a recovery
+                // Physics control and unpausing are skipped when isSimPaused is set, so a recovery
                 // started in that state leaves the sim's pause state as it was.
-                if (!procTests)
+                if (!isSimPaused)
                 {
                     controlSimPhysics(false);
 
@@ -297,9 +297,9 @@ namespace SimEnvConnEngine
 
                 ComputeMapper(SYSTEMEVENTS.FRAME);
 
-                // m_CreatorSchema is true while a recovery recording runs; StopRecordRecovery
+                // isRecoveryRecording is true while a recovery recording runs; StopRecordRecovery
                 // clears it.
-                m_CreatorSchema = true;
+                isRecoveryRecording = true;
             }
         }
 
@@ -319,8 +319,8 @@ namespace SimEnvConnEngine
 
             m_CreatorTests = false;
 
-            testsSchema = 0;
-            systemTests = 0;
+            simRateSum = 0;
+            simFrameRate = 0;
 
             setSystemEvent(SampleRate, SIMCONNECT_STATE.ON);
 
@@ -451,12 +451,12 @@ namespace SimEnvConnEngine
                 // StopRecord is never called and nothing is saved.
                 if (instantReplayRecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count == 0) return false;
 
-                // A FrameValue of -1 means no fixed frame count. StopRecord then gets systemTests
+                // A FrameValue of -1 means no fixed frame count. StopRecord then gets simFrameRate
                 // here, while the other stop methods use SetupMapper's average.
                 if (instantReplayRecordFlightInfoClass.FrameValue != -1)
                     instantReplayRecordFlightInfoClass.StopRecord(0, _IsFirst, CLVList, IsCLVEnabled);
                 else
-                    instantReplayRecordFlightInfoClass.StopRecord((int)systemTests, _IsFirst, CLVList, IsCLVEnabled);
+                    instantReplayRecordFlightInfoClass.StopRecord((int)simFrameRate, _IsFirst, CLVList, IsCLVEnabled);
 
                 return true;
             }
@@ -490,7 +490,7 @@ namespace SimEnvConnEngine
                     (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), recordFlightInfoClass.SampleRate.ToString()),
                     SIMCONNECT_STATE.OFF);
 
-                // An empty recording returns false and leaves m_CreatorSchema set.
+                // An empty recording returns false and leaves isRecoveryRecording set.
                 if (recordFlightInfoClass.flightinfoHash.tableFlightInfo.Count == 0) return false;
 
                 if (recordFlightInfoClass.FrameValue != -1)
@@ -504,7 +504,7 @@ namespace SimEnvConnEngine
                     recordFlightInfoClass.StopRecord((int)res, false, CLVList, IsCLVEnabled);
                 }
 
-                m_CreatorSchema = false;
+                isRecoveryRecording = false;
             }
             catch (Exception)
             {
@@ -553,15 +553,15 @@ namespace SimEnvConnEngine
 
         private double SetupMapper()
         {
-            // A null table falls back to systemTests. A table with no entries makes count zero, so
+            // A null table falls back to simFrameRate. A table with no entries makes count zero, so
             // the double division gives infinity or NaN; the stop methods return before calling
             // this in that case.
             if (recordFlightInfoClass.flightinfoHash.tableFlightInfo == null)
-                return systemTests;
+                return simFrameRate;
 
             var count = recordFlightInfoClass.flightinfoHash.tableFlightInfo.Count;
-            // Average per recorded sample, e.g. testsSchema 1200 over 400 entries gives 3.
-            return testsSchema / count;
+            // Average per recorded sample, e.g. simRateSum 1200 over 400 entries gives 3.
+            return simRateSum / count;
         }
 
         public override void OnAircraftLoaded(SimEnvEventArgs e)
@@ -583,8 +583,8 @@ namespace SimEnvConnEngine
         {
             base.OnFourSeconds(e);
 
-            // Nothing runs when there is no recorder, or when procTests is set.
-            if (recordFlightInfoClass == null || procTests) return;
+            // Nothing runs when there is no recorder, or when isSimPaused is set.
+            if (recordFlightInfoClass == null || isSimPaused) return;
 
             // This handler acts only for recordings sampled on the four-second event; other rates
             // do their work elsewhere.

@@ -8,8 +8,8 @@ namespace SimEnvConnEngine
     {
         /// <summary>
         /// Called once per replayed sample. Gear, spoiler arm and reverse-thrust commands are sent
-        /// only when the recorded state changes, which is tracked in the fields _HelperTests,
-        /// _ProductTests, m_ServiceTests and producerTests. Axis positions are sent on every call.
+        /// only when the recorded state changes, which is tracked in the fields lastGearCommand,
+        /// lastSpoilerArmed, lastSpoilerLeverPercent and lastReverseCommand. Axis positions are sent on every call.
         /// </summary>
         internal void EnableBase(RecordFlightInfo.RecordFlightInfoStruct value, uint pol)
         {
@@ -38,14 +38,14 @@ namespace SimEnvConnEngine
                 if (IsVideoRenderingFrameByFrameEnabled)
                 {
                     //Reset values for next playback
-                    eventTests = 0;
-                    // _HelperTests holds the last gear command sent: -1 none yet, 0 gear up, 1
+                    lastFlapsBand = 0;
+                    // lastGearCommand holds the last gear command sent: -1 none yet, 0 gear up, 1
                     // gear down.
-                    _HelperTests = -1;                   
-                    m_ServiceTests = 0;
-                    // _ProductTests is true once SPOILERS_ARM_ON has been sent by the arming logic
+                    lastGearCommand = -1;                   
+                    lastSpoilerLeverPercent = 0;
+                    // lastSpoilerArmed is true once SPOILERS_ARM_ON has been sent by the arming logic
                     // below.
-                    _ProductTests = false;
+                    lastSpoilerArmed = false;
                 }
 
                 if (value.title.ToLowerInvariant().Contains("pmdg"))
@@ -53,20 +53,20 @@ namespace SimEnvConnEngine
                     // Entered when gear is recorded down or the last command sent was gear up. The
                     // inner test sends GEAR_DOWN once; later samples with gear down do nothing, so
                     // the user can still operate the gear.
-                    if (value.landGear || _HelperTests == 0)
+                    if (value.landGear || lastGearCommand == 0)
                     {
                         
-                        // Example: with _HelperTests at -1 (start) and gear recorded down,
+                        // Example: with lastGearCommand at -1 (start) and gear recorded down,
                         // GEAR_DOWN is sent and the state becomes 1. Further gear-down samples are
                         // then ignored.
-                        if (value.landGear && _HelperTests != 1)
+                        if (value.landGear && lastGearCommand != 1)
                         {
 
                             //Note: The flight recorder data is containing wrong gear values. We must get it from the user aircraft. This can be initialized from the RecorderPlayback.cs
                             //and saved it before moving on. Otherwise, value.GearRight and so on set to -1 wont work, as we wont have the actual updated universal variable values.
 
-                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            _HelperTests = 1;
+                            simConnect.TransmitClientEvent(userObjectId, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            lastGearCommand = 1;
                             value.GearCenter = -1;
                             value.GearLeft = -1;
                             value.GearRight = -1;
@@ -78,8 +78,8 @@ namespace SimEnvConnEngine
                         // Reached whenever gear is recorded up and the last command was not gear
                         // up, including the -1 start state. GEAR_UP is sent and the state becomes
                         // 0, so later gear-up samples are also ignored.
-                        simConnect.TransmitClientEvent(ruleSchema, EVENTS.GEAR_UP, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                        _HelperTests = 0;
+                        simConnect.TransmitClientEvent(userObjectId, EVENTS.GEAR_UP, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                        lastGearCommand = 0;
 
                         //Another failsafe to not put gear down if not actually gear up
                         value.GearCenter = -1;
@@ -93,18 +93,18 @@ namespace SimEnvConnEngine
                 {
                     
                     // Same once-per-change gear logic as the PMDG branch. Both blocks share
-                    // _HelperTests, so a title matching both would send each command only once.
-                    if (value.landGear || _HelperTests == 0)
+                    // lastGearCommand, so a title matching both would send each command only once.
+                    if (value.landGear || lastGearCommand == 0)
                     {
 
-                        if (value.landGear && _HelperTests != 1)
+                        if (value.landGear && lastGearCommand != 1)
                         {
                             
                             //Note: The flight recorder data is containing wrong gear values. We must get it from the user aircraft. This can be initialized from the RecorderPlayback.cs
                             //and saved it before moving on. Otherwise, value.GearRight and so on set to -1 wont work, as we wont have the actual updated universal variable values.
 
-                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                            _HelperTests = 1;
+                            simConnect.TransmitClientEvent(userObjectId, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            lastGearCommand = 1;
                             value.GearCenter = -1;
                             value.GearLeft = -1;
                             value.GearRight = -1;
@@ -114,24 +114,24 @@ namespace SimEnvConnEngine
                     else
                     {
                         // In this branch only GearRight is overwritten when gear goes up.
-                        simConnect.TransmitClientEvent(ruleSchema, EVENTS.GEAR_UP, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                        _HelperTests = 0;
+                        simConnect.TransmitClientEvent(userObjectId, EVENTS.GEAR_UP, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                        lastGearCommand = 0;
 
                         //Another failsafe to not put gear down if not actually gear up
                         value.GearRight = -1;
                     }
                 }
 
-                //FBW A320 added, triggering the GEAR_DOWN only once or resetting _HelperTests to allow manual operation + triggering GEAR_UP one time only
+                //FBW A320 added, triggering the GEAR_DOWN only once or resetting lastGearCommand to allow manual operation + triggering GEAR_UP one time only
                 if (value.title.ToLowerInvariant().Contains("a310") || value.title.ToLowerInvariant().Contains("a350") ||  value.title.ToLowerInvariant().Contains("a320neo v2"))
                 {
                     // Gear up is sent only on a change away from the down or initial state. Gear
                     // down is sent on a change away from the up or initial state. GEAR_DOWN is
                     // transmitted twice for these models.
-                    if (!value.landGear && _HelperTests != 0)
+                    if (!value.landGear && lastGearCommand != 0)
                     {
-                        simConnect.TransmitClientEvent(ruleSchema, EVENTS.GEAR_UP, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                        _HelperTests = 0;
+                        simConnect.TransmitClientEvent(userObjectId, EVENTS.GEAR_UP, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                        lastGearCommand = 0;
 
                         //Another failsafe to not put gear down if not actually gear up
                         value.GearCenter = -1;
@@ -139,14 +139,14 @@ namespace SimEnvConnEngine
                         value.GearRight = -1;
                     }
 
-                    else if (value.landGear && _HelperTests != 1)
+                    else if (value.landGear && lastGearCommand != 1)
                     {
                         //Note: The flight recorder data is containing wrong gear values. We must get it from the user aircraft. This can be initialized from the RecorderPlayback.cs
                         //and saved it before moving on. Otherwise, value.GearRight and so on set to -1 wont work, as we wont have the actual updated universal variable values.  
 
-                        simConnect.TransmitClientEvent(ruleSchema, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                        simConnect.TransmitClientEvent(ruleSchema, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                        _HelperTests = 1;
+                        simConnect.TransmitClientEvent(userObjectId, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                        simConnect.TransmitClientEvent(userObjectId, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                        lastGearCommand = 1;
                         // Unlike the other branches, the gear positions are set to 0 here rather
                         // than -1.
                         value.GearCenter = 0;
@@ -166,36 +166,36 @@ namespace SimEnvConnEngine
                 if (!value.title.ToLowerInvariant().Contains("fenix"))
                 {
                     //dont change ground spoiler arming
-                    if (value.spoilerArmed && !_ProductTests)
+                    if (value.spoilerArmed && !lastSpoilerArmed)
                     {
-                        // The arm state is sent only on a change, and _ProductTests records what
+                        // The arm state is sent only on a change, and lastSpoilerArmed records what
                         // was sent last.
                         SetOperation("SPOILERS_ARM_ON", "0", "double");
-                        _ProductTests = true;
+                        lastSpoilerArmed = true;
                     }
                     //dont change ground spoiler unarming
-                    if (!value.spoilerArmed && _ProductTests)
+                    if (!value.spoilerArmed && lastSpoilerArmed)
                     {
                         SetOperation("SPOILERS_ARM_OFF", "0", "double");
-                        _ProductTests = false;
+                        lastSpoilerArmed = false;
                     }
 
                     //test spoiler reset to 0 for not popping spoilers on rollout
-                    if (value.spoilerLevPercent != 0 || m_ServiceTests == 0)
+                    if (value.spoilerLevPercent != 0 || lastSpoilerLeverPercent == 0)
                     {
                         // Arming is sent once above 100% if the stored value is under 100.
                         // Otherwise it is sent once above 69% if the stored value is under 10.
                         // Example: a 75% sample after 0 arms and stores 75, so a later 80% sends
                         // nothing.
-                        if (value.spoilerLevPercent > 100 && m_ServiceTests < 100)
+                        if (value.spoilerLevPercent > 100 && lastSpoilerLeverPercent < 100)
                         {
                             SetOperation("SPOILERS_ARM_ON", "0", "double");
-                            m_ServiceTests = value.spoilerLevPercent;
+                            lastSpoilerLeverPercent = value.spoilerLevPercent;
                         }
-                        else if (value.spoilerLevPercent > 69 && m_ServiceTests < 10)
+                        else if (value.spoilerLevPercent > 69 && lastSpoilerLeverPercent < 10)
                         {
                             SetOperation("SPOILERS_ARM_ON", "0", "double");
-                            m_ServiceTests = value.spoilerLevPercent;
+                            lastSpoilerLeverPercent = value.spoilerLevPercent;
                         }
                     }
                     else
@@ -203,7 +203,7 @@ namespace SimEnvConnEngine
                         // Reached only when the spoiler is 0 and the stored value is not 0.
                         // Disarming is sent and 0 is stored, so repeated 0 samples disarm once.
                         SetOperation("SPOILERS_ARM_OFF", "0", "double");
-                        m_ServiceTests = value.spoilerLevPercent;
+                        lastSpoilerLeverPercent = value.spoilerLevPercent;
                     }
                 }
 
@@ -216,25 +216,25 @@ namespace SimEnvConnEngine
                     // resent on every matching sample.
                     if (value.flapsPerc == 0)
                     {
-                        eventTests = 0;
+                        lastFlapsBand = 0;
                         SetOperation("FLAPS_UP", "0", "double");
                     }
                     if (value.flapsPerc == 20)
                     {
-                        eventTests = 20;
+                        lastFlapsBand = 20;
                         SetOperation("FLAPS_UP", "0", "double");
                         SetOperation("FLAPS_INCR", "0", "double");
                     }
                     if (value.flapsPerc == 40)
                     {
-                        eventTests = 40;
+                        lastFlapsBand = 40;
                         SetOperation("FLAPS_UP", "0", "double");
                         SetOperation("FLAPS_INCR", "0", "double");
                         SetOperation("FLAPS_INCR", "0", "double");
                     }
                     if (value.flapsPerc == 60)
                     {
-                        eventTests = 60;
+                        lastFlapsBand = 60;
                         SetOperation("FLAPS_UP", "0", "double");
                         SetOperation("FLAPS_INCR", "0", "double");
                         SetOperation("FLAPS_INCR", "0", "double");
@@ -242,7 +242,7 @@ namespace SimEnvConnEngine
                     }
                     if (value.flapsPerc == 80)
                     {
-                        eventTests = 80;
+                        lastFlapsBand = 80;
                         SetOperation("FLAPS_UP", "0", "double");
                         SetOperation("FLAPS_INCR", "0", "double");
                         SetOperation("FLAPS_INCR", "0", "double");
@@ -251,7 +251,7 @@ namespace SimEnvConnEngine
                     }
                     if (value.flapsPerc == 100)
                     {
-                        eventTests = 100;
+                        lastFlapsBand = 100;
                         SetOperation("FLAPS_UP", "0", "double");
                         SetOperation("FLAPS_INCR", "0", "double");
                         SetOperation("FLAPS_INCR", "0", "double");
@@ -295,10 +295,10 @@ namespace SimEnvConnEngine
                         SetOperation("SPOILERS_ARM_OFF", "1", "double");
                     }
 
-                    // producerTests tracks reverse thrust: 2 means reverse was engaged, 1 means
+                    // lastReverseCommand tracks reverse thrust: 2 means reverse was engaged, 1 means
                     // throttles were cut after leaving reverse (A320neo v2 only), and -1 means
                     // reverse has been released.
-                    if (value.throttleLevPos1 < 0 && producerTests == 2 && value.title.ToLowerInvariant().Contains("a320neo v2"))
+                    if (value.throttleLevPos1 < 0 && lastReverseCommand == 2 && value.title.ToLowerInvariant().Contains("a320neo v2"))
                     {
                         // For the A320neo v2, five THROTTLE_CUT commands are sent once when
                         // leaving the engaged state 2.
@@ -308,15 +308,15 @@ namespace SimEnvConnEngine
                         SetOperation("THROTTLE_CUT", "0", "double");
                         SetOperation("THROTTLE_CUT", "0", "double");
 
-                        producerTests = 1;
+                        lastReverseCommand = 1;
                     }
                     
-                    if (value.throttleLevPos1 >= 0 || producerTests == 1)
+                    if (value.throttleLevPos1 >= 0 || lastReverseCommand == 1)
                     {
                         // Reverse is released once, when the recorded lever is non-negative after
                         // the cut state 1. The exact sequence and its order are kept as is.
-                        // producerTests becomes -1 so the sequence does not repeat.
-                        if (value.throttleLevPos1 >= 0 && producerTests == 1)
+                        // lastReverseCommand becomes -1 so the sequence does not repeat.
+                        if (value.throttleLevPos1 >= 0 && lastReverseCommand == 1)
                         {
                             SetOperation("SPOILERS_ARM_ON", "1", "double");
                             if (!value.title.ToLowerInvariant().Contains("a320neo v2"))
@@ -347,13 +347,13 @@ namespace SimEnvConnEngine
                             {
                                 SetOperation("THROTTLE_REVERSE_THRUST_TOGGLE", "0", "double");
                             }
-                            producerTests = -1;
+                            lastReverseCommand = -1;
                         }
                     }
                     else
                     {
                         // A negative lever position means reverse. This sequence is resent on
-                        // every reverse sample and leaves producerTests at 2.
+                        // every reverse sample and leaves lastReverseCommand at 2.
                         if (!value.title.ToLowerInvariant().Contains("a320neo v2"))
                         {
                             SetOperation("SPOILERS_ARM_ON", "1", "double");
@@ -376,7 +376,7 @@ namespace SimEnvConnEngine
                             SetOperation("THROTTLE_CUT", "0", "double");
                             SetOperation("THROTTLE_CUT", "0", "double");
                         }
-                        producerTests = 2;
+                        lastReverseCommand = 2;
                     }
 
                     // double Axis COULD BE 16383 if used animation position from gauges
@@ -402,7 +402,7 @@ namespace SimEnvConnEngine
                             Console.WriteLine("SpoilerPerc SET " + Spoilerpercentage.ToString());
                             // A negative value cast to uint carries the signed axis value through
                             // the unsigned event parameter.
-                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(Spoilerpercentage), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(Spoilerpercentage), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                         }
                     }
                     else if (value.spoilerLevPercent > 0 && value.spoilerLevPercent < 50)
@@ -422,7 +422,7 @@ namespace SimEnvConnEngine
                             var Spoilerpercentage = value.spoilerLevPercent * axistospoileradoption - 16383;
 
                             Console.WriteLine("SpoilerPerc SET " + Spoilerpercentage.ToString());
-                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(Spoilerpercentage), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_SPOILER_SET, (uint)(int)Math.Truncate(Spoilerpercentage), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 
                             //resetting spoilers fenix due to its particularity on retraction
                             if (value.title.ToLowerInvariant().Contains("fenix") && value.spoilerLevPercent == 0 && !value.title.ToLowerInvariant().Contains("a320neo v2"))
@@ -442,7 +442,7 @@ namespace SimEnvConnEngine
                             //Spoiler full un-deploy on retraction or a310
                             Console.WriteLine("SpoilerPerc SET " + (-16383d).ToString());
                             // The log prints -16383, and the same signed value is transmitted through the unsigned parameter.
-                            simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_SPOILER_SET, unchecked((uint)-16383), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_SPOILER_SET, unchecked((uint)-16383), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                         }
                         //FBW seems paradoxal, only released upon flaps 50% movement, so putting just a spoiler_off !.event
                         if (value.title.ToLowerInvariant().Contains("a320neo v2"))
@@ -472,17 +472,17 @@ namespace SimEnvConnEngine
                     {                       
                         // Convert.ToInt16 rounds, and it throws OverflowException outside -32768
                         // to 32767. That limits this position to about ±2.
-                        simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_AILERONS_SET, (uint)Convert.ToInt16(Aileronsset), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                        simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_AILERONS_SET, (uint)Convert.ToInt16(Aileronsset), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                     }
 
-                    simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(16383d * value.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                    simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(16383d * value.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 
                     //Trim for fine adjustments, blend with elevator
-                    simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(16383d * value.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                    simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(16383d * value.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 
                     // The elevator is doubled, so full deflection ±1 gives ∓32766. Any position
                     // beyond about ±1.0001 overflows Int16 and throws.
-                    simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(16383d * value.ELEVATORPOSITION * 2.0 * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                    simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(16383d * value.ELEVATORPOSITION * 2.0 * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                 }
             }
 
@@ -491,13 +491,13 @@ namespace SimEnvConnEngine
             if (value.title.ToLowerInvariant().Contains("fenix"))
             {
                 //Feenix A320 rudder does not work with FS2020's logic... setting directly also adding trim indicator, elevator and also *2 magicAvValue
-                simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(32766d * value.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(32766d * value.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 
                 //Tweak for fine adjustments on high speed, may help take ff spikes out
-                simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(32766d * value.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(32766d * value.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 
                 // At 32766 scale, a position beyond about ±1 overflows Convert.ToInt16 and throws.
-                simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(32766d * value.ELEVATORPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(32766d * value.ELEVATORPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
             }
         }
     }

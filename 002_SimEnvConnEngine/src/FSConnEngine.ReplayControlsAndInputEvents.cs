@@ -21,7 +21,7 @@ namespace SimEnvConnEngine
 				// which becomes -8191. Convert.ToInt16 throws OverflowException outside
 				// -32768..32767. The uint cast keeps the two's-complement bits, so -8191 is sent
 				// as 4294959105.
-				simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_STEERING_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * asset.steercontrol * (-1))), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_STEERING_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * asset.steercontrol * (-1))), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 
 			// Only titles matching one of these substrings, compared in lower case, get the
@@ -32,56 +32,56 @@ namespace SimEnvConnEngine
 				|| asset.title.ToLowerInvariant().Contains("fokker"))
 			{
 
-				// _ProductTests holds the arm state last sent, so ARM_ON and ARM_OFF go out only
+				// lastSpoilerArmed holds the arm state last sent, so ARM_ON and ARM_OFF go out only
 				// when the recorded state changes, not on every sample.
-				if (asset.spoilerArmed && _ProductTests == false)
+				if (asset.spoilerArmed && lastSpoilerArmed == false)
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double");
-					_ProductTests = true;
+					lastSpoilerArmed = true;
 				}
-				if (!asset.spoilerArmed && _ProductTests == true)
+				if (!asset.spoilerArmed && lastSpoilerArmed == true)
 				{
 					SetOperation("SPOILERS_ARM_OFF", "0", "double");
-					_ProductTests = false;
+					lastSpoilerArmed = false;
 				}
 
-				// m_ServiceTests holds the last lever percent acted on. Each command fires once on
+				// lastSpoilerLeverPercent holds the last lever percent acted on. Each command fires once on
 				// the transition into its band, and the value is then stored so the next sample
 				// does not repeat it.
-				if (asset.spoilerLevPercent == 0 && m_ServiceTests != 0)
+				if (asset.spoilerLevPercent == 0 && lastSpoilerLeverPercent != 0)
 				{
 					SetOperation("SPOILERS_ARM_OFF", "0", "double");
-					m_ServiceTests = asset.spoilerLevPercent;
+					lastSpoilerLeverPercent = asset.spoilerLevPercent;
 				}
-				else if ((asset.spoilerLevPercent > 100) && (m_ServiceTests < 100))
+				else if ((asset.spoilerLevPercent > 100) && (lastSpoilerLeverPercent < 100))
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double");
-					m_ServiceTests = asset.spoilerLevPercent;
+					lastSpoilerLeverPercent = asset.spoilerLevPercent;
 				}
-				else if ((asset.spoilerLevPercent > 69) && (m_ServiceTests < 10))
+				else if ((asset.spoilerLevPercent > 69) && (lastSpoilerLeverPercent < 10))
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double");
-					m_ServiceTests = asset.spoilerLevPercent;
+					lastSpoilerLeverPercent = asset.spoilerLevPercent;
 				}
 
 				// This test is true for any title without "flybywire" except "777" titles, so the block at 150 can
-				// also run in the same call. Both blocks read and write the same eventTests latch.
+				// also run in the same call. Both blocks read and write the same lastFlapsBand latch.
 				if ((asset.title.ToLowerInvariant().Contains("airbus") || asset.title.ToLowerInvariant().Contains("a310") || asset.title.ToLowerInvariant().Contains("a350") || !asset.title.ToLowerInvariant().Contains("flybywire")) && !asset.title.ToLowerInvariant().Contains("777"))
 				{
 					// The flap detents below are reached by sending FLAPS_UP and then n
 					// FLAPS_INCR, which moves to detent n from fully retracted whatever the
-					// current position is. eventTests stores the detent last commanded, so each
+					// current position is. lastFlapsBand stores the detent last commanded, so each
 					// sequence is sent once per change.
-					if((asset.flapsPerc == 0)&&(eventTests!=0))
+					if((asset.flapsPerc == 0)&&(lastFlapsBand!=0))
 					{
-						eventTests = 0;
+						lastFlapsBand = 0;
 						SetOperation("FLAPS_UP", "0", "double");
 					}
 					if ((asset.flapsPerc >= 12) && (asset.flapsPerc < 13))
 					{
-						if (eventTests != 12.5)
+						if (lastFlapsBand != 12.5)
 						{
-							eventTests = 12.5;
+							lastFlapsBand = 12.5;
 							SetOperation("FLAPS_UP", "0", "double");
 							SetOperation("FLAPS_INCR", "0", "double");
 						}
@@ -89,49 +89,37 @@ namespace SimEnvConnEngine
 
 					// The bands are one percent wide, so a recorded value that lies between bands
 					// sends nothing and leaves the current detent in place.
-					if ((asset.flapsPerc >= 25) && (asset.flapsPerc < 26) && (eventTests != 25))
+					if ((asset.flapsPerc >= 25) && (asset.flapsPerc < 26) && (lastFlapsBand != 25))
 					{
-						eventTests = 25;
+						lastFlapsBand = 25;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 
-					if ((asset.flapsPerc >= 37) && (asset.flapsPerc < 38) && (eventTests != 37.5))
+					if ((asset.flapsPerc >= 37) && (asset.flapsPerc < 38) && (lastFlapsBand != 37.5))
 					{
-						eventTests = 37.5;
+						lastFlapsBand = 37.5;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 
-					if ((asset.flapsPerc >= 50) && (asset.flapsPerc < 51) && (eventTests != 50))
+					if ((asset.flapsPerc >= 50) && (asset.flapsPerc < 51) && (lastFlapsBand != 50))
 					{
-						eventTests = 50;
+						lastFlapsBand = 50;
 						SetOperation("FLAPS_UP", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
-					}
-
-					if ((asset.flapsPerc >= 62) && (asset.flapsPerc < 63) && (eventTests != 62.5))
-					{
-						eventTests = 62.5;
-						SetOperation("FLAPS_UP", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 
-					if ((asset.flapsPerc >= 75) && (asset.flapsPerc < 76) && (eventTests != 75))
+					if ((asset.flapsPerc >= 62) && (asset.flapsPerc < 63) && (lastFlapsBand != 62.5))
 					{
-						eventTests = 75;
+						lastFlapsBand = 62.5;
 						SetOperation("FLAPS_UP", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
@@ -139,9 +127,21 @@ namespace SimEnvConnEngine
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 
-					if ((asset.flapsPerc >= 87) && (asset.flapsPerc < 87.6) && (eventTests != 87.5))
+					if ((asset.flapsPerc >= 75) && (asset.flapsPerc < 76) && (lastFlapsBand != 75))
 					{
-						eventTests = 87.5;
+						lastFlapsBand = 75;
+						SetOperation("FLAPS_UP", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+					}
+
+					if ((asset.flapsPerc >= 87) && (asset.flapsPerc < 87.6) && (lastFlapsBand != 87.5))
+					{
+						lastFlapsBand = 87.5;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
@@ -153,10 +153,10 @@ namespace SimEnvConnEngine
 					}
 
 					// Any value from 87.7 upward is the full-flap detent. Storing 100 keeps
-					// eventTests above 87.7, so the sequence is not sent again.
-					if ((asset.flapsPerc >= 87.7) && (eventTests < 87.7))
+					// lastFlapsBand above 87.7, so the sequence is not sent again.
+					if ((asset.flapsPerc >= 87.7) && (lastFlapsBand < 87.7))
 					{
-						eventTests = 100;
+						lastFlapsBand = 100;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
@@ -173,60 +173,60 @@ namespace SimEnvConnEngine
 				// percent means three FLAPS_INCR.
 				if (asset.title.ToLowerInvariant().Contains("777") || asset.title.ToLowerInvariant().Contains("airbus") || asset.title.ToLowerInvariant().Contains("a310") || asset.title.ToLowerInvariant().Contains("a350") || !asset.title.ToLowerInvariant().Contains("flybywire"))
 				{
-					if ((asset.flapsPerc == 0) && (eventTests != 0))
+					if ((asset.flapsPerc == 0) && (lastFlapsBand != 0))
 					{
-						eventTests = 0;
+						lastFlapsBand = 0;
 						SetOperation("FLAPS_UP", "0", "double");
 					}
 
-					if ((asset.flapsPerc >= 16) && (asset.flapsPerc < 17) && (eventTests != 16.6))
+					if ((asset.flapsPerc >= 16) && (asset.flapsPerc < 17) && (lastFlapsBand != 16.6))
 					{
-						eventTests = 16.6;
+						lastFlapsBand = 16.6;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 
-					if ((asset.flapsPerc >= 33) && (asset.flapsPerc < 34) && (eventTests != 33.3))
+					if ((asset.flapsPerc >= 33) && (asset.flapsPerc < 34) && (lastFlapsBand != 33.3))
 					{
-						eventTests = 33.3;
+						lastFlapsBand = 33.3;
 						SetOperation("FLAPS_UP", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
-					}
-
-					if ((asset.flapsPerc >= 50) && (asset.flapsPerc < 51) && (eventTests != 50))
-					{
-						eventTests = 50;
-						SetOperation("FLAPS_UP", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 
-					if ((asset.flapsPerc >= 66) && (asset.flapsPerc < 67) && (eventTests != 66.6))
+					if ((asset.flapsPerc >= 50) && (asset.flapsPerc < 51) && (lastFlapsBand != 50))
 					{
-						eventTests = 66.6;
+						lastFlapsBand = 50;
 						SetOperation("FLAPS_UP", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 
-					if ((asset.flapsPerc >= 83) && (asset.flapsPerc < 84) && (eventTests != 83.3))
+					if ((asset.flapsPerc >= 66) && (asset.flapsPerc < 67) && (lastFlapsBand != 66.6))
 					{
-						eventTests = 83.3;
+						lastFlapsBand = 66.6;
 						SetOperation("FLAPS_UP", "0", "double");
-						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 
-					if ((asset.flapsPerc >= 100) && (eventTests != 100))
+					if ((asset.flapsPerc >= 83) && (asset.flapsPerc < 84) && (lastFlapsBand != 83.3))
 					{
-						eventTests = 100;
+						lastFlapsBand = 83.3;
+						SetOperation("FLAPS_UP", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+						SetOperation("FLAPS_INCR", "0", "double");
+					}
+
+					if ((asset.flapsPerc >= 100) && (lastFlapsBand != 100))
+					{
+						lastFlapsBand = 100;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
@@ -238,32 +238,32 @@ namespace SimEnvConnEngine
 
 				}
 
-				// These are exact equality tests with no check of eventTests. The sequence is
+				// These are exact equality tests with no check of lastFlapsBand. The sequence is
 				// resent on every call in which flapsPerc equals one of 0, 20, 40, 60, 80 or 100.
 				if (asset.title.ToLowerInvariant().Contains("fokker"))
 				{
 					if(asset.flapsPerc == 0)
 					{
-						eventTests = 0;
+						lastFlapsBand = 0;
 						SetOperation("FLAPS_UP", "0", "double");
 					}
 
 					if (asset.flapsPerc == 20)
 					{
-						eventTests = 20;
+						lastFlapsBand = 20;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 					if (asset.flapsPerc == 40)
 					{
-						eventTests = 40;
+						lastFlapsBand = 40;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 					}
 					if (asset.flapsPerc == 60)
 					{
-						eventTests = 60;
+						lastFlapsBand = 60;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
@@ -271,7 +271,7 @@ namespace SimEnvConnEngine
 					}
 					if (asset.flapsPerc == 80)
 					{
-						eventTests = 80;
+						lastFlapsBand = 80;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
@@ -280,7 +280,7 @@ namespace SimEnvConnEngine
 					}
 					if (asset.flapsPerc == 100)
 					{
-						eventTests = 100;
+						lastFlapsBand = 100;
 						SetOperation("FLAPS_UP", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
 						SetOperation("FLAPS_INCR", "0", "double");
@@ -298,7 +298,7 @@ namespace SimEnvConnEngine
 					{
 						// The elevator uses double scale: a position of 0.5 already reaches
 						// -16383. Magnitudes above about 1.0 overflow Convert.ToInt16 and throw.
-						simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * asset.ELEVATORPOSITION * 2 * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+						simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * asset.ELEVATORPOSITION * 2 * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 					}
 
 					// The aileron value is not truncated, so Convert.ToInt16 rounds it to the
@@ -307,11 +307,11 @@ namespace SimEnvConnEngine
 
 					if (!asset.title.ToLowerInvariant().Contains("777")) //BROKEN IN ALL 777
 					{
-						simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_AILERONS_SET, (uint)Convert.ToInt16(tmp), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+						simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_AILERONS_SET, (uint)Convert.ToInt16(tmp), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 					}
 
-					simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * asset.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-					simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * asset.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+					simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * asset.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+					simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * asset.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 				}
 			}
 			else// other plane except 737/CJ4 for developers purpose.
@@ -325,26 +325,26 @@ namespace SimEnvConnEngine
 					// Titles outside the list get the same change-only arming logic. The lever
 					// itself is driven with SPOILERS_SET, fully off or fully on, instead of the
 					// arm events.
-					if (asset.spoilerArmed && _ProductTests == false)
+					if (asset.spoilerArmed && lastSpoilerArmed == false)
 					{
 						SetOperation("SPOILERS_ARM_ON", "0", "double");
-						_ProductTests = true;
+						lastSpoilerArmed = true;
 					}
-					if (!asset.spoilerArmed && _ProductTests == true)
+					if (!asset.spoilerArmed && lastSpoilerArmed == true)
 					{
 						SetOperation("SPOILERS_ARM_OFF", "0", "double");
-						_ProductTests = false;
+						lastSpoilerArmed = false;
 					}
 
-					if (asset.spoilerLevPercent == 0 && m_ServiceTests != 0)
+					if (asset.spoilerLevPercent == 0 && lastSpoilerLeverPercent != 0)
 					{
 						SetOperation("SPOILERS_SET", "0", "double");
-						m_ServiceTests = asset.spoilerLevPercent;
+						lastSpoilerLeverPercent = asset.spoilerLevPercent;
 					}
-					else if ((asset.spoilerLevPercent >= 99) && (m_ServiceTests < 100))
+					else if ((asset.spoilerLevPercent >= 99) && (lastSpoilerLeverPercent < 100))
 					{
 						SetOperation("SPOILERS_SET", "1", "double");
-						m_ServiceTests = asset.spoilerLevPercent;
+						lastSpoilerLeverPercent = asset.spoilerLevPercent;
 					}
 				}
 			}
@@ -572,40 +572,40 @@ namespace SimEnvConnEngine
 				// changes.
 				if (IsVideoRenderingFrameByFrameEnabled == true)
 				{
-					eventTests = 0;
-					_HelperTests = -1;
-					m_ServiceTests = 0;
-					_ProductTests = false;
+					lastFlapsBand = 0;
+					lastGearCommand = -1;
+					lastSpoilerLeverPercent = 0;
+					lastSpoilerArmed = false;
 				}
-				if (setup.spoilerArmed && _ProductTests == false)
+				if (setup.spoilerArmed && lastSpoilerArmed == false)
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double");
-					_ProductTests = true;
+					lastSpoilerArmed = true;
 				}
-				if (!setup.spoilerArmed && _ProductTests == true)
+				if (!setup.spoilerArmed && lastSpoilerArmed == true)
 				{
 					SetOperation("SPOILERS_ARM_OFF", "0", "double");
-					_ProductTests = false;
+					lastSpoilerArmed = false;
 				}
 				// When the lever returns to zero, the arm, disarm and off events are sent in this
 				// order to leave the spoilers stowed and disarmed.
-				if (setup.spoilerLevPercent == 0 && m_ServiceTests != 0)
+				if (setup.spoilerLevPercent == 0 && lastSpoilerLeverPercent != 0)
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double");
 					SetOperation("SPOILERS_ARM_OFF", "1", "double");
 					SetOperation("SPOILERS_OFF", "1", "double");
 					SetOperation("SPOILERS_ARM_OFF", "1", "double");
-					m_ServiceTests = setup.spoilerLevPercent;
+					lastSpoilerLeverPercent = setup.spoilerLevPercent;
 				}
-				else if ((setup.spoilerLevPercent > 100) && (m_ServiceTests < 100))
+				else if ((setup.spoilerLevPercent > 100) && (lastSpoilerLeverPercent < 100))
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double");
-					m_ServiceTests = setup.spoilerLevPercent;
+					lastSpoilerLeverPercent = setup.spoilerLevPercent;
 				}
-				else if ((setup.spoilerLevPercent > 69) && (m_ServiceTests < 10))
+				else if ((setup.spoilerLevPercent > 69) && (lastSpoilerLeverPercent < 10))
 				{
 					SetOperation("SPOILERS_ARM_ON", "0", "double");
-					m_ServiceTests = setup.spoilerLevPercent;
+					lastSpoilerLeverPercent = setup.spoilerLevPercent;
 				}
 			}
 			//END RE-INITIALIZE
@@ -613,7 +613,7 @@ namespace SimEnvConnEngine
 			{
 				// A negative recorded throttle means reverse thrust. The axis is driven hard
 				// negative, and the repeated THROTTLE_CUT events bring the levers to cut-off.
-				// producerTests records 2 for reverse and -1 for forward thrust.
+				// lastReverseCommand records 2 for reverse and -1 for forward thrust.
 				if(setup.throttleLevPos1 < 0)
 				{
 					SetOperation("SPOILERS_ARM_ON", "1", "double");
@@ -625,7 +625,7 @@ namespace SimEnvConnEngine
 					SetOperation("THROTTLE_CUT", "0", "double");
 					SetOperation("THROTTLE_CUT", "0", "double");
 					SetOperation("THROTTLE_CUT", "0", "double");
-					producerTests = 2;
+					lastReverseCommand = 2;
 				}
 				else if(setup.throttleLevPos1 >= 0)
 				{
@@ -650,7 +650,7 @@ namespace SimEnvConnEngine
 						SetOperation("FLY_BY_WIRE_SEC_TOGGLE", "1", "double");
 					}
 
-					producerTests = -1;
+					lastReverseCommand = -1;
 				}
 
 				// The aileron value is not truncated, so Convert.ToInt16 rounds it to the nearest
@@ -660,20 +660,20 @@ namespace SimEnvConnEngine
 				// PMDG titles get no aileron axis event in this method.
 				if (!setup.title.ToLowerInvariant().Contains("pmdg")) //BROKEN IN ALL PMDG
 				{
-					simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_AILERONS_SET, (uint)Convert.ToInt16(tmp), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+					simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_AILERONS_SET, (uint)Convert.ToInt16(tmp), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 				}
 
-				simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * setup.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-				simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * setup.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-				simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * setup.ELEVATORPOSITION * 2 * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * setup.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * setup.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * setup.ELEVATORPOSITION * 2 * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 			else
 			{
 				// Fenix titles use double scale on all three axes: 0.5 maps to -16383, and
 				// magnitudes above about 1.0 make Convert.ToInt16 throw.
-				simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * 2 * setup.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-				simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * 2 * setup.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-				simConnect.TransmitClientEvent(ruleSchema, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * 2 * setup.ELEVATORPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_RUDDER_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * 2 * setup.RUDDERPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEV_TRIM_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * 2 * setup.ELEVTRIMPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+				simConnect.TransmitClientEvent(userObjectId, EVENTS.AXIS_ELEVATOR_SET, (uint)Convert.ToInt16(Math.Truncate(16383 * 2 * setup.ELEVATORPOSITION * -1)), NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 
 		}

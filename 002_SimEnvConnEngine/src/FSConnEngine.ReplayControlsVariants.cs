@@ -8,15 +8,15 @@ namespace SimEnvConnEngine
     {
         public uint IDGHOST { get; set; }
 
-        private double eventTests;
+        private double lastFlapsBand;
 
-        private double m_ServiceTests;
+        private double lastSpoilerLeverPercent;
 
-        private bool _ProductTests;
+        private bool lastSpoilerArmed;
 
         /// <summary>
-        /// Replays one recorded sample. Fields such as _ProductTests (spoiler arm), m_ServiceTests
-        /// (last spoiler percent) and eventTests (last flap band) hold the last state sent, so a
+        /// Replays one recorded sample. Fields such as lastSpoilerArmed (spoiler arm), lastSpoilerLeverPercent
+        /// (last spoiler percent) and lastFlapsBand (last flap band) hold the last state sent, so a
         /// command goes out only when the recording changes. Changing a latch without its command,
         /// or the reverse, makes the sim and the latch disagree until the next change.
         /// </summary>
@@ -40,76 +40,76 @@ namespace SimEnvConnEngine
             }
 
             // Title tokens are matched case-insensitively. A title can satisfy several later
-            // sub-blocks at once, and those sub-blocks share eventTests.
+            // sub-blocks at once, and those sub-blocks share lastFlapsBand.
             if (i.title.ToLowerInvariant().Contains("pmdg")
                 || i.title.ToLowerInvariant().Contains("737")
                 || i.title.ToLowerInvariant().Contains("777")
                 || i.title.ToLowerInvariant().Contains("airbus")
                 || i.title.ToLowerInvariant().Contains("a310"))
             {
-                if (i.spoilerArmed && !_ProductTests)
+                if (i.spoilerArmed && !lastSpoilerArmed)
                 {
                     SetOperation("SPOILERS_ARM_ON", "0", "double", attrlow);
-                    _ProductTests = true;
+                    lastSpoilerArmed = true;
                 }
-                if (!i.spoilerArmed && _ProductTests)
+                if (!i.spoilerArmed && lastSpoilerArmed)
                 {
                     SetOperation("SPOILERS_ARM_OFF", "0", "double", attrlow);
-                    _ProductTests = false;
+                    lastSpoilerArmed = false;
                 }
                 // Only one of these three spoiler-lever branches runs per call. The first match
                 // wins, so the check for more than 100 is tried before the check for more than 69.
                 // Each branch stores the raw percent, and later calls compare against that stored
                 // percent.
-                if (i.spoilerLevPercent == 0 && m_ServiceTests != 0)
+                if (i.spoilerLevPercent == 0 && lastSpoilerLeverPercent != 0)
                 {
                     SetOperation("SPOILERS_ARM_OFF", "0", "double", attrlow);
-                    m_ServiceTests = i.spoilerLevPercent;
+                    lastSpoilerLeverPercent = i.spoilerLevPercent;
                 }
-                else if (i.spoilerLevPercent > 100 && m_ServiceTests < 100)
+                else if (i.spoilerLevPercent > 100 && lastSpoilerLeverPercent < 100)
                 {
                     SetOperation("SPOILERS_ARM_ON", "0", "double", attrlow);
-                    m_ServiceTests = i.spoilerLevPercent;
+                    lastSpoilerLeverPercent = i.spoilerLevPercent;
                 }
-                else if (i.spoilerLevPercent > 69 && m_ServiceTests < 10)
+                else if (i.spoilerLevPercent > 69 && lastSpoilerLeverPercent < 10)
                 {
                     SetOperation("SPOILERS_ARM_ON", "0", "double", attrlow);
-                    m_ServiceTests = i.spoilerLevPercent;
+                    lastSpoilerLeverPercent = i.spoilerLevPercent;
                 }
                 if (i.title.ToLowerInvariant().Contains("pmdg") || i.title.ToLowerInvariant().Contains("airbus") || i.title.ToLowerInvariant().Contains("a310"))
                 {
                     // Each flap band first sends FLAPS_UP, then counts FLAPS_INCR notches from
                     // fully retracted. The sim therefore lands on the detent whatever its current
-                    // setting. The number of INCRs is the detent index, and eventTests records the
+                    // setting. The number of INCRs is the detent index, and lastFlapsBand records the
                     // band so that the sequence is not repeated while the recording stays in it.
-                    if (i.flapsPerc == 0 && eventTests != 0)
+                    if (i.flapsPerc == 0 && lastFlapsBand != 0)
                     {
-                        eventTests = 0;
+                        lastFlapsBand = 0;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                     }
-                    // The 12–13 % band stores 12.5 in eventTests, so it is sent once per change,
+                    // The 12–13 % band stores 12.5 in lastFlapsBand, so it is sent once per change,
                     // from any other band.
                     if (i.flapsPerc >= 12 && i.flapsPerc < 13)
                     {
-                        if (eventTests != 12.5)
+                        if (lastFlapsBand != 12.5)
                         {
-                            eventTests = 12.5;
+                            lastFlapsBand = 12.5;
                             SetOperation("FLAPS_UP", "0", "double", attrlow);
                             SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         }
                     }
 
-                    if (i.flapsPerc >= 25 && i.flapsPerc < 26 && eventTests != 25)
+                    if (i.flapsPerc >= 25 && i.flapsPerc < 26 && lastFlapsBand != 25)
                     {
-                        eventTests = 25;
+                        lastFlapsBand = 25;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                     }
 
-                    if (i.flapsPerc >= 37 && i.flapsPerc < 38 && eventTests != 37.5)
+                    if (i.flapsPerc >= 37 && i.flapsPerc < 38 && lastFlapsBand != 37.5)
                     {
-                        eventTests = 37.5;
+                        lastFlapsBand = 37.5;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
@@ -117,9 +117,9 @@ namespace SimEnvConnEngine
                     }
 
 
-                    if (i.flapsPerc >= 50 && i.flapsPerc < 51 && eventTests != 50)
+                    if (i.flapsPerc >= 50 && i.flapsPerc < 51 && lastFlapsBand != 50)
                     {
-                        eventTests = 50;
+                        lastFlapsBand = 50;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
@@ -127,9 +127,9 @@ namespace SimEnvConnEngine
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                     }
 
-                    if (i.flapsPerc >= 62 && i.flapsPerc < 63 && eventTests != 62.5)
+                    if (i.flapsPerc >= 62 && i.flapsPerc < 63 && lastFlapsBand != 62.5)
                     {
-                        eventTests = 62.5;
+                        lastFlapsBand = 62.5;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
@@ -137,9 +137,9 @@ namespace SimEnvConnEngine
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                     }
-                    if (i.flapsPerc >= 75 && i.flapsPerc < 76 && eventTests != 75)
+                    if (i.flapsPerc >= 75 && i.flapsPerc < 76 && lastFlapsBand != 75)
                     {
-                        eventTests = 75;
+                        lastFlapsBand = 75;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
@@ -151,9 +151,9 @@ namespace SimEnvConnEngine
 
                     // The upper bound here is 87.6, not 88. Values of 87.7 and above fall through
                     // to the full-flap band below.
-                    if (i.flapsPerc >= 87 && i.flapsPerc < 87.6 && eventTests != 87.5)
+                    if (i.flapsPerc >= 87 && i.flapsPerc < 87.6 && lastFlapsBand != 87.5)
                     {
-                        eventTests = 87.5;
+                        lastFlapsBand = 87.5;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
@@ -165,9 +165,9 @@ namespace SimEnvConnEngine
                     }
                     // This band compares with "<", not "!=". It stores 100, which is above 87.7,
                     // so it fires once per entry into full flap.
-                    if (i.flapsPerc >= 87.7 && eventTests < 87.7)
+                    if (i.flapsPerc >= 87.7 && lastFlapsBand < 87.7)
                     {
-                        eventTests = 100;
+                        lastFlapsBand = 100;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
@@ -182,48 +182,48 @@ namespace SimEnvConnEngine
 
                 if (i.title.ToLowerInvariant().Contains("777") || i.title.ToLowerInvariant().Contains("airbus") || i.title.ToLowerInvariant().Contains("a310"))
                 {
-                    if (i.flapsPerc == 0 && eventTests != 0)
+                    if (i.flapsPerc == 0 && lastFlapsBand != 0)
                     {
-                        eventTests = 0;
+                        lastFlapsBand = 0;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                     }
                     // This table has six notches at one-sixth steps (16.6, 33.3, …). The stored
                     // values are tags, not exact percents, so tests against them must use the same
                     // literals.
-                    if (i.flapsPerc >= 16 && i.flapsPerc < 17 && eventTests != 16.6)
+                    if (i.flapsPerc >= 16 && i.flapsPerc < 17 && lastFlapsBand != 16.6)
                     {
-                        eventTests = 16.6;
+                        lastFlapsBand = 16.6;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                     }
-                    if (i.flapsPerc >= 33 && i.flapsPerc < 34 && eventTests != 33.3)
+                    if (i.flapsPerc >= 33 && i.flapsPerc < 34 && lastFlapsBand != 33.3)
                     {
-                        eventTests = 33.3;
+                        lastFlapsBand = 33.3;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                     }
-                    if (i.flapsPerc >= 50 && i.flapsPerc < 51 && eventTests != 50)
+                    if (i.flapsPerc >= 50 && i.flapsPerc < 51 && lastFlapsBand != 50)
                     {
-                        eventTests = 50;
+                        lastFlapsBand = 50;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                     }
 
-                    if (i.flapsPerc >= 66 && i.flapsPerc < 67 && eventTests != 66.6)
+                    if (i.flapsPerc >= 66 && i.flapsPerc < 67 && lastFlapsBand != 66.6)
                     {
-                        eventTests = 66.6;
+                        lastFlapsBand = 66.6;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                     }
-                    if (i.flapsPerc >= 83 && i.flapsPerc < 84 && eventTests != 83.3)
+                    if (i.flapsPerc >= 83 && i.flapsPerc < 84 && lastFlapsBand != 83.3)
                     {
-                        eventTests = 83.3;
+                        lastFlapsBand = 83.3;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
@@ -232,9 +232,9 @@ namespace SimEnvConnEngine
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                     }
                     // Full flap is reached at 100 % with six FLAPS_INCR steps after FLAPS_UP.
-                    if (i.flapsPerc >= 100 && eventTests != 100)
+                    if (i.flapsPerc >= 100 && lastFlapsBand != 100)
                     {
-                        eventTests = 100;
+                        lastFlapsBand = 100;
                         SetOperation("FLAPS_UP", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
                         SetOperation("FLAPS_INCR", "0", "double", attrlow);
@@ -286,27 +286,27 @@ namespace SimEnvConnEngine
                 }
 
 
-                if (i.spoilerArmed && !_ProductTests)
+                if (i.spoilerArmed && !lastSpoilerArmed)
                 {
                     SetOperation("SPOILERS_ARM_ON", "0", "double", attrlow);
-                    _ProductTests = true;
+                    lastSpoilerArmed = true;
                 }
-                if (!i.spoilerArmed && _ProductTests)
+                if (!i.spoilerArmed && lastSpoilerArmed)
                 {
                     SetOperation("SPOILERS_ARM_OFF", "0", "double", attrlow);
-                    _ProductTests = false;
+                    lastSpoilerArmed = false;
                 }
                 // This path uses SPOILERS_SET with 0 or 1 instead of the arm events. At 99 % or
                 // more the spoilers are fully deployed.
-                if (i.spoilerLevPercent == 0 && m_ServiceTests != 0)
+                if (i.spoilerLevPercent == 0 && lastSpoilerLeverPercent != 0)
                 {
                     SetOperation("SPOILERS_SET", "0", "double", attrlow);
-                    m_ServiceTests = i.spoilerLevPercent;
+                    lastSpoilerLeverPercent = i.spoilerLevPercent;
                 }
-                else if (i.spoilerLevPercent >= 99 && m_ServiceTests < 100)
+                else if (i.spoilerLevPercent >= 99 && lastSpoilerLeverPercent < 100)
                 {
                     SetOperation("SPOILERS_SET", Convert.ToString(1), "double", attrlow);
-                    m_ServiceTests = i.spoilerLevPercent;
+                    lastSpoilerLeverPercent = i.spoilerLevPercent;
                 }
             }
         }
@@ -330,33 +330,33 @@ namespace SimEnvConnEngine
                 return;
 
             // In frame-by-frame mode every latch is reset on each call, so every state comparison
-            // below fails and all commands are re-sent each frame. _HelperTests = -1 matches
+            // below fails and all commands are re-sent each frame. lastGearCommand = -1 matches
             // neither gear state, so the next gear command always fires.
             if (IsVideoRenderingFrameByFrameEnabled)
             {
-                eventTests = 0;
-                _HelperTests = -1;
-                m_ServiceTests = 0;
-                _ProductTests = false;
+                lastFlapsBand = 0;
+                lastGearCommand = -1;
+                lastSpoilerLeverPercent = 0;
+                lastSpoilerArmed = false;
             }
 
             if (asset.title.ToLowerInvariant().Contains("pmdg"))
             {
-                // _HelperTests is the last gear command sent: 0 means up, 1 means down, -1 means
+                // lastGearCommand is the last gear command sent: 0 means up, 1 means down, -1 means
                 // unknown. The gear fields are set to -1 only on the local copy, and the console
                 // lines below show them.
-                if (!asset.landGear && _HelperTests != 0)
+                if (!asset.landGear && lastGearCommand != 0)
                 {
                     simConnect.TransmitClientEvent(index_cust, EVENTS.GEAR_UP, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                    _HelperTests = 0;
+                    lastGearCommand = 0;
                     asset.GearCenter = -1;
                     asset.GearLeft = -1;
                     asset.GearRight = -1;
                 }
-                else if (asset.landGear && _HelperTests != 1)
+                else if (asset.landGear && lastGearCommand != 1)
                 {
                     simConnect.TransmitClientEvent(index_cust, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                    _HelperTests = 1;
+                    lastGearCommand = 1;
                     asset.GearCenter = -1;
                     asset.GearLeft = -1;
                     asset.GearRight = -1;
@@ -365,18 +365,18 @@ namespace SimEnvConnEngine
 
             if (asset.title.ToLowerInvariant().Contains("fenix"))
             {
-                if (!asset.landGear && _HelperTests != 0)
+                if (!asset.landGear && lastGearCommand != 0)
                 {
                     simConnect.TransmitClientEvent(index_cust, EVENTS.GEAR_UP, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                    _HelperTests = 0;
+                    lastGearCommand = 0;
                     asset.GearCenter = -1;
                     asset.GearLeft = -1;
                     asset.GearRight = -1;
                 }
-                else if (asset.landGear && _HelperTests != 1)
+                else if (asset.landGear && lastGearCommand != 1)
                 {
                     simConnect.TransmitClientEvent(index_cust, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                    _HelperTests = 1;
+                    lastGearCommand = 1;
                     asset.GearCenter = -1;
                     asset.GearLeft = -1;
                     asset.GearRight = -1;
@@ -385,20 +385,20 @@ namespace SimEnvConnEngine
 
             if (asset.title.ToLowerInvariant().Contains("a310"))
             {
-                if (!asset.landGear && _HelperTests != 0)
+                if (!asset.landGear && lastGearCommand != 0)
                 {
                     simConnect.TransmitClientEvent(index_cust, EVENTS.GEAR_UP, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                    _HelperTests = 0;
+                    lastGearCommand = 0;
                     asset.GearCenter = -1;
                     asset.GearLeft = -1;
                     asset.GearRight = -1;
                 }
-                else if (asset.landGear && _HelperTests != 1)
+                else if (asset.landGear && lastGearCommand != 1)
                 {
                     // GEAR_DOWN is transmitted twice for this title.
                     simConnect.TransmitClientEvent(index_cust, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                     simConnect.TransmitClientEvent(index_cust, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                    _HelperTests = 1;
+                    lastGearCommand = 1;
                     asset.GearCenter = -1;
                     asset.GearLeft = -1;
                     asset.GearRight = -1;
@@ -411,30 +411,30 @@ namespace SimEnvConnEngine
             Console.WriteLine(asset.gearLeveler.ToString());
             Console.WriteLine(asset.landGear.ToString());
 
-            if (asset.spoilerArmed && !_ProductTests)
+            if (asset.spoilerArmed && !lastSpoilerArmed)
             {
                 SetOperation("SPOILERS_ARM_ON", "0", "double", index_cust);
-                _ProductTests = true;
+                lastSpoilerArmed = true;
             }
-            if (!asset.spoilerArmed && _ProductTests)
+            if (!asset.spoilerArmed && lastSpoilerArmed)
             {
                 SetOperation("SPOILERS_ARM_OFF", "0", "double", index_cust);
-                _ProductTests = false;
+                lastSpoilerArmed = false;
             }
-            if (asset.spoilerLevPercent == 0 && m_ServiceTests != 0)
+            if (asset.spoilerLevPercent == 0 && lastSpoilerLeverPercent != 0)
             {
                 SetOperation("SPOILERS_ARM_OFF", "0", "double", index_cust);
-                m_ServiceTests = asset.spoilerLevPercent;
+                lastSpoilerLeverPercent = asset.spoilerLevPercent;
             }
-            else if (asset.spoilerLevPercent > 100 && m_ServiceTests < 100)
+            else if (asset.spoilerLevPercent > 100 && lastSpoilerLeverPercent < 100)
             {
                 SetOperation("SPOILERS_ARM_ON", "0", "double", index_cust);
-                m_ServiceTests = asset.spoilerLevPercent;
+                lastSpoilerLeverPercent = asset.spoilerLevPercent;
             }
-            else if (asset.spoilerLevPercent > 69 && m_ServiceTests < 10)
+            else if (asset.spoilerLevPercent > 69 && lastSpoilerLeverPercent < 10)
             {
                 SetOperation("SPOILERS_ARM_ON", "0", "double", index_cust);
-                m_ServiceTests = asset.spoilerLevPercent;
+                lastSpoilerLeverPercent = asset.spoilerLevPercent;
             }
 
 
@@ -445,25 +445,25 @@ namespace SimEnvConnEngine
                 // call.
                 if (asset.flapsPerc == 0)
                 {
-                    eventTests = 0;
+                    lastFlapsBand = 0;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                 }
                 if (asset.flapsPerc == 20)
                 {
-                    eventTests = 20;
+                    lastFlapsBand = 20;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                 }
                 if (asset.flapsPerc == 40)
                 {
-                    eventTests = 40;
+                    lastFlapsBand = 40;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                 }
                 if (asset.flapsPerc == 60)
                 {
-                    eventTests = 60;
+                    lastFlapsBand = 60;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
@@ -471,7 +471,7 @@ namespace SimEnvConnEngine
                 }
                 if (asset.flapsPerc == 80)
                 {
-                    eventTests = 80;
+                    lastFlapsBand = 80;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
@@ -480,7 +480,7 @@ namespace SimEnvConnEngine
                 }
                 if (asset.flapsPerc == 100)
                 {
-                    eventTests = 100;
+                    lastFlapsBand = 100;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
@@ -501,25 +501,25 @@ namespace SimEnvConnEngine
                 // This title has no 100 % case, so above 80 % no flap command is sent.
                 if (asset.flapsPerc == 0)
                 {
-                    eventTests = 0;
+                    lastFlapsBand = 0;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                 }
                 if (asset.flapsPerc == 20)
                 {
-                    eventTests = 20;
+                    lastFlapsBand = 20;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                 }
                 if (asset.flapsPerc == 40)
                 {
-                    eventTests = 40;
+                    lastFlapsBand = 40;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                 }
                 if (asset.flapsPerc == 60)
                 {
-                    eventTests = 60;
+                    lastFlapsBand = 60;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
@@ -527,7 +527,7 @@ namespace SimEnvConnEngine
                 }
                 if (asset.flapsPerc == 80)
                 {
-                    eventTests = 80;
+                    lastFlapsBand = 80;
                     SetOperation("FLAPS_UP", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
                     SetOperation("FLAPS_INCR", "0", "double", index_cust);
@@ -560,7 +560,7 @@ namespace SimEnvConnEngine
                 }
 
                 //Throttle
-                if (asset.throttleLevPos1 < 0 && producerTests != 1)
+                if (asset.throttleLevPos1 < 0 && lastReverseCommand != 1)
                 {
                     SetOperation("SPOILERS_ARM_ON", "1", "double", index_cust);
                     SetOperation("THROTTLE_REVERSE_THRUST_TOGGLE", "0", "double", index_cust);
@@ -569,9 +569,9 @@ namespace SimEnvConnEngine
                     SetOperation("THROTTLE_DECR", "0", "double", index_cust);
                     SetOperation("THROTTLE_DECR", "0", "double", index_cust);
                     SetOperation("THROTTLE_DECR", "0", "double", index_cust);
-                    producerTests = 1;
+                    lastReverseCommand = 1;
                 }
-                else if (asset.throttleLevPos1 >= 0 && producerTests == 1)
+                else if (asset.throttleLevPos1 >= 0 && lastReverseCommand == 1)
                 {
                     SetOperation("SPOILERS_ARM_ON", "1", "double", index_cust);
                     SetOperation("THROTTLE_REVERSE_THRUST_TOGGLE", "0", "double", index_cust);
@@ -592,7 +592,7 @@ namespace SimEnvConnEngine
                     SetOperation("THROTTLE_CUT", "0", "double", index_cust);
                     SetOperation("THROTTLE_CUT", "0", "double", index_cust);
                     SetOperation("THROTTLE_CUT", "0", "double", index_cust);
-                    producerTests = -1;
+                    lastReverseCommand = -1;
                 }
 
                 if (asset.spoilerLevPercent < 50)

@@ -320,22 +320,22 @@ namespace SimEnvConnEngine
             {
                 if (IsConnectedToSimEngine)
                 {
-                    bool haltMapper = false;
+                    bool cameraChanged = false;
 
                     // The stored value is overwritten in both branches. The comparison only
-                    // decides whether haltMapper is set.
+                    // decides whether cameraChanged is set.
                     if (recordflightinfoStructureCamera.EyeY == init.EyeY)
                     {
                         recordflightinfoStructureCamera.EyeY = init.EyeY;
                     }
                     else
                     {
-                        haltMapper = true;
+                        cameraChanged = true;
                         recordflightinfoStructureCamera.EyeY = init.EyeY;
                     }
                     if (recordflightinfoStructureCamera.EyeX != init.EyeX)
                     {
-                        haltMapper = true;
+                        cameraChanged = true;
                         recordflightinfoStructureCamera.EyeX = init.EyeX;
                     }
                     else
@@ -345,7 +345,7 @@ namespace SimEnvConnEngine
 
                     if (recordflightinfoStructureCamera.EyeZ != init.EyeZ)
                     {
-                        haltMapper = true;
+                        cameraChanged = true;
                         recordflightinfoStructureCamera.EyeZ = init.EyeZ;
                     }
                     else
@@ -355,7 +355,7 @@ namespace SimEnvConnEngine
 
                     if (recordflightinfoStructureCamera.BankC != init.BankC)
                     {
-                        haltMapper = true;
+                        cameraChanged = true;
                         recordflightinfoStructureCamera.BankC = init.BankC;
                     }
                     else
@@ -369,13 +369,13 @@ namespace SimEnvConnEngine
                     }
                     else
                     {
-                        haltMapper = true;
+                        cameraChanged = true;
                         recordflightinfoStructureCamera.HDGC = init.HDGC;
                     }
 
                     if (recordflightinfoStructureCamera.PitchC != init.PitchC)
                     {
-                        haltMapper = true;
+                        cameraChanged = true;
                         recordflightinfoStructureCamera.PitchC = init.PitchC;
                     }
                     else
@@ -395,7 +395,7 @@ namespace SimEnvConnEngine
 
                         // Here the angles are sent as plain casts, while the single-axis setters
                         // pass them through CountMapper.
-                        if (haltMapper)
+                        if (cameraChanged)
                         {
                             simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
            (float)recordflightinfoStructureCamera.EyeY, (float)recordflightinfoStructureCamera.EyeZ,

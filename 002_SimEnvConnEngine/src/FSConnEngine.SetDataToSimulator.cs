@@ -149,27 +149,27 @@ namespace SimEnvConnEngine
             this.CollectBase(recordFlightInfo, 0U);
 
             // For titles containing "orni", gear up and down is sent as a one-time client event.
-            // _HelperTests caches the last state sent: 0 means up and 1 means down. The gear
+            // lastGearCommand caches the last state sent: 0 means up and 1 means down. The gear
             // position fields on the local frame are then forced to 0 or 1 so that the later
             // conversion agrees with the event.
             if(recordFlightInfo.title.ToLowerInvariant().Contains("orni"))
             {
-                if (!recordFlightInfo.landGear && this._HelperTests!=0)
+                if (!recordFlightInfo.landGear && this.lastGearCommand!=0)
                 {
                     // The event is sent with GROUPID_IS_PRIORITY, so the group argument is read as
                     // a priority.
-                    this.simConnect.TransmitClientEvent(this.ruleSchema, EVENTS.GEAR_UP,1,NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                    this._HelperTests = 0;
+                    this.simConnect.TransmitClientEvent(this.userObjectId, EVENTS.GEAR_UP,1,NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                    this.lastGearCommand = 0;
                     recordFlightInfo.GearCenter = 0d;
                     recordFlightInfo.GearLeft = 0d;
                     recordFlightInfo.GearRight = 0d;
                 }
                 else
                 {
-                    if(recordFlightInfo.landGear && this._HelperTests != 1)
+                    if(recordFlightInfo.landGear && this.lastGearCommand != 1)
                     {
-                        this.simConnect.TransmitClientEvent(this.ruleSchema, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                        this._HelperTests = 1;
+                        this.simConnect.TransmitClientEvent(this.userObjectId, EVENTS.GEAR_DOWN, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                        this.lastGearCommand = 1;
                         recordFlightInfo.GearCenter = 1d;
                         recordFlightInfo.GearLeft = 1d;
                         recordFlightInfo.GearRight = 1d;
@@ -185,7 +185,7 @@ namespace SimEnvConnEngine
             // The 747 formats are converted here for every title, ahead of the title branch. Only
             // the "777 " branch actually sends them. In normal mode,
             // recordFlightInfoStructRendering is filled here and sent in the default render path.
-            if (!this.m_InterpreterTests)
+            if (!this.isPerformanceMode)
             {
                 if (this.IsVideoRenderingFrameByFrameEnabled == false) recordFlightInfoStructPMDG = this.ConvertToPMDG747Format(recordFlightInfo);
                 else recordFlightInfoStructRendering = this.ConvertToRenderingFormat(recordFlightInfo);
@@ -205,22 +205,22 @@ namespace SimEnvConnEngine
             {
                 if (!recordFlightInfo.title.ToLowerInvariant().Contains("737"))
                 {
-                    // m_InterpreterTests selects performance mode. When it is set, the slimmer
+                    // isPerformanceMode selects performance mode. When it is set, the slimmer
                     // PerfMode struct is sent and the event and camera handling is skipped.
-                    if (!this.m_InterpreterTests)
+                    if (!this.isPerformanceMode)
                     { // default aircraft
                         if (!this.CustomV1)
                         {
                             if (this.IsVideoRenderingFrameByFrameEnabled == false)
                             {
                                 RecordFlightInfo.RecordFlightInfoStructDefaultAircraft recordFlightInfoStructAttachedEvent = default(RecordFlightInfo.RecordFlightInfoStructDefaultAircraft);
-                                // definitionTests holds the events attached to this frame, keyed
+                                // lastShownFrameEvents holds the events attached to this frame, keyed
                                 // by time. Each entry's Value is a pair: the event kind, then its
                                 // payload string. With no events present, the else branch sends
                                 // the regular struct for the aircraft type.
-                                if (definitionTests != null && definitionTests.Count>0)
+                                if (lastShownFrameEvents != null && lastShownFrameEvents.Count>0)
                                 {
-                                    foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> item in definitionTests)
+                                    foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> item in lastShownFrameEvents)
                                     {
                                         // A CHANGECAMERA payload is either a bare camera name or
                                         // "Name;A-B". For example, "External;2-5" calls
@@ -340,11 +340,11 @@ namespace SimEnvConnEngine
                                                         }
                                                     }
                                                 }
-                                                // m_MethodSchema allows the hotkey to fire only once
+                                                // hotkeyFired allows the hotkey to fire only once
                                                 // per run of CHANGECAMERA frames. It is cleared
                                                 // again by LANDINGGEARS, ALTITUDEOFFSET and
                                                 // HIGHLIGHT events, or by any frame with no events.
-                                                if (m_MethodSchema == false)
+                                                if (hotkeyFired == false)
                                                 {
                                                     // Camera names and an empty payload are excluded
                                                     // here, so only real key specs get pressed.
@@ -381,22 +381,22 @@ namespace SimEnvConnEngine
                                                         // built.
                                                         Task.Factory.StartNew(() =>
                                                         {
-                                                            this.rulesTests.PressKey(pressKey, false);
+                                                            this.cameraList.PressKey(pressKey, false);
                                                         });
-                                                        m_MethodSchema = true;
+                                                        hotkeyFired = true;
                                                     }
                                                 }
                                             }
                                         }
                                         // A LANDINGGEARS event stores the parsed value in
-                                        // m_WrapperSchema before the struct is converted. TryParse
+                                        // gearOverride before the struct is converted. TryParse
                                         // leaves 0 on failure and follows the current culture.
                                         if (item.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
                                         {
                                             double landingGears = 0.00;
                                             double.TryParse(item.Value.Value, out landingGears);
-                                            this.m_WrapperSchema = landingGears;
-                                            this.m_MethodSchema = false;
+                                            this.gearOverride = landingGears;
+                                            this.hotkeyFired = false;
                                             RecordFlightInfo.RecordFlightInfoStructDefaultAircraft recordFlightInfoStructDefaultAircraft = default(RecordFlightInfo.RecordFlightInfoStructDefaultAircraft);
                                             recordFlightInfoStructDefaultAircraft = ConvertToDefaultAircraftFormat(recordFlightInfo);
                                             if (this.RecordMode == "0")
@@ -419,7 +419,7 @@ namespace SimEnvConnEngine
                                                 }
                                             }
                                         }
-                                        // An ALTITUDEOFFSET event stores its value in m_CodeSchema
+                                        // An ALTITUDEOFFSET event stores its value in playAltitudeOffset
                                         // before the conversion. Here and in the later branches,
                                         // the send still happens during plane takeover when
                                         // instant replay is in use.
@@ -427,8 +427,8 @@ namespace SimEnvConnEngine
                                         {
                                             double altitudeOffset = 0.00;
                                             double.TryParse(item.Value.Value, out altitudeOffset);
-                                            this.m_CodeSchema = altitudeOffset;
-                                            this.m_MethodSchema = false;
+                                            this.playAltitudeOffset = altitudeOffset;
+                                            this.hotkeyFired = false;
                                             RecordFlightInfo.RecordFlightInfoStructDefaultAircraft recordFlightInfoStructDefaultAircraft = default(RecordFlightInfo.RecordFlightInfoStructDefaultAircraft);
                                             recordFlightInfoStructDefaultAircraft = ConvertToDefaultAircraftFormat(recordFlightInfo);
                                             if (this.RecordMode == "0")
@@ -452,15 +452,15 @@ namespace SimEnvConnEngine
                                                 }
                                             }
                                         }
-                                        // A HIGHLIGHT event writes the same m_CodeSchema field
+                                        // A HIGHLIGHT event writes the same playAltitudeOffset field
                                         // that ALTITUDEOFFSET writes, so whichever of the two is
                                         // processed last in this frame wins.
                                         if (item.Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
                                         {
                                             double highlight = 0.00;
                                             double.TryParse(item.Value.Value, out highlight);
-                                            this.m_CodeSchema = highlight;
-                                            this.m_MethodSchema = false;
+                                            this.playAltitudeOffset = highlight;
+                                            this.hotkeyFired = false;
                                             RecordFlightInfo.RecordFlightInfoStructDefaultAircraft recordFlightInfoStructAttachedEventModificationPartie = default(RecordFlightInfo.RecordFlightInfoStructDefaultAircraft);
                                             recordFlightInfoStructAttachedEventModificationPartie = ConvertToDefaultAircraftFormat(recordFlightInfo);
                                             if (this.RecordMode == "0")
@@ -489,7 +489,7 @@ namespace SimEnvConnEngine
                                 else
                                 {
                                     // A frame with no attached events re-arms the hotkey.
-                                    this.m_MethodSchema = false;
+                                    this.hotkeyFired = false;
 
                                     // Fenix titles are tested first, so a Fenix title that also
                                     // contains a helicopter keyword still takes the Fenix struct.
@@ -717,7 +717,7 @@ namespace SimEnvConnEngine
                     }
 
                 } else { // 737 Add-ons
-                    if (!this.m_InterpreterTests) { //Normal mode
+                    if (!this.isPerformanceMode) { //Normal mode
                         if (this.IsVideoRenderingFrameByFrameEnabled == false)
                         {
                             // 737 titles use the PMDG737 formats. The 747 structs converted above
@@ -790,7 +790,7 @@ namespace SimEnvConnEngine
                 } // End of test is 737 Add-ons
             } else { // 777 titles
                 // This path sends the 747 structs that were converted before the title checks.
-                if (this.m_InterpreterTests) {
+                if (this.isPerformanceMode) {
                     if (this.RecordMode == "0")
                     {
                         if (!this.IsTakeControlUserPlaneActive)

@@ -19,7 +19,7 @@ namespace SimEnvConnEngine
             {
                 if (FBCMode)
                 {
-                    if (!procTests)
+                    if (!isSimPaused)
                     {
                         if (recordFlightInfoClass == null || !recordFlightInfoClass.IsPlaying)
                         {
@@ -159,14 +159,14 @@ namespace SimEnvConnEngine
                 // With a ghost, only ghost data is requested (see the else branch).
                 if (!IsGhostModeActivated || IDGHOST == 0)
                 {
-                    if (e.FrameForSecond < systemTests - 30)
+                    if (e.FrameForSecond < simFrameRate - 30)
                     {
 
-                        systemTests = e.FrameForSecond;
+                        simFrameRate = e.FrameForSecond;
                     }
                     else
                     {
-                        systemTests = e.FrameForSecond;
+                        simFrameRate = e.FrameForSecond;
                     }
                     if (instantReplayRecordFlightInfoClass != null)
                     {
@@ -183,8 +183,8 @@ namespace SimEnvConnEngine
                         }
                     }
                     // Per-frame recording and playback only runs when the session samples on FRAME
-                    // and the simulator is not paused. procTests is set by OnPaused.
-                    if (!(recordFlightInfoClass is null || procTests) && ((System.Convert.ToInt32(recordFlightInfoClass.SampleRate)) == (System.Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.FRAME))))
+                    // and the simulator is not paused. isSimPaused is set by OnPaused.
+                    if (!(recordFlightInfoClass is null || isSimPaused) && ((System.Convert.ToInt32(recordFlightInfoClass.SampleRate)) == (System.Convert.ToInt32(SimEnvConnEngine.SYSTEMEVENTS.FRAME))))
                     {
                         if (PlayAI || recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying
                         || instantReplayRecordFlightInfoClass != null)
@@ -195,25 +195,25 @@ namespace SimEnvConnEngine
                             {
                                 return;
                             }
-                            if ((!IsFrameAutoMode) && (_RuleTests != 0))
+                            if ((!IsFrameAutoMode) && (lastFrameTickMs != 0))
                             {
                                 // Frame pacing: the next frame is due 1000 / FrameValue ms after
-                                // _RuleTests. For example, FrameValue 25 gives one frame every 40
+                                // lastFrameTickMs. For example, FrameValue 25 gives one frame every 40
                                 // ms, and earlier calls leave this block.
-                                if (!(new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds > _RuleTests + 1000d / (!IsFrameAutoMode ? recordFlightInfoClass.FrameValue : _PrototypeTests)))
+                                if (!(new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds > lastFrameTickMs + 1000d / (!IsFrameAutoMode ? recordFlightInfoClass.FrameValue : hiddenFps)))
                                 {
                                     if (IsVideoRenderingFrameByFrameEnabled || !IsFrameAutoMode)
                                     {
                                         return;
                                     }
                                     int iCount = -1;
-                                    if (templateTests.Value == null)
+                                    if (currentPlayItem.Value == null)
                                     {
                                         return;
                                     }
                                     bool bFrameWasFound = false;
-                                    RecordFlightInfoStruct data = (RecordFlightInfoStruct)(templateTests.Value);
-                                    RecordFlightInfoStruct dataToPush = (RecordFlightInfoStruct)(templateTests.Value);
+                                    RecordFlightInfoStruct data = (RecordFlightInfoStruct)(currentPlayItem.Value);
+                                    RecordFlightInfoStruct dataToPush = (RecordFlightInfoStruct)(currentPlayItem.Value);
                                     DictionaryEntry newRecord = default;
                                     List<KeyValuePair<DateTime, KeyValuePair<string, string>>> dataInMessage;
                                     while ((bFrameWasFound == false))
@@ -230,20 +230,20 @@ namespace SimEnvConnEngine
                                     dataToPush.pitch = (data.pitch + ((RecordFlightInfoStruct)(newRecord.Value)).pitch) / 2;
                                     dataToPush.bank = (data.bank + ((RecordFlightInfoStruct)(newRecord.Value)).bank) / 2;
                                     dataToPush.heading = (data.heading + ((RecordFlightInfoStruct)(newRecord.Value)).heading) / 2;
-                                    _PrototypeTests = dataToPush.hiddenFPS;
+                                    hiddenFps = dataToPush.hiddenFPS;
                                     SetDataToSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct,
                                     DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
                                     dataToPush, false);
-                                    templateTests.Value = dataToPush;
+                                    currentPlayItem.Value = dataToPush;
                                     if (infoPlayFrameHandlers != null)
                                     {
-                                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)(templateTests.Key)));
+                                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)(currentPlayItem.Key)));
                                     }
                                     return;
                                 }
                             }
                             // This pass becomes the reference time for the pacing check above.
-                            _RuleTests = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
+                            lastFrameTickMs = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
                             if (!recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
                             {
                                 // AI traffic is spawned once per session. Only the first eleven
@@ -406,7 +406,7 @@ namespace SimEnvConnEngine
         {
             // This flag stops the fly-by data requests and the per-frame record and play path
             // until OnUnpaused clears it.
-            procTests = true;
+            isSimPaused = true;
             if (IsGhostModeActivated)
             {
                 // The ghost is frozen in all three axes so that it holds its pose while the
@@ -418,7 +418,7 @@ namespace SimEnvConnEngine
         }
         public override void OnUnpaused(SimEnvEventArgs e)
         {
-            procTests = false;
+            isSimPaused = false;
         }
 
 

@@ -12,10 +12,10 @@ namespace SimEnvConnEngine
     public partial class FSConnEngine : SimEnvConnEngine
     {
 
-        double _RuleTests;
+        double lastFrameTickMs;
         public bool bAIIsCreated;
         public bool bMainAIIsCreated = false;
-        private Boolean procTests = false;
+        private Boolean isSimPaused = false;
         public Boolean IsMainAI = false;
         public bool IsFrameAutoMode { get; set; }
 
@@ -54,8 +54,8 @@ namespace SimEnvConnEngine
                     return;
 
                 // Only the frame-driven sample rate is handled here. Any other sample rate, or the
-                // procTests flag being set, leaves the tick with nothing to do.
-                if (procTests || (System.Convert.ToInt32(recordFlightInfoClass.SampleRate) != (int)SYSTEMEVENTS.FRAME))
+                // isSimPaused flag being set, leaves the tick with nothing to do.
+                if (isSimPaused || (System.Convert.ToInt32(recordFlightInfoClass.SampleRate) != (int)SYSTEMEVENTS.FRAME))
                     return;
 
                 // Nothing to do unless AI playback is wanted, a recording or playback is running,
@@ -78,16 +78,16 @@ namespace SimEnvConnEngine
                 // the comparison below can misjudge the one tick that crosses midnight.
                 double ticks = now.TimeOfDay.TotalMilliseconds;
 
-                // Frame throttle, applied only after a first tick has stamped _RuleTests. With
+                // Frame throttle, applied only after a first tick has stamped lastFrameTickMs. With
                 // FrameValue 30 the next step is allowed once 1000 / 30 ≈ 33 ms have passed since
                 // the last stamp. Earlier ticks return.
-                if (!IsFrameAutoMode && _RuleTests != 0)
+                if (!IsFrameAutoMode && lastFrameTickMs != 0)
                 {
                     // When IsFrameAutoMode is false, the divisor is FrameValue, so a FrameValue of
                     // zero makes the interval infinite and every later tick returns here. The
                     // outer condition already requires IsFrameAutoMode to be false, so the branch
                     // after the else cannot be reached from this test.
-                    if (ticks >= _RuleTests && ticks <= (_RuleTests + (1000 / (IsFrameAutoMode == false ? recordFlightInfoClass.FrameValue : _PrototypeTests))))
+                    if (ticks >= lastFrameTickMs && ticks <= (lastFrameTickMs + (1000 / (IsFrameAutoMode == false ? recordFlightInfoClass.FrameValue : hiddenFps))))
                     {
                         if (IsFrameAutoMode == false)
                             return;
@@ -95,12 +95,12 @@ namespace SimEnvConnEngine
                         {
                             Console.WriteLine("ECCOLO");
                             int playFrameLocal = -1;
-                            if (templateTests.Value == null)
+                            if (currentPlayItem.Value == null)
                                 return;
 
                             bool procSquashTests = false;
-                            RecordFlightInfo.RecordFlightInfoStruct tempRecordFlightInfoStructBack = (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value;
-                            RecordFlightInfo.RecordFlightInfoStruct tempRecordFlightInfoStruct = (RecordFlightInfo.RecordFlightInfoStruct)templateTests.Value;
+                            RecordFlightInfo.RecordFlightInfoStruct tempRecordFlightInfoStructBack = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
+                            RecordFlightInfo.RecordFlightInfoStruct tempRecordFlightInfoStruct = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
 
                             DictionaryEntry nextTemplateEntry = new DictionaryEntry();
                             // The loop keeps advancing frames until one differs from the current
@@ -134,17 +134,17 @@ namespace SimEnvConnEngine
 
                             // The hidden FPS of this frame sets the interval used by the throttle
                             // when auto mode applies.
-                            _PrototypeTests = tempRecordFlightInfoStruct.hiddenFPS;
+                            hiddenFps = tempRecordFlightInfoStruct.hiddenFPS;
 
                             SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, tempRecordFlightInfoStruct, false);
 
                             // The interpolated frame is stored as the current frame, so the next
                             // midpoint is taken from it.
-                            templateTests.Value = tempRecordFlightInfoStruct;
+                            currentPlayItem.Value = tempRecordFlightInfoStruct;
 
                             if (infoPlayFrameHandlers != null)
                             {
-                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)templateTests.Key));
+                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
                             }
 
                             return;
@@ -154,7 +154,7 @@ namespace SimEnvConnEngine
 
                 // The stamp is taken only for ticks that passed the throttle. This makes the
                 // interval count from the last real step.
-                _RuleTests = DateTime.UtcNow.TimeOfDay.TotalMilliseconds;
+                lastFrameTickMs = DateTime.UtcNow.TimeOfDay.TotalMilliseconds;
 
                 // This path handles playback and AI. Recording that is not playing goes to the
                 // else branch and asks the simulator for a new frame.

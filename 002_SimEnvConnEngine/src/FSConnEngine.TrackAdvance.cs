@@ -32,7 +32,7 @@ namespace SimEnvConnEngine
                 {
                     for (int i2 = 0; i2 < speedPlay; i2++)
                     {
-                        item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                        item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
                     }
                 }
                 // item keeps the value passed in by ref when no item was fetched above. The rate
@@ -86,7 +86,7 @@ namespace SimEnvConnEngine
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
-                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
                 }
                 if (item.Value != null)
                 {
@@ -111,7 +111,7 @@ namespace SimEnvConnEngine
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
-                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
                 }
                 if (item.Value != null)
                 {
@@ -137,7 +137,7 @@ namespace SimEnvConnEngine
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
-                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
                 }
                 if (item.Value != null)
                 {
@@ -161,7 +161,7 @@ namespace SimEnvConnEngine
             // made. It also replaces the event list.
             if (IsVideoRenderingFrameByFrameEnabled)
             {
-                item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
             }
             // Hands back only the events that came with the last item fetched. Events from items
             // skipped in a multi-step advance are not returned.
@@ -182,7 +182,7 @@ namespace SimEnvConnEngine
                 {
                     for (int i2 = 0; i2 < speedPlay; i2++)
                     {
-                        item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                        item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
                     }
                 }
                 if (item.Value != null)
@@ -195,7 +195,7 @@ namespace SimEnvConnEngine
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
-                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
                 }
                 if (item.Value != null)
                 {
@@ -206,7 +206,7 @@ namespace SimEnvConnEngine
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
-                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
                 }
                 if (item.Value != null)
                 {
@@ -218,7 +218,7 @@ namespace SimEnvConnEngine
             {
                 if (!IsVideoRenderingFrameByFrameEnabled)
                 {
-                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                    item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
                 }
                 if (item.Value != null)
                 {
@@ -230,7 +230,7 @@ namespace SimEnvConnEngine
             // Frame-by-frame mode always advances exactly one item, whatever speedPlay is.
             if (IsVideoRenderingFrameByFrameEnabled)
             {
-                item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, systemTests);
+                item = thedataInfoToRecordSimVars.GetItemToPlay(out irecord, VISIFRMAPAction.PLAYNOTIFY, out event_S_State_CAPI, simFrameRate);
             }
             event_S_State_CAPI2 = event_S_State_CAPI;
         }
@@ -298,7 +298,7 @@ namespace SimEnvConnEngine
             // processing is flagged outside frame-by-frame mode, or when the track's sample rate
             // is not the one-second rate outside frame-by-frame mode. In frame-by-frame mode only
             // the null check applies.
-            if (recordFlightInfoClass == null || (!IsVideoRenderingFrameByFrameEnabled && procTests == true) || (!((this.recordFlightInfoClass.SampleRate).Equals(Convert.ToInt32(SYSTEMEVENTS.ONESEC)))) && !IsVideoRenderingFrameByFrameEnabled)
+            if (recordFlightInfoClass == null || (!IsVideoRenderingFrameByFrameEnabled && isSimPaused == true) || (!((this.recordFlightInfoClass.SampleRate).Equals(Convert.ToInt32(SYSTEMEVENTS.ONESEC)))) && !IsVideoRenderingFrameByFrameEnabled)
             {
                 return;
             }

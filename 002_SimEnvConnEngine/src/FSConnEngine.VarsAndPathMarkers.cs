@@ -26,8 +26,8 @@ namespace SimEnvConnEngine
 
         private bool adapterTests = true;
 
-        private int _HelperTests = -1;
-        private int producerTests = -1;
+        private int lastGearCommand = -1;
+        private int lastReverseCommand = -1;
 
         private int speedPlay = 1;
 
@@ -37,11 +37,11 @@ namespace SimEnvConnEngine
         private int singletonTests=-1;
         private System.Timers.Timer m_BridgeTests = new System.Timers.Timer(3000);
 
-        private System.Timers.Timer tokenTests = new System.Timers.Timer(1000);
-        private System.Timers.Timer m_ParamTests = new System.Timers.Timer(33);
+        private System.Timers.Timer aiObjectsTimer = new System.Timers.Timer(1000);
+        private System.Timers.Timer pumpTimer = new System.Timers.Timer(33);
         private System.Timers.Timer cameraCycleTimer = new System.Timers.Timer(3000);
         private System.Timers.Timer filterTests = new System.Timers.Timer(5);
-        private System.Timers.Timer _StubTests = new System.Timers.Timer(20000);
+        private System.Timers.Timer recoveryTimer = new System.Timers.Timer(20000);
 
         private int _SetterTests = -1;
         public int PLAYAIFRAMEOFFSET = 4;
@@ -60,7 +60,7 @@ namespace SimEnvConnEngine
 
         private readonly object exporterTests = new object();
 
-        private HelperCameraList rulesTests = new HelperCameraList();
+        private HelperCameraList cameraList = new HelperCameraList();
         
         private double pathMarkerSpacingFt = 200;
         private double pathMarkerWindowAheadMeters = 500000;
@@ -84,7 +84,7 @@ namespace SimEnvConnEngine
 
         private int m_ComposerTests = -1;
 
-        private double _PrototypeTests =-1;
+        private double hiddenFps =-1;
 
         private readonly List<(double trackDistanceMeters, RecordFlightInfo.RecordFlightInfoStruct snapshot)> m_ErrorSchema = new List<(double, RecordFlightInfo.RecordFlightInfoStruct)>();
         private readonly List<double> m_ParameterSchema = new List<double>();
@@ -111,7 +111,7 @@ namespace SimEnvConnEngine
 
         private DateTime _IteratorSchema = DateTime.MinValue;
         public bool IsLoopPlayEnabled = true;
-        private double m_WrapperSchema = -1;
+        private double gearOverride = -1;
         private uint iDFBC = 99999;
         public uint AIObjectsRange = 1000;
         private bool proxySchema = true;
@@ -143,7 +143,7 @@ namespace SimEnvConnEngine
         public FSConnEngine(string connectionName, List<string> names, bool isCustomV1, uint ruleId)
             : base(connectionName, names, ruleId)
         {
-            ruleSchema = ruleId;
+            userObjectId = ruleId;
 
             CustomV1 = isCustomV1;
 
@@ -167,7 +167,7 @@ namespace SimEnvConnEngine
         public FSConnEngine(string connectionName, List<string> names, bool isCustomV1, uint ruleId, bool skipConnect)
         : base(connectionName, names, ruleId)
         {
-            ruleSchema = ruleId;
+            userObjectId = ruleId;
 
             CustomV1 = isCustomV1;
             
@@ -260,8 +260,8 @@ namespace SimEnvConnEngine
                 return false;
 
             //We'll use a worker and timer
-            this._PoolTests = new BackgroundWorker();
-            this._PoolTests.DoWork += new DoWorkEventHandler(IK_Poll_WorkerDoWork);
+            this.inputPollWorker = new BackgroundWorker();
+            this.inputPollWorker.DoWork += new DoWorkEventHandler(IK_Poll_WorkerDoWork);
 
             this.m_BridgeTests.Elapsed += new ElapsedEventHandler(tmr_Evt);
             this.m_BridgeTests.Start();
@@ -276,8 +276,8 @@ namespace SimEnvConnEngine
         void tmr_Evt(Object sender, ElapsedEventArgs e)
         {
             if (this.instantReplayRecordFlightInfoClass != null)
-                if (this._PoolTests.IsBusy == false)
-                    this._PoolTests.RunWorkerAsync(this.instantReplayRecordFlightInfoClass.flightinfoHash);
+                if (this.inputPollWorker.IsBusy == false)
+                    this.inputPollWorker.RunWorkerAsync(this.instantReplayRecordFlightInfoClass.flightinfoHash);
 
         }
 
@@ -325,11 +325,11 @@ namespace SimEnvConnEngine
                 return false;
 
 
-            // FrameValue -1 selects a fixed frame taken from systemTests; any other value passes 0
+            // FrameValue -1 selects a fixed frame taken from simFrameRate; any other value passes 0
             // for a varying frame.
             if (recordFlightInfoClass.FrameValue == -1)
             { //set a fixed frame
-                recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false, this.CLVList, this.IsCLVEnabled);
+                recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents((int)simFrameRate, false, this.CLVList, this.IsCLVEnabled);
             }
             else
             { //sets a varying frame

@@ -74,7 +74,7 @@ namespace SimEnvConnEngine
 				}
 				else
 				{
-					recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+					recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents((int)simFrameRate, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
 				}
 				return true;
 			}
@@ -106,12 +106,12 @@ namespace SimEnvConnEngine
 							indexesToDeleteCC.Add(k);
 						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
 						{
-							this.m_CodeSchema = 0;
+							this.playAltitudeOffset = 0;
 							indexesToDeleteOA.Add(k);
 						}
 						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.LANDINGGEARS.ToString())
 						{
-							this.m_WrapperSchema = -1;
+							this.gearOverride = -1;
 							indexesToDeleteLG.Add(k);
 						}
 						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key != RecordFlightInfo.Optional_Frame_AttachedEvent.HIGHLIGHT.ToString())
@@ -121,7 +121,7 @@ namespace SimEnvConnEngine
 					{
 						if (recordFlightInfoClass.OptionalFrameAttachedEvents[k].Value.Key == RecordFlightInfo.Optional_Frame_AttachedEvent.ALTITUDEOFFSET.ToString())
 						{
-							this.m_CodeSchema = 0;
+							this.playAltitudeOffset = 0;
 							indexesToDeleteOA.Add(k);
 						}
 						removed = true;
@@ -163,7 +163,7 @@ namespace SimEnvConnEngine
 						i++;
 					}
 					recordFlightInfoClass.OptionalFrameAttachedEvents = tempKvList;
-					definitionTests = tempKvList;
+					lastShownFrameEvents = tempKvList;
 				}
 				if (recordFlightInfoClass.FrameValue != -1)
 				{
@@ -171,7 +171,7 @@ namespace SimEnvConnEngine
 				}
 				else
 				{
-					recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents((int)systemTests, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
+					recordFlightInfoClass.SaveReplayWithOptionalFrameAttachedEvents((int)simFrameRate, false /*IsExitOccurred*/, CLVList, IsCLVEnabled);
 				}
 				return true;
 			}

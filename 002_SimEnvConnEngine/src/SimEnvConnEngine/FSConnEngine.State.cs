@@ -24,7 +24,7 @@ namespace SimEnvConnEngine
         public bool HasLoadedData => recordFlightInfoClass != null && recordFlightInfoClass.HasLoadedData;
 
         /// <summary>The camera definitions of the loaded replay's saved flight.</summary>
-        public List<CameraDefinition> FlightLoadedCameraDefinitions => rulesTests?.Cameras;
+        public List<CameraDefinition> FlightLoadedCameraDefinitions => cameraList?.Cameras;
 
         /// <summary>The loaded replay's attached events (dynamic text, highlights), keyed by second.</summary>
         public List<KeyValuePair<DateTime, KeyValuePair<string, string>>> OptionalFrameAttachedEvents => recordFlightInfoClass?.OptionalFrameAttachedEvents;
@@ -223,13 +223,13 @@ namespace SimEnvConnEngine
         private RecordFlightInfo.RecordFlightInternalSDK lastSdkValues;
 
         /// <summary>Object events are sent to (the user aircraft id the engine was made with).</summary>
-        private uint ruleSchema;
-        private uint initializerSchema;
+        private uint userObjectId;
+        private uint aiControlledObjectId;
         private CreateSnapTag requestId;
 
         /// <summary>Simulator frame rate and the sum of rates seen while recording.</summary>
-        private double systemTests;
-        private double testsSchema;
+        private double simFrameRate;
+        private double simRateSum;
         private double _WatcherTests;
         private double pageTests;
         private double m_DicTests;
@@ -242,9 +242,9 @@ namespace SimEnvConnEngine
         private double lastSentPitch;
         private double lastSentBank;
         private double lastSentHeading;
-        private double mockTests;
-        private double _ObserverTests;
-        private double collectionTests;
+        private double lastLatitude;
+        private double lastLongitude;
+        private double lastConvertTicks;
         private double _AnnotationSchema;
         private double _StateSchema;
         private double _ConfigSchema;
@@ -252,12 +252,12 @@ namespace SimEnvConnEngine
         private SimEnvEventArgs _PoolSchema;
 
         private bool m_SchemaSchema;
-        private bool m_InterpreterTests;
-        private bool m_MethodSchema;
+        private bool isPerformanceMode;
+        private bool hotkeyFired;
         private bool m_ProcessorTests;
         private bool serverTests;
         private bool m_SystemSchema;
-        private bool m_CreatorSchema;
+        private bool isRecoveryRecording;
         private bool m_CreatorTests;
         private bool m_InstanceSchema;
         private bool m_DescriptorTests;
@@ -292,7 +292,7 @@ namespace SimEnvConnEngine
         private List<int> markersToLoad = new List<int>();
         private List<int> markersToUnload = new List<int>();
         private BackgroundWorker _InterceptorTests;
-        private BackgroundWorker _PoolTests;
+        private BackgroundWorker inputPollWorker;
 
         private RecordFlightInfo.CAMERACYCLE cameraCycleMode;
         private RecordFlightInfo.CAMERACYCLETYPE cameraCycleOrder = new RecordFlightInfo.CAMERACYCLETYPE();
@@ -301,9 +301,9 @@ namespace SimEnvConnEngine
         private Stack cycleStackInternal = new Stack();
         private Stack cycleStackCustom = new Stack();
 
-        private FSXEventIDString _ValueTests;
-        private HashtableSerializationProxy _StrategyTests;
-        private HashtableSerializationProxy iteratorTests;
+        private FSXEventIDString eventIdStrings;
+        private HashtableSerializationProxy recognitionIds;
+        private HashtableSerializationProxy ttsIds;
 
         /// <summary>The second connection the cinematic camera shots run on, and its pump.</summary>
         private SimConnect cinematicSimConnect;
@@ -327,13 +327,13 @@ namespace SimEnvConnEngine
         /// <summary>Hooks the 33 ms pump to the recording and playback work.</summary>
         private void ValidateBase()
         {
-            m_ParamTests.Elapsed += ResetMapper;
+            pumpTimer.Elapsed += ResetMapper;
         }
 
         /// <summary>Stops the 33 ms pump.</summary>
         private void InterruptMapper()
         {
-            m_ParamTests.Stop();
+            pumpTimer.Stop();
         }
 
         /// <summary>Waits (up to two seconds) for a marker pass that is still creating objects.</summary>
