@@ -693,11 +693,11 @@ namespace SimEnvConnEngine
                 {
                     // These path-marker steps run in this order only when path markers are
                     // enabled.
-                    _WorkerSchema = false;
-                    AwakeMapper(true);
-                    CompareMapper();
-                    VerifyMapper();
-                    RateMapper(0);
+                    markersSuspended = false;
+                    ResetPathMarkers(true);
+                    ClearTrackTables();
+                    RebuildTrackTables();
+                    UpdatePathMarkerWindow(0);
                 }
 
                 // Replay position counters are reset after every load.

@@ -63,10 +63,10 @@ namespace SimEnvConnEngine
                         (int recordId, int actionCode,
                             RecordFlightInfo.RecordFlightInfoStruct payload) entry;
                         bool dequeued = false;
-                        // The queue is guarded by the visitorSchema lock, not by its own object.
+                        // The queue is guarded by the markerLock lock, not by its own object.
                         // Every producer that enqueues into structSchema has to take the same
                         // lock.
-                        lock (visitorSchema)
+                        lock (markerLock)
                         {
                             if (structSchema.Count > 0)
                             {
@@ -104,35 +104,35 @@ namespace SimEnvConnEngine
                             connection.dwObjectID);
 
                         bool stored = false;
-                        lock (visitorSchema)
+                        lock (markerLock)
                         {
-                            // ReflectMapper runs inside the lock, before the checks read
-                            // _PropertySchema, so any state it refreshes is visible to the test
+                            // ReleasePendingCreate runs inside the lock, before the checks read
+                            // markerGenerations, so any state it refreshes is visible to the test
                             // that follows.
-                            ReflectMapper(entry.recordId);
+                            ReleasePendingCreate(entry.recordId);
                             // The marker is kept only when markers are still enabled,
-                            // _WorkerSchema is not set, the record's current action code still
+                            // markersSuspended is not set, the record's current action code still
                             // equals the one captured at enqueue time, and the record has no
                             // marker yet. A stale or duplicate creation fails one of these checks
                             // and the object is removed.
-                            if (IsPathMarkerEnabled && !_WorkerSchema
-                                && _PropertySchema.TryGetValue(
+                            if (IsPathMarkerEnabled && !markersSuspended
+                                && markerGenerations.TryGetValue(
                                     entry.recordId, out int actionCode)
                                 && actionCode == entry.actionCode
-                                && !m_RegSchema.ContainsKey(entry.recordId))
+                                && !markerObjectIds.ContainsKey(entry.recordId))
                             {
-                                // m_RegSchema maps record to object, and m_RequestSchema collects
+                                // markerObjectIds maps record to object, and createdMarkerObjectIds collects
                                 // the same object IDs. Both are written together under the lock,
                                 // so they stay in step.
-                                m_RegSchema[entry.recordId] =
+                                markerObjectIds[entry.recordId] =
                                     connection.dwObjectID;
-                                m_RequestSchema.Add(connection.dwObjectID);
+                                createdMarkerObjectIds.Add(connection.dwObjectID);
                                 stored = true;
                             }
                         }
 
                         // Removal runs outside the lock, so a slow or failing SimConnect call does
-                        // not hold visitorSchema. Errors from the remove call are ignored.
+                        // not hold markerLock. Errors from the remove call are ignored.
                         if (!stored)
                         {
                             try

@@ -170,7 +170,7 @@ namespace SimEnvConnEngine
                 {
                     if (infoPlayFrameHandlers != null && speedPlay == 1)
                     {
-                        AwakeMapper(true);
+                        ResetPathMarkers(true);
                       
                         if (!IsLoopPlayEnabled)
                         {
@@ -186,7 +186,7 @@ namespace SimEnvConnEngine
                 {
                     try
                     {
-                        RateMapper(frame);
+                        UpdatePathMarkerWindow(frame);
                     }
                     catch { }
 
@@ -235,7 +235,7 @@ namespace SimEnvConnEngine
                     {
                         if (infoPlayFrameHandlers != null && speedPlay == 1)
                         {
-                            AwakeMapper(true);
+                            ResetPathMarkers(true);
                             gearOverride = -1;
                             playAltitudeOffset = 0;
                             if (!IsLoopPlayEnabled)
@@ -313,11 +313,11 @@ namespace SimEnvConnEngine
                         {
                             if (infoPlayFrameHandlers != null && speedPlay == 1)
                             {
-                                // Resetting these two fields before AwakeMapper restores the
+                                // Resetting these two fields before ResetPathMarkers restores the
                                 // starting state, so a looped replay begins from frame zero.
                                 gearOverride = -1;
                                 playAltitudeOffset = 0;
-                                AwakeMapper(true);
+                                ResetPathMarkers(true);
                                 // Without looping, listeners get frame 0 with DateTime.MinValue as
                                 // the end signal; with looping, playback restarts at frame zero
                                 // instead.
@@ -334,11 +334,11 @@ namespace SimEnvConnEngine
                     }
                     else
                     {
-                        // Any exception from RateMapper is discarded so the frame is still applied
+                        // Any exception from UpdatePathMarkerWindow is discarded so the frame is still applied
                         // to the simulator.
                         try
                         {
-                            RateMapper(singletonTests);
+                            UpdatePathMarkerWindow(singletonTests);
                         }
                         catch { }
                         RecordFlightInfo.RecordFlightInfoStruct value1 = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
@@ -437,7 +437,7 @@ namespace SimEnvConnEngine
                     {
                         if (infoPlayFrameHandlers != null && speedPlay == 1)
                         {
-                            AwakeMapper(true);
+                            ResetPathMarkers(true);
                           
                             if (!IsLoopPlayEnabled)
                             {

@@ -110,7 +110,7 @@ namespace SimEnvConnEngine
                             // on every tick.
                             if (infoPlayFrameHandlers != null && speedPlay == 1)
                             {
-                                AwakeMapper(true);
+                                ResetPathMarkers(true);
                                 // Without looping, the end is signalled by a frame of 0 with
                                 // DateTime.MinValue. With looping, the recording in recordFlightInfoClass
                                 // is restarted at position 0.
@@ -195,7 +195,7 @@ namespace SimEnvConnEngine
                                 // restart begins from a clean position.
                                 gearOverride = -1;
                                 playAltitudeOffset = 0;
-                                AwakeMapper(true);
+                                ResetPathMarkers(true);
                                 if (!IsLoopPlayEnabled)
                                     infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(0, System.DateTime.MinValue));
                                 else

@@ -268,7 +268,7 @@ namespace SimEnvConnEngine
                     recordFlightInfoClass.UnLoad();
                 }
                 DisablePathMarkersAndDeleteObjects();
-                CompareMapper();
+                ClearTrackTables();
                 m_SimVar = false;
                 recordFlightInfoClass = null;
             }
@@ -756,7 +756,7 @@ namespace SimEnvConnEngine
                     myItem = recordFlightInfoClass.GetItemToPlayInterpolated(item, out indexOf, out definition);
 
                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, myItem.Value, true);
-                ConcatMapper(item);
+                UpdatePathMarkerWindowAt(item);
                 if (definition == null)
                     definition = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
                 else

@@ -372,11 +372,11 @@ namespace SimEnvConnEngine
 		public void InitInputEventCache()
 		{
 			if (simConnect == null) return;
-			// filterSchema makes sure the handler is attached and the enumeration requested only
+			// inputEventEnumerationRequested makes sure the handler is attached and the enumeration requested only
 			// once, even if this method is called repeatedly.
-			if (!filterSchema)
+			if (!inputEventEnumerationRequested)
 			{
-				filterSchema = true;
+				inputEventEnumerationRequested = true;
 				simConnect.OnRecvEnumerateInputEvents += SimConnect_OnRecvEnumerateInputEvents;
 				simConnect.EnumerateInputEvents(REQUESTS.EnumerateInputEvents);
 			}
@@ -384,7 +384,7 @@ namespace SimEnvConnEngine
 		private void SimConnect_OnRecvEnumerateInputEvents(SimConnect sender,SIMCONNECT_RECV_ENUMERATE_INPUT_EVENTS data)
 		{
 			// The reply arrives asynchronously through the SimConnect message pump. Only after it
-			// has been handled does stubSchema allow name lookups.
+			// has been handled does inputEventsEnumerated allow name lookups.
 			for (int i = 0; i < data.dwArraySize; i++)
 			{
 				var desc = (SIMCONNECT_INPUT_EVENT_DESCRIPTOR)data.rgData[i];
@@ -392,10 +392,10 @@ namespace SimEnvConnEngine
 				// Descriptors with no name are skipped, because they cannot be looked up by name.
 				if (name.Length == 0) continue;
 				// NB: se ci sono più handle per lo stesso nome, l'ultimo vince
-				algoSchema[name] = desc.Hash;
+				inputEventHashes[name] = desc.Hash;
 				Console.WriteLine("ENUM INPUT EVENT: " + name + " Hash=" + desc.Hash);
 			}
-			stubSchema = true;
+			inputEventsEnumerated = true;
 		}
 		public bool TrySetInputEventByName(string name, double value, out ulong hash)
 		{
@@ -405,14 +405,14 @@ namespace SimEnvConnEngine
 
 			// The first call may only start the enumeration. Because the reply has not yet
 			// arrived, that call returns false with hash 0, and callers must retry later.
-			if (!filterSchema)
+			if (!inputEventEnumerationRequested)
 			{
 				InitInputEventCache();
 			}
-			if (stubSchema == true)
+			if (inputEventsEnumerated == true)
 			{
 				// lookup per nome
-				if (!algoSchema.TryGetValue(name, out hash))
+				if (!inputEventHashes.TryGetValue(name, out hash))
 				{
 					Console.WriteLine("InputEvent non trovato: " + name);
 					return false;

@@ -87,24 +87,24 @@ namespace SimEnvConnEngine
         private double hiddenFps =-1;
 
         private readonly List<(double trackDistanceMeters, RecordFlightInfo.RecordFlightInfoStruct snapshot)> m_ErrorSchema = new List<(double, RecordFlightInfo.RecordFlightInfoStruct)>();
-        private readonly List<double> m_ParameterSchema = new List<double>();
-        private readonly List<DateTime> accountSchema = new List<DateTime>();
+        private readonly List<double> trackDistances = new List<double>();
+        private readonly List<DateTime> trackTimes = new List<DateTime>();
 
-        private readonly Dictionary<int, uint> m_RegSchema = new Dictionary<int, uint>();
+        private readonly Dictionary<int, uint> markerObjectIds = new Dictionary<int, uint>();
 
-        private readonly Dictionary<int, int> m_PrinterSchema = new Dictionary<int, int>();
+        private readonly Dictionary<int, int> pendingCreateCounts = new Dictionary<int, int>();
         private readonly Queue<(int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot)> broadcasterSchema =
             new Queue<(int, int, RecordFlightInfo.RecordFlightInfoStruct)>();
         private readonly Queue<(int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot)> structSchema =
             new Queue<(int, int, RecordFlightInfo.RecordFlightInfoStruct)>();
 
-        private readonly Dictionary<int, int> _PropertySchema = new Dictionary<int, int>();
-        private readonly HashSet<uint> m_RequestSchema = new HashSet<uint>();
+        private readonly Dictionary<int, int> markerGenerations = new Dictionary<int, int>();
+        private readonly HashSet<uint> createdMarkerObjectIds = new HashSet<uint>();
 
-        private readonly object visitorSchema = new object();
+        private readonly object markerLock = new object();
         private AutoResetEvent exceptionSchema = new AutoResetEvent(false);
-        private int comparatorSchema = -1;
-        private int merchantSchema = -1;
+        private int markerWindowFirst = -1;
+        private int markerWindowLast = -1;
 
         public List<SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY> TitleAndLiveries = new List<SIMCONNECT_ENUMERATE_SIMOBJECT_LIVERY>();
         public List<string> TitleAndLiveriesString = new List<string>();
@@ -128,7 +128,7 @@ namespace SimEnvConnEngine
         private bool forcePlacement = true;
         private DateTime lastAutoMixTime = DateTime.UtcNow;
         private Stopwatch _ParamSchema = new Stopwatch();
-        private readonly Dictionary<string, ulong> algoSchema = new Dictionary<string, ulong>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, ulong> inputEventHashes = new Dictionary<string, ulong>(StringComparer.OrdinalIgnoreCase);
 
         public double PathMarkerWindowBehindMeters { get; set; } = 500000;
         public double PathMarkerSegmentsMeters {get; set; } = 1000;
@@ -340,18 +340,18 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Bumps and returns a per-index counter, starting at 1. ListMapper also bumps it, so a
+        /// Bumps and returns a per-index counter, starting at 1. UnloadPathMarker also bumps it, so a
         /// marker reloaded after an unload gets a new number.
         /// </summary>
-        private int CalcMapper(int trailIndex)
+        private int NextMarkerGeneration(int trailIndex)
         {
             int count = 1;
-            if (this._PropertySchema.TryGetValue(trailIndex, out int existing))
+            if (this.markerGenerations.TryGetValue(trailIndex, out int existing))
             {
                 count = existing + 1;
             }
 
-            this._PropertySchema[trailIndex] = count;
+            this.markerGenerations[trailIndex] = count;
             return count;
         }
 
@@ -359,9 +359,9 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Number of creation requests still outstanding for this index; 0 when none.
         /// </summary>
-        private int StopMapper(int trailIndex)
+        private int PendingCreateCount(int trailIndex)
         {
-            if (this.m_PrinterSchema.TryGetValue(trailIndex, out int count))
+            if (this.pendingCreateCounts.TryGetValue(trailIndex, out int count))
                 return count;
 
             return 0;
@@ -369,47 +369,47 @@ namespace SimEnvConnEngine
 
         /// <summary>
         /// Records one more outstanding creation for the index. Every call must be balanced by
-        /// ReflectMapper once the request fails or is dropped.
+        /// ReleasePendingCreate once the request fails or is dropped.
         /// </summary>
-        private void RegisterMapper(int trailIndex)
+        private void AddPendingCreate(int trailIndex)
         {
             int count;
 
-            if (!this.m_PrinterSchema.TryGetValue(trailIndex, out count))
+            if (!this.pendingCreateCounts.TryGetValue(trailIndex, out count))
             {
-                this.m_PrinterSchema[trailIndex] = 1;
+                this.pendingCreateCounts[trailIndex] = 1;
                 return;
             }
 
-            this.m_PrinterSchema[trailIndex] = count + 1;
+            this.pendingCreateCounts[trailIndex] = count + 1;
         }
 
         /// <summary>
         /// Releases one outstanding creation and removes the entry when the count reaches zero, so
-        /// StopMapper returns 0 again.
+        /// PendingCreateCount returns 0 again.
         /// </summary>
-        private void ReflectMapper(int trailIndex)
+        private void ReleasePendingCreate(int trailIndex)
         {
-            if (!this.m_PrinterSchema.TryGetValue(trailIndex, out int count))
+            if (!this.pendingCreateCounts.TryGetValue(trailIndex, out int count))
                 return;
 
             count--;
             if (count <= 0)
             {
-                this.m_PrinterSchema.Remove(trailIndex);
+                this.pendingCreateCounts.Remove(trailIndex);
                 return;
             }
 
-            this.m_PrinterSchema[trailIndex] = count;
+            this.pendingCreateCounts[trailIndex] = count;
         }
 
         /// <summary>
         /// Lower-bound binary search on marker track distance: returns the first marker index whose
         /// distance is &gt;= distanceMeters, or -1 when the list is empty or every marker lies
-        /// before it. This relies on m_ErrorSchema being sorted by distance, which VerifyMapper
+        /// before it. This relies on m_ErrorSchema being sorted by distance, which RebuildTrackTables
         /// builds in ascending order.
         /// </summary>
-        private int DestroyMapper(double distanceMeters)
+        private int FirstMarkerAtOrAfter(double distanceMeters)
         {
             if (this.m_ErrorSchema.Count == 0)
                 return -1;
@@ -442,7 +442,7 @@ namespace SimEnvConnEngine
         /// Upper-bound binary search: returns the last marker index whose distance is &lt;=
         /// distanceMeters, or -1 when every marker lies beyond it or the list is empty.
         /// </summary>
-        private int MapMapper(double distanceMeters)
+        private int LastMarkerAtOrBefore(double distanceMeters)
         {
             if (this.m_ErrorSchema.Count == 0)
                 return -1;
@@ -473,25 +473,25 @@ namespace SimEnvConnEngine
         /// Ids are collected under the lock, but removal calls to the sim are made after releasing
         /// it. Ids of 0 are never sent.
         /// </summary>
-        private void AwakeMapper(bool removeObjects = true)
+        private void ResetPathMarkers(bool removeObjects = true)
         {
             var objectIds = new List<uint>();
 
-            lock (this.visitorSchema)
+            lock (this.markerLock)
             {
-                this.comparatorSchema = -1;
-                this.merchantSchema = -1;
+                this.markerWindowFirst = -1;
+                this.markerWindowLast = -1;
 
                 if (removeObjects)
                 {
                     var uniqueIds = new HashSet<uint>();
-                    foreach (KeyValuePair<int, uint> marker in this.m_RegSchema)
+                    foreach (KeyValuePair<int, uint> marker in this.markerObjectIds)
                     {
                         if (marker.Value != 0)
                             uniqueIds.Add(marker.Value);
                     }
 
-                    foreach (uint pendingId in this.m_RequestSchema)
+                    foreach (uint pendingId in this.createdMarkerObjectIds)
                     {
                         if (pendingId != 0)
                             uniqueIds.Add(pendingId);
@@ -500,10 +500,10 @@ namespace SimEnvConnEngine
                     objectIds.AddRange(uniqueIds);
                 }
 
-                this.m_RegSchema.Clear();
-                this._PropertySchema.Clear();
-                this.m_PrinterSchema.Clear();
-                this.m_RequestSchema.Clear();
+                this.markerObjectIds.Clear();
+                this.markerGenerations.Clear();
+                this.pendingCreateCounts.Clear();
+                this.createdMarkerObjectIds.Clear();
                 while (this.broadcasterSchema.Count > 0) this.broadcasterSchema.Dequeue();
                 while (this.structSchema.Count > 0) this.structSchema.Dequeue();
             }
@@ -530,29 +530,29 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Clears the track tables so that RateMapper rebuilds them on the next frame.
+        /// Clears the track tables so that UpdatePathMarkerWindow rebuilds them on the next frame.
         /// </summary>
-        private void CompareMapper()
+        private void ClearTrackTables()
         {
-            lock (this.visitorSchema)
+            lock (this.markerLock)
             {
                 this.m_ErrorSchema.Clear();
-                this.m_ParameterSchema.Clear();
-                this.accountSchema.Clear();
-                this.comparatorSchema = -1;
-                this.merchantSchema = -1;
+                this.trackDistances.Clear();
+                this.trackTimes.Clear();
+                this.markerWindowFirst = -1;
+                this.markerWindowLast = -1;
             }
         }
 
 /// <summary>
 /// Rebuilds three parallel track tables from the cloned records: one time per record
-/// (accountSchema), the cumulative distance per record (m_ParameterSchema), and interpolated marker
+/// (trackTimes), the cumulative distance per record (trackDistances), and interpolated marker
 /// snapshots at every spacing step (m_ErrorSchema). The first record always seeds all three at
 /// distance 0.
 /// </summary>
-private void VerifyMapper()
+private void RebuildTrackTables()
 {
-    this.CompareMapper();
+    this.ClearTrackTables();
 
     if (!this.IsPathMarkerEnabled || this.recordFlightInfoClass == null)
         return;
@@ -571,10 +571,10 @@ private void VerifyMapper()
     RecordFlightInfo.RecordFlightInfoStruct prevSnap =
         (RecordFlightInfo.RecordFlightInfoStruct)prev.Value;
 
-    lock (this.visitorSchema)
+    lock (this.markerLock)
     {
-        this.accountSchema.Add(startSnap);
-        this.m_ParameterSchema.Add(0.0);
+        this.trackTimes.Add(startSnap);
+        this.trackDistances.Add(0.0);
         this.m_ErrorSchema.Add((0.0, prevSnap));
     }
 
@@ -595,10 +595,10 @@ private void VerifyMapper()
         double previousDistance = totalDistance;
         totalDistance += segmentMeters;
 
-        lock (this.visitorSchema)
+        lock (this.markerLock)
         {
-            this.accountSchema.Add(curSnap);
-            this.m_ParameterSchema.Add(totalDistance);
+            this.trackTimes.Add(curSnap);
+            this.trackDistances.Add(totalDistance);
         }
 
         // Zero-length segments are skipped, which avoids dividing by zero in the fraction. A long
@@ -615,7 +615,7 @@ private void VerifyMapper()
             RecordFlightInfo.RecordFlightInfoStruct snap =
                 InterpolateSnap(prevSnap, curInfo, c);
 
-            lock (this.visitorSchema)
+            lock (this.markerLock)
             {
                 this.m_ErrorSchema.Add((nextMarkerDistance, snap));
             }
@@ -629,7 +629,7 @@ private void VerifyMapper()
         prevSnap = curInfo;
     }
 
-    lock (this.visitorSchema)
+    lock (this.markerLock)
     {
         if (this.m_ErrorSchema.Count == 0)
             this.m_ErrorSchema.Add((0.0, prevSnap));
@@ -662,39 +662,39 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
         /// and unloads them on a background worker. It does nothing while a previous load pass is
         /// still running, or when there is no sim connection or no marker title.
         /// </summary>
-        private void RateMapper(int frameIndex)
+        private void UpdatePathMarkerWindow(int frameIndex)
         {
-            if (!this.IsPathMarkerEnabled || this.dispatcherSchema && this._InterceptorTests.IsBusy || this.simConnect == null || string.IsNullOrWhiteSpace(this.PathMarkerSimObjectTitle))
+            if (!this.IsPathMarkerEnabled || this.markerPassRunning && this.markerWorker.IsBusy || this.simConnect == null || string.IsNullOrWhiteSpace(this.PathMarkerSimObjectTitle))
                 return;
 
-            if (this._WorkerSchema)
-                this._WorkerSchema = false;
+            if (this.markersSuspended)
+                this.markersSuspended = false;
 
             bool needsRebuild;
-            lock (this.visitorSchema)
-                needsRebuild = this.m_ParameterSchema.Count == 0 || this.m_ErrorSchema.Count == 0;
+            lock (this.markerLock)
+                needsRebuild = this.trackDistances.Count == 0 || this.m_ErrorSchema.Count == 0;
 
             if (needsRebuild)
-                this.VerifyMapper();
+                this.RebuildTrackTables();
 
         int firstIndex;
         int lastIndex;
 
-        lock (this.visitorSchema)
+        lock (this.markerLock)
         {
             // frameIndex indexes the per-record distance list, not the marker list; the two lists
             // have different lengths.
-            if (this.m_ParameterSchema.Count == 0 || this.m_ErrorSchema.Count == 0 || frameIndex < 0 || frameIndex >= this.m_ParameterSchema.Count)
+            if (this.trackDistances.Count == 0 || this.m_ErrorSchema.Count == 0 || frameIndex < 0 || frameIndex >= this.trackDistances.Count)
                 return;
 
-            double currentTrackDistance = this.m_ParameterSchema[frameIndex];
+            double currentTrackDistance = this.trackDistances[frameIndex];
             // The window is clamped at 0 and never inverted. For example, at 3000 m with 500 m
             // behind and 2000 m ahead, the window covers 2500..5000 m.
             double startDistance = Math.Max(0.0, currentTrackDistance - Math.Max(0.0, this.PathMarkerWindowBehindMeters));
             double endDistance = Math.Max(startDistance, currentTrackDistance + Math.Max(0.0, this.PathMarkerWindowAheadMeters));
 
-            firstIndex = this.DestroyMapper(startDistance);
-            lastIndex = this.MapMapper(endDistance);
+            firstIndex = this.FirstMarkerAtOrAfter(startDistance);
+            lastIndex = this.LastMarkerAtOrBefore(endDistance);
 
             // No marker lies inside the window; -1/-1 means every loaded marker is unloaded.
             if (firstIndex < 0 || lastIndex < 0 || lastIndex < firstIndex)
@@ -704,19 +704,19 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
             }
         }
 
-        lock (this.visitorSchema)
+        lock (this.markerLock)
         {
             // When the window matches the last pass and every marker in it is loaded or pending,
             // no new work is started.
-            if (this.comparatorSchema == firstIndex && this.merchantSchema == lastIndex)
+            if (this.markerWindowFirst == firstIndex && this.markerWindowLast == lastIndex)
             {
                 bool allPresent = true;
                 if (firstIndex >= 0)
                 {
                     for (int index = firstIndex; index <= lastIndex; index++)
                     {
-                        // Markers still being created (m_PrinterSchema) count as present.
-                        if (!this.m_RegSchema.ContainsKey(index) && this.StopMapper(index) == 0) { allPresent = false; break; }
+                        // Markers still being created (pendingCreateCounts) count as present.
+                        if (!this.markerObjectIds.ContainsKey(index) && this.PendingCreateCount(index) == 0) { allPresent = false; break; }
                     }
                 }
 
@@ -724,53 +724,53 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
                     return;
             }
 
-            this.comparatorSchema = firstIndex;
-            this.merchantSchema = lastIndex;
+            this.markerWindowFirst = firstIndex;
+            this.markerWindowLast = lastIndex;
 
             if (firstIndex >= 0 && lastIndex >= 0)
             {
                 // Loaded markers outside the window are unloaded. Indices that are neither loaded
                 // nor pending are loaded.
-                this.markersToUnload = this.m_RegSchema.Keys.Where(markerIndex => markerIndex < firstIndex || markerIndex > lastIndex).ToList();
+                this.markersToUnload = this.markerObjectIds.Keys.Where(markerIndex => markerIndex < firstIndex || markerIndex > lastIndex).ToList();
                 this.markersToLoad = new List<int>();
                 for (int index = firstIndex; index <= lastIndex; index++)
                 {
-                    // Markers still being created (m_PrinterSchema) count as present.
-                    if (!this.m_RegSchema.ContainsKey(index) && this.StopMapper(index) == 0)
+                    // Markers still being created (pendingCreateCounts) count as present.
+                    if (!this.markerObjectIds.ContainsKey(index) && this.PendingCreateCount(index) == 0)
                         this.markersToLoad.Add(index);
                 }
             }
             else
             {
-                this.markersToUnload = this.m_RegSchema.Keys.ToList();
+                this.markersToUnload = this.markerObjectIds.Keys.ToList();
                 this.markersToLoad = new List<int>();
             }
         }
 
-            if (this._InterceptorTests != null) this._InterceptorTests.DoWork -= this.PostMapper;
-            this._InterceptorTests = new BackgroundWorker();
-            this._InterceptorTests.DoWork += new DoWorkEventHandler(this.PostMapper);
+            if (this.markerWorker != null) this.markerWorker.DoWork -= this.OnPathMarkerWork;
+            this.markerWorker = new BackgroundWorker();
+            this.markerWorker.DoWork += new DoWorkEventHandler(this.OnPathMarkerWork);
 
-            if (!this._InterceptorTests.IsBusy)
-                this._InterceptorTests.RunWorkerAsync(this);
+            if (!this.markerWorker.IsBusy)
+                this.markerWorker.RunWorkerAsync(this);
         }
 
-        private void PostMapper(object sender, DoWorkEventArgs e)
+        private void OnPathMarkerWork(object sender, DoWorkEventArgs e)
         {
             try
             {
-                this.dispatcherSchema = true;
+                this.markerPassRunning = true;
                 FSConnEngine engine = (FSConnEngine)e.Argument;
 
-                foreach (int index in engine.markersToUnload) this.ListMapper(index);
-                foreach (int index in engine.markersToLoad) this.PublishMapper(index);
+                foreach (int index in engine.markersToUnload) this.UnloadPathMarker(index);
+                foreach (int index in engine.markersToLoad) this.LoadPathMarker(index);
             }
             catch (Exception)
             {
-                this.dispatcherSchema = false;
+                this.markerPassRunning = false;
             }
 
-            this.dispatcherSchema = false;
+            this.markerPassRunning = false;
         }
 
         /// <summary>
@@ -778,16 +778,16 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
         /// the first and last record, and otherwise rounded down to the last record at or before
         /// it.
         /// </summary>
-        private int SortMapper(DateTime time)
+        private int RecordIndexAt(DateTime time)
         {
             List<DateTime> times;
-            lock (this.visitorSchema)
+            lock (this.markerLock)
             {
-                if (this.accountSchema == null || this.accountSchema.Count == 0)
+                if (this.trackTimes == null || this.trackTimes.Count == 0)
                     return -1;
 
                 // The times are copied under the lock so the search runs without holding it.
-                times = new List<DateTime>(this.accountSchema);
+                times = new List<DateTime>(this.trackTimes);
             }
 
             DateTime target = new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second, 0);
@@ -813,36 +813,36 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
             return Math.Max(0, Math.Min(times.Count - 1, high));
         }
 
-        private void ConcatMapper(DateTime time)
+        private void UpdatePathMarkerWindowAt(DateTime time)
         {
-            int frameIndex = this.SortMapper(time);
+            int frameIndex = this.RecordIndexAt(time);
             if (frameIndex >= 0)
-                this.RateMapper(frameIndex);
+                this.UpdatePathMarkerWindow(frameIndex);
         }
 
-        private void PublishMapper(int trailIndex)
+        private void LoadPathMarker(int trailIndex)
         {
             (int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot) msg = default;
             string title = null;
             bool flag = false;
 
-            lock (this.visitorSchema)
+            lock (this.markerLock)
             {
-                if (trailIndex < 0 || trailIndex >= this.m_ErrorSchema.Count || !this.IsPathMarkerEnabled || this._WorkerSchema || this.simConnect == null || this.m_RegSchema.ContainsKey(trailIndex) || this.StopMapper(trailIndex) > 0)
+                if (trailIndex < 0 || trailIndex >= this.m_ErrorSchema.Count || !this.IsPathMarkerEnabled || this.markersSuspended || this.simConnect == null || this.markerObjectIds.ContainsKey(trailIndex) || this.PendingCreateCount(trailIndex) > 0)
                     return;
 
                 // The cap counts loaded markers plus creations awaiting an object id, so bursts of
                 // requests cannot exceed MaxPathMarkers. A cap of 0 or less is treated as 1.
-                if (this.m_RegSchema.Count + this.structSchema.Count >= Math.Max(1, this.MaxPathMarkers))
+                if (this.markerObjectIds.Count + this.structSchema.Count >= Math.Max(1, this.MaxPathMarkers))
                     return;
 
-                int markerNumber = this.CalcMapper(trailIndex);
+                int markerNumber = this.NextMarkerGeneration(trailIndex);
                 var snap = this.m_ErrorSchema[trailIndex].snapshot;
 
                 msg = (trailIndex, markerNumber, snap);
                 // Marked pending before the request is sent, so a concurrent pass will not request
                 // the same index twice.
-                this.RegisterMapper(trailIndex);
+                this.AddPendingCreate(trailIndex);
                 title = !string.IsNullOrWhiteSpace(this.PathMarkerSimObjectTitle)
                     ? this.PathMarkerSimObjectTitle
                     : "Truck Fire Long 02";
@@ -873,12 +873,12 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
 
             // A sent request is queued until its object id comes back. A failed send releases its
             // pending count so the index can be retried.
-            lock (this.visitorSchema)
+            lock (this.markerLock)
             {
                 if (created)
                     this.structSchema.Enqueue(msg);
                 else
-                    this.ReflectMapper(msg.eventIndex);
+                    this.ReleasePendingCreate(msg.eventIndex);
             }
 
             // Optional pause after each creation paces requests to the sim. It runs on the worker
@@ -889,19 +889,19 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
             }
         }
 
-        private void ListMapper(int trailIndex)
+        private void UnloadPathMarker(int trailIndex)
         {
             uint objectID = 0;
 
-            lock (this.visitorSchema)
+            lock (this.markerLock)
             {
-                if (this.m_RegSchema.TryGetValue(trailIndex, out var id))
+                if (this.markerObjectIds.TryGetValue(trailIndex, out var id))
                 {
                     objectID = id;
-                    this.m_RegSchema.Remove(trailIndex);
+                    this.markerObjectIds.Remove(trailIndex);
                 }
 
-                this.CalcMapper(trailIndex);
+                this.NextMarkerGeneration(trailIndex);
 
                 if (this.broadcasterSchema.Count > 0)
                 {
@@ -915,7 +915,7 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
                         this.broadcasterSchema.Enqueue(entry);
 
                     for (int i = 0; i < removedCount; i++)
-                        this.ReflectMapper(trailIndex);
+                        this.ReleasePendingCreate(trailIndex);
                 }
             }
 
@@ -931,8 +931,8 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
                 {
                 }
 
-                lock (this.visitorSchema)
-                    this.m_RequestSchema.Remove(objectID);
+                lock (this.markerLock)
+                    this.createdMarkerObjectIds.Remove(objectID);
             }
         }
 
@@ -943,10 +943,10 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
         public void DisablePathMarkersAndDeleteObjects()
         {
             this.IsPathMarkerEnabled = false;
-            this._WorkerSchema = true;
-            this.GetMapper();
-            this.AwakeMapper();
-            this.CompareMapper();
+            this.markersSuspended = true;
+            this.WaitForMarkerPass();
+            this.ResetPathMarkers();
+            this.ClearTrackTables();
         }
 
         /// <summary>
@@ -955,12 +955,12 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
         /// </summary>
         public void EnablePathMarkersAndRebuild()
         {
-            this._WorkerSchema = false;
+            this.markersSuspended = false;
             this.IsPathMarkerEnabled = true;
-            this.AwakeMapper();
-            this.CompareMapper();
-            this.VerifyMapper();
-            this.PrepareMapper();
+            this.ResetPathMarkers();
+            this.ClearTrackTables();
+            this.RebuildTrackTables();
+            this.PlaceMarkersAroundFrame();
         }
 
         /// <summary>

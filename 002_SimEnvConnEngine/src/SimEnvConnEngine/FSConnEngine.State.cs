@@ -270,12 +270,12 @@ namespace SimEnvConnEngine
         private bool _AttributeTests;
         private bool m_ValTests;
         private bool chaseAircraftRequested;
-        private bool filterSchema;
-        private bool stubSchema;
+        private bool inputEventEnumerationRequested;
+        private bool inputEventsEnumerated;
         private bool policySchema;
         private bool databaseSchema;
-        private bool dispatcherSchema;
-        private bool _WorkerSchema;
+        private bool markerPassRunning;
+        private bool markersSuspended;
         private bool _SpecificationSchema;
         private bool m_AdvisorTests;
         private bool _RecordTests;
@@ -291,7 +291,7 @@ namespace SimEnvConnEngine
 
         private List<int> markersToLoad = new List<int>();
         private List<int> markersToUnload = new List<int>();
-        private BackgroundWorker _InterceptorTests;
+        private BackgroundWorker markerWorker;
         private BackgroundWorker inputPollWorker;
 
         private RecordFlightInfo.CAMERACYCLE cameraCycleMode;
@@ -337,16 +337,16 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>Waits (up to two seconds) for a marker pass that is still creating objects.</summary>
-        private void GetMapper()
+        private void WaitForMarkerPass()
         {
-            for (int i = 0; i < 200 && dispatcherSchema && _InterceptorTests != null && _InterceptorTests.IsBusy; i++)
+            for (int i = 0; i < 200 && markerPassRunning && markerWorker != null && markerWorker.IsBusy; i++)
                 Thread.Sleep(10);
         }
 
         /// <summary>Places the markers around the frame being played.</summary>
-        private void PrepareMapper()
+        private void PlaceMarkersAroundFrame()
         {
-            RateMapper(Math.Max(0, singletonTests));
+            UpdatePathMarkerWindow(Math.Max(0, singletonTests));
         }
 
         /// <summary>Leaves a frame as recorded; the pass that reworks frames for special aircraft is not in the tree.</summary>
