@@ -21,7 +21,7 @@ namespace SimEnvConnEngine
         /// own stack, so switching modes and back resumes where that mode stopped. A value that
         /// matches no mode does nothing.
         /// </summary>
-        private void ResolveBase(object def, ElapsedEventArgs connection)
+        private void NextCameraCycleStep(object def, ElapsedEventArgs connection)
         {
 
             RecordFlightInfo.RecordFlightInfoStructCameraCycle data = new RecordFlightInfo.RecordFlightInfoStructCameraCycle();

@@ -407,7 +407,7 @@ namespace SimEnvConnEngine
             if (cameraCycleTimer != null)
             {
                 IsCameraCycleEnabled = false;
-                cameraCycleTimer.Elapsed -= ResolveBase;
+                cameraCycleTimer.Elapsed -= NextCameraCycleStep;
                 cameraCycleTimer.Stop();
             }
         }
@@ -424,9 +424,9 @@ namespace SimEnvConnEngine
                 cameraCycleOrder.CycleOrderCustom = l;
                 cameraCycleTimer.Stop();
                 // Removing the handler before adding it again keeps repeated starts from calling
-                // ResolveBase more than once per tick.
-                cameraCycleTimer.Elapsed -= ResolveBase;
-                cameraCycleTimer.Elapsed += ResolveBase;
+                // NextCameraCycleStep more than once per tick.
+                cameraCycleTimer.Elapsed -= NextCameraCycleStep;
+                cameraCycleTimer.Elapsed += NextCameraCycleStep;
                 // The interval is in milliseconds; for example, 5000 moves the cycle on every 5
                 // seconds.
                 cameraCycleTimer.Interval = interval;

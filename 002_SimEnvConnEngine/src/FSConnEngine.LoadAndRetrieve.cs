@@ -285,7 +285,7 @@ namespace SimEnvConnEngine
                 if (isConnectedToSimEngine)
                 {
                     // This asks for the user aircraft init data, whose title drives the
-                    // registrations in AddMapper.
+                    // registrations in OpenInstantReplay.
                     simConnect.RequestDataOnSimObjectType(RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoInit,
                     RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructInit,
                     0, SIMCONNECT_SIMOBJECT_TYPE.USER);
@@ -296,7 +296,7 @@ namespace SimEnvConnEngine
                     // The wait for the title runs on a background worker, so the calling thread
                     // returns right away.
                     BackgroundWorker worker = new BackgroundWorker();
-                    worker.DoWork += this.AddMapper;
+                    worker.DoWork += this.OpenInstantReplay;
                     worker.RunWorkerAsync();
                 }
             }
@@ -307,7 +307,7 @@ namespace SimEnvConnEngine
             /// <param name="sender">is an object containing the event data..</param>
             /// <param name="e">Represents a parameter for a specific event</param>
             /// 
-            private void AddMapper(object sender, DoWorkEventArgs e)
+            private void OpenInstantReplay(object sender, DoWorkEventArgs e)
             {
                 try
                 {
@@ -365,12 +365,12 @@ namespace SimEnvConnEngine
                     }
 
                     // The RecordFlightInfo object and its handler are created only once. Repeated
-                    // calls reuse the object and do not subscribe CalculateMapper a second time.
+                    // calls reuse the object and do not subscribe OnRecordedFramesCounted a second time.
                     if (instantReplayRecordFlightInfoClass == null)
                     {
                         instantReplayRecordFlightInfoClass = new RecordFlightInfo();
 
-                        instantReplayRecordFlightInfoClass.RecordedFlightInfo += new EventHandler<RecordedFlightInfoEventArgs>(this.CalculateMapper);
+                        instantReplayRecordFlightInfoClass.RecordedFlightInfo += new EventHandler<RecordedFlightInfoEventArgs>(this.OnRecordedFramesCounted);
                     }
 
                     // This flag is set just before the check below, so that check depends only on
@@ -414,8 +414,8 @@ namespace SimEnvConnEngine
                     instantReplayRecordFlightInfoClass.IsInstantReplayModeActive = false;
 
                     // A new delegate for the same target and method compares equal, so this
-                    // removes the handler added in AddMapper.
-                    instantReplayRecordFlightInfoClass.RecordedFlightInfo -= new EventHandler<RecordedFlightInfoEventArgs>(this.CalculateMapper);
+                    // removes the handler added in OpenInstantReplay.
+                    instantReplayRecordFlightInfoClass.RecordedFlightInfo -= new EventHandler<RecordedFlightInfoEventArgs>(this.OnRecordedFramesCounted);
                     instantReplayRecordFlightInfoClass = null;
                     // This drops every subscriber of this object's RecordedFlightInfo event.
                     RecordedFlightInfo = null;
@@ -433,7 +433,7 @@ namespace SimEnvConnEngine
             /// <param name="sender"> an object</param>
             /// <param name="e"> the event of the number of recorded frames</param>
             /// 
-            private void CalculateMapper(object sender, RecordedFlightInfoEventArgs e)
+            private void OnRecordedFramesCounted(object sender, RecordedFlightInfoEventArgs e)
             {
                 // The frame count is forwarded only while replay is active and someone listens on
                 // instantReplayRecordedFrameInfoHandlers.
@@ -470,7 +470,7 @@ namespace SimEnvConnEngine
                 // The sample rate enum is passed as its integer value.
                 recordFlightInfoClass = new RecordFlightInfo(System.Convert.ToInt32(sampleRate), endFrame);
                 // This handler is not removed in this method.
-                recordFlightInfoClass.RecordedFlightInfo += new EventHandler<RecordedFlightInfoEventArgs>(this.CalculateMapper);
+                recordFlightInfoClass.RecordedFlightInfo += new EventHandler<RecordedFlightInfoEventArgs>(this.OnRecordedFramesCounted);
                 this.controlSimPhysics(false);
 
                 // The name is cut at the first dot, for example "flight.v2.kml" becomes "flight".
@@ -505,7 +505,7 @@ namespace SimEnvConnEngine
                 // The list is cleared before the timer starts, so the first tick reports only
                 // replies to this round.
                 ReceivedAIObjectsList.Clear();
-                aiObjectsTimer.Elapsed += new ElapsedEventHandler(this.UpdateMapper);
+                aiObjectsTimer.Elapsed += new ElapsedEventHandler(this.OnAIObjectsTimer);
                 aiObjectsTimer.Start();
                 // The first request covers ALL object types within the range, while later ticks
                 // ask for AIRCRAFT only. AIObjectsType is stored but not passed here.
@@ -523,7 +523,7 @@ namespace SimEnvConnEngine
                 // The handler detaches itself after one tick, so this only matters if called
                 // before the timer fires.
                 aiObjectsTimer.Stop();
-                aiObjectsTimer.Elapsed -= new ElapsedEventHandler(this.UpdateMapper);
+                aiObjectsTimer.Elapsed -= new ElapsedEventHandler(this.OnAIObjectsTimer);
             }
 
             /// <summary>
@@ -532,7 +532,7 @@ namespace SimEnvConnEngine
             /// <param name="sender">is an object containing the event data.</param>
             /// <param name="e">is an object containing the event data.</param>
             /// 
-            private void UpdateMapper(object sender, ElapsedEventArgs e)
+            private void OnAIObjectsTimer(object sender, ElapsedEventArgs e)
             {
                 // This is a one-shot tick. It requests again, reports the list collected so far to
                 // receiveAIObjectsListHandlers, clears it, and then stops and unsubscribes itself.
@@ -550,7 +550,7 @@ namespace SimEnvConnEngine
                 ReceivedAIObjectsList.Clear();
 
                 aiObjectsTimer.Stop();
-                aiObjectsTimer.Elapsed -= new ElapsedEventHandler(this.UpdateMapper);
+                aiObjectsTimer.Elapsed -= new ElapsedEventHandler(this.OnAIObjectsTimer);
             }
 
             /// <summary>
@@ -616,11 +616,11 @@ namespace SimEnvConnEngine
                     fxmlPath = recordFlightInfoClass.FilePath + "\\" + recordFlightInfoClass.FileName + ".FXML";
                 }
 
-                // ManageMapper runs only when playing the user aircraft and not the main AI.
+                // SaveInitialSituation runs only when playing the user aircraft and not the main AI.
                 if (this.PlayAI == false && this.IsMainAI == false)
                 {
 
-                    this.ManageMapper();
+                    this.SaveInitialSituation();
                 }
 
                 if (this.PlayAI == false)
@@ -635,7 +635,7 @@ namespace SimEnvConnEngine
                 frameValue = recordFlightInfoClass.FrameValue;
                 sampleRate = (SimEnvConnEngine.SYSTEMEVENTS)Enum.Parse(typeof(SimEnvConnEngine.SYSTEMEVENTS), recordFlightInfoClass.SampleRate.ToString());
 
-                // These values match the resets in AddMapper and
+                // These values match the resets in OpenInstantReplay and
                 // DisableRecordFlightInfoInstantReplay.
                 speedPlay = 1;
                 m_ProcessorTests = false;

@@ -388,7 +388,7 @@ namespace SimEnvConnEngine
                             }
                             else
                             {
-                                CallMapper(0, recordFlightInfoClass.FrameValue);
+                                PlayToSimulator(0, recordFlightInfoClass.FrameValue);
                             }
                         }
                         else
@@ -436,7 +436,7 @@ namespace SimEnvConnEngine
                     // matches.
                     while (!isFind)
                     {
-                        NewMapper(ref iid, recordFlightInfoClass, ref item, out events);
+                        AdvanceTrackRetrieveMode(ref iid, recordFlightInfoClass, ref item, out events);
 
                         //check if a frame data was found
                         if (((RecordFlightInfoStruct)item.Value).latitude != first.latitude || ((RecordFlightInfoStruct)item.Value).longitude != first.longitude || ((RecordFlightInfoStruct)item.Value).altitude != first.altitude || ((RecordFlightInfoStruct)item.Value).pitch != first.pitch ||

@@ -64,13 +64,13 @@ namespace SimEnvConnEngine
                             RecordFlightInfo.RecordFlightInfoStruct payload) entry;
                         bool dequeued = false;
                         // The queue is guarded by the markerLock lock, not by its own object.
-                        // Every producer that enqueues into structSchema has to take the same
+                        // Every producer that enqueues into sentMarkerCreates has to take the same
                         // lock.
                         lock (markerLock)
                         {
-                            if (structSchema.Count > 0)
+                            if (sentMarkerCreates.Count > 0)
                             {
-                                entry = structSchema.Dequeue();
+                                entry = sentMarkerCreates.Dequeue();
                                 dequeued = true;
                             }
                             else entry = default;

@@ -158,14 +158,14 @@ namespace SimEnvConnEngine
         /// Applies the next frame either to the user's aircraft or, with PlayAI, to each AI
         /// aircraft, and tells listeners which frame was played.
         /// </summary>
-        private void StartMapper(int start_var1)
+        private void PlayNextFrame(int start_var1)
         {
-            // -1 is the starting position passed to TestMapper for the lookup.
+            // -1 is the starting position passed to AdvanceTrackAndNudgeSimRate for the lookup.
             int frame = -1;
             if (!PlayAI)
             {
                 DictionaryEntry kvp = default;
-                TestMapper(ref frame, recordFlightInfoClass, ref kvp, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                AdvanceTrackAndNudgeSimRate(ref frame, recordFlightInfoClass, ref kvp, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                 if (kvp.Key == null)
                 {
                     if (infoPlayFrameHandlers != null && speedPlay == 1)
@@ -230,7 +230,7 @@ namespace SimEnvConnEngine
                     // Every track starts its lookup from -1 rather than from the previous track's
                     // result.
                     frame = -1;
-                    TestMapper(ref frame, t, ref kvp, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                    AdvanceTrackAndNudgeSimRate(ref frame, t, ref kvp, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                     if (kvp.Key == null)
                     {
                         if (infoPlayFrameHandlers != null && speedPlay == 1)
@@ -304,7 +304,7 @@ namespace SimEnvConnEngine
                     // singletonTests and currentPlayItem are passed by reference so the frame
                     // position and current entry persist between calls; a null key on return marks
                     // the end of the recording.
-                    TestMapper(ref singletonTests, recordFlightInfoClass, ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                    AdvanceTrackAndNudgeSimRate(ref singletonTests, recordFlightInfoClass, ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                     if (currentPlayItem.Key == null)
                     {
                         // End-of-playback work only runs when a listener exists and speedPlay is
@@ -411,7 +411,7 @@ namespace SimEnvConnEngine
                         // looked up from the same starting value rather than from the previous
                         // track's frame.
                         singletonTests = -1;
-                        TestMapper(ref singletonTests, recordFlightInfoClassesForAI[i], ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                        AdvanceTrackAndNudgeSimRate(ref singletonTests, recordFlightInfoClassesForAI[i], ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                         if (currentPlayItem.Key != null)
                         {
                             // hiddenFps is overwritten per track, so after the loop it holds

@@ -11,7 +11,7 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Play recorded data to the simulator
         /// </summary>
-        private void CallMapper(int rowlast, double cont)
+        private void PlayToSimulator(int rowlast, double cont)
         {
             // Holds the shared lock for the whole frame so that pushing data and raising the play
             // event cannot interleave with other code that locks on the same object.
@@ -22,12 +22,12 @@ namespace SimEnvConnEngine
                     int count = 0;
                     foreach (RecordFlightInfo item in recordFlightInfoClassesForAI)
                     {
-                        // Reset to -1 before each recording so TestMapper fills in a fresh frame
+                        // Reset to -1 before each recording so AdvanceTrackAndNudgeSimRate fills in a fresh frame
                         // index for this aircraft rather than reusing the previous aircraft's
                         // value.
                         singletonTests = -1;
-                        TestMapper(ref singletonTests, item, ref currentPlayItem, out _);
-                        // A null key means TestMapper found no frame for this recording at the
+                        AdvanceTrackAndNudgeSimRate(ref singletonTests, item, ref currentPlayItem, out _);
+                        // A null key means AdvanceTrackAndNudgeSimRate found no frame for this recording at the
                         // current play position, which is treated as the end of that recording.
                         if (currentPlayItem.Key != null)
                         {
@@ -129,7 +129,7 @@ namespace SimEnvConnEngine
                 {
                     // Single-aircraft replay reads from instantReplayRecordFlightInfoClass and
                     // also gets the events attached to the frame.
-                    ExcludeMapper(ref singletonTests, instantReplayRecordFlightInfoClass, ref currentPlayItem, out var attachedEvents);
+                    AdvanceTrack(ref singletonTests, instantReplayRecordFlightInfoClass, ref currentPlayItem, out var attachedEvents);
                     if (currentPlayItem.Key != null)
                     {
                         RecordFlightInfo.RecordFlightInfoStruct item = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
@@ -208,23 +208,23 @@ namespace SimEnvConnEngine
         }
         /// <summary>
         /// Places every aircraft on the frame at the current position, without the per-tick timing
-        /// of CallMapper. Only the first six AI objects get altitude, attitude and
+        /// of PlayToSimulator. Only the first six AI objects get altitude, attitude and
         /// latitude/longitude freeze events before their data. This keeps the simulator from moving
         /// them while their position is set externally. Objects 6 to 10 receive data only.
         /// </summary>
-        private void LoginMapper()
+        private void PlaceAllAtFrame()
         {
             int destination = -1;
             if (PlayAI)
             {
                 int count = 0;
                 // This local hides the field of the same name, so positioning here leaves the
-                // frame remembered by CallMapper unchanged.
+                // frame remembered by PlayToSimulator unchanged.
                 DictionaryEntry currentPlayItem = new DictionaryEntry();
                 foreach (RecordFlightInfo item in recordFlightInfoClassesForAI)
                 {
                     destination = -1;
-                    TestMapper(ref destination, item, ref currentPlayItem, out _);
+                    AdvanceTrackAndNudgeSimRate(ref destination, item, ref currentPlayItem, out _);
                     if (currentPlayItem.Key != null)
                     {
                         if (count == 0)
@@ -300,7 +300,7 @@ namespace SimEnvConnEngine
                     }
                     else
                     {
-                        // Unlike CallMapper, this path signals the end with no speedPlay check
+                        // Unlike PlayToSimulator, this path signals the end with no speedPlay check
                         // and never loops.
                         if (infoPlayFrameHandlers != null)
                         {
@@ -315,7 +315,7 @@ namespace SimEnvConnEngine
                 DictionaryEntry currentPlayItem = new DictionaryEntry();
                 // Positions the user's aircraft from recordFlightInfoClass, not from
                 // instantReplayRecordFlightInfoClass.
-                TestMapper(ref destination, recordFlightInfoClass, ref currentPlayItem, out var attachedEvents);
+                AdvanceTrackAndNudgeSimRate(ref destination, recordFlightInfoClass, ref currentPlayItem, out var attachedEvents);
                 if (currentPlayItem.Key != null)
                 {
                     // In frame-by-frame mode the simulator is unpaused for about 60 ms so it can
@@ -338,7 +338,7 @@ namespace SimEnvConnEngine
                         }
                         else
                         {
-                            // Same rule as in CallMapper: only DYNAMICTEXT entries with non-empty
+                            // Same rule as in PlayToSimulator: only DYNAMICTEXT entries with non-empty
                             // text are sent, and repeated sets are skipped by comparing the first
                             // timestamp.
                             foreach (KeyValuePair<DateTime, KeyValuePair<string, string>> eventItem in attachedEvents)

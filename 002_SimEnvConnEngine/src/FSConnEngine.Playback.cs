@@ -50,7 +50,7 @@ namespace SimEnvConnEngine
             // The current flight situation is saved before recordFlightInfoClass.Load so that a later rewind
             // can go back to the state the user was in before playback.
             if (PlayAI == false)
-                ManageMapper();
+                SaveInitialSituation();
 
             if (PlayAI == false)
                 simConnect.AIReleaseControl(ID, RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct);
@@ -260,7 +260,7 @@ namespace SimEnvConnEngine
         /// </summary>
         public void UnLoadRecordFlightInfo()
         {
-            InterruptMapper();
+            StopPump();
             if (isConnectedToSimEngine && recordFlightInfoClass != null)
             {
                 if (StopPlayRecordFlightInfo())
@@ -277,7 +277,7 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Saves the initial flight situation of the recording.
         /// </summary>
-        private void ManageMapper()
+        private void SaveInitialSituation()
         {
             string tmpFlt = String.Empty;
             if (!IsRecoverySystemActivated)
@@ -289,7 +289,7 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Loads the initial situation saved by ManageMapper, restoring the pre-playback state on
+        /// Loads the initial situation saved by SaveInitialSituation, restoring the pre-playback state on
         /// rewind. Skipped entirely in CLV mode.
         /// </summary>
         public void LoadFlightSituationForFutureRestore()
@@ -336,7 +336,7 @@ namespace SimEnvConnEngine
             lastElevatorLongPitch = 0;
 
             prevTimeGND = false;
-            InterruptMapper();
+            StopPump();
 
             SYSTEMEVENTS enumTmp = (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), task.ToString());
 
@@ -383,7 +383,7 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Same as the other overload, but plays from IDpred and does not call InterruptMapper
+        /// Same as the other overload, but plays from IDpred and does not call StopPump
         /// first; the user aircraft path is tried before the AI path.
         /// </summary>
         public void PlayRecordFlightInfo(string ident, int IDpred, int indexOf_dic)
@@ -447,13 +447,13 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Timer handler: acts only while the loaded recording is recording or playing.
         /// </summary>
-        private void ResetMapper(object sender, ElapsedEventArgs e)
+        private void OnRecordTimer(object sender, ElapsedEventArgs e)
         {
             if (recordFlightInfoClass != null)
             {
                 if (recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
                 {
-                    LoginMapper();
+                    PlaceAllAtFrame();
                 }
             }
         }
@@ -804,7 +804,7 @@ namespace SimEnvConnEngine
             DictionaryEntry myItem = instantReplayRecordFlightInfoClass.GetItemToPlay(item, out indexOf, out definition);
             if (myItem.Value != null)
             {
-                InterruptMapper();
+                StopPump();
                 SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, myItem.Value, false);
                 if (infoPlayFrameHandlers != null)
                     infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(indexOf, (DateTime)myItem.Key));

@@ -55,7 +55,7 @@ namespace SimEnvConnEngine
                     messageTests = null;
                 }
 
-                InterruptMapper();
+                StopPump();
 
                 // Switches off the event whose numeric value equals SampleRate. It fails if
                 // SampleRate matches no SYSTEMEVENTS value.
@@ -183,9 +183,9 @@ namespace SimEnvConnEngine
             // number back into SYSTEMEVENTS to switch the same event off.
             instantReplayRecordFlightInfoClass = new RecordFlightInfo(Convert.ToInt32(SampleRate), FrameValue);
 
-            // The replay recorder raises RecordedFlightInfo into CalculateMapper; nothing else is
+            // The replay recorder raises RecordedFlightInfo into OnRecordedFramesCounted; nothing else is
             // subscribed here.
-            instantReplayRecordFlightInfoClass.RecordedFlightInfo += CalculateMapper;
+            instantReplayRecordFlightInfoClass.RecordedFlightInfo += OnRecordedFramesCounted;
 
             controlSimPhysics(false);
 
@@ -821,7 +821,7 @@ namespace SimEnvConnEngine
 
                         // Called on every four-second tick during playback, not only when aircraft
                         // are spawned.
-                        LoginMapper();
+                        PlaceAllAtFrame();
                     }
                 }
                 else

@@ -11,7 +11,7 @@ namespace SimEnvConnEngine
         /// only when the recorded state changes, which is tracked in the fields lastGearCommand,
         /// lastSpoilerArmed, lastSpoilerLeverPercent and lastReverseCommand. Axis positions are sent on every call.
         /// </summary>
-        internal void EnableBase(RecordFlightInfo.RecordFlightInfoStruct value, uint pol)
+        internal void ReplayControls(RecordFlightInfo.RecordFlightInfoStruct value, uint pol)
         {
             // A sample without a title falls back to the initial aircraft title. Every later
             // branch calls ToLowerInvariant on it, so it must not stay null.

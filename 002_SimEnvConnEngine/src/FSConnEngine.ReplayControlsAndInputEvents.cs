@@ -353,7 +353,7 @@ namespace SimEnvConnEngine
 		/// Clamps a percentage to 0..100 and returns it as a fraction: 150 becomes 1.0, 50 becomes
 		/// 0.5 and -5 becomes 0.
 		/// </summary>
-		private double DisableBase(double percent)
+		private double PercentToFraction(double percent)
 		{
 			if (percent < 0)
 			{
@@ -431,7 +431,7 @@ namespace SimEnvConnEngine
 		{
 			// The percentage is converted to a 0..1 fraction before it is sent, so a value of 75
 			// is sent as 0.75.
-			return TrySetInputEventByName(name, DisableBase(value), out hash);
+			return TrySetInputEventByName(name, PercentToFraction(value), out hash);
 		}
 		/// <summary>
 		/// When activating, engine 1 sends ENGINE1_REVERSE_TOGGLE_1 and the other engines send their
@@ -486,13 +486,13 @@ namespace SimEnvConnEngine
 
 		public void SetEngine1ReversePowerPercent(double dPowerPercent, uint uiSize)
 		{
-			// Any negative percent is forced to -100. IncludeBase clamps that to 0, giving -16383,
+			// Any negative percent is forced to -100. PercentToAxis clamps that to 0, giving -16383,
 			// the bottom of the axis. uiSize is passed as the object id of the event.
 			if (dPowerPercent < 0)
 			{
 				dPowerPercent = -100;
 				SetEngine1Reverse(true);
-				uint dValue = (uint)Convert.ToInt16(IncludeBase(dPowerPercent));
+				uint dValue = (uint)Convert.ToInt16(PercentToAxis(dPowerPercent));
 				simConnect.TransmitClientEvent(uiSize, EVENTS.THROTTLE1_AXIS_SET_EX1, dValue, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 
 			}
@@ -508,7 +508,7 @@ namespace SimEnvConnEngine
 			{
 				dPowerPercent = -100;
 				SetEngine4Reverse(true);
-				uint dValue = (uint)Convert.ToInt16(IncludeBase(dPowerPercent));
+				uint dValue = (uint)Convert.ToInt16(PercentToAxis(dPowerPercent));
 				simConnect.TransmitClientEvent(uiSize, EVENTS.THROTTLE4_AXIS_SET_EX1, dValue, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 			else
@@ -523,7 +523,7 @@ namespace SimEnvConnEngine
 			{
 				dPowerPercent = -100;
 				SetEngine2Reverse(true);
-				uint dValue = (uint)Convert.ToInt16(IncludeBase(dPowerPercent));
+				uint dValue = (uint)Convert.ToInt16(PercentToAxis(dPowerPercent));
 				simConnect.TransmitClientEvent(uiSize, EVENTS.THROTTLE2_AXIS_SET_EX1, dValue, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 			else
@@ -538,7 +538,7 @@ namespace SimEnvConnEngine
 			{
 				dPowerPercent = -100;
 				SetEngine3Reverse(true);
-				uint dValue = (uint)Convert.ToInt16(IncludeBase(dPowerPercent));
+				uint dValue = (uint)Convert.ToInt16(PercentToAxis(dPowerPercent));
 				simConnect.TransmitClientEvent(uiSize, EVENTS.THROTTLE3_AXIS_SET_EX1, dValue, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 			}
 			else
@@ -550,7 +550,7 @@ namespace SimEnvConnEngine
 		/// Maps 0..100 onto -16383..16383 after clamping: 0 gives -16383, 50 gives 0 and 100 gives
 		/// 16383. Values outside 0..100 are clamped first.
 		/// </summary>
-		private double IncludeBase(double percent)
+		private double PercentToAxis(double percent)
 		{// calcola con i parametri la percentuale su 3.2768 e ritorna il valore
 			double y2 = Math.Max(0, Math.Min(100, percent));
 

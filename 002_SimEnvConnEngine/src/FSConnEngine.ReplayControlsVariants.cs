@@ -20,7 +20,7 @@ namespace SimEnvConnEngine
         /// command goes out only when the recording changes. Changing a latch without its command,
         /// or the reverse, makes the sim and the latch disagree until the next change.
         /// </summary>
-        internal void ViewBase(RecordFlightInfo.RecordFlightInfoStruct i, uint attrlow)
+        internal void ReplayControlsLatched(RecordFlightInfo.RecordFlightInfoStruct i, uint attrlow)
         {
             if (i.title == null)
                 i.title = ActualPlaneRecordFlightInfoStructInit.title;
@@ -313,7 +313,7 @@ namespace SimEnvConnEngine
 
         /// <summary>
         /// Replays one sample for the three title tokens checked below: gear, spoiler arm and
-        /// lever, flaps, reverse thrust, then surface axes. Unlike ViewBase, this method sends flap
+        /// lever, flaps, reverse thrust, then surface axes. Unlike ReplayControlsLatched, this method sends flap
         /// commands on every call where the percent equals a detent value exactly, with no latch
         /// check.
         /// </summary>
@@ -634,7 +634,7 @@ namespace SimEnvConnEngine
             if (asset.title.ToLowerInvariant().Contains("fenix") || asset.title.ToLowerInvariant().Contains("pmdg") || asset.title.ToLowerInvariant().Contains("a310"))
             {
                 // Surface axes are sent on every call without change detection, using the same
-                // ±16383 sign-flipped scaling and overflow limits as in ViewBase.
+                // ±16383 sign-flipped scaling and overflow limits as in ReplayControlsLatched.
                 simConnect.TransmitClientEvent(index_cust,
                                                EVENTS.AXIS_AILERONS_SET,
                                                (uint)Convert.ToInt16(Math.Truncate(16383 * asset.AILERONPOSITION * -1)),

@@ -14,7 +14,7 @@ namespace SimEnvConnEngine
         /// Every event goes to object 0 through GROUP0 with the group treated as a priority, so the
         /// data value is passed unchanged.
         /// </summary>
-        private void FillMapper(EVENTS last, uint vis_end)
+        private void TransmitEvent(EVENTS last, uint vis_end)
         {
             simConnect.TransmitClientEvent(0, last, vis_end, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
         }
@@ -25,11 +25,11 @@ namespace SimEnvConnEngine
         /// </summary>
         public void EnterReverse()
         {
-			FillMapper(EVENTS.THROTTLE_CUT, 0);
-            FillMapper(EVENTS.SET_REVERSE_THRUST_ON, 0);
+			TransmitEvent(EVENTS.THROTTLE_CUT, 0);
+            TransmitEvent(EVENTS.SET_REVERSE_THRUST_ON, 0);
 			for (int i = 1; i <= 4; i++)
 			{
-				InsertMapper(i);
+				ToggleReverse(i);
 			}
 		}
 
@@ -47,7 +47,7 @@ namespace SimEnvConnEngine
             {
 				// The same value goes to each counter, so every mapped throttle gets an equal
 				// reverse setting.
-				SearchMapper(infocounter, caller_High);
+				SendThrottleIncrease(infocounter, caller_High);
 			}
         }
 
@@ -59,32 +59,32 @@ namespace SimEnvConnEngine
         {
 			for (int i = 1; i <= 4; i++)
 			{
-				SearchMapper(i, 0);
+				SendThrottleIncrease(i, 0);
 			}
 
-			FillMapper(EVENTS.SET_REVERSE_THRUST_ON, 0);
+			TransmitEvent(EVENTS.SET_REVERSE_THRUST_ON, 0);
 
 			for (int i = 1; i <= 4; i++)
 			{
 				RestartMapper(i);
 			}
 
-			FillMapper(EVENTS.THROTTLE_CUT, 0);
+			TransmitEvent(EVENTS.THROTTLE_CUT, 0);
 		}
 
         /// <summary>
         /// Only counters 1 and 2 send an event, carrying caller_High as its data. Any other value
         /// sends nothing.
         /// </summary>
-        private void SearchMapper(int infocounter, uint caller_High)
+        private void SendThrottleIncrease(int infocounter, uint caller_High)
         {
 			switch (infocounter)
 			{
 				case 1:
-					FillMapper(EVENTS.THROTTLE1_INCREASE_EX1, caller_High);
+					TransmitEvent(EVENTS.THROTTLE1_INCREASE_EX1, caller_High);
 					break;
 				case 2:
-					FillMapper(EVENTS.THROTTLE2_INCREASE_EX1, caller_High);
+					TransmitEvent(EVENTS.THROTTLE2_INCREASE_EX1, caller_High);
 					break;
 			}
 		}
@@ -92,9 +92,9 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Only 1 sends the toggle, with 1 as its data, so the loop in EnterReverse fires it once.
         /// </summary>
-        private void InsertMapper(int sum_spec)
+        private void ToggleReverse(int sum_spec)
         {
-            if (sum_spec == 1) FillMapper(EVENTS.THROTTLE_REVERSE_THRUST_TOGGLE, (uint)sum_spec);
+            if (sum_spec == 1) TransmitEvent(EVENTS.THROTTLE_REVERSE_THRUST_TOGGLE, (uint)sum_spec);
         }
 
         private void RestartMapper(int size_v)
@@ -102,16 +102,16 @@ namespace SimEnvConnEngine
             switch(size_v)
             {
                 case 4:
-                    FillMapper(EVENTS.SET_THROTTLE4_REVERSE_THRUST_OFF, 0);
+                    TransmitEvent(EVENTS.SET_THROTTLE4_REVERSE_THRUST_OFF, 0);
                     break;
 				case 3:
-					FillMapper(EVENTS.SET_THROTTLE3_REVERSE_THRUST_OFF, 0);
+					TransmitEvent(EVENTS.SET_THROTTLE3_REVERSE_THRUST_OFF, 0);
 					break;
 				case 2:
-					FillMapper(EVENTS.SET_THROTTLE2_REVERSE_THRUST_OFF, 0);
+					TransmitEvent(EVENTS.SET_THROTTLE2_REVERSE_THRUST_OFF, 0);
 					break;
 				case 1:
-					FillMapper(EVENTS.SET_THROTTLE1_REVERSE_THRUST_OFF, 0);
+					TransmitEvent(EVENTS.SET_THROTTLE1_REVERSE_THRUST_OFF, 0);
 					break;
 			}
         }
@@ -120,7 +120,7 @@ namespace SimEnvConnEngine
 	    /// Writes the custom values only when CLVList exists, is non-empty and IsCLVEnabled is set.
 	    /// Otherwise nothing is sent and no error is raised.
 	    /// </summary>
-	    private void ConnectMapper(RecordFlightInfoStruct reference, uint selection_Position)
+	    private void WriteCustomValues(RecordFlightInfoStruct reference, uint selection_Position)
         {
 			if (CLVList != null)
 			{
@@ -161,8 +161,8 @@ namespace SimEnvConnEngine
                     {
                         simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
                             (float)recordflightinfoStructureCamera.EyeY, (float)recordflightinfoStructureCamera.EyeZ,
-                            CountMapper((float)recordflightinfoStructureCamera.PitchC), CountMapper((float)recordflightinfoStructureCamera.BankC),
-                            CountMapper((float)recordflightinfoStructureCamera.HDGC));
+                            PassThrough((float)recordflightinfoStructureCamera.PitchC), PassThrough((float)recordflightinfoStructureCamera.BankC),
+                            PassThrough((float)recordflightinfoStructureCamera.HDGC));
                     }
                 }
             }
@@ -188,8 +188,8 @@ namespace SimEnvConnEngine
                     {
                         simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
                         (float)recordflightinfoStructureCamera.EyeY, (float)recordflightinfoStructureCamera.EyeZ,
-                        CountMapper((float)recordflightinfoStructureCamera.PitchC), CountMapper((float)recordflightinfoStructureCamera.BankC),
-                        CountMapper((float)recordflightinfoStructureCamera.HDGC));
+                        PassThrough((float)recordflightinfoStructureCamera.PitchC), PassThrough((float)recordflightinfoStructureCamera.BankC),
+                        PassThrough((float)recordflightinfoStructureCamera.HDGC));
                     }
                 }
             }
@@ -214,9 +214,9 @@ namespace SimEnvConnEngine
                     {
                         simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
                        (float)recordflightinfoStructureCamera.EyeY, (float)recordflightinfoStructureCamera.EyeZ,
-                       CountMapper((float)recordflightinfoStructureCamera.PitchC),
-                        CountMapper((float)recordflightinfoStructureCamera.BankC),
-                      CountMapper((float)recordflightinfoStructureCamera.HDGC));
+                       PassThrough((float)recordflightinfoStructureCamera.PitchC),
+                        PassThrough((float)recordflightinfoStructureCamera.BankC),
+                      PassThrough((float)recordflightinfoStructureCamera.HDGC));
                     }
                 }
             }
@@ -245,8 +245,8 @@ namespace SimEnvConnEngine
                     {
                         simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
                        (float)recordflightinfoStructureCamera.EyeY, (float)recordflightinfoStructureCamera.EyeZ,
-                       CountMapper((float)recordflightinfoStructureCamera.PitchC), CountMapper((float)recordflightinfoStructureCamera.BankC),
-                       CountMapper((float)recordflightinfoStructureCamera.HDGC));
+                       PassThrough((float)recordflightinfoStructureCamera.PitchC), PassThrough((float)recordflightinfoStructureCamera.BankC),
+                       PassThrough((float)recordflightinfoStructureCamera.HDGC));
                     }
                 }
             }
@@ -273,8 +273,8 @@ namespace SimEnvConnEngine
                     {
                         simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
                        (float)recordflightinfoStructureCamera.EyeY, (float)recordflightinfoStructureCamera.EyeZ,
-                       CountMapper((float)recordflightinfoStructureCamera.PitchC), CountMapper((float)recordflightinfoStructureCamera.BankC),
-                       CountMapper((float)recordflightinfoStructureCamera.HDGC));
+                       PassThrough((float)recordflightinfoStructureCamera.PitchC), PassThrough((float)recordflightinfoStructureCamera.BankC),
+                       PassThrough((float)recordflightinfoStructureCamera.HDGC));
                     }
                 }
             }
@@ -299,8 +299,8 @@ namespace SimEnvConnEngine
                     {
                         simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
                      (float)recordflightinfoStructureCamera.EyeY, (float)recordflightinfoStructureCamera.EyeZ,
-                     CountMapper((float)recordflightinfoStructureCamera.PitchC), CountMapper((float)recordflightinfoStructureCamera.BankC),
-                     CountMapper((float)recordflightinfoStructureCamera.HDGC));
+                     PassThrough((float)recordflightinfoStructureCamera.PitchC), PassThrough((float)recordflightinfoStructureCamera.BankC),
+                     PassThrough((float)recordflightinfoStructureCamera.HDGC));
                     }
 
                 }
@@ -394,7 +394,7 @@ namespace SimEnvConnEngine
                         
 
                         // Here the angles are sent as plain casts, while the single-axis setters
-                        // pass them through CountMapper.
+                        // pass them through PassThrough.
                         if (cameraChanged)
                         {
                             simConnect.CameraSetRelative6DOF((float)recordflightinfoStructureCamera.EyeX,
@@ -414,7 +414,7 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Returns its input unchanged.
         /// </summary>
-        private float CountMapper(float i)
+        private float PassThrough(float i)
         {
             return i;
         }

@@ -13,7 +13,7 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Pushes one recorded frame into the simulator. The payload must be a boxed
         /// RecordFlightInfo.RecordFlightInfoStruct, and a null or other type fails on the cast.
-        /// When isconfig2 is true, the FindMapper pass is skipped. The frame is sent to the object
+        /// When isconfig2 is true, the AdjustFrameForAircraft pass is skipped. The frame is sent to the object
         /// held in this.ID. RecordMode decides what happens: "0" sends the struct with
         /// SetDataOnSimObject, "1" calls SetCPos and then sends the struct, "2" calls SetCPos only,
         /// and any other value sends nothing.
@@ -145,7 +145,7 @@ namespace SimEnvConnEngine
             // These three calls run on every frame before any mapping or format conversion, and
             // each one receives the frame as it stands at this point.
             this.RunBase(recordFlightInfo, 0U);
-            this.EnableBase(recordFlightInfo, 0U);
+            this.ReplayControls(recordFlightInfo, 0U);
             this.CollectBase(recordFlightInfo, 0U);
 
             // For titles containing "orni", gear up and down is sent as a one-time client event.
@@ -177,10 +177,10 @@ namespace SimEnvConnEngine
                 }
             }
 
-            // FindMapper can replace the whole frame. Every conversion below therefore uses the
+            // AdjustFrameForAircraft can replace the whole frame. Every conversion below therefore uses the
             // mapped frame, unless isconfig2 is true.
             if(!isconfig2)
-                recordFlightInfo = FindMapper(recordFlightInfo, 0u);
+                recordFlightInfo = AdjustFrameForAircraft(recordFlightInfo, 0u);
 
             // The 747 formats are converted here for every title, ahead of the title branch. Only
             // the "777 " branch actually sends them. In normal mode,
@@ -195,7 +195,7 @@ namespace SimEnvConnEngine
                 recordFlightInfoStructPMDG747PerfMode = this.ConvertToPMDG747FormatPerfMode(recordFlightInfo);
             }
 
-            // Same fallback as the one at the top. It matters if FindMapper returned a frame with
+            // Same fallback as the one at the top. It matters if AdjustFrameForAircraft returned a frame with
             // no title.
             if (!IsInstantReplayModeActive && recordFlightInfo.title == null) recordFlightInfo.title = ActualPlaneRecordFlightInfoStructInit.title; // Récupération du titre de l'avion pour les calculs
 
@@ -854,9 +854,9 @@ namespace SimEnvConnEngine
                 }
             }
             
-            // ConnectMapper runs once at the end of every frame with the frame as mapped, in every
+            // WriteCustomValues runs once at the end of every frame with the frame as mapped, in every
             // branch, even when RecordMode matched none of the cases.
-            this.ConnectMapper(recordFlightInfo, this.ID);
+            this.WriteCustomValues(recordFlightInfo, this.ID);
         }
     }
 }

@@ -218,7 +218,7 @@ namespace SimEnvConnEngine
                                     List<KeyValuePair<DateTime, KeyValuePair<string, string>>> dataInMessage;
                                     while ((bFrameWasFound == false))
                                     {
-                                        NewMapper(ref iCount, recordFlightInfoClass, ref newRecord, out dataInMessage);
+                                        AdvanceTrackRetrieveMode(ref iCount, recordFlightInfoClass, ref newRecord, out dataInMessage);
                                         if ((((RecordFlightInfoStruct)(newRecord.Value)).latitude != data.latitude) || (((RecordFlightInfoStruct)(newRecord.Value)).longitude != data.longitude) || (((RecordFlightInfoStruct)(newRecord.Value)).altitude != data.altitude) || (((RecordFlightInfoStruct)(newRecord.Value)).pitch != data.pitch) || (((RecordFlightInfoStruct)(newRecord.Value)).bank != data.bank) || (((RecordFlightInfoStruct)(newRecord.Value)).heading != data.heading))
                                         {
                                             bFrameWasFound = true;
@@ -345,7 +345,7 @@ namespace SimEnvConnEngine
                                 }
                                 else if (instantReplayRecordFlightInfoClass != null)
                                 {
-                                    CallMapper(0, recordFlightInfoClass.FrameValue);
+                                    PlayToSimulator(0, recordFlightInfoClass.FrameValue);
                                 }
                                 else
                                 {
@@ -435,7 +435,7 @@ namespace SimEnvConnEngine
             {
                 if ((_this.recordFlightInfoClass.IsInRecording) || (_this.recordFlightInfoClass.IsPlaying))
                 {
-                    _this.LoginMapper();
+                    _this.PlaceAllAtFrame();
                 }
             }
 
@@ -463,7 +463,7 @@ namespace SimEnvConnEngine
                     }
                     else if (recordFlightInfoClass.IsPlaying)
                     {
-                        StartMapper(0);
+                        PlayNextFrame(0);
                     }
                 }
             }

@@ -108,7 +108,7 @@ namespace SimEnvConnEngine
                             // does not end.
                             while (!procSquashTests)
                             {
-                                NewMapper(ref playFrameLocal, recordFlightInfoClass, ref nextTemplateEntry, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> performanceInfoAchievements);
+                                AdvanceTrackRetrieveMode(ref playFrameLocal, recordFlightInfoClass, ref nextTemplateEntry, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> performanceInfoAchievements);
 
                                 if (((RecordFlightInfo.RecordFlightInfoStruct)nextTemplateEntry.Value).latitude != tempRecordFlightInfoStructBack.latitude ||
                                     ((RecordFlightInfo.RecordFlightInfoStruct)nextTemplateEntry.Value).longitude != tempRecordFlightInfoStructBack.longitude ||
@@ -329,9 +329,9 @@ namespace SimEnvConnEngine
                         }
                         else
                         {
-                            // An existing instant replay is driven by CallMapper instead of the AI
+                            // An existing instant replay is driven by PlayToSimulator instead of the AI
                             // path.
-                            CallMapper(0, recordFlightInfoClass.FrameValue);
+                            PlayToSimulator(0, recordFlightInfoClass.FrameValue);
                         }
                     }
                     else

@@ -16,7 +16,7 @@ namespace SimEnvConnEngine
         /// down and 3 up (net -5), above 2 gives net -4, 1 gives net -6, -2 gives net -7 and -4
         /// gives net -8. Any other value sends no rate events.
         /// </summary>
-        private void TestMapper(ref int irecord, RecordFlightInfo thedataInfoToRecordSimVars, ref DictionaryEntry item, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI2)
+        private void AdvanceTrackAndNudgeSimRate(ref int irecord, RecordFlightInfo thedataInfoToRecordSimVars, ref DictionaryEntry item, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI2)
         {
             // Filled by the last GetItemToPlay call. If no call runs (for example speedPlay is 0
             // or -1 outside frame-by-frame mode), the caller gets an empty list.
@@ -169,10 +169,10 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Uses the same advance rules as TestMapper (N items for steps ≥ 2, one item for 1, -2 and
+        /// Uses the same advance rules as AdvanceTrackAndNudgeSimRate (N items for steps ≥ 2, one item for 1, -2 and
         /// -4, and one item only in frame-by-frame mode) but never touches the simulation rate.
         /// </summary>
-        private void ExcludeMapper(ref int irecord, RecordFlightInfo thedataInfoToRecordSimVars, ref DictionaryEntry item, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI2)
+        private void AdvanceTrack(ref int irecord, RecordFlightInfo thedataInfoToRecordSimVars, ref DictionaryEntry item, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI2)
         {
             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
             event_S_State_CAPI2 = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
@@ -239,7 +239,7 @@ namespace SimEnvConnEngine
         /// Advances a track in RETRIEVE_DATA_FROM_PLANE mode with the fixed argument 60, ignoring
         /// frame-by-frame mode.
         /// </summary>
-        private void NewMapper(ref int irecord, RecordFlightInfo thedataInfoToRecordSimVars, ref DictionaryEntry item, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI2)
+        private void AdvanceTrackRetrieveMode(ref int irecord, RecordFlightInfo thedataInfoToRecordSimVars, ref DictionaryEntry item, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI2)
         {
             List<KeyValuePair<DateTime, KeyValuePair<string, string>>> event_S_State_CAPI = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
             event_S_State_CAPI2 = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
@@ -335,7 +335,7 @@ namespace SimEnvConnEngine
                         {
                             irecord = 0;
                             // Takes each companion track's first item as the spawn pose. The fetch
-                            // uses RETRIEVE_DATA_FROM_PLANE mode, matching NewMapper.
+                            // uses RETRIEVE_DATA_FROM_PLANE mode, matching AdvanceTrackRetrieveMode.
                             DictionaryEntry Misc_Stat_Box_Message_MultyMobile_Ground = recordFlightInfo.GetItemToPlay(out irecord, VISIFRMAPAction.RETRIEVE_DATA_FROM_PLANE, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> FFF, 60);
                             // Unboxing requires Value to hold a RecordFlightInfoStruct. A null
                             // Value throws a NullReferenceException here.

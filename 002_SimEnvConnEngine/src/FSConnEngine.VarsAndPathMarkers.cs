@@ -86,16 +86,16 @@ namespace SimEnvConnEngine
 
         private double hiddenFps =-1;
 
-        private readonly List<(double trackDistanceMeters, RecordFlightInfo.RecordFlightInfoStruct snapshot)> m_ErrorSchema = new List<(double, RecordFlightInfo.RecordFlightInfoStruct)>();
+        private readonly List<(double trackDistanceMeters, RecordFlightInfo.RecordFlightInfoStruct snapshot)> markerSnapshots = new List<(double, RecordFlightInfo.RecordFlightInfoStruct)>();
         private readonly List<double> trackDistances = new List<double>();
         private readonly List<DateTime> trackTimes = new List<DateTime>();
 
         private readonly Dictionary<int, uint> markerObjectIds = new Dictionary<int, uint>();
 
         private readonly Dictionary<int, int> pendingCreateCounts = new Dictionary<int, int>();
-        private readonly Queue<(int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot)> broadcasterSchema =
+        private readonly Queue<(int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot)> pendingMarkerCreates =
             new Queue<(int, int, RecordFlightInfo.RecordFlightInfoStruct)>();
-        private readonly Queue<(int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot)> structSchema =
+        private readonly Queue<(int eventIndex, int markerIndex, RecordFlightInfo.RecordFlightInfoStruct snapshot)> sentMarkerCreates =
             new Queue<(int, int, RecordFlightInfo.RecordFlightInfoStruct)>();
 
         private readonly Dictionary<int, int> markerGenerations = new Dictionary<int, int>();
@@ -147,7 +147,7 @@ namespace SimEnvConnEngine
 
             CustomV1 = isCustomV1;
 
-            ValidateBase();
+            StartPump();
 
 
             recordFlightInfoClassesForAI = new List<RecordFlightInfo>();
@@ -171,7 +171,7 @@ namespace SimEnvConnEngine
 
             CustomV1 = isCustomV1;
             
-            ValidateBase();
+            StartPump();
 
 
             recordFlightInfoClassesForAI = new List<RecordFlightInfo>();
@@ -186,7 +186,7 @@ namespace SimEnvConnEngine
 
             CustomV1 = isCustomV1;
             
-            ValidateBase();
+            StartPump();
 
 
             recordFlightInfoClassesForAI = new List<RecordFlightInfo>();
@@ -209,7 +209,7 @@ namespace SimEnvConnEngine
 
             CustomV1 = isCustomV1;
             
-            ValidateBase();
+            StartPump();
 
 
             recordFlightInfoClassesForAI = new List<RecordFlightInfo>();
@@ -406,22 +406,22 @@ namespace SimEnvConnEngine
         /// <summary>
         /// Lower-bound binary search on marker track distance: returns the first marker index whose
         /// distance is &gt;= distanceMeters, or -1 when the list is empty or every marker lies
-        /// before it. This relies on m_ErrorSchema being sorted by distance, which RebuildTrackTables
+        /// before it. This relies on markerSnapshots being sorted by distance, which RebuildTrackTables
         /// builds in ascending order.
         /// </summary>
         private int FirstMarkerAtOrAfter(double distanceMeters)
         {
-            if (this.m_ErrorSchema.Count == 0)
+            if (this.markerSnapshots.Count == 0)
                 return -1;
 
             int low = 0;
-            int high = this.m_ErrorSchema.Count - 1;
-            int index = this.m_ErrorSchema.Count;
+            int high = this.markerSnapshots.Count - 1;
+            int index = this.markerSnapshots.Count;
 
             while (low <= high)
             {
                 int mid = low + ((high - low) / 2);
-                if (this.m_ErrorSchema[mid].trackDistanceMeters >= distanceMeters)
+                if (this.markerSnapshots[mid].trackDistanceMeters >= distanceMeters)
                 {
                     index = mid;
                     high = mid - 1;
@@ -432,7 +432,7 @@ namespace SimEnvConnEngine
                 }
             }
 
-            if (index < this.m_ErrorSchema.Count)
+            if (index < this.markerSnapshots.Count)
                 return index;
 
             return -1;
@@ -444,17 +444,17 @@ namespace SimEnvConnEngine
         /// </summary>
         private int LastMarkerAtOrBefore(double distanceMeters)
         {
-            if (this.m_ErrorSchema.Count == 0)
+            if (this.markerSnapshots.Count == 0)
                 return -1;
 
             int low = 0;
-            int high = this.m_ErrorSchema.Count - 1;
+            int high = this.markerSnapshots.Count - 1;
             int index = -1;
 
             while (low <= high)
             {
                 int mid = low + ((high - low) / 2);
-                if (this.m_ErrorSchema[mid].trackDistanceMeters <= distanceMeters)
+                if (this.markerSnapshots[mid].trackDistanceMeters <= distanceMeters)
                 {
                     index = mid;
                     low = mid + 1;
@@ -504,8 +504,8 @@ namespace SimEnvConnEngine
                 this.markerGenerations.Clear();
                 this.pendingCreateCounts.Clear();
                 this.createdMarkerObjectIds.Clear();
-                while (this.broadcasterSchema.Count > 0) this.broadcasterSchema.Dequeue();
-                while (this.structSchema.Count > 0) this.structSchema.Dequeue();
+                while (this.pendingMarkerCreates.Count > 0) this.pendingMarkerCreates.Dequeue();
+                while (this.sentMarkerCreates.Count > 0) this.sentMarkerCreates.Dequeue();
             }
 
             if (!removeObjects)
@@ -536,7 +536,7 @@ namespace SimEnvConnEngine
         {
             lock (this.markerLock)
             {
-                this.m_ErrorSchema.Clear();
+                this.markerSnapshots.Clear();
                 this.trackDistances.Clear();
                 this.trackTimes.Clear();
                 this.markerWindowFirst = -1;
@@ -547,7 +547,7 @@ namespace SimEnvConnEngine
 /// <summary>
 /// Rebuilds three parallel track tables from the cloned records: one time per record
 /// (trackTimes), the cumulative distance per record (trackDistances), and interpolated marker
-/// snapshots at every spacing step (m_ErrorSchema). The first record always seeds all three at
+/// snapshots at every spacing step (markerSnapshots). The first record always seeds all three at
 /// distance 0.
 /// </summary>
 private void RebuildTrackTables()
@@ -575,7 +575,7 @@ private void RebuildTrackTables()
     {
         this.trackTimes.Add(startSnap);
         this.trackDistances.Add(0.0);
-        this.m_ErrorSchema.Add((0.0, prevSnap));
+        this.markerSnapshots.Add((0.0, prevSnap));
     }
 
     nextMarkerDistance = spacingMeters;
@@ -617,7 +617,7 @@ private void RebuildTrackTables()
 
             lock (this.markerLock)
             {
-                this.m_ErrorSchema.Add((nextMarkerDistance, snap));
+                this.markerSnapshots.Add((nextMarkerDistance, snap));
             }
 
             nextMarkerDistance += spacingMeters;
@@ -631,8 +631,8 @@ private void RebuildTrackTables()
 
     lock (this.markerLock)
     {
-        if (this.m_ErrorSchema.Count == 0)
-            this.m_ErrorSchema.Add((0.0, prevSnap));
+        if (this.markerSnapshots.Count == 0)
+            this.markerSnapshots.Add((0.0, prevSnap));
     }
 }
 
@@ -672,7 +672,7 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
 
             bool needsRebuild;
             lock (this.markerLock)
-                needsRebuild = this.trackDistances.Count == 0 || this.m_ErrorSchema.Count == 0;
+                needsRebuild = this.trackDistances.Count == 0 || this.markerSnapshots.Count == 0;
 
             if (needsRebuild)
                 this.RebuildTrackTables();
@@ -684,7 +684,7 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
         {
             // frameIndex indexes the per-record distance list, not the marker list; the two lists
             // have different lengths.
-            if (this.trackDistances.Count == 0 || this.m_ErrorSchema.Count == 0 || frameIndex < 0 || frameIndex >= this.trackDistances.Count)
+            if (this.trackDistances.Count == 0 || this.markerSnapshots.Count == 0 || frameIndex < 0 || frameIndex >= this.trackDistances.Count)
                 return;
 
             double currentTrackDistance = this.trackDistances[frameIndex];
@@ -828,16 +828,16 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
 
             lock (this.markerLock)
             {
-                if (trailIndex < 0 || trailIndex >= this.m_ErrorSchema.Count || !this.IsPathMarkerEnabled || this.markersSuspended || this.simConnect == null || this.markerObjectIds.ContainsKey(trailIndex) || this.PendingCreateCount(trailIndex) > 0)
+                if (trailIndex < 0 || trailIndex >= this.markerSnapshots.Count || !this.IsPathMarkerEnabled || this.markersSuspended || this.simConnect == null || this.markerObjectIds.ContainsKey(trailIndex) || this.PendingCreateCount(trailIndex) > 0)
                     return;
 
                 // The cap counts loaded markers plus creations awaiting an object id, so bursts of
                 // requests cannot exceed MaxPathMarkers. A cap of 0 or less is treated as 1.
-                if (this.markerObjectIds.Count + this.structSchema.Count >= Math.Max(1, this.MaxPathMarkers))
+                if (this.markerObjectIds.Count + this.sentMarkerCreates.Count >= Math.Max(1, this.MaxPathMarkers))
                     return;
 
                 int markerNumber = this.NextMarkerGeneration(trailIndex);
-                var snap = this.m_ErrorSchema[trailIndex].snapshot;
+                var snap = this.markerSnapshots[trailIndex].snapshot;
 
                 msg = (trailIndex, markerNumber, snap);
                 // Marked pending before the request is sent, so a concurrent pass will not request
@@ -876,7 +876,7 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
             lock (this.markerLock)
             {
                 if (created)
-                    this.structSchema.Enqueue(msg);
+                    this.sentMarkerCreates.Enqueue(msg);
                 else
                     this.ReleasePendingCreate(msg.eventIndex);
             }
@@ -903,16 +903,16 @@ private RecordFlightInfo.RecordFlightInfoStruct InterpolateSnap(
 
                 this.NextMarkerGeneration(trailIndex);
 
-                if (this.broadcasterSchema.Count > 0)
+                if (this.pendingMarkerCreates.Count > 0)
                 {
                     // Pending creations for this index are dropped from the queue, and one pending
                     // count is released for each one removed.
-                    var remaining = this.broadcasterSchema.Where(pending => pending.eventIndex != trailIndex).ToList();
-                    int removedCount = this.broadcasterSchema.Count - remaining.Count;
+                    var remaining = this.pendingMarkerCreates.Where(pending => pending.eventIndex != trailIndex).ToList();
+                    int removedCount = this.pendingMarkerCreates.Count - remaining.Count;
 
-                    this.broadcasterSchema.Clear();
+                    this.pendingMarkerCreates.Clear();
                     foreach (var entry in remaining)
-                        this.broadcasterSchema.Enqueue(entry);
+                        this.pendingMarkerCreates.Enqueue(entry);
 
                     for (int i = 0; i < removedCount; i++)
                         this.ReleasePendingCreate(trailIndex);

@@ -325,13 +325,13 @@ namespace SimEnvConnEngine
         #region Helpers the fragments call
 
         /// <summary>Hooks the 33 ms pump to the recording and playback work.</summary>
-        private void ValidateBase()
+        private void StartPump()
         {
-            pumpTimer.Elapsed += ResetMapper;
+            pumpTimer.Elapsed += OnRecordTimer;
         }
 
         /// <summary>Stops the 33 ms pump.</summary>
-        private void InterruptMapper()
+        private void StopPump()
         {
             pumpTimer.Stop();
         }
@@ -350,7 +350,7 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>Leaves a frame as recorded; the pass that reworks frames for special aircraft is not in the tree.</summary>
-        private RecordFlightInfo.RecordFlightInfoStruct FindMapper(RecordFlightInfo.RecordFlightInfoStruct frame, uint objectId)
+        private RecordFlightInfo.RecordFlightInfoStruct AdjustFrameForAircraft(RecordFlightInfo.RecordFlightInfoStruct frame, uint objectId)
         {
             return frame;
         }
