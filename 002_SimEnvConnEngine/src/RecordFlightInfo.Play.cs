@@ -143,7 +143,7 @@ namespace SimEnvConnEngine
             {
                 // Windows are expected in ascending order; the first one ending at or after t is
                 // taken, and t may still fall before its Start when it lies in a gap.
-                if (t <= _highlightWindows[idx]._DecoratorFactory)
+                if (t <= _highlightWindows[idx].EndTime)
                     break;
             }
 
@@ -166,7 +166,7 @@ namespace SimEnvConnEngine
                 return;
             }
 
-            DateTime start = _highlightWindows[wi]._AuthenticationFactory;
+            DateTime start = _highlightWindows[wi].StartTime;
             int idx = FindIndexAtOrAfter(start);
 
             // An index of 0 already sits at the window start, so nothing is removed.
@@ -201,7 +201,7 @@ namespace SimEnvConnEngine
 
             // Front sample lies in a gap before window wi, so the list is trimmed forward to that
             // window's start.
-            if (front < _highlightWindows[wi]._AuthenticationFactory || front > _highlightWindows[wi]._DecoratorFactory)
+            if (front < _highlightWindows[wi].StartTime || front > _highlightWindows[wi].EndTime)
             {
                 // seek to nearest highlight start aka gap between windows
                 SeekToNearestHighlightStart(front);
@@ -232,10 +232,10 @@ namespace SimEnvConnEngine
             {
                 // Only an index outside the window is moved; one already inside keeps its
                 // fractional position.
-                if (current < _highlightWindows[wi]._AuthenticationFactory || current > _highlightWindows[wi]._DecoratorFactory)
+                if (current < _highlightWindows[wi].StartTime || current > _highlightWindows[wi].EndTime)
                 {
                     // moves the index to 1st sample of the window
-                    int snapIdx = FindIndexAtOrAfter(_highlightWindows[wi]._AuthenticationFactory);
+                    int snapIdx = FindIndexAtOrAfter(_highlightWindows[wi].StartTime);
                     if (snapIdx >= tableFlightInfoClonePerf.Count)
                         snapIdx = tableFlightInfoClonePerf.Count - 1;
 
@@ -315,7 +315,7 @@ namespace SimEnvConnEngine
         #region Non interpolated methods of play
         public DictionaryEntry GetItemToPlay(DateTime aTimeToStartPlay, out int aItemIndex, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optionalAttachedEvent)
         {
-            object tfInfo = null;
+            object foundEntry = null;
 
             aItemIndex = tableFlightInitCount - tableFlightInfoClonePerf.Count;
 
@@ -323,10 +323,10 @@ namespace SimEnvConnEngine
             {
                 // Direct lookup by exact timestamp; a time that falls between recorded keys
                 // returns null and stops playback.
-                tfInfo = flightinfoHash.tableFlightInfo._hashTable[aTimeToStartPlay];
+                foundEntry = flightinfoHash.tableFlightInfo._hashTable[aTimeToStartPlay];
             }
 
-            if (tfInfo == null)
+            if (foundEntry == null)
             {
                 optionalAttachedEvent = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
                 isPlaying = false;
@@ -342,12 +342,12 @@ namespace SimEnvConnEngine
                     return last.Key == mInterceptorFactoryKeyComparator || last.Key == DateTime.MaxValue;
                 });
 
-            return new DictionaryEntry(aTimeToStartPlay, tfInfo);
+            return new DictionaryEntry(aTimeToStartPlay, foundEntry);
         }
 
         public DictionaryEntry GetItemToPlayEx(out int aItemIndex, int aScale, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optionalAttachedEvent, double currentSimFps = 60.0)
         {
-            object tfInfo = null;
+            object foundEntry = null;
 
             if (PlayOnlyHighlights == true)
             {
@@ -374,18 +374,18 @@ namespace SimEnvConnEngine
 
             if (tableFlightInfoClonePerf.Count != 0)
             {
-                tfInfo = tableFlightInfoClonePerf[0];
+                foundEntry = tableFlightInfoClonePerf[0];
                 tableFlightInfoClonePerf.RemoveAt(0);
             }
 
-            if (tfInfo == null)
+            if (foundEntry == null)
             {
                 optionalAttachedEvent = new List<KeyValuePair<DateTime, KeyValuePair<string, string>>>();
                 isPlaying = false;
                 return new DictionaryEntry();
             }
 
-            DictionaryEntry dEntryMain = (DictionaryEntry)tfInfo;
+            DictionaryEntry dEntryMain = (DictionaryEntry)foundEntry;
 
             // - pull the optional flight event, if there is one
             // - there may be none, but there could be one or more.
@@ -398,7 +398,7 @@ namespace SimEnvConnEngine
                     return entry.Key == mKeyComparator || entry.Key == DateTime.MaxValue;
                 });
 
-            return (DictionaryEntry)tfInfo;
+            return (DictionaryEntry)foundEntry;
         }
 
         public DictionaryEntry GetItemToPlay(out int aItemIndex, int aScale, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optionalAttachedEvent, double currentSimFps = 60.0)
@@ -529,17 +529,17 @@ namespace SimEnvConnEngine
         #region Peek at next item
         public DictionaryEntry PeekItemToPlay(out int aItemIndex)
         {
-            object tfInfo = null;
+            object foundEntry = null;
 
             aItemIndex = tableFlightInitCount - tableFlightInfoClonePerf.Count;
 
             if (tableFlightInfoClonePerf.Count != 0)
             {
-                tfInfo = tableFlightInfoClonePerf[0];
+                foundEntry = tableFlightInfoClonePerf[0];
             }
-            if (tfInfo != null)
+            if (foundEntry != null)
             {
-                return (DictionaryEntry)tfInfo;
+                return (DictionaryEntry)foundEntry;
             }
             else
             {

@@ -332,8 +332,8 @@ namespace SimEnvConnEngine
         }
 
         private struct HighlightWindow {
-            public DateTime _AuthenticationFactory;
-            public DateTime _DecoratorFactory;
+            public DateTime StartTime;
+            public DateTime EndTime;
         }
 
         /// <summary>

@@ -274,11 +274,11 @@ namespace SimEnvConnEngine
                     // replay. Example: a moment 2 s after replayStart gives the window
                     // [replayStart, replayStart + 6 s].
                     HighlightWindow w = new HighlightWindow {
-                        _AuthenticationFactory = ClampTime(
+                        StartTime = ClampTime(
                             moment - TimeSpan.FromSeconds(4),
                             replayStart,
                             replayEnd),
-                        _DecoratorFactory    = ClampTime(
+                        EndTime    = ClampTime(
                             moment + TimeSpan.FromSeconds(4),
                             replayStart,
                             replayEnd)
@@ -287,7 +287,7 @@ namespace SimEnvConnEngine
                 }
 
                 rawWindows = rawWindows
-                    .OrderBy(w => w._AuthenticationFactory)
+                    .OrderBy(w => w.StartTime)
                     .ToList();
 
                 HighlightWindow current = rawWindows[0];
@@ -299,12 +299,12 @@ namespace SimEnvConnEngine
                     // Windows that overlap, or have a gap of up to 500 ms, are joined. Example:
                     // [10 s, 18 s] and [18.4 s, 26 s] become [10 s, 26 s]. [10 s, 18 s] and [18.6
                     // s, 26 s] stay separate.
-                    if (next._AuthenticationFactory <=
-                        current._DecoratorFactory +
+                    if (next.StartTime <=
+                        current.EndTime +
                         TimeSpan.FromMilliseconds(500))
                     {
-                        if (next._DecoratorFactory > current._DecoratorFactory)
-                            current._DecoratorFactory = next._DecoratorFactory;
+                        if (next.EndTime > current.EndTime)
+                            current.EndTime = next.EndTime;
                     }
                     else
                     {
@@ -458,7 +458,7 @@ namespace SimEnvConnEngine
         {
             for (int i = 0; i < windows.Count; i++)
             {
-                if (t >= windows[i]._AuthenticationFactory && t <= windows[i]._DecoratorFactory)
+                if (t >= windows[i].StartTime && t <= windows[i].EndTime)
                     return true;
             }
             return false;
@@ -500,8 +500,8 @@ namespace SimEnvConnEngine
 
                 raw.Add(new RecordFlightInfo.HighlightWindow
                 {
-                    _AuthenticationFactory = start,
-                    _DecoratorFactory = end
+                    StartTime = start,
+                    EndTime = end
                 });
             }
 
@@ -513,7 +513,7 @@ namespace SimEnvConnEngine
             RecordFlightInfo.HighlightWindow a,
             RecordFlightInfo.HighlightWindow b)
             {
-                return a._AuthenticationFactory.CompareTo(b._AuthenticationFactory);
+                return a.StartTime.CompareTo(b.StartTime);
             });
 
             var merged = new List<RecordFlightInfo.HighlightWindow>();
@@ -524,10 +524,10 @@ namespace SimEnvConnEngine
                 var next = raw[i];
 
                 // merge if overlapping or touching
-                if (next._AuthenticationFactory <= cur._DecoratorFactory)
+                if (next.StartTime <= cur.EndTime)
                 {
-                    if (next._DecoratorFactory > cur._DecoratorFactory)
-                        cur._DecoratorFactory = next._DecoratorFactory;
+                    if (next.EndTime > cur.EndTime)
+                        cur.EndTime = next.EndTime;
                 }
                 else
                 {
