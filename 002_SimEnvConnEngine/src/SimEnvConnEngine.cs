@@ -85,8 +85,8 @@ namespace SimEnvConnEngine
         public event EventHandler<SimEnvEventArgs> GoToStartKeyPressed { add { AddHandler(ref goToStartKeyPressedHandlers, value); } remove { RemoveHandler(ref goToStartKeyPressedHandlers, value); } }
         public event EventHandler<SimEnvEventArgs> LoadKeyPressed { add { AddHandler(ref loadKeyPressedHandlers, value); } remove { RemoveHandler(ref loadKeyPressedHandlers, value); } }
         /// <summary>
-        /// Private delegate fields like these are not exposed as events; they hold handlers only
-        /// when code in this class assigns them.
+        /// Each field holds the handlers of the event it is named after: the event passes the field
+        /// to AddHandler and RemoveHandler (or adds to it directly), and this class raises it.
         /// </summary>
         private EventHandler<SimEnvEventArgs> sliderBackwardKeyPressedHandlers;
         private EventHandler<SimEnvEventArgs> sliderBackwardKeyReleasedHandlers;
