@@ -34,11 +34,11 @@ public partial class FSConnEngine : SimEnvConnEngine
                     // 11. At a rate of 30 the gap is 33.33 - 11 = 22.33 ms, so a reply 25 ms after
                     // the last accepted frame is kept and one 20 ms after is dropped.
                     if (IsFrameAutoMode == true || simFrameRate == 0f
-                        || new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds - _WatcherTests >= 1000d / simFrameRate - 11d)
+                        || new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds - lastFrameAcceptedMs >= 1000d / simFrameRate - 11d)
                     {
                         // The timestamp is reset only when a frame is accepted, so a dropped frame
                         // does not push the next window back.
-                        _WatcherTests = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
+                        lastFrameAcceptedMs = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
                         RecordFlightInfo.RecordFlightInfoStruct tempStruct = (RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0];
                         tempStruct.hiddenFPS = simFrameRate;
                         // simRateSum grows by the rate on each accepted frame. While not
@@ -205,47 +205,47 @@ public partial class FSConnEngine : SimEnvConnEngine
                         if (isSimPaused == true)
                             return;
                         // With neither altitude mode enabled, every accepted frame is recorded.
-                        if (m_DescriptorTests == false && attrTests == false)
+                        if (triggerEnabled == false && oppositeTriggerEnabled == false)
                         {
                             recordFlightInfoClass.RecordData(tempStruct);
                         }
-                        if (m_DescriptorTests == true)
+                        if (triggerEnabled == true)
                         {
                             // A threshold of 0 turns altitude gating off, and the prepared frame
                             // is recorded unconditionally.
-                            if (pageTests != 0)
+                            if (triggerAltitude != 0)
                             {
                                 // Gating is edge-armed. The first frame that fails the test sets
                                 // the arm flag, and recording starts only on a later frame that
                                 // passes. A flight that is already past the threshold at the first
                                 // frame is recorded from the second frame on.
-                                if (_ContainerTests == true)
+                                if (triggerAbove == true)
                                 {
                                     // This mode passes the struct as received rather than
                                     // tempStruct. The hiddenFPS, camera and Fthr adjustments above
                                     // do not reach these records.
-                                    if ((((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude >= pageTests) && policyTests == true)
+                                    if ((((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude >= triggerAltitude) && triggerAboveArmed == true)
                                     {
                                         // Marks that altitude-gated recording has started.
-                                        m_CreatorTests = true;
+                                        triggerFired = true;
                                         if (isSimPaused == true)
                                             return;
                                         recordFlightInfoClass.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
 
                                     }
                                     else
-                                        policyTests = true;
+                                        triggerAboveArmed = true;
 
                                 }
-                                else if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude <= pageTests && _ConsumerTests == true)
+                                else if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude <= triggerAltitude && triggerBelowArmed == true)
                                 {
-                                    m_CreatorTests = true;
+                                    triggerFired = true;
                                     if (isSimPaused == true)
                                         return;
                                     recordFlightInfoClass.RecordData(((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]));
                                 }
                                 else
-                                    _ConsumerTests = true;
+                                    triggerBelowArmed = true;
 
                             }
                             else
@@ -253,37 +253,37 @@ public partial class FSConnEngine : SimEnvConnEngine
                                 recordFlightInfoClass.RecordData(tempStruct);
                             }
                         }
-                        if (attrTests == true)
+                        if (oppositeTriggerEnabled == true)
                         {
                             // A second, independent altitude mode. It uses strict comparisons,
-                            // unlike the first mode, so a frame exactly at m_DicTests is never
+                            // unlike the first mode, so a frame exactly at oppositeTriggerAltitude is never
                             // recorded here.
-                            if (m_DicTests != 0)
+                            if (oppositeTriggerAltitude != 0)
                             {
-                                if (_ItemTests == false)
+                                if (oppositeTriggerAbove == false)
                                 {
                                     // Records while above the threshold once armed by a frame that
                                     // failed the test. Like the first mode, it passes the received
                                     // struct, not tempStruct.
-                                    if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude > m_DicTests && m_ProxyTests == true)
+                                    if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude > oppositeTriggerAltitude && oppositeTriggerAboveArmed == true)
                                     {
-                                        m_ValTests = true;
+                                        oppositeTriggerFired = true;
                                         if (isSimPaused == true)
                                             return;
                                         recordFlightInfoClass.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
                                     }
                                     else
-                                        m_ProxyTests = true;
+                                        oppositeTriggerAboveArmed = true;
                                 }
-                                else if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude < m_DicTests && _AttributeTests == true)
+                                else if (((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]).altitude < oppositeTriggerAltitude && oppositeTriggerBelowArmed == true)
                                 {
-                                    m_ValTests = true;
+                                    oppositeTriggerFired = true;
                                     if (isSimPaused == true)
                                         return;
                                     recordFlightInfoClass.RecordData((RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0]);
                                 }
                                 else
-                                    _AttributeTests = true;
+                                    oppositeTriggerBelowArmed = true;
 
                             }
                             else
@@ -448,14 +448,14 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                     ActualPlaneRecordFlightInfoStructInitPlayASAI = (RecordFlightInfo.RecordFlightInfoStructGhost)data.dwData[0];
                 }
             }
-            // Instant replay buffer. Frames here are not throttled, but _WatcherTests is still
+            // Instant replay buffer. Frames here are not throttled, but lastFrameAcceptedMs is still
             // reset, which delays the next accepted recording frame.
             if ((data.dwData[0] is RecordFlightInfo.RecordFlightInfoStruct) && instantReplayRecordFlightInfoClass != null)
             {
                 // The freeze flag also stops the instant replay buffer.
                 if (isSimPaused == true)
                     return;
-                _WatcherTests = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
+                lastFrameAcceptedMs = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
                 RecordFlightInfo.RecordFlightInfoStruct tempStruct = (RecordFlightInfo.RecordFlightInfoStruct)data.dwData[0];
                 tempStruct.hiddenFPS = simFrameRate;
                 simRateSum += simFrameRate;

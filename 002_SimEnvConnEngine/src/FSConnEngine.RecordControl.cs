@@ -264,7 +264,7 @@ namespace SimEnvConnEngine
         {
             if (isConnectedToSimEngine)
             {
-                m_CreatorTests = false;
+                triggerFired = false;
                 simRateSum = 0;
                 simFrameRate = 0;
 
@@ -287,8 +287,8 @@ namespace SimEnvConnEngine
                 // switched off.
                 RecordMode = "0";
 
-                m_DescriptorTests = false;
-                _ContainerTests = false;
+                triggerEnabled = false;
+                triggerAbove = false;
 
                 recordFlightInfoClass.FileName = FileName;
                 recordFlightInfoClass.FilePath = FilePath;
@@ -317,7 +317,7 @@ namespace SimEnvConnEngine
             // before the rest of the registration.
             Thread.Sleep(1000);
 
-            m_CreatorTests = false;
+            triggerFired = false;
 
             simRateSum = 0;
             simFrameRate = 0;
@@ -344,15 +344,15 @@ namespace SimEnvConnEngine
 
             RecordMode = _RecordMode;
 
-            m_DescriptorTests = _RecordTrackingAI;
-            _ContainerTests = _RecordPoints;
-            pageTests = _TimeValue;
+            triggerEnabled = _RecordTrackingAI;
+            triggerAbove = _RecordPoints;
+            triggerAltitude = _TimeValue;
 
-            attrTests = _IsConfigAI;
+            oppositeTriggerEnabled = _IsConfigAI;
 
-            _ItemTests = _IsLoadAI;
+            oppositeTriggerAbove = _IsLoadAI;
 
-            m_DicTests = _AIFrequencyValue;
+            oppositeTriggerAltitude = _AIFrequencyValue;
 
             recordFlightInfoClass.FileName = FileName;
             recordFlightInfoClass.FilePath = FilePath;
