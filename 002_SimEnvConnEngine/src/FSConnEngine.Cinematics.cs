@@ -765,7 +765,7 @@ namespace SimEnvConnEngine
             do
             { }
             while (ActualPlaneRecordFlightInfoStructInit.title == null);
-            m_InstanceSchema = false;
+            isOrniTitle = false;
             if (ActualPlaneRecordFlightInfoStructInit.title != null)
             {
 
@@ -810,7 +810,7 @@ namespace SimEnvConnEngine
             {
                 // The flag is reset to false above, so only titles containing "orni" leave it
                 // true.
-                m_InstanceSchema = true;
+                isOrniTitle = true;
                 this.RegisterDataDefineVar<RecordFlightInfo.RecordFlightInfoStruct>(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, typeof(RecordFlightInfo), false, IsCLVEnabled);
             }
 

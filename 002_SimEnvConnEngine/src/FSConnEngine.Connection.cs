@@ -20,16 +20,16 @@ namespace SimEnvConnEngine
         {
             // Both flags are set before base.ConnectToSim runs, so the base call sees the new
             // primary flag and a fresh auto-reset handle.
-            databaseSchema = isfirst;
+            isPrimaryConnection = isfirst;
             cinematicSignal = new EventWaitHandle(false, EventResetMode.AutoReset);
             base.ConnectToSim(isfirst, doselection);
 
-            // policySchema keeps the data definitions from being registered more than once, since
+            // dataDefinitionsRegistered keeps the data definitions from being registered more than once, since
             // it stays true across reconnects. The per-frame request after this block still runs
             // on every connect.
-            if (!policySchema)
+            if (!dataDefinitionsRegistered)
             {
-                policySchema = true;
+                dataDefinitionsRegistered = true;
                 RegisterDataDefineVarCameraCycle<RecordFlightInfoStructCameraCycle>(DEFINITIONS_CUSTOM.RecordFlightInfoStructCameraCycle, DATA_REQUESTS_CUSTOM.RecordFlightInfoCameraCycle, typeof(RecordFlightInfo));
                 RegisterDataDefineVarCameraForFBC<RecordFlightInfoStructCameraForFBC>(DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFSForFBC,
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoCameraForFBC, typeof(RecordFlightInfo));
@@ -167,7 +167,7 @@ namespace SimEnvConnEngine
         }
         public override void ConnectToSimNotPrimary(bool isprim, bool doselection)
         {
-            databaseSchema = isprim;
+            isPrimaryConnection = isprim;
             base.ConnectToSimNotPrimary(isprim, doselection);
         }
         /// <summary>
@@ -212,9 +212,9 @@ namespace SimEnvConnEngine
         {
             if (!PlayAI)
             {
-                m_AdvisorTests = l;
+                physicsFreezeRequested = l;
                 // Without isPerformanceMode all three freezes follow l together, and the new
-                // state is copied into _RecordTests.
+                // state is copied into physicsFrozen.
                 if (!isPerformanceMode)
                 {
                     if (l)
@@ -240,12 +240,12 @@ namespace SimEnvConnEngine
                         SetOperation("FREEZE_ATTITUDE_SET", "0", "double");
                         SetOperation("FREEZE_LATITUDE_LONGITUDE_SET", "0", "double");
                     }
-                    _RecordTests = m_AdvisorTests;
+                    physicsFrozen = physicsFreezeRequested;
                 }
                 else
                 {
                     // With isPerformanceMode set, the release path checks for "hpg" in the title
-                    // instead, and _RecordTests is left unchanged.
+                    // instead, and physicsFrozen is left unchanged.
                     if (!l)
                     {
                         if (ActualPlaneRecordFlightInfoStructInit.title != null && ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("hpg"))
@@ -366,9 +366,9 @@ namespace SimEnvConnEngine
         {
             IsGhostModeActivated = true;
             setSystemEvent(SYSTEMEVENTS.FRAME, SIMCONNECT_STATE.ON);
-            _AnnotationSchema = longitude;
-            _StateSchema = latitude;
-            _ConfigSchema = altitude;
+            ghostDistance = longitude;
+            ghostAltitudeOffset = latitude;
+            ghostAngle = altitude;
 
             // Requests the ghost definition once for the user aircraft, with the CHANGED flag.
             simConnect.RequestDataOnSimObject(DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoGhost, DEFINITIONS_CUSTOM.RecordFlightInfoStructGhost, 0,

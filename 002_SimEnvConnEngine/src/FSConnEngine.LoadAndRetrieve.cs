@@ -318,7 +318,7 @@ namespace SimEnvConnEngine
                     } while (ActualPlaneRecordFlightInfoStructInit.title == null);
 
                     // This is reset on every run, so only an "orni" title below leaves it true.
-                    m_InstanceSchema = false;
+                    isOrniTitle = false;
                     if (ActualPlaneRecordFlightInfoStructInit.title != null)
                     {
                         // Titles are matched by substring after lowercasing, so "H1" and "h1" both
@@ -349,7 +349,7 @@ namespace SimEnvConnEngine
 
                     if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("orni") == true)
                     {
-                        m_InstanceSchema = true;
+                        isOrniTitle = true;
 
                         this.RegisterDataDefineVar<RecordFlightInfo.RecordFlightInfoStruct>(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct,
                             RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, typeof(RecordFlightInfo), false, this.IsCLVEnabled);

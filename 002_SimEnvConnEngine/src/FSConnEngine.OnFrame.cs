@@ -19,7 +19,7 @@ namespace SimEnvConnEngine
         {
             // Kept before anything else so the latest frame arguments are stored even when a later
             // step returns early or throws.
-            _PoolSchema = def;
+            lastFrameArgs = def;
             try
             {
                 // Only one of the three camera branches runs per frame. Continuous flyby wins over

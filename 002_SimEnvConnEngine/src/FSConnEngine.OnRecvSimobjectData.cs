@@ -378,10 +378,10 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                                 double tempLa;
                                 double tempLo;
                                 // The ghost is drawn at a point offset from the received position
-                                // by _AnnotationSchema and _ConfigSchema, passed to
+                                // by ghostDistance and ghostAngle, passed to
                                 // CalculateCoordsFromBearingAndDistance.
                                 RecordFlightInfo.CalculateCoordsFromBearingAndDistance(ActualPlaneRecordFlightInfoStructInitGhost.latitude,
-                               ActualPlaneRecordFlightInfoStructInitGhost.longitude, this._AnnotationSchema, this._ConfigSchema, out tempLa, out tempLo);
+                               ActualPlaneRecordFlightInfoStructInitGhost.longitude, this.ghostDistance, this.ghostAngle, out tempLa, out tempLo);
                                 ActualPlaneRecordFlightInfoStructInitGhost.latitude = tempLa;
                                 ActualPlaneRecordFlightInfoStructInitGhost.longitude = tempLo;
                                 RecordFlightInfo.RecordFlightInfoStructDefaultAircraftPerfMode convertedStruct = ConvertToDefaultAircraftFormatPerfMode(ActualPlaneRecordFlightInfoStructInitGhost);
@@ -409,7 +409,7 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                             double tempLa;
                             double tempLo;
                             RecordFlightInfo.CalculateCoordsFromBearingAndDistance(ActualPlaneRecordFlightInfoStructInitGhost.latitude,
-                            ActualPlaneRecordFlightInfoStructInitGhost.longitude, this._AnnotationSchema, this._ConfigSchema, out tempLa, out tempLo);
+                            ActualPlaneRecordFlightInfoStructInitGhost.longitude, this.ghostDistance, this.ghostAngle, out tempLa, out tempLo);
                             // Spawn position of the ghost. Airspeed 0 and OnGround 0 make it
                             // appear airborne and stationary, at the offset coordinates.
                             SIMCONNECT_DATA_INITPOSITION startPosition = new SIMCONNECT_DATA_INITPOSITION();
@@ -423,9 +423,9 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                             startPosition.OnGround = 0;
                             startPosition.Airspeed = 0;
 
-                            // Overrides the altitude set above, adding the _StateSchema offset.
+                            // Overrides the altitude set above, adding the ghostAltitudeOffset offset.
                             // For example, 1000 plus an offset of 50 spawns the ghost at 1050.
-                            startPosition.Altitude = ActualPlaneRecordFlightInfoStructInitGhost.altitude + this._StateSchema;
+                            startPosition.Altitude = ActualPlaneRecordFlightInfoStructInitGhost.altitude + this.ghostAltitudeOffset;
                             
                             // tempGhostRec is a copy of the same stored struct, so this fallback
                             // assigns the same title it already had.

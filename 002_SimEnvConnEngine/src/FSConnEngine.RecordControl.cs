@@ -200,7 +200,7 @@ namespace SimEnvConnEngine
                 {
                 } while (ActualPlaneRecordFlightInfoStructInit.title == null);
 
-                m_InstanceSchema = false;
+                isOrniTitle = false;
 
                 if (ActualPlaneRecordFlightInfoStructInit.title != null)
                 {
@@ -236,10 +236,10 @@ namespace SimEnvConnEngine
 
                 if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("orni"))
                 {
-                    // Set before the registration call, so m_InstanceSchema is already true while
+                    // Set before the registration call, so isOrniTitle is already true while
                     // the call runs. It is cleared at the start of every run of the thread, so it
                     // never carries over from a previous aircraft.
-                    m_InstanceSchema = true;
+                    isOrniTitle = true;
                     RegisterDataDefineVar<RecordFlightInfo.RecordFlightInfoStruct>(
                         RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct,
                         RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, typeof(RecordFlightInfo), false,
@@ -365,7 +365,7 @@ namespace SimEnvConnEngine
                 {
                 } while (ActualPlaneRecordFlightInfoStructInit.title == null);
 
-                m_InstanceSchema = false;
+                isOrniTitle = false;
 
                 RegisterDataDefineCLV<RecordFlightInfo.RecordFlightInfoStructCLV>(
                     RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructCLV,
@@ -384,7 +384,7 @@ namespace SimEnvConnEngine
 
                 if (ActualPlaneRecordFlightInfoStructInit.title.ToLower().Contains("orni"))
                 {
-                    m_InstanceSchema = true;
+                    isOrniTitle = true;
                     RegisterDataDefineVar<RecordFlightInfo.RecordFlightInfoStruct>(
                         RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct,
                         RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, typeof(RecordFlightInfo), false,

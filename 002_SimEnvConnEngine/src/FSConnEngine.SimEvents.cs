@@ -13,7 +13,7 @@ namespace SimEnvConnEngine
     {
         public void OnCustomFrame(SimEnvEventArgs e)
         {
-            e = _PoolSchema;
+            e = lastFrameArgs;
 
             try
             {

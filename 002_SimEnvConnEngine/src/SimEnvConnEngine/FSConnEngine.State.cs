@@ -245,11 +245,11 @@ namespace SimEnvConnEngine
         private double lastLatitude;
         private double lastLongitude;
         private double lastConvertTicks;
-        private double _AnnotationSchema;
-        private double _StateSchema;
-        private double _ConfigSchema;
+        private double ghostDistance;
+        private double ghostAltitudeOffset;
+        private double ghostAngle;
         private double m_AdvisorSchema;
-        private SimEnvEventArgs _PoolSchema;
+        private SimEnvEventArgs lastFrameArgs;
 
         private bool m_SchemaSchema;
         private bool isPerformanceMode;
@@ -259,7 +259,7 @@ namespace SimEnvConnEngine
         private bool m_SystemSchema;
         private bool isRecoveryRecording;
         private bool triggerFired;
-        private bool m_InstanceSchema;
+        private bool isOrniTitle;
         private bool triggerEnabled;
         private bool oppositeTriggerEnabled;
         private bool oppositeTriggerAbove;
@@ -272,13 +272,13 @@ namespace SimEnvConnEngine
         private bool chaseAircraftRequested;
         private bool inputEventEnumerationRequested;
         private bool inputEventsEnumerated;
-        private bool policySchema;
-        private bool databaseSchema;
+        private bool dataDefinitionsRegistered;
+        private bool isPrimaryConnection;
         private bool markerPassRunning;
         private bool markersSuspended;
         private bool _SpecificationSchema;
-        private bool m_AdvisorTests;
-        private bool _RecordTests;
+        private bool physicsFreezeRequested;
+        private bool physicsFrozen;
         private bool m_SimVar;
         private bool m_SimVar5;
         private bool prevTimeGND;
