@@ -12,7 +12,7 @@ namespace SimEnvConnEngine
             // Targets within 10000 (in the units of distance) take this branch. Here the helper's
             // position is rebuilt, and the thresholds that set fbcDriftPendingNegativeBearing compare against
             // slant_str / 2. Farther targets take the else branch, which mostly re-aims the camera
-            // and sends attitude only once per proxySchema request.
+            // and sends attitude only once per fbcPoseSendPending request.
             if (distance <= 10000)
             {
                 // 99999 in IDFBC means no helper has been requested yet. The first call only
@@ -620,13 +620,13 @@ namespace SimEnvConnEngine
 
                         lastFbcHeading = x;
 
-                        // proxySchema acts as a one-shot request. The attitude struct is sent
+                        // fbcPoseSendPending acts as a one-shot request. The attitude struct is sent
                         // once, then the flag is cleared until set elsewhere.
-                        if (this.proxySchema)
+                        if (this.fbcPoseSendPending)
                         {
                             this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                 SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
-                            this.proxySchema = false;
+                            this.fbcPoseSendPending = false;
                         }
                     }
                     else
@@ -899,11 +899,11 @@ namespace SimEnvConnEngine
                     }
                     lastFbcHeading = num7;
 
-                    if (this.proxySchema)
+                    if (this.fbcPoseSendPending)
                     {
                         this.simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
                             SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, flightInfoStructFbcLight);
-                        this.proxySchema = false;
+                        this.fbcPoseSendPending = false;
                     }
                 }
             }

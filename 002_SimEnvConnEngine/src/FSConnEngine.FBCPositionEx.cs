@@ -82,13 +82,13 @@ namespace SimEnvConnEngine
                         // next comparison uses this call's value.
                         this.lastFbcHeading = newHeading;
 
-                        // proxySchema is a one-shot request to push the current position back to
+                        // fbcPoseSendPending is a one-shot request to push the current position back to
                         // the aircraft unchanged. It is cleared right after, so the position is
                         // written at most once per request.
-                        if (proxySchema == true)
+                        if (fbcPoseSendPending == true)
                         {
                             simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                            proxySchema = false;
+                            fbcPoseSendPending = false;
                         }
                     }
                     else
@@ -184,10 +184,10 @@ namespace SimEnvConnEngine
                         }
                         this.lastFbcHeading = newHeading;
 
-                        if (proxySchema == true)
+                        if (fbcPoseSendPending == true)
                         {
                             simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                            proxySchema = false;
+                            fbcPoseSendPending = false;
                         }
                     }
                     else
@@ -339,10 +339,10 @@ namespace SimEnvConnEngine
                             }
                             this.lastFbcHeading = newHeading;
 
-                            if (proxySchema == true)
+                            if (fbcPoseSendPending == true)
                             {
                                 simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                                proxySchema = false;
+                                fbcPoseSendPending = false;
                             }
                         }
                         else
@@ -476,10 +476,10 @@ namespace SimEnvConnEngine
 
                             }
                             this.lastFbcHeading = newHeading;
-                            if (proxySchema == true)
+                            if (fbcPoseSendPending == true)
                             {
                                 simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                                proxySchema = false;
+                                fbcPoseSendPending = false;
                             }
                         }
                     }
@@ -565,10 +565,10 @@ namespace SimEnvConnEngine
                         }
                         this.lastFbcHeading = newHeading;
 
-                        if (proxySchema == true)
+                        if (fbcPoseSendPending == true)
                         {
                             simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                            proxySchema = false;
+                            fbcPoseSendPending = false;
                         }
 
                     }
@@ -612,10 +612,10 @@ namespace SimEnvConnEngine
                                 }
                                 this.lastFbcHeading = newHeading;
 
-                                if (proxySchema == true)
+                                if (fbcPoseSendPending == true)
                                 {
                                     simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                                    proxySchema = false;
+                                    fbcPoseSendPending = false;
                                 }
                             }
                             else
@@ -699,10 +699,10 @@ namespace SimEnvConnEngine
                                 }
                                 this.lastFbcHeading = newHeading;
 
-                                if (proxySchema == true)
+                                if (fbcPoseSendPending == true)
                                 {
                                     simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, structFBC);
-                                    proxySchema = false;
+                                    fbcPoseSendPending = false;
 
                                 }
 

@@ -224,12 +224,12 @@ namespace SimEnvConnEngine
 								}
 							}
 							lastFbcHeading = headingOffset;
-							// The attitude write in this branch is sent once each time proxySchema
+							// The attitude write in this branch is sent once each time fbcPoseSendPending
 							// is set, and then the flag is cleared.
-							if (proxySchema)
+							if (fbcPoseSendPending)
 							{
 								simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
-								proxySchema = false;
+								fbcPoseSendPending = false;
 							}
 						}
 						return;
@@ -359,10 +359,10 @@ namespace SimEnvConnEngine
 							}
 						}
 						lastFbcHeading = headingOffset;
-						if (proxySchema)
+						if (fbcPoseSendPending)
 						{
 							simConnect.SetDataOnSimObject(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_DATA_SET_FLAG.DEFAULT, lightInfo);
-							proxySchema = false;
+							fbcPoseSendPending = false;
 						}
 					}
 				}

@@ -363,9 +363,9 @@ namespace SimEnvConnEngine
 
                     lastFbcHeading = attitudeIndicator2;
 
-                    if (proxySchema)
+                    if (fbcPoseSendPending)
                     {
-                        proxySchema = false;
+                        fbcPoseSendPending = false;
                     }
                 }
                 else
@@ -514,9 +514,9 @@ namespace SimEnvConnEngine
 
                     lastFbcHeading = attitudeIndicator2;
 
-                    if (proxySchema)
+                    if (fbcPoseSendPending)
                     {
-                        proxySchema = false;
+                        fbcPoseSendPending = false;
                     }
                 }
                 return;

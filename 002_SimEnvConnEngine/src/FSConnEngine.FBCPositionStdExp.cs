@@ -821,8 +821,8 @@ namespace SimEnvConnEngine
                             // applied to a pose in this method.
                             lastFbcHeading = val;
 
-                            if (proxySchema)
-                                proxySchema = false;
+                            if (fbcPoseSendPending)
+                                fbcPoseSendPending = false;
 
                             // The early return skips the per-frame request, since nothing was
                             // moved.
@@ -965,8 +965,8 @@ namespace SimEnvConnEngine
 
                         lastFbcHeading = val;
 
-                        if (proxySchema)
-                            proxySchema = false;
+                        if (fbcPoseSendPending)
+                            fbcPoseSendPending = false;
                     }
                     else
                     {

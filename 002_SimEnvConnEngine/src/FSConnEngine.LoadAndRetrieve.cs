@@ -381,7 +381,7 @@ namespace SimEnvConnEngine
                     {
                         if (this.inputPollWorker != null)
                         {
-                            this.m_BridgeTests.Stop();
+                            this.inputPollTimer.Stop();
                         }
                         else
                         {
@@ -716,7 +716,7 @@ namespace SimEnvConnEngine
             public void FBCOnEx()
             {
                 FBCMode = true;
-                proxySchema = true;
+                fbcPoseSendPending = true;
                 fbcDriftPendingPositiveBearing = true;
                 fbcDriftPendingNegativeBearing = true;
 
@@ -737,7 +737,7 @@ namespace SimEnvConnEngine
                 // struct that FBCOnEx uses.
                 simConnect.SubscribeToCameraStatusUpdate();
                 FBCMode = true;
-                proxySchema = true;
+                fbcPoseSendPending = true;
                 fbcDriftPendingPositiveBearing = true;
                 fbcDriftPendingNegativeBearing = true;
             }

@@ -466,7 +466,7 @@ namespace SimEnvConnEngine
                     // averages from it. Each step halves the remaining gap.
                     currentPlayItem.Value = data;
 
-                    infoPlayFrameHandlers?.Invoke(this, new SimEnvInfoPlayFrameEventArgs(this.singletonTests, (DateTime)currentPlayItem.Key));
+                    infoPlayFrameHandlers?.Invoke(this, new SimEnvInfoPlayFrameEventArgs(this.playFrame, (DateTime)currentPlayItem.Key));
 
                 }
 

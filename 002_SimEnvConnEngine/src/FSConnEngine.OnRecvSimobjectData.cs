@@ -623,12 +623,12 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
             {
                 RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC tempCamera = (RecordFlightInfo.RecordFlightInfoStructDefaultAircraftCameraExFBC)data.dwData[0];
                 // The camera snapshot is taken only when FBCMode turns from false to true.
-                // _SpecificationSchema holds the mode seen on the previous reply.
-                if ((_SpecificationSchema == false) && (FBCMode == true))
+                // lastFbcMode holds the mode seen on the previous reply.
+                if ((lastFbcMode == false) && (FBCMode == true))
                 {
                     savedCameraExFbcPosition = tempCamera;
                 }
-                _SpecificationSchema = FBCMode;
+                lastFbcMode = FBCMode;
 
                 // While FBCMode stays on, every camera reply feeds the fly-by preparation with the
                 // live title, position and heading.

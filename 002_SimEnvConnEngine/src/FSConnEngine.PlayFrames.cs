@@ -138,7 +138,7 @@ namespace SimEnvConnEngine
           }
 
           // Playback advances one step per call; the argument passed as the frame value is not
-          // read by QueryMapper, which keeps its own position in singletonTests.
+          // read by QueryMapper, which keeps its own position in playFrame.
           this.QueryMapper(0, recordFlightInfoClass.FrameValue);
         }
         else
@@ -295,16 +295,16 @@ namespace SimEnvConnEngine
         private void QueryMapper(int value_min, double reg = 0)
         {
 
-            // The lock on ob serializes access to singletonTests, currentPlayItem and
+            // The lock on ob serializes access to playFrame, currentPlayItem and
             // lastShownFrameEvents, which this method reads and writes across several steps.
             lock (ob)
             {
                 if (!PlayAI)
                 {
-                    // singletonTests and currentPlayItem are passed by reference so the frame
+                    // playFrame and currentPlayItem are passed by reference so the frame
                     // position and current entry persist between calls; a null key on return marks
                     // the end of the recording.
-                    AdvanceTrackAndNudgeSimRate(ref singletonTests, recordFlightInfoClass, ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                    AdvanceTrackAndNudgeSimRate(ref playFrame, recordFlightInfoClass, ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                     if (currentPlayItem.Key == null)
                     {
                         // End-of-playback work only runs when a listener exists and speedPlay is
@@ -338,7 +338,7 @@ namespace SimEnvConnEngine
                         // to the simulator.
                         try
                         {
-                            UpdatePathMarkerWindow(singletonTests);
+                            UpdatePathMarkerWindow(playFrame);
                         }
                         catch { }
                         RecordFlightInfo.RecordFlightInfoStruct value1 = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
@@ -397,7 +397,7 @@ namespace SimEnvConnEngine
                         {
                             // Listeners receive the frame index and the recorded timestamp of the
                             // frame just applied.
-                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(playFrame, (DateTime)currentPlayItem.Key));
                         }
                     }
                 }
@@ -410,8 +410,8 @@ namespace SimEnvConnEngine
                         // The position is reset to -1 before each track, so every AI aircraft is
                         // looked up from the same starting value rather than from the previous
                         // track's frame.
-                        singletonTests = -1;
-                        AdvanceTrackAndNudgeSimRate(ref singletonTests, recordFlightInfoClassesForAI[i], ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
+                        playFrame = -1;
+                        AdvanceTrackAndNudgeSimRate(ref playFrame, recordFlightInfoClassesForAI[i], ref currentPlayItem, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> optional_frame);
                         if (currentPlayItem.Key != null)
                         {
                             // hiddenFps is overwritten per track, so after the loop it holds
@@ -453,7 +453,7 @@ namespace SimEnvConnEngine
                     {
                         if (infoPlayFrameHandlers != null)
                         {
-                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(playFrame, (DateTime)currentPlayItem.Key));
                         }
                     }
 

@@ -25,8 +25,8 @@ namespace SimEnvConnEngine
                         // Reset to -1 before each recording so AdvanceTrackAndNudgeSimRate fills in a fresh frame
                         // index for this aircraft rather than reusing the previous aircraft's
                         // value.
-                        singletonTests = -1;
-                        AdvanceTrackAndNudgeSimRate(ref singletonTests, item, ref currentPlayItem, out _);
+                        playFrame = -1;
+                        AdvanceTrackAndNudgeSimRate(ref playFrame, item, ref currentPlayItem, out _);
                         // A null key means AdvanceTrackAndNudgeSimRate found no frame for this recording at the
                         // current play position, which is treated as the end of that recording.
                         if (currentPlayItem.Key != null)
@@ -100,7 +100,7 @@ namespace SimEnvConnEngine
                             // eleven events.
                             if (infoPlayFrameHandlers != null)
                             {
-                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
+                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(playFrame, (DateTime)currentPlayItem.Key));
                             }
                         }
                         else
@@ -129,7 +129,7 @@ namespace SimEnvConnEngine
                 {
                     // Single-aircraft replay reads from instantReplayRecordFlightInfoClass and
                     // also gets the events attached to the frame.
-                    AdvanceTrack(ref singletonTests, instantReplayRecordFlightInfoClass, ref currentPlayItem, out var attachedEvents);
+                    AdvanceTrack(ref playFrame, instantReplayRecordFlightInfoClass, ref currentPlayItem, out var attachedEvents);
                     if (currentPlayItem.Key != null)
                     {
                         RecordFlightInfo.RecordFlightInfoStruct item = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
@@ -182,7 +182,7 @@ namespace SimEnvConnEngine
                         SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, item, true);
                         if (infoPlayFrameHandlers != null)
                         {
-                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
+                            infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(playFrame, (DateTime)currentPlayItem.Key));
                         }
                     }
                     else

@@ -173,20 +173,20 @@ namespace SimEnvConnEngine
 
         /// <summary>
         /// Saves each AI recording's frame table before moving it to indexspec, so
-        /// ResumePreInterpolatedAI can put the tables back. m_WrapperTests is cleared first, so
+        /// ResumePreInterpolatedAI can put the tables back. savedAIFrameTables is cleared first, so
         /// its indexes match recordFlightInfoClassesForAI one to one.
         /// </summary>
         public void IFRSlowMotion(int indexspec, bool rejecttoken)
         {
             int i = 0;
-            m_WrapperTests.Clear();
+            savedAIFrameTables.Clear();
 
             foreach (RecordFlightInfo registration in recordFlightInfoClassesForAI)
             {
                 if (recordFlightInfoClassesForAI != null)
                 {
                     //Save AI data first
-                    m_WrapperTests.Add(recordFlightInfoClassesForAI[i].flightinfoHash.tableFlightInfo._hashTable.Clone() as Hashtable);
+                    savedAIFrameTables.Add(recordFlightInfoClassesForAI[i].flightinfoHash.tableFlightInfo._hashTable.Clone() as Hashtable);
                     //Load at the given position
                     recordFlightInfoClassesForAI[i].IPs(indexspec, rejecttoken);
                 }
@@ -234,7 +234,7 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// Restores each AI recording from the tables saved by IFRSlowMotion. m_WrapperTests
+        /// Restores each AI recording from the tables saved by IFRSlowMotion. savedAIFrameTables
         /// must hold at least as many entries as recordFlightInfoClassesForAI, or the indexer throws.
         /// </summary>
         public void ResumePreInterpolatedAI()
@@ -246,7 +246,7 @@ namespace SimEnvConnEngine
                 if (recordFlightInfoClassesForAI != null)
                 {
                     //Restore AI recorded data
-                    recordFlightInfoClassesForAI[i].flightinfoHash.tableFlightInfo._hashTable = m_WrapperTests[i];
+                    recordFlightInfoClassesForAI[i].flightinfoHash.tableFlightInfo._hashTable = savedAIFrameTables[i];
 
                     recordFlightInfoClassesForAI[i].LoadForInstantReplay();
                 }

@@ -97,32 +97,32 @@ namespace SimEnvConnEngine
                 SetOperation("COM_RADIO_SET", recordFlightInfo.COM1.ToString(), "BCD");
                 SetOperation("COM_STBY_RADIO_SET", recordFlightInfo.COMSTANDBY1.ToString(), "BCD");
             }
-            // Landing lights are sent only when their on/off state changes. _SetterTests caches
+            // Landing lights are sent only when their on/off state changes. lastLandingLightsSent caches
             // the last value sent as 0 or 1. If the cache starts at any other value, the first
             // frame always sends.
-            if (Convert.ToInt32(recordFlightInfo.LLanding) != this._SetterTests)
+            if (Convert.ToInt32(recordFlightInfo.LLanding) != this.lastLandingLightsSent)
             {
                 if (recordFlightInfo.LLanding) SetOperation("LANDING_LIGHTS_SET", "1", "Double");
                 else SetOperation("LANDING_LIGHTS_SET", "0", "Double");
 
-                this._SetterTests = Convert.ToInt32(recordFlightInfo.LLanding);
+                this.lastLandingLightsSent = Convert.ToInt32(recordFlightInfo.LLanding);
             }
             // Strobes follow the same send-on-change rule, with the last value sent cached in
-            // m_DispatcherTests.
-            if (Convert.ToInt32(recordFlightInfo.LStrobe) != this.m_DispatcherTests)
+            // lastStrobesSent.
+            if (Convert.ToInt32(recordFlightInfo.LStrobe) != this.lastStrobesSent)
             {
                 if (recordFlightInfo.LStrobe) SetOperation("STROBES_SET", "1", "Double");
                 else SetOperation("STROBES_SET", "0", "Double");
 
-                this.m_DispatcherTests = Convert.ToInt32(recordFlightInfo.LStrobe);
+                this.lastStrobesSent = Convert.ToInt32(recordFlightInfo.LStrobe);
             }
             // Panel lights follow the same send-on-change rule, with the last value sent cached in
-            // _StatusTests.
-            if (Convert.ToInt32(recordFlightInfo.LPanel) != this._StatusTests)
+            // lastPanelLightsSent.
+            if (Convert.ToInt32(recordFlightInfo.LPanel) != this.lastPanelLightsSent)
             {
                 if (!recordFlightInfo.LPanel) SetOperation("PANEL_LIGHTS_SET", "0", "Double");
                 else SetOperation("PANEL_LIGHTS_SET", "1", "Double");
-                this._StatusTests = Convert.ToInt32(recordFlightInfo.LPanel);
+                this.lastPanelLightsSent = Convert.ToInt32(recordFlightInfo.LPanel);
             }
             // This sends NAV1 standby and both NAV2 frequencies a second time, after the light
             // events, under the same "airbus" title rule as above.

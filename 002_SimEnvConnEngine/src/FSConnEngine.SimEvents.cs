@@ -237,7 +237,7 @@ namespace SimEnvConnEngine
                                     currentPlayItem.Value = dataToPush;
                                     if (infoPlayFrameHandlers != null)
                                     {
-                                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)(currentPlayItem.Key)));
+                                        infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(playFrame, (DateTime)(currentPlayItem.Key)));
                                     }
                                     return;
                                 }

@@ -144,7 +144,7 @@ namespace SimEnvConnEngine
 
                             if (infoPlayFrameHandlers != null)
                             {
-                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(singletonTests, (DateTime)currentPlayItem.Key));
+                                infoPlayFrameHandlers(this, new SimEnvInfoPlayFrameEventArgs(playFrame, (DateTime)currentPlayItem.Key));
                             }
 
                             return;

@@ -20,7 +20,7 @@ namespace SimEnvConnEngine
     public partial class FSConnEngine : SimEnvConnEngine
     {
         #region Vars
-        private List<Hashtable> m_WrapperTests = new List<Hashtable>();        
+        private List<Hashtable> savedAIFrameTables = new List<Hashtable>();        
 
         private string recordMode="0";
 
@@ -34,8 +34,8 @@ namespace SimEnvConnEngine
         private double specificationTests= 4;
 
         // Timers
-        private int singletonTests=-1;
-        private System.Timers.Timer m_BridgeTests = new System.Timers.Timer(3000);
+        private int playFrame=-1;
+        private System.Timers.Timer inputPollTimer = new System.Timers.Timer(3000);
 
         private System.Timers.Timer aiObjectsTimer = new System.Timers.Timer(1000);
         private System.Timers.Timer pumpTimer = new System.Timers.Timer(33);
@@ -43,12 +43,12 @@ namespace SimEnvConnEngine
         private System.Timers.Timer filterTests = new System.Timers.Timer(5);
         private System.Timers.Timer recoveryTimer = new System.Timers.Timer(20000);
 
-        private int _SetterTests = -1;
+        private int lastLandingLightsSent = -1;
         public int PLAYAIFRAMEOFFSET = 4;
 
-        private int m_DispatcherTests = -1;
+        private int lastStrobesSent = -1;
         
-        private int _StatusTests=-1;
+        private int lastPanelLightsSent=-1;
 
         private bool m_TokenizerTests = true;
 
@@ -114,7 +114,7 @@ namespace SimEnvConnEngine
         private double gearOverride = -1;
         private uint iDFBC = 99999;
         public uint AIObjectsRange = 1000;
-        private bool proxySchema = true;
+        private bool fbcPoseSendPending = true;
         private bool fbcDriftPendingNegativeBearing = true;
         private bool fbcDriftPendingPositiveBearing = true;
         private double cutStartIndex = -1;
@@ -263,8 +263,8 @@ namespace SimEnvConnEngine
             this.inputPollWorker = new BackgroundWorker();
             this.inputPollWorker.DoWork += new DoWorkEventHandler(IK_Poll_WorkerDoWork);
 
-            this.m_BridgeTests.Elapsed += new ElapsedEventHandler(tmr_Evt);
-            this.m_BridgeTests.Start();
+            this.inputPollTimer.Elapsed += new ElapsedEventHandler(tmr_Evt);
+            this.inputPollTimer.Start();
 
             return true;
         }

@@ -544,10 +544,10 @@ namespace SimEnvConnEngine
                 // it arrives are measured from the previously stored coordinates.
                 if (result.isUserSim)
                 {
-                    m_BroadcasterMapper = result.latitude;
-                    structMapper = result.longitude;
+                    userLatitude = result.latitude;
+                    userLongitude = result.longitude;
                 }
-                simEnvAIObject.DistanceFromUser = RecordFlightInfo.CalculateDistance(m_BroadcasterMapper, structMapper, result.latitude, result.longitude);
+                simEnvAIObject.DistanceFromUser = RecordFlightInfo.CalculateDistance(userLatitude, userLongitude, result.latitude, result.longitude);
                 simEnvAIObject.Altitude = result.altitude;
                 simEnvAIObject.Airspeed = result.airspeed;
                 // Entries are appended one per message; nothing here removes earlier entries or

@@ -94,7 +94,7 @@ namespace SimEnvConnEngine
         /// </summary>
         public void SetInternalCMSFSSettings(bool istask)
         {
-            m_ContainerMapper = istask;
+            keepInternalCameraSettings = istask;
             if (istask)
             {
                 try
@@ -116,7 +116,7 @@ namespace SimEnvConnEngine
         /// </summary>
         public void SetInternalCMSFSSettings()
         {
-            if (m_ContainerMapper)
+            if (keepInternalCameraSettings)
             {
                 try
                 {

@@ -241,10 +241,10 @@ namespace SimEnvConnEngine
         /// </summary>
         public bool IsCameraAcquired { get { return isCameraAcquired; } private set { isCameraAcquired = value; } }
 
-        private double m_BroadcasterMapper;
-        private double structMapper;
+        private double userLatitude;
+        private double userLongitude;
         private double geoidAltOffset;
         private bool isCameraAcquired;
-       private bool m_ContainerMapper;
+       private bool keepInternalCameraSettings;
     }
 }

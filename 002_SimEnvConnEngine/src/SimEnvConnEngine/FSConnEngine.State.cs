@@ -276,7 +276,7 @@ namespace SimEnvConnEngine
         private bool isPrimaryConnection;
         private bool markerPassRunning;
         private bool markersSuspended;
-        private bool _SpecificationSchema;
+        private bool lastFbcMode;
         private bool physicsFreezeRequested;
         private bool physicsFrozen;
         private bool m_SimVar;
@@ -346,7 +346,7 @@ namespace SimEnvConnEngine
         /// <summary>Places the markers around the frame being played.</summary>
         private void PlaceMarkersAroundFrame()
         {
-            UpdatePathMarkerWindow(Math.Max(0, singletonTests));
+            UpdatePathMarkerWindow(Math.Max(0, playFrame));
         }
 
         /// <summary>Leaves a frame as recorded; the pass that reworks frames for special aircraft is not in the tree.</summary>
