@@ -43,7 +43,7 @@ namespace SimEnvConnEngine
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoCameraForFBCEx4, typeof(RecordFlightInfo));
                 RegisterDataDefineVarInternalCameraMSFS<RecordFlightInternalCameraMSFS>
                 (DEFINITIONS_CUSTOM.RecordFlightInternalCameraMSFS, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInternalCameraMSFS, typeof(RecordFlightInfo));
-                LogoutMapper<RecordFlightInfoStructAIAircraft>(DEFINITIONS_CUSTOM.RecordFlightInfoStructAI, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoAI, typeof(RecordFlightInfo));
+                RegisterDataDefineVarAIAircraft<RecordFlightInfoStructAIAircraft>(DEFINITIONS_CUSTOM.RecordFlightInfoStructAI, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoAI, typeof(RecordFlightInfo));
                 RegisterDataDefineVarPos<RecordFlightInfoStructPos>
                     (DEFINITIONS_CUSTOM.RecordFlightInfoStructPos, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoPos, typeof(RecordFlightInfo));
                 RegisterDataDefineCLV<RecordFlightInfoStructCLV>
@@ -54,13 +54,13 @@ namespace SimEnvConnEngine
                 RegisterDataDefineVar<RecordFlightInfoStruct>(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, typeof(RecordFlightInfo), false, IsCLVEnabled);
                 simConnect.RegisterDataDefineStruct<RecordFlightInfoStruct>(DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI);
                 // The SetAI definition reuses REQUEST_RecordFlightInfoAI, the same request ID that
-                // LogoutMapper registers above.
+                // RegisterDataDefineVarAIAircraft registers above.
                 RegisterDataDefineVar<RecordFlightInfoStruct>(DEFINITIONS_CUSTOM.RecordFlightInfoStructSetAI, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoAI, typeof(RecordFlightInfo), false, false);
                 RegisterDataDefineVarDefaultHeli<RecordFlightInfoStructDefaultHeli>(DEFINITIONS_CUSTOM.RecordFlightInfoStructDefaultHeli,
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoDefaultHeli, typeof(RecordFlightInfo));
-                PushMapper<RecordFlightInfoStructFBCLight>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
+                RegisterDataDefineVarFBCLight<RecordFlightInfoStructFBCLight>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCLight,
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoFBCLight, typeof(RecordFlightInfo));
-                SelectMapper<RecordFlightInfoStructFBC>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC,
+                RegisterDataDefineVarFBC<RecordFlightInfoStructFBC>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFBC,
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoFBC, typeof(RecordFlightInfo));
                 RegisterDataDefineVarGhostEx<RecordFlightInfoStructGhostEx>(DEFINITIONS_CUSTOM.RecordFlightInfoStructGhostEx, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoGhostEx, typeof(RecordFlightInfo));
                 RegisterDataDefineVarGhost<RecordFlightInfoStruct>(DEFINITIONS_CUSTOM.RecordFlightInfoStructGhost,
@@ -102,11 +102,11 @@ namespace SimEnvConnEngine
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoOrni, typeof(RecordFlightInfo));
                 RegisterDataDefineVarKDS<RecordFlightInternalSDK>(DEFINITIONS_CUSTOM.RecordFlightInfoStructKDS,
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoKDS, typeof(RecordFlightInfo));
-                InitMapper<RecordFlightInfoStructFBCRealP>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCRealP,
+                RegisterDataDefineVarFBCRealP<RecordFlightInfoStructFBCRealP>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCRealP,
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoFBCRealP, typeof(RecordFlightInfo));
-                WriteMapper<RecordFlightInfoStructFakeRealP>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFakeRealP,
+                RegisterDataDefineVarFakeRealP<RecordFlightInfoStructFakeRealP>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFakeRealP,
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoFakeRealP, typeof(RecordFlightInfo));
-                CheckMapper<RecordFlightInfoStructFBCBridge>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCBridge,
+                RegisterDataDefineVarFBCBridge<RecordFlightInfoStructFBCBridge>(DEFINITIONS_CUSTOM.RecordFlightInfoStructFBCBridge,
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoFBCBridge, typeof(RecordFlightInfo));
                 RegisterToLiss<RecordFlightInfoStructToLiss>(DEFINITIONS_CUSTOM.RecordFlightInfoStructToLiss,
                 DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoToLiss, typeof(RecordFlightInfo));

@@ -308,14 +308,14 @@ namespace SimEnvConnEngine
             result.ELEVTRIMPOSITION = i.ELEVTRIMPOSITION;
             result.RUDDERPEDALPOSITION = i.RUDDERPEDALPOSITION;
 
-            long rtSchema, smSchema;
-            // Both values are read from Stopwatch. Only rtSchema is kept, stored in
+            long nowTicks, ticksPerSecond;
+            // Both values are read from Stopwatch. Only nowTicks is kept, stored in
             // lastConvertTicks. The latitude and longitude are also stored in fields, so after each
             // call these fields hold the values from the most recently converted sample, whichever
             // converter ran.
-            smSchema = Stopwatch.Frequency;
-            rtSchema = Stopwatch.GetTimestamp();
-            lastConvertTicks = rtSchema;
+            ticksPerSecond = Stopwatch.Frequency;
+            nowTicks = Stopwatch.GetTimestamp();
+            lastConvertTicks = nowTicks;
             // The assignment stores the latitude in lastLatitude and in the result at once. The
             // longitude on the next line works the same way with lastLongitude.
             result.latitude = lastLatitude = i.latitude;
@@ -653,13 +653,13 @@ namespace SimEnvConnEngine
             result.ELEVTRIMPOSITION = param.ELEVTRIMPOSITION;
             result.RUDDERPEDALPOSITION = param.RUDDERPEDALPOSITION;
 
-            long rtSchema, smSchema;
+            long nowTicks, ticksPerSecond;
             // Like the other converter, this updates lastConvertTicks, lastLatitude and lastLongitude
             // as a side effect. Converting one sample therefore changes state that the next
             // conversion from either method reads or overwrites.
-            smSchema = Stopwatch.Frequency;
-            rtSchema = Stopwatch.GetTimestamp();
-            lastConvertTicks = rtSchema;
+            ticksPerSecond = Stopwatch.Frequency;
+            nowTicks = Stopwatch.GetTimestamp();
+            lastConvertTicks = nowTicks;
             result.latitude = lastLatitude = param.latitude;
             result.longitude = lastLongitude = param.longitude;
             // The same playAltitudeOffset offset is added as in the other converter, so both formats

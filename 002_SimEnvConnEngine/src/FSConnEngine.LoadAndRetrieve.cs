@@ -22,7 +22,7 @@ namespace SimEnvConnEngine
             /// <param name="definition">identifier for the data definition</param>
             /// <param name="request">identifier for request</param>
             /// <param name="structType">structure definition type</param>
-            private void CheckMapper<T>(Enum definition, Enum request, Type structType)
+            private void RegisterDataDefineVarFBCBridge<T>(Enum definition, Enum request, Type structType)
             {
                 // The same guard opens every mapper. The block runs when either the connection
                 // flag is set or a SimConnect instance exists.
@@ -59,7 +59,7 @@ namespace SimEnvConnEngine
             /// <param name="definition">identifier for the data definition</param>
             /// <param name="request">identifier for request</param>
             /// <param name="structType">structure definition type</param>
-            private void InitMapper<T>(Enum definition, Enum request, Type structType)
+            private void RegisterDataDefineVarFBCRealP<T>(Enum definition, Enum request, Type structType)
             {
                 if (isConnectedToSimEngine || simConnect != null)
                 {
@@ -101,7 +101,7 @@ namespace SimEnvConnEngine
             /// <param name="definition">identifier for the data definition</param>
             /// <param name="request">identifier for request</param>
             /// <param name="structType">structure definition type</param>
-            private void WriteMapper<T>(Enum definition, Enum request, Type structType)
+            private void RegisterDataDefineVarFakeRealP<T>(Enum definition, Enum request, Type structType)
             {
                 if (isConnectedToSimEngine || simConnect != null)
                 {
@@ -109,7 +109,7 @@ namespace SimEnvConnEngine
                     // variables to the same definition.
                     simConnect.ClearDataDefinition(definition);
 
-                    // This is the first seven entries of InitMapper in the same order. A T used
+                    // This is the first seven entries of RegisterDataDefineVarFBCRealP in the same order. A T used
                     // here must start with the same seven fields.
                     simConnect.AddToDataDefinition(definition, "GROUND ALTITUDE", "Feet", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);
                     simConnect.AddToDataDefinition(definition, "PLANE ALT ABOVE GROUND MINUS CG", "Feet", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, SimConnect.SIMCONNECT_UNUSED);

@@ -383,7 +383,7 @@ namespace SimEnvConnEngine
                                 }
                                 if (anyPlaying)
                                 {
-                                    QueryMapper(0, recordFlightInfoClass.FrameValue);
+                                    AdvancePlayback(0, recordFlightInfoClass.FrameValue);
                                 }
                             }
                             else
@@ -393,7 +393,7 @@ namespace SimEnvConnEngine
                         }
                         else
                         {
-                            QueryMapper(0, recordFlightInfoClass.FrameValue);
+                            AdvancePlayback(0, recordFlightInfoClass.FrameValue);
                         }
                         
                     }

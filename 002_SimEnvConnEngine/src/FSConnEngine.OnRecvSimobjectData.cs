@@ -344,7 +344,7 @@ SIMCONNECT_DATA_REQUEST_FLAG.CHANGED, 0, 0, 0);
                         {
                             // While playing, the mapper is queried at the recorder's current
                             // frame.
-                            QueryMapper(0, recordFlightInfoClass.FrameValue);
+                            AdvancePlayback(0, recordFlightInfoClass.FrameValue);
                         }
                     }
                 }

@@ -138,8 +138,8 @@ namespace SimEnvConnEngine
           }
 
           // Playback advances one step per call; the argument passed as the frame value is not
-          // read by QueryMapper, which keeps its own position in playFrame.
-          this.QueryMapper(0, recordFlightInfoClass.FrameValue);
+          // read by AdvancePlayback, which keeps its own position in playFrame.
+          this.AdvancePlayback(0, recordFlightInfoClass.FrameValue);
         }
         else
         {
@@ -292,7 +292,7 @@ namespace SimEnvConnEngine
             }
         }
 
-        private void QueryMapper(int value_min, double reg = 0)
+        private void AdvancePlayback(int value_min, double reg = 0)
         {
 
             // The lock on ob serializes access to playFrame, currentPlayItem and

@@ -295,7 +295,7 @@ namespace SimEnvConnEngine
 
                 recordFlightInfoClass.Record();
 
-                ComputeMapper(SYSTEMEVENTS.FRAME);
+                SaveFlightAndStartRecording(SYSTEMEVENTS.FRAME);
 
                 // isRecoveryRecording is true while a recovery recording runs; StopRecordRecovery
                 // clears it.
@@ -400,7 +400,7 @@ namespace SimEnvConnEngine
                 recordFlightInfoClass.Record();
 
                 // Starts the timing mapper only after Record(), for the chosen sample rate.
-                ComputeMapper(SampleRate);
+                SaveFlightAndStartRecording(SampleRate);
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
@@ -425,7 +425,7 @@ namespace SimEnvConnEngine
 
                 recordFlightInfoClass.FrameValue = frameValue;
 
-                ComputeMapper(systemEvent);
+                SaveFlightAndStartRecording(systemEvent);
             }
         }
 
@@ -441,7 +441,7 @@ namespace SimEnvConnEngine
 
             if (instantReplayRecordFlightInfoClass.IsInRecording || instantReplayRecordFlightInfoClass.IsPlaying)
             {
-                PopMapper();
+                StopRecordingFromSimulator();
 
                 setSystemEvent(
                     (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS),
@@ -452,7 +452,7 @@ namespace SimEnvConnEngine
                 if (instantReplayRecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count == 0) return false;
 
                 // A FrameValue of -1 means no fixed frame count. StopRecord then gets simFrameRate
-                // here, while the other stop methods use SetupMapper's average.
+                // here, while the other stop methods use AverageSimFrameRate's average.
                 if (instantReplayRecordFlightInfoClass.FrameValue != -1)
                     instantReplayRecordFlightInfoClass.StopRecord(0, _IsFirst, CLVList, IsCLVEnabled);
                 else
@@ -484,7 +484,7 @@ namespace SimEnvConnEngine
                     return false;
                 }
 
-                PopMapper();
+                StopRecordingFromSimulator();
 
                 setSystemEvent(
                     (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), recordFlightInfoClass.SampleRate.ToString()),
@@ -499,7 +499,7 @@ namespace SimEnvConnEngine
                 }
                 else
                 {
-                    var res = SetupMapper();
+                    var res = AverageSimFrameRate();
 
                     recordFlightInfoClass.StopRecord((int)res, false, CLVList, IsCLVEnabled);
                 }
@@ -524,7 +524,7 @@ namespace SimEnvConnEngine
 
             if (recordFlightInfoClass.IsInRecording || recordFlightInfoClass.IsPlaying)
             {
-                PopMapper();
+                StopRecordingFromSimulator();
 
                 setSystemEvent(
                     (SYSTEMEVENTS)Enum.Parse(typeof(SYSTEMEVENTS), recordFlightInfoClass.SampleRate.ToString()),
@@ -536,7 +536,7 @@ namespace SimEnvConnEngine
 
                 if (recordFlightInfoClass.FrameValue == -1)
                 {
-                    var res = SetupMapper();
+                    var res = AverageSimFrameRate();
                     recordFlightInfoClass.StopRecord((int)res, _IsFirst, CLVList, IsCLVEnabled);
                 }
                 else
@@ -551,7 +551,7 @@ namespace SimEnvConnEngine
             return false;
         }
 
-        private double SetupMapper()
+        private double AverageSimFrameRate()
         {
             // A null table falls back to simFrameRate. A table with no entries makes count zero, so
             // the double division gives infinity or NaN; the stop methods return before calling
@@ -616,12 +616,12 @@ namespace SimEnvConnEngine
 
                             foreach (var TP in recordFlightInfoClassesForAI)
                             {
-                                var resultMapper = 0;
+                                var firstItemIndex = 0;
 
                                 // Reads each track's first item, index 0, so the AI aircraft
                                 // spawns at the track's starting position, pitch, bank and
                                 // heading.
-                                var firstItem = TP.GetItemToPlay(out resultMapper, 0, out _, 60).Value;
+                                var firstItem = TP.GetItemToPlay(out firstItemIndex, 0, out _, 60).Value;
                                 // A track with no first frame is skipped and no aircraft is
                                 // created for it; its index slot is still used up.
                                 if (firstItem == null)

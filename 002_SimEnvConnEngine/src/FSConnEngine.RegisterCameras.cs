@@ -60,7 +60,7 @@ namespace SimEnvConnEngine
         /// longitude, altitude, pitch, bank and heading. It does nothing until simConnect exists,
         /// so calling it before connecting leaves the definition unregistered without an error.
         /// </summary>
-        private void SelectMapper<T>(Enum task, Enum attr, Type third)
+        private void RegisterDataDefineVarFBC<T>(Enum task, Enum attr, Type third)
         {
             if (simConnect != null)
             {
@@ -87,7 +87,7 @@ namespace SimEnvConnEngine
         /// Attitude-only variant that omits position. Its struct holds three doubles: pitch, bank
         /// and true heading.
         /// </summary>
-        private void PushMapper<T>(Enum info, Enum result, Type util)
+        private void RegisterDataDefineVarFBCLight<T>(Enum info, Enum result, Type util)
         {
             // Skipped silently when there is no connection. Callers must register again after
             // connecting.
@@ -109,7 +109,7 @@ namespace SimEnvConnEngine
         /// then identification strings and true airspeed. The fields are read back as
         /// RecordFlightInfoStructAIAircraft, so that struct must list them in this call order.
         /// </summary>
-        private void LogoutMapper<T>(Enum info, Enum cust, Type field)
+        private void RegisterDataDefineVarAIAircraft<T>(Enum info, Enum cust, Type field)
         {
             if (simConnect != null)
             {

@@ -66,7 +66,7 @@ namespace SimEnvConnEngine
 
 			for (int i = 1; i <= 4; i++)
 			{
-				RestartMapper(i);
+				SetReverseThrustOff(i);
 			}
 
 			TransmitEvent(EVENTS.THROTTLE_CUT, 0);
@@ -97,7 +97,7 @@ namespace SimEnvConnEngine
             if (sum_spec == 1) TransmitEvent(EVENTS.THROTTLE_REVERSE_THRUST_TOGGLE, (uint)sum_spec);
         }
 
-        private void RestartMapper(int size_v)
+        private void SetReverseThrustOff(int size_v)
         {
             switch(size_v)
             {

@@ -341,7 +341,7 @@ namespace SimEnvConnEngine
                                 // nor an instant replay; an instant replay uses its own mapper.
                                 if (!PlayAI && instantReplayRecordFlightInfoClass is null)
                                 {
-                                    QueryMapper(0, recordFlightInfoClass.FrameValue);
+                                    AdvancePlayback(0, recordFlightInfoClass.FrameValue);
                                 }
                                 else if (instantReplayRecordFlightInfoClass != null)
                                 {
@@ -365,7 +365,7 @@ namespace SimEnvConnEngine
                                         }
                                         if (weNeedToDeleteFirstAIpart)
                                         {
-                                            QueryMapper(0, recordFlightInfoClass.FrameValue);
+                                            AdvancePlayback(0, recordFlightInfoClass.FrameValue);
                                         }
                                         else
                                         {
@@ -469,7 +469,7 @@ namespace SimEnvConnEngine
             }
         }
 
-        private void ComputeMapper(SYSTEMEVENTS init)
+        private void SaveFlightAndStartRecording(SYSTEMEVENTS init)
         {
             // The flight is saved under an empty name when no path is set or the recovery system
             // is on.
@@ -490,7 +490,7 @@ namespace SimEnvConnEngine
                 StartRetreiveDataFromSimulator(DEFINITIONS_CUSTOM.RecordFlightInfoStruct, DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo, true);
             }
         }
-        private void PopMapper()
+        private void StopRecordingFromSimulator()
         {
             // Stopping is skipped when there is no simulator connection.
             if (isConnectedToSimEngine)

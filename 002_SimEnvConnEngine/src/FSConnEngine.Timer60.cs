@@ -98,7 +98,7 @@ namespace SimEnvConnEngine
                             if (currentPlayItem.Value == null)
                                 return;
 
-                            bool procSquashTests = false;
+                            bool foundDistinctFrame = false;
                             RecordFlightInfo.RecordFlightInfoStruct tempRecordFlightInfoStructBack = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
                             RecordFlightInfo.RecordFlightInfoStruct tempRecordFlightInfoStruct = (RecordFlightInfo.RecordFlightInfoStruct)currentPlayItem.Value;
 
@@ -106,7 +106,7 @@ namespace SimEnvConnEngine
                             // The loop keeps advancing frames until one differs from the current
                             // frame in position or attitude. If no frame ever differs, the loop
                             // does not end.
-                            while (!procSquashTests)
+                            while (!foundDistinctFrame)
                             {
                                 AdvanceTrackRetrieveMode(ref playFrameLocal, recordFlightInfoClass, ref nextTemplateEntry, out List<KeyValuePair<DateTime, KeyValuePair<string, string>>> performanceInfoAchievements);
 
@@ -117,7 +117,7 @@ namespace SimEnvConnEngine
                                     ((RecordFlightInfo.RecordFlightInfoStruct)nextTemplateEntry.Value).bank != tempRecordFlightInfoStructBack.bank ||
                                     ((RecordFlightInfo.RecordFlightInfoStruct)nextTemplateEntry.Value).heading != tempRecordFlightInfoStructBack.heading)
                                 {
-                                    procSquashTests = true;
+                                    foundDistinctFrame = true;
                                 }
                             }
 
@@ -325,7 +325,7 @@ namespace SimEnvConnEngine
                             // AI frames advance only while at least one recording is still
                             // playing.
                             if (gotOneActive)
-                                QueryMapper(0, recordFlightInfoClass.FrameValue);
+                                AdvancePlayback(0, recordFlightInfoClass.FrameValue);
                         }
                         else
                         {
@@ -336,7 +336,7 @@ namespace SimEnvConnEngine
                     }
                     else
                     {
-                        QueryMapper(0, recordFlightInfoClass.FrameValue);
+                        AdvancePlayback(0, recordFlightInfoClass.FrameValue);
                     }
                 }
                 else

@@ -537,7 +537,7 @@ namespace SimEnvConnEngine
                         }
                         bAIIsCreated = true;
                     }
-                    // With companions enabled, QueryMapper runs only while at least one companion
+                    // With companions enabled, AdvancePlayback runs only while at least one companion
                     // track still reports IsPlaying. Once all of them finish, this tick does
                     // nothing more.
                     if (this.PlayAI == true)
@@ -563,13 +563,13 @@ namespace SimEnvConnEngine
                             }
                             if (bAITracksStillPlaying == true)
                             {
-                                QueryMapper(0);
+                                AdvancePlayback(0);
                             }
                         }
                     }
                     else
                     {
-                        QueryMapper(0);
+                        AdvancePlayback(0);
                     }
                 }
 
