@@ -359,16 +359,16 @@ namespace SimEnvConnEngine
         {
         }
         /// <summary>
-        /// Stores the target position and turns on per-frame system events before the ghost data is
-        /// requested once.
+        /// Stores the ghost's distance, altitude offset and angle and turns on per-frame system
+        /// events before the ghost data is requested once.
         /// </summary>
-        public void StartGhostMode(double longitude, double latitude, double altitude)
+        public void StartGhostMode(double distance, double altitudeOffset, double angle)
         {
             IsGhostModeActivated = true;
             setSystemEvent(SYSTEMEVENTS.FRAME, SIMCONNECT_STATE.ON);
-            ghostDistance = longitude;
-            ghostAltitudeOffset = latitude;
-            ghostAngle = altitude;
+            ghostDistance = distance;
+            ghostAltitudeOffset = altitudeOffset;
+            ghostAngle = angle;
 
             // Requests the ghost definition once for the user aircraft, with the CHANGED flag.
             simConnect.RequestDataOnSimObject(DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfoGhost, DEFINITIONS_CUSTOM.RecordFlightInfoStructGhost, 0,

@@ -304,8 +304,8 @@ namespace SimEnvConnEngine
         }
 
         public void StartRecordFlightInfo(string FilePath, string FileName, SYSTEMEVENTS SampleRate, int FrameValue,
-            bool _RecordTrackingAI, bool _RecordPoints, int _TimeValue, bool _IsConfigAI, bool _IsLoadAI,
-            int _AIFrequencyValue, string _RecordMode)
+            bool _TriggerEnabled, bool _TriggerAbove, int _TriggerAltitude, bool _OppositeTriggerEnabled, bool _OppositeTriggerAbove,
+            int _OppositeTriggerAltitude, string _RecordMode)
         {
             if (!isConnectedToSimEngine) return;
 
@@ -344,15 +344,15 @@ namespace SimEnvConnEngine
 
             RecordMode = _RecordMode;
 
-            triggerEnabled = _RecordTrackingAI;
-            triggerAbove = _RecordPoints;
-            triggerAltitude = _TimeValue;
+            triggerEnabled = _TriggerEnabled;
+            triggerAbove = _TriggerAbove;
+            triggerAltitude = _TriggerAltitude;
 
-            oppositeTriggerEnabled = _IsConfigAI;
+            oppositeTriggerEnabled = _OppositeTriggerEnabled;
 
-            oppositeTriggerAbove = _IsLoadAI;
+            oppositeTriggerAbove = _OppositeTriggerAbove;
 
-            oppositeTriggerAltitude = _AIFrequencyValue;
+            oppositeTriggerAltitude = _OppositeTriggerAltitude;
 
             recordFlightInfoClass.FileName = FileName;
             recordFlightInfoClass.FilePath = FilePath;
