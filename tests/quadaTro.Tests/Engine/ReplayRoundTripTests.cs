@@ -144,6 +144,28 @@ public class ReplayRoundTripTests
     }
 
     [Fact]
+    public void With_two_custom_variables_the_values_after_them_are_recorded_in_place()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "quadaTro-replay-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        Directory.CreateDirectory(dir);
+        using var rig = new EngineRig();
+        var engine = rig.Engine;
+        engine.IsCLVEnabled = true;
+        engine.CLVList = new List<KeyValuePair<string, string>> { new("L:FLAPS", "Number"), new("L:DOORS", "Number") };
+        rig.Sim.SetVar("L:FLAPS", 15.0);
+        rig.Sim.SetVar("L:DOORS", 1.0);
+        rig.Sim.SetVar("GROUND VELOCITY", 120.0);
+
+        engine.StartRecordFlightInfo(dir, "flight", Events.FRAME, 30, false, false, 0, false, false, 0, "0");
+        EngineRig.Wait(() => engine.RecordFlightInfoClass != null && engine.RecordFlightInfoClass.IsInRecording, 10000, "recording");
+        rig.FrameUntil(() => engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count > 0);
+        var frame = engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo._hashTable.Values.Cast<RecordFlightInfo.RecordFlightInfoStruct>().First();
+        Assert.True(engine.StopRecordFlightInfo(false));
+        Assert.Equal((15.0, 1.0, 120.0), (frame.wingsBrake, frame.afterB, frame.gVel));
+        Directory.Delete(dir, true);
+    }
+
+    [Fact]
     public void The_simulator_quitting_lets_the_engine_close_its_connection()
     {
         using var rig = new EngineRig();
