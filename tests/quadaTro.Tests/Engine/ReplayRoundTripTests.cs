@@ -166,6 +166,40 @@ public class ReplayRoundTripTests
     }
 
     [Fact]
+    public void A_dynamic_text_takes_a_new_altitude_offset_and_is_deleted_beside_a_highlight()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "quadaTro-replay-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        Directory.CreateDirectory(dir);
+        using var rig = new EngineRig();
+        var engine = rig.Engine;
+        engine.StartRecordFlightInfo(dir, "flight", Events.FRAME, 30, false, false, 0, false, false, 0, "0");
+        EngineRig.Wait(() => engine.RecordFlightInfoClass != null && engine.RecordFlightInfoClass.IsInRecording, 10000, "recording");
+        rig.Sim.SetVar("AIRSPEED INDICATED", 80.0);
+        for (int i = 0; i < 20; i++)
+        {
+            rig.Sim.SetVar("SIM ON GROUND", i < 10 ? 1 : 0);
+            int before = engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count;
+            rig.FrameUntil(() => engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count > before);
+        }
+        Assert.True(engine.StopRecordFlightInfo(false));
+        engine.LoadRecordFlightInfo(dir, "flight", out _, out _, false, false, true);
+        var replay = engine.RecordFlightInfoClass;
+
+        // A text put on the lift-off highlight, then given another altitude offset.
+        engine.LoadHighlights();
+        var liftOff = replay.OptionalFrameAttachedEvents.Single(e => e.Value.Key == "HIGHLIGHT").Key;
+        Assert.True(engine.SaveReplayWithDynamicTextAttached(liftOff, "Lift-off", "1", 100, "0"));
+        Assert.True(engine.SaveReplayWithDynamicTextAttached(liftOff, "Lift-off", "1", 200, "0"));
+        Assert.Equal(new[] { "200" }, replay.OptionalFrameAttachedEvents.Where(e => e.Value.Key == "ALTITUDEOFFSET").Select(e => e.Value.Value));
+
+        // Highlights built again are stored after the text; deleting the text keeps the highlight only.
+        engine.LoadHighlights();
+        Assert.True(engine.DeleteReplayWithDynamicTextAttached(liftOff));
+        Assert.Equal(new[] { "HIGHLIGHT" }, replay.OptionalFrameAttachedEvents.Select(e => e.Value.Key));
+        Directory.Delete(dir, true);
+    }
+
+    [Fact]
     public void The_simulator_quitting_lets_the_engine_close_its_connection()
     {
         using var rig = new EngineRig();
