@@ -238,28 +238,25 @@ namespace quadaTro.ReplayHost.Replay
 
         private void DropEngines()
         {
-            foreach (var engine in new[] { main, recovery, background }.Concat(extra))
-            {
-                if (engine != null)
-                    try { engine.DisconnectToSim(); }
-                    catch (Exception e) { log.Debug(e, "Engine disconnect failed"); }
-            }
+            foreach (var engine in new[] { main, recovery, background }) DisconnectEngine(engine);
+            DropExtra();
             // Engines are dropped together, and the background path is cleared so a later
             // StartBackground is not refused as Busy.
             main = recovery = background = null;
             backgroundPath = "";
-            extra.Clear();
         }
 
         private void DropExtra()
         {
-            foreach (var engine in extra)
-            {
-                if (engine != null)
-                    try { engine.DisconnectToSim(); }
-                    catch (Exception e) { log.Debug(e, "Engine disconnect failed"); }
-            }
+            foreach (var engine in extra) DisconnectEngine(engine);
             extra.Clear();
+        }
+
+        private void DisconnectEngine(FSConnEngine engine)
+        {
+            if (engine != null)
+                try { engine.DisconnectToSim(); }
+                catch (Exception e) { log.Debug(e, "Engine disconnect failed"); }
         }
 
         private void OnConnected()
