@@ -131,6 +131,13 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
+        /// A key's repeat chain is started only when none of its threads is alive, or from that
+        /// chain's own thread, so repeated key-downs do not pile up chains.
+        /// </summary>
+        private static bool CanStartRepeat(Thread repeatThread) =>
+            repeatThread == null || (repeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == repeatThread;
+
+        /// <summary>
         /// Dispatches simulator events to application events. Key-down cases act only when dwData
         /// is nonzero. Key-up, menu and timer cases ignore dwData.
         /// </summary>
@@ -224,7 +231,7 @@ namespace SimEnvConnEngine
                         }
                         // Each pass starts a new thread rather than looping on one. Only the
                         // newest Thread object is kept in sliderForwardRepeatThread.
-                        if (sliderForwardRepeating && (sliderForwardRepeatThread == null || (sliderForwardRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == sliderForwardRepeatThread))
+                        if (sliderForwardRepeating && CanStartRepeat(sliderForwardRepeatThread))
                         {
                             sliderForwardRepeatThread = new Thread(delegate ()
                             {
@@ -266,7 +273,7 @@ namespace SimEnvConnEngine
                         {
                             sliderBackwardKeyPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN.ToString(), SYSTEMEVENTS.SLIDER_BKW_KEY_DOWN));
                         }
-                        if (sliderBackwardRepeating && (sliderBackwardRepeatThread == null || (sliderBackwardRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == sliderBackwardRepeatThread))
+                        if (sliderBackwardRepeating && CanStartRepeat(sliderBackwardRepeatThread))
                         {
                             sliderBackwardRepeatThread = new Thread(delegate ()
                             {
@@ -374,7 +381,7 @@ namespace SimEnvConnEngine
                         {
                             IsEyeLeftPressed = true;
                         }
-                        else if (eyeLeftRepeatThread == null || (eyeLeftRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeLeftRepeatThread)
+                        else if (CanStartRepeat(eyeLeftRepeatThread))
                         {
                             eyeLeftRepeatThread = new Thread(delegate ()
                             {
@@ -402,7 +409,7 @@ namespace SimEnvConnEngine
                         {
                             IsEyeRightPressed = true;
                         }
-                        else if (eyeRightRepeatThread == null || (eyeRightRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeRightRepeatThread)
+                        else if (CanStartRepeat(eyeRightRepeatThread))
                         {
                             eyeRightRepeatThread = new Thread(delegate ()
                             {
@@ -428,7 +435,7 @@ namespace SimEnvConnEngine
                         {
                             eyeDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeDown_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeDown_KEY_DOWN));
                         }
-                        if (eyeDownRepeating && (eyeDownRepeatThread == null || (eyeDownRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeDownRepeatThread))
+                        if (eyeDownRepeating && CanStartRepeat(eyeDownRepeatThread))
                         {
                             eyeDownRepeatThread = new Thread(delegate ()
                             {
@@ -486,7 +493,7 @@ namespace SimEnvConnEngine
                         {
                             hdgLeftRepeating = true;
                         }
-                        else if (hdgLeftRepeatThread == null || (hdgLeftRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == hdgLeftRepeatThread)
+                        else if (CanStartRepeat(hdgLeftRepeatThread))
                         {
                             hdgLeftRepeatThread = new Thread(delegate ()
                             {
@@ -517,7 +524,7 @@ namespace SimEnvConnEngine
                         {
                             hdgRightRepeating = true;
                         }
-                        else if (hdgRightRepeatThread == null || (hdgRightRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == hdgRightRepeatThread)
+                        else if (CanStartRepeat(hdgRightRepeatThread))
                         {
                             hdgRightRepeatThread = new Thread(delegate ()
                             {
@@ -544,7 +551,7 @@ namespace SimEnvConnEngine
                         {
                             bankLeftRepeating = true;
                         }
-                        else if (bankLeftRepeatThread == null || (bankLeftRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == bankLeftRepeatThread)
+                        else if (CanStartRepeat(bankLeftRepeatThread))
                         {
                             bankLeftRepeatThread = new Thread(delegate ()
                             {
@@ -568,7 +575,7 @@ namespace SimEnvConnEngine
                         {
                             bankRightPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.BankRight_KEY_DOWN.ToString(), SYSTEMEVENTS.BankRight_KEY_DOWN));
                         }
-                        if (bankRightRepeating && (bankRightRepeatThread == null || (bankRightRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == bankRightRepeatThread))
+                        if (bankRightRepeating && CanStartRepeat(bankRightRepeatThread))
                         {
                             bankRightRepeatThread = new Thread(delegate ()
                             {
@@ -596,7 +603,7 @@ namespace SimEnvConnEngine
                         {
                             pitchDownPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.PitchDown_KEY_DOWN.ToString(), SYSTEMEVENTS.PitchDown_KEY_DOWN));
                         }
-                        if (pitchDownRepeating && (pitchDownRepeatThread == null || (pitchDownRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == pitchDownRepeatThread))
+                        if (pitchDownRepeating && CanStartRepeat(pitchDownRepeatThread))
                         {
                             pitchDownRepeatThread = new Thread(delegate ()
                             {
@@ -628,7 +635,7 @@ namespace SimEnvConnEngine
                         {
                             pitchUpRepeating = true;
                         }
-                        else if (pitchUpRepeatThread == null || (pitchUpRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == pitchUpRepeatThread)
+                        else if (CanStartRepeat(pitchUpRepeatThread))
                         {
                             pitchUpRepeatThread = new Thread(delegate ()
                             {
@@ -664,7 +671,7 @@ namespace SimEnvConnEngine
                         {
                             eyeForwardRepeating = true;
                         }
-                        else if (eyeForwardRepeatThread == null || (eyeForwardRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeForwardRepeatThread)
+                        else if (CanStartRepeat(eyeForwardRepeatThread))
                         {
                             eyeForwardRepeatThread = new Thread(delegate ()
                             {
@@ -688,7 +695,7 @@ namespace SimEnvConnEngine
                         {
                             eyeBackwardPressedHandlers(this, new SimEnvEventArgs(SYSTEMEVENTS.EyeBackward_KEY_DOWN.ToString(), SYSTEMEVENTS.EyeBackward_KEY_DOWN));
                         }
-                        if (eyeBackwardRepeating && (eyeBackwardRepeatThread == null || (eyeBackwardRepeatThread.ThreadState & ThreadState.Stopped) != 0 || Thread.CurrentThread == eyeBackwardRepeatThread))
+                        if (eyeBackwardRepeating && CanStartRepeat(eyeBackwardRepeatThread))
                         {
                             eyeBackwardRepeatThread = new Thread(delegate ()
                             {
