@@ -73,6 +73,16 @@ public class ReplayRoundTripTests
     private static (double Lat, double Lon, double Alt, double Pitch, double Bank, double Hdg) Pose(int i) =>
         (47.0 + i * 0.001, 8.0 + i * 0.002, 1000 + i * 10, i * 0.5 - 5, (i % 10) - 5, (350 + i * 2) % 360);
 
+    /// <summary>Starts recording into a new temporary folder and returns that folder.</summary>
+    private static string StartRecording(FSConnEngine engine)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "quadaTro-replay-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        Directory.CreateDirectory(dir);
+        engine.StartRecordFlightInfo(dir, "flight", Events.FRAME, 30, false, false, 0, false, false, 0, "0");
+        EngineRig.Wait(() => engine.RecordFlightInfoClass != null && engine.RecordFlightInfoClass.IsInRecording, 10000, "recording");
+        return dir;
+    }
+
     [Fact]
     public void A_recorded_flight_is_saved_loaded_played_back_and_exported_to_kml()
     {
@@ -146,8 +156,6 @@ public class ReplayRoundTripTests
     [Fact]
     public void With_two_custom_variables_the_values_after_them_are_recorded_in_place()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "quadaTro-replay-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-        Directory.CreateDirectory(dir);
         using var rig = new EngineRig();
         var engine = rig.Engine;
         engine.IsCLVEnabled = true;
@@ -156,8 +164,7 @@ public class ReplayRoundTripTests
         rig.Sim.SetVar("L:DOORS", 1.0);
         rig.Sim.SetVar("GROUND VELOCITY", 120.0);
 
-        engine.StartRecordFlightInfo(dir, "flight", Events.FRAME, 30, false, false, 0, false, false, 0, "0");
-        EngineRig.Wait(() => engine.RecordFlightInfoClass != null && engine.RecordFlightInfoClass.IsInRecording, 10000, "recording");
+        string dir = StartRecording(engine);
         rig.FrameUntil(() => engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo.Count > 0);
         var frame = engine.RecordFlightInfoClass.flightinfoHash.tableFlightInfo._hashTable.Values.Cast<RecordFlightInfo.RecordFlightInfoStruct>().First();
         Assert.True(engine.StopRecordFlightInfo(false));
@@ -168,12 +175,9 @@ public class ReplayRoundTripTests
     [Fact]
     public void A_dynamic_text_takes_a_new_altitude_offset_and_is_deleted_beside_a_highlight()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "quadaTro-replay-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-        Directory.CreateDirectory(dir);
         using var rig = new EngineRig();
         var engine = rig.Engine;
-        engine.StartRecordFlightInfo(dir, "flight", Events.FRAME, 30, false, false, 0, false, false, 0, "0");
-        EngineRig.Wait(() => engine.RecordFlightInfoClass != null && engine.RecordFlightInfoClass.IsInRecording, 10000, "recording");
+        string dir = StartRecording(engine);
         rig.Sim.SetVar("AIRSPEED INDICATED", 80.0);
         for (int i = 0; i < 20; i++)
         {
