@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using System.Xml.Serialization;
@@ -183,7 +185,7 @@ namespace SimEnvConnEngine
             try
             {
                 reader = new FileStream(writePath, FileMode.Open);
-                BinaryFormatter formatter = new BinaryFormatter();
+                BinaryFormatter formatter = new BinaryFormatter { Binder = new RecordingBinder() };
                 var recordFlightInfoHash = (RecordFlightInfoHash)formatter.Deserialize(reader);
                 return recordFlightInfoHash;
             }
@@ -193,7 +195,7 @@ namespace SimEnvConnEngine
                 try
                 {
                     reader = new FileStream(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + fileName + ".iarp", FileMode.Open);
-                    BinaryFormatter formatter = new BinaryFormatter();
+                    BinaryFormatter formatter = new BinaryFormatter { Binder = new RecordingBinder() };
                     var recordFlightInfoHash = (RecordFlightInfoHash)formatter.Deserialize(reader);
                     return recordFlightInfoHash;
                 }
@@ -279,7 +281,7 @@ namespace SimEnvConnEngine
                 reader = new FileStream(writePath, FileMode.Open);
                 using (decompressor = new GZipStream(reader, CompressionMode.Decompress))
                 {
-                    BinaryFormatter formatter = new BinaryFormatter();
+                    BinaryFormatter formatter = new BinaryFormatter { Binder = new RecordingBinder() };
                     var recordFlightInfoHash = (RecordFlightInfoHash)formatter.Deserialize(decompressor);
                     return recordFlightInfoHash;
                 }
@@ -292,7 +294,7 @@ namespace SimEnvConnEngine
                     reader = new FileStream(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + fileName + ".iarp", FileMode.Open);
                     using (decompressor = new GZipStream(reader, CompressionMode.Decompress))
                     {
-                        BinaryFormatter formatter = new BinaryFormatter();
+                        BinaryFormatter formatter = new BinaryFormatter { Binder = new RecordingBinder() };
                         var recordFlightInfoHash = (RecordFlightInfoHash)formatter.Deserialize(decompressor);
                         return recordFlightInfoHash;
                     }
@@ -308,6 +310,34 @@ namespace SimEnvConnEngine
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Lets a replay file name only the types a recording is made of: this engine's own, and
+        /// the framework's primitives, strings, dates, Hashtable, and lists and key-value pairs of
+        /// those. Any other type stops the load.
+        /// </summary>
+        private sealed class RecordingBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsRecordingType(type))
+                    throw new SerializationException("A replay file cannot hold " + typeName);
+                return type;
+            }
+
+            private static bool IsRecordingType(Type type)
+            {
+                if (type.IsArray) return IsRecordingType(type.GetElementType());
+                if (type.IsGenericType)
+                {
+                    Type definition = type.GetGenericTypeDefinition();
+                    return (definition == typeof(List<>) || definition == typeof(KeyValuePair<,>)) && type.GetGenericArguments().All(IsRecordingType);
+                }
+                return type.Assembly == typeof(RecordFlightInfoHash).Assembly || type.IsPrimitive
+                    || type == typeof(string) || type == typeof(DateTime) || type == typeof(Hashtable);
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using SimEnvConnEngine;
 using Xunit;
@@ -127,6 +128,22 @@ public class ReplayRulesTests
         Assert.All(played, lat => Assert.True(Math.Abs(lat - 10) <= 4 || Math.Abs(lat - 25) <= 4 || lat == 39, lat.ToString()));
         Assert.Contains(6.0, played);
         Assert.Contains(29.0, played);
+    }
+
+    [Fact]
+    public void A_replay_file_holding_other_types_than_a_recording_is_not_loaded()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "quadaTro-replay-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        Directory.CreateDirectory(dir);
+        var recording = new RecordFlightInfoHash(1);
+        recording.AddFlightInfoItem("", new Frame { latitude = 1 }, T0);
+        RecordFlightInfoHash.CSerializeToXML(recording, dir, "plain");
+        recording.tableFlightInfo.Add(new DictionaryEntry(T0.AddSeconds(1), new System.Drawing.Point(1, 2)));
+        RecordFlightInfoHash.CSerializeToXML(recording, dir, "other");
+
+        Assert.Equal(1.0, ((Frame)RecordFlightInfoHash.CDeSerializeToXML(dir, "plain").tableFlightInfo._hashTable[T0]).latitude);
+        Assert.Null(RecordFlightInfoHash.CDeSerializeToXML(dir, "other"));
+        Directory.Delete(dir, true);
     }
 
     [Fact]
