@@ -97,6 +97,24 @@ public class AirportTests
     }
 
     [Fact]
+    public void A_chart_switched_from_day_to_night_keeps_an_image()
+    {
+        static byte[] Png(Color color)
+        {
+            using var bitmap = new Bitmap(40, 30);
+            using (var g = Graphics.FromImage(bitmap)) g.Clear(color);
+            using var stream = new MemoryStream();
+            bitmap.Save(stream, ImageFormat.Png);
+            return stream.ToArray();
+        }
+        var chart = new AirportChart { Id = "1", Title = "ILS RWY 34R" };
+        var viewer = new quadaTro.Forms.Pages.Airport.ChartViewer();
+        viewer.Show(chart, Png(Color.White));
+        viewer.Show(chart, Png(Color.Gray));
+        Assert.True(viewer.HasImage);
+    }
+
+    [Fact]
     public async Task The_board_loads_the_schedule_of_an_airport()
     {
         var schedule = new Answer(HttpStatusCode.OK, """[{"callsign":"JAL5","airlineIcao":"JAL","peerIcao":"RJAA","scheduledLocalSeconds":3600,"status":"Boarding"}]""");

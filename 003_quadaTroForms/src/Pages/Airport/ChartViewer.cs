@@ -54,13 +54,14 @@ public sealed class ChartViewer : SkElement {
         // Chart is null whenever no image decoded. This is why DrawAircraft can rely on image
         // being set.
         chart = decoded is null ? null : next;
-        // The viewer owns the bitmap, so it disposes the old one only after the swap.
-        previous?.Dispose();
         // The view refits on a different chart, no image, or a change in pixel size. A same-size
         // day/night swap keeps pan and zoom.
         if (!sameChart || image is null || previous is null
             || previous.Width != image.Width || previous.Height != image.Height)
             fitted = false;
+        // The viewer owns the bitmap, so it disposes the old one only after the swap and the size
+        // check.
+        previous?.Dispose();
         Fit();
         InvalidateVisual();
     }
