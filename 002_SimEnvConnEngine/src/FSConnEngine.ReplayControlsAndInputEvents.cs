@@ -613,10 +613,11 @@ namespace SimEnvConnEngine
 			{
 				// A negative recorded throttle means reverse thrust. The axis is driven hard
 				// negative, and the repeated THROTTLE_CUT events bring the levers to cut-off.
-				// lastReverseCommand records 2 for reverse and -1 for forward thrust.
+				// lastReverseCommand records 2 for reverse and -1 for forward thrust. The spoilers
+				// are armed only when the sample has them armed.
 				if(setup.throttleLevPos1 < 0)
 				{
-					SetOperation("SPOILERS_ARM_ON", "1", "double");
+					if (setup.spoilerArmed) SetOperation("SPOILERS_ARM_ON", "1", "double");
 					SetOperation("THROTTLE_AXIS_SET_EX1", "-64000", "double");
 					SetOperation("THROTTLE_REVERSE_THRUST_HOLD", "0", "double");
 					SetOperation("THROTTLE_IDLE", "0", "double");
@@ -629,7 +630,7 @@ namespace SimEnvConnEngine
 				}
 				else if(setup.throttleLevPos1 >= 0)
 				{
-					SetOperation("SPOILERS_ARM_ON", "1", "double");
+					if (setup.spoilerArmed) SetOperation("SPOILERS_ARM_ON", "1", "double");
 					// The "a320neo v2" title gets the same reverse-off sequence but skips the
 					// FLY_BY_WIRE_SEC_TOGGLE event.
 					if (setup.title.ToLowerInvariant().Contains("a320neo v2"))

@@ -225,6 +225,16 @@ public class ReplayRoundTripTests
         Assert.Equal(new[] { "ENGINE3_REVERSE_TOGGLE" }, rig.Sim.Writes.Where(w => w.Kind == "Event" && w.Name.Contains("REVERSE_TOGGLE")).Select(w => w.Name));
     }
 
+    [Fact]
+    public void A_frame_played_with_the_spoilers_disarmed_leaves_them_disarmed()
+    {
+        using var rig = new EngineRig();
+        rig.Engine.SetDataToSimulator(RecordFlightInfo.DEFINITIONS_CUSTOM.RecordFlightInfoStruct, RecordFlightInfo.DATA_REQUESTS_CUSTOM.REQUEST_RecordFlightInfo,
+            new RecordFlightInfo.RecordFlightInfoStruct { title = "Airliner", throttleLevPos1 = 0.5 });
+        rig.FrameUntil(() => rig.Sim.Writes.Any(w => w.Kind == "Event" && w.Name == "AXIS_ELEVATOR_SET"));
+        Assert.DoesNotContain("SPOILERS_ARM_ON", rig.Sim.Writes.Where(w => w.Kind == "Event").Select(w => w.Name));
+    }
+
     private static bool IsPosition(SimulatorWrite w) => w.Kind == "SetData" && w.Values.ContainsKey("PLANE LATITUDE");
 
     private static int Positions(SimulatorStandIn sim) => sim.Writes.Count(IsPosition);
