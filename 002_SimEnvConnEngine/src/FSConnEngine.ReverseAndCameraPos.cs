@@ -52,7 +52,7 @@ namespace SimEnvConnEngine
         }
 
         /// <summary>
-        /// The order matters. Reverse power is zeroed first, then reverse is switched, then each
+        /// The order matters. Reverse power is zeroed first, then reverse is switched off, then each
         /// engine's reverse is turned off, and the throttle is cut last so the engines end at idle.
         /// </summary>
         public void ExitReverse()
@@ -62,7 +62,7 @@ namespace SimEnvConnEngine
 				SendThrottleIncrease(i, 0);
 			}
 
-			TransmitEvent(EVENTS.SET_REVERSE_THRUST_ON, 0);
+			TransmitEvent(EVENTS.SET_REVERSE_THRUST_OFF, 0);
 
 			for (int i = 1; i <= 4; i++)
 			{

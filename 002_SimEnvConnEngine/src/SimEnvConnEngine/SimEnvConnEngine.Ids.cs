@@ -159,6 +159,7 @@ namespace SimEnvConnEngine
             AXIS_STEERING_SET,
             THROTTLE_CUT,
             SET_REVERSE_THRUST_ON,
+            SET_REVERSE_THRUST_OFF,
             THROTTLE_REVERSE_THRUST_TOGGLE,
             THROTTLE1_INCREASE_EX1,
             THROTTLE2_INCREASE_EX1,

@@ -217,12 +217,16 @@ public class ReplayRoundTripTests
     }
 
     [Fact]
-    public void Reverse_on_an_engine_toggles_that_engines_reverser()
+    public void Reverse_on_an_engine_toggles_that_engines_reverser_and_leaving_reverse_switches_it_off()
     {
         using var rig = new EngineRig();
         rig.Engine.SetEngine3Reverse(true);
         rig.FrameUntil(() => rig.Sim.Writes.Any(w => w.Kind == "Event" && w.Name.Contains("REVERSE_TOGGLE")));
         Assert.Equal(new[] { "ENGINE3_REVERSE_TOGGLE" }, rig.Sim.Writes.Where(w => w.Kind == "Event" && w.Name.Contains("REVERSE_TOGGLE")).Select(w => w.Name));
+
+        rig.Engine.ExitReverse();
+        rig.FrameUntil(() => rig.Sim.Writes.Any(w => w.Kind == "Event" && w.Name == "THROTTLE_CUT"));
+        Assert.Equal(new[] { "SET_REVERSE_THRUST_OFF" }, rig.Sim.Writes.Where(w => w.Kind == "Event" && w.Name.StartsWith("SET_REVERSE_THRUST")).Select(w => w.Name));
     }
 
     [Fact]
