@@ -252,18 +252,16 @@ namespace SimEnvConnEngine
             // becomes 12.
             roundStruct.verticalspeed = Math.Round(spec.verticalspeed);
             // This is the second pass over the control positions. It reads the values already
-            // stored in roundStruct above, not the values in spec. Any value scaled earlier is
-            // therefore scaled again here before rounding to four places.
+            // stored in roundStruct above, not the values in spec, and rounds them to four places.
             roundStruct.YOKEXPOSITION = Math.Round(roundStruct.YOKEXPOSITION, 4);
-            // The value read here was already multiplied by 2.0 when it was copied from spec.
-            // After this line the stored value is four times the recorded one. For example, 0.1
-            // becomes 0.4.
-            roundStruct.YOKEYPOSITION = Math.Round(roundStruct.YOKEYPOSITION * 2.0, 4);
+            // The value read here was already multiplied by 2.0 when it was copied from spec, so
+            // it is only rounded. For example, 0.1 is stored as 0.2.
+            roundStruct.YOKEYPOSITION = Math.Round(roundStruct.YOKEYPOSITION, 4);
             roundStruct.AILERONPOSITION = Math.Round(roundStruct.AILERONPOSITION, 4);
             roundStruct.RUDDERPOSITION = Math.Round(roundStruct.RUDDERPOSITION, 4);
             // The elevator position follows the same pattern as the yoke Y position. It was
-            // doubled on copy and is doubled again here, so 0.05 is stored as 0.2.
-            roundStruct.ELEVATORPOSITION = Math.Round(roundStruct.ELEVATORPOSITION * 2.0, 4);
+            // doubled on copy and is only rounded here, so 0.05 is stored as 0.1.
+            roundStruct.ELEVATORPOSITION = Math.Round(roundStruct.ELEVATORPOSITION, 4);
             roundStruct.ELEVTRIMPOSITION = Math.Round(roundStruct.ELEVTRIMPOSITION, 4);
             roundStruct.RUDDERPEDALPOSITION = Math.Round(roundStruct.RUDDERPEDALPOSITION, 4);
             // Six decimal places of a degree is about 0.11 m north-south, so the rounded position

@@ -131,6 +131,14 @@ public class ReplayRulesTests
     }
 
     [Fact]
+    public void The_first_version_record_doubles_the_yoke_and_elevator_once()
+    {
+        var engine = new FSConnEngine("Rules", new List<string>(), false, 0, true);
+        var rounded = engine.RoundV1Format(new Frame { YOKEYPOSITION = 0.1, ELEVATORPOSITION = 0.05, title = "" });
+        Assert.Equal((0.2, 0.1), (rounded.YOKEYPOSITION, rounded.ELEVATORPOSITION));
+    }
+
+    [Fact]
     public void A_replay_file_holding_other_types_than_a_recording_is_not_loaded()
     {
         string dir = Path.Combine(Path.GetTempPath(), "quadaTro-replay-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
