@@ -236,8 +236,7 @@ namespace SimEnvConnEngine {
         }
 
         /// <summary>
-        /// Earlier variant of the gap filler. Position is damped and moves only part of the way
-        /// toward p2.
+        /// Earlier variant of the gap filler. Position is damped: it eases out of p1 and into p2.
         /// </summary>
         public bool AMPEx4(System.Collections.DictionaryEntry a1, System.Collections.DictionaryEntry b1, Hashtable hashClone, double iresample, double targetFrameRateValue, double targettimeSlice, bool isNormalS, string FCRType)
             {
@@ -249,10 +248,9 @@ namespace SimEnvConnEngine {
                     // 0.15, and anything larger gives 0.25.
                     double smoothFactor = timeInterval < targettimeSlice * 0.5 ? 0.05 :
                                           timeInterval < targettimeSlice * 1.5 ? 0.15 : 0.25;
-                    double linear = Lerp(start, end, t);
-                    // Only a fraction of the linear move is applied. For example, start 0, end
-                    // 100, t 0.5 and factor 0.25 give 12.5 rather than 50.
-                    return start + (linear - start) * smoothFactor;
+                    // The smaller the factor, the more the move eases in and out, as Lerp2 does for
+                    // the other variant; the path still starts at start and ends at end.
+                    return Lerp2(start, end, t, smoothFactor);
                 }
 
                 // Helper: 限制变化率（防止突变）

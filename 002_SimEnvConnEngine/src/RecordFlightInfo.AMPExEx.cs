@@ -522,6 +522,9 @@ namespace SimEnvConnEngine
                     currentStructDataE.verticalspeed = verticalspeedTemp;
                     currentStructDataE.deltaheading = deltaheadingTemp;
                     currentStructDataE.flapsPerc = flapsPercTemp;
+                    // The final record is stored at the step stamp, replacing a sample already
+                    // there, as the steps above store theirs.
+                    hashClone[timeTemp] = currentStructDataE;
 
                     var tempCheck = (DateTime)b1temp.Key;
                     if (tempCheck.Millisecond == 968)

@@ -108,9 +108,9 @@ namespace SimEnvConnEngine
                     if (hashClone.Count > 0)
                     {
                         // Scans every key on each step, so the cost grows with the size of
-                        // hashClone. A grid time at or before the newest key is pushed one slice
-                        // past it, so output only ever extends the timeline forward.
-                        var maxExisting = hashClone.Keys.Cast<DateTime>().Max();
+                        // hashClone. A grid time at or before the newest key ahead of the end is
+                        // pushed one slice past it, so output only ever extends the timeline forward.
+                        var maxExisting = hashClone.Keys.Cast<DateTime>().Where(k => k < end).DefaultIfEmpty().Max();
                         if (t6 <= maxExisting) t6 = maxExisting.AddMilliseconds(targettimeSlice);
                     }
                 }

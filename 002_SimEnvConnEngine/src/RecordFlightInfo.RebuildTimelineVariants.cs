@@ -70,11 +70,12 @@ namespace SimEnvConnEngine
                     double offset = Math.Round((dtA - startTimeReference).TotalMilliseconds / targettimeSlice) * targettimeSlice;
                     dtNew = startTimeReference.AddMilliseconds(offset + i * targettimeSlice);
 
-                    // Never emits a grid time at or before the newest stored key, so the timeline
-                    // only moves forward. Max() is a full scan of the keys on every sample.
+                    // Never emits a grid time at or before the newest stored key ahead of dtB, so
+                    // the timeline only moves forward. Max() is a full scan of the keys on every
+                    // sample.
                     if (hashClone.Count > 0)
                     {
-                        var maxTime = hashClone.Keys.Cast<DateTime>().Max();
+                        var maxTime = hashClone.Keys.Cast<DateTime>().Where(k => k < dtB).DefaultIfEmpty().Max();
                         if (dtNew <= maxTime)
                             dtNew = maxTime.AddMilliseconds(targettimeSlice);
                     }
@@ -327,7 +328,7 @@ namespace SimEnvConnEngine
 
                     if (hashClone.Count > 0)
                     {
-                        var maxTime = hashClone.Keys.Cast<DateTime>().Max();
+                        var maxTime = hashClone.Keys.Cast<DateTime>().Where(k => k < dtB).DefaultIfEmpty().Max();
                         if (dtNew <= maxTime)
                             dtNew = maxTime.AddMilliseconds(targettimeSlice);
                     }
@@ -544,7 +545,7 @@ namespace SimEnvConnEngine
 
                     if (hashClone.Count > 0)
                     {
-                        var maxTime = hashClone.Keys.Cast<DateTime>().Max();
+                        var maxTime = hashClone.Keys.Cast<DateTime>().Where(k => k < dtB).DefaultIfEmpty().Max();
                         if (dtNew <= maxTime)
                             dtNew = maxTime.AddMilliseconds(targettimeSlice);
                     }

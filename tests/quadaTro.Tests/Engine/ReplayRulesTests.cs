@@ -139,6 +139,30 @@ public class ReplayRulesTests
     }
 
     [Fact]
+    public void The_other_gap_fillers_fill_a_gap_up_to_its_end_sample()
+    {
+        Hashtable Gap() => new() { [T0] = new Frame { latitude = 0 }, [T0.AddSeconds(1)] = new Frame { latitude = 100 } };
+        DictionaryEntry At(Hashtable table, int second) => new(T0.AddSeconds(second), table[T0.AddSeconds(second)]);
+        List<double> Latitudes(Hashtable table) => table.Cast<DictionaryEntry>().OrderBy(e => (DateTime)e.Key).Select(e => ((Frame)e.Value).latitude).ToList();
+
+        // On the strict grid, a gap whose end sample is already in the table still gets its steps.
+        var grid = Gap();
+        Assert.True(new RecordFlightInfo().AMPEx_RebuildTimeline(At(grid, 0), At(grid, 1), grid, 4, 250, true, "", strictGrid: true));
+        Assert.Equal(new double[] { 0, 25, 50, 75, 100 }, Latitudes(grid));
+
+        // The damped filler eases from one sample to the next, without a jump at the end.
+        var damped = Gap();
+        new RecordFlightInfo().AMPEx4(At(damped, 0), At(damped, 1), damped, 0, 4, 250, true, "");
+        var lat = Latitudes(damped);
+        Assert.All(lat.Zip(lat.Skip(1), (a, b) => b - a), step => Assert.InRange(step, 1, 60));
+
+        // The step-by-step filler keeps its last step too: the stamp where the next gap resumes.
+        var stepped = Gap();
+        Assert.True(new RecordFlightInfo().AMPExEx(At(stepped, 0), At(stepped, 1), stepped, 4, 250, 4, true));
+        Assert.Contains(T0.AddMilliseconds(1250), stepped.Keys.Cast<DateTime>());
+    }
+
+    [Fact]
     public void A_replay_file_holding_other_types_than_a_recording_is_not_loaded()
     {
         string dir = Path.Combine(Path.GetTempPath(), "quadaTro-replay-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
