@@ -519,10 +519,15 @@ namespace SimEnvConnEngine
         void simConnect_OnRecvSimobjectDataBytype(SimConnect sender, SIMCONNECT_RECV_SIMOBJECT_DATA_BYTYPE data)
         {
             // Only the first element of dwData is inspected, and both init struct types end up in
-            // the same field.
-            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructInit)
+            // the same field: the plain one gives the fields the two have in common.
+            if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructInit init)
             {
-                ActualPlaneRecordFlightInfoStructInit = (RecordFlightInfo.RecordFlightInfoStructInitEx)data.dwData[0];
+                ActualPlaneRecordFlightInfoStructInit = new RecordFlightInfo.RecordFlightInfoStructInitEx
+                {
+                    title = init.title, latitude = init.latitude, longitude = init.longitude, altitude = init.altitude,
+                    pitch = init.pitch, bank = init.bank, heading = init.heading, landGear = init.landGear,
+                    parkingBrakes = init.parkingBrakes, groundAltitude = init.groundAltitude, airspeedind = init.airspeedind,
+                };
             }
 
             if (data.dwData[0] is RecordFlightInfo.RecordFlightInfoStructInitEx)
