@@ -26,6 +26,7 @@ namespace SimEnvConnEngine
             // An epsilon of 0 reports any change, and uint.MaxValue is SimConnect's unused value,
             // so no datum ID is assigned.
             simConnect.AddToDataDefinition(asset, "L:TLS_EXTERNAL_REPLAY_TOOL_CODE", "Number", SIMCONNECT_DATATYPE.FLOAT64, 0.0f, uint.MaxValue);
+            simConnect.RegisterDataDefineStruct<T>(asset);
         }
     }
 }
